@@ -1,0 +1,10 @@
+namespace Communication.Channel.Serial
+{
+    ///<summary>
+    ///  Serial channel specified interface.
+    ///</summary>
+
+    interface SerialChannel : Channel
+    {
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+
+namespace Communication.Message.Buffer
+{
+    /// <summary>
+    /// Base for factories that keep a default byte order, used when no order is given; the default
+    /// is BIG_ENDIAN.
+    /// </summary>
+    abstract class AbstractMessageBufferFactory : MessageBufferFactory
+    {
+        private readonly ByteOrder defaultOrder;
+
+        /// <returns>新的 ChannelBuffer</returns>
+        public abstract MessageBuffer GetBuffer(ByteOrder endianness, int capacity);
+
+        /// <summary>
+        /// デフォルトのコンストラクタは 
+        /// </summary>
+        protected AbstractMessageBufferFactory()
+            : this(ByteOrder.BIG_ENDIAN)
+        {
+        }
+
+        /// <param name="defaultOrder">
+        ///            默認バイトの順序字節順</param>
+        protected AbstractMessageBufferFactory(ByteOrder defaultOrder)
+        {
+            this.defaultOrder = defaultOrder;
+        }
+
+        public MessageBuffer GetBuffer(int capacity)
+        {
+            MessageBuffer ret = GetBuffer(GetDefaultOrder(), capacity);
+            return ret;
+        }
+
+        public ByteOrder GetDefaultOrder()
+        {
+            ByteOrder ret = defaultOrder;
+            return ret;
+        }
+    }
+}

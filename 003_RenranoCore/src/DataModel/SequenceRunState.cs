@@ -1,0 +1,67 @@
+namespace Renrano.Core.DataModel
+{
+
+    /// <summary>
+    /// 运行序列表d
+    /// </summary>
+    public class SequenceRunState : BaseEntity
+    {
+
+        /// <summary>
+        /// Run-time copy of a SequenceConfigItem, with counters added for analysis and sampling
+        /// progress.
+        /// </summary>
+        public string Name { get; set; }
+
+        //次数
+        public int Counts { get; set; }
+
+        //当前序列对应的配置
+        public int SequeConfigID { get; set; }
+
+
+        //序列顺序
+        public int No { get; set; }
+        /// <summary>
+        /// Free text note for the run.
+        /// </summary>
+        public string Remarks { get; set; }
+
+        //定量管体积
+        public int SetVolume { get; set; }
+
+        //流速
+        public int SampleFlow { get; set; }
+
+        //是否双气路
+        public int IsDouble { get; set; }
+
+        //依时和循环一小时浓缩的时间ms
+        public int OnTimeInt { get; set; }
+
+        //30min的浓缩时间ms
+        public int On30MinInt { get; set; }
+
+        //内标
+        public string Internal { get; set; }
+
+        //浓缩阀位置
+        public int N3608Valve { get; set; }
+
+        //分析阀位置
+        public int N2207Valve { get; set; }
+        //依时循环模式
+        public string SampleMode { get; set; }
+        //方案的名称
+        public string ConfigName { get; set; }
+        //方案的ID
+        public int SequenceID { get; set; }
+        //序列方案ID
+        public int ConfigListID { get; set; }
+        //已分析的次数
+        public int AnalysisCount { get; set; }
+        //已采样的次数
+        public int SampleCount { get; set; }
+
+    }
+}

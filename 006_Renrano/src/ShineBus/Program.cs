@@ -1,0 +1,27 @@
+using System;
+using System.Windows.Forms;
+using Renrano.Core;
+using Renrano.DuiHelpers;
+
+namespace ShineBus
+{
+    static class Program
+    {
+        /// <summary>
+        /// 应用程序的主入口点。
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+
+            // Wires the shared UI helper to the app's language lookup and event log. This has to
+            // happen before any form is built.
+            DuiHelper.LanguageHandler = PubLangSer.Lang;
+            // Log entries from the helper go to the event log.
+            DuiHelper.LogHandler = new DuiHelperLogHandler(HelpFuns.Log.Eventlogs);
+
+            Application.Run(new MainForm());
+        }
+    }
+}
