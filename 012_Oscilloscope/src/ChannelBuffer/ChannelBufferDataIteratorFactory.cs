@@ -8,13 +8,13 @@ namespace Oscilloscope.ChannelBuffer
 		}
 
 		/// <summary>
-		/// Both Analog and AnalogUnsigned share the analog iterator. Any other signal type throws
+		/// Both AnalogSigned and AnalogUnsigned share the analog iterator. Any other signal type throws
 		/// ArgumentException.
 		/// </summary>
 		public static IChannelBufferDataIterator ChannelDataBufferIterator(SignalType signalType)
 		{
 			IChannelBufferDataIterator iterator;
-			if (signalType == SignalType.Analog || signalType == SignalType.AnalogUnsigned)
+			if (signalType == SignalType.AnalogSigned || signalType == SignalType.AnalogUnsigned)
 			{
 				iterator = new AnalogChannelBufferDataIterator();
 			}

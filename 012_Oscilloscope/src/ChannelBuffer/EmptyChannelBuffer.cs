@@ -1,4 +1,3 @@
-using Oscilloscope.Logger;
 
 namespace Oscilloscope.ChannelBuffer
 {

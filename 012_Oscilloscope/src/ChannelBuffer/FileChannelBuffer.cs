@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Oscilloscope.Util;
-using Oscilloscope.Logger;
 
 namespace Oscilloscope.ChannelBuffer
 {

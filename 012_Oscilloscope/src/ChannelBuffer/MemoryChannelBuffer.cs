@@ -1,5 +1,4 @@
 using System;
-using Oscilloscope.Logger;
 using Oscilloscope.Util;
 
 namespace Oscilloscope.ChannelBuffer

@@ -1,5 +1,4 @@
 using System.Drawing;
-using Oscilloscope.Logger;
 
 namespace Oscilloscope.ChannelBuffer
 {
