@@ -1,4 +1,7 @@
+using Oscilloscope.Channel;
 using Oscilloscope.ChannelBuffer;
+using Oscilloscope.Curve;
+using Oscilloscope.Screen;
 using Xunit;
 
 namespace Tests.Oscilloscope
@@ -38,6 +41,38 @@ namespace Tests.Oscilloscope
             double first = 0;
             Assert.Equal(1, buffer.GetData(0, buffer.GetTotalTime(), data, 0, ref first));
             Assert.Equal(65535, data[0].Data);
+        }
+    
+        [Fact]
+        public void CurveGeneratorDrawsTheSamplesOfAnAnalogChannel()
+        {
+            using (var screen = new OscilloscopeScreen())
+            {
+                IChannelBuffer buffer = ChannelBufferFactory.MemoryChannelBuffer(100, 1.0, SignalType.AnalogSigned);
+                for (short i = 0; i < 50; i++)
+                {
+                    buffer.AddSampleData((short)(i % 10));
+                }
+                screen.SetChannelBuffer(1, buffer);
+                IChannel channel = ChannelFactory.GetChannel(1, screen);
+                channel.SetCanvasSize(200, 160);
+                channel.SetTimePerCellGrade(10);  // 0.1 s a cell: the canvas shows the buffer's whole second
+                channel.SetValuePerCellGrade(1);  // 2.5 a cell: values 0..9 stay on the canvas
+                channel.SetTimeSpan(0, buffer.GetTotalTime());
+
+                var data = new ChannelBufferData[128];
+                double first = 0;
+                int count = buffer.GetData(0, buffer.GetTotalTime(), data, 0, ref first);
+                ICurveGenerator generator = CurveGeneratorFactory.CurveGenerator(channel);
+                Assert.IsType<AnalogCurveGenerator>(generator);
+                generator.PrepareCurve(data, count, first);
+                Curve[] curves = generator.GetCurves();
+                Assert.NotEmpty(curves);
+                Assert.Equal(1, curves[0].CurveSegmentCount);
+                Assert.Equal(50, curves[0].CurveSegments[0].PointCount);
+                // the newest sample stands at the end of the buffer's time, so 50 of 100 samples start mid-canvas
+                Assert.Equal(102f, curves[0].CurvePoints[0].X, 3);
+            }
         }
     }
 }
