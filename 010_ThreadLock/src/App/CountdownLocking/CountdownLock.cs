@@ -14,8 +14,7 @@ namespace App.CountdownLocking
             get { return _addSleepTime; }
         }
         /// <summary>
-        /// Returns _lockCount, which Lock and Unlock never change, so it stays 0 and IsLocked stays
-        /// false.
+        /// Returns the lock count (the holders), not a thread id, despite the name.
         /// </summary>
         public int _currentThread => _lockCount;
         public int GetOwnerThreadId() { return _ownerThreadId; }
@@ -60,6 +59,7 @@ namespace App.CountdownLocking
             try
             {
                 _ownerThreadId = Thread.CurrentThread.ManagedThreadId;
+                Interlocked.Increment(ref _lockCount);
 
                 // A waiter is added only once the count has fallen to 0; AddCount then throws on a
                 // set event, and the catch below swallows it.
@@ -84,6 +84,8 @@ namespace App.CountdownLocking
             try
             {
                 _ownerThreadId = Thread.CurrentThread.ManagedThreadId;
+                // The last holder's Unlock brings the count to 0 and clears IsLocked.
+                Interlocked.Decrement(ref _lockCount);
                 // Signal is skipped at zero, because signalling past zero throws.
                 bool isDisposed = _countdownEvent.CurrentCount <= 0;
                 if (isDisposed) { }

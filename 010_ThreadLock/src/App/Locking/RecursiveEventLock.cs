@@ -159,22 +159,22 @@ namespace App.Locking
             {
                 return;
             }
-            // The first caller (count 0 to 1) proceeds without waiting and without being recorded
-            // as owner.
+            // The first caller (count 0 to 1) proceeds without waiting.
             bool flag = Interlocked.Increment(ref _lockCount) == 1;
             if (!flag)
             {
-                // The event starts unsignalled, so a later caller blocks until an Unlock sets it;
-                // only threads that waited are recorded as owner.
+                // The event starts unsignalled, so a later caller blocks until an Unlock sets it.
                 _resetEvent.WaitOne();
-                _ownerThreadId = managedThreadId;
             }
+            _ownerThreadId = managedThreadId;
         }
 
         public void Unlock()
         {
             // Set is called only while the count stays above zero after decrementing, so a waiter
-            // is released only when one may be queued.
+            // is released only when one may be queued. The owner is forgotten first, so the
+            // releasing thread must wait like any other on its next Lock.
+            _ownerThreadId = 0;
             bool flag = Interlocked.Decrement(ref _lockCount) == 0;
             if (!flag)
             {
