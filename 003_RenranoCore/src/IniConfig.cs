@@ -16,7 +16,11 @@ namespace Renrano.Core
         /// <summary>
         /// EN = 0, CN = 1, TW = 2 by position.
         /// </summary>
-        EN, CN,TW
+        EN, CN,TW,
+        en,
+        英文,
+        Chinese,
+        English,
     }
 
 

@@ -10,7 +10,7 @@ using System.Net.Sockets;
 
 public class VersionTracker
 {
-    public static string UrlFtp = "ftp://203.0.113.10/D:/AutoUpdateDir";
+    public static string UrlFtp = Renrano.DuiHelpers.DuiHelperSetting.GetSystemSetting("UrlFtp") ?? "ftp://203.0.113.10/D:/AutoUpdateDir";
     private string ftpUrl;
     private string localDbPath;
     // 构造函数初始化

@@ -271,6 +271,18 @@ namespace Renrano.Core.Base
         /// <summary>
         /// 属性信息特性
         /// </summary>
+        /// <param name="max">最大值</param>
+        public UIHelpAttribute(string group, string lang, float max)
+        {
+            this.group = group;
+            this.GroupName = group;
+            this.lang = lang;
+            this.Title = lang;
+            this.Max = max;
+        }
+        /// <summary>
+        /// 属性信息特性
+        /// </summary>
         public UIHelpAttribute(string group, string lang, CtrlType ctrlType)
         {
             this.ctrlType = ctrlType;

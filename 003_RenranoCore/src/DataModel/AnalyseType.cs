@@ -22,7 +22,16 @@ namespace Renrano.Core.DataModel
         ComboBox,
         Button,
         Textbox,
-        DateTimePicker
+        DateTimePicker,
+        NumberLabel,
+        LabelUpToDown,
+        TxtTitleDataStatus,
+        TXT,
+        TextBox,
+        RadioButton,
+        Dropdown,
+        硬件,
+        文件夹,
     }
 
     /// <summary>
@@ -31,7 +40,9 @@ namespace Renrano.Core.DataModel
     public enum CtrlLength
     {
         Default,
-        Custom
+        Custom,
+        Auto,
+        普通,
     }
 
     public enum SelecteDateMode
@@ -41,7 +52,13 @@ namespace Renrano.Core.DataModel
         MonthedAvg,
         DateAvg,
         SingleDay,
-        HourAvg
+        HourAvg,
+        Chart_By_Date,
+        Six_Months,
+        Three_Months,
+        One_Moth,
+        One_Year,
+        Chart_By_DateRanagage,
     }
 
     /// <summary>
@@ -56,5 +73,7 @@ namespace Renrano.Core.DataModel
         N2207,//氮氧
         N2208,//三气模块
         NDebug,//调试模块
+        ExportRun,
+        Peak,
     }
 }

@@ -10,6 +10,10 @@ namespace Renrano.Core.DataModel
         已发送,
         已成功,
         已超时,
-        发送失败
+        发送失败,
+        Succeed,
+        Error,
+        Success,
+        Fail,
     }
 }

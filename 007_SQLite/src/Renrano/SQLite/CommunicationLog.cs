@@ -1,5 +1,5 @@
 using Renrano.Core.Interface;
-using Renrano.Core.Service;
+using Renrano.Core;
 using Renrano.DuiHelpers;
 using System;
 using System.Collections.Generic;
@@ -120,6 +120,7 @@ namespace Renrano.SQLite
             IsInited = true;
         }
         public List<string> ColumnNames { get; set; }
+        public List<string> lst { get; set; } = new List<string>();
         public Action<string> ActionShowLog { get ; set ; }
 
         /// <summary>
@@ -150,7 +151,7 @@ namespace Renrano.SQLite
 
         private void backupDataBase()
         {
-            var Dirbk = Path.Combine(ServiceConfig.ProgramDir , "Backup"); 
+            var Dirbk = Path.Combine(Service.ProgramDir , "Backup"); 
             if (!Directory.Exists(Dirbk))
                 Directory.CreateDirectory(Dirbk);
             // The destination is given as a connection-string fragment ("Data Source =" + folder)

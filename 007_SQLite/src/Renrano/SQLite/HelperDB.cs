@@ -18,6 +18,7 @@ namespace Renrano.SQLite
                 if (_HelperSQL == null)
                 {
                     _HelperSQL = new HelperSQL(dppath);
+                    InitModel();
                     InitUser();
                 }
                 return _HelperSQL;

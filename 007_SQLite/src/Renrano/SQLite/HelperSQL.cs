@@ -52,6 +52,7 @@ namespace Renrano.SQLite
                     String insValueBracket = "";
                     String upValueBracket = "";
                     int notSQLFieldCount = 0;
+                    String createfield = "";
 
                     for (int j = 0; j < propertyCount; j++)
                     {
@@ -73,6 +74,7 @@ namespace Renrano.SQLite
                         {
 
                             selfield += p.Name + ",";
+                            createfield += p.Name + " " + SqlType(p.PropertyType) + (p.Name.Equals(PrimaryKey, StringComparison.OrdinalIgnoreCase) ? " PRIMARY KEY" : "") + ",";
                             selsql += p.Name + ",";
                             if (p.Name.Equals(PrimaryKey, StringComparison.OrdinalIgnoreCase))
                             {
@@ -98,12 +100,24 @@ namespace Renrano.SQLite
                     DicSQL[TableName + "_I"] = InsSqlformat;
                     DicSQL[TableName + "_Count"] = selconts;
                     DicSQL[TableName + "_S"] = "select " + selsql + " from {0} where {1} ";
+                    SQLite.ExecuteNonQuery("create table if not exists " + TableName + " (" + createfield.TrimEnd(',') + ");");
                 }
             }
             catch (Exception xe)
             {
                 DuiHelperLog.WriteErrorLog(xe, LogType.NoUI);
             }
+        }
+        /// <summary>
+        /// Column type of a model property in the table made by InitModel.
+        /// </summary>
+        static String SqlType(Type t)
+        {
+            if (t == typeof(Int32) || t == typeof(Int64) || t == typeof(Boolean) || t.IsEnum) return "INTEGER";
+            if (t == typeof(Single) || t == typeof(Double) || t == typeof(Decimal)) return "REAL";
+            if (t == typeof(DateTime)) return "DATETIME";
+            if (t == typeof(Byte[])) return "BLOB";
+            return "TEXT";
         }
         public PropertyInfo[] GetModelPropertyInfo(string tablename)
         {

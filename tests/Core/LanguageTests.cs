@@ -1,0 +1,30 @@
+using Renrano.Core;
+using Xunit;
+
+namespace Tests.Core
+{
+    [Collection("Core")]
+    public class LanguageTests
+    {
+        [Fact]
+        public void LookupFollowsTheChosenLanguage()
+        {
+            PubLangSer.Init("EN");
+            Assert.Equal("Save", PubLangSer.Lang(Langs.Save));
+            Assert.Equal("English", PubLangSer.Lang(Langs.输出文件语言));
+
+            PubLangSer.InitShinebus("CN");
+            Assert.Equal("CN", PubLangSer.Language);
+            Assert.Equal("保存", PubLangSer.Lang(Langs.Save));
+            Assert.Equal("保存", PubLangSer.Lang((int)Langs.Save));
+        }
+
+        [Fact]
+        public void KeyWithoutTextFallsBackToItsName()
+        {
+            PubLangSer.Init("EN");
+            Assert.Equal("PipeCleanTime", PubLangSer.Lang(Langs.PipeCleanTime));
+            Assert.Equal("GroPldMsg_98", PubLangSer.Lang("GroPldMsg_98"));
+        }
+    }
+}
