@@ -1,0 +1,56 @@
+/*
+ * Stand-in for the three kernel32 functions FormWelbetor imports to load the WDF file-access
+ * library (LoadLibrary, GetProcAddress, FreeLibrary), which don't exist on Linux. They hand on to
+ * the C library's dynamic loader (dlopen, dlsym, dlclose). SampleNet.exe.config maps "kernel32" onto
+ * this library for the SampleNet assembly only; SampleNet.csproj builds it with the machine's C
+ * compiler, so it matches the CPU (x86-64 or Arm64).
+ */
+#include <dlfcn.h>
+#include <stdint.h>
+#include <stdlib.h>
+
+/* lpFileName is UTF-16 (CharSet.Unicode); dlopen takes UTF-8. */
+void *LoadLibrary(const uint16_t *lpFileName)
+{
+    size_t len = 0;
+    while (lpFileName[len] != 0)
+        len++;
+    char *path = malloc(len * 4 + 1);
+    size_t o = 0;
+    for (size_t i = 0; i < len; i++) {
+        uint32_t c = lpFileName[i];
+        if (c >= 0xD800 && c < 0xDC00 && i + 1 < len) {
+            c = 0x10000 + ((c - 0xD800) << 10) + (lpFileName[i + 1] - 0xDC00);
+            i++;
+        }
+        if (c < 0x80) {
+            path[o++] = (char)c;
+        } else if (c < 0x800) {
+            path[o++] = (char)(0xC0 | (c >> 6));
+            path[o++] = (char)(0x80 | (c & 0x3F));
+        } else if (c < 0x10000) {
+            path[o++] = (char)(0xE0 | (c >> 12));
+            path[o++] = (char)(0x80 | ((c >> 6) & 0x3F));
+            path[o++] = (char)(0x80 | (c & 0x3F));
+        } else {
+            path[o++] = (char)(0xF0 | (c >> 18));
+            path[o++] = (char)(0x80 | ((c >> 12) & 0x3F));
+            path[o++] = (char)(0x80 | ((c >> 6) & 0x3F));
+            path[o++] = (char)(0x80 | (c & 0x3F));
+        }
+    }
+    path[o] = 0;
+    void *module = dlopen(path, RTLD_NOW | RTLD_LOCAL);
+    free(path);
+    return module;
+}
+
+void *GetProcAddress(void *hModule, const char *lpProcName)
+{
+    return hModule == NULL ? NULL : dlsym(hModule, lpProcName);
+}
+
+int FreeLibrary(void *hModule)
+{
+    return hModule != NULL && dlclose(hModule) == 0;
+}

@@ -1,0 +1,82 @@
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Tests.SampleNet
+{
+    public class SampleNetJobTests : IClassFixture<SampleNetFixture>
+    {
+        private readonly SampleNetFixture fixture;
+
+        public SampleNetJobTests(SampleNetFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void OpenDrawsTrace0OfTheWaveformFile()
+        {
+            // A triangle 0 → 100 → 0 V over 101 points, 0.5 V a count.
+            int[] counts = Enumerable.Range(0, 101).Select(i => 2 * (50 - System.Math.Abs(i - 50)) * 2).ToArray();
+            string file = Path.Combine(fixture.Root, "open.WDF");
+            File.WriteAllText(file, "%WDF DLM5000 test\nTRACES 1\nTRACE CH1 0.5 0 101\n" + string.Join("\n", counts) + "\n");
+            string png = Path.Combine(fixture.Root, "open.png");
+
+            fixture.Run("open", file, png);
+
+            using (var bmp = new Bitmap(png))
+            {
+                // Max (100 V) maps to the top, min (0 V, as GetMinMaxData starts at 0) to the bottom of
+                // the picture box, the 100 points across its width.
+                foreach (int i in new[] { 10, 50, 80 })
+                {
+                    int x = i * bmp.Width / 100;
+                    int y = (int)(bmp.Height - counts[i] * 0.5 * bmp.Height / 100);
+                    Assert.Contains(Enumerable.Range(-2, 5), d => IsWave(bmp, x, y + d));
+                }
+                Assert.False(IsWave(bmp, bmp.Width / 2, bmp.Height * 3 / 4));
+            }
+        }
+
+        [Fact]
+        public void CaptureFetchesTheSavedFileAndFindsTheDip()
+        {
+            string output = fixture.Run("capture", SampleNetFixture.CommandPort.ToString());
+
+            Assert.Contains("有效值范围: 109.9", output);
+            Assert.Contains("低电压跌落: 检测到", output);
+            Assert.Empty(Directory.GetFiles(Path.Combine(fixture.FtpRoot, "Flash_Mem")));
+        }
+
+        [Fact]
+        public void PlotterShowsTheVoltageWaveform()
+        {
+            string png = Path.Combine(fixture.Root, "plot.png");
+
+            string output = fixture.Run("plot", png);
+
+            Assert.Contains("Voltage Waveform", output);
+            using (var bmp = new Bitmap(png))
+            {
+                // ScottPlot's first line colour (#1F77B4) is drawn somewhere in the data area.
+                bool line = false;
+                for (int x = 0; x < bmp.Width && !line; x += 2)
+                    for (int y = 0; y < bmp.Height && !line; y++)
+                    {
+                        Color c = bmp.GetPixel(x, y);
+                        line = c.B > 150 && c.R < 80 && c.G > 90 && c.G < 150;
+                    }
+                Assert.True(line);
+            }
+        }
+
+        private static bool IsWave(Bitmap bmp, int x, int y)
+        {
+            if (x < 0 || y < 0 || x >= bmp.Width || y >= bmp.Height)
+                return false;
+            Color c = bmp.GetPixel(x, y);
+            return c.R > 128 && c.G > 128 && c.B < 100;
+        }
+    }
+}
