@@ -8,7 +8,7 @@ internal static class FrmUpdaterHelpers
     /// Adds one read-only, fill-width text column per public property of LogEntry, bound by
     /// property name. The same grid is returned.
     /// </summary>
-    public static DataGridView GenerateColumnsForLogEntry(DataGridView dataGridView)
+    public static DataGridView GenerateColumnsForLogEntry(this DataGridView dataGridView)
     {
         Type type = typeof(LogEntry);
         var properties = type.GetProperties();

@@ -80,7 +80,7 @@ namespace Selvatec
                 textBoxSampleFrequency.Text = "0";
             }
 
-            var signalTypeArray = Enum.GetNames(typeof(ENUM_IOP_SIG_TYPE));
+            var signalTypeArray = Enum.GetNames(typeof(CurveDataType));
             this.comboBoxCH1Type.Items.AddRange(signalTypeArray);
             this.comboBoxCH2Type.Items.AddRange(signalTypeArray);
             this.comboBoxCH3Type.Items.AddRange(signalTypeArray);
@@ -108,7 +108,7 @@ namespace Selvatec
                 }
                 // If the enum has no name for ch.SignalType, GetName returns null and the combo
                 // keeps no selection, which makes SetChannelInfo fail later.
-                comboTypbox.SelectedItem = Enum.GetName(typeof(ENUM_IOP_SIG_TYPE), ch.SignalType);
+                comboTypbox.SelectedItem = Enum.GetName(typeof(CurveDataType), ch.SignalType);
             }
             cbxDataSave.Checked = SystemSetting.isSaveDataToFile;
             tbxMaxPointCount.Text = SystemSetting.maxPointCountOfFile.ToString();
@@ -170,7 +170,7 @@ namespace Selvatec
 
                     // If a type combo has no selection, SelectedItem is null and Enum.Parse
                     // throws; the catch below reports that as an address error.
-                    ch.SignalType = (ENUM_IOP_SIG_TYPE)Enum.Parse(typeof(ENUM_IOP_SIG_TYPE), (string)(comboTypbox.SelectedItem));
+                    ch.SignalType = (CurveDataType)Enum.Parse(typeof(CurveDataType), (string)(comboTypbox.SelectedItem));
                     int address;
                     // AllowHexSpecifier reads the text as hex with no "0x" prefix, so "00FF" gives
                     // 255 and "0x00FF" fails. Text that is empty or not hex shows the per-channel

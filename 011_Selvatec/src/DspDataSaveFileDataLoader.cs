@@ -55,7 +55,7 @@ namespace Selvatec
                         signal.Address = Int32.Parse(signalM[0], System.Globalization.NumberStyles.HexNumber);
                         // The type name is matched without regard to case. A missing '#' makes
                         // signalM[1] throw, and the method then returns null.
-                        signal.Type = (Selvatec.SignalValueType)Enum.Parse(typeof(Selvatec.SignalValueType), signalM[1], true);
+                        signal.Type = (Selvatec.CurveDataType)Enum.Parse(typeof(Selvatec.CurveDataType), signalM[1], true);
                         fileStruct.Signals.Add(signal);
                     }
                 }
@@ -177,7 +177,7 @@ namespace Selvatec
                             // ChSN is the signal index plus one. ChSN - 1 picks the header entry,
                             // and ChSN itself is the data column, because column 0 is the leading
                             // column.
-                            if (fileStruct.Signals[bufferFile.ChSN - 1].Type == SignalValueType.SignedAnalog)
+                            if (fileStruct.Signals[bufferFile.ChSN - 1].Type == CurveDataType.SignedAnalog)
                             {
                                 // Parsing as Int16 and casting keeps the two's-complement bits, so
                                 // "-1" is stored as 0xFFFF and a value below -32768 throws a

@@ -203,17 +203,17 @@ namespace Selvatec
                 }
 
                 SignalType sigType;
-                if (SystemSetting.Channels[i].SignalType == ChannelSignalType.SignedAnalog)
+                if (SystemSetting.Channels[i].SignalType == CurveDataType.SignedAnalog)
                 {
-                    sigType = SignalType.SignedAnalog;
+                    sigType = SignalType.AnalogSigned;
                 }
-                else if (SystemSetting.Channels[i].SignalType == ChannelSignalType.UnsignedAnalog)
+                else if (SystemSetting.Channels[i].SignalType == CurveDataType.UnsignedAnalog)
                 {
-                    sigType = SignalType.UnsignedAnalog;
+                    sigType = SignalType.AnalogUnsigned;
                 }
-                else if (SystemSetting.Channels[i].SignalType == ChannelSignalType.MultipleDigital)
+                else if (SystemSetting.Channels[i].SignalType == CurveDataType.MultipleDigital)
                 {
-                    sigType = SignalType.MultipleDigitalTTL;
+                    sigType = SignalType.DigitalMultiple;
                 }
                 else
                 {
@@ -690,7 +690,7 @@ namespace Selvatec
                     else
                     {
                         string val;
-                        if (SystemSetting.Channels[chMemoryBufs[i - 1].ChSN].SignalType == ChannelSignalType.SignedAnalog)
+                        if (SystemSetting.Channels[chMemoryBufs[i - 1].ChSN].SignalType == CurveDataType.SignedAnalog)
                         {
                             val = framedata[i].ToString();
                         }

@@ -5,9 +5,9 @@ using System.Drawing;
 // log4net related namespaces
 using log4net;
 using log4net.Config;
-using Selvatec.Oscilloscope.Channel;
-using Selvatec.Oscilloscope.Util;
-using Selvatec.Oscilloscope.Adjust;
+using Oscilloscope.Channel;
+using Oscilloscope.Util;
+using Oscilloscope.Adjust;
 
 namespace Selvatec.VirtualOscilloscope
 {
@@ -152,7 +152,7 @@ namespace Selvatec.VirtualOscilloscope
 			this.BtnColor.BackColor = color;
 
 			if (fromUI) {
-				NotifyPropertyChanged(ChannelProperty.LineColor, color);
+				NotifyPropertyChanged(ChannelProperty.ChannelLineColor, color);
 			}
 		}
 
@@ -166,7 +166,7 @@ namespace Selvatec.VirtualOscilloscope
 			this.lineWidth = lineWidth;
 
 			if (fromUI) {
-				NotifyPropertyChanged(ChannelProperty.LineWidth, lineWidth);
+				NotifyPropertyChanged(ChannelProperty.ChannelLineWidth, lineWidth);
 			} else {
 				// A width passed in from the model selects the matching combo item instead of
 				// notifying the owner.
@@ -195,7 +195,7 @@ namespace Selvatec.VirtualOscilloscope
 			LblValuePerCell.Text = ValuePerCellAdjustGrade.Instance.GetDisplayStrOfGrade(valuePerCellGrade);
 
 			if (fromUI) {
-				NotifyPropertyChanged(ChannelProperty.ValuePerCellGrade, valuePerCellGrade);
+				NotifyPropertyChanged(ChannelProperty.ChannelValuePerCell, valuePerCellGrade);
 			} else {
 				// Setting TrackBar.Value from code does not raise Scroll, so values from the model
 				// are not reported back as user changes.
@@ -214,7 +214,7 @@ namespace Selvatec.VirtualOscilloscope
 			labelBitMask.Text = bitMask.ToString("X4");
 
 			if (fromUI) {
-				NotifyPropertyChanged(ChannelProperty.BitMask, bitMask);
+				NotifyPropertyChanged(ChannelProperty.ChannelBitMask, bitMask);
 			}
 		}
 

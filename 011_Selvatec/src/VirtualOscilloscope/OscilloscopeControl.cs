@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Oscilloscope.Adjust;
 using Oscilloscope.Channel;
 using Oscilloscope.ChannelBuffer;
-using Oscilloscope.Helper;
 using Oscilloscope.Screen;
 
 namespace Selvatec.VirtualOscilloscope
@@ -210,15 +209,15 @@ namespace Selvatec.VirtualOscilloscope
             }
             else if (cbxCursorX.SelectedIndex == 1)
             {
-                return CursorMoveMode.X1;
+                return CursorMoveMode._1;
             }
             else if (cbxCursorX.SelectedIndex == 2)
             {
-                return CursorMoveMode.X2;
+                return CursorMoveMode._2;
             }
             else
             {
-                return CursorMoveMode.X1X2;
+                return CursorMoveMode.Both;
             }
         }
 
@@ -233,15 +232,15 @@ namespace Selvatec.VirtualOscilloscope
             }
             else if (cbxCursorY.SelectedIndex == 1)
             {
-                return CursorMoveMode.Y1;
+                return CursorMoveMode._1;
             }
             else if (cbxCursorY.SelectedIndex == 2)
             {
-                return CursorMoveMode.Y2;
+                return CursorMoveMode._2;
             }
             else
             {
-                return CursorMoveMode.Y1Y2;
+                return CursorMoveMode.Both;
             }
         }
 
@@ -317,19 +316,19 @@ namespace Selvatec.VirtualOscilloscope
         {
             switch (e.ChangedProperty)
             {
-                case ChannelProperty.LineColor:   //更换颜色
+                case ChannelProperty.ChannelLineColor:   //更换颜色
                     oscilloscopeScreen.SetChannelColor(channelSN, (Color)e.NewValue);
                     break;
-                case ChannelProperty.LineWidth:     //改线条宽度
+                case ChannelProperty.ChannelLineWidth:     //改线条宽度
                     oscilloscopeScreen.SetChannelLineWidth(channelSN, (float)e.NewValue);
                     break;
-                case ChannelProperty.ValuePerCellGrade:   //改纵轴调整因子
+                case ChannelProperty.ChannelValuePerCell:   //改纵轴调整因子
                     oscilloscopeScreen.SetChannelValuePerCellGrade(channelSN, (int)e.NewValue); 
                     break;
-                case ChannelProperty.VerPos:
+                case ChannelProperty.ChannelVerPos:
                     //设置每个通道纵轴的偏移值，实际并未在该类中实现
                     break;
-                case ChannelProperty.BitMask:  //位显示掩码
+                case ChannelProperty.ChannelBitMask:  //位显示掩码
                     oscilloscopeScreen.SetChannelBitMask(channelSN, (UInt16)e.NewValue);  
                     break;
             }
@@ -340,13 +339,13 @@ namespace Selvatec.VirtualOscilloscope
         {
             switch (e.ChangedProperty)
             {
-                case ChannelProperty.LineColor:
+                case ChannelProperty.ChannelLineColor:
                    break;
-                case ChannelProperty.LineWidth:
+                case ChannelProperty.ChannelLineWidth:
                     break;
-                case ChannelProperty.ValuePerCellGrade:
+                case ChannelProperty.ChannelValuePerCell:
                     break;
-                case ChannelProperty.VerPos:    
+                case ChannelProperty.ChannelVerPos:    
                     foreach (Control contrl in flowLayoutPanel.Controls)  //找到channelcontrol通道位置
                     {
                         ChannelControl chCtrl = (ChannelControl)contrl;

@@ -142,7 +142,7 @@ namespace Renrano.Component.Cls
                     // The homography is computed into a local Mat and not used in the result; the
                     // return value depends only on the match count.
                     if (srcPoints2d.Count > 0 && toPoints2d.Count > 0)
-                        Cv2.FindHomography(srcPoints2d, toPoints2d, HomographyMethods.RANSAC, 3, pic, 2000, 0.995);
+                        Cv2.FindHomography(srcPoints2d, toPoints2d, HomographyMethods.Ransac, 3, pic, 2000, 0.995);
                     return true;
                 }
             }

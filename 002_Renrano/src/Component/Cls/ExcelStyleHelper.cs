@@ -15,6 +15,9 @@ using NPOI.HSSF.Util;
 using NPOI.SS.Formula.Functions;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
+using DataTable = System.Data.DataTable;
+using Cell = DocumentFormat.OpenXml.Spreadsheet.Cell;
+using IndexedColors = NPOI.SS.UserModel.IndexedColors;
 
 namespace Renrano.Component.Cls
 {

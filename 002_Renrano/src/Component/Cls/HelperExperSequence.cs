@@ -1,7 +1,6 @@
 using Renrano.Core;
 using Renrano.Core.DataModel;
-using Renrano.Core.DataModel.GraphModel;
-using Renrano.SQLite.HelperDB;
+using static Renrano.SQLite.HelperDB;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -358,7 +358,7 @@ namespace Renrano.Component.UC
                 if (SelSequenceConfigList == null)
                 {
                     SelSequenceConfigList = new SequenceConfigList();
-                    SelSequenceConfigList.Id = int.Parse(DateTime.Now.Ticks.ToString());
+                    SelSequenceConfigList.Id = (int)(DateTime.Now.Ticks % int.MaxValue);
                 }
                 FrmNewSequenceConfig newSequenceConfig = new FrmNewSequenceConfig(SelSequenceConfigList.Id, SelSequenceConfigList.Name);
                 if (newSequenceConfig.ShowDialog() == DialogResult.OK)

@@ -30,7 +30,7 @@ namespace Renrano.Component.UploadData
         public SendByteModle CurrentSendByteModle = new SendByteModle();
         public RecN7000UPloadData recN7000UPloadData = new RecN7000UPloadData();
         public HJ212Param SendParamenters = new HJ212Param();
-        Renrano.Core.Interface.IApplication application = Renrano.DuiHelpers.IOC.Default.GetInstance<Renrano.Core.Interface.IApplication>();
+        Renrano.Core.Interface.IApplication application = Renrano.Core.IOC.Default.GetInstance<Renrano.Core.Interface.IApplication>();
 
         List<byte> sendbytes = new List<byte>();
         string SendStr = string.Empty;

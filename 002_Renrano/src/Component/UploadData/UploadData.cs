@@ -1,7 +1,5 @@
-using Renrano.Core.DataModel.Attribute;
 using System;
 using Renrano.Core.DataModel;
-using Renrano.Core.DataModel.Enumeration;
 
 namespace Renrano.Component.UploadData
 {

@@ -13,7 +13,7 @@ namespace Renrano.ForWinform
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new MainForm());
+            Application.Run(new FrmUpdater());
         }
 
 

@@ -1,5 +1,4 @@
 using Renrano.Component.Cls;
-using Renrano.ForWinformShinebus;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -8,8 +8,8 @@ using System.Windows.Forms;
 namespace Renrano.ForWinform
 {
     /// <summary>
-    /// Writes each raw frame as hex text to _filePath on a background task, so that serial handlers
-    /// do not block on file I/O.
+    /// Writes each raw frame as hex text to _filePath, and shows it in the box, on a background
+    /// task, so that serial handlers do not block on file I/O.
     /// </summary>
     public class UcMessageDisplayControl : UserControl
     {
@@ -52,6 +52,7 @@ namespace Renrano.ForWinform
                         string logMessage = $"{DateTime.Now:yyyy-MM-dd HH:mm:ss:ffff} Data:{strDir} {message}\n";
 
                         File.AppendAllText(_filePath, logMessage);
+                        _syncContext?.Post(_ => richTextBoxMessages.AppendText(logMessage), null);
                     }
 
                     await Task.Delay(100); // 模拟处理间隔，防止事件过度使用

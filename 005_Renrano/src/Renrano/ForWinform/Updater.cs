@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Renrano.ForWinformShinebus;
 using static ShineBus.SerialPortHelper.CRCHelper;
 
 namespace Renrano.ForWinform
@@ -42,6 +41,8 @@ namespace Renrano.ForWinform
         public string fileName = string.Empty;
         public string portName = string.Empty;
         public int baudRate = 9600;
+        public Action Action;
+        public bool isSendInitial = true;
 
         private readonly FrmUpdater form;
         private bool IsBusy;
@@ -104,7 +105,9 @@ namespace Renrano.ForWinform
             {
                 int responseLength = serialPort.BytesToRead;
                 byte[] responseBuffer = new byte[responseLength];
-                serialPort.Read(responseBuffer, 0, responseLength);
+                // Mono's Read waits for data even for a count of 0 (.NET returns at once), so an
+                // empty buffer is not read.
+                if (responseLength > 0) serialPort.Read(responseBuffer, 0, responseLength);
 
                 if (responseBuffer.Length != 0)
                 {

@@ -15,7 +15,7 @@ namespace Renrano.ForWinform
     /// Form for choosing a port, baud rate and HEX/BIN file and running one update at a time with a
     /// timestamped log.
     /// </summary>
-    public class FrmUpdater : Form, IAddLogHelper
+    public partial class FrmUpdater : Form, IAddLogHelper
     {
         private Updater updater;
         private CancellationTokenSource cancellationTokenSource;
@@ -68,11 +68,13 @@ namespace Renrano.ForWinform
             // refreshing.
             dataGridViewLogs.DataSource = logEntries;
             this.comboBoxBaudRate.Items.AddRange(new string[] { "9600", "19200", "38400", "57600", "115200" });
-            // The baud rate handler is already attached, so this default is saved as 38400 every
-            // time the form is constructed.
+            // The saved baud rate is restored when it is one of these; else the default 38400 is
+            // chosen, and saved, as the handler is already attached.
+            if (settings.BaudRate != null && this.comboBoxBaudRate.Items.Contains(settings.BaudRate)) this.comboBoxBaudRate.SelectedItem = settings.BaudRate; else
             this.comboBoxBaudRate.SelectedIndex = 2; // 默认选择38400
                                               // 创建一个和本窗体的updater  
             this.updater = new Updater(this);
+            InitialMessageDisplay();
         }
 
         /// <summary>
@@ -187,7 +189,7 @@ namespace Renrano.ForWinform
                 };
                 // The task is stored before awaiting so that a second click while it runs takes
                 // the cancel branch below.
-                this.upgradeTask = updater.ShinebusUpdaterUsageAsync(cancellationToken, updater.id_Send); // ShinebusUpdater
+                this.upgradeTask = updater.ShinebusUpdaterUsageAsync(cancellationToken); // ShinebusUpdater
                 try
                 {
                     await this.upgradeTask;

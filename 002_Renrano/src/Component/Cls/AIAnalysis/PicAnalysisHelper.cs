@@ -98,7 +98,7 @@ namespace Renrano.Component.Cls.AIAnalysis
                 var content = new StringContent(jsonBody, Encoding.UTF8, "application/json");
 
                 // 发送请求
-                HttpResponseMessage response = await httpClient.PostAsync($"https://open.feishu.cn/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records?ignore_consistency_check=true&user_id_type=open_id", content);
+                HttpResponseMessage response = await httpClient.PostAsync($"{FeishuAPIHelper.Host}/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records?ignore_consistency_check=true&user_id_type=open_id", content);
 
                 // 获取响应内容
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -152,7 +152,7 @@ namespace Renrano.Component.Cls.AIAnalysis
                 var content = new StringContent(jsonBody, Encoding.UTF8, "application/json");
 
                 // 发送请求
-                HttpResponseMessage response = await httpClient.PostAsync($"https://open.feishu.cn/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records?ignore_consistency_check=true&user_id_type=open_id", content);
+                HttpResponseMessage response = await httpClient.PostAsync($"{FeishuAPIHelper.Host}/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records?ignore_consistency_check=true&user_id_type=open_id", content);
 
                 // 获取响应内容
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -202,7 +202,7 @@ namespace Renrano.Component.Cls.AIAnalysis
                 var content = new StringContent(jsonBody, Encoding.UTF8, "application/json");
 
                 // 发送请求
-                HttpResponseMessage response = await httpClient.PostAsync($"https://open.feishu.cn/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records?ignore_consistency_check=true&user_id_type=open_id", content);
+                HttpResponseMessage response = await httpClient.PostAsync($"{FeishuAPIHelper.Host}/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records?ignore_consistency_check=true&user_id_type=open_id", content);
 
                 // 获取响应内容
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -228,7 +228,7 @@ namespace Renrano.Component.Cls.AIAnalysis
             // token.
             accessToken = await apiHelper.GetTenantAccessToken();
 
-            string url = "https://open.feishu.cn/open-apis/drive/v1/medias/upload_all";
+            string url = FeishuAPIHelper.Host + "/open-apis/drive/v1/medias/upload_all";
 
 
             // The upload is always named 1.PNG whatever the source file is, and the multipart
@@ -324,7 +324,7 @@ namespace Renrano.Component.Cls.AIAnalysis
             FeishuAPIHelper apiHelper = new FeishuAPIHelper();
             accessToken = await apiHelper.GetTenantAccessToken();
 
-            string url = "https://open.feishu.cn/open-apis/drive/v1/medias/upload_all";
+            string url = FeishuAPIHelper.Host + "/open-apis/drive/v1/medias/upload_all";
 
 
             string fileName = "1.PNG";
@@ -407,7 +407,7 @@ namespace Renrano.Component.Cls.AIAnalysis
             FeishuAPIHelper apiHelper = new FeishuAPIHelper();
             accessToken = await apiHelper.GetTenantAccessToken();
 
-            string url = "https://open.feishu.cn/open-apis/drive/v1/medias/upload_all";
+            string url = FeishuAPIHelper.Host + "/open-apis/drive/v1/medias/upload_all";
 
 
             // Uploads as bitable_file under the name 1.md, unlike the image uploads, which use
@@ -512,7 +512,7 @@ namespace Renrano.Component.Cls.AIAnalysis
 
                 // Only one page of at most 499 records is requested, and no page token is
                 // followed, so records beyond the first page are never read.
-                string url = $"https://open.feishu.cn/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records/search?page_size=499";
+                string url = $"{FeishuAPIHelper.Host}/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records/search?page_size=499";
 
                 HttpResponseMessage response = await httpClient.PostAsync(url, content);
                 string jsonString = await response.Content.ReadAsStringAsync();
@@ -579,7 +579,7 @@ namespace Renrano.Component.Cls.AIAnalysis
 
                 var content = new StringContent(jsonBody, Encoding.UTF8, "application/json");
 
-                string url = $"https://open.feishu.cn/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records/search?page_size=499";
+                string url = $"{FeishuAPIHelper.Host}/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records/search?page_size=499";
 
                 HttpResponseMessage response = await httpClient.PostAsync(url, content);
                 string jsonString = await response.Content.ReadAsStringAsync();
@@ -637,7 +637,7 @@ namespace Renrano.Component.Cls.AIAnalysis
 
                 var content = new StringContent(jsonBody, Encoding.UTF8, "application/json");
 
-                string url = $"https://open.feishu.cn/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records/search?page_size=499";
+                string url = $"{FeishuAPIHelper.Host}/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records/search?page_size=499";
 
                 HttpResponseMessage response = await httpClient.PostAsync(url, content);
                 string jsonString = await response.Content.ReadAsStringAsync();
@@ -692,7 +692,7 @@ namespace Renrano.Component.Cls.AIAnalysis
 
                 var content = new StringContent(jsonBody, Encoding.UTF8, "application/json");
 
-                string url = $"https://open.feishu.cn/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records/search?page_size=499";
+                string url = $"{FeishuAPIHelper.Host}/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records/search?page_size=499";
 
                 HttpResponseMessage response = await httpClient.PostAsync(url, content);
                 string jsonString = await response.Content.ReadAsStringAsync();
@@ -742,7 +742,7 @@ namespace Renrano.Component.Cls.AIAnalysis
 
                 var content = new StringContent(jsonBody, Encoding.UTF8, "application/json");
 
-                string url = $"https://open.feishu.cn/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records/search?page_size=499";
+                string url = $"{FeishuAPIHelper.Host}/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records/search?page_size=499";
 
                 HttpResponseMessage response = await httpClient.PostAsync(url, content);
                 string jsonString = await response.Content.ReadAsStringAsync();
@@ -788,7 +788,7 @@ namespace Renrano.Component.Cls.AIAnalysis
                       = new AuthenticationHeaderValue("Bearer", accessToken);
 
                 // 发送POST请求
-                HttpResponseMessage response = await httpClient.PostAsync($"https://open.feishu.cn/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records/batch_delete", requestBody);
+                HttpResponseMessage response = await httpClient.PostAsync($"{FeishuAPIHelper.Host}/open-apis/bitable/v1/apps/{baseID}/tables/{tablesID}/records/batch_delete", requestBody);
 
                 // 获取响应内容
                 string responseString = await response.Content.ReadAsStringAsync();

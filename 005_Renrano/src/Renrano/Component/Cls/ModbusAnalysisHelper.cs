@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using Renrano.Component.Cls;
-using ShineBus.SerialPortHelper;
 
 namespace Renrano.Component.Cls
 {

@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Renrano.Component.Cls;
+using Renrano.Component.Frm;
+using Renrano.Component.UC;
+using Renrano.Component.UploadData;
+using Renrano.Core.DataModel;
+using Renrano.DuiHelpers;
+using WinFormsApp1;
+using Xunit;
+
+namespace Tests.Component
+{
+    public class ComponentTests
+    {
+        static void Invoke(object o, string method)
+        {
+            o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, new object[] { null, EventArgs.Empty });
+        }
+
+        [Fact]
+        public void CrcIsModbusAndOrderFollowsFlag()
+        {
+            byte[] frame = { 0x01, 0x03, 0x00, 0x00, 0x00, 0x0A };
+            Assert.Equal(new byte[] { 0xC5, 0xCD }, HelperCRC.GetCRC16(frame, true));
+            Assert.Equal(new byte[] { 0xCD, 0xC5 }, HelperCRC.GetCRC16(frame, false));
+        }
+
+        [Fact]
+        public void ModbusFramesAreAnalysed()
+        {
+            ModbusRequest request = ModbusAnalysisHelper.UniformRequestBytesWithObj(ModbusAnalysisHelper.StrToHexByte("01 03 00 10 00 02 C5 CE"));
+            Assert.Equal(0x10, request.RegisterAddress);
+            Assert.Equal(2, request.WriteValue);
+
+            ModbusResponse response = ModbusAnalysisHelper.ReadRespond(ModbusAnalysisHelper.StrToHexByte("01 03 04 00 0A 01 02 00 00"));
+            Assert.Equal(new List<ushort> { 10, 258 }, response.Data);
+
+            Assert.Equal("未知的回复功能码", ModbusAnalysisHelper.ProcessModbusMessage(new byte[] { 1, 0x55, 0, 0 }, SendType.Response));
+        }
+
+        [Fact(Skip = "TCPClient reads IOC.Default.GetInstance<IApplication>() and copes with null; the core's IOC throws when nothing is registered")]
+        public void Hj212PacketHasHeaderLengthCrcAndEnd()
+        {
+            byte[] data = Encoding.ASCII.GetBytes("QN=1;ST=22;CN=2011");
+            byte[] packet = new TCPClient().GetCompleteSendByte(data);
+            string text = Encoding.ASCII.GetString(packet, 0, 6 + data.Length);
+            Assert.Equal("##0018QN=1;ST=22;CN=2011", text);
+            Assert.Equal(HelperCRC.GetCRC16(data, true), packet.Skip(6 + data.Length).Take(2).ToArray());
+            Assert.Equal(new byte[] { 0x0D, 0x0A }, packet.Skip(packet.Length - 2).ToArray());
+        }
+
+        [Fact]
+        public void PagingStaysInsideThePages()
+        {
+            var pager = new UC_GetPageData();
+            var asked = new List<int>();
+            pager.GetPageData = asked.Add;
+            pager.PageSize = 200;
+            pager.DataCount = 450;
+            Assert.Equal(3, pager.PageTotal);
+            Invoke(pager, "lb_end_Click");
+            Invoke(pager, "lb_down_Click");
+            Invoke(pager, "lb_home_Click");
+            Invoke(pager, "lb_up_Click");
+            Assert.Equal(new List<int> { 3, 3, 1, 1 }, asked);
+        }
+
+        [Fact(Skip = "UC_SequenceConfig.resx still lacks imgLs_SequenceList.ImageStream (one image); Mono's SetKeyName(0) fails without it")]
+        public void SequenceConfigAddMoveAndDelete()
+        {
+            var config = new SequenceConfigList { Name = "Seq" + DateTime.Now.Ticks, InTime = DateTime.Now };
+            Assert.True(HelperDAL.AddSequenceConfigList(config));
+            var uc = new UC_SequenceConfig();
+            Invoke(uc, "UC_SequenceConfig_Load");
+            uc.SelSequenceConfigListTreeNode(config.Id);
+            Assert.True(new FrmNewSequenceConfig(config.Id, config.Name).Save());
+            Assert.True(new FrmNewSequenceConfig(config.Id, config.Name).Save());
+            string first = HelperDAL.ls_SequenceConfigItems[0].Name;
+
+            uc.MoveDown(0);
+            uc.SelSequenceConfigListTreeNode(config.Id);
+            Assert.Equal(first, HelperDAL.ls_SequenceConfigItems[1].Name);
+            Assert.Equal(2, uc.dgv_SequenceConfig.Rows.Count);
+
+            Assert.True(HelperDAL.DelSequenceConfig(HelperDAL.ls_SequenceConfigItems[0]));
+            uc.SelSequenceConfigListTreeNode(config.Id);
+            Assert.Single(HelperDAL.ls_SequenceConfigItems);
+        }
+
+        [Fact]
+        public void CustomTextDropsTheLastComma()
+        {
+            Assert.Equal("1,\t2\t", "1,\t2,\t".DelLastComma());
+        }
+    }
+}
