@@ -31,7 +31,8 @@ namespace Renrano.Core
         }
 
         /// <summary>
-        /// The shared instance of the first class registered for T, made on first call.
+        /// The shared instance of the first class registered for T, made on first call; null (default)
+        /// when nothing is registered for T, as its callers (TCPClient, SafetyParamService) expect.
         /// </summary>
         public T GetInstance<T>()
         {
@@ -48,7 +49,7 @@ namespace Renrano.Core
                 if (instances.TryGetValue((typeof(T), key), out var existing))
                     return (T)existing;
                 if (!registrations.TryGetValue(typeof(T), out var list) || list.Count == 0)
-                    throw new InvalidOperationException("Type not registered: " + typeof(T).FullName);
+                    return default(T);
                 var instance = Activator.CreateInstance(list[0]);
                 instances[(typeof(T), key)] = instance;
                 return (T)instance;

@@ -19,7 +19,7 @@ namespace Renrano.DuiHelpers
         /// <summary>
         /// Hex text, e.g. "01 AB", "01-AB" or "01AB", to bytes; separators are skipped.
         /// </summary>
-        public static byte[] StrToHexByte(string hexString)
+        public static byte[] StrToHexByte(this string hexString)
         {
             string hex = Regex.Replace(hexString ?? "", "[^0-9A-Fa-f]", "");
             if (hex.Length % 2 != 0)

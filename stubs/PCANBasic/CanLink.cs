@@ -1,10 +1,10 @@
 // Stand-in link to a CAN adapter (shared by the PCAN-Basic and ZLG CAN stand-ins; the adapters and
 // their vendor drivers are not served by any registry). Frames go to and come from the CAN device
 // stand-in on this machine over one TCP connection to 127.0.0.1, port taken from the environment
-// variable CAN_DEVICE_PORT (default 17800). Wire format, both directions, one frame after another:
+// variable RENRANO_CAN_PORT (default 42200), the CAN device stand-in's own format, both directions:
 //
 //   id    uint32, little-endian (bit 31 unused; the 29-bit or 11-bit identifier)
-//   flags byte: bit 0 extended (29-bit) id, bit 1 CAN FD frame, bit 2 bit-rate switch, bit 3 remote (RTR)
+//   flags byte: bit 0 extended (29-bit) id, bit 1 remote (RTR), bit 2 CAN FD frame, bit 3 bit-rate switch
 //   dlc   byte: number of data bytes that follow (0..8, or 0..64 for CAN FD)
 //   data  dlc bytes
 using System;
@@ -17,7 +17,7 @@ namespace CanDeviceLink
 {
     internal sealed class CanFrame
     {
-        public const byte Extended = 1, Fd = 2, Brs = 4, Remote = 8;
+        public const byte Extended = 1, Remote = 2, Fd = 4, Brs = 8;
 
         public uint Id;
         public byte Flags;
@@ -47,8 +47,8 @@ namespace CanDeviceLink
         {
             get
             {
-                var text = Environment.GetEnvironmentVariable("CAN_DEVICE_PORT");
-                return int.TryParse(text, out int port) && port > 0 && port < 65536 ? port : 17800;
+                var text = Environment.GetEnvironmentVariable("RENRANO_CAN_PORT");
+                return int.TryParse(text, out int port) && port > 0 && port < 65536 ? port : 42200;
             }
         }
 

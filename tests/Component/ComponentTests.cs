@@ -42,7 +42,7 @@ namespace Tests.Component
             Assert.Equal("未知的回复功能码", ModbusAnalysisHelper.ProcessModbusMessage(new byte[] { 1, 0x55, 0, 0 }, SendType.Response));
         }
 
-        [Fact(Skip = "TCPClient reads IOC.Default.GetInstance<IApplication>() and copes with null; the core's IOC throws when nothing is registered")]
+        [Fact]
         public void Hj212PacketHasHeaderLengthCrcAndEnd()
         {
             byte[] data = Encoding.ASCII.GetBytes("QN=1;ST=22;CN=2011");
@@ -69,7 +69,7 @@ namespace Tests.Component
             Assert.Equal(new List<int> { 3, 3, 1, 1 }, asked);
         }
 
-        [Fact(Skip = "UC_SequenceConfig.resx still lacks imgLs_SequenceList.ImageStream (one image); Mono's SetKeyName(0) fails without it")]
+        [Fact]
         public void SequenceConfigAddMoveAndDelete()
         {
             var config = new SequenceConfigList { Name = "Seq" + DateTime.Now.Ticks, InTime = DateTime.Now };

@@ -1,5 +1,3 @@
-using Renrano.Component.ModelItemSerial;
-using Renrano.Core.Enum;
 using System;
 using System.Diagnostics;
 using System.IO.Ports;
@@ -7,7 +5,6 @@ using System.Threading;
 using System.Windows.Forms;
 using Renrano.DuiHelpers;
 using System.IO;
-using Renrano.Component.HelperDataBase;
 using ShineBus.UI;
 using Renrano.Component.Cls;
 using Renrano.Shinebus.Helper;
@@ -15,6 +12,7 @@ using Renrano.Component;
 using Renrano.Core;
 using ShineBus.Common;
 using ShineBus.Model;
+using static ShineBus.SerialPortHelper.CRCHelper;
 
 namespace ShineBus
 {

@@ -1,21 +1,13 @@
 using Renrano.Component.Cls;
-using Renrano.Component.Form;
-using Renrano.DeviceModels;
-using Renrano.DuiHelpers.Extensions;
 using Renrano.SQLite;
 using Renrano.ThirdPartAssistantProcess;
-using ScottPlot.Drawing.Colormaps;
 using ScottPlot.Plottables;
-using ShineBus.Algorithm;
 using ShineBus.Common;
-using ShineBus.Entitys;
-using ShineBus.FormConfig;
 
 using ShineBus.Model;
 
 
 using ShineBus.SerialPortHelper;
-using ShineBus.ShowNotification;
 using Sunny.UI;
 using System;
 using System.Collections.Generic;

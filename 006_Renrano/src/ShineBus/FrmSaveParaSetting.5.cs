@@ -3,7 +3,6 @@
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.Properties;
 using ShineBus.SerialPortHelper;
-using ShineBus.tools;
 using Sunny.UI;
 using System;
 using System.Drawing;

@@ -2,7 +2,6 @@ namespace ShineBus
 {
     using Renrano.Component;
     using Renrano.Component.Cls;
-    using Renrano.Component.Controls;
     using Renrano.Core;
     using Renrano.Core.Base;
     using Renrano.DuiHelpers;

@@ -1,15 +1,11 @@
 using Renrano.Component;
 using Renrano.Component.Cls;
-using Renrano.Component.Cls.Model;
-using Renrano.Component.Cls.Model.GSPortModel;
-using Renrano.Component.Model;
 using Renrano.Core;
 using Renrano.Core.Interface;
 using Renrano.DuiHelpers;
 using Renrano.SQLite;
 using Renrano.Shinebus;
 using Renrano.Shinebus.Helper;
-using Renrano.SQLite.Model3.Device;
 using ShineBus.Model;
 using ShineBus.SerialPortHelper;
 using Sunny.UI;

@@ -411,7 +411,7 @@ namespace ShineBus
             }
         }
 
-        public static void setInfo(double[][] PV_volts, double[][] PV_currs, double[][] pps)
+        public void setInfo(double[][] PV_volts, double[][] PV_currs, double[][] pps)
         {
             try
             {
@@ -807,7 +807,7 @@ namespace ShineBus
         /// This is the 32-string variant written to IV-1500V.txt. Unlike setInfo, it reports
         /// exceptions in a message box instead of swallowing them.
         /// </summary>
-        public static void setInfos(double[][] PV_volts, double[][] PV_currs, double[][] pps)
+        public void setInfos(double[][] PV_volts, double[][] PV_currs, double[][] pps)
         {
             try
             {

@@ -1,14 +1,9 @@
 using Renrano.Core;
-using Renrano.Core.WorkStation;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.Common;
 using Renrano.Shinebus.Model;
-using Renrano.Shinebus.SubForm;
-using Renrano.mysql;
-using Renrano.mysql.ExtendModel;
 using log4net;
 using Newtonsoft.Json;
-using OpenCvSharp;
 using ShineBus;
 using ShineBus.Common;
 using ShineBus.Model;

@@ -3,11 +3,8 @@ using Renrano.Component.Cls;
 using Renrano.Component.UploadData;
 using Renrano.Core;
 using Renrano.DuiHelpers;
-using Renrano.Shinebus.Configurator;
 using Renrano.Shinebus.Helper;
 using Renrano.ThirdPartAssistantProcess;
-using ShineBus.Config;
-using ShineBus.Helper;
 using ShineBus.SerialPortHelper;
 using System;
 using System.Collections.Generic;
@@ -16,29 +13,14 @@ using System.IO.Ports;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using static Renrano.Core.CommandItems<Box.NewT.ConfigInverter.ClsSrKBase>;
 using ZedGraph;
-using SunnyUI;
+using Label = System.Windows.Forms.Label;
 using Renrano.ForWinform;
-using Renrano.Language.LanguageModel;
-using Renrano.Language;
 
 namespace ShineBus
 {
     public partial class FrmSmartDetection : Form
     {
-        /// <summary>
-        /// 标记位置new add
-        /// </summary>
-        private static double? CrossHairX = null;
-        /// <summary>
-        /// 标记位置new add
-        /// </summary>
-        private static double? CrossHairY = null;
-        /// <summary>
-        /// 标记位置new add
-        /// </summary>
-        private static LineObj xHairOld, yHairOld;
         /// <summary>
         /// //标记位置new add
         /// </summary>

@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows.Forms;
 using Renrano.Core;
 using Renrano.Core.Interface;
-using Renrano.Core.sqlite;
 using Renrano.Component;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;

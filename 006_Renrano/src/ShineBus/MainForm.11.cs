@@ -12,6 +12,7 @@ using System.IO;
 using System.IO.Ports;
 using System.Threading;
 using System.Windows.Forms;
+using static ShineBus.SerialPortHelper.CRCHelper;
 
 namespace ShineBus
 {

@@ -12,6 +12,7 @@ using Renrano.Shinebus.UI.EEPROMAnalysis;
 using ShineBus.Common;
 using ShineBus.Model;
 using ShineBus.UI;
+using static ShineBus.SerialPortHelper.CRCHelper;
 
 namespace ShineBus
 {

@@ -13,6 +13,7 @@ using ShineBus.Model;
 using ShineBus.UI;
 using System.Runtime.Remoting.Contexts;
 using System.Runtime.CompilerServices;
+using static ShineBus.SerialPortHelper.CRCHelper;
 
 namespace ShineBus
 {

@@ -1,5 +1,4 @@
 using Renrano.Core;
-using Renrano.Core.Cls;
 using Renrano.Core.Interface;
 using Renrano.Component.Cls;
 using Renrano.DuiHelpers;
@@ -17,7 +16,7 @@ using System.IO.Ports;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using Semp.Plugin.AutoUpdater;
+using static ShineBus.SerialPortHelper.CRCHelper;
 
 namespace ShineBus
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Renrano.ForWinform;
 using log4net;
 using ShineBus.Common;
-using ShineBus.Manager;
 using ShineBus.Model;
 using Renrano.Core.Interface;
 

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Threading;
 using System.Windows.Forms;
+using static ShineBus.SerialPortHelper.CRCHelper;
 
 namespace ShineBus
 {

@@ -1,12 +1,8 @@
-using AutoUpdaterDotNET;
 using Renrano.Component;
 using Renrano.Core;
-using Renrano.Core.Enums;
 using Renrano.Core.Interface;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.UI.EEPROMAnalysis;
-using Renrano.Shinebus.UI.ParameterDownload;
-using INIFileParser.Model;
 using Newtonsoft.Json.Linq;
 using ShineBus.Common;
 using ShineBus;

@@ -1,21 +1,10 @@
-using FileModifyClass;
 using Renrano.Component.Cls;
-using Renrano.Component.Dialog;
 using Renrano.Component.Frm;
-using Renrano.Component.HttpClient;
 using Renrano.Component.Oscilloscope.Model;
-using Renrano.Component.Oscilloscope.Service;
 using Renrano.Core;
-using Renrano.Core.Common;
 using Renrano.Core.Interface;
-using Renrano.Core.ModelTree;
-using Renrano.Core.Service;
+using static Renrano.Core.Service;
 using Renrano.DuiHelpers;
-using Renrano.DuiHelpers.HTTP;
-using Renrano.DuiHelpers.IO;
-using Renrano.DuiHelpers.Security.Md;
-using Renrano.DuiHelpers.StringHelpers;
-using Renrano.Shinebus.Component;
 using Renrano.Shinebus.Helper;
 using Renrano.Shinebus.UI;
 using Renrano.SQLite;
@@ -38,7 +27,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using SelectionRange = Renrano.DuiHelpers.SelectionRange;
 
 namespace ShineBus
 {

@@ -8,7 +8,6 @@ using Renrano.Component;
 using Renrano.Core;
 using Renrano.Core.Interface;
 using Renrano.DuiHelpers;
-using Renrano.Shinebus.AutoUpdateProcess;
 using Renrano.Shinebus.SerialPortHelper;
 using ShineBus.Common;
 using ShineBus.Frm;

@@ -1,10 +1,6 @@
-using ShinePhaseAngleTest;
-using ShinePhaseAngleTest.Common.UIOverride;
 using ShineBus.Common;
-using ShineBus.Common.Handler;
 using ShineBus.Frm;
 using ShineBus.Model;
-using ShineConfigSet.Common;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,24 +9,19 @@ using System.Resources;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using ZedGraph;
 
 using Renrano.Component.Cls;
-using Renrano.Component.Const;
 using Renrano.Core.Interface;
 using Renrano.DuiHelpers;
 
 using Core = Renrano.Core;
 
-using static Renrano.Shinebus.Helper.ShinebusHelperDll;
 using Renrano.Shinebus.Helper;
 using Renrano.Component;
 using Renrano.Core;
 using SampleNet;
 
 
-using AutoUpdaterDotNET;
-using ShinePhaseAngleTest.PhaseAngleTest;
 using ShineBus.UI;
 
 namespace ShineBus

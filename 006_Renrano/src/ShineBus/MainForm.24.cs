@@ -6,19 +6,14 @@ namespace ShineBus
     using SampleNet;
     using System.Net.Sockets;
     using Renrano.DuiHelpers;
-    using Renrano.Core.Model;
     using Renrano.SQLite;
     using System.Collections.Concurrent;
     using Renrano.Core;
-    using Renrano.Bll;
     using System.Text;
     using System.Reactive.Linq;
     using System.Reactive.Concurrency;
     using System.Reactive.Disposables;
-    using Sunny.UI.Win32;
     using Sunny.UI;
-    using ZedGraph;
-    using Log_;
     using System.Management;
     using System.Data;
     using System.Drawing;
@@ -27,7 +22,6 @@ namespace ShineBus
     using System.Resources;
     using System.Drawing.Drawing2D;
     using Renrano.Core.Interface;
-    using Sunny.UI.Design;
     using Microsoft.Win32;
     using System.Runtime.Hosting;
 

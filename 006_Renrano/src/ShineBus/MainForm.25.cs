@@ -2,7 +2,6 @@ using Renrano.Component;
 using Renrano.Component.Cls;
 using Renrano.Core;
 using Renrano.Core.Interface;
-using Renrano.Core.Model;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.Common.Shinebus_interface;
 using Renrano.Shinebus.Frm;
@@ -10,17 +9,12 @@ using Renrano.Shinebus.Helper;
 using Renrano.Shinebus.UI;
 using Renrano.SQLite;
 using Renrano.ThirdPartAssistantProcess;
-using INIParser;
 
-using ScottPlot.Drawing.Colormaps;
-using ShineBus.DataLoad;
 using ShineBus.Frm;
 using ShineBus.Model;
 using ShineBus.SerialPortHelper;
-using SunnyUI;
 using System;
 using System.Collections.Generic;
-using System.Composition;
 using System.Data;
 using System.Drawing;
 using System.IO;
@@ -30,9 +24,6 @@ using System.Security.Principal;
 using System.Threading.Channels;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
-using static Renrano.Shinebus.Helper.ShinebusHelper;
-using static Renrano.SQLite.SqliteClassHelper;
-using UCSampleStandard = ShineBus.Frm.UCSampleStandard;
 
 namespace ShineBus
 {

@@ -1,22 +1,13 @@
-using BLL;
-using com.mx;
 using Renrano.Core.Interface;
-using Renrano.Core.Utility;
 using Renrano.DuiHelpers;
 using IniParser.Parser;
-using Log4Renrano;
 using Newtonsoft.Json;
 using OpenCvSharp;
 using ScottPlot;
 using ScottPlot.Plottables;
 using ShineBus.SerialPortHelper;
-using ShineBus.Language;
 using ShineBus.Model;
-using ShineBus.MyMo;
 using ShineBus.UI;
-using ShineBus.View;
-using SQLite;
-using SunnyUI;
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
@@ -24,7 +15,6 @@ using System.Reactive.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
-using ZedGraph;
 
 namespace ShineBus
 {

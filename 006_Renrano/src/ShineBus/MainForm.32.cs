@@ -1,15 +1,9 @@
-using AutoUpdaterDotNET;
 using Renrano.Component;
 using Renrano.Core;
 using Renrano.Core.Interface;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.Properties;
 using Renrano.ThirdPartAssistantProcess;
-using Renrano.ThirdPartAssistantProcess.CommonClass;
-using Renrano.ThirdPartAssistantProcess.DataSaver.SaverWithoutModel;
-using Renrano.ThirdPartAssistantProcess.DataSaver.SaverWithSQLiteDb;
-using ShineBus.Model.Setting;
-using ShineBus.MyControls;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -20,7 +14,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
-using ZedGraph;
 
 namespace ShineBus
 {

@@ -9,7 +9,6 @@ using Renrano.Core.Interface;
 using Renrano.DuiHelpers;
 using Renrano.ForWinform;
 using Renrano.SQLite;
-using SunnyUI;
 
 
 

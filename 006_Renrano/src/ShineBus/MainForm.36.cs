@@ -3,15 +3,12 @@ using Renrano.Core.Interface;
 using Renrano.Shinebus.Helper;
 using Renrano.SQLite;
 using ScottPlot;
-using ScottPlot.MarkerShapes;
 using ScottPlot.Plottables;
 using ShineBus;
 using ShineBus.Common;
 using ShineBus.Model;
 using ShineBus.SerialPortHelper;
 using ShineBus.UI;
-using ShineBus.ZedGraphs;
-using SunnyUI.Win32;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Drawing2D;
@@ -19,9 +16,8 @@ using System.Media;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using ZedGraph;
 using static Renrano.Shinebus.Helper.ShinebusHelperMainUI;
-using static Renrano.Shinebus.Helper.ShinebusHelperSelect;
+using Renrano.ForWinform;
 
 namespace ShineBus;
 
@@ -37,7 +33,6 @@ public partial class MainForm : Form,IApplication
         baudratenum_115200
     }
 
-    private delegate void setText();
 
         /// <summary>
         /// Sends a request for 45 registers starting at addr and polls for the reply, then decodes

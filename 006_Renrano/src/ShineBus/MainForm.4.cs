@@ -1,34 +1,14 @@
-using Renrano.CAIOTAppLogSystem;
-using Renrano.Common;
 using Renrano.Component;
-using Renrano.ConfigSetting;
 using Renrano.Core;
 using Renrano.Core.Interface;
-using Renrano.Core.Models;
-using Renrano.DAL;
-using Renrano.DAL.Model;
-using Renrano.Helper;
-using Renrano.LocalConfig;
 using Renrano.Shinebus.Model;
 using Renrano.ThirdPartAssistantProcess;
 using ScottPlot;
 using ScottPlot.Plottables;
 using ShineBus.Common;
-using ShineBus.DAL.Service;
-using ShineBus.Devices;
-using ShineBus.DeviceType;
-using ShineBus.Helpers;
-using ShineBus.Hub.Service;
-using ShineBus.Hub.Service.SocketServer;
-using ShineBus.Language;
 using ShineBus.Model;
-using ShineBus.Properties;
 using ShineBus.SerialPortHelper;
-using ShineBus.Settings;
 using ShineBus.UI;
-using ShineBus.UI.COD;
-using ShineBus.UI.Modbus;
-using ShineBus.UI.Setting;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -41,6 +21,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Renrano.ForWinform;
 
 namespace ShineBus
 {

@@ -18,21 +18,16 @@ using Renrano.DuiHelpers;
 using Renrano.Core;
 using Renrano.Core.Interface;
 using Renrano.SQLite;
-using Renrano.Core.Tool;
 using Renrano.Shinebus;
-using Renrano.Shinebus.Class;
 using Renrano.Core.Base;
 using ShineBus.Model;
 using System.Linq.Expressions;
-using ShineBus.NoName;
 using System.Threading.Channels;
 using ShineBus.Common;
 using log4net;
 using System.Xml.Linq;
 using System.Runtime.Remoting.Contexts;
 using System.Reflection;
-using System.Composition;
-using Renrano.Core.ExportConfig;
 using Properties = Renrano.Shinebus.Properties;
 
 namespace ShineBus

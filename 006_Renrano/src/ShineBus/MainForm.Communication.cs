@@ -1,30 +1,12 @@
 using Renrano.Component.Cls;
-using Renrano.Component.HardwareDevice;
-using Renrano.Component.HardwareDevice.Notification;
-using Renrano.Component.HardwareDevice.Notification.Cls;
-using Renrano.Component.Model;
-using Renrano.Component.Model.BaseProtocol;
-using Renrano.Component.Model.Remote;
-using Renrano.Component.Modular.TestRun.Model;
 using Renrano.Core;
-using Renrano.Core.Cls;
 using Renrano.Core.Interface;
 using Renrano.DuiHelpers;
-using Renrano.DuiHelpers.Options;
-using Renrano.DuiHelpers.Res;
-using Renrano.ElectricalDB.DAL;
 using Renrano.ForWinform;
-using Renrano.ModelLibrary.Modular.BlackBox.Model;
-using Renrano.ModelLibrary.Modular.DCDCVCheck.Model;
-using Renrano.Modular.Integrate.Library.Cls;
-using Renrano.Modular.Integrate.Library.Model;
-using Renrano.Modular.Integrate.Library.Model.HelperControls;
-using Renrano.SQLite.Cls.CommunicationManager;
 using ScottPlot.Plottables;
 using ShineBus.Common;
 using ShineBus.Model;
 using ShineBus.UI;
-using SunnyUI;
 using System;
 using System.Collections.Concurrent;
 using System.Data;
@@ -38,8 +20,7 @@ using System.Reactive.Subjects;
 using System.Threading;
 using System.Windows.Forms;
 using static Renrano.Component.Cls.HelpAction;
-using static ShineBus.Common.Sound;
-using static ShineBus.Common.Sound.ButtonControlHelper;
+using static ShineBus.SerialPortHelper.CRCHelper;
 
 
 namespace ShineBus

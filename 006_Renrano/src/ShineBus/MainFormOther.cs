@@ -8,6 +8,7 @@ using ShineBus.Common;
 using ShineBus.SerialPortHelper;
 using ShineBus.Model;
 using Renrano.DuiHelpers;
+using Renrano.ForWinform;
 
 namespace ShineBus
 {

@@ -7,6 +7,7 @@ using ShineBus.SerialPortHelper;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Renrano.ForWinform;
 
 namespace ShineBus
 {

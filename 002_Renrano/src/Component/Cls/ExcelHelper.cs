@@ -10,7 +10,7 @@ using NPOI.SS.UserModel;
 
 namespace Renrano.Component.Cls
 {
-    public class ExcelHelper : Export
+    public partial class ExcelHelper : Export
     {
         /// <summary>
         /// One table a sheet, named as the sheet: the first row gives the column names, the

@@ -422,6 +422,30 @@ namespace ShineBus.SerialPortHelper
             threadSerialCacheReceived.Start();
             threadSerialDataReceived.Start();
             threadSerialDataWrite.Start();
+            if (Type.GetType("Mono.Runtime") != null)
+                new Thread(ThreadSerialPollReceivedFunction) { IsBackground = true }.Start();
+        }
+
+        /// <summary>
+        /// Mono's SerialPort never raises DataReceived: there this reader runs the same handler
+        /// whenever bytes are waiting, until the port closes.
+        /// </summary>
+        private void ThreadSerialPollReceivedFunction()
+        {
+            try
+            {
+                while (serialPort.IsOpen)
+                {
+                    if (serialPort.BytesToRead > 0)
+                        SerialDataReceivedEventFunction(serialPort, null);
+                    else
+                        Thread.Sleep(5);
+                }
+            }
+            catch (Exception)
+            {
+                // the port was closed while it was being read
+            }
         }
         #endregion
 

@@ -9,7 +9,6 @@ using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.Drawing;
-using SunnyUI;
 using Renrano.ThirdPartAssistantProcess;
 using System;
 using System.Collections.Generic;

@@ -19,7 +19,7 @@ using Renrano.DuiHelpers;
 using Renrano.ThirdPartAssistantProcess.UI;
 using System.Linq;
 using Renrano.ThirdPartAssistantProcess.Model;
-using Renrano.Component.Cls.ExcelHelper;
+using static Renrano.Component.Cls.ExcelHelper;
 using Renrano.Component.Cls;
 using Renrano.CANBasic.UC;
 using Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN;

@@ -9,8 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using ShineBus.Helper;
-using ShineBus.Common.FunctionModule;
 using static Renrano.Core.Service;
 using System.Xml.Linq;
 using Renrano.Shinebus.SerialPortHelper;
@@ -201,6 +199,20 @@ namespace Renrano.Shinebus.Model
         }
         #endregion
 
+        /// <summary>
+        /// The last packet received, until ReadBuffer takes it.
+        /// </summary>
+        private byte[] lastReceivedBytes;
+
+        /// <summary>
+        /// 读取最近接收的报文（读后清空）
+        /// </summary>
+        public bool ReadBuffer(out byte[] buffer)
+        {
+            buffer = Interlocked.Exchange(ref lastReceivedBytes, null);
+            return buffer != null;
+        }
+
         #region 串口数据完整接收 完整数据接收处理-上传P
         /// <summary>
         /// 完整数据接收处理
@@ -213,6 +225,7 @@ namespace Renrano.Shinebus.Model
             // The handler is bound to a ServerSerialPort event, so the cast is expected to
             // succeed.
             ServerSerialPort port = (ServerSerialPort)sender;
+            lastReceivedBytes = receiveBytes;
             try
             {
                 // Every received frame is published to the main UI first, before any checks, so

@@ -2,10 +2,8 @@ using Renrano.Core;
 using Renrano.Shinebus.Helper;
 using Newtonsoft.Json;
 using ShineBus.Common;
-using ShineBus.Common.Helper;
 using ShineBus.Model;
 using ShineBus.SerialPortHelper;
-using ShineBus.SerialPortHelper.ServerSerialPort;
 using System;
 using System.Data;
 using System.ComponentModel;
@@ -17,7 +15,6 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Collections.Generic;
-using ShineBus.SerialPortHelper.App;
 
 namespace Renrano.Shinebus.UI
 {

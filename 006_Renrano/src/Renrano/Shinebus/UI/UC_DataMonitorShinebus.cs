@@ -3,11 +3,9 @@ using Renrano.Component.UploadData;
 using Renrano.Core;
 using Renrano.Core.DataModel;
 using Renrano.DuiHelpers;
-using Renrano.FlashLoggerHelper;
 using Renrano.Shinebus.Helper;
 using Renrano.Shinebus.Model;
 using ScottPlot;
-using SunnyUI;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -18,7 +16,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static Renrano.DuiHelpers.DuiHelperLoadSystemData;
 
 namespace Renrano.Shinebus.UI
 {

@@ -12,7 +12,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Renrano.DuiHelpers;
-using static Renrano.Shinebus.UI.ModbusModual.UC_ModbusModualGeneral;
 
 namespace Renrano.Shinebus.UI
 {

@@ -1,20 +1,14 @@
-using ShineBus.CommonProtocols;
 using ShineBus.SerialPortHelper;
 using Renrano.ChuangXinCAN;
-using Renrano.Component.Cls.ExcelHelper;
-using Renrano.Component.Cls.LogHelper;
-using Renrano.Component.Devices.RS485;
 using Renrano.Core;
 using Renrano.DuiHelpers;
 using Renrano.ThirdPartAssistantProcess;
 using Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN;
-using SunnyUI;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Renrano.ThirdPartAssistantProcess.Model;
 using Renrano.Component.Cls;
 using ShineBus;
 

@@ -23,7 +23,7 @@ using ShineBus.Model;
 
 namespace Renrano.Shinebus.UI
 {
-    public partial class UC_TL_X_J_TimeSetting : Renrano.DuiHelpers.BaseUI
+    public partial class UC_TL_X_J_TimeSetting : BaseUI
     {
          List<VM_SingleModelSetting> Total_vM_SingleModelSettings = new List<VM_SingleModelSetting>();
          BindingList<VM_SingleModelSetting> Total_Bindings_vM_SingleModelSettings = null;

@@ -1,19 +1,12 @@
 using Renrano.CANBasic.Models;
 using Renrano.Component.Cls;
 using Renrano.Core;
-using Renrano.DataFormatsTransfer;
 using Renrano.DuiHelpers;
-using Renrano.ForWinformHelpers;
-using Renrano.ForWinformHelpers.Model;
-using Renrano.Model.Helper;
-using Renrano.Model.HelperComponent;
 using Renrano.Shinebus.SerialPortHelper;
 using ShineBus;
 using ShineBus.Common;
 using ShineBus.Model;
 using ShineBus.SerialPortHelper;
-using ShineBus.Tpcu.Dc.SerialPortHelper;
-using ShineBus.UI.AutoCal.Model;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -22,7 +15,6 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using static ShineBus.UI.AutoCal.UC_CodeDifferent;
 
 namespace Renrano.Shinebus.UI.AutoCal
 {

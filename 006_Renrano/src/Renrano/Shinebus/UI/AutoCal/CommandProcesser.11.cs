@@ -1,9 +1,6 @@
 using Renrano.CANBasic;
-using Renrano.CANBasic.API;
 using Renrano.CANBasic.Models;
-using Renrano.CANBasic.UI;
-using Renrano.Component.Cls.MessageBox;
-using Renrano.Component.Cls.TaskUtils;
+using static Renrano.Component.Cls.TaskUtils;
 using Renrano.DuiHelpers;
 using ShineBus.Model;
 using System;

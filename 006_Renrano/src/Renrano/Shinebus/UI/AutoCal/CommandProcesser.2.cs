@@ -1,19 +1,10 @@
 using Renrano.Component.Cls;
 using Renrano.Component.Cls.AIAnalysis;
-using Renrano.Component.Cls.Business;
-using Renrano.Component.Cls.TaskUtils;
-using Renrano.Component.Cls.UDControl.AutoTestRecordForm;
-using Renrano.Component.Cls.UDControl.ItemGroup;
+using static Renrano.Component.Cls.TaskUtils;
 using Renrano.Core;
 using Renrano.DuiHelpers;
-using Renrano.Shinebus.Service;
-using Renrano.Shinebus.UI.AutoUpdate.Model;
 using Renrano.Shinebus.UI.AutoUpdateProcess;
-using Renrano.Shinebus.UI.AutoUpdateVerSec;
-using Renrano.Shinebus.UI.Cls;
-using Renrano.Shinebus.UI.SQLiteTables;
 using Renrano.SQLite;
-using MsgReader.Outlook;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ScottPlot.Plottables;
@@ -31,8 +22,6 @@ using System.Threading;
 using System.Threading.Channels;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static Renrano.Shinebus.UI.AutoUpdateVerSec.UCAutoUpdateVerSec;
-using static OpenCvSharp.HighGui.CvTrackbar;
 
 namespace Renrano.Shinebus.UI.AutoCal
 {

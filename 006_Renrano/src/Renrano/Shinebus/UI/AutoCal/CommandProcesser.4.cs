@@ -2,7 +2,6 @@ using Renrano.Component.Cls;
 using Renrano.CANBasic.Models;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.Common;
-using Renrano.Shinebus.DAL;
 using Renrano.Shinebus.Helper;
 using Renrano.Shinebus.Model;
 using Renrano.Shinebus.UI.AutoCal;

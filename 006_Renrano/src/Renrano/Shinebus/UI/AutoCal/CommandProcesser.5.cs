@@ -4,7 +4,6 @@ using Renrano.Core;
 using Renrano.Shinebus.Helper;
 using Renrano.Shinebus.SerialPortHelper;
 using Renrano.Shinebus.UI.EEPROMAnalysis;
-using Renrano.Shinebus.Works;
 using ShineBus.Common;
 using ShineBus.SerialPortHelper;
 using System;

@@ -14,10 +14,8 @@ using Renrano.Component.Cls;
 using Renrano.Core;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.UI.EEPROMAnalysis;
-using Renrano.Shinebus.UI.ShinebusSet;
 using ShineBus;
 using ShineBus.Common;
-using ShineBus.Data;
 using ShineBus.SerialPortHelper;
 using static ShineBus.MainForm;
 

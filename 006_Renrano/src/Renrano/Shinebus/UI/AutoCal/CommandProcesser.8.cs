@@ -1,7 +1,7 @@
 using Renrano.CANBasic.Helper;
 using Renrano.CANBasic.Models;
 using Renrano.CANBasic.UC;
-using Renrano.Component.Cls.TaskUtils;
+using static Renrano.Component.Cls.TaskUtils;
 using Renrano.Core;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.SerialPortHelper;

@@ -1,13 +1,12 @@
 using Renrano.Component.Cls;
-using Renrano.Component.Cls.TaskUtils;
+using static Renrano.Component.Cls.TaskUtils;
 using Renrano.Component.UC;
 using Renrano.Core;
 using Renrano.DuiHelpers;
-using Renrano.ForWinForm.DuiBase;
 using Renrano.SQLite;
 using ShineBus.Common;
 using ShineBus.Common.AllEvent;
-using ShineBus.SerialPortHelper.ServerSerialPort;
+using static ShineBus.SerialPortHelper.ServerSerialPort;
 using System;
 using System.Collections.Generic;
 using System.Data;

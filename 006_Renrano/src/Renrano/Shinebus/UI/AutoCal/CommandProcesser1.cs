@@ -1,18 +1,12 @@
-using DeviceCommunication.BaseClass;
 using Renrano.CANBasic.Models;
 using Renrano.Component.UC;
 using Renrano.Core;
 using Renrano.Core.DataModel;
 using Renrano.DuiHelpers;
 using Renrano.DuiHelpers.MVVM;
-using Renrano.GridRTU;
-using Renrano.Relay;
-using Renrano.Shinebus.AutoCAN;
-using Renrano.Shinebus.AutoCal;
 using Renrano.Shinebus.SerialPortHelper;
 using Renrano.Shinebus.UI;
 using Renrano.Shinebus.UI.AutoCal;
-using Renrano.Shinebus.UI.CanComm;
 using Renrano.Shinebus.UI.EEPROMAnalysis;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -22,11 +16,6 @@ using ShineBus;
 using ShineBus.Common;
 using ShineBus.Model;
 using ShineBus.SerialPortHelper;
-using ShineBus.SerialPortTcpIp.Raw;
-using ShineBus.UI.CAN;
-using ShineBus.UI.OtherSetting;
-using SunnyUI;
-using SunnyUI.Accessibility;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -46,16 +35,9 @@ using static Renrano.Shinebus.UI.AutoCal.CommandProcesser;
 using static System.Net.WebRequestMethods;
 using File = System.IO.File;
 
-using static Renrano.Shinebus.UI.UCSelectSerialPorts;
-using static Renrano.Shinebus.UI.CanComm.UCDataRealTime;
-using MsgReader.Outlook;
-using Renrano.Shinebus.UI.DM30;
-using static Renrano.Shinebus.UI.UCAutoUpdateVerSec;
 using ScottPlot.WinForms;
 using ScottPlot;
-using Renrano.Shinebus.UI.OCPP16_0;
 using System.Security.Policy;
-using Renrano.Shinebus.UI.SimulaCal;
 using ScottPlot.Plottables;
 
 namespace Renrano.Shinebus.UI.AutoCal

@@ -1,13 +1,9 @@
-using AutoUpdaterDotNET;
 using Renrano.Component;
 using Renrano.Core;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.Helper;
-using MsgReader.Outlook;
 using Newtonsoft.Json;
-using NewtonsoftJsonConvertToCsharp20240229;
 using ShineBus.Common;
-using ShineBusUI.Comparison;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -21,9 +17,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
-using static Renrano.Core.DemoFuncModel;
-using static ShineBus.Common.StaticParameter;
-using ContourDemo;
 using SampleNet;
 
 namespace Renrano.Shinebus.UI.AutoCal

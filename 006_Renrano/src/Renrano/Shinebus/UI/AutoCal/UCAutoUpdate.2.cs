@@ -1,16 +1,6 @@
 using Renrano.Core.Base;
-using Renrano.DuiHelpers.Base;
-using Renrano.DuiHelpers.Controls.BaseControl;
-using ShineBus.Config;
-using ShineBus.IService;
 using ShineBus.Model;
-using ShineBus.Service.ArchitectureDllS;
-using ShineBus.Service.Listeners;
 using ShineBus.UI;
-using ShineBus.UI.MainCommunication;
-using ShineBus.UI.PageView;
-using ShineBus.UI.UpdateGrid;
-using SunnyUI;
 using System;
 using System.Drawing.Printing;
 using System.Data.OleDb;
@@ -24,11 +14,7 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
-using Renrano.DuiHelpers.Controls;
-using ShineBus.Model.Common;
-using ShineBus.UI.AutoTest;
 using Renrano.ThirdPartAssistantProcess;
-using ShineBus.UI.StructePage;
 using Renrano.Shinebus.Model;
 namespace Renrano.Shinebus.UI.AutoCal
 {

@@ -1,6 +1,5 @@
 using Renrano.Component;
 using Renrano.Component.Cls;
-using Renrano.Component.Page;
 using Renrano.Core;
 using Renrano.Core.DataModel;
 using ShineBus.Model;
@@ -37,7 +36,7 @@ namespace Renrano.Shinebus.UI.AutoCal
     /// <summary>
     /// Shinebus更新功能
     /// </summary>
-    public partial class UCAutoUpdate : Renrano.Component.Page.BaseUI
+    public partial class UCAutoUpdate : BaseUI
     {
         #region
         /// <summary>

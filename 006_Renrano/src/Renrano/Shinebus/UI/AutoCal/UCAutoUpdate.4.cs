@@ -1,15 +1,7 @@
 namespace Renrano.Shinebus.UI.AutoCal
 {
-    using Renrano.AssistToolProcess.Core;
-    using Renrano.AssistToolProcess.Model;
     using Renrano.Component;
     using Renrano.ForWinform;
-    using Renrano.ForWinform.BaudraterPLC;
-    using Renrano.ForWinform.BaudraterPLC.Protocol;
-    using Renrano.ShineBus.Model;
-    using Renrano.ShineBus.SerialPortHelper;
-    using INIFileOprationLib;
-    using Modbus.Device;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using System;

@@ -8,16 +8,10 @@ using System.Windows.Forms;
 using Renrano.Component;
 using Renrano.Core;
 using Renrano.DuiHelpers;
-using Renrano.Shinebus.BLL;
 using Renrano.Shinebus.UI.EEPROMAnalysis;
-using Renrano.Shinebus.UI.Upgrade;
 using ShineBus;
-using ShineBus.Enum;
-using ShineBus.ExcelHelper;
-using ShineBus.FTPhelper;
 using ShineBus.Model;
 using ShineBus.SerialPortHelper;
-using AutoUpdaterDotNET;
 using Renrano.Shinebus.Model;
 
 namespace Renrano.Shinebus.UI.AutoCal

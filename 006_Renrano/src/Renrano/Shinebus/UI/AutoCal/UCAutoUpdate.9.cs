@@ -1,13 +1,10 @@
-using AutoUpdater;
 using Renrano.Component;
 using Renrano.Core;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.Helper;
 using ScottPlot;
 using ShineBus.Common;
-using ShineBus.Communication;
 using ShineBus.Model;
-using SIEIDCom.Model;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -15,7 +15,6 @@ using System.Data;
 using Color = System.Drawing.Color;
 using Renrano.Core;
 using Renrano.DuiHelpers;
-using Renrano.SQLite.Cls;
 using ShineBus.Common;
 using ShineBus.Model;
 using Renrano.Component.Cls;
@@ -23,22 +22,16 @@ using Newtonsoft.Json;
 using static Renrano.Shinebus.UI.EEPROMAnalysis.UC_EepromAnalysis;
 using Renrano.Component.Oscilloscope.Model;
 using Renrano.Component;
-using FluentFTP;
 using Renrano.FlashLoggerHelper;
 using Renrano.Component.UC;
 using static Renrano.Shinebus.UI.AutoCal.UCAutoUpdateVerSec;
 using System.Diagnostics.CodeAnalysis;
-using ShineBus.Model.CommFlow;
-using MsgReader.Outlook;
 using static ShineBus.Common.ShinebusHelpWin;
-using SampleNet.Physics.Work;
-using Renrano.Component.Oscilloscope.Component;
-using Renrano.Model;
 using ScottPlot.WinForms;
 
 namespace Renrano.Shinebus.UI.AutoCal;
 
-public partial class UCAutoUpdateVerSec : Renrano.Component.BaseUI
+public partial class UCAutoUpdateVerSec : BaseUI
 {
     public override void SetStop(bool stopflag)
     {

@@ -1,4 +1,3 @@
-using AutoUpdater;
 using Renrano.CANBasic.UC;
 using ShineBus.Model;
 using Renrano.Core;
@@ -22,14 +21,11 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Drawing.Imaging;
 using System.Management;
-using Renrano.Component.Cls.MiniExcelHelper;
+using static Renrano.Component.Cls.MiniExcelHelper;
 using static Renrano.Shinebus.Frm.Form1;
 using static ShineBus.Model.CommonHelper;
-using ShineBus.Model.Tooling;
-using Renrano.EQControl.JK6G.ViewMould;
 using System.Net.Sockets;
 using Renrano.Shinebus.UI.AutoUpdateProcess;
-using static ShineBus.Model.CommonHelper.DbHelper;
 using OpenCvSharp.Dnn;
 
 namespace Renrano.Shinebus.UI.AutoCal

@@ -1,21 +1,14 @@
-using Renrano.ForWinform.DuiHelpers;
-using Renrano.ForWinform.DuiHelpers.BasePackage;
-using Renrano.ForWinform.DuiHelpers.Interface;
 using System;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Renrano.Component;
-using Renrano.Component.Extensions;
 using Renrano.Core;
-using Renrano.FileBase;
-using Renrano.FileBase.Bean;
 using System.Runtime.CompilerServices;
 using System.IO.Ports;
 using System.Reactive;
 using System.Net.Http;
 using Renrano.Shinebus.UI.AutoCal;
-using Renrano.Component.OCRCheck;
 
 namespace Renrano.Shinebus.UI.AutoCal
 {

@@ -1,23 +1,15 @@
-using CmdOper;
-using ControlLibrary;
-using Renrano.CANBasic.Frm;
 using Renrano.CANBasic.UC;
 using Renrano.Component;
 using Renrano.Component.Cls;
-using Renrano.Component.Cls.MiniExcelHelper;
+using static Renrano.Component.Cls.MiniExcelHelper;
 using Renrano.Component.Oscilloscope.Model;
-using Renrano.Component.PopupForm;
 using Renrano.Core;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.UI.AutoCal;
 using LoginApp;
 using MiniExcelLibs;
 using ScottPlot;
-using ScottPlot.Drawing;
-using ScottPlot.MarkerShapes;
-using ScottPlot.Plottable;
 using Sunny.UI;
-using Sunny.UI.Win32;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -33,15 +25,9 @@ using System.Timers;
 using System.Windows.Forms;
 using static Renrano.Shinebus.Frm.Form1;
 using static Renrano.Shinebus.UI.AutoCal.UCAutoUpdateVerSec;
-using XDCMD;
-using Renrano.Core.EventExtensions;
-using ShineBus.Model.EntityModel;
 using System.Windows.Forms.DataVisualization.Charting;
-using Renrano.Component.Service;
-using Renrano.Core.FmMainCtl;
 using log4net.Filter;
 using System.Net.NetworkInformation;
-using ControlLibrary.UC.UCTestPoint;
 using static System.Net.WebRequestMethods;
 using Button = System.Windows.Forms.Button;
 using Control = System.Windows.Forms.Control;
@@ -49,12 +35,10 @@ using DataTable = System.Data.DataTable;
 using File = System.IO.File;
 using Label = System.Windows.Forms.Label;
 using Point = System.Drawing.Point;
-using DBHelperNamespace;
-using Renrano.ThirdPartAssistantProcess.UC.UC_Voltage;
 
 namespace Renrano.Shinebus.UI.AutoCal
 {
-    public partial class UCAutoUpdateVerSec : Renrano.Core.BaseUI
+    public partial class UCAutoUpdateVerSec : BaseUI
     {
         private void uiComboTreeView2_NodesSelected(object sender, TreeNodeCollection nodes)
         {

@@ -1,28 +1,13 @@
 using Renrano.Component;
 using Renrano.Core;
-using Renrano.DAO;
-using Renrano.DAO.SerialCommTool;
-using Renrano.DuiControl;
 using Renrano.DuiHelpers;
 using Renrano.FlashLoggerHelper;
-using Renrano.Helper;
-using Renrano.Model;
-using Renrano.Shinebus.Formula;
 using Renrano.Shinebus.Helper;
-using Renrano.Shinebus.Helper.ModelHelper;
-using Renrano.Shinebus.Helper.SunShine;
-using Renrano.Shinebus.UI.AutoCal.O28075;
-using Renrano.Shinebus.UI.AutoCal.O30473;
-using Renrano.Shinebus.UI.AutoCal.Properties;
 using ShineBus;
-using ShineBus.Client.Tools;
 using ShineBus.Common;
-using ShineBus.Common.AllEnum;
 using ShineBus.Common.AllEvent;
-using ShineBus.Common.FileResolve.Model;
-using ShineBus.ProtolBuf.Serializer;
 using ShineBus.SerialPortHelper;
-using ShineBus.SerialPortHelper.ServerSerialPort;
+using static ShineBus.SerialPortHelper.ServerSerialPort;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -31,7 +16,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
-using static Renrano.Shinebus.UI.Qian.UCFAT;
 
 namespace Renrano.Shinebus.UI.AutoCal
 {

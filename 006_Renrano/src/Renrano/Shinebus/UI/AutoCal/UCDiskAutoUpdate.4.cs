@@ -1,24 +1,12 @@
-using AutoUpdater;
-using CommonServiceLocator;
-using FluentFTP;
 using Renrano.Component;
 using Renrano.Core;
 using Renrano.DuiHelpers;
-using MsgReader.Pst;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SampleNet;
 using ScottPlot.Plottables;
-using SQLiteHelper;
-using SQLiteHelper.VM_BaseSetting;
-using SQLiteHelper.VM_ThirdPartTest;
 using ShineBus;
 using ShineBus.Model;
-using ShineblableController;
-using SunnyUI;
-using SunnyUI.Extension;
-using SunnyUI.Win32;
-using ShinebusCalibrat;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -33,10 +21,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
-using static ShineBus.Controller.ShineBusAPI;
 using static ShineBus.Model.CommonHelper;
-using static ShineBus.Model.VM_PMModelcs;
-using static SunnyUI.UIBasePagination;
 
 namespace Renrano.Shinebus.UI.AutoCal
 {

@@ -2,9 +2,6 @@ using Renrano.Component;
 using Renrano.Component.Cls;
 using Renrano.DuiHelpers;
 using Renrano.Core;
-using Renrano.Shinebus.DeviceManage;
-using Renrano.Shinebus.DeviceManage.DTO;
-using Renrano.Shinebus.DeviceManage.Model;
 using Renrano.Shinebus.Helper;
 using ShineBus.Common;
 using System;
@@ -19,10 +16,8 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using ShineBus.Model;
 using System.Threading;
-using Renrano.Component.Log;
 using System.Drawing;
 using Renrano.Shinebus.UI.AutoCal;
-using Renrano.Shinebus.DeviceManage.Inverter.PowerMod.Exceptions;
 
 
 namespace Renrano.Shinebus.UI.AutoCal

@@ -1,19 +1,9 @@
 using Renrano.Component;
-using Renrano.Component.Protocol;
 using Renrano.DuiHelpers;
-using Renrano.Shinebus.AllConstant;
-using Renrano.Shinebus.Datadets;
-using Renrano.Shinebus.Device;
-using Renrano.Shinebus.Service;
-using Renrano.Shinebus.StaticCode;
 using Renrano.ThirdPartAssistantProcess;
-using Renrano.ThirdPartAssistantProcess.Protocol;
-using Renrano.ThirdPartyAssistantProcess.Protocol;
 using iTextSharp.text.pdf;
 using ScottPlot.Plottables;
-using ShineBus.BLL;
 using ShineBus.Model;
-using ShineBus.Register;
 using ShineBus.UI;
 using System;
 using System.Collections.Generic;
@@ -25,7 +15,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement.TrackBar;
-using static Renrano.Shinebus.AllConstant.UpDateHelper;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 using Timer = System.Windows.Forms.Timer;
 

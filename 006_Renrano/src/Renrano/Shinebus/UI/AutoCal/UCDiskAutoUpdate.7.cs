@@ -1,21 +1,9 @@
-using Autofac.Features.AttributeFilters;
-using Component;
 using Renrano.Component;
-using Renrano.Core.Model;
 using Renrano.DuiHelpers;
-using Renrano.Shinebus.Core;
 using Renrano.Shinebus.Helper;
-using Renrano.Shinebus.ModbusRTU;
-using MoreLinq;
 using Newtonsoft.Json.Bson;
 using ShineBus.Common;
-using ShineBus.DataBase.SQLite;
-using ShineBus.Helper.IO;
-using ShineBus.Infer;
-using ShineBus.ModbusRTU;
-using ShineBus.ModbusServer.Model;
 using ShineBus.Model;
-using SunnyUI;
 using System;
 using System.Buffers;
 using System.Collections.Concurrent;
@@ -27,7 +15,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static Renrano.Shinebus.Helper.ShineiBusFunc;
 
 namespace Renrano.Shinebus.UI.AutoCal
 {

@@ -1,12 +1,9 @@
-using AutoUpdater;
 
 using Renrano.Component;
 using Renrano.Component.Cls;
 using Renrano.Core;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.Helper;
-using Renrano.Shinebus.Model.AutoCal.REQforUUID;
-using Renrano.Shinebus.UISHinebus.AutoCal.UCDiskAutoUpdate;
 using Renrano.SQLite;
 using ShineBus.Common;
 using System;

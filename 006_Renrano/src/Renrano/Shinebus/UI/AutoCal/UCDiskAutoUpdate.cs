@@ -1,30 +1,21 @@
 using Renrano.CANBasic.UC;
 using Renrano.Component;
 using Renrano.Component.Cls;
-using Renrano.Component.IO;
 using Renrano.Component.Oscilloscope.Model;
 using Renrano.Core;
 using Renrano.Core.Base;
-using Renrano.DatabaseModel;
 using Renrano.DuiHelpers;
 using Renrano.FlashLoggerHelper;
-using Renrano.ScottPlotExtension.Components;
 using Renrano.Shinebus.Helper;
-using Renrano.Shinebus.UI.AutoCal.EepWriter;
-using Renrano.SQLite.DAL;
-using Renrano.SQLite.Table;
 using Renrano.ThirdPartAssistantProcess;
 using Newtonsoft.Json;
 using ScottPlot;
 using ScottPlot.Plottables;
-using ShineBus.Extensions;
 using ShineBus.Frm;
 using ShineBus.Model;
-using ShineBus.Parsing;
 using ShineBus.SerialPortHelper;
-using ShineBus.SerialPortHelper.ServerSerialPort;
+using static ShineBus.SerialPortHelper.ServerSerialPort;
 using ShineBus.UI;
-using ShineBus.UI.SYN;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -112,7 +103,6 @@ namespace Renrano.Shinebus.UI.AutoCal
         #endregion
         DiskAutoUpdateModel autoUpdateModelCurrent = null;
         public static Action<string> ongetTimeSet;//统一时间同步
-        System.Text.StringBuilder StringBuilderOutput = new System.Text.StringBuilder();
         Dictionary<string, CSVFileFormatModel> keyValuePairsDictionary = new Dictionary<string, CSVFileFormatModel>();
         private bool needSelectPCAN = false;
         private bool iniWriteHeaderData = false;

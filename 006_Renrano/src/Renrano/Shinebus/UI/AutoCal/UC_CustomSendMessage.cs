@@ -9,13 +9,9 @@ using System.Windows.Forms;
 using Renrano.Component;
 using Renrano.Component.Cls;
 using Renrano.Core;
-using Renrano.Component.Property;
-using Renrano.Component.Property.PropertyConvert;
-using Renrano.Component.WinForm;
 using Renrano.DuiHelpers;
 using ShineBus.Common;
 using ShineBus.Model;
-using ShineBus.Service;
 
 namespace Renrano.Shinebus.UI.AutoCal
 {

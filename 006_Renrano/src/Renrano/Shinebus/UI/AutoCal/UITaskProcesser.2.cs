@@ -17,7 +17,6 @@ using System.Reflection;
 using System.Resources;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Renrano.Shinebus.UI.I42RealTime;
 using Newtonsoft.Json;
 using OpenCvSharp;
 using TestTaskAPI;

@@ -1,14 +1,5 @@
 using Renrano.Component.Cls;
 using Renrano.DuiHelpers;
-using Renrano.ForWinform.Controls;
-using Renrano.ForWinform.WinformCls;
-using Renrano.ForWinform.WinformCls.UITask;
-using Renrano.Net;
-using Renrano.Net.UI.Cls.Model.New;
-using Renrano.SQLite.Core.Cls.Dao;
-using Renrano.SQLite.Core.Cls.Model;
-using Renrano.Sunny.Helper.Setting;
-using Renrano.Sunny.Helper.ShineBus;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,16 +1,9 @@
-using Renrano.Assistant.SerialportAssistant;
-using Renrano.Assistant.SerialportAssistant.Cls;
 using Renrano.Component.Cls;
 using Renrano.Core;
 using log4net.Util.TypeConverters;
 using NModbus;
-using NModbus.Messages;
 using SampleNet;
-using SampleNet.Comm;
-using SampleNet.Servers;
-using SampleNet.Utils;
 using System;
-using System.Collections.Immutable;
 using System.IO.Compression;
 using System.IO.Ports;
 using System.Linq;

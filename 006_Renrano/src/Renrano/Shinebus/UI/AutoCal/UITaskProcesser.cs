@@ -7,8 +7,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using TestTaskAPI;
 using Renrano.DuiHelpers;
-using Renrano.SQLiteHelper;
-using Renrano.SQLiteHelper.DataModels;
 using System.Data;
 
 namespace Renrano.Shinebus.UI.AutoCal

@@ -1,7 +1,5 @@
 using Renrano.Component.Cls;
-using Renrano.Component.UI;
 using Renrano.Core;
-using Renrano.SQLite.Cls;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -292,13 +290,5 @@ namespace Renrano.Shinebus.UI.EEPROMAnalysis
             #endregion
         }
         #endregion
-
-        Dictionary<string, List<List<string>>> testDicFrame = new Dictionary<string, List<List<string>>>()
-        {
-            { "EEclear",strListList1},
-            { "EE1",strListList2},
-            { "EE2",strListList3},
-            { "EE3",strListList3}
-        };
     }
 }

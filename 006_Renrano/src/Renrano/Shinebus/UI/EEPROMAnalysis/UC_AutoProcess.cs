@@ -4,9 +4,7 @@ using Renrano.Component;
 using Renrano.Component.Cls;
 using Renrano.Core;
 using Renrano.DuiHelpers;
-using Renrano.PlatformDataModel.Model;
 using Renrano.SQLite;
-using Renrano.Shinebus.Common.Model;
 using Renrano.Shinebus.Helper;
 using Renrano.Shinebus.Model;
 using Renrano.Shinebus.UI.AutoCal;
@@ -17,7 +15,6 @@ using ScottPlot;
 using ShineBus.Common;
 using ShineBus.Model;
 using ShineBus.SerialPortHelper;
-using ShineBus.SerialPortHelpers;
 using ShineBus.UI;
 
 using System;

@@ -16,7 +16,6 @@ using ShineBus.UI;
 using Renrano.Component;
 using System.Drawing;
 using ShineBus.Common;
-using Renrano.Shinebus.UI.Report;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using System.Reactive.Linq;

@@ -4,7 +4,6 @@ using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Renrano.Core.Base;
-using Renrano.Core.Utils;
 using Renrano.Core.DataModel;
 
 namespace Renrano.Shinebus.UI.SafetyParameterExport

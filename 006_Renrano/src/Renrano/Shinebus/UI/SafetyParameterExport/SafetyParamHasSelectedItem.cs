@@ -1,6 +1,4 @@
 using Renrano.Component;
-using Renrano.Component.Oscilloscope.UC;
-using Renrano.Component.Plot;
 using Renrano.Core;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.Frm;

@@ -5,28 +5,14 @@ using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Renrano.Shinebus.File;
 using Renrano.Shinebus.SerialPortHelper;
-using Renrano.Shinebus.Tools;
 using System.Runtime.CompilerServices;
-using Renrano.Shinebus.MyException;
 using System.ComponentModel.Design;
 using System.IO.Ports;
 using System.Threading;
-using Renrano.Shinebus.Entity;
-using Renrano.Shinebus.UI.Wait;
 using System.Reactive.Subjects;
 using System.Reactive.Linq;
-using Renrano.Shinebus.Lib.MoveMergeOperationMachine._4___Data_Access_Layer;
 using ShineBus.SerialPortHelper;
-using Renrano.Shinebus.UI.DataMonitoring;
-using Renrano.SQLite.Common.SqliteService;
-using Renrano.SQLite.Tables.Firmware;
-using static Renrano.Shinebus.UI.DataMonitoring.UC_DataMonitoringDgv;
-using Renrano.Shinebus.Code.TextFileEntry;
-using Renrano.Shinebus.Devices.Interface;
-using Renrano.Shinebus.Modbus;
-using Renrano.SQLite.Tables.SafetyStandardExcel;
 using static Renrano.Shinebus.UI.SafetyParameterExport.UC_ParameterMainFormVersionThird;
 
 namespace Renrano.Shinebus.UI.SafetyParameterExport

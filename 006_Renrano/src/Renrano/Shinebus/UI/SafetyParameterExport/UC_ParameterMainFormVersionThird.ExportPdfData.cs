@@ -7,59 +7,19 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Renrano.DuiHelpers;
-using Renrano.Core.Log;
-using Renrano.DuiHelpers.Models;
-using Renrano.ForWinform.FormSettings;
 using Renrano.Shinebus.Helper;
-using ShineBus.Helper.Bus.BusModel;
-using Renrano.ForWinform.Winform.Communicate;
 using Renrano.Component.Cls;
-using Renrano.ForWinform.Winform.Communicate.Bus.Unit;
 using Renrano.Shinebus.UI.SafetyParameterExport.SafetyPack;
-using Renrano.Shinebus.UI.SafetyParameterExport.SafetyPack.SafetyRegulationSummary;
-using static Renrano.Shinebus.UI.SafetyParameterExport.SafetyPack.SafetyRegulationExportData;
-using ShineBus.Model.Interface.Bus;
-using static Renrano.Shinebus.UI.SpecificBusSetting;
+using static Renrano.Shinebus.UI.SafetyParameterExport.SafetyPack.SafetyRegulationSummary;
 using ShineBus.Model;
-using ShineBus.Model.Publish;
-using Renrano.Shinebus.Helper.Model;
 using System.Data;
-using Renrano.Component.Cls.M3WarningRepor;
-using Renrano.Shinebus.Helper.Modbus;
-using ShineBus.Model.Bos.Asynchrony;
 using iTextSharp.text;
-using static Renrano.Shinebus.UI.AntiMistakeMeasures;
 using iTextSharp.text.pdf;
 using ScottPlot;
-using Renrano.Component.Cls.AddressConsistencyResolver;
-using Renrano.ThirdPartAssistantProcess.Model;
-using Renrano.Shinebus.UI.SafetyParameterExport.UC_ParameterMainFormVersionSecond;
-using static Renrano.Shinebus.UI.UC_LogSummary;
 using log4net;
-using Renrano.Core.BLE.BusModel;
-using FluentFTP;
-using Renrano.SHA.FTPPublish.FTPModel;
 using System.Runtime.InteropServices;
 using static Renrano.Shinebus.Helper.ShinebusHelperMainUI;
-using Renrano.SHA.FTPPublish.FTPModel.AquaSun;
-using Renrano.Component.Cls.XMLOperation.RuleCheck;
-using Renrano.Shinebus.UI.UC_AGETest;
-using Renrano.Component.Cls.SafetyWithDefault;
-using Renrano.Component.Cls.FirmwareFile;
-using ScottPlot.Diagnostics;
-using Renrano.Shinebus.Helper.ModelSwitchManagement;
-using Renrano.Shinebus.UserControles;
-using Renrano.Shinebus.Helper.ProtocolAnalysis;
-using Renrano.Component.Cls.XMLOperation;
-using Renrano.Component.Cls.XMLOperation.ModelInformation;
-using static Renrano.Component.Cls.XMLOperation.ModelInformation.XmlFileIO;
-using ShineBus.Model.Bos.EquipmentOperation.NPI;
-using Renrano.Component.Cls.XMLOperation.Information;
-using Renrano.Shinebus.Helper.NPI;
-using Renrano.Core.State;
 using System.Runtime.Remoting.Metadata.W3cXsd2001;
-using EnumValueAttribute = Renrano.DuiHelpers.EnumValueAttribute;
-using Renrano.Component.Cls.SQLite.Model;
 using Renrano.SQLite;
 
 namespace Renrano.Shinebus.UI.SafetyParameterExport
@@ -104,7 +64,7 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
                         BaseFont baseFont = BaseFont.CreateFont(@"C:\Windows\Fonts\SIMYOU.ttf", BaseFont.IDENTITY_H, false);
                         iTextSharp.text.Font timesStringBuilderFinalStrings = new iTextSharp.text.Font(baseFont, 12, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLUE);
                         //写入pdf
-                        pdfControler.GetInstanceWithLeftMargin<Document>("安规对比输出结果", (document) =>
+                        pdfControler.GetInstanceWithLeftMargin("安规对比输出结果", (document) =>
                         {
                             StringBuilder sb = new StringBuilder();
                             string showDeviceName = string.Empty;
@@ -179,7 +139,7 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
 
 
                         //生成第二个PDF输出日志
-                        pdfControler.GetInstance<Document>("安规对比输出日志", (document) =>
+                        pdfControler.GetInstance("安规对比输出日志", (document) =>
                         {
                             BaseFont logBaseFont = BaseFont.CreateFont(@"C:\Windows\Fonts\SIMYOU.ttf", BaseFont.IDENTITY_H, false);
                             // Maps each index header line of the log to whether its block reported

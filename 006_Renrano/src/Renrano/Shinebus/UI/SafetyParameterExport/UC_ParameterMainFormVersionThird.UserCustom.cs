@@ -6,28 +6,18 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using Renrano.Shinebus.UI.SafetyParameterExport.SafetyPack.SafetyRegulationSummary;
+using static Renrano.Shinebus.UI.SafetyParameterExport.SafetyPack.SafetyRegulationSummary;
 
 using System.Threading.Tasks;
 using Renrano.DuiHelpers;
 using log4net;
-using ShineBus.Helper.Bus.BusModel;
 using Renrano.Component.Cls;
 using ShineBus.Model;
-using Renrano.Component.Cls.XMLOperation.RuleCheck;
 using Renrano.Shinebus.Helper;
-using Renrano.Shinebus.Helper.Modbus;
 using Renrano.ThirdPartAssistantProcess;
 using Renrano.Shinebus.UI.SafetyParameterExport.SafetyPack;
-using ShineBus.Model.Publish;
 using Renrano.Shinebus.UI.SafetyParameterExport;
 using static Renrano.Shinebus.UI.SafetyParameterExport.UC_ParameterMainFormVersionThird;
-using Renrano.Component.Cls.FirmwareFile;
-using Renrano.Shinebus.Helper.ModelSwitchManagement;
-using Renrano.Shinebus.Helper.ProtocolAnalysis;
-using Renrano.Component.Cls.XMLOperation;
-using ShineBus.Model.Bos.EquipmentOperation.NPI;
-using Renrano.SQLite.Model;
 using Renrano.SQLite;
 
 namespace Renrano.Shinebus.UI.SafetyParameterExport

@@ -32,7 +32,6 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
     using System.Threading.Tasks;
     using System.Windows.Forms;
     using static Renrano.Shinebus.Common.UserControlCreate;
-    using static Renrano.Shinebus.UI.UC_ParameterMainFormVersionSecond;
 
     //主机参数界面
     public partial class UC_SafetyParamMain : BaseUI

@@ -1,6 +1,5 @@
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using Shinebus.Component.Cls;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

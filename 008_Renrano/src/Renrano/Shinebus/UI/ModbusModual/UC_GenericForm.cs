@@ -12,6 +12,7 @@ using System.Windows.Forms;
 
 namespace Renrano.Shinebus.UI.ModbusModual;
 
+#if SENDCONFIG_REPEAT // SendConfig is built from 006 UI_GenericForm.cs (same members)
 public class SendConfig
 {
     public string? Remark { get; set; }
@@ -26,6 +27,7 @@ public class SendConfig
 
     public string? IntervalTime { get; set; }
 }
+#endif
 
 /// <summary>
 /// Dialog with one caption/value row per T1 property tagged with T2; the value controls are bound

@@ -1,0 +1,167 @@
+// More of the spreadsheet helper Renrano.Component.Cls.ExcelHelper: reading sheets by name or index, writing
+// rows into an existing workbook, and colouring a comparison sheet. Missing from the first commit; written
+// from its callers (the screens' LoadFileBySheet, the safety-parameter screens, the EEPROM comparison).
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using NPOI.SS.UserModel;
+
+namespace Renrano.Component.Cls
+{
+    public partial class ExcelHelper
+    {
+        /// <summary>One table a sheet (see ReadFromExcel); the same as ReadFromExcel(path).</summary>
+        public static List<DataTable> ReadFromExcelMultipleSheet(string path) => ReadFromExcel(path);
+
+        /// <summary>
+        /// The sheets at the given indexes (all sheets when null), one table each. onOpenFailed gets the
+        /// error text when the file can't be opened (null is then returned).
+        /// </summary>
+        public static List<DataTable> ReadFromExcel(string path, List<int> sheetIndexes, Action<string> onOpenFailed = null)
+        {
+            var all = ReadSheets(path, onOpenFailed);
+            if (all == null) return null;
+            var tables = new List<DataTable>();
+            for (int i = 0; i < all.Count; i++)
+                if (sheetIndexes == null || sheetIndexes.Contains(i)) tables.Add(all[i].Item2);
+            return tables;
+        }
+
+        /// <summary>Every sheet (or those at sheetIndexes) as (sheet name, table).</summary>
+        public static List<(string, DataTable)> ReadFromExcelMultipleSheetWithName(string path, List<int> sheetIndexes = null)
+        {
+            var all = ReadSheets(path, null);
+            if (all == null) return null;
+            if (sheetIndexes == null) return all;
+            var list = new List<(string, DataTable)>();
+            for (int i = 0; i < all.Count; i++)
+                if (sheetIndexes.Contains(i)) list.Add(all[i]);
+            return list;
+        }
+
+        /// <summary>The named sheets that the workbook holds, as (sheet name, table), in the order asked.</summary>
+        public static List<(string, DataTable)> ReadFromExcelBySheetName(string path, List<string> sheetNames, Action<string> onOpenFailed = null)
+        {
+            var all = ReadSheets(path, onOpenFailed);
+            if (all == null) return null;
+            var list = new List<(string, DataTable)>();
+            foreach (var name in sheetNames)
+            {
+                var found = all.Find(o => o.Item1 == name);
+                if (found.Item2 != null) list.Add(found);
+            }
+            return list;
+        }
+
+        /// <summary>Every sheet with formulas evaluated (ReadFromExcel shows evaluated cells).</summary>
+        public static List<DataTable> ReadMultiSheetFormulaExcee(string path) => ReadFromExcel(path);
+
+        /// <summary>Writes data[i] into row rows[i] (0-based) of the first sheet, one value a cell from column 0.</summary>
+        public static void InsertDataToXLSX(string path, List<List<string>> data, List<int> rows)
+        {
+            UpdateWorkbook(path, wb => WriteRows(wb.GetSheetAt(0), data, rows));
+        }
+
+        /// <summary>Writes data[s] into sheet s as InsertDataToXLSX does, with the same row numbers on every sheet.</summary>
+        public static void InsertDataToXLSXMultipleSheets(string path, List<List<List<string>>> data, List<int> rows)
+        {
+            UpdateWorkbook(path, wb =>
+            {
+                for (int s = 0; s < data.Count && s < wb.NumberOfSheets; s++)
+                    WriteRows(wb.GetSheetAt(s), data[s], rows);
+            });
+        }
+
+        /// <summary>Colours every cell of the workbook whose text contains "F" (a failed comparison) red.</summary>
+        public static void ChangeCellCollor(string path)
+        {
+            UpdateWorkbook(path, wb =>
+            {
+                ICellStyle red = wb.CreateCellStyle();
+                red.FillForegroundColor = NPOI.HSSF.Util.HSSFColor.Red.Index;
+                red.FillPattern = FillPattern.SolidForeground;
+                for (int s = 0; s < wb.NumberOfSheets; s++)
+                {
+                    ISheet sheet = wb.GetSheetAt(s);
+                    for (int r = sheet.FirstRowNum; r <= sheet.LastRowNum; r++)
+                    {
+                        IRow row = sheet.GetRow(r);
+                        if (row == null) continue;
+                        foreach (ICell cell in row.Cells)
+                            if (cell.CellType == CellType.String && cell.StringCellValue == "F") cell.CellStyle = red;
+                    }
+                }
+            });
+        }
+
+        /// <summary>
+        /// Writes each table to its own sheet (named as the table) of a new workbook at the table list's
+        /// first table's ExtendedProperties["Path"], or, without one, at Config\EEPROMCompare.xlsx.
+        /// </summary>
+        public static void RevertdtListToexcel(List<DataTable> dtList)
+        {
+            string path = dtList.Count > 0 && dtList[0].ExtendedProperties["Path"] is string p
+                ? p : Path.Combine(Renrano.Core.Service.ProgramDir, "Config", "EEPROMCompare.xlsx");
+            IWorkbook wb = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            for (int t = 0; t < dtList.Count; t++)
+            {
+                DataTable dt = dtList[t];
+                string name = string.IsNullOrEmpty(dt.TableName) ? "Sheet" + (t + 1) : dt.TableName;
+                if (wb.GetSheet(name) != null) name += "_" + t;
+                ISheet sheet = wb.CreateSheet(name);
+                IRow header = sheet.CreateRow(0);
+                for (int c = 0; c < dt.Columns.Count; c++) header.CreateCell(c).SetCellValue(dt.Columns[c].ColumnName);
+                for (int r = 0; r < dt.Rows.Count; r++)
+                {
+                    IRow row = sheet.CreateRow(r + 1);
+                    for (int c = 0; c < dt.Columns.Count; c++) row.CreateCell(c).SetCellValue(dt.Rows[r][c]?.ToString());
+                }
+            }
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using (var fs = new FileStream(path, FileMode.Create, FileAccess.Write))
+                wb.Write(fs);
+        }
+
+        private static void WriteRows(ISheet sheet, List<List<string>> data, List<int> rows)
+        {
+            for (int i = 0; i < data.Count && i < rows.Count; i++)
+            {
+                IRow row = sheet.GetRow(rows[i]) ?? sheet.CreateRow(rows[i]);
+                for (int c = 0; c < data[i].Count; c++)
+                {
+                    ICell cell = row.GetCell(c) ?? row.CreateCell(c);
+                    string v = data[i][c];
+                    if (double.TryParse(v, out double d)) cell.SetCellValue(d); else cell.SetCellValue(v);
+                }
+            }
+        }
+
+        private static void UpdateWorkbook(string path, Action<IWorkbook> change)
+        {
+            IWorkbook wb;
+            using (var fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                wb = WorkbookFactory.Create(fs);
+            change(wb);
+            wb.GetCreationHelper().CreateFormulaEvaluator().EvaluateAll();
+            using (var fs = new FileStream(path, FileMode.Create, FileAccess.Write))
+                wb.Write(fs);
+        }
+
+        private static List<(string, DataTable)> ReadSheets(string path, Action<string> onOpenFailed)
+        {
+            try
+            {
+                using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)) { }
+            }
+            catch (Exception ex)
+            {
+                onOpenFailed?.Invoke(ex.Message);
+                return null;
+            }
+            var tables = ReadFromExcel(path);
+            if (tables == null) return null;
+            return tables.ConvertAll(t => (t.TableName, t));
+        }
+    }
+}

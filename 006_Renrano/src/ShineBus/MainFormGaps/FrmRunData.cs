@@ -1,0 +1,22 @@
+// FrmRunData: the run-data recording window (test2ToolStripMenuItem_Click) around UC_ExportRunData.
+// Missing from the first commit; written from its callers.
+using System.Drawing;
+using System.Windows.Forms;
+using ShineBus.SerialPortHelper;
+
+namespace ShineBus.UI
+{
+    public class FrmRunData : Form
+    {
+        public UC_ExportRunData uC_ExportRunData = new UC_ExportRunData { Dock = DockStyle.Fill };
+        public Device Device { get; }
+
+        public FrmRunData(Device device, string deviceName)
+        {
+            Device = device;
+            Text = "Run data " + deviceName;
+            ClientSize = new Size(900, 560);
+            Controls.Add(uC_ExportRunData);
+        }
+    }
+}
