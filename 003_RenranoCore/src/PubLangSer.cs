@@ -88,6 +88,14 @@ namespace Renrano.Core
         }
 
         /// <summary>
+        /// The text of the key with this number, as an extension: 652.SLang().
+        /// </summary>
+        public static string SLang(this int key)
+        {
+            return Lang(key);
+        }
+
+        /// <summary>
         /// The text of a key by name; the name itself when it has none.
         /// </summary>
         public static string Lang(string key)

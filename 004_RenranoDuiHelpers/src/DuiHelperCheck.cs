@@ -14,7 +14,7 @@ namespace Renrano.DuiHelpers
         /// </summary>
         public static string FileNameSpecial = new string(Path.GetInvalidFileNameChars().Where(c => c >= ' ').ToArray()) + "\\/:*?\"<>|";
 
-        public static bool hasChinese(string text)
+        public static bool hasChinese(this string text)
         {
             return !string.IsNullOrEmpty(text) && Regex.IsMatch(text, @"[\u4e00-\u9fa5]");
         }

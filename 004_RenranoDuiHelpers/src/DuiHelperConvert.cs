@@ -41,7 +41,7 @@ namespace Renrano.DuiHelpers
         /// <summary>
         /// Bytes to upper-case hex, length bytes from start (-1: to the end), joined by separator.
         /// </summary>
-        public static string ByteToHexStr(byte[] bytes, int start = 0, int length = -1, string separator = " ")
+        public static string ByteToHexStr(this byte[] bytes, int start = 0, int length = -1, string separator = " ")
         {
             if (bytes == null)
                 return "";
@@ -55,6 +55,17 @@ namespace Renrano.DuiHelpers
                 sb.Append(bytes[i].ToString("X2"));
             }
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// length bytes from start read high byte first, e.g. a Modbus frame's register address.
+        /// </summary>
+        public static int ByteToHighLow(this byte[] bytes, int start, int length)
+        {
+            int value = 0;
+            for (int i = start; i < start + length; i++)
+                value = (value << 8) | bytes[i];
+            return value;
         }
 
         public static string BytesToHexString(byte[] bytes)
@@ -148,7 +159,7 @@ namespace Renrano.DuiHelpers
         /// <summary>
         /// Milliseconds as minutes and seconds, e.g. 75000 gives "1min15s".
         /// </summary>
-        public static string getMin(long milliseconds)
+        public static string getMin(this long milliseconds)
         {
             var span = TimeSpan.FromMilliseconds(milliseconds);
             return (int)span.TotalMinutes + "min" + span.Seconds + "s";
@@ -180,7 +191,7 @@ namespace Renrano.DuiHelpers
         /// Rows to T objects: each column fills the writable property of the same name, converted
         /// to its type; empty cells keep the default.
         /// </summary>
-        public static List<T> DataTableToList<T>(DataTable table) where T : new()
+        public static List<T> DataTableToList<T>(this DataTable table) where T : new()
         {
             var list = new List<T>();
             if (table == null)
@@ -211,9 +222,43 @@ namespace Renrano.DuiHelpers
         }
 
         /// <summary>
+        /// As DataTableToList, but a cell that does not convert to its property's type is left at
+        /// the default and reported as (property name, row index).
+        /// </summary>
+        public static List<T> DataTableToListHasAction<T>(this DataTable table, Action<string, int> onMismatch) where T : new()
+        {
+            var list = new List<T>();
+            if (table == null)
+                return list;
+            var props = typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.CanWrite && table.Columns.Contains(p.Name)).ToList();
+            for (int i = 0; i < table.Rows.Count; i++)
+            {
+                T item = new T();
+                foreach (var p in props)
+                {
+                    object cell = table.Rows[i][p.Name];
+                    if (cell == null || cell is DBNull || cell.ToString().Length == 0)
+                        continue;
+                    Type target = Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType;
+                    try
+                    {
+                        p.SetValue(item, target.IsInstanceOfType(cell) ? cell : target.IsEnum ? Enum.Parse(target, cell.ToString()) : Convert.ChangeType(cell, target, CultureInfo.InvariantCulture));
+                    }
+                    catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException || ex is ArgumentException)
+                    {
+                        onMismatch?.Invoke(p.Name, i);
+                    }
+                }
+                list.Add(item);
+            }
+            return list;
+        }
+
+        /// <summary>
         /// Objects to a table with one column per public property of the element type.
         /// </summary>
-        public static DataTable ListObjectToDataTable(IEnumerable list)
+        public static DataTable ListObjectToDataTable(this IEnumerable list)
         {
             var table = new DataTable();
             Type elementType = list.GetType().GetInterfaces().Concat(new[] { list.GetType() })

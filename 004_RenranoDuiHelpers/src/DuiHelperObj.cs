@@ -18,6 +18,14 @@ namespace Renrano.DuiHelpers
         }
 
         /// <summary>
+        /// The public instance properties of a type, those of its base types included.
+        /// </summary>
+        public static System.Reflection.PropertyInfo[] GetAllProperties(this Type type)
+        {
+            return type.GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
+        }
+
+        /// <summary>
         /// 克隆一个类 , 性能较差
         /// </summary>
         public static T JClone<T>(this T obj)

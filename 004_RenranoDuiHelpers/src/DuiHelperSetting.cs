@@ -264,7 +264,7 @@ namespace Renrano.DuiHelpers
         /// <summary>
         /// 根据某一项查找
         /// </summary>
-        public static (bool, ModelSetting) GetModelSettingByKey(string typename, string strSearch)
+        public static (bool isFound, ModelSetting setting) GetModelSettingByKey(string typename, string strSearch)
         {
             var result = false;
             ModelSetting modelSetting = null;

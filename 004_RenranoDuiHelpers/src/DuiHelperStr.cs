@@ -53,7 +53,7 @@ namespace Renrano.DuiHelpers
         /// <param name="str"></param>
         /// <param name="result"></param>
         /// <returns></returns>
-        public static int GetFirstLitter(this string str, out string result)
+        public static int GetFirstLitter(this string str, ref string result)
         {
             var a = 0;
             var b = 0;

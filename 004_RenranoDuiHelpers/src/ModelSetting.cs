@@ -10,6 +10,8 @@ namespace Renrano.DuiHelpers
         public string Value { get; set; }
         public string EN { get; set; }
         public string CN { get; set; }
+        /// <summary>A note on where the entry came from (the menu sets the form's type name).</summary>
+        public string Marker { get; set; }
 
         public ModelSetting()
         {

@@ -1,5 +1,5 @@
 // Stand-in for the update FTP server of the version check: a small FTP server on 127.0.0.1 that
-// serves one local folder (login, PWD/CWD, TYPE, PASV, SIZE, RETR, STOR). Any user name and
+// serves one local folder (login, PWD/CWD, TYPE, PASV, SIZE, RETR, STOR, DELE). Any user name and
 // password are accepted. Not a general FTP server.
 using System;
 using System.IO;
@@ -111,6 +111,11 @@ namespace FtpStandIn
                                     data.GetStream().CopyTo(file);
                                 passive.Stop(); passive = null;
                                 writer.WriteLine("226 done");
+                                break;
+                            case "DELE":
+                                string del = Local(cwd, arg);
+                                if (File.Exists(del)) { File.Delete(del); writer.WriteLine("250 deleted"); }
+                                else writer.WriteLine("550 no such file");
                                 break;
                             case "QUIT": writer.WriteLine("221 bye"); return;
                             default: writer.WriteLine("502 not implemented"); break;

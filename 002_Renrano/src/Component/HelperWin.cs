@@ -52,7 +52,7 @@ namespace Renrano.Component
             DoubleBufferedControl(dgv, setting);
         }
 
-        public static void DoubleBufferedControl(Control control, bool setting)
+        public static void DoubleBufferedControl(this Control control, bool setting)
         {
             if (control == null) return;
             PropertyInfo pi = control.GetType().GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic);

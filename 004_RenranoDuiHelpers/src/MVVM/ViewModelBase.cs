@@ -8,19 +8,12 @@ namespace Renrano.DuiHelpers.MVVM
     /// Base of the view models: change notification, Set for backing fields, and the DataModel the
     /// generated view models wrap (see UIHelpAttribute.CreateVM).
     /// </summary>
-    public class ViewModelBase : INotifyPropertyChanged
+    public class ViewModelBase : ObservableObject
     {
-        public event PropertyChangedEventHandler PropertyChanged;
-
         /// <summary>
         /// The wrapped data model; generated view models override it.
         /// </summary>
         public virtual object DataModel { get; set; }
-
-        public virtual void RaisePropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
 
         /// <summary>
         /// Stores value in field and raises PropertyChanged when it differs; returns whether it did.

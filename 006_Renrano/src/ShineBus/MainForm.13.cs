@@ -387,7 +387,7 @@ namespace ShineBus
                                         // GetFileCRC32 output is left-padded to 8 hex digits, so
                                         // the four Substring calls below always have two
                                         // characters to parse.
-                                        string strFileCRC = ShineBus.Common.CRC32.GetFileCRC32(cn.filename).PadLeft(8, '0');
+                                        string strFileCRC = CRC32.GetFileCRC32(cn.filename).PadLeft(8, '0');
                                         // The frame is built as bytes rather than hex text:
                                         // address, 17, 03, 00 04 (payload length), 4 CRC32 bytes
                                         // big-endian, then the 2-byte Modbus CRC.

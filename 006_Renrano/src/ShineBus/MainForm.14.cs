@@ -20,7 +20,7 @@ namespace ShineBus
         /// gives "05" and 26 gives "1a". A code above 255 yields more than two digits, so the text
         /// width is not fixed.
         /// </summary>
-        public static string ConvertEnumToHexString(Renrano.ForWinform.DuiHelperModbusProtocol.UpdateInstructions_Outside enumValue)
+        public static string ConvertEnumToHexString(ShineBus.Common.DuiHelperModbusProtocol.UpdateInstructions_Outside enumValue)
         {
             return Convert.ToInt32(enumValue).ToString("x2"); // 转换为十六进制字符串
         }
@@ -28,7 +28,7 @@ namespace ShineBus
         /// Returns the command code as a raw byte. Convert.ToByte throws OverflowException for
         /// codes above 255 or below zero rather than truncating.
         /// </summary>
-        public static byte ConvertEnumToHexbyte(Renrano.ForWinform.DuiHelperModbusProtocol.UpdateInstructions_Outside enumValue)
+        public static byte ConvertEnumToHexbyte(ShineBus.Common.DuiHelperModbusProtocol.UpdateInstructions_Outside enumValue)
         {
             return Convert.ToByte(enumValue);
         }

@@ -17,6 +17,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using static ShineBus.SerialPortHelper.CRCHelper;
+using Helper = Renrano.Shinebus.Helper;
 
 namespace ShineBus
 {

@@ -189,7 +189,7 @@ namespace ShineBus
         /// The same button both starts and stops. Its caption, in Chinese or English, decides which
         /// branch runs.
         /// </summary>
-        private async Task sendMessageUpdate(CancellationToken cancellationToken)
+        private async Task sendMessageUpdate(CancellationToken cancellationToken = default)
         {
             try
             {

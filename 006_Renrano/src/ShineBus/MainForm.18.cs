@@ -304,7 +304,7 @@ namespace ShineBus
                                         Threadingtips();
                                         // The padding guarantees eight hex digits, so the four
                                         // `Substring` calls below always find two characters each.
-                                        string strCheckCRC32 = ShineBus.Common.CRC32.GetFileCRC32(cn.filename).PadLeft(8, '0');
+                                        string strCheckCRC32 = CRC32.GetFileCRC32(cn.filename).PadLeft(8, '0');
                                         // The buffer is 11 bytes: address, 0x21, sub-command 0x02,
                                         // byte count 0x0004, CRC32 in big-endian order, and 2 CRC
                                         // bytes. The CRC covers the first 9 bytes, which is why

@@ -17,6 +17,7 @@ using ScottPlot;
 using System.Security.Cryptography;
 using System.Xml.Linq;
 using CommonHelper = ShineBus.Model.CommonHelper;
+using Label = System.Windows.Forms.Label;
 
 namespace ShineBus
 {

@@ -442,7 +442,7 @@ namespace ShineBus
                                 // came back, so an empty reply leaves the previous display values
                                 // unchanged.
                                 List<int> datasReturn = await getWITDataAsync((byte)int.Parse(item.Key), ad, "9", (short)UC_WIT30KDeviceInfor.ReadCount);
-                                Renrano.Shinebus.Common.Shinebus_interface.IUserControlCreate IUserControlCreateObj = Renrano.DuiHelpers.IOC.Default.GetInstance<Renrano.Shinebus.Common.Shinebus_interface.IUserControlCreate>();
+                                Renrano.Shinebus.Common.Shinebus_interface.IUserControlCreate IUserControlCreateObj = Renrano.Core.IOC.Default.GetInstance<Renrano.Shinebus.Common.Shinebus_interface.IUserControlCreate>();
                                 if (IUserControlCreateObj != null && datasReturn.Count > 0)
                                 {
                                     IUserControlCreateObj.ResolveReceivedArrayData(listDefaultFileModelMVVMWIT, datasReturn, ad, this, item.Key);
@@ -460,7 +460,7 @@ namespace ShineBus
                             {
                                 var ad = item.Value[i];
                                 List<int> datasReturn = await getWITDataAsync((byte)int.Parse(item.Key), ad, "9", (short)UC_VoltTempMAX.ReadCount);
-                                Renrano.Shinebus.Common.Shinebus_interface.IUserControlCreate IUserControlCreateObj = Renrano.DuiHelpers.IOC.Default.GetInstance<Renrano.Shinebus.Common.Shinebus_interface.IUserControlCreate>();
+                                Renrano.Shinebus.Common.Shinebus_interface.IUserControlCreate IUserControlCreateObj = Renrano.Core.IOC.Default.GetInstance<Renrano.Shinebus.Common.Shinebus_interface.IUserControlCreate>();
                                 if (IUserControlCreateObj != null && datasReturn.Count > 0)
                                 {
                                     IUserControlCreateObj.ResolveReceivedArrayData(listDefaultFileModelMVVMMAX, datasReturn, ad, this, item.Key);

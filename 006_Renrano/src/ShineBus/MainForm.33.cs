@@ -676,7 +676,7 @@ namespace ShineBus
         /// </summary>
         public void GetDataTable1(string path)
         {
-            dt01 = ExcelHelper.ReadFromExcel(path);
+            dt01 = ExcelHelper.ReadFromExcel(path)[0];
         }
         #endregion
 

@@ -17,7 +17,6 @@ using System.Reactive.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using static Renrano.Shinebus.Helper.ShinebusHelperMainUI;
-using Renrano.ForWinform;
 
 namespace ShineBus;
 

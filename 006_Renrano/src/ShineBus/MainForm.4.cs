@@ -21,7 +21,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Renrano.ForWinform;
 
 namespace ShineBus
 {
@@ -34,7 +33,7 @@ namespace ShineBus
 
         #region 3/4代机功能
 
-        private void SetValue_Data04_I()
+        private void Data04_I()
         {
             if (ShineBus.Model.CommonHelper.DeviceNow == "SPA" || ShineBus.Model.CommonHelper.DeviceNow == "SPH3~6K")
             {
@@ -663,7 +662,7 @@ namespace ShineBus
         /// <param name="code"></param>
         /// <param name="addr"></param>
         /// <param name="addDevice"></param>
-        private void getdataUse256lengthOrMoreWithNoBaud(byte code, short addr, string addDevice = "9", SerialPort serialPort1 = null)
+        private byte[] getdataUse256lengthOrMoreWithNoBaud(byte code, short addr, string addDevice = "9", SerialPort serialPort1 = null)
         {
             string Rcvd = "";
             string CrcData = "";
@@ -728,6 +727,7 @@ namespace ShineBus
                     }
                 }
             }
+            return Rcvd.Length == 190 ? CRCHelper.strToHexByte(Rcvd) : null;
         }
 
         private async Task<List<int>> getWITDataAsync(byte code, ushort addr, string addDevice = "9", short count = 45)
@@ -740,7 +740,7 @@ namespace ShineBus
             if (addDevice != "9") add = addDevice;
             // count sets the number of registers requested, but the length check stays at 190
             // characters. This matches only when count is 45.
-            modbusSend(add, code, addr, count, serialPort1);
+            modbusSend(add, code, (short)addr, count, serialPort1);
             string Recvdata = "";
             int cnt = 0;
             while (true)

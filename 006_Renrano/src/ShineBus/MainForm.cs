@@ -385,7 +385,7 @@ namespace ShineBus
                 {
                     try
                     {
-                        ShinebusHelperMainUI.Downloader.SendCustomDataMethod.Invoke(
+                        ShinebusHelperMainUI.Downloader.SendCustomDataMethod(
                                    ShinebusHelperMainUI.Downloader.SerialHelpeName, buffer, true, true, null);
                     }
                     catch (Exception)

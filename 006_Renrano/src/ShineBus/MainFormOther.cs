@@ -8,7 +8,6 @@ using ShineBus.Common;
 using ShineBus.SerialPortHelper;
 using ShineBus.Model;
 using Renrano.DuiHelpers;
-using Renrano.ForWinform;
 
 namespace ShineBus
 {

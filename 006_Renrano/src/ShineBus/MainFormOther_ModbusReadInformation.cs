@@ -7,7 +7,6 @@ using ShineBus.SerialPortHelper;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Renrano.ForWinform;
 
 namespace ShineBus
 {

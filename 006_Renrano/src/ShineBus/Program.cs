@@ -21,6 +21,11 @@ namespace ShineBus
             // Log entries from the helper go to the event log.
             DuiHelper.LogHandler = new DuiHelperLogHandler(HelpFuns.Log.Eventlogs);
 
+            // the component part's plugin registers its services and initialises before the window
+            IPlugin plugin = new Renrano.Component.Component_Plugin();
+            plugin.RegisterService();
+            plugin.Init();
+
             Application.Run(new MainForm());
         }
     }

@@ -37,6 +37,7 @@ namespace OscBoardDevice
         private readonly object writeLock = new object();
         private readonly int rate;
         private Process socat;
+        private string[] links = new string[0];
         private volatile bool running = true;
         private volatile bool streaming;
         private short[] addresses = new short[6];
@@ -75,6 +76,7 @@ namespace OscBoardDevice
             }
             OscBoard board = new OscBoard(far, rate);
             board.socat = socat;
+            board.links = new[] { link, far };
             return board;
         }
 
@@ -86,6 +88,11 @@ namespace OscBoardDevice
             {
                 socat.Kill();
                 socat.WaitForExit();
+            }
+            // A killed socat leaves its links behind, where they would show up as ports.
+            foreach (string link in links)
+            {
+                File.Delete(link);
             }
         }
 

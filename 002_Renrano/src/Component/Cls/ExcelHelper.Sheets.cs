@@ -123,6 +123,39 @@ namespace Renrano.Component.Cls
                 wb.Write(fs);
         }
 
+        /// <summary>
+        /// A CSV file as a table: the first line gives the column names, the others the rows (values split on
+        /// commas). Null when the file can't be read.
+        /// </summary>
+        public static DataTable ReadCsvFile(string path)
+        {
+            try
+            {
+                string[] lines = File.ReadAllLines(path);
+                if (lines.Length == 0) return null;
+                DataTable table = new DataTable(Path.GetFileNameWithoutExtension(path));
+                foreach (var name in lines[0].Split(','))
+                {
+                    string n = name.Trim();
+                    table.Columns.Add(n == "" || table.Columns.Contains(n) ? "Column" + (table.Columns.Count + 1) : n);
+                }
+                for (int i = 1; i < lines.Length; i++)
+                {
+                    if (lines[i].Trim() == "") continue;
+                    string[] values = lines[i].Split(',');
+                    DataRow row = table.NewRow();
+                    for (int c = 0; c < table.Columns.Count && c < values.Length; c++) row[c] = values[c].Trim();
+                    table.Rows.Add(row);
+                }
+                return table;
+            }
+            catch (Exception ex)
+            {
+                Renrano.DuiHelpers.DuiHelperLog.WriteErrorLog(ex);
+                return null;
+            }
+        }
+
         private static void WriteRows(ISheet sheet, List<List<string>> data, List<int> rows)
         {
             for (int i = 0; i < data.Count && i < rows.Count; i++)

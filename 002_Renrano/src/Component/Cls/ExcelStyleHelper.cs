@@ -101,7 +101,7 @@ namespace Renrano.Component.Cls
 
             // Cells select a format by its position in CellFormats, so StyleIndex only works if
             // this is the appended format's position.
-            var result = (uint)(cellFormats.Count - 1);
+            var result = (uint)(cellFormats.ChildElements.Count - 1);
             stylesheet.Save();
             return result;
         }
@@ -115,7 +115,7 @@ namespace Renrano.Component.Cls
             fills.Append(fill);
 
             // 获取新填充的索引
-            uint fillIndex = (uint)fills.Count - 1;
+            uint fillIndex = (uint)fills.ChildElements.Count - 1;
 
             // 保存样式表的更改
             workbookPart.WorkbookStylesPart.Stylesheet.Save();

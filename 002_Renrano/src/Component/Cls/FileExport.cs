@@ -99,7 +99,8 @@ namespace Renrano.Component.Cls
 
         static string DesktopDir()
         {
-            return Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory, Environment.SpecialFolderOption.Create);
+            // Mono names the folder (~/Desktop) without making it
+            return Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory)).FullName;
         }
 
         static string DesktopFile(string prefix, string ext)

@@ -39,7 +39,7 @@ namespace Renrano.Component.Cls
         /// <summary>
         /// Makes the current font (the Chinese font whatever fontName names) and returns it.
         /// </summary>
-        public static Font SetFont(BaseColor color, string fontName, float size, int style)
+        public static Font SetFont(BaseColor color, string fontName, float size, int style = Font.NORMAL)
         {
             font = new Font(GetBaseFont(), size, style, color);
             return font;

@@ -13,9 +13,10 @@ namespace Renrano.Component.Cls
     {
         /// <summary>
         /// Read only when InitializeWebSocket builds the URL, so a change must come before that
-        /// call.
+        /// call. The system settings NoticeServerIP and NoticeServerPort point it at the server.
         /// </summary>
-        public static string IPAddress = "203.0.113.10";
+        public static string IPAddress = DuiHelperSetting.GetSystemSetting("NoticeServerIP") ?? "127.0.0.1";
+        public static int Port = int.TryParse(DuiHelperSetting.GetSystemSetting("NoticeServerPort"), out int port) ? port : 8080;
         // 单例模式实现
         public static HelperInitializeWebSocket Instance { get; } = new HelperInitializeWebSocket();
 
@@ -41,7 +42,7 @@ namespace Renrano.Component.Cls
 
             try
             {
-                string url = $"ws://{IPAddress}:8080/notifications";
+                string url = $"ws://{IPAddress}:{Port}/notifications";
                 ws = new WebSocket(url);
 
                 // Subscribers get display-ready text: the payload decoded as UTF-8, with a prefix

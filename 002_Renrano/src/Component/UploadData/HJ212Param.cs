@@ -5,7 +5,7 @@ namespace Renrano.Component.UploadData
 {
     public class HJ212Param
     {
-        public string ServiceIP { get; set; } = "192.168.89.120";
+        public string ServiceIP { get; set; } = Renrano.DuiHelpers.DuiHelperSetting.GetSystemSetting("HJ212ServiceIP") ?? "127.0.0.1";
         public int ServicePort { get; set; } = 5000;
 
         

@@ -1,4 +1,5 @@
 using Renrano.Component.Cls;
+using ShineBus.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;

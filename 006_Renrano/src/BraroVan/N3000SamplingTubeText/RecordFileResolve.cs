@@ -1,4 +1,5 @@
 using ShineBus.RecordProcess;
+using ShineBus.SerialPortHelper;
 using System;
 using System.Text;
 using System.Threading;

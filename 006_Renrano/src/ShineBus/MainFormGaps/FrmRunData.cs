@@ -3,8 +3,9 @@
 using System.Drawing;
 using System.Windows.Forms;
 using ShineBus.SerialPortHelper;
+using ShineBus.UI;
 
-namespace ShineBus.UI
+namespace ShineBus.Frm
 {
     public class FrmRunData : Form
     {

@@ -28,8 +28,27 @@ namespace ShineBus.Common
             return double.TryParse(s, NumberStyles.Any, CultureInfo.InvariantCulture, out d) ? d : 0;
         }
 
+        /// <summary>The whole-number part of the number in s, as the curve arrays (double[]) take it;
+        /// text that is not a number gives 0.</summary>
+        public static double StrToInt123(string s)
+        {
+            return Math.Truncate(StrToDouble(s));
+        }
+
+        /// <summary>The spelling FrmSmartDetection uses for StrToDouble.</summary>
+        public static double StrTodouble(string s)
+        {
+            return StrToDouble(s);
+        }
+
+        /// <summary>Two hex characters ("1F") as a byte.</summary>
+        public static byte TwoHexCharsToByte(string hex)
+        {
+            return Renrano.DuiHelpers.DuiHelperConvert.TwoHexCharsToByte(hex);
+        }
+
         /// <summary>The bytes of the value, low byte first.</summary>
-        public static byte[] ToBytes(int value)
+        public static byte[] ToBytes(this int value)
         {
             return BitConverter.GetBytes(value);
         }

@@ -1,7 +1,5 @@
 using Renrano.Core.Base;
 using Renrano.Core.DataModel;
-using Renrano.Core.Logging;
-using Renrano.Core.Utility;
 using Renrano.DuiHelpers;
 using Renrano.DuiHelpers.MVVM;
 

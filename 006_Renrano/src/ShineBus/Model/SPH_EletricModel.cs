@@ -1,4 +1,5 @@
 using Renrano.Component;
+using Renrano.Core;
 using Renrano.Core.Base;
 using Renrano.Core.DataModel;
 using Renrano.Core.Interface;

@@ -1,4 +1,3 @@
-using Renrano.Core.Logging;
 
 using Newtonsoft.Json.Linq;
 

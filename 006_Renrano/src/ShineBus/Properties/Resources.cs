@@ -14,6 +14,7 @@ namespace Renrano.Shinebus.Properties
         }
 
         internal static Bitmap max_blue { get { return Blank(24, 24); } }
+        internal static Bitmap normal_blue { get { return Blank(24, 24); } }
         internal static Bitmap min_blue_ { get { return Blank(24, 24); } }
         internal static Bitmap close_blue { get { return Blank(24, 24); } }
         internal static Bitmap skin_change { get { return Blank(24, 24); } }
@@ -26,5 +27,17 @@ namespace Renrano.Shinebus.Properties
         internal static Bitmap HF { get { return Blank(200, 150); } }
         internal static Bitmap HV { get { return Blank(200, 150); } }
         internal static Bitmap LV { get { return Blank(200, 150); } }
+        internal static Bitmap 智能检测_click { get { return Blank(24, 24); } }
+        // the window icon (GetHicon) and the menu tree's group icons
+        internal static Bitmap logo { get { return Blank(32, 32); } }
+        internal static Bitmap 调度服务 { get { return Blank(16, 16); } }
+        internal static Bitmap 系统管理 { get { return Blank(16, 16); } }
+        internal static Bitmap 通用导入 { get { return Blank(16, 16); } }
+        internal static Bitmap 工作流设置 { get { return Blank(16, 16); } }
+        internal static Bitmap 自研工作流 { get { return Blank(16, 16); } }
+        internal static Bitmap 接口平台 { get { return Blank(16, 16); } }
+        internal static Bitmap 基础数据管理 { get { return Blank(16, 16); } }
+        internal static Bitmap 报表平台 { get { return Blank(16, 16); } }
+        internal static Bitmap 数据分发 { get { return Blank(16, 16); } }
     }
 }

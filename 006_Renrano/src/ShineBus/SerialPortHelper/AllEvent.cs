@@ -4,17 +4,20 @@
 using ShineBus.Model;
 using System;
 
-namespace ShineBus.Common.AllEvent
+namespace ShineBus.Common
 {
-    public delegate void SendEventHandler<T>(object sender, SendEventArgs e);
-
-    public class SendEventArgs : EventArgs
+    public class AllEvent
     {
-        public SendEventArgs(MessageSenderModel sender)
-        {
-            Sender = sender;
-        }
+        public delegate void SendEventHandler<T>(object sender, SendEventArgs e);
 
-        public MessageSenderModel Sender { get; }
+        public class SendEventArgs : EventArgs
+        {
+            public SendEventArgs(MessageSenderModel sender)
+            {
+                Sender = sender;
+            }
+
+            public MessageSenderModel Sender { get; }
+        }
     }
 }

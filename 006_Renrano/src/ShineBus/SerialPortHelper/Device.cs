@@ -85,7 +85,7 @@ namespace ShineBus.SerialPortHelper
             // The CRC of a whole Modbus RTU frame, its own CRC included, is 0.
             bool result = receiveBytes.Length > 2 && HelperCRC.CRC16(receiveBytes) == 0;
             if (result)
-                sendModel.State = SenderState.已成功;
+                sendModel.State = ServerSerialPort.SenderState.已成功;
             else
                 downloader.OnReceivedErrorHandler?.Invoke(sendModel, "校验错误");
             return result;

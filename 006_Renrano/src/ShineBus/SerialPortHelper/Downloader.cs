@@ -6,7 +6,7 @@ using Renrano.Shinebus;
 using Renrano.Shinebus.Model;
 using Renrano.Shinebus.SerialPortHelper;
 using ShineBus.Common;
-using ShineBus.Common.AllEvent;
+using static ShineBus.Common.AllEvent;
 using ShineBus.Model;
 using System;
 using System.Collections.Generic;

@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Renrano.Component;
 using Renrano.Component.Cls;
-using Renrano.Component.Controls;
 using Renrano.Core;
 using Renrano.Core.Base;
 using Renrano.DuiHelpers;

@@ -2,6 +2,7 @@ using Renrano.Core.Base;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.Helper;
 using Renrano.Shinebus.UI;
+using AutoCal = Renrano.Shinebus.UI.AutoCal;
 using Newtonsoft.Json.Linq;
 using ShineBus.Model;
 using System;

@@ -1,8 +1,6 @@
 using Renrano.Component.Oscilloscope.Model;
 using Renrano.Core.Base;
-using Renrano.Core.Models;
 using Renrano.DuiHelpers;
-using Renrano.Shinebus.BaseForms;
 using Renrano.Shinebus.Helper;
 using Renrano.Shinebus.UI.AutoCal;
 using ShineBus.Model;

@@ -9,7 +9,6 @@ using Renrano.DuiHelpers;
 using Renrano.FlashLoggerHelper;
 using Renrano.Shinebus.UI;
 using Renrano.SQLite;
-using Renrano.SQLite.HelperDB;
 using ShineBus.Model;
 using System;
 using System.Collections.Generic;
@@ -673,7 +672,7 @@ namespace ShineBus.UI
 
         private System.Data.DataTable OnFunGetAllData(string wheresql)
         {
-            System.Data.DataTable dt = HelperSQL.GetAllData<HistoryModel>(wheresql, null);
+            System.Data.DataTable dt = HelperDB.HelperSQL.GetAllData<HistoryModel>(wheresql, null);
 
             return dt;
 

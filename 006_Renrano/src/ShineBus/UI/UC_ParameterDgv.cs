@@ -14,12 +14,12 @@ using Renrano.Component.Cls;
 using Renrano.Core;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.Properties;
-using Renrano.Shinebus.UI.BaseUI;
+using static Renrano.Shinebus.UI.BaseUI;
 using ShineBus.Common;
-using ShineBus.Common.AllEvent;
+using static ShineBus.Common.AllEvent;
 using ShineBus.Model;
 using ShineBus.SerialPortHelper;
-using ShineBus.SerialPortHelper.ServerSerialPort;
+using static ShineBus.SerialPortHelper.ServerSerialPort;
 using SharpMaster.Tools;
 using static Renrano.DuiHelpers.DuiHelperConvert;
 
@@ -916,7 +916,7 @@ namespace ShineBus.UI
             }
             if (allParams.Count > 0)
             {
-                dataTable = ListObjectToDataTable(allParams);
+                dataTable = DuiHelperConvert.ListObjectToDataTable(allParams);
                 if (handleExportDataString == null)
                     return;
                 handleExportDataString.Invoke(dataTable, countryName);

@@ -1,10 +1,10 @@
 using Renrano.Component;
 using Renrano.Component.Cls;
 using Renrano.Component.UC;
+using static Renrano.SQLite.HelperDB;
 using Renrano.Core.DataModel;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.UI;
-using Renrano.SQLite.HelperDB;
 using Brilerel.Base;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
-using DuiFramework;
 using Renrano.Core;
-using Renrano.DelegateHelper;
 using Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN;
 using Renrano.ThirdPartAssistantProcess.Model;
 using ICSharpCode.SharpZipLib.Zip;

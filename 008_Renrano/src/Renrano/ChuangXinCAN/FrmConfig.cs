@@ -1,7 +1,5 @@
-using Renrano.ChuangXinCAN.Common;
 using Renrano.CANBasic.UC;
 using Renrano.CANBasic;
-using Renrano.Component.Compent.ExpandPropertyGrid;
 using Renrano.Component;
 using Renrano.DuiHelpers;
 using Renrano.SQLite;
@@ -21,7 +19,6 @@ using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN;
-using Renrano.ThirdPartAssistantProcess.Studio;
 using Renrano.ThirdPartAssistantProcess.UI;
 
 namespace Renrano.ChuangXinCAN

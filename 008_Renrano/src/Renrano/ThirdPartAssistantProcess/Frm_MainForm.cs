@@ -5,7 +5,6 @@ using System.Reactive.Linq;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using Renrano.Core;
-using Renrano.Core.BLL;
 using Renrano.Shinebus.Common;
 using Renrano.Shinebus.UI.AutoCal;
 using Renrano.Shinebus.UI.ModbusModual;

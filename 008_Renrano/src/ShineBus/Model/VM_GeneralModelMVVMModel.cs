@@ -2,6 +2,7 @@
 // 003's UIHelpAttribute.CreateVM writes such VM_ classes (fields wrapped one by one). Missing from
 // the first commit; its caller is UC_ThirdPartUpdate (the BMS RS485 data panel).
 using System;
+using System.Collections.Generic;
 using Renrano.DuiHelpers.MVVM;
 
 namespace ShineBus.Model
@@ -202,6 +203,14 @@ namespace ShineBus.Model
     public Action<string> GetReturnValueAction {get { return  _DataModel.GetReturnValueAction;} set { Set(ref _DataModel.GetReturnValueAction, value); } }
 
     #endregion GeneralModelModel模型转换
+    /// <summary>
+    /// 接收到寄存器值时通知
+    /// <summary>
+    public Action<string> PropertityChangedAction;
+    /// <summary>
+    /// 自定义解析: (模型, 寄存器序号, 收到的寄存器, 地址, 功能码) -> 显示值
+    /// <summary>
+    public Func<VM_GeneralModelMVVMModel, int, List<int>, int, string, string> ToResolveAction;
     /// <summary>
     /// 清空值,每个属性值恢复到初始值,这个方法是为了绑定界面后清空界面值用
     /// <summary>

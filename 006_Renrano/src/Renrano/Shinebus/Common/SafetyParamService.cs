@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO.Ports;
 using System.Threading.Tasks;
 using Renrano.Core.Interface;
+using Renrano.Core;
 using ShineBus;
 using ShineBus.SerialPortHelper;
 using Renrano.Component.Cls;

@@ -47,6 +47,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using ZLGCANDemo;
+using static VersionCheck;
 
 namespace Renrano.Shinebus.Helper
 {
@@ -1549,7 +1550,7 @@ namespace Renrano.Shinebus.Helper
             }
         }
 
-        public static void ButtoClick(TreeNode node, NavMenuItem item, int pageIndex)
+        public static void ButtoClick(TreeNode node, NavMenuItem item = null, int pageIndex = 0)
         {
             try
             {
@@ -2920,7 +2921,7 @@ namespace Renrano.Shinebus.Helper
         /// </summary>
         /// <typeparam name="T"></typeparam>
         /// <returns></returns>
-        public static List<T> getTable<T>()
+        public static List<T> getTable<T>() where T : new()
         {
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.ShowDialog();

@@ -74,6 +74,10 @@ namespace Renrano.Shinebus.Model
         public readonly BlockingConcurrentQueue<MessageSenderModel> senderQueue = new BlockingConcurrentQueue<MessageSenderModel>();
 
         public bool reSingleOrMore { get; set; } = false;
+        /// <summary>
+        /// Called with each received error, before the downloader's handler.
+        /// </summary>
+        public Action<ServerSerialPort.SerialPortSendModel, string> action1;
 
         public Thread threadSend { get; set; } = null;
         #endregion

@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using ShineBus.Common;
 using ShineBus.Model;
 using ShineBus.SerialPortHelper;
+using static ShineBus.SerialPortHelper.ServerSerialPort;
 using System;
 using System.Data;
 using System.ComponentModel;

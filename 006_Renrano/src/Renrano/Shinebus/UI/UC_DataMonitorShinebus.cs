@@ -3,6 +3,7 @@ using Renrano.Component.UploadData;
 using Renrano.Core;
 using Renrano.Core.DataModel;
 using Renrano.DuiHelpers;
+using Renrano.FlashLoggerHelper;
 using Renrano.Shinebus.Helper;
 using Renrano.Shinebus.Model;
 using ScottPlot;

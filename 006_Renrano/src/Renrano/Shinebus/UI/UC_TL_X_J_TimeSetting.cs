@@ -107,18 +107,18 @@ namespace Renrano.Shinebus.UI
         }
         public void getRegisterConfig()
         {
-            this.Sport_Time.Add("", 3038);
-            this.Sport_Time.Add("", 3129);
-            this.Sport_Time.Add("", 3147);
-            this.Sport_Time.Add("", 3165);
-            this.Sport_Time.Add("", 3183);
-            this.Sport_Time.Add("", 3202);
-            this.Sport_Time.Add("", 3221);
-            this.Sport_Date.Add("", 3239);
-            this.Sport_Date.Add("", 3125);
-            this.Sport_Date.Add("", 3126);
-            this.Sport_Date.Add("", 3127);
-            this.Sport_Date.Add("", 3128);
+            this.Sport_Time.Add(Mode_DateAndTimesetting.全年.ToString(), 3038);
+            this.Sport_Time.Add(Mode_DateAndTimesetting.季度1.ToString(), 3129);
+            this.Sport_Time.Add(Mode_DateAndTimesetting.季度2.ToString(), 3147);
+            this.Sport_Time.Add(Mode_DateAndTimesetting.季度3.ToString(), 3165);
+            this.Sport_Time.Add(Mode_DateAndTimesetting.季度4.ToString(), 3183);
+            this.Sport_Time.Add(Mode_DateAndTimesetting.特殊日1.ToString(), 3202);
+            this.Sport_Time.Add(Mode_DateAndTimesetting.特殊日2.ToString(), 3221);
+            this.Sport_Date.Add(Mode_DateAndTimesetting.全年.ToString(), 3239);
+            this.Sport_Date.Add(Mode_DateAndTimesetting.季度1.ToString(), 3125);
+            this.Sport_Date.Add(Mode_DateAndTimesetting.季度2.ToString(), 3126);
+            this.Sport_Date.Add(Mode_DateAndTimesetting.季度3.ToString(), 3127);
+            this.Sport_Date.Add(Mode_DateAndTimesetting.季度4.ToString(), 3128);
             this.Sport_Date.Add("特殊日1", 567);
             this.Sport_Date.Add("特殊日2", 569);
             var datatable = ShinebusHelperMainUI.GetCreatetDataTable(typeof(UC_TL_X_J_TimeSetting), null);

@@ -7,7 +7,7 @@ using Renrano.Shinebus.UI;
 using ShineBus.Common;
 using ShineBus.Model;
 using ShineBus.SerialPortHelper;
-using ShineBus.SerialPortHelper.ServerSerialPort;
+using static ShineBus.SerialPortHelper.ServerSerialPort;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,10 +1,10 @@
 using ShineBus.Common;
 using ShineBus.Model;
 using ShineBus.SerialPortHelper;
+using static ShineBus.UI.CustomPara.UC_CustomParameter;
 using Renrano.Component;
 using Renrano.Component.Cls;
 using Renrano.Component.Frm;
-using Renrano.Component.UC.UC_Page;
 using Renrano.Core;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.Model;

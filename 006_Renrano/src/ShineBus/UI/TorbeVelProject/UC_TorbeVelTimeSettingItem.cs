@@ -10,7 +10,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using ShineBus.Common;
-using CommonServiceLocator;
 using Renrano.Component.Cls;
 using Renrano.Shinebus.Helper;
 using Renrano.Shinebus.Model;
@@ -20,9 +19,6 @@ using Renrano.Core;
 using System.Data;
 using ZedGraph;
 using Renrano.DuiHelpers;
-using Renrano.Shinebus.Module;
-using ShineBus.UI.W_701;
-using ShineBus.UI.W5F;
 using ShineBus.UI.TorbeVelProject;
 
 namespace ShineBus.UI.TorbeVelProject

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 
-namespace Renrano.ThirdPartAssistantProcess.SerialPortHelper
+namespace ShineBus.Common
 {
     public static class DuiHelperModbusProtocol
     {
@@ -164,6 +164,28 @@ namespace Renrano.ThirdPartAssistantProcess.SerialPortHelper
             if (ratio == 0) aaa = Convert.ToDouble(((short)data)).ToString();
 
             return aaa;
+        }
+
+        /// <summary>
+        /// 单个寄存器的读取值：GetSingleRegister 的调用名（无符号）
+        /// </summary>
+        public static string GetUshortRegister(double ratio, ushort data)
+        {
+            return GetSingleRegister(ratio, data);
+        }
+        /// <summary>
+        /// 单个寄存器的读取值：GetSingleRegister 的调用名（有符号）
+        /// </summary>
+        public static string GetUshortRegister(double ratio, short data)
+        {
+            return GetSingleRegister(ratio, data);
+        }
+        /// <summary>
+        /// 每个字符的编码作为一个寄存器值
+        /// </summary>
+        public static List<ulong> ConvertCharsToUlong(IEnumerable<char> chars)
+        {
+            return chars.Select(o => (ulong)o).ToList();
         }
         
         /// <summary>

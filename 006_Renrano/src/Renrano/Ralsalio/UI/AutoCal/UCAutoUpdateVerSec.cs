@@ -16,7 +16,13 @@ using Newtonsoft.Json.Linq;
 using OpenCvSharp.Flann;
 using ScottPlot;
 using ScottPlot.Plottables;
+using ShineBus;
 using ShineBus.SerialPortHelper;
+using Renrano.Shinebus.Frm;
+using Renrano.Shinebus.Helper;
+using ShineBus.Common;
+using ShineBus.Model;
+using ShineBus.UI;
 using Sunny.UI;
 using System;
 using System.Collections.Generic;
@@ -41,6 +47,8 @@ using System.Data.SqlTypes;
 using ZedGraph;
 using System.Windows.Media;
 using Color = System.Drawing.Color;
+using FontStyle = System.Drawing.FontStyle;
+using Rectangle = System.Drawing.Rectangle;
 using Image = System.Drawing.Image;
 using System.Windows.Media.Media3D;
 using System.Windows.Forms;
@@ -185,9 +193,9 @@ public partial class UCAutoUpdateVerSec : BaseUI
 
     private readonly string pathSourceString = Service.ProgramDir + "\\Config\\AutoUpdateD";
 
-    private readonly List<string> dataDeviceToUpdate = new List<string>();
+    private List<string> dataDeviceToUpdate = new List<string>();
 
-    private readonly VM_AutoUConfigueModel vM_AutoUConfigueModel = null;
+    private VM_AutoUConfigueModel vM_AutoUConfigueModel = null;
 
     /// <summary>
     ///   日志输出信息记录
@@ -282,7 +290,7 @@ public partial class UCAutoUpdateVerSec : BaseUI
         splitContainer1.Panel1Collapsed = false;
         splitContainer2.Panel2Collapsed = true;
         downloader = new Downloader(RalsaLioDownload, Guid.NewGuid().ToString(), typeof(UC_TorbeVelMaintenance).Name);
-        RalsalioDevice = RalsaLioDownload;
+        ShinebusDevice = RalsaLioDownload;
         // 赋值
         GetVariableRegisterConfig();
         // 动态创建相关的控件，设置UC_PCan 的高，为120，拖动到tableLayoutPanel_top 里面
@@ -324,29 +332,29 @@ public partial class UCAutoUpdateVerSec : BaseUI
         uC_PCan3.SetGroupBoxSize(120);
         uC_PCan4.SetGroupBoxSize(120);
 
-        uC_485_1 = new UC_SerialportControl("PM1:INV到PM1(485)", RalsalioDevice, vM_UniformModelMVVMModels)
+        uC_485_1 = new UC_SerialportControl("PM1:INV到PM1(485)", ShinebusDevice, vM_UniformModelMVVMModels)
         {
             Dock = DockStyle.Fill
         };
-        uC_485_4 = new UC_SerialportControl("PM2:INV到PM2(485)", RalsalioDevice, vM_UniformModelMVVMModels)
+        uC_485_4 = new UC_SerialportControl("PM2:INV到PM2(485)", ShinebusDevice, vM_UniformModelMVVMModels)
         {
             Dock = DockStyle.Fill
         };
-        uC_485_2 = new UC_SerialportControl("PM2:INV到PM3(485)", RalsalioDevice, vM_UniformModelMVVMModels)
+        uC_485_2 = new UC_SerialportControl("PM2:INV到PM3(485)", ShinebusDevice, vM_UniformModelMVVMModels)
         {
             Dock = DockStyle.Fill
         };
-        uC_485_3 = new UC_SerialportControl("USB口升级", RalsalioDevice, vM_UniformModelMVVMModels)
-        {
-            Dock = DockStyle.Fill
-        };
-
-        uC_485_5 = new UC_SerialportControl("工装板", RalsalioDevice, vM_UniformModelMVVMModels)
+        uC_485_3 = new UC_SerialportControl("USB口升级", ShinebusDevice, vM_UniformModelMVVMModels)
         {
             Dock = DockStyle.Fill
         };
 
-        uC_485_6 = new UC_SerialportControl("工装板2",RalsalioDevice,vM_UniformModelMVVMModels){
+        uC_485_5 = new UC_SerialportControl("工装板", ShinebusDevice, vM_UniformModelMVVMModels)
+        {
+            Dock = DockStyle.Fill
+        };
+
+        uC_485_6 = new UC_SerialportControl("工装板2",ShinebusDevice,vM_UniformModelMVVMModels){
             Dock = DockStyle.Fill
         };
 
@@ -382,7 +390,7 @@ public partial class UCAutoUpdateVerSec : BaseUI
         uC_PCan3.flashLoggerExtension = IOC.Default.GetInstance<Component.Oscilloscope.Model.IFlashLogger>(typeof(FrmTipsBox).Name);
         uC_PCan3.flashLoggerExtension.Register();
 
-        uC_PCan4.flashLoggerExtension = IOC.Default.GetInstance<Component.Oscilloscope.Model.IFlashLogger>(typeof(RalsaLio.Frm.FrmSetting).Name);
+        uC_PCan4.flashLoggerExtension = IOC.Default.GetInstance<Component.Oscilloscope.Model.IFlashLogger>(typeof(ShineBus.Frm.FrmSetting).Name);
         uC_PCan4.flashLoggerExtension.Register();
 
 
@@ -394,7 +402,7 @@ public partial class UCAutoUpdateVerSec : BaseUI
         uC_485_3.flashLoggerExtension.Register();
         uC_485_5.flashLoggerExtension.Register();
 
-        uC_485_4.flashLoggerExtension = IOC.Default.GetInstance<IFlashLogger>(typeof(RalsaLio.Frm.FrmUploadRalsalio).Name);
+        uC_485_4.flashLoggerExtension = IOC.Default.GetInstance<IFlashLogger>(typeof(FrmUploadShinebus).Name);
         uC_485_4.flashLoggerExtension.Register();
 
         uC_485_2.flashLoggerExtension = IOC.Default.GetInstance<IFlashLogger>(typeof(CommandProcesser).Name);
@@ -468,7 +476,7 @@ public partial class UCAutoUpdateVerSec : BaseUI
         // which is detected purely by the start button showing the literal text "停止". The order
         // matters: ports are closed first, then the token is cancelled, then the button text is
         // reset.
-        RalsalioHelperMainUI.Close += () =>
+        ShinebusHelperMainUI.Close += () =>
         {
             try
             {
@@ -479,7 +487,7 @@ public partial class UCAutoUpdateVerSec : BaseUI
                     cancellationTokenSourceMainRead.Cancel();
                     BtnStartProcess.Text = PubLangSer.Lang(Langs.Langs_UIs_AutoCalibrationIV046);
                     RichboxOutputStrings("当前流程已经停止", false);
-                    var mainForm = RalsalioHelpWin.MajorForm as MainForm;
+                    var mainForm = ShinebusHelpWin.MajorForm as MainForm;
                     mainForm.serialPort1Close();
                     // The token was just cancelled, so this check is always true and
                     // ThrowIfCancellationRequested always throws. The catch below only logs it,

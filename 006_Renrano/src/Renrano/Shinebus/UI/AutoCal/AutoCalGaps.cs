@@ -75,14 +75,15 @@ namespace Renrano.Shinebus.UI.AutoCal
     }
 
     /// <summary>
-    /// Handles of the threads that feed and drain a run (0: none was handed over, and the run
-    /// takes its ordinary path); the mode they were switched to.
+    /// The threads of a run: the feeding thread (0: none was handed over, no mode switch) and
+    /// the thread the steps run on; the mode they were switched to.
     /// </summary>
     public static class TaskThreadHelper
     {
         public static long TaskThreadInIntPtr;
 
-        public static long TaskThreadOutIntPtr;
+        /// <summary> The thread the sheets' steps run on: the worker that starts them. </summary>
+        public static long TaskThreadOutIntPtr => Environment.CurrentManagedThreadId;
 
         public static ThreadModeStates? CurrentMode { get; private set; }
 

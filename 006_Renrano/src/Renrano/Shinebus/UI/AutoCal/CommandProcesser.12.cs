@@ -1,5 +1,6 @@
 using Renrano.Component.Cls;
 using Renrano.Shinebus.SerialPortHelper;
+using ShineBus.SerialPortHelper;
 using Renrano.ThirdPartAssistantProcess;
 using ShineBus.Model;
 using System;

@@ -1,6 +1,7 @@
 using Renrano.Component.Cls;
 using Renrano.Component.Cls.AIAnalysis;
 using static Renrano.Component.Cls.TaskUtils;
+using static Renrano.Shinebus.UI.AutoCal.UCAutoUpdateVerSec;
 using Renrano.Core;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.UI.AutoUpdateProcess;
@@ -550,7 +551,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     // The server comes from the "HttpServerName" entry when that value is
                     // non-empty. Otherwise the built-in default address is used.
                     var itemHttpServerName = definitelTuples.FirstOrDefault(o => o.Name == "HttpServerName");
-                    string httpName = "http://203.0.113.10:8081";
+                    string httpName = DuiHelperSetting.GetSystemSetting("StartupServerUrl") ?? "http://127.0.0.1:8081";
                     if (itemHttpServerName != null && !string.IsNullOrEmpty(itemHttpServerName.Value))
                     {
                         httpName = itemHttpServerName.Value;

@@ -124,8 +124,9 @@ namespace Renrano.Shinebus.UI.AutoCal
         /// errors, returns null. The check result is also null when condition_input is empty or has
         /// no "ms". The localFilePath argument is ignored and replaced with a timestamped path.
         /// </summary>
-        static async Task<VoltageAnalysisToolUse> CreatePNG(string localFilePath, string condition_input, string ipAddress = "203.0.113.9", int port_input = 10002)
+        static async Task<VoltageAnalysisToolUse> CreatePNG(string localFilePath, string condition_input, string ipAddress = null, int port_input = 10002)
         {
+            ipAddress ??= DuiHelperSetting.GetSystemSetting("OscilloscopeIP") ?? "127.0.0.1";
             TcpClient client = new TcpClient();
             try
             {
@@ -275,8 +276,9 @@ namespace Renrano.Shinebus.UI.AutoCal
         /// path, or null on any failure. condition_input and the localFilePath argument are not
         /// used.
         /// </summary>
-        static async Task<string> CreatePNGPath(string localFilePath, string condition_input, string ipAddress = "203.0.113.9", int port_input = 10002)
+        static async Task<string> CreatePNGPath(string localFilePath, string condition_input, string ipAddress = null, int port_input = 10002)
         {
+            ipAddress ??= DuiHelperSetting.GetSystemSetting("OscilloscopeIP") ?? "127.0.0.1";
             TcpClient client = new TcpClient();
             try
             {
@@ -462,7 +464,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 return result;
             };
 
-            await equalhttp(VM_AutoUConfigueModelParas, cancellationToken, compare: null, isequel: Func);
+            await equalhttp(VM_AutoUConfigueModelParas, cancellationToken, null, Func);
         }
         /// <summary>
         /// Inverse of the equal check. It passes only when the value matches none of the entries,
@@ -520,7 +522,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 return isNotEqual;
             };
 
-            await equalhttp(VM_AutoUConfigueModelParas, cancellationToken, compare: null, isequel: Func);
+            await equalhttp(VM_AutoUConfigueModelParas, cancellationToken, null, Func);
         }
         /// <summary>
         /// Passes any non-empty read value. An empty value fails, and otherwise the result from the
@@ -540,7 +542,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 return result;
             };
 
-            await equalhttp(VM_AutoUConfigueModelParas, cancellationToken, func: Func);
+            await equalhttp(VM_AutoUConfigueModelParas, cancellationToken, null, null, Func);
         }
 
 
@@ -739,7 +741,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             };
 
             // Network variant. Function code 3 is used, with the same non-empty rule.
-            return await equalNet(VM_AutoUConfigueModelParas, cancellationToken, 3, func: Func);
+            return await equalNet(VM_AutoUConfigueModelParas, cancellationToken, 3, null, Func);
         }
 
         public async Task LongRunningIsCounter_Async(CancellationToken cancellationToken, VM_AutoUConfigueModel VM_AutoUConfigueModelParas)
@@ -769,7 +771,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             };
 
             // TCP variant with the same non-empty pass rule.
-            return await equalTCPNet(VM_AutoUConfigueModelParas, cancellationToken, 3, func: Func);
+            return await equalTCPNet(VM_AutoUConfigueModelParas, cancellationToken, 3, null, Func);
         }
 
 
@@ -786,7 +788,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             };
 
             // Instrument-command variant. Pass requires a non-empty reply.
-            return await equalNetCommandWT3000(VM_AutoUConfigueModelParas, cancellationToken, 3, func: Func);
+            return await equalNetCommandWT3000(VM_AutoUConfigueModelParas, cancellationToken, 3, null, Func);
         }
         public async Task<StatusTask> LongRunningNetCommandWT3000eNetDownload_Async(CancellationToken cancellationToken, VM_AutoUConfigueModel VM_AutoUConfigueModelParas)
         {
@@ -801,7 +803,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             };
 
             // Download variant of the instrument command, with the same non-empty rule.
-            return await equalNetCommandWT3000Download(VM_AutoUConfigueModelParas, cancellationToken, 3, func: Func);
+            return await equalNetCommandWT3000Download(VM_AutoUConfigueModelParas, cancellationToken, 3, null, Func);
         }
         /// <summary>
         /// 功能码4

@@ -755,7 +755,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     var itemjobID = UCAutoUpdateVerSec.definitelTuples.FirstOrDefault(o => o.Name == "jobId");
                     var itemHttpServerName = UCAutoUpdateVerSec.definitelTuples.FirstOrDefault(o => o.Name == "HttpServerName");
                     var jobID = "GRT27325";
-                    var httpName = "http://203.0.113.10:8081";
+                    var httpName = DuiHelperSetting.GetSystemSetting("StartupServerUrl") ?? "http://127.0.0.1:8081";
                     if (itemjobID != null && !string.IsNullOrEmpty(itemjobID.Value))
                     {
                         jobID = itemjobID.Value;

@@ -697,7 +697,7 @@ namespace Renrano.Shinebus.UI.AutoCal
         /// Cancels the item currently being updated. It only acts when that item has a token source
         /// that has not been cancelled yet.
         /// </summary>
-        public async Task LongRunning_Cancel_Update_ItemCancel_Async(CancellationToken cancellationToken, VM_AutoUConfigueModel VM_AutoUConfigueModelParas)
+        public async Task LongRunning_Cancel_Update_ItemCancel_Async(CancellationToken cancellationToken, VM_AutoUConfigueModel VM_AutoUConfigueModelParas = null)
         {
             await RealOK(VM_AutoUConfigueModelParas);
 

@@ -5,6 +5,7 @@ using static Renrano.Component.Cls.TaskUtils;
 using Renrano.Core;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.SerialPortHelper;
+using Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN;
 
 using Peak.Can.Basic;
 

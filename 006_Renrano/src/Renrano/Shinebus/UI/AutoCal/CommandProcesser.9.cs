@@ -5,7 +5,7 @@ using Renrano.Core;
 using Renrano.DuiHelpers;
 using Renrano.SQLite;
 using ShineBus.Common;
-using ShineBus.Common.AllEvent;
+using static ShineBus.Common.AllEvent;
 using static ShineBus.SerialPortHelper.ServerSerialPort;
 using System;
 using System.Collections.Generic;

@@ -186,6 +186,7 @@ namespace Renrano.Shinebus.UI.AutoCal
         }
         public CommandProcesser(UC_SerialportControl uC_SerialportControl, ShineBus.SerialPortHelper.ServerSerialPort serialPortHelper, List<ShineBus.Model.VM_UniformModelMVVMModel> lstElectricInformationModel, Control control, string EnvironmentStrings)
         {
+            this.shinebusDevice = uC_SerialportControl.ShinebusDevice;
             this.Downloader = uC_SerialportControl.downloader;
             this.serialPortHelper = serialPortHelper;
 

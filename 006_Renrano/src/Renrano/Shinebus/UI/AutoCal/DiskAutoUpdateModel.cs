@@ -89,5 +89,11 @@ namespace Renrano.Shinebus.UI.AutoCal
         public string MeaasgeSubCanPM2 { get; set; } = string.Empty;
 
         public string MeaasgebCanPM2 { get; set; } = string.Empty;
+
+        /// <summary>
+        /// The frame (hex text) the PM1 485 link is sent when the start frames fail; a field, not
+        /// a column of the sheet (the import maps the sheet's columns onto the properties in order).
+        /// </summary>
+        public string PM1_RS485Communicationaddress = string.Empty;
     }
 }

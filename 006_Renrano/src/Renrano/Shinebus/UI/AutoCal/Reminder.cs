@@ -70,7 +70,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             // 使用using语句确保HttpClient被正确释放
             using (var httpClient = new HttpClient())
             {
-                string webhook = "https://open.feishu.cn/open-apis/bot/v2/hook/<webhook-token>";
+                string webhook = Renrano.DuiHelpers.DuiHelperSetting.GetSystemSetting("FeishuWebhook") ?? "http://127.0.0.1:42401/open-apis/bot/v2/hook/<webhook-token>";
                 // The caller's HttpClient is passed in, so this using block decides how long that
                 // client lives.
                 await SendMessageAsync(httpClient, webhook, message); // 发送消息

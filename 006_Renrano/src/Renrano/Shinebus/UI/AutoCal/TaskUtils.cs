@@ -130,9 +130,9 @@ namespace Renrano.Component.Cls
         /// <summary>
         /// True when the model raises PropertyChanged for propertyName within delayTime.
         /// </summary>
-        public static Task<bool> HasPropertyChangeAsync(INotifyPropertyChanged model, string propertyName, TimeSpan delayTime)
+        public static Task<bool> HasPropertyChangeAsync<T>(T model, string propertyName, TimeSpan delayTime) where T : INotifyPropertyChanged
         {
-            return HasPropertyChangedAsync(new[] { model }, propertyName, delayTime);
+            return HasPropertyChangedAsync(new INotifyPropertyChanged[] { model }, propertyName, delayTime);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ namespace Renrano.Shinebus.UI.AutoCal
 {
     using Renrano.Component;
     using Renrano.ForWinform;
+    using ShineBus.Model;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using System;

@@ -260,8 +260,12 @@ namespace Renrano.Shinebus.UI.AutoCal
         /// The export runs on a worker task. Every exception is logged inside it and not shown to
         /// the user.
         /// </summary>
-        private async void btnExportLog_Click(object sender, EventArgs e)
+        private async void btnExportLog_Click(object sender, EventArgs e) => await ExportFile();
+
+        private async Task ExportFile(bool IsInterupt = false)
         {
+            var sb = new System.Text.StringBuilder();
+            sb.AppendLine(richTextBox1.Text);
             Func<Task> act = async () =>
             {
                 try
@@ -365,7 +369,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                             }
 
                         }
-                        Renrano.Shinebus.Helper.ExcelExample.ExcelHelperUtility.Main(tempPath, tempPathxlsx, list, tempPathModual);
+                        ExcelExample.ExcelHelperUtility.Main(tempPath, tempPathxlsx, list, tempPathModual);
                         if (!Directory.Exists(Path.Combine(Service.ProgramDesktop ?? "", "Logs", "AutoUpdateVerSecDirectory")))
                             Directory.CreateDirectory(Path.Combine(Service.ProgramDesktop ?? "", "Logs", "AutoUpdateVerSecDirectory"));
                         // Interrupted and completed runs differ only in the file name prefix of

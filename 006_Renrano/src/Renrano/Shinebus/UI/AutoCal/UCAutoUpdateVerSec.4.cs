@@ -367,7 +367,7 @@ public partial class UCAutoUpdateVerSec : BaseUI
     }
     private async Task DownloadOCR()
     {
-        string ftpUrl = "ftp://203.0.113.10";
+        string ftpUrl = DuiHelperSetting.GetSystemSetting("OcrFtpUrl") ?? "ftp://127.0.0.1";
         string username = "<FTP_USER>";
         string password = "<FTP_PASSWORD>";
         string remoteFilePath = "D:/AutoUpdateDir/RenranoOCRRec.zip"; // 比如 "/file/directory/RenranoOCRRec.zip"

@@ -42,7 +42,7 @@ namespace Renrano.Shinebus.UI.AutoCal
 
 
 
-        async Task<StringBuilder> IdentifyText(string imagePath)
+        public static async Task<StringBuilder> GetTextAndImage(string imagePath)
         {
             StringBuilder stringBuilder = new StringBuilder();
             imageSender.AddImagePath(imagePath);

@@ -5,7 +5,7 @@ using Renrano.FlashLoggerHelper;
 using Renrano.Shinebus.Helper;
 using ShineBus;
 using ShineBus.Common;
-using ShineBus.Common.AllEvent;
+using static ShineBus.Common.AllEvent;
 using ShineBus.SerialPortHelper;
 using static ShineBus.SerialPortHelper.ServerSerialPort;
 using System;

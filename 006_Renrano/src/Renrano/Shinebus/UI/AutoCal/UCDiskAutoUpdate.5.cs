@@ -481,7 +481,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             {
 
             });
-            return result;
+            return await ExportAutoOutput(IsInterupt);
         }
         private void ShowBeginStrings(int i)
         {

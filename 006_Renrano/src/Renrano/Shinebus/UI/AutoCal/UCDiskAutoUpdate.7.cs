@@ -22,7 +22,7 @@ namespace Renrano.Shinebus.UI.AutoCal
     {
         
         
-        private async void ShineBus系列ToolStripMenuItem_Click(object sender, EventArgs e)
+        private async Task SetSysSoftVerSec()
         {
             try
             {

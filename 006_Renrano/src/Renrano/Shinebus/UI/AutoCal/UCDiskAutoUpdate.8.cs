@@ -182,7 +182,7 @@ namespace Renrano.Shinebus.UI.AutoCal
 				}
 				else listFile.Add("无");
 
-                string sendString(int o)
+                string sendString(int CurrentPMcount)
 				{
 					// CurrentPMcount picks which PM CAN links get the start frame. A count of 3 or
 					// anything else sends nothing, and a link that is not connected is skipped.
@@ -226,8 +226,9 @@ namespace Renrano.Shinebus.UI.AutoCal
 		/// <summary>
 		/// 自动升级后
 		/// </summary>
-		private async Task ExportAutoOutput()
+		private async Task<bool> ExportAutoOutput(bool IsInterupt = false)
 		{
+			bool result = false;
 			StringBuilder sb = new StringBuilder();
 			sb.AppendLine("固件升级U盘日志");
 			sb.AppendLine(richTextBox1.Text);
@@ -265,36 +266,36 @@ namespace Renrano.Shinebus.UI.AutoCal
 										// is printed blue, not red.
 										if (line.Contains("状态机") || line.Equals("升级前:") || line.Equals("升级后:") || line.Contains("当前总BM数量") || line.Contains("(") || line.Contains("数量"))
 										{
-											Font psTitleFont = new Font(bf, 12f, Font.NORMAL, BaseColor.BLUE);
+											Font psTitleFont = new Font(bf, 12f, iTextSharp.text.Font.NORMAL, BaseColor.BLUE);
 											document.Add(HeaderAndFooterEvent.AddParagraph(line ?? "", 0, 2, 0, 1.5f, psTitleFont));
 
 
 										}
 										else if (line.Contains("故障码-") || line.Contains("告警码-") || line.Contains("故障子码-") || line.Contains("故障码主码-") || line.Contains("告警子码-") || line.Contains("告警码主码-"))
 										{
-											Font psTitleFont = new Font(bf, 12f, Font.NORMAL, BaseColor.RED);
+											Font psTitleFont = new Font(bf, 12f, iTextSharp.text.Font.NORMAL, BaseColor.RED);
 											document.Add(HeaderAndFooterEvent.AddParagraph(line ?? "", 0, 2, 0, 1.5f, psTitleFont));
 										}
 										else if (line.Contains("当前升级序号"))
 										{
 											var psTitleFont = BaseFont.CreateFont(@"C:\Windows\Fonts\SIMYOU.ttf", BaseFont.IDENTITY_H, false);
-											var fonts = new Font(psTitleFont, 12f, Font.UNDEFINED);
+											var fonts = new Font(psTitleFont, 12f, iTextSharp.text.Font.UNDEFINED);
 											var para = new Paragraph(line, fonts);
 											document.Add(para);
 										}
 										else if (line.Contains("EM1") || line.Contains("EM2"))
 										{
-											Font psTitleFont = new Font(bf, 12f, Font.NORMAL, BaseColor.BLUE);
+											Font psTitleFont = new Font(bf, 12f, iTextSharp.text.Font.NORMAL, BaseColor.BLUE);
 											document.Add(HeaderAndFooterEvent.AddParagraph(line ?? "", 0, 2, 0, 1.5f, psTitleFont));
 										}
 										else if (line.Contains("*****************************"))
 										{
-											Font psTitleFont = new Font(bf, 12f, Font.NORMAL, BaseColor.BLACK);
+											Font psTitleFont = new Font(bf, 12f, iTextSharp.text.Font.NORMAL, BaseColor.BLACK);
 											document.Add(HeaderAndFooterEvent.AddParagraph(line ?? "", 0, 2, 0, 1.5f, psTitleFont));
 										}
 										else
 										{
-											Font psTitleFont = new Font(bf, 12f, Font.NORMAL, BaseColor.BLACK);
+											Font psTitleFont = new Font(bf, 12f, iTextSharp.text.Font.NORMAL, BaseColor.BLACK);
 											document.Add(HeaderAndFooterEvent.AddParagraph(line ?? "", 0, 2, 0, 1.5f, psTitleFont));
 										}
 									}
@@ -372,6 +373,7 @@ namespace Renrano.Shinebus.UI.AutoCal
 			{
 				DuiHelperLog.WriteErrorLog(ex);
 			}
+			return result;
 		}
 	}
 }

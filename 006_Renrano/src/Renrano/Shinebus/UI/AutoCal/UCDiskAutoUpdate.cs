@@ -11,6 +11,7 @@ using Renrano.ThirdPartAssistantProcess;
 using Newtonsoft.Json;
 using ScottPlot;
 using ScottPlot.Plottables;
+using Color = System.Drawing.Color;
 using ShineBus.Frm;
 using ShineBus.Model;
 using ShineBus.SerialPortHelper;
@@ -223,7 +224,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             ShinebusDevice.DicServerSerialPort[downloader.SerialHelpeName].IntervalSendWaitTime = 600;
             uC_485_Workplace.flashLoggerExtension = IOC.Default.GetInstance<Renrano.Component.Oscilloscope.Model.IFlashLogger>(typeof(UC_SYNGridBoxInfo).Name);
             uC_485_Workplace.flashLoggerExtension.Register();
-            action1 += OnReceivedErrorHandler;
+            downloader.OnReceivedErrorHandler += OnReceivedErrorHandler;
             tableLayoutPanel_top.Controls.Add(uC_485_PM2);
 
             FlashLogger.IsWriting = true;

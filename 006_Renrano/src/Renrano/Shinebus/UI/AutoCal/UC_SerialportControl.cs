@@ -1,5 +1,6 @@
 // Missing control written from its callers (the AutoCal screens): one serial link of a run — port
-// and baud rate choice, connect, its Downloader on the shared Device, and its frame log.
+// and baud rate choice, connect, its Downloader and step processor on the shared Device, and its
+// frame log.
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
@@ -15,9 +16,15 @@ namespace Renrano.Shinebus.UI.AutoCal
 {
     public class UC_SerialportControl : UserControl
     {
-        public readonly string title;
+        /// <summary> The link's name: the port name the steps' com_port gives (SetTitle renames it). </summary>
+        public string title;
 
         public Device ShineBusDownload;
+
+        public Device ShinebusDevice => ShineBusDownload;
+
+        /// <summary> Runs the steps whose com_port names this link. </summary>
+        public CommandProcesser commandProcesser;
 
         public Downloader downloader;
 
@@ -33,6 +40,11 @@ namespace Renrano.Shinebus.UI.AutoCal
 
         private readonly FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false };
 
+        private readonly Label labelTitle = new Label { AutoSize = true, Padding = new Padding(0, 6, 0, 0) };
+
+        /// <summary> The key of this link's port on the Device (fixed, whatever the title becomes). </summary>
+        private readonly string SerialName = "AutoCal485_" + Guid.NewGuid().ToString("N");
+
         /// <summary> Raised with each reply frame (hex text) the link's Downloader receives. </summary>
         public event Action<string> Action;
 
@@ -47,6 +59,14 @@ namespace Renrano.Shinebus.UI.AutoCal
                 cbCom.SelectedIndex = 0;
             cbBaud.Items.AddRange(new object[] { "9600", "19200", "38400", "57600", "115200" });
             cbBaud.Text = "9600";
+            if (device != null)
+            {
+                device.CreatServerSerialPort(SerialName, string.IsNullOrEmpty(cbCom.Text) ? "COM1" : cbCom.Text, GetBaud(), 8, StopBits.One);
+                downloader = new Downloader(device, SerialName, Name, SerialName);
+                downloader.OnReseiveSingleDataHandler += (sender, e) => Action?.Invoke(e?.ToString());
+                commandProcesser = new CommandProcesser(this, device.DicServerSerialPort[SerialName].serialPortHelper, Models ?? new List<ShineBus.Model.VM_UniformModelMVVMModel>(), this, title);
+            }
+            labelTitle.Text = title;
             btnConnect.Click += async (s, e) =>
             {
                 if (ShowConnect())
@@ -54,11 +74,35 @@ namespace Renrano.Shinebus.UI.AutoCal
                 else
                     await Reconnected(cbCom.Text);
             };
-            panel.Controls.AddRange(new Control[] { new Label { Text = title, AutoSize = true, Padding = new Padding(0, 6, 0, 0) }, cbCom, cbBaud, btnConnect });
+            panel.Controls.AddRange(new Control[] { labelTitle, cbCom, cbBaud, btnConnect });
             Controls.Add(panel);
         }
 
-        private string SerialName => title;
+        /// <summary> Renames the link (the runner names it after its port list). </summary>
+        public void SetTitle(string newTitle)
+        {
+            title = newTitle;
+            labelTitle.Text = newTitle;
+        }
+
+        /// <summary> Whether this link's log has its header line. </summary>
+        public bool iniWriteHeaderData;
+
+        /// <summary> Chooses the port the link opens on. </summary>
+        public void SetCOM(string portName) => cbCom.Text = portName;
+
+        /// <summary> Chooses the baud rate the link opens with. </summary>
+        public void SetBaud(string baud) => cbBaud.Text = baud;
+
+        /// <summary> Writes the update messages of the communication log into this link's log. </summary>
+        public void SubscribeUpdateMessage()
+        {
+            ShineBus.UI.UC_RecordCommunicationLog.OnActionGetReceivedData += (message, _) =>
+            {
+                if (flashLoggerExtension != null && flashLoggerExtension.IsWriting)
+                    flashLoggerExtension.Info(DateTime.Now.ToString("HH:mm:ss.fff") + "," + message);
+            };
+        }
 
         /// <summary> The chosen port's name. </summary>
         public string getcomboBoxPort() => cbCom.Text;
@@ -92,11 +136,10 @@ namespace Renrano.Shinebus.UI.AutoCal
                 Disconnect();
                 if (string.IsNullOrEmpty(portName) || ShineBusDownload == null)
                     return false;
-                ShineBusDownload.CreatServerSerialPort(SerialName, portName, GetBaud(), 8, StopBits.One);
-                if (!ShineBusDownload.DicServerSerialPort[SerialName].serialPortHelper.openSerial())
+                var port = ShineBusDownload.DicServerSerialPort[SerialName].serialPortHelper;
+                port.ConfigSerialPort(portName, GetBaud(), 8, StopBits.One, Parity.None);
+                if (!port.openSerial())
                     return false;
-                downloader = new Downloader(ShineBusDownload, SerialName, Name, SerialName);
-                downloader.OnReseiveSingleDataHandler += (sender, e) => Action?.Invoke(e?.ToString());
                 BeginInvokeIfHandle(() => btnConnect.Text = "关闭");
                 return true;
             });
@@ -118,7 +161,7 @@ namespace Renrano.Shinebus.UI.AutoCal
         }
 
         /// <summary> Opens this link's frame log: Desktop/category/logTitle. </summary>
-        public void StartLog_title(string logTitle, string category)
+        public void StartLog_title(string logTitle, string category = "Logs")
         {
             if (flashLoggerExtension == null || string.IsNullOrEmpty(logTitle))
                 return;

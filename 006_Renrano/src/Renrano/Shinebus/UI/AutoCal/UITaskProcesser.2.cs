@@ -1333,7 +1333,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                                         );
                                         //添加一个-1 的点 切worktbale表没被当作一个工步 直接跳过的
                                         if (dicTask.ContainsKey(-1) &&
-                                            indexTasks.FirstOrDefault(p => p.IndexedTaskMethod == null) == null)
+                                            indexTasks.FirstOrDefault(p => p.Task == null) == null)
                                         {
                                             indexTasks.Add(new IndexTask.IndexedTask<bool>("", -1, dicTask[-1], 0, 0,
                                                 (t, _, task) => { }, "", "100000", false, false, vm1)

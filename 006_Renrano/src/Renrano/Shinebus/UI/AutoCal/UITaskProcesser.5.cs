@@ -124,11 +124,9 @@ namespace Renrano.Shinebus.UI.AutoCal
         }
         #endregion
         /// <summary>
-        /// Builds the panel-update delegate for one finished step. As shown, the delegate is only
-        /// assigned to a local and never called or returned, so this method has no effect on its
-        /// own.
+        /// Builds the panel-update delegate for one finished step (ActionS runs it).
         /// </summary>
-        private void handleAutoCalResult(IndexedTask<bool> indexedTask, VM_AutoUConfigueModel item, int rowindex)
+        private Action<bool, long, IndexedTask<bool>> handleAutoCalResult(IndexedTask<bool> indexedTask, VM_AutoUConfigueModel item, int rowindex)
         {
             /// <summary>
             /// 更新作业面板的数据
@@ -237,7 +235,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 }
 
             };
-            
+            return UpdatePanelData;
         }
         /// <summary>
         /// Sends one step to its handler. Real-time tables call NewAddressReplyRuntime

@@ -265,5 +265,16 @@ namespace Renrano.Shinebus.UI.AutoCal
         public bool BackFlagSfaliureIndex = false;
         public string ifFlag = "1";
         public int Count = 1;
+        /// <summary>
+        /// The step's run number: the loader numbers the rows as NO and checks them for repeats as
+        /// index; the run keys its jobs by Index.
+        /// </summary>
+        public string NO { get => Index; set => Index = value; }
+        public string index => Index;
+        /// <summary>The reply bytes of a custom serial command, and the form its caller reads them in.</summary>
+        public byte[] read_value;
+        public string custom_output_data_type { get; set; } = string.Empty;
+        /// <summary>The device a row talks to: its port, its address and, as key, its sheet.</summary>
+        public Tuple<string, string, object> DeviceMode => Tuple.Create(com_port, slave_address, (object)NameTable);
     }
 }

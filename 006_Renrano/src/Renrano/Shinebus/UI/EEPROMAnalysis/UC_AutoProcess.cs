@@ -21,6 +21,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;

@@ -20,7 +20,7 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
             public int SetModelCountryErrorCount;
         }
 
-        private System.ComponentModel.IContainer designerComponents = null;
+        private System.ComponentModel.IContainer components = null;
         private Button button1;
         private Button button2;
         private Button button3;
@@ -56,15 +56,15 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
 
         private void InitializeComponent()
         {
-            designerComponents = new System.ComponentModel.Container();
+            components = new System.ComponentModel.Container();
             button1 = new Button { Name = "button1", Text = "一键导出", AutoSize = true };
-            button2 = new Button { Name = "button2", Text = "读取", AutoSize = true, Enabled = false };
-            button3 = new Button { Name = "button3", Text = "导入文件", AutoSize = true };
+            button2 = new Button { Name = "button2", Text = "导入检测表格", AutoSize = true, Enabled = false };
+            button3 = new Button { Name = "button3", Text = "打开测试目录", AutoSize = true };
             checkBox1 = new CheckBox { Name = "checkBox1", Text = "使用默认DTC参数", AutoSize = true };
-            checkBox4 = new CheckBox { Name = "checkBox4", Text = "启用读取", AutoSize = true };
+            checkBox4 = new CheckBox { Name = "checkBox4", Text = "启用导入", AutoSize = true };
             treeView1 = new TreeView { Name = "treeView1", Dock = DockStyle.Left, Width = 260, CheckBoxes = true };
             richTextBox1 = new RichTextBox { Name = "richTextBox1", Dock = DockStyle.Fill };
-            contextMenuStrip1 = new ContextMenuStrip(designerComponents);
+            contextMenuStrip1 = new ContextMenuStrip(components);
             导出日志ToolStripMenuItem = new ToolStripMenuItem { Name = "导出日志ToolStripMenuItem", Text = "导出日志" };
             panelButtons = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 40 };
             SuspendLayout();

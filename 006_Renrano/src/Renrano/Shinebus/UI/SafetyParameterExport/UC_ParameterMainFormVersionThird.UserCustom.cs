@@ -19,6 +19,7 @@ using Renrano.Shinebus.UI.SafetyParameterExport.SafetyPack;
 using Renrano.Shinebus.UI.SafetyParameterExport;
 using static Renrano.Shinebus.UI.SafetyParameterExport.UC_ParameterMainFormVersionThird;
 using Renrano.SQLite;
+using static ShineBus.SerialPortHelper.CRCHelper;
 
 namespace Renrano.Shinebus.UI.SafetyParameterExport
 {

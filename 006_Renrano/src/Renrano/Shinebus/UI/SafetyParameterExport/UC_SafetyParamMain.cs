@@ -1,3 +1,4 @@
+using static Renrano.Shinebus.UI.SafetyParameterExport.UC_ParameterMainFormVersionThird;
 namespace Renrano.Shinebus.UI.SafetyParameterExport
 {
     using Renrano.Component;

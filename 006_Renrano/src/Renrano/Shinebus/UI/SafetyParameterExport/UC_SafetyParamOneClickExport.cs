@@ -9,6 +9,7 @@ using Renrano.Shinebus.Common.Shinebus_interface;
 using Renrano.Shinebus.Model.ChartExample;
 using Newtonsoft.Json;
 using ShineBus.Common;
+using ShineBus.Frm;
 using ShineBus.Model;
 using Sunny.UI;
 using System;

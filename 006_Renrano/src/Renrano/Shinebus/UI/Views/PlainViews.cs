@@ -155,11 +155,17 @@ namespace Renrano.Shinebus.Frm
         }
     }
 
-    public class Form1 : BaseUI
+    /// <summary>
+    /// A window of the main menu's tool list (RegisterForm creates it with the device and the device's name).
+    /// Partial: the AutoCal part adds its nested ComName list of ports.
+    /// </summary>
+    public partial class Form1 : Form
     {
-        public Form1(ShineBus.SerialPortHelper.Device device) : base(device)
+        public Form1(ShineBus.SerialPortHelper.Device device, string deviceName)
         {
-            PlainView.Fill(this, nameof(Form1));
+            Text = nameof(Form1) + " " + deviceName;
+            Width = 800;
+            Height = 600;
         }
     }
 }

@@ -5,7 +5,7 @@ using Renrano.Core;
 using Renrano.Core.DataModel;
 using Renrano.DuiHelpers;
 using Renrano.ThirdPartAssistantProcess;
-using Renrano.ThirdPartAssistantProcess.SerialPortHelper;
+using ShineBus.Common;
 using Renrano.ThirdPartAssistantProcess.UI;
 
 using System;

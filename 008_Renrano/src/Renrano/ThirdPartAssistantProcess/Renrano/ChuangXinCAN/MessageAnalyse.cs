@@ -416,7 +416,7 @@ namespace Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN
             // and the ref parameter is replaced by a new array rather than edited in place.
             bytes = bytes.Reverse().ToArray();
             ulong newVal = BitConverter.ToUInt64(bytes, 0);
-             SerialPortHelper.DuiHelperModbusProtocol.SettingData(bitLength, rawValue, ref newVal, startBit);
+             ShineBus.Common.DuiHelperModbusProtocol.SettingData(bitLength, rawValue, ref newVal, startBit);
             bytes = BitConverter.GetBytes(newVal);
             bytes = bytes.Reverse().ToArray();
         }
