@@ -1,13 +1,16 @@
 /*
- * Stand-in for the three kernel32 functions FormWelbetor imports to load the WDF file-access
- * library (LoadLibrary, GetProcAddress, FreeLibrary), which don't exist on Linux. They hand on to
- * the C library's dynamic loader (dlopen, dlsym, dlclose). SampleNet.exe.config maps "kernel32" onto
- * this library for the SampleNet assembly only; SampleNet.csproj builds it with the machine's C
- * compiler, so it matches the CPU (x86-64 or Arm64).
+ * Stand-in for the kernel32 functions the programs import, which don't exist on Linux: the three
+ * FormWelbetor uses to load the WDF file-access library (LoadLibrary, GetProcAddress, FreeLibrary),
+ * handed on to the C library's dynamic loader (dlopen, dlsym, dlclose), and the high-resolution
+ * counter of the main assembly's EnsureMinimumExecutionTimeHelper (QueryPerformanceFrequency,
+ * QueryPerformanceCounter), over the monotonic clock. SampleNet.exe.config and Renrano's config
+ * (006_Renrano/App.config) map "kernel32" onto this library for those two assemblies;
+ * SampleNet.csproj builds it with the machine's C compiler, so it matches the CPU (x86-64 or Arm64).
  */
 #include <dlfcn.h>
 #include <stdint.h>
 #include <stdlib.h>
+#include <time.h>
 
 /* lpFileName is UTF-16 (CharSet.Unicode); dlopen takes UTF-8. */
 void *LoadLibrary(const uint16_t *lpFileName)
@@ -53,4 +56,20 @@ void *GetProcAddress(void *hModule, const char *lpProcName)
 int FreeLibrary(void *hModule)
 {
     return hModule != NULL && dlclose(hModule) == 0;
+}
+
+/* The counter counts nanoseconds of CLOCK_MONOTONIC, so its frequency is 10^9 a second. */
+int QueryPerformanceFrequency(int64_t *lpFrequency)
+{
+    *lpFrequency = 1000000000;
+    return 1;
+}
+
+int QueryPerformanceCounter(int64_t *lpPerformanceCount)
+{
+    struct timespec ts;
+    if (clock_gettime(CLOCK_MONOTONIC, &ts) != 0)
+        return 0;
+    *lpPerformanceCount = (int64_t)ts.tv_sec * 1000000000 + ts.tv_nsec;
+    return 1;
 }

@@ -11,11 +11,13 @@ namespace ShineBus
     {
         /// <summary>
         /// The main window hands over the slave address, port name, baud rate, the standard this
-        /// page shows, its skin, the current device and itself.
+        /// page shows, its skin, the current device and itself; isCzech for Czech, which reuses the
+        /// TOR Erzeuger page and shows all its settings.
         /// </summary>
-        public FrmSaveParaSetting(string adds, string portName, string baudRate, string standerd, bool bSkin, string devi, MainForm mainForm)
+        public FrmSaveParaSetting(string adds, string portName, string baudRate, string standerd, bool bSkin, string devi, MainForm mainForm, bool isCzech = false)
         {
             InitializeComponent();
+            this.isCzech = isCzech;
             this.adds = adds;
             this.portName = portName;
             this.baudRate = baudRate;

@@ -87,7 +87,7 @@ namespace ShineBus
         private bool harmonicWave;
         private bool impedanceGrid;
         private bool is32;
-        private string phase = "";
+        internal string phase = "";
         private string port = "";
         private double[][] pps;
         private string rcvd = "";

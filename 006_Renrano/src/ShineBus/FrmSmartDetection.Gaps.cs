@@ -33,6 +33,17 @@ namespace ShineBus
         }
 
         /// <summary>
+        /// Shows or hides the part of the page only the TorbeVel (WIS) project has: the record
+        /// sharpness (resolution ratio) labels and their read/set buttons. The main window calls it
+        /// with true when its device menu reads "WIS".
+        /// </summary>
+        public void IsVisTorbevelProject(bool isVisible)
+        {
+            foreach (Control control in new Control[] { label_RecordSharpness, label2, buttonReading_resolutionRatio, buttonSetting_resolutionRatio, buttonReading2_resolutionRatio, buttonSetting2_resolutionRatio })
+                control.Visible = isVisible;
+        }
+
+        /// <summary>
         /// Sets up the two curve panes: I-V curves (zedGraphControl1) and the P-V curves (zedGraphControl).
         /// </summary>
         private void loadZedGraph()

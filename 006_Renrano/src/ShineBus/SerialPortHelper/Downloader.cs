@@ -613,7 +613,7 @@ namespace ShineBus.SerialPortHelper
         /// <param name="add">地址</param>
         /// <param name="ratio">比例</param>
         /// <param name="bRead">是否可读</param>
-        public void ReadSingleRegisterData(byte funtionCode, string add, ushort addr, double ratio, bool bRead, ReadType readType, Object obj = null)
+        public void ReadSingleRegisterData(byte funtionCode, string add, ushort addr, double ratio, bool bRead, ReadType readType = ReadType.数据, Object obj = null)
         {
             try
             {

@@ -14,10 +14,13 @@ using System.Windows.Forms;
 using Renrano.CANBasic.Models;
 using Renrano.CANBasic.UC;
 using Renrano.DuiHelpers;
+using Renrano.ChuangXinCAN;
+using Renrano.Shinebus.UI;
 using Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN;
 using Renrano.ThirdPartAssistantProcess.UI;
 
-namespace Renrano.ChuangXinCAN
+// In the namespace their callers (the main program's views too) name.
+namespace Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN
 {
     public class UC_PCSDataGridView : UserControl
     {
@@ -102,7 +105,7 @@ namespace Renrano.ChuangXinCAN
         }
     }
 
-    public class UC_CANMainForm : UserControl
+    public class UC_CANMainForm : BaseUI
     {
         private readonly DataGridViewAutoFitColumnHeader grid = new DataGridViewAutoFitColumnHeader { ReadOnly = true };
         private readonly Dictionary<uint, List<VM_CANFrameDefaultModels>> byId;
@@ -120,6 +123,9 @@ namespace Renrano.ChuangXinCAN
             Controls.Add(grid);
             UC_CANBase.OnFrameReceived += OnFrame;
         }
+
+        /// <summary>The main program's views are built with its Device (ShinebusHelperMainUI).</summary>
+        public UC_CANMainForm(ShineBus.SerialPortHelper.Device device) : this() => ShinebusDevice = device;
 
         private void OnFrame(UC_CANBase network, MessageStatus message)
         {

@@ -4,6 +4,7 @@ using Renrano.Core;
 using Renrano.DuiHelpers;
 using Renrano.ThirdPartAssistantProcess;
 using Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN;
+using Renrano.ThirdPartAssistantProcess.Model;
 using System;
 using System.Collections.Generic;
 using System.IO;

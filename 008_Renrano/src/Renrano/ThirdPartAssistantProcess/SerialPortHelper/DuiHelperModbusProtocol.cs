@@ -71,6 +71,15 @@ namespace ShineBus.Common
         }
 
         /// <summary>
+        /// The same for a ushort value (UC_TL_X_J_TimeSetting passes its bit field's value as one).
+        /// </summary>
+        public static ushort SettingData(int bitLength, ushort value, ushort originalData, int BitStart)
+        {
+            int v = (1 << bitLength) - 1;
+            return (ushort)((originalData & ~(v << BitStart)) | (value << BitStart));
+        }
+
+        /// <summary>
         /// SendInformationZWF = DuiHelperModbusProtocol.SettingData(3, ulong.Parse(textBox_AntiBackFlow_WAIT_SECOND_JJF.Text.Trim()), ref SendInformationZWF, 61);
         /// </summary>
         /// <param name="bitLength"></param>
@@ -569,7 +578,7 @@ namespace ShineBus.Common
             return (short1, short2);
         }
 
-        public static (ushort a, ushort b) intToUShort(int original)
+        public static (ushort Low, ushort High) intToUShort(int original)
         {
             // 获取转换后的字节数组  
             byte[] bytes = BitConverter.GetBytes(original);

@@ -8,14 +8,16 @@ using System.Linq;
 using System.Windows.Forms;
 using Renrano.DuiHelpers;
 using Renrano.SerialPortAssistant;
+using Renrano.Shinebus.UI;
+using Renrano.ThirdPartAssistantProcess.UI;
 using ShineBus.SerialPortHelper;
 
-namespace Renrano.ThirdPartAssistantProcess.UI
+// UC_ModbusSend is one of the main program's views too (ShinebusHelperMainUI registers it as an IView).
+namespace Renrano.Shinebus.UI.ModbusModual
 {
-    public class UC_ModbusSend : UserControl
+    public class UC_ModbusSend : BaseUI
     {
         private readonly Device device;
-        private readonly Downloader downloader;
         private readonly TextBox textBoxSlave = new TextBox { Text = "1", Width = 50 };
         private readonly ComboBox comboBoxFunction = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 60 };
         private readonly TextBox textBoxAddress = new TextBox { Text = "0", Width = 70 };
@@ -84,6 +86,10 @@ namespace Renrano.ThirdPartAssistantProcess.UI
         }
     }
 
+}
+
+namespace Renrano.ThirdPartAssistantProcess.UI
+{
     public class UC_CommunicationShinebusData : UserControl
     {
         private readonly ServerSerialPort port;
