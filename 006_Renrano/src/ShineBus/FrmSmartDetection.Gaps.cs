@@ -33,15 +33,13 @@ namespace ShineBus
         }
 
         /// <summary>
-        /// Shows or hides the part of the page only the TorbeVel (WIS) project has: the record
-        /// sharpness (resolution ratio) labels and their read/set buttons. The main window calls it
-        /// with true when its device menu reads "WIS".
+        /// The main window tells the page whether the TorbeVel (WIS) project is shown: true when its
+        /// device menu reads "WIS". No code names a control that depends on it, so the page only keeps it.
         /// </summary>
-        public void IsVisTorbevelProject(bool isVisible)
-        {
-            foreach (Control control in new Control[] { label_RecordSharpness, label2, buttonReading_resolutionRatio, buttonSetting_resolutionRatio, buttonReading2_resolutionRatio, buttonSetting2_resolutionRatio })
-                control.Visible = isVisible;
-        }
+        public void IsVisTorbevelProject(bool isVisible) => IsTorbevelProject = isVisible;
+
+        /// <summary>Whether the main window opened the page for the TorbeVel (WIS) project.</summary>
+        public bool IsTorbevelProject { get; private set; }
 
         /// <summary>
         /// Sets up the two curve panes: I-V curves (zedGraphControl1) and the P-V curves (zedGraphControl).

@@ -1,10 +1,12 @@
 // More of the spreadsheet helper Renrano.Component.Cls.ExcelHelper: reading sheets by name or index, writing
-// rows into an existing workbook, and colouring a comparison sheet. Missing from the first commit; written
-// from its callers (the screens' LoadFileBySheet, the safety-parameter screens, the EEPROM comparison).
+// rows into an existing workbook, colouring a comparison sheet, and the AutoCal script readers and links.
+// Missing from the first commit; written from its callers (the screens' LoadFileBySheet, the
+// safety-parameter screens, the EEPROM comparison, AutoCal's script loading and reports).
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using NPOI.SS.UserModel;
 
 namespace Renrano.Component.Cls
@@ -52,6 +54,65 @@ namespace Renrano.Component.Cls
                 if (found.Item2 != null) list.Add(found);
             }
             return list;
+        }
+
+        /// <summary>
+        /// Every sheet as (sheet name, table), the table's Namespace the sheet name (the AutoCal scripts).
+        /// onError gets (0, message) when the file can't be opened (null is then returned). The column
+        /// numbers and the sheet test have no use their callers show, so every sheet is read whole.
+        /// </summary>
+        public static List<(string SheetName, DataTable Table)> ReadFromExcelMultipleSheetWithName2(string path, List<int> columns, Action<int, string> onError, Func<string, bool> sheetTest)
+            => ReadFromExcelWithspecifiedSheetNames(path, columns, null, onError, sheetTest);
+
+        /// <summary>
+        /// The named sheets (all when sheetNames is null) as ReadFromExcelMultipleSheetWithName2 reads them,
+        /// in the order asked; a name the workbook lacks is left out.
+        /// </summary>
+        public static List<(string SheetName, DataTable Table)> ReadFromExcelWithspecifiedSheetNames(string path, List<int> columns, List<string> sheetNames, Action<int, string> onError, Func<string, bool> sheetTest)
+        {
+            var all = ReadSheets(path, message => onError?.Invoke(0, message));
+            if (all == null) return null;
+            all.ForEach(o => o.Item2.Namespace = o.Item1);
+            if (sheetNames == null) return all;
+            return sheetNames.Select(name => all.Find(o => o.Item1 == name)).Where(o => o.Item2 != null).ToList();
+        }
+
+        /// <summary>
+        /// The sheets at sheetIndexes, one table each (a repeated column name gets its own "ColumnN" name,
+        /// see ReadFromExcel), and the path read; no tables when the file can't be read.
+        /// </summary>
+        public static (List<DataTable> Tables, string FilePath) ReadFromExcelSanmeColumnName(string path, List<int> sheetIndexes)
+            => (ReadFromExcel(path, sheetIndexes) ?? new List<DataTable>(), path);
+
+        /// <summary>
+        /// Makes each cell (sheet name, cell reference such as "B5") a link to row link (a sheet row number)
+        /// of the jump sheet ("跳转表") of the same workbook. False when the workbook can't be written.
+        /// </summary>
+        public static bool AddHy4(string path, List<(string sheetName, string cellValue, string link)> links)
+        {
+            try
+            {
+                UpdateWorkbook(path, wb =>
+                {
+                    foreach (var item in links)
+                    {
+                        ISheet sheet = wb.GetSheet(item.sheetName);
+                        if (sheet == null) continue;
+                        var reference = new NPOI.SS.Util.CellReference(item.cellValue);
+                        IRow row = sheet.GetRow(reference.Row) ?? sheet.CreateRow(reference.Row);
+                        ICell cell = row.GetCell(reference.Col) ?? row.CreateCell(reference.Col);
+                        IHyperlink hyperlink = wb.GetCreationHelper().CreateHyperlink(HyperlinkType.Document);
+                        hyperlink.Address = "'跳转表'!A" + item.link;
+                        cell.Hyperlink = hyperlink;
+                    }
+                });
+                return true;
+            }
+            catch (Exception ex)
+            {
+                Renrano.DuiHelpers.DuiHelperLog.WriteErrorLog(ex);
+                return false;
+            }
         }
 
         /// <summary>Every sheet with formulas evaluated (ReadFromExcel shows evaluated cells).</summary>

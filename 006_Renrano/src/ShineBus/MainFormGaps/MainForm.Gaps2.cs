@@ -1,5 +1,5 @@
 // The MainForm methods its parts call and no part defines, and the small helpers they name (NetHelper,
-// SystemInfoHelper, MultiMemoryManage, StringEx.ToInt, the extension form of ExcelHelper's sheet reader).
+// SystemInfoHelper, MultiMemoryManage, StringEx.ToInt and byte-array conversions, the extension form of ExcelHelper's sheet reader).
 // Missing from the first commit; written from their callers, following the decoders beside them.
 using System;
 using System.Collections.Concurrent;
@@ -176,6 +176,24 @@ namespace Renrano.Shinebus.Common
         public static int ToInt(string text, int defaultValue)
         {
             return int.TryParse(text, out int value) ? value : defaultValue;
+        }
+
+        /// <summary>Each two bytes as one ushort, high byte first (register order); an odd last byte is dropped.</summary>
+        public static ushort[] ByteArrayToUshortArray(byte[] bytes)
+        {
+            ushort[] result = new ushort[bytes.Length / 2];
+            for (int i = 0; i < result.Length; i++)
+                result[i] = (ushort)((bytes[2 * i] << 8) | bytes[2 * i + 1]);
+            return result;
+        }
+
+        /// <summary>Each four bytes as one uint, low byte first; a partial last group is dropped.</summary>
+        public static uint[] ByteArrayToUintLittleEndian(byte[] bytes)
+        {
+            uint[] result = new uint[bytes.Length / 4];
+            for (int i = 0; i < result.Length; i++)
+                result[i] = (uint)(bytes[4 * i] | bytes[4 * i + 1] << 8 | bytes[4 * i + 2] << 16 | bytes[4 * i + 3] << 24);
+            return result;
         }
     }
 }

@@ -28,6 +28,9 @@ namespace Renrano.Shinebus.UI.EEPROMAnalysis
         /// <summary>The EEPROM workbook (under Config\AutoUpdateVerSecDirectory\EEPROM) the last run used.</summary>
         public static string CurrentxlsxFileName;
 
+        /// <summary>UC_AutoProcess's StartAndStopActionStrings, declared here so that `using static UC_EepromAnalysis` sees it.</summary>
+        public static new Action<string> StartAndStopActionStrings { get => UC_AutoProcess.StartAndStopActionStrings; set => UC_AutoProcess.StartAndStopActionStrings = value; }
+
         public UC_EepromAnalysis(Device device) : base(device)
         {
         }

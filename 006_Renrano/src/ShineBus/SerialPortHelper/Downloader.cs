@@ -92,6 +92,9 @@ namespace ShineBus.SerialPortHelper
 
         public Func<object> Action = null;
 
+        /// <summary>The AutoCal step that also takes the hex reply of a custom Modbus send as its output_value; null for none.</summary>
+        public object SendModbusDataEndPas = null;
+
         public Action<ServerSerialPort.SerialPortSendModel, string> OnReceivedErrorHandler;
 
         public Action<ServerSerialPort.SerialPortSendModel, List<int>, int, bool, string> OnResolveArrayData;

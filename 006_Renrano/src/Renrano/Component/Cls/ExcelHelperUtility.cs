@@ -1,6 +1,7 @@
 // ExcelExample.ExcelHelperUtility: writes a table to a workbook and colours a comparison export; turns the
-// EEPROM dump CSVs into workbooks. Missing from the first commit; written from its callers
-// (UC_ParameterMainFormVersionThird, UC_AutoProcess). Partial: the AutoCal screens' Main is written beside it.
+// EEPROM dump CSVs into workbooks; fills the AutoCal screens' report template from their CSV. Missing from the
+// first commit; written from its callers (UC_ParameterMainFormVersionThird, UC_AutoProcess, UCAutoUpdate, UCDiskAutoUpdate).
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using NPOI.SS.UserModel;
@@ -71,6 +72,31 @@ namespace ExcelExample
             foreach (var name in names.Split(','))
                 if (name.Trim() != "")
                     ExcelInsertValueUtilities.CSVFileToExcelFiles(name.Trim());
+        }
+
+        /// <summary>
+        /// The report: the CSV written into the first sheet of a copy of the template (CSV row i to sheet row i),
+        /// saved at xlsxPath; each (row, column) of links (0-based) then links to its log file, showing the
+        /// file's name where the cell is empty.
+        /// </summary>
+        public static void Main(string csvPath, string xlsxPath, List<(int row, int column, string path)> links, string templatePath)
+        {
+            ExcelInsertValueUtilities.InsertDataIntoExcel(csvPath, templatePath, xlsxPath);
+            IWorkbook wb;
+            using (var fs = new FileStream(xlsxPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                wb = WorkbookFactory.Create(fs);
+            ISheet sheet = wb.GetSheetAt(0);
+            foreach (var link in links)
+            {
+                IRow row = sheet.GetRow(link.row) ?? sheet.CreateRow(link.row);
+                ICell cell = row.GetCell(link.column) ?? row.CreateCell(link.column);
+                if (cell.CellType == CellType.Blank)
+                    cell.SetCellValue(Path.GetFileName(link.path));
+                IHyperlink hyperlink = wb.GetCreationHelper().CreateHyperlink(HyperlinkType.File);
+                hyperlink.Address = link.path;
+                cell.Hyperlink = hyperlink;
+            }
+            Save(wb, xlsxPath);
         }
 
         private static void Save(IWorkbook wb, string path)

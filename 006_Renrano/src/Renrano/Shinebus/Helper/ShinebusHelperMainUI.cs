@@ -2582,7 +2582,7 @@ namespace Renrano.Shinebus.Helper
         /// <summary>
         /// 关闭所有的任务
         /// </summary>
-        public static void CloseCommunication()
+        public static Task CloseCommunication()
         {
             Close?.Invoke();
             if (CurrentSelectedType != null)
@@ -2608,6 +2608,7 @@ namespace Renrano.Shinebus.Helper
                 DeviceInstance.DicServerSerialPort[typeof(MainForm).Name].serialPortHelper.closeSerial();
 
             DuiHelperMessage.DisplayMessage("串口关闭");
+            return Task.CompletedTask;
         }
 
         /// <summary>

@@ -30,6 +30,12 @@ namespace Renrano.CANBasic.Models
         /// <summary>The data bytes as hex, e.g. "01 02 0A".</summary>
         public string CanFrameData => string.Join(" ", Data.Select(b => b.ToString("X2")));
 
+        /// <summary>The data bytes as hex (the name the AutoCal CAN steps read).</summary>
+        public string DataString => CanFrameData;
+
+        /// <summary>The frame as the AutoCal steps read it (m_Msg.DATA).</summary>
+        public (uint ID, byte[] DATA) m_Msg => (ID, Data);
+
         public override string ToString() => IdString + " " + CanFrameData;
     }
 }

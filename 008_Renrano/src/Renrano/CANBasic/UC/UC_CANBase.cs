@@ -105,7 +105,7 @@ namespace Renrano.CANBasic.UC
         }
 
         /// <summary>Opens this log of received frames: Desktop/category/logTitle.</summary>
-        public void StartLog_title(string logTitle, string category)
+        public void StartLog_title(string logTitle, string category = "Logs")
         {
             if (flashLoggerExtension == null || string.IsNullOrEmpty(logTitle))
                 return;

@@ -3,7 +3,7 @@ namespace Renrano.Shinebus.UI.AutoCal
     /// <summary>
     /// 版本更新质检单测试结果比对模型
     /// </summary>
-    public class AutoUpdateModel
+    public partial class AutoUpdateModel
     {
         /// <summary>
         /// Every field starts as an empty string, so a row that is bound or exported before it is

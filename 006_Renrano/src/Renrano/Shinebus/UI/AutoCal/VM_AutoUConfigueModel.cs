@@ -12,7 +12,7 @@ namespace Renrano.Shinebus.UI.AutoCal
     /// View model wrapping one AutoUConfigueModel; every property reads and writes the wrapped
     /// model's field directly, so edits here change the shared model instance.
     /// </summary>
-    public class VM_AutoUConfigueModel : Renrano.DuiHelpers.MVVM.ViewModelBase
+    public partial class VM_AutoUConfigueModel : Renrano.DuiHelpers.MVVM.ViewModelBase
     {
         /// <summary>
         /// Fields marked with both attributes appear in both the Sec and Real field sets; fields
