@@ -11,7 +11,10 @@ namespace Tests.Core
     [Collection("Core")]
     public class ContainerTests
     {
-        public class ViewA : IView
+        // a view kind of its own, so the views the main program registers don't stand in the way
+        public interface ITestView : IView { }
+
+        public class ViewA : ITestView
         {
             public string ViewName => "A";
             public string ViewTitle { get; set; }
@@ -26,11 +29,11 @@ namespace Tests.Core
         [Fact]
         public void IocRegistersAndResolvesViews()
         {
-            IOC.Default.Register<IView, ViewA>();
-            Assert.Equal(typeof(ViewA), IOC.Default.GetInterface<IView>(typeof(ViewA).FullName));
-            Assert.Null(IOC.Default.GetInterface<IView>("No.Such.View"));
-            Assert.Same(IOC.Default.GetInstance<IView>(), IOC.Default.GetInstance<IView>());
-            Assert.NotSame(IOC.Default.GetInstance<IView>("one"), IOC.Default.GetInstance<IView>("two"));
+            IOC.Default.Register<ITestView, ViewA>();
+            Assert.Equal(typeof(ViewA), IOC.Default.GetInterface<ITestView>(typeof(ViewA).FullName));
+            Assert.Null(IOC.Default.GetInterface<ITestView>("No.Such.View"));
+            Assert.Same(IOC.Default.GetInstance<ITestView>(), IOC.Default.GetInstance<ITestView>());
+            Assert.NotSame(IOC.Default.GetInstance<ITestView>("one"), IOC.Default.GetInstance<ITestView>("two"));
         }
 
         [Fact]

@@ -1180,6 +1180,15 @@ namespace ShineBus
             this.uC_MultiCbb_SPHdebug = new ShineBus.UI.UC_MultiCombobox();
             this.uC_SystemInformationSet1 = new ShineBus.UI.UC_SystemInformationSet();
             this.uc_DryContactFunction = new ShineBus.UI.UC_DryContactFunction();
+            this.tLXToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.tL3XToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.sPH36KToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.sPH410KToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.sPAToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mAXToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mAX1500VToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.wITToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.jPUSToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.wIT30ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.当前软件版本号ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.语言ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -1329,7 +1338,16 @@ namespace ShineBus
             // DeviceStripMenuItem
             // 
             this.DeviceStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.wIT30ToolStripMenuItem});
+            this.tLXToolStripMenuItem,
+            this.tL3XToolStripMenuItem,
+            this.sPH36KToolStripMenuItem,
+            this.sPH410KToolStripMenuItem,
+            this.sPAToolStripMenuItem,
+            this.mAXToolStripMenuItem,
+            this.mAX1500VToolStripMenuItem,
+            this.wITToolStripMenuItem,
+            this.wIT30ToolStripMenuItem,
+            this.jPUSToolStripMenuItem});
             this.DeviceStripMenuItem.Name = "DeviceStripMenuItem";
             this.DeviceStripMenuItem.Size = new System.Drawing.Size(120, 24);
             this.DeviceStripMenuItem.Text = "DeviceStripMenuItem";
@@ -1361,9 +1379,82 @@ namespace ShineBus
             this.当前软件版本号ToolStripMenuItem.Size = new System.Drawing.Size(120, 24);
             this.当前软件版本号ToolStripMenuItem.Text = "当前软件版本号ToolStripMenuItem";
             // 
+            // tLXToolStripMenuItem
+            // 
+            this.tLXToolStripMenuItem.Name = "tLXToolStripMenuItem";
+            this.tLXToolStripMenuItem.Size = new System.Drawing.Size(120, 24);
+            this.tLXToolStripMenuItem.Tag = "TL-X";
+            this.tLXToolStripMenuItem.Text = "TL-X";
+            this.tLXToolStripMenuItem.Click += new System.EventHandler(this.tLXToolStripMenuItem_Click);
+            // 
+            // tL3XToolStripMenuItem
+            // 
+            this.tL3XToolStripMenuItem.Name = "tL3XToolStripMenuItem";
+            this.tL3XToolStripMenuItem.Size = new System.Drawing.Size(120, 24);
+            this.tL3XToolStripMenuItem.Tag = "TL3-X";
+            this.tL3XToolStripMenuItem.Text = "TL3-X";
+            this.tL3XToolStripMenuItem.Click += new System.EventHandler(this.tLXToolStripMenuItem_Click);
+            // 
+            // sPH36KToolStripMenuItem
+            // 
+            this.sPH36KToolStripMenuItem.Name = "sPH36KToolStripMenuItem";
+            this.sPH36KToolStripMenuItem.Size = new System.Drawing.Size(120, 24);
+            this.sPH36KToolStripMenuItem.Tag = "SPH3~6K";
+            this.sPH36KToolStripMenuItem.Text = "SPH3~6K";
+            this.sPH36KToolStripMenuItem.Click += new System.EventHandler(this.tLXToolStripMenuItem_Click);
+            // 
+            // sPH410KToolStripMenuItem
+            // 
+            this.sPH410KToolStripMenuItem.Name = "sPH410KToolStripMenuItem";
+            this.sPH410KToolStripMenuItem.Size = new System.Drawing.Size(120, 24);
+            this.sPH410KToolStripMenuItem.Tag = "SPH4~10K";
+            this.sPH410KToolStripMenuItem.Text = "SPH4~10K";
+            this.sPH410KToolStripMenuItem.Click += new System.EventHandler(this.tLXToolStripMenuItem_Click);
+            // 
+            // sPAToolStripMenuItem
+            // 
+            this.sPAToolStripMenuItem.Name = "sPAToolStripMenuItem";
+            this.sPAToolStripMenuItem.Size = new System.Drawing.Size(120, 24);
+            this.sPAToolStripMenuItem.Tag = "SPA";
+            this.sPAToolStripMenuItem.Text = "SPA";
+            this.sPAToolStripMenuItem.Click += new System.EventHandler(this.tLXToolStripMenuItem_Click);
+            // 
+            // mAXToolStripMenuItem
+            // 
+            this.mAXToolStripMenuItem.Name = "mAXToolStripMenuItem";
+            this.mAXToolStripMenuItem.Size = new System.Drawing.Size(120, 24);
+            this.mAXToolStripMenuItem.Tag = "MAX";
+            this.mAXToolStripMenuItem.Text = "MAX";
+            this.mAXToolStripMenuItem.Click += new System.EventHandler(this.tLXToolStripMenuItem_Click);
+            // 
+            // mAX1500VToolStripMenuItem
+            // 
+            this.mAX1500VToolStripMenuItem.Name = "mAX1500VToolStripMenuItem";
+            this.mAX1500VToolStripMenuItem.Size = new System.Drawing.Size(120, 24);
+            this.mAX1500VToolStripMenuItem.Tag = "MAX-1500V";
+            this.mAX1500VToolStripMenuItem.Text = "MAX-1500V";
+            this.mAX1500VToolStripMenuItem.Click += new System.EventHandler(this.tLXToolStripMenuItem_Click);
+            // 
+            // wITToolStripMenuItem
+            // 
+            this.wITToolStripMenuItem.Name = "wITToolStripMenuItem";
+            this.wITToolStripMenuItem.Size = new System.Drawing.Size(120, 24);
+            this.wITToolStripMenuItem.Tag = "WIT系列";
+            this.wITToolStripMenuItem.Text = "WIT系列";
+            this.wITToolStripMenuItem.Click += new System.EventHandler(this.tLXToolStripMenuItem_Click);
+            // 
+            // jPUSToolStripMenuItem
+            // 
+            this.jPUSToolStripMenuItem.Name = "jPUSToolStripMenuItem";
+            this.jPUSToolStripMenuItem.Size = new System.Drawing.Size(120, 24);
+            this.jPUSToolStripMenuItem.Tag = "JP/US裂相机型";
+            this.jPUSToolStripMenuItem.Text = "JP/US裂相机型";
+            this.jPUSToolStripMenuItem.Click += new System.EventHandler(this.tLXToolStripMenuItem_Click);
+            // 
             // wIT30ToolStripMenuItem
             // 
             this.wIT30ToolStripMenuItem.Name = "wIT30ToolStripMenuItem";
+            this.wIT30ToolStripMenuItem.Tag = "WIT-XHU/HU";
             this.wIT30ToolStripMenuItem.Size = new System.Drawing.Size(120, 24);
             this.wIT30ToolStripMenuItem.Text = "wIT30ToolStripMenuItem";
             // 
@@ -4996,6 +5087,12 @@ namespace ShineBus
             this.tableLayoutPanel14.Location = new System.Drawing.Point(5, 2265);
             this.tableLayoutPanel14.Name = "tableLayoutPanel14";
             this.tableLayoutPanel14.Size = new System.Drawing.Size(300, 200);
+            // the rows the device switch shows and hides (SwitchDevice, MainForm.22)
+            this.tableLayoutPanel14.RowCount = 4;
+            this.tableLayoutPanel14.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.AutoSize));
+            this.tableLayoutPanel14.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 50F));
+            this.tableLayoutPanel14.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 140F));
+            this.tableLayoutPanel14.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 84F));
             this.tableLayoutPanel14.TabIndex = 128;
             // 
             // tableLayoutPanel9
@@ -5003,6 +5100,13 @@ namespace ShineBus
             this.tableLayoutPanel9.Location = new System.Drawing.Point(311, 2265);
             this.tableLayoutPanel9.Name = "tableLayoutPanel9";
             this.tableLayoutPanel9.Size = new System.Drawing.Size(300, 200);
+            // the rows the device switch shows and hides (SwitchDevice, MainForm.22)
+            this.tableLayoutPanel9.RowCount = 5;
+            this.tableLayoutPanel9.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.AutoSize));
+            this.tableLayoutPanel9.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 2F));
+            this.tableLayoutPanel9.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.AutoSize));
+            this.tableLayoutPanel9.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.AutoSize));
+            this.tableLayoutPanel9.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 2F));
             this.tableLayoutPanel9.TabIndex = 129;
             // 
             // tableLayoutPanel_interval
@@ -10713,6 +10817,10 @@ namespace ShineBus
             this.tableLayoutPanel29.Location = new System.Drawing.Point(457, 3761);
             this.tableLayoutPanel29.Name = "tableLayoutPanel29";
             this.tableLayoutPanel29.Size = new System.Drawing.Size(300, 200);
+            // row 0 is hidden by the device switch (SwitchDevice)
+            this.tableLayoutPanel29.RowCount = 2;
+            this.tableLayoutPanel29.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 30F));
+            this.tableLayoutPanel29.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPanel29.TabIndex = 512;
             // 
             // textBox14
@@ -11407,6 +11515,8 @@ namespace ShineBus
             // 
             // comboBox2
             // 
+            // the baud rates the program's other serial settings offer (UC_SerialportControl, FrmUpdater)
+            this.comboBox2.Items.AddRange(new object[] { "9600", "19200", "38400", "57600", "115200" });
             this.comboBox2.Location = new System.Drawing.Point(297, 5);
             this.comboBox2.Name = "comboBox2";
             this.comboBox2.Size = new System.Drawing.Size(140, 20);
@@ -13353,6 +13463,15 @@ namespace ShineBus
         private ShineBus.UI.UC_MultiCombobox uC_MultiCbb_SPHdebug;
         private ShineBus.UI.UC_SystemInformationSet uC_SystemInformationSet1;
         private ShineBus.UI.UC_DryContactFunction uc_DryContactFunction;
+        private System.Windows.Forms.ToolStripMenuItem tLXToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem tL3XToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem sPH36KToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem sPH410KToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem sPAToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem mAXToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem mAX1500VToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem wITToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem jPUSToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem wIT30ToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem 当前软件版本号ToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem 语言ToolStripMenuItem;

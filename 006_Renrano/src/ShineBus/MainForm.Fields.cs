@@ -15,7 +15,9 @@ using SineBus.Model;
 namespace ShineBus
 {
     /// <summary>
-    /// The state fields and constants of the main window that its other parts use.
+    /// The state fields and constants of the main window that its other parts use. The setting
+    /// pages' option lists (time*, config*, param*, sUL, sRT, sSpecialMix, bdcs) hold the option
+    /// indexes the handlers switch on, as many as they use: the options' texts are not in the code.
     /// </summary>
     public partial class MainForm
     {
@@ -78,6 +80,8 @@ namespace ShineBus
         private string[] Tstart = new string[9];
         private int WaitSetTime;
         private int WaitTime;
+        // the reply timeout as the user typed it: the box SerialportSetInterval builds binds its text here
+        public string WaitTimeUser { get; set; }
         public UC_CodeDifferent _UCCodeDifferent;
         private UC_JPTLXACGridInfo _UC_JPTLXACGridInfo;
         private string a = "";
@@ -100,7 +104,7 @@ namespace ShineBus
         private string bdcDeviceMode = "";
         private string bdcFWversion = "";
         private string bdcSerialNumber = "";
-        private string[] bdcs = new string[0];
+        private string[] bdcs = { "0" };
         private byte[] bfile;
         private string bmsVersion = "";
         private string bot = "";
@@ -112,33 +116,33 @@ namespace ShineBus
         private FileToSend cn;
         private string com = "";
         private int combobox_slaveSelectedIndex;
-        private string[] config3X = new string[0];
-        private string[] config3XEn = new string[0];
-        private string[] config3XTw = new string[0];
-        private string[] configAll = new string[0];
-        private string[] configAllEn = new string[0];
-        private string[] configAllTw = new string[0];
-        private string[] configMAX = new string[0];
-        private string[] configMAXEn = new string[0];
-        private string[] configMAXTw = new string[0];
-        private string[] configMix = new string[0];
-        private string[] configMixEn = new string[0];
-        private string[] configMixTw = new string[0];
-        private string[] configS = new string[0];
-        private string[] configSEn = new string[0];
-        private string[] configSPA = new string[0];
-        private string[] configSPAEn = new string[0];
-        private string[] configSPATw = new string[0];
-        private string[] configSPH = new string[0];
-        private string[] configSPHEn = new string[0];
-        private string[] configSPHTw = new string[0];
-        private string[] configSTw = new string[0];
-        private string[] configTime = new string[0];
-        private string[] configTimeEn = new string[0];
-        private string[] configTimeTw = new string[0];
-        private string[] configX = new string[0];
-        private string[] configXEn = new string[0];
-        private string[] configXTw = new string[0];
+        private string[] config3X = { "0" };
+        private string[] config3XEn = { "0" };
+        private string[] config3XTw = { "0" };
+        private string[] configAll = { "0" };
+        private string[] configAllEn = { "0" };
+        private string[] configAllTw = { "0" };
+        private string[] configMAX = { "0" };
+        private string[] configMAXEn = { "0" };
+        private string[] configMAXTw = { "0" };
+        private string[] configMix = { "0" };
+        private string[] configMixEn = { "0" };
+        private string[] configMixTw = { "0" };
+        private string[] configS = { "0" };
+        private string[] configSEn = { "0" };
+        private string[] configSPA = { "0" };
+        private string[] configSPAEn = { "0" };
+        private string[] configSPATw = { "0" };
+        private string[] configSPH = { "0" };
+        private string[] configSPHEn = { "0" };
+        private string[] configSPHTw = { "0" };
+        private string[] configSTw = { "0" };
+        private string[] configTime = { "0", "1", "2", "3", "4", "5", "6" };
+        private string[] configTimeEn = { "0", "1", "2", "3", "4", "5", "6" };
+        private string[] configTimeTw = { "0", "1", "2", "3", "4", "5", "6" };
+        private string[] configX = { "0" };
+        private string[] configXEn = { "0" };
+        private string[] configXTw = { "0" };
         private int countMulti;
         private Color cpanel2;
         private Color ctTitle2;
@@ -222,15 +226,15 @@ namespace ShineBus
         private List<int> lstSpv = new List<int>();
         private string m3FWversion = "";
         private string[] pDay = new string[15];
-        private string[] paramAll = new string[0];
-        private string[] paramAllEn = new string[0];
-        private string[] paramAllTw = new string[0];
-        private string[] paramS = new string[0];
-        private string[] paramSEn = new string[0];
-        private string[] paramSTw = new string[0];
-        private string[] paramSph = new string[0];
-        private string[] paramSphEn = new string[0];
-        private string[] paramSphTw = new string[0];
+        private string[] paramAll = { "0" };
+        private string[] paramAllEn = { "0" };
+        private string[] paramAllTw = { "0" };
+        private string[] paramS = { "0" };
+        private string[] paramSEn = { "0" };
+        private string[] paramSTw = { "0" };
+        private string[] paramSph = { "0" };
+        private string[] paramSphEn = { "0" };
+        private string[] paramSphTw = { "0" };
         private int pemType;
         private int percent;
         private string programFault = "";
@@ -407,9 +411,9 @@ namespace ShineBus
         private string sPtogridR = "";
         private string sPtogridS = "";
         private string sPtogridT = "";
-        private string[] sRT = new string[0];
-        private string[] sRTEn = new string[0];
-        private string[] sRTTw = new string[0];
+        private string[] sRT = { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11", "12", "13", "14", "15", "16", "17" };
+        private string[] sRTEn = { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11", "12", "13", "14", "15", "16", "17" };
+        private string[] sRTTw = { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11", "12", "13", "14", "15", "16", "17" };
         private string sRecvMode = "";
         private string sRecvModeA = "";
         private string sRecvModeS = "";
@@ -424,9 +428,9 @@ namespace ShineBus
         private string sSn30 = "";
         private string sSnSet = "";
         private string sSnSetBack = "";
-        private string[] sSpecialMix = new string[0];
-        private string[] sSpecialMixEn = new string[0];
-        private string[] sSpecialMixTw = new string[0];
+        private string[] sSpecialMix = { "0", "1", "2" };
+        private string[] sSpecialMixEn = { "0", "1", "2" };
+        private string[] sSpecialMixTw = { "0", "1", "2" };
         private string sStatus = "";
         private string sStep = "";
         private string sSubFault = "";
@@ -445,9 +449,9 @@ namespace ShineBus
         private string sTmpResvd = "";
         private string sTrackerModel = "";
         private string sType = "";
-        private string[] sUL = new string[0];
-        private string[] sULEn = new string[0];
-        private string[] sULTw = new string[0];
+        private string[] sUL = { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11", "12", "13", "14", "15", "16", "17", "18", "19", "20", "21", "22", "23", "24", "25", "26", "27" };
+        private string[] sULEn = { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11", "12", "13", "14", "15", "16", "17", "18", "19", "20", "21", "22", "23", "24", "25", "26", "27" };
+        private string[] sULTw = { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11", "12", "13", "14", "15", "16", "17", "18", "19", "20", "21", "22", "23", "24", "25", "26", "27" };
         private string sVNBus = "";
         private string sVNbus = "";
         private string sVPBus = "";
@@ -478,15 +482,15 @@ namespace ShineBus
         private string stimeType = "";
         private string sversion = "";
         private string texbox = "";
-        private string[] timeMix = new string[0];
-        private string[] timeMixEn = new string[0];
-        private string[] timeMixTw = new string[0];
-        private string[] timeSpa = new string[0];
-        private string[] timeSpaEn = new string[0];
-        private string[] timeSpaTw = new string[0];
-        private string[] timeSph = new string[0];
-        private string[] timeSphEn = new string[0];
-        private string[] timeSphTw = new string[0];
+        private string[] timeMix = { "0", "1", "2" };
+        private string[] timeMixEn = { "0", "1", "2" };
+        private string[] timeMixTw = { "0", "1", "2" };
+        private string[] timeSpa = { "0", "1", "2" };
+        private string[] timeSpaEn = { "0", "1", "2" };
+        private string[] timeSpaTw = { "0", "1", "2" };
+        private string[] timeSph = { "0", "1", "2" };
+        private string[] timeSphEn = { "0", "1", "2" };
+        private string[] timeSphTw = { "0", "1", "2" };
         private short[] time_X = new short[10];
         private int timeselected;
         private ToolStripMenuItem toolStripMenuItem_Current;

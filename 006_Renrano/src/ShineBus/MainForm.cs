@@ -234,7 +234,7 @@ namespace ShineBus
                     cn.filename = textBox4.Text;
                     await sendMessageUpdate();
                 };
-                ShinebusHelperMainUI.InitialDChangeBtn(Langs.设备切换);
+                ShinebusHelperMainUI.InitialDChangeBtn(Langs.ChangeLanguageMarker);
                 // Each device menu entry shows its Tag text, so every item needs a non-null Tag or
                 // this throws.
                 for (int i = 0; i < DeviceStripMenuItem.DropDownItems.Count; i++)

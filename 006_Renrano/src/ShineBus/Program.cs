@@ -25,8 +25,12 @@ namespace ShineBus
             IPlugin plugin = new Renrano.Component.Component_Plugin();
             plugin.RegisterService();
             plugin.Init();
+            // the main program's pages and services, which the left menu resolves by type name
+            Renrano.Shinebus.Helper.ShinebusHelperMainUI.RegisterSubUI();
 
-            Application.Run(new MainForm());
+            // the main window is the application the helpers and views look up (IOC.Default.GetInstance<IApplication>)
+            IOC.Default.Register<Renrano.Core.Interface.IApplication, MainForm>();
+            Application.Run((MainForm)IOC.Default.GetInstance<Renrano.Core.Interface.IApplication>());
         }
     }
 }

@@ -109,45 +109,14 @@ namespace Renrano.Shinebus.UI
         }
 
         /// <summary>
-        /// Makes the patch from the old firmware (oldPath) to the new one (newPath): the changed byte
-        /// ranges of the new file (records of 4-byte offset, 4-byte length, the bytes), written to
-        /// newPath + ".patch". onSucceed gets a message and the patch path; onError the reason.
-        /// names are the two files' names as the test sheet gives them (for the messages).
+        /// Makes the binary-diff patch from the old firmware (oldPath) to the new one (newPath); onSucceed
+        /// gets a message and the patch path, onError the reason. No binary-diff generator is part of the
+        /// tool or served here, so no patch is made and onError says so.
         /// </summary>
         public Task ActionStartButtonsBdDIff(List<string> names, CancellationToken cancellationToken, int oldIndex, int newIndex,
             string oldPath, string newPath, Action<string> onError, Action<string, string> onSucceed)
         {
-            return Task.Run(() =>
-            {
-                try
-                {
-                    byte[] old = File.ReadAllBytes(oldPath);
-                    byte[] now = File.ReadAllBytes(newPath);
-                    string patchPath = newPath + ".patch";
-                    using (var writer = new BinaryWriter(File.Create(patchPath)))
-                    {
-                        int start = -1;
-                        for (int i = 0; i <= now.Length; i++)
-                        {
-                            cancellationToken.ThrowIfCancellationRequested();
-                            bool changed = i < now.Length && (i >= old.Length || old[i] != now[i]);
-                            if (changed && start < 0) start = i;
-                            if (!changed && start >= 0)
-                            {
-                                writer.Write(start);
-                                writer.Write(i - start);
-                                writer.Write(now, start, i - start);
-                                start = -1;
-                            }
-                        }
-                    }
-                    onSucceed?.Invoke(string.Join(" -> ", names ?? new List<string>()), patchPath);
-                }
-                catch (Exception ex)
-                {
-                    onError?.Invoke(ex.Message);
-                }
-            });
+            return Task.Run(() => onError?.Invoke("no binary-diff patch generator is available"));
         }
     }
 }

@@ -28,7 +28,8 @@ namespace Renrano.Component
             Title.Text = title;
             Title.TextAlign = alignment;
             Title.SetBounds(0, 0, titleWidth, height);
-            input.Name = name;
+            // a combo is named cmb_<member>: callers find its member after the '_'
+            input.Name = (input is ComboBox ? "cmb_" : "") + name;
             input.SetBounds(titleWidth, 0, ctrlWidth, height);
             Size = new Size(titleWidth + ctrlWidth, height);
             Controls.Add(Title);
@@ -77,7 +78,8 @@ namespace Renrano.Component
         {
             if (cols < 1) cols = 1;
             tableLayoutPanel = new TableLayoutPanel { ColumnCount = cols, AutoSize = true, Dock = DockStyle.Top };
-            var props = bindObj.GetType().GetProperties(flags)
+            // no flags given (a caller's unset field): the public instance members
+            var props = bindObj.GetType().GetProperties(flags == 0 ? BindingFlags.Instance | BindingFlags.Public : flags)
                 .Select(p => new { p, help = p.GetCustomAttribute<UIHelpAttribute>() })
                 .Where(x => x.help != null && x.p.CanRead).ToList();
             int i = 0;
@@ -114,6 +116,7 @@ namespace Renrano.Component
                 case CtrlType.CheckBox when p.PropertyType == typeof(bool):
                     return new CheckBox { Enabled = !readOnly };
                 case CtrlType.ComboBox:
+                case CtrlType.硬件:
                     var cb = new ComboBox { Enabled = !readOnly };
                     if (help.EnString != null && help.EnString.Contains(","))
                         cb.Items.AddRange(help.EnString.Split(','));

@@ -68,7 +68,7 @@ namespace Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN
             foreach (var signal in list)
                 signal.Value = Decode(signal, message.Data);
             if (IsHandleCreated)
-                BeginInvoke((Action)(() => grid.Refresh()));
+                BeginInvoke((Action)(() => { grid.Refresh(); grid.AutoResizeColumns(); }));
         }
 
         /// <summary>
@@ -143,6 +143,7 @@ namespace Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN
                 row.Cells["Data"].Value = message.CanFrameData;
                 row.Cells["Count"].Value = (int)row.Cells["Count"].Value + 1;
                 row.Cells["Signals"].Value = decoded;
+                grid.AutoResizeColumns();
             }));
         }
 

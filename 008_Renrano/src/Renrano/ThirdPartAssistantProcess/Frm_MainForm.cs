@@ -712,7 +712,7 @@ namespace Renrano.ThirdPartAssistantProcess
             tableLayoutPanel1.ColumnCount = 2;
             tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 205F));
             tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-            tableLayoutPanel1.Controls.Add(toolStrip1, 0, 2);
+            tableLayoutPanel1.Controls.Add(toolStrip1, 0, 3); // row 2 is in panel_Main's span: .NET moves it to row 3, Mono overlaps it
             tableLayoutPanel1.Controls.Add(panel_Main, 1, 1);
             tableLayoutPanel1.Controls.Add(panel_menu, 0, 0);
             tableLayoutPanel1.Controls.Add(flowLayoutPanel1, 1, 0);

@@ -1,5 +1,5 @@
 // Gap: AppConfig, FileUtility and XmlUtility, which GetShinebusVersion uses to read the update
-// information file (AutoUpdateInfo.xml) the updater keeps in its temporary folder. Defined nowhere in
+// information file (AutoUpdateInfo.xml) the updater keeps in its folder. Defined nowhere in
 // the first commit; written from that caller.
 using System;
 using System.IO;
@@ -12,8 +12,8 @@ namespace Renrano.Shinebus.Helper
     {
         public static AppConfig Instance { get; } = new AppConfig();
 
-        /// <summary>The folder of the update information file (the system's temporary folder).</summary>
-        public string TempPath { get; set; } = Path.GetTempPath();
+        /// <summary>The folder of the update information file: the program's folder, where it ships.</summary>
+        public string TempPath { get; set; } = AppDomain.CurrentDomain.BaseDirectory;
     }
 
     public static class FileUtility

@@ -20,7 +20,7 @@ namespace Renrano.CANBasic.UC
 
         public GroupBox groupBox1 = new GroupBox { Dock = DockStyle.Fill };
         protected readonly ComboBox comboBoxBaud = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 90 };
-        protected readonly Button buttonConnect = new Button { Text = "连接", Width = 70 };
+        protected readonly Button buttonConnect = new Button { Text = "连接", AutoSize = true };
         protected readonly Label labelState = new Label { AutoSize = true, ForeColor = Color.Red, Text = "未连接" };
         private Thread readThread;
         private volatile bool reading;

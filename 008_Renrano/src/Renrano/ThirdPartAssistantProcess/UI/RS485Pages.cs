@@ -95,28 +95,18 @@ namespace Renrano.ThirdPartAssistantProcess.UI
         private readonly ServerSerialPort port;
         private readonly RichTextBox richTextBox = new RichTextBox { Dock = DockStyle.Fill, ReadOnly = true, Font = new Font(FontFamily.GenericMonospace, 9F) };
         private readonly IDisposable received;
-        private readonly Timer timer = new Timer { Interval = 200 };
-        private byte[] lastSent;
+        private readonly Action<byte[]> sent;
 
         public UC_CommunicationShinebusData(ServerSerialPort port)
         {
             this.port = port;
-            var clear = new Button { Text = "清空", Dock = DockStyle.Top };
+            var clear = new Button { Text = "清空", Dock = DockStyle.Top, Height = 30 };
             clear.Click += (s, e) => richTextBox.Clear();
             Controls.Add(richTextBox);
             Controls.Add(clear);
             received = ServerSerialPort._dataReceivedSubject.Subscribe(bytes => Show("RX", bytes));
-            // Frames sent: the port's current request, each time it changes.
-            timer.Tick += (s, e) =>
-            {
-                byte[] sent = port.CurrentsendModel?.DateBtye;
-                if (sent != null && !ReferenceEquals(sent, lastSent))
-                {
-                    lastSent = sent;
-                    Show("TX", sent);
-                }
-            };
-            timer.Start();
+            sent = bytes => Show("TX", bytes);
+            port.OnShowSendByte += sent;
         }
 
         private void Show(string direction, byte[] bytes)
@@ -130,7 +120,7 @@ namespace Renrano.ThirdPartAssistantProcess.UI
         {
             if (disposing)
             {
-                timer.Dispose();
+                port.OnShowSendByte -= sent;
                 received?.Dispose();
             }
             base.Dispose(disposing);

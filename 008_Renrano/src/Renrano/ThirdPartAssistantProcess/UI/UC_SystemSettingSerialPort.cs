@@ -112,7 +112,7 @@ namespace Renrano.ThirdPartAssistantProcess.UI
         /// <summary>The RS485 settings every data page reads.</summary>
         public static VM_DeviceBMSSettingModel SysteminfoModels { get; set; } = new VM_DeviceBMSSettingModel();
 
-        private readonly HelperUCBinding binding = new HelperUCBinding { TitleWidth = 200, CtrlWidth = 120, CtrlHeight = 30, CtrlMaxCols = 2, UIWidth = 640 };
+        private readonly HelperUCBinding binding = new HelperUCBinding { TitleWidth = 180, CtrlWidth = 120, CtrlHeight = 30, CtrlMaxCols = 2, UIWidth = 640 };
 
         public UC_SystemSettingSerialPort()
         {

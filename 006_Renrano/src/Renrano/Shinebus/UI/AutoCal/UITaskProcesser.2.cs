@@ -738,7 +738,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                                         var
                                             valuesssJump = vM.Where(p => p.instruction != "IF" && p.instruction != "ENDIF"
                                                                                                && p.instruction != "last")
-                                                             .Select(p => p.failed_jump_step_index).ToList();
+                                                             .Select(p => p.step_index + "_" + p.failed_jump_step_index).ToList();
 
                                         if (valuesssJump.Contains("error"))
                                         {

@@ -35,7 +35,7 @@ namespace Renrano.Shinebus.UI.AutoCal
         public string NameSheet = null;
         bool EnabledTask = true;
         public string UITaskProcesserName = string.Empty;
-        public static Dictionary<string, Dictionary<string, List<int>>> DicGetDefine0;
+        public static Dictionary<string, Dictionary<string, List<int>>> DicGetDefine0 = new Dictionary<string, Dictionary<string, List<int>>>();
         int currentRowIndex = 0;
         int countIndexerror = 0;
         string tableName = "Process";

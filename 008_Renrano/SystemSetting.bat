@@ -1,0 +1,6 @@
+[SystemSetting]
+Language = CN
+DeviceName = TL-X
+InsertSQLCount = 20
+currentSafetyParameterNameModel = None
+PCSSelectedDevice = 

@@ -1,0 +1,92 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Ports;
+using System.Linq;
+using System.Threading;
+using Renrano.DuiHelpers;
+using ShineBus.SerialPortHelper;
+using Xunit;
+
+namespace Tests.SerialLayer
+{
+    /// <summary>
+    /// The serial layer (Device, DeviceModel, ServerSerialPort, Downloader) on a socat pty pair: the
+    /// program side /dev/ttyUSB45, the test plays the device on the other end. Mono's SerialPort
+    /// needs LD_PRELOAD=libptyshim.so on a pty.
+    /// </summary>
+    public sealed class SerialLayerTests : IDisposable
+    {
+        private const string Link = "/dev/ttyUSB45", Peer = "/tmp/ttyUSB45.peer";
+        private readonly Process socat;
+        private readonly FileStream peer;
+        private readonly Device device = new Device();
+        private readonly Downloader downloader;
+        private string error;
+        private readonly ManualResetEventSlim errored = new ManualResetEventSlim();
+
+        public SerialLayerTests()
+        {
+            File.Delete(Peer);
+            socat = Process.Start(new ProcessStartInfo("socat", $"pty,raw,echo=0,link={Link} pty,raw,echo=0,link={Peer}") { UseShellExecute = false });
+            for (int i = 0; i < 50 && !File.Exists(Peer); i++) Thread.Sleep(100);
+            peer = new FileStream(Peer, FileMode.Open, FileAccess.ReadWrite);
+            device.CreatServerSerialPort("SerialLayer", Link, 9600, 8, StopBits.One);
+            downloader = new Downloader(device, Guid.NewGuid().ToString(), "SerialLayer", "SerialLayer");
+            downloader.OnReceivedErrorHandler += (model, text) => { error = error ?? text; errored.Set(); };
+            Assert.True(device.DicServerSerialPort["SerialLayer"].serialPortHelper.openSerial());
+        }
+
+        private byte[] ReadFrame(int length)
+        {
+            var frame = new byte[length];
+            for (int done = 0; done < length;) done += peer.Read(frame, done, length - done);
+            return frame;
+        }
+
+        /// <summary>Downloader packs a read as slave, function, address, count (high byte first) and its CRC (low byte first); that frame goes out on the port.</summary>
+        [Fact]
+        public void ReadGoesOutAsDownloaderPacksIt()
+        {
+            byte[] packed = Downloader.ModbusSendPack("1", 3, 3000, 3);
+            Assert.Equal("01030BB8000387CA", packed.ByteToHexStr().Replace(" ", ""));
+            downloader.ReadArrayRegisterData(3, "1", 3000, "test", 3);
+            Assert.Equal(packed, ReadFrame(8));
+        }
+
+        /// <summary>A reply whose CRC does not match is reported as a check error, not resolved.</summary>
+        [Fact]
+        public void ReplyWithBadCrcIsACheckError()
+        {
+            bool resolved = false;
+            downloader.OnReceivedListDataHandler += (model, values, address, dic, ok, code) => resolved = true;
+            downloader.ReadArrayRegisterData(3, "1", 3000, "test", 1);
+            ReadFrame(8);
+            byte[] reply = { 1, 3, 2, 0x14, 0x03, 0, 0 };
+            peer.Write(reply, 0, reply.Length);
+            peer.Flush();
+            Assert.True(errored.Wait(3000));
+            Assert.Equal("校验错误", error);
+            Assert.False(resolved);
+        }
+
+        /// <summary>A read that gets no reply within the port's wait is reported as a time-out.</summary>
+        [Fact]
+        public void ReadWithoutReplyTimesOut()
+        {
+            device.DicServerSerialPort["SerialLayer"].serialPortHelper.OverTimeRepeatTimes = 0;
+            downloader.ReadArrayRegisterData(4, "1", 3000, "test", 1);
+            ReadFrame(8);
+            Assert.True(errored.Wait(5000));
+            Assert.Equal("[Overtime]", error);
+        }
+
+        public void Dispose()
+        {
+            device.DicServerSerialPort["SerialLayer"].serialPortHelper.closeSerial();
+            peer.Dispose();
+            if (!socat.HasExited) socat.Kill();
+            socat.WaitForExit(3000);
+        }
+    }
+}
