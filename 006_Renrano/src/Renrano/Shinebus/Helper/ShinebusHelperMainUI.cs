@@ -1074,10 +1074,6 @@ namespace Renrano.Shinebus.Helper
 
 
                 }
-                // Roles without a menu filter (and accounts that are no role) get an entry with the filter off:
-                // the menu switches read it for every user.
-                if (!DifferentDeviceHasDifferentMenuDic.ContainsKey(Langs.ChangeLanguageMarker))
-                    DifferentDeviceHasDifferentMenuDic.Add(Langs.ChangeLanguageMarker, (new List<string>(), new List<string>(), () => false));
             }
             catch (Exception ex)
             {
