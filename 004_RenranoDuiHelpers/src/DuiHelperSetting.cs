@@ -659,7 +659,113 @@ namespace Renrano.DuiHelpers
         }
     }
 
+    /// <summary>
+    /// 软件设置(任意行类型): DuiHelperSetting's group store for rows other than ModelSetting, one per file
+    /// (the custom and dry-contact parameter tables). Same rules: live group lists, null for an unknown
+    /// group, load on first use, save reloads the written file; a row is matched as itself.
+    /// </summary>
+    public class DuiHelperSetting<T>
+    {
+        /// <summary>
+        /// 文件路径
+        /// </summary>
+        public string SettingFilePath;
+        /// <summary>
+        /// 数据存储
+        /// </summary>
+        public Dictionary<string, List<T>> SettingDs;
 
+        public DuiHelperSetting(string settingFilePath)
+        {
+            SettingFilePath = settingFilePath;
+        }
 
+        public List<T> GetDataType(string typename)
+        {
+            if (typename == null) return null;
+            if (SettingDs == null) LoadSetting();
+            if (!SettingDs.ContainsKey(typename)) return null;
+            if (SettingDs[typename] == null) SettingDs[typename] = new List<T>();
+            return SettingDs[typename];
+        }
 
+        public List<string> GetTypeList()
+        {
+            if (SettingDs == null) LoadSetting();
+            return SettingDs.Keys.ToList();
+        }
+
+        public bool AddDataType(string typename, List<T> dataSettings)
+        {
+            if (SettingDs == null) LoadSetting();
+            SettingDs[typename] = dataSettings;
+            return true;
+        }
+
+        public bool UpdateDataTypeItem(string typename, T item)
+        {
+            var list = GetDataType(typename);
+            if (list == null || list.Contains(item)) return false;
+            list.Add(item);
+            return true;
+        }
+
+        public bool InsertDataTypeItem(string typename, T item, int index)
+        {
+            var list = GetDataType(typename);
+            if (list == null || list.Contains(item)) return false;
+            list.Insert(index, item);
+            return true;
+        }
+
+        public bool RemoveDataTypeItem(string typename, T item)
+        {
+            var list = GetDataType(typename);
+            return list != null && list.Remove(item);
+        }
+
+        public void RemoveDataType(string typename)
+        {
+            if (SettingDs == null) LoadSetting();
+            if (typename != null) SettingDs.Remove(typename);
+        }
+
+        public bool LoadSetting(string strPath = null)
+        {
+            bool result = false;
+            try
+            {
+                if (string.IsNullOrEmpty(strPath)) strPath = SettingFilePath;
+                if (File.Exists(strPath))
+                {
+                    SettingDs = DuiHelperJson.JsonToObject<Dictionary<string, List<T>>>(File.ReadAllText(strPath));
+                    result = true;
+                }
+            }
+            catch (Exception ex)
+            {
+                DuiHelperLog.WriteErrorLog(ex, LogType.Error);
+            }
+            if (SettingDs == null) SettingDs = new Dictionary<string, List<T>>();
+            return result;
+        }
+
+        public bool SaveSetting(string strPath = null)
+        {
+            bool result = false;
+            try
+            {
+                if (string.IsNullOrEmpty(strPath)) strPath = SettingFilePath;
+                var str = JsonConvert.SerializeObject(SettingDs);
+                if (!string.IsNullOrEmpty(str))
+                    result = DuiHelperFile.SaveFile(str, strPath);
+                LoadSetting(strPath);
+            }
+            catch (Exception ex)
+            {
+                DuiHelperLog.WriteErrorLog(ex, LogType.Error);
+            }
+            return result;
+        }
+    }
 }

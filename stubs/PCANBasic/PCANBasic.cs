@@ -69,8 +69,6 @@ namespace Peak.Can.Basic
 
         public static TPCANStatus Initialize(TPCANHandle channel, TPCANBaudrate baudrate) => Open(channel);
 
-        public static TPCANStatus InitializeFD(TPCANHandle channel, string bitrateFD) => Open(channel);
-
         public static TPCANStatus Uninitialize(TPCANHandle channel)
         {
             lock (Channels)

@@ -87,10 +87,19 @@ namespace Sunny.UI
 
         private void AddItem(object item)
         {
-            var box = new CheckBox { Text = item?.ToString() ?? string.Empty, Tag = item, AutoEllipsis = true, ForeColor = SystemColors.ControlText, Font = new Font(Font, FontStyle.Regular) };
+            var box = new CheckBox { Text = ItemText(item), Tag = item, AutoEllipsis = true, ForeColor = SystemColors.ControlText, Font = new Font(Font, FontStyle.Regular) };
+            ItemAdded(box, item);
             boxes.Add(box);
             Controls.Add(box);
             LayoutBoxes();
+        }
+
+        /// <summary>The text of an item's check box.</summary>
+        protected virtual string ItemText(object item) => item?.ToString() ?? string.Empty;
+
+        /// <summary>Called with each item's check box before it is placed.</summary>
+        protected virtual void ItemAdded(CheckBox box, object item)
+        {
         }
 
         private void ClearItems()
@@ -143,10 +152,38 @@ namespace Sunny.UI
         }
     }
 
-    /// <summary>The group the safety-parameter screens use; CurrentLanguage ("CN"/"EN") is kept
-    /// for the caller.</summary>
+    /// <summary>The group the safety-parameter screens use: each item (a parameter with Name, EnTitle,
+    /// Unit and Value) is a check box titled with its name (EnTitle when CurrentLanguage is "EN") and
+    /// unit, holding a text box bound to its Value, so a read shows the value and a typed one is written.</summary>
     public class UICheckBoxWithTextboxGroup : UICheckBoxCustomGroup
     {
         public string CurrentLanguage { get; set; }
+
+        private static string Property(object item, string name) => item?.GetType().GetProperty(name)?.GetValue(item) as string;
+
+        protected override string ItemText(object item)
+        {
+            string name = CurrentLanguage == "EN" ? Property(item, "EnTitle") : null;
+            if (string.IsNullOrEmpty(name)) name = Property(item, "Name");
+            if (name == null) return base.ItemText(item);
+            string unit = Property(item, "Unit");
+            return string.IsNullOrEmpty(unit) ? name : name + " (" + unit + ")";
+        }
+
+        protected override void ItemAdded(CheckBox box, object item)
+        {
+            if (item?.GetType().GetProperty("Value") == null) return;
+            var value = new TextBox { Dock = DockStyle.Right, Width = 110, Font = new Font(Font, FontStyle.Regular) };
+            value.DataBindings.Add("Text", item, "Value", false, DataSourceUpdateMode.OnPropertyChanged);
+            // Mono's binding reads the value only once: follow the item's change notifications.
+            if (item is System.ComponentModel.INotifyPropertyChanged notify)
+                notify.PropertyChanged += (s, e) =>
+                {
+                    if (e.PropertyName != "Value" || !value.IsHandleCreated) return;
+                    Action read = () => value.DataBindings[0].ReadValue();
+                    if (value.InvokeRequired) value.BeginInvoke(read); else read();
+                };
+            box.Controls.Add(value);
+        }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for SunnyUI's UINavMenu and NavMenuItem (Sunny.UI, not served by the package
 // registry): a navigation menu on the Windows Forms tree view. A click on a node raises
 // MenuItemClick (a node with children also opens or closes); the node is drawn in the menu's
-// colours when the caller asks for owner drawing.
+// colours and font when the caller asks for owner drawing (a node's own font is not used).
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -89,7 +89,7 @@ namespace Sunny.UI
                 TextRenderer.DrawText(e.Graphics, e.Node.IsExpanded ? "-" : "+", Font, new Rectangle(x, row.Y, 12, row.Height), fore,
                     TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
             }
-            TextRenderer.DrawText(e.Graphics, e.Node.Text, e.Node.NodeFont ?? Font, new Rectangle(x + 14, row.Y, Width - x - 14, row.Height), fore,
+            TextRenderer.DrawText(e.Graphics, e.Node.Text, Font, new Rectangle(x + 14, row.Y, Width - x - 14, row.Height), fore,
                 TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.EndEllipsis);
             base.OnDrawNode(e);
         }

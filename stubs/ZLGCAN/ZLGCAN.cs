@@ -44,10 +44,6 @@ namespace ZLGCAN
     {
         public const uint STATUS_ERR = 0, STATUS_OK = 1;
         public const uint CAN_EFF_FLAG = 0x80000000U, CAN_RTR_FLAG = 0x40000000U;
-        /// <summary>ZCAN_GetReceiveNum type: classic frames.</summary>
-        public const byte TYPE_CAN = 0;
-        /// <summary>ZCAN_GetReceiveNum type: CAN FD frames.</summary>
-        public const byte TYPE_CANFD = 1;
 
         private static readonly Dictionary<IntPtr, CanLink> Devices = new Dictionary<IntPtr, CanLink>();
         private static int nextHandle;
@@ -106,24 +102,6 @@ namespace ZLGCAN
             return sent;
         }
 
-        /// <summary>Sends CAN FD frames; returns how many were sent.</summary>
-        public static uint ZCAN_TransmitFD(IntPtr channelHandle, canfd_frame[] frames, uint len)
-        {
-            var link = Link(channelHandle);
-            uint sent = 0;
-            for (; link != null && sent < len && sent < frames.Length; sent++)
-            {
-                var f = frames[sent];
-                var data = new byte[Math.Min((int)f.len, 64)];
-                Array.Copy(f.data ?? new byte[64], data, data.Length);
-                if (!link.Send(new CanFrame { Id = f.can_id & 0x1FFFFFFF, Flags = Flags(f.can_id, true, f.flags), Data = data }))
-                {
-                    break;
-                }
-            }
-            return sent;
-        }
-
         /// <summary>Frames waiting to be received (the stand-in counts classic and FD frames together).</summary>
         public static uint ZCAN_GetReceiveNum(IntPtr channelHandle, byte type) => (uint)(Link(channelHandle)?.Pending ?? 0);
 
@@ -138,23 +116,6 @@ namespace ZLGCAN
                 data[n++] = new ZCAN_Receive_Data
                 {
                     frame = new can_frame { can_id = Id(f), can_dlc = (byte)Math.Min(8, f.Data.Length), data = bytes },
-                    timestamp = f.TimestampMicros,
-                };
-            }
-            return n;
-        }
-
-        /// <summary>Takes up to len CAN FD frames, waiting up to waitTime ms for the first; returns how many.</summary>
-        public static uint ZCAN_ReceiveFD(IntPtr channelHandle, ZCAN_ReceiveFD_Data[] data, uint len, int waitTime)
-        {
-            uint n = 0;
-            foreach (var f in Take(channelHandle, Math.Min(len, (uint)data.Length), waitTime))
-            {
-                var bytes = new byte[64];
-                Array.Copy(f.Data, bytes, Math.Min(64, f.Data.Length));
-                data[n++] = new ZCAN_ReceiveFD_Data
-                {
-                    frame = new canfd_frame { can_id = Id(f), len = (byte)f.Data.Length, flags = (byte)((f.Flags & CanFrame.Brs) != 0 ? 1 : 0), data = bytes },
                     timestamp = f.TimestampMicros,
                 };
             }

@@ -29,7 +29,6 @@ namespace iTextSharp.text
     public class BaseColor
     {
         public static readonly BaseColor BLACK = new BaseColor(0, 0, 0);
-        public static readonly BaseColor WHITE = new BaseColor(255, 255, 255);
         public static readonly BaseColor RED = new BaseColor(255, 0, 0);
         public static readonly BaseColor BLUE = new BaseColor(0, 0, 255);
         public static readonly BaseColor LIGHT_GRAY = new BaseColor(192, 192, 192);

@@ -27,6 +27,11 @@ namespace Tests.Component
             control.GetType().GetMethod(handler, Any).Invoke(control, new object[] { null, EventArgs.Empty });
         }
 
+        static void Click(Control sender, Control control, string handler)
+        {
+            control.GetType().GetMethod(handler, Any).Invoke(control, new object[] { sender, EventArgs.Empty });
+        }
+
         static string TempDir()
         {
             string dir = Path.Combine(Path.GetTempPath(), "comp-" + Guid.NewGuid().ToString("N"));
@@ -171,6 +176,67 @@ namespace Tests.Component
                 Assert.Equal("0x20", channel.Address);
                 Assert.True(channel.IsChecked);
                 Assert.Equal("地址3", uc.Controls.Find("checkBox1", true).Single().Text);
+            }
+        }
+
+        [Fact]
+        public void ExcelSheetsBecomeConstArrayText()
+        {
+            string dir = TempDir(), book = Path.Combine(dir, "tables.xlsx");
+            var workbook = new XSSFWorkbook();
+            var sheet = workbook.CreateSheet("Volt");
+            string[][] rows = { new[] { "type", "name", "skip", "v1", "v2", "note" }, new[] { "u16", "tab", "-", "1", "2", "first" }, new[] { "u16", "tab", "-", "3", "4", "second" } };
+            for (int r = 0; r < rows.Length; r++)
+                for (int c = 0; c < rows[r].Length; c++)
+                    (sheet.GetRow(r) ?? sheet.CreateRow(r)).CreateCell(c).SetCellValue(rows[r][c]);
+            using (var stream = File.Create(book)) workbook.Write(stream);
+            string desktop = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+            var before = Directory.Exists(desktop) ? Directory.GetFiles(desktop, "Custom_*.txt") : new string[0];
+            var uc = new UC_CreateCustom();
+            using (new Dialogs(book))
+                Click(uc, "button1_Click");                          // the workbook through the file dialog
+            Assert.Equal("生成成功!", uc.Controls.Find("label_output", true).Single().Text);
+            string file = Directory.GetFiles(desktop, "Custom_*.txt").Except(before).Single();
+            string text = File.ReadAllText(file);
+            File.Delete(file);
+            Assert.Contains(string.Join(Environment.NewLine, "const u16 tab = {{1,\t2\t},\t/*first*/", "{3,\t4\t},\t/*second*/", "};"), text);
+        }
+
+        [Fact]
+        public void GridFilterPanelListsAColumnAndKeepsTheChosenValue()
+        {
+            using (var form = new Form { Width = 400, Height = 400 })
+            {
+                var grid = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false };
+                grid.Columns.Add("name", "name");
+                grid.Columns.Add("value", "value");
+                for (int i = 0; i < 12; i++) grid.Rows.Add(i % 3 == 1 ? "B" : "A", i);     // enough rows to lie under the panel
+                form.Controls.Add(grid);
+                List<string> searched = null;
+                var panel = new GridFilterPanel(null, null);
+                panel.GridView = grid;
+                form.Show();
+                Application.DoEvents();
+                var cell = grid.GetCellDisplayRectangle(0, 1, false);
+                Cursor.Position = grid.PointToScreen(new System.Drawing.Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2));   // the cursor over column "name"
+                var list = panel.Controls.Find("list_filter", true).OfType<CheckedListBox>().Single();
+                panel.Show();
+                Assert.True(panel.Visible);
+                Assert.Equal(new object[] { "A", "B" }, list.Items.Cast<object>());
+                list.SelectedIndex = 0;
+                Click(list, panel, "list_filter_Click");            // a click ticks A
+                var sure = panel.Controls.Find("label_Sure", true).Single();
+                Cursor.Position = sure.PointToScreen(new System.Drawing.Point(sure.Width / 2, sure.Height / 2));
+                Click(panel, "label_Sure_Click");                    // 确定 keeps the rows holding A
+                Assert.False(panel.Visible);
+                Assert.Equal(new object[] { 0, 2, 3, 5, 6, 8, 9, 11 }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value));
+
+                panel.SearchAll = (values, column) => searched = values;   // with a search, the ticked values go to it
+                Cursor.Position = grid.PointToScreen(new System.Drawing.Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2));
+                panel.Show();
+                list.SetItemChecked(0, true);
+                Click(panel, "label_Sure_Click");
+                Assert.Equal(new List<string> { "A" }, searched);
             }
         }
     }

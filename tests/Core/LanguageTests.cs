@@ -15,8 +15,8 @@ namespace Tests.Core
 
             PubLangSer.InitShinebus("CN");
             Assert.Equal("CN", PubLangSer.Language);
-            Assert.Equal("保存", PubLangSer.Lang(Langs.Save));
-            Assert.Equal("保存", PubLangSer.Lang((int)Langs.Save));
+            Assert.Equal("保存配置", PubLangSer.Lang(Langs.Save));
+            Assert.Equal("保存配置", PubLangSer.Lang((int)Langs.Save));
         }
 
         [Fact]
@@ -24,6 +24,7 @@ namespace Tests.Core
         {
             PubLangSer.Init("EN");
             Assert.Equal("PipeCleanTime", PubLangSer.Lang(Langs.PipeCleanTime));
+            Assert.Equal("读取", PubLangSer.Lang(Langs.Lang_P528_读取));
             Assert.Equal("GroPldMsg_98", PubLangSer.Lang("GroPldMsg_98"));
         }
     }

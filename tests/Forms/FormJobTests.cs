@@ -78,17 +78,48 @@ namespace Tests.Forms
             }
         }
 
-        /// <summary>Smart detection's curve read: two 125-point blocks of function 0x1E as signed values.</summary>
+        /// <summary>
+        /// The CEI0-21 page (a model other than TL-X/SPA/SPH) as its buttons run it: read, a changed
+        /// frequency limit written (register 54, x100), then read back as entered.
+        /// </summary>
         [Fact]
-        public void FftPointsAreReadAsSignedValues()
+        public void CeiSettingIsWrittenAndReadBack()
+        {
+            using (var page = new FrmSaveParaSetting("1", device.Link, "9600", "CEI0-21", false, "MAX", null))
+            {
+                void Click(string button)
+                {
+                    Call(page, button, page, EventArgs.Empty);
+                    ((Thread)page.GetType().GetField("workThread", Any).GetValue(page)).Join(30000);
+                }
+                var freq = (TextBox)page.GetType().GetField("textBox80", Any).GetValue(page);
+                Click("button1_Click");
+                Assert.Equal("0.00", freq.Text);
+                freq.Text = "47.50";
+                Click("button12_Click");
+                Assert.Contains("<- 01 06 00 36 12 8E", device.Output);
+                freq.Text = "";
+                Click("button1_Click");
+                Assert.Equal("47.50", freq.Text);
+            }
+        }
+
+        /// <summary>
+        /// Smart detection's FFT read as its button runs it (mode 4, channel B's FFT): the 250
+        /// points, two blocks of function 0x1E read as signed values, go to chart5's series B and
+        /// to the AFCIBfft log.
+        /// </summary>
+        [Fact]
+        public void FftReadIsDrawnAndLogged()
         {
             using (var port = new SerialPort(device.Link, 9600))
             using (var page = new FrmSmartDetection(port, "1", device.Link, "9600", "read", "1", false, "TL-X"))
             {
-                port.Open();
-                var first = (int[])Call(page, "getPointWithInt", (byte)30, (short)0, (short)125);
-                var second = (int[])Call(page, "getPointWithInt", (byte)30, (short)125, (short)125);
-                Assert.Equal(Enumerable.Range(0, 250).Select(i => i % 2 == 0 ? i : -i), first.Concat(second));
+                Call(page, "BtnGetFFT_Click", page, EventArgs.Empty);
+                ((Thread)page.GetType().GetField("workThread", Any).GetValue(page)).Join(30000);
+                var chart5 = (System.Windows.Forms.DataVisualization.Charting.Chart)page.GetType().GetField("chart5", Any).GetValue(page);
+                Assert.Equal(250, chart5.Series["B"].Points.Count);
+                Assert.StartsWith("Bfft:0,-1,2,-3", File.ReadAllLines(Path.Combine(Renrano.Core.Service.ProgramDir, "smartAnalysislog", "AFCIBfft.txt"))[1]);
             }
         }
 
@@ -124,6 +155,25 @@ namespace Tests.Forms
                 Assert.Equal(new byte[] { 1, 3, 2, 0, 100 }, Send(DeviceStandIns.ModbusSlave.WithCrc(new byte[] { 1, 3, 0, 0x1F, 0, 1 })).Take(5));
             }
             Assert.Contains("firmware accepted: 600 bytes in 3 frames", device.Output);
+        }
+
+        /// <summary>
+        /// The parameter grid (UC_ParameterSetting) builds every standard's groups from the standard's
+        /// table (the 国家/标准 texts, BDCInfo.xlsx) joined with each standard's template sheet.
+        /// </summary>
+        [Fact]
+        public void ParameterGridListsAStandardsTemplateParameters()
+        {
+            Renrano.Core.PubLangSer.Init("CN");
+            Renrano.Shinebus.Helper.ShinebusHelperMainUI.LoadFileBySheet(typeof(ShineBus.UI.UC_BDCParaView), "BDCInfo.xlsx", new System.Collections.Generic.List<Type> { typeof(ShineBus.UI.UC_ParameterDgv) });
+            Renrano.Shinebus.Helper.ShinebusHelperMainUI.GetCreatetDataTable(typeof(ShineBus.UI.UC_ParameterSetting),
+                Renrano.Component.Cls.ExcelHelper.ReadFromExcelMultipleSheet(Path.Combine(Renrano.Core.Service.ProgramDir, "Config", "ParaModelList -10SafetyPara.xlsx")));
+            var view = new ShineBus.UI.UC_ParameterSetting(ShineBus.SerialPortHelper.Device.CreateInstance(device.Link, 9600, 8, StopBits.One), new Form(), () => new System.Collections.Generic.Dictionary<string, string>());
+            var lists = (System.Collections.IDictionary)view.GetType().GetField("dicCountryParaInfo", Any).GetValue(view);
+            System.Collections.Generic.List<ParaDetailInfo> safety = null;
+            for (int i = 0; i < 50 && (safety == null || safety.Count == 0); i++, Thread.Sleep(100))
+                safety = ((System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<ParaDetailInfo>>)lists["EN50549-1"]).TryGetValue("安规参数", out var l) ? l : null;
+            Assert.Equal(new[] { "52", "54", "56" }, safety.Select(p => p.Addr));
         }
 
         /// <summary>The custom parameter table: a group saved by the store comes back from its file.</summary>

@@ -35,7 +35,7 @@ namespace Tests.Screens
             ShinebusHelperMainUI.LoadFileBySheet(typeof(ShineBus.UI.UC_BDCParaView), "BDCInfo.xlsx", new List<System.Type> { typeof(UC_TL_X_J_TimeSetting), typeof(UC_SafetyParamMain) });
             var table = ShinebusHelperMainUI.DicTypeDataTable[typeof(UC_TL_X_J_TimeSetting)].Single();
             Assert.Equal("UC_TL_X_J_TimeSetting", table.TableName);
-            Assert.Contains("StartAddress", table.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName));
+            Assert.Contains("StartRegisterAddress", table.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName));
             Assert.Null(ShinebusHelperMainUI.DicTypeDataTable[typeof(UC_SafetyParamMain)]);
         }
     }

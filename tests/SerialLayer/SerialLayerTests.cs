@@ -12,14 +12,16 @@ namespace Tests.SerialLayer
 {
     /// <summary>
     /// The serial layer (Device, DeviceModel, ServerSerialPort, Downloader) on a socat pty pair: the
-    /// program side /dev/ttyUSB45, the test plays the device on the other end. Mono's SerialPort
+    /// program side /dev/ttyUSB71, the test plays the device on the other end. Mono's SerialPort
     /// needs LD_PRELOAD=libptyshim.so on a pty.
     /// </summary>
     public sealed class SerialLayerTests : IDisposable
     {
-        private const string Link = "/dev/ttyUSB45", Peer = "/tmp/ttyUSB45.peer";
+        private const string Link = "/dev/ttyUSB71", Peer = "/tmp/ttyUSB71.peer";
         private readonly Process socat;
-        private readonly FileStream peer;
+        // Written and read through two streams: Mono's FileStream shares one buffer between reads and
+        // writes and would send the frame just read back out with the next write.
+        private readonly FileStream peer, peerIn;
         private readonly Device device = new Device();
         private readonly Downloader downloader;
         private string error;
@@ -30,7 +32,8 @@ namespace Tests.SerialLayer
             File.Delete(Peer);
             socat = Process.Start(new ProcessStartInfo("socat", $"pty,raw,echo=0,link={Link} pty,raw,echo=0,link={Peer}") { UseShellExecute = false });
             for (int i = 0; i < 50 && !File.Exists(Peer); i++) Thread.Sleep(100);
-            peer = new FileStream(Peer, FileMode.Open, FileAccess.ReadWrite);
+            peer = new FileStream(Peer, FileMode.Open, FileAccess.Write, FileShare.ReadWrite);
+            peerIn = new FileStream(Peer, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             device.CreatServerSerialPort("SerialLayer", Link, 9600, 8, StopBits.One);
             downloader = new Downloader(device, Guid.NewGuid().ToString(), "SerialLayer", "SerialLayer");
             downloader.OnReceivedErrorHandler += (model, text) => { error = error ?? text; errored.Set(); };
@@ -40,7 +43,7 @@ namespace Tests.SerialLayer
         private byte[] ReadFrame(int length)
         {
             var frame = new byte[length];
-            for (int done = 0; done < length;) done += peer.Read(frame, done, length - done);
+            for (int done = 0; done < length;) done += peerIn.Read(frame, done, length - done);
             return frame;
         }
 
@@ -52,6 +55,38 @@ namespace Tests.SerialLayer
             Assert.Equal("01030BB8000387CA", packed.ByteToHexStr().Replace(" ", ""));
             downloader.ReadArrayRegisterData(3, "1", 3000, "test", 3);
             Assert.Equal(packed, ReadFrame(8));
+        }
+
+        /// <summary>
+        /// Two reads queued at once go out one at a time: the second frame follows the first
+        /// reply, and each reply (the second arriving in two pieces) is resolved as the values of its
+        /// own request's address.
+        /// </summary>
+        [Fact]
+        public void QueuedReadsAreSentInTurnAndTheReplyMatched()
+        {
+            var resolved = new System.Collections.Concurrent.BlockingCollection<(ushort, string)>();
+            downloader.OnReceivedListDataHandler += (model, values, address, dic, ok, code) => resolved.Add((address, string.Join(",", values)));
+            downloader.ReadArrayRegisterData(3, "1", 3000, "test", 3);
+            downloader.ReadArrayRegisterData(3, "1", 3100, "test", 1);
+            Assert.Equal(Downloader.ModbusSendPack("1", 3, 3000, 3), ReadFrame(8));
+            var next = System.Threading.Tasks.Task.Run(() => ReadFrame(8));
+            Assert.False(next.Wait(250));
+            byte[] reply = DeviceStandIns.ModbusSlave.WithCrc(new byte[] { 1, 3, 6, 0, 7, 0, 9, 0, 1 });
+            peer.Write(reply, 0, reply.Length);
+            peer.Flush();
+            Assert.True(resolved.TryTake(out var first, 3000), error);
+            Assert.Equal(((ushort)3000, "7,9,1"), first);
+            Assert.True(next.Wait(3000));
+            Assert.Equal(Downloader.ModbusSendPack("1", 3, 3100, 1), next.Result);
+            reply = DeviceStandIns.ModbusSlave.WithCrc(new byte[] { 1, 3, 2, 0, 5 });
+            peer.Write(reply, 0, 3);
+            peer.Flush();
+            Thread.Sleep(5);
+            peer.Write(reply, 3, reply.Length - 3);
+            peer.Flush();
+            Assert.True(resolved.TryTake(out var second, 3000), error);
+            Assert.Equal(((ushort)3100, "5"), second);
         }
 
         /// <summary>A reply whose CRC does not match is reported as a check error, not resolved.</summary>
@@ -85,6 +120,7 @@ namespace Tests.SerialLayer
         {
             device.DicServerSerialPort["SerialLayer"].serialPortHelper.closeSerial();
             peer.Dispose();
+            peerIn.Dispose();
             if (!socat.HasExited) socat.Kill();
             socat.WaitForExit(3000);
         }

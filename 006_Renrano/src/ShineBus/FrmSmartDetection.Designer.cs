@@ -315,15 +315,18 @@ namespace ShineBus
             this.button_ShowData.Size = new System.Drawing.Size(150, 24);
             this.splitContainer2.Panel1.Controls.Add(this.button_ShowData);
             this.chart2.Name = "chart2";
+            this.chart2.ChartAreas.Add(new System.Windows.Forms.DataVisualization.Charting.ChartArea("ChartArea1"));
             this.chart2.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel3.Controls.Add(this.chart2);
             this.chart3.Name = "chart3";
             this.chart3.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel8.Controls.Add(this.chart3);
             this.chart4.Name = "chart4";
+            this.chart4.ChartAreas.Add(new System.Windows.Forms.DataVisualization.Charting.ChartArea("ChartArea1"));
             this.chart4.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel9.Controls.Add(this.chart4);
             this.chart5.Name = "chart5";
+            this.chart5.ChartAreas.Add(new System.Windows.Forms.DataVisualization.Charting.ChartArea("ChartArea1"));
             this.chart5.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel5.Controls.Add(this.chart5);
             this.checkBox1.Name = "checkBox1";

@@ -11,6 +11,14 @@ namespace ShineBus
     /// </summary>
     public partial class FrmSmartDetection
     {
+        /// <summary>Room for the I-V curves of up to 32 strings, 51 points each, as the reads fill them.</summary>
+        private static double[][] NewCurves()
+        {
+            var curves = new double[32][];
+            for (int i = 0; i < curves.Length; i++) curves[i] = new double[51];
+            return curves;
+        }
+
         private bool AC;
         private Dictionary<string, List<int>> DicmodeLst = new Dictionary<string, List<int>> { { "Astrength", new List<int>() }, { "Afft", new List<int>() }, { "Bstrength", new List<int>() }, { "Bfft", new List<int>() } };
         private bool FormMaxflag;
@@ -26,8 +34,8 @@ namespace ShineBus
         private bool IvPv;
         private double MaxAxisIvX;
         private double MaxAxisIvY;
-        private double[][] PV_currs;
-        private double[][] PV_volts;
+        private double[][] PV_currs = NewCurves();
+        private double[][] PV_volts = NewCurves();
         private bool PvIso;
         private double[] R;
         private string RAC_Total = "";
@@ -89,7 +97,7 @@ namespace ShineBus
         private bool is32;
         internal string phase = "";
         private string port = "";
-        private double[][] pps;
+        private double[][] pps = NewCurves();
         private string rcvd = "";
         private string sPV_ISO = "";
         private string str1 = "";

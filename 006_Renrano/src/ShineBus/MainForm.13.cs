@@ -504,6 +504,7 @@ namespace ShineBus
                                         // at 4 for the next pass.
                                         switch (ShineBus.Model.CommonHelper.sendRecordType)
                                         {
+                                            case Renrano.Core.SendRecordType.SendRecord: // what RecordFile and its kin set for an update
                                             case Renrano.Core.SendRecordType.擦除并写入:
                                                 for (int jj = 0; jj <= 6; jj++)
                                                 {

@@ -33,10 +33,10 @@ namespace ShineBus
             saveFileDialog.FileName = "data" + DateTime.Now.ToString("yyyy-MM-dd");
             saveFileDialog.ShowDialog();
             path = saveFileDialog.FileName;
-            // On cancel, FileName keeps the default "data" plus the date, which has no drive
-            // colon; a confirmed save gives a full path with one, so a missing colon means the
+            // On cancel, FileName keeps the default "data" plus the date, which is not rooted;
+            // a confirmed save gives a full path, so a path that is not rooted means the
             // dialog was dismissed.
-            if (path.IndexOf(":") < 0) return; //被点了取消    ;
+            if (!System.IO.Path.IsPathRooted(path)) return; //被点了取消    ;
             Microsoft.Office.Interop.Excel.Application xlApp = new Microsoft.Office.Interop.Excel.Application();
             if (xlApp == null)
             {

@@ -97,7 +97,7 @@ namespace ShineBus
                     // is returned in pieces. An empty buffer returns an empty string, a closed
                     // port also returns an empty string, and an exception returns null.
                     byte[] vrByteArray = new byte[serialPort1.BytesToRead];
-                    serialPort1.Read(vrByteArray, 0, vrByteArray.Length);
+                    if (vrByteArray.Length != 0) serialPort1.Read(vrByteArray, 0, vrByteArray.Length); // Mono's Read(…, 0) waits for a byte
                     string vrDataText = null;
                     if (vrByteArray.Length != 0)
                     {
@@ -142,7 +142,7 @@ namespace ShineBus
                     // This is the same as the parameterless overload, but it reads from the given
                     // port and also reports the traffic through the port-aware log callback.
                     byte[] vrByteArray = new byte[serialPort1.BytesToRead];
-                    serialPort1.Read(vrByteArray, 0, vrByteArray.Length);
+                    if (vrByteArray.Length != 0) serialPort1.Read(vrByteArray, 0, vrByteArray.Length); // Mono's Read(…, 0) waits for a byte
                     string vrDataText = null;
                     if (vrByteArray.Length != 0)
                     {
@@ -304,6 +304,8 @@ namespace ShineBus
                 startButton.Text = (startButton.Text == "开始" || startButton.Text == "開始")
                                     ? "停止" : "Stop";
                 isTaskRunning = true;
+                ResetToDefaultSettings();
+                OpenSelectedPort();
 
                 // 使用Task.Run来启动异步任务
                 await Task.Run(async () =>

@@ -696,7 +696,7 @@ namespace ShineBus
                                             sw.WriteLine("Trigger    : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
                                             sdfwe = 7;
                                         }
-                                        sw.Write(CompareVoltFrequency("81>.S2", (heData278 / 10.0).ToString("#0.0"),
+                                        sw.Write(CompareVoltFrequency("81>S2", (heData278 / 10.0).ToString("#0.0"),
                                             (heData282 / 10.0).ToString("#0.0"), heData279.ToString(), heData283.ToString()));
                                         sw.WriteLine("Step result: Pass");
                                         sw.WriteLine("");

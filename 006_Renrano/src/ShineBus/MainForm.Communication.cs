@@ -541,6 +541,7 @@ namespace ShineBus
                                         // and uses up a pass.
                                         switch (CommonHelper.sendRecordType)
                                         {
+                                            case SendRecordType.SendRecord: // what RecordFileCustom and its kin set for an update
                                             case SendRecordType.Default:
                                                 for (int i = 0; i <= HT_TOP; i++)
                                                 {

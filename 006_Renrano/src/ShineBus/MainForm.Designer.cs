@@ -20,6 +20,16 @@ namespace ShineBus
         /// </summary>
         private void InitializeComponent()
         {
+            System.Windows.Forms.DataVisualization.Charting.ChartArea chartArea1 = new System.Windows.Forms.DataVisualization.Charting.ChartArea();
+            System.Windows.Forms.DataVisualization.Charting.Legend legend1 = new System.Windows.Forms.DataVisualization.Charting.Legend();
+            System.Windows.Forms.DataVisualization.Charting.ChartArea chartArea2 = new System.Windows.Forms.DataVisualization.Charting.ChartArea();
+            System.Windows.Forms.DataVisualization.Charting.Legend legend2 = new System.Windows.Forms.DataVisualization.Charting.Legend();
+            System.Windows.Forms.DataVisualization.Charting.ChartArea chartArea3 = new System.Windows.Forms.DataVisualization.Charting.ChartArea();
+            System.Windows.Forms.DataVisualization.Charting.Legend legend3 = new System.Windows.Forms.DataVisualization.Charting.Legend();
+            System.Windows.Forms.DataVisualization.Charting.ChartArea chartArea4 = new System.Windows.Forms.DataVisualization.Charting.ChartArea();
+            System.Windows.Forms.DataVisualization.Charting.Legend legend4 = new System.Windows.Forms.DataVisualization.Charting.Legend();
+            System.Windows.Forms.DataVisualization.Charting.ChartArea chartArea5 = new System.Windows.Forms.DataVisualization.Charting.ChartArea();
+            System.Windows.Forms.DataVisualization.Charting.Legend legend5 = new System.Windows.Forms.DataVisualization.Charting.Legend();
             this.components = new System.ComponentModel.Container();
             this.BtnConfigSet = new System.Windows.Forms.Button();
             this.BtnEventlog = new System.Windows.Forms.Button();
@@ -65,6 +75,7 @@ namespace ShineBus
             this.button56 = new System.Windows.Forms.Button();
             this.button57 = new System.Windows.Forms.Button();
             this.button59 = new System.Windows.Forms.Button();
+            this.btn_ExportEnergy = new System.Windows.Forms.Button();
             this.button60 = new System.Windows.Forms.Button();
             this.button61 = new System.Windows.Forms.Button();
             this.button62 = new System.Windows.Forms.Button();
@@ -1120,6 +1131,7 @@ namespace ShineBus
             this.tableLayoutPanel_AC_Outgrid = new System.Windows.Forms.TableLayoutPanel();
             this.tableLayoutPanel_interval = new System.Windows.Forms.TableLayoutPanel();
             this.testToolStripMenuItem_IsStartSaveData = new System.Windows.Forms.ToolStripMenuItem();
+            this.导出文档ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.textBox14 = new System.Windows.Forms.TextBox();
             this.textBox15 = new System.Windows.Forms.TextBox();
             this.textBox16 = new System.Windows.Forms.TextBox();
@@ -1356,6 +1368,7 @@ namespace ShineBus
             // 
             this.tsm_SysSetting.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.testToolStripMenuItem_IsStartSaveData,
+            this.导出文档ToolStripMenuItem,
             this.toolStripMenuItem4});
             this.tsm_SysSetting.Name = "tsm_SysSetting";
             this.tsm_SysSetting.Size = new System.Drawing.Size(120, 24);
@@ -1497,11 +1510,20 @@ namespace ShineBus
             this.testToolStripMenuItem_IsStartSaveData.CheckedChanged += new System.EventHandler(this.test2ToolStripMenuItem_CheckedChanged);
             this.testToolStripMenuItem_IsStartSaveData.Click += new System.EventHandler(this.test2ToolStripMenuItem_Click);
             // 
+            // 导出文档ToolStripMenuItem
+            // 
+            this.导出文档ToolStripMenuItem.Name = "导出文档ToolStripMenuItem";
+            this.导出文档ToolStripMenuItem.Size = new System.Drawing.Size(120, 24);
+            this.导出文档ToolStripMenuItem.Text = "导出文档";
+            this.导出文档ToolStripMenuItem.Click += new System.EventHandler(this.导出文档ToolStripMenuItem_Click);
+            // 
             // toolStripMenuItem4
             // 
             this.toolStripMenuItem4.Name = "toolStripMenuItem4";
             this.toolStripMenuItem4.Size = new System.Drawing.Size(120, 24);
             this.toolStripMenuItem4.Text = "toolStripMenuItem4";
+            foreach (string standard in new[] { "VDE AR-N 4105", "CEI0-21", "UL", "IEEE1547", "TORErzeuger" })
+                this.toolStripMenuItem4.DropDownItems.Add(standard, null, this.toolStripMenuItemSafetyParaSet_Click);
             // 
             // toolStripLabel_UserManual
             // 
@@ -3769,6 +3791,19 @@ namespace ShineBus
             // 
             // panel21
             // 
+            this.panel21.Controls.Add(this.BtnReadDeviceInfo);
+            this.panel21.Controls.Add(this.label9);
+            this.panel21.Controls.Add(this.label59);
+            this.panel21.Controls.Add(this.label11);
+            this.panel21.Controls.Add(this.label60);
+            this.panel21.Controls.Add(this.label12);
+            this.panel21.Controls.Add(this.label61);
+            this.panel21.Controls.Add(this.label10);
+            this.panel21.Controls.Add(this.label62);
+            this.panel21.Controls.Add(this.label13);
+            this.panel21.Controls.Add(this.label63);
+            this.panel21.Controls.Add(this.panelSwitchINV);
+            this.panel21.Controls.Add(this.panel_SetAddr);
             this.panel21.Location = new System.Drawing.Point(5, 4237);
             this.panel21.Name = "panel21";
             this.panel21.Size = new System.Drawing.Size(300, 200);
@@ -3818,9 +3853,9 @@ namespace ShineBus
             // 
             // tableLayoutPanel24
             // 
-            this.tableLayoutPanel24.Location = new System.Drawing.Point(311, 4849);
+            this.tableLayoutPanel24.Location = new System.Drawing.Point(5, 65);
             this.tableLayoutPanel24.Name = "tableLayoutPanel24";
-            this.tableLayoutPanel24.Size = new System.Drawing.Size(300, 200);
+            this.tableLayoutPanel24.Size = new System.Drawing.Size(320, 200);
             this.tableLayoutPanel24.TabIndex = 283;
             // 
             // tableLayoutPanel32
@@ -3993,6 +4028,7 @@ namespace ShineBus
             this.button_AFCI.Size = new System.Drawing.Size(90, 36);
             this.button_AFCI.TabIndex = 9;
             this.button_AFCI.Text = "button_AFCI";
+            this.button_AFCI.Click += new System.EventHandler(this.button63_Click);
             // 
             // button_HistoryData
             // 
@@ -4010,6 +4046,7 @@ namespace ShineBus
             this.button_ParameterOrder.Size = new System.Drawing.Size(90, 36);
             this.button_ParameterOrder.TabIndex = 11;
             this.button_ParameterOrder.Text = "button_ParameterOrder";
+            this.button_ParameterOrder.Click += new System.EventHandler(this.Btn_Customparam_Click);
             // 
             // button_smartTest
             // 
@@ -4050,7 +4087,7 @@ namespace ShineBus
             // 
             // BtnReadDeviceInfo
             // 
-            this.BtnReadDeviceInfo.Location = new System.Drawing.Point(111, 5);
+            this.BtnReadDeviceInfo.Location = new System.Drawing.Point(5, 5);
             this.BtnReadDeviceInfo.Name = "BtnReadDeviceInfo";
             this.BtnReadDeviceInfo.Size = new System.Drawing.Size(100, 28);
             this.BtnReadDeviceInfo.TabIndex = 1;
@@ -4068,7 +4105,7 @@ namespace ShineBus
             // 
             // button11
             // 
-            this.button11.Location = new System.Drawing.Point(363, 5);
+            this.button11.Location = new System.Drawing.Point(410, 3);
             this.button11.Name = "button11";
             this.button11.Size = new System.Drawing.Size(100, 28);
             this.button11.TabIndex = 3;
@@ -4112,13 +4149,14 @@ namespace ShineBus
             this.button_AutoTestLog.Size = new System.Drawing.Size(100, 28);
             this.button_AutoTestLog.TabIndex = 7;
             this.button_AutoTestLog.Text = "button_AutoTestLog";
+            this.button_AutoTestLog.Click += new System.EventHandler(this.button_AutoTestLog_Click);
             this.button_AutoTestLog.UseVisualStyleBackColor = true;
             // 
             // button_NotSetBaud
             // 
-            this.button_NotSetBaud.Location = new System.Drawing.Point(5, 37);
+            this.button_NotSetBaud.Location = new System.Drawing.Point(5, 40);
             this.button_NotSetBaud.Name = "button_NotSetBaud";
-            this.button_NotSetBaud.Size = new System.Drawing.Size(100, 28);
+            this.button_NotSetBaud.Size = new System.Drawing.Size(180, 28);
             this.button_NotSetBaud.TabIndex = 8;
             this.button_NotSetBaud.Text = "button_NotSetBaud";
             this.button_NotSetBaud.UseVisualStyleBackColor = true;
@@ -4126,9 +4164,9 @@ namespace ShineBus
             // 
             // button_UpdateWithClearSysInfo
             // 
-            this.button_UpdateWithClearSysInfo.Location = new System.Drawing.Point(111, 37);
+            this.button_UpdateWithClearSysInfo.Location = new System.Drawing.Point(190, 40);
             this.button_UpdateWithClearSysInfo.Name = "button_UpdateWithClearSysInfo";
-            this.button_UpdateWithClearSysInfo.Size = new System.Drawing.Size(100, 28);
+            this.button_UpdateWithClearSysInfo.Size = new System.Drawing.Size(180, 28);
             this.button_UpdateWithClearSysInfo.TabIndex = 9;
             this.button_UpdateWithClearSysInfo.Text = "button_UpdateWithClearSysInfo";
             this.button_UpdateWithClearSysInfo.UseVisualStyleBackColor = true;
@@ -4145,6 +4183,10 @@ namespace ShineBus
             // 
             // chart3
             // 
+            chartArea3.Name = "ChartArea1";
+            this.chart3.ChartAreas.Add(chartArea3);
+            legend3.Name = "Legend1";
+            this.chart3.Legends.Add(legend3);
             this.chart3.Location = new System.Drawing.Point(323, 37);
             this.chart3.Name = "chart3";
             this.chart3.Size = new System.Drawing.Size(140, 24);
@@ -4152,6 +4194,10 @@ namespace ShineBus
             // 
             // chart4
             // 
+            chartArea4.Name = "ChartArea1";
+            this.chart4.ChartAreas.Add(chartArea4);
+            legend4.Name = "Legend1";
+            this.chart4.Legends.Add(legend4);
             this.chart4.Location = new System.Drawing.Point(469, 37);
             this.chart4.Name = "chart4";
             this.chart4.Size = new System.Drawing.Size(140, 24);
@@ -4159,6 +4205,10 @@ namespace ShineBus
             // 
             // chart5
             // 
+            chartArea5.Name = "ChartArea1";
+            this.chart5.ChartAreas.Add(chartArea5);
+            legend5.Name = "Legend1";
+            this.chart5.Legends.Add(legend5);
             this.chart5.Location = new System.Drawing.Point(615, 37);
             this.chart5.Name = "chart5";
             this.chart5.Size = new System.Drawing.Size(140, 24);
@@ -4202,9 +4252,9 @@ namespace ShineBus
             // 
             // checkBox103
             // 
-            this.checkBox103.Location = new System.Drawing.Point(589, 69);
+            this.checkBox103.Location = new System.Drawing.Point(160, 78);
             this.checkBox103.Name = "checkBox103";
-            this.checkBox103.Size = new System.Drawing.Size(140, 20);
+            this.checkBox103.Size = new System.Drawing.Size(130, 20);
             this.checkBox103.TabIndex = 18;
             this.checkBox103.Text = "checkBox103";
             this.checkBox103.UseVisualStyleBackColor = true;
@@ -4256,9 +4306,9 @@ namespace ShineBus
             // 
             // checkBox_ClearSysInfo
             // 
-            this.checkBox_ClearSysInfo.Location = new System.Drawing.Point(589, 93);
+            this.checkBox_ClearSysInfo.Location = new System.Drawing.Point(380, 44);
             this.checkBox_ClearSysInfo.Name = "checkBox_ClearSysInfo";
-            this.checkBox_ClearSysInfo.Size = new System.Drawing.Size(140, 20);
+            this.checkBox_ClearSysInfo.Size = new System.Drawing.Size(250, 20);
             this.checkBox_ClearSysInfo.TabIndex = 24;
             this.checkBox_ClearSysInfo.Text = "checkBox_ClearSysInfo";
             this.checkBox_ClearSysInfo.UseVisualStyleBackColor = true;
@@ -4266,9 +4316,9 @@ namespace ShineBus
             // 
             // checkBox_UpdateDiff
             // 
-            this.checkBox_UpdateDiff.Location = new System.Drawing.Point(735, 93);
+            this.checkBox_UpdateDiff.Location = new System.Drawing.Point(605, 78);
             this.checkBox_UpdateDiff.Name = "checkBox_UpdateDiff";
-            this.checkBox_UpdateDiff.Size = new System.Drawing.Size(140, 20);
+            this.checkBox_UpdateDiff.Size = new System.Drawing.Size(150, 20);
             this.checkBox_UpdateDiff.TabIndex = 25;
             this.checkBox_UpdateDiff.Text = "checkBox_UpdateDiff";
             this.checkBox_UpdateDiff.UseVisualStyleBackColor = true;
@@ -4276,9 +4326,9 @@ namespace ShineBus
             // 
             // checkBox_VisibleDiffcode
             // 
-            this.checkBox_VisibleDiffcode.Location = new System.Drawing.Point(5, 117);
+            this.checkBox_VisibleDiffcode.Location = new System.Drawing.Point(450, 78);
             this.checkBox_VisibleDiffcode.Name = "checkBox_VisibleDiffcode";
-            this.checkBox_VisibleDiffcode.Size = new System.Drawing.Size(140, 20);
+            this.checkBox_VisibleDiffcode.Size = new System.Drawing.Size(150, 20);
             this.checkBox_VisibleDiffcode.TabIndex = 26;
             this.checkBox_VisibleDiffcode.Text = "checkBox_VisibleDiffcode";
             this.checkBox_VisibleDiffcode.UseVisualStyleBackColor = true;
@@ -4286,18 +4336,18 @@ namespace ShineBus
             // 
             // checkBox_updatetips
             // 
-            this.checkBox_updatetips.Location = new System.Drawing.Point(151, 117);
+            this.checkBox_updatetips.Location = new System.Drawing.Point(295, 78);
             this.checkBox_updatetips.Name = "checkBox_updatetips";
-            this.checkBox_updatetips.Size = new System.Drawing.Size(140, 20);
+            this.checkBox_updatetips.Size = new System.Drawing.Size(150, 20);
             this.checkBox_updatetips.TabIndex = 27;
             this.checkBox_updatetips.Text = "checkBox_updatetips";
             this.checkBox_updatetips.UseVisualStyleBackColor = true;
             // 
             // comboBox23
             // 
-            this.comboBox23.Location = new System.Drawing.Point(297, 117);
+            this.comboBox23.Location = new System.Drawing.Point(5, 78);
             this.comboBox23.Name = "comboBox23";
-            this.comboBox23.Size = new System.Drawing.Size(140, 20);
+            this.comboBox23.Size = new System.Drawing.Size(150, 20);
             this.comboBox23.TabIndex = 28;
             this.comboBox23.SelectedIndexChanged += new System.EventHandler(this.comboBox23_SelectedIndexChanged);
             // 
@@ -4326,9 +4376,9 @@ namespace ShineBus
             // 
             // label163
             // 
-            this.label163.Location = new System.Drawing.Point(311, 321);
+            this.label163.Location = new System.Drawing.Point(5, 136);
             this.label163.Name = "label163";
-            this.label163.Size = new System.Drawing.Size(140, 20);
+            this.label163.Size = new System.Drawing.Size(100, 20);
             this.label163.TabIndex = 32;
             this.label163.Text = "label163";
             // 
@@ -5021,30 +5071,29 @@ namespace ShineBus
             // 
             // panel3
             // 
-            this.panel3.Location = new System.Drawing.Point(311, 1041);
+            this.panel3.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel3.Name = "panel3";
-            this.panel3.Size = new System.Drawing.Size(300, 200);
             this.panel3.TabIndex = 119;
             // 
             // panelSwitchINV
             // 
-            this.panelSwitchINV.Location = new System.Drawing.Point(5, 1245);
+            this.panelSwitchINV.Location = new System.Drawing.Point(120, 5);
             this.panelSwitchINV.Name = "panelSwitchINV";
-            this.panelSwitchINV.Size = new System.Drawing.Size(300, 200);
+            this.panelSwitchINV.Size = new System.Drawing.Size(120, 30);
             this.panelSwitchINV.TabIndex = 120;
             // 
             // panel_DiffCode
             // 
-            this.panel_DiffCode.Location = new System.Drawing.Point(311, 1245);
+            this.panel_DiffCode.Location = new System.Drawing.Point(5, 165);
             this.panel_DiffCode.Name = "panel_DiffCode";
-            this.panel_DiffCode.Size = new System.Drawing.Size(300, 200);
+            this.panel_DiffCode.Size = new System.Drawing.Size(900, 420);
             this.panel_DiffCode.TabIndex = 121;
             // 
             // panel_SetAddr
             // 
-            this.panel_SetAddr.Location = new System.Drawing.Point(5, 1449);
+            this.panel_SetAddr.Location = new System.Drawing.Point(5, 160);
             this.panel_SetAddr.Name = "panel_SetAddr";
-            this.panel_SetAddr.Size = new System.Drawing.Size(300, 200);
+            this.panel_SetAddr.Size = new System.Drawing.Size(300, 30);
             this.panel_SetAddr.TabIndex = 122;
             // 
             // panel_WITGenPort
@@ -5142,9 +5191,9 @@ namespace ShineBus
             // 
             // textBox4
             // 
-            this.textBox4.Location = new System.Drawing.Point(749, 2469);
+            this.textBox4.Location = new System.Drawing.Point(5, 5);
             this.textBox4.Name = "textBox4";
-            this.textBox4.Size = new System.Drawing.Size(140, 21);
+            this.textBox4.Size = new System.Drawing.Size(400, 20);
             this.textBox4.TabIndex = 134;
             // 
             // txtDataReceived
@@ -5278,15 +5327,11 @@ namespace ShineBus
             // panel11
             // 
             this.panel11.Controls.Add(this.BtnGetFFT);
-            this.panel11.Controls.Add(this.BtnReadDeviceInfo);
             this.panel11.Controls.Add(this.Label_outPutDeviceFrm);
-            this.panel11.Controls.Add(this.button11);
             this.panel11.Controls.Add(this.button16);
             this.panel11.Controls.Add(this.button19);
             this.panel11.Controls.Add(this.button20);
             this.panel11.Controls.Add(this.button_AutoTestLog);
-            this.panel11.Controls.Add(this.button_NotSetBaud);
-            this.panel11.Controls.Add(this.button_UpdateWithClearSysInfo);
             this.panel11.Controls.Add(this.buttonhh);
             this.panel11.Controls.Add(this.chart3);
             this.panel11.Controls.Add(this.chart4);
@@ -5295,21 +5340,14 @@ namespace ShineBus
             this.panel11.Controls.Add(this.checkBox100);
             this.panel11.Controls.Add(this.checkBox101);
             this.panel11.Controls.Add(this.checkBox102);
-            this.panel11.Controls.Add(this.checkBox103);
             this.panel11.Controls.Add(this.checkBox2);
             this.panel11.Controls.Add(this.checkBox3);
             this.panel11.Controls.Add(this.checkBox4);
             this.panel11.Controls.Add(this.checkBox5);
             this.panel11.Controls.Add(this.checkBox99);
-            this.panel11.Controls.Add(this.checkBox_ClearSysInfo);
-            this.panel11.Controls.Add(this.checkBox_UpdateDiff);
-            this.panel11.Controls.Add(this.checkBox_VisibleDiffcode);
-            this.panel11.Controls.Add(this.checkBox_updatetips);
-            this.panel11.Controls.Add(this.comboBox23);
             this.panel11.Controls.Add(this.comboBox6);
             this.panel11.Controls.Add(this.groupBox35);
             this.panel11.Controls.Add(this.groupBox36);
-            this.panel11.Controls.Add(this.label163);
             this.panel11.Controls.Add(this.label164);
             this.panel11.Controls.Add(this.label180);
             this.panel11.Controls.Add(this.label181);
@@ -5396,14 +5434,10 @@ namespace ShineBus
             this.panel11.Controls.Add(this.lb_StatusInformatBlock);
             this.panel11.Controls.Add(this.panel1);
             this.panel11.Controls.Add(this.panel19);
-            this.panel11.Controls.Add(this.panel3);
             // panel3Data
             this.panel3Data.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel3Data.Name = "panel3Data";
             this.panel3.Controls.Add(this.panel3Data);
-            this.panel11.Controls.Add(this.panelSwitchINV);
-            this.panel11.Controls.Add(this.panel_DiffCode);
-            this.panel11.Controls.Add(this.panel_SetAddr);
             this.panel11.Controls.Add(this.panel_WITGenPort);
             this.panel11.Controls.Add(this.pl_Electric);
             this.panel11.Controls.Add(this.pl_SPH_Electric);
@@ -5415,7 +5449,6 @@ namespace ShineBus
             this.panel11.Controls.Add(this.textBox16);
             this.panel11.Controls.Add(this.textBox17);
             this.panel11.Controls.Add(this.textBox3);
-            this.panel11.Controls.Add(this.textBox4);
             this.panel11.Controls.Add(this.txtDataReceived);
             this.panel11.Controls.Add(this.uC_BinFileCombine1);
             this.panel11.Controls.Add(this.button23);
@@ -5532,7 +5565,7 @@ namespace ShineBus
             this.panel13.Controls.Add(this.checkBox7);
             this.panel13.Controls.Add(this.checkBox8);
             this.panel13.Controls.Add(this.checkBox82);
-            this.panel13.Controls.Add(this.checkBox83);
+            this.panel25.Controls.Add(this.checkBox83);
             this.panel13.Controls.Add(this.checkBox84);
             this.panel13.Controls.Add(this.checkBox85);
             this.panel13.Controls.Add(this.checkBox86);
@@ -5557,7 +5590,7 @@ namespace ShineBus
             this.panel13.Controls.Add(this.comboBox15);
             this.panel13.Controls.Add(this.comboBox17);
             this.panel13.Controls.Add(this.comboBox18);
-            this.panel13.Controls.Add(this.comboBox19);
+            this.panel25.Controls.Add(this.comboBox19);
             this.panel13.Controls.Add(this.comboBox20);
             this.panel13.Controls.Add(this.comboBox21);
             this.panel13.Controls.Add(this.comboBox3);
@@ -5566,7 +5599,6 @@ namespace ShineBus
             this.panel13.Controls.Add(this.comboBox7);
             this.panel13.Controls.Add(this.comboBox8);
             this.panel13.Controls.Add(this.comboBox9);
-            this.panel13.Controls.Add(this.combobox_slave);
             this.panel13.Controls.Add(this.dataGridView1);
             this.panel13.Controls.Add(this.dataGridView2);
             this.panel13.Controls.Add(this.dataGridView3);
@@ -5575,7 +5607,6 @@ namespace ShineBus
             this.panel13.Controls.Add(this.dateTimePicker3);
             this.panel13.Controls.Add(this.groupBox33);
             this.panel13.Controls.Add(this.groupBox34);
-            this.panel13.Controls.Add(this.label1);
             this.panel13.Controls.Add(this.label100);
             this.panel13.Controls.Add(this.label101);
             this.panel13.Controls.Add(this.label102);
@@ -5754,7 +5785,6 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label587);
             this.panel13.Controls.Add(this.label588);
             this.panel13.Controls.Add(this.label589);
-            this.panel13.Controls.Add(this.label59);
             this.panel13.Controls.Add(this.label590);
             this.panel13.Controls.Add(this.label591);
             this.panel13.Controls.Add(this.label592);
@@ -5765,7 +5795,6 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label597);
             this.panel13.Controls.Add(this.label598);
             this.panel13.Controls.Add(this.label599);
-            this.panel13.Controls.Add(this.label60);
             this.panel13.Controls.Add(this.label600);
             this.panel13.Controls.Add(this.label601);
             this.panel13.Controls.Add(this.label602);
@@ -5775,11 +5804,8 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label606);
             this.panel13.Controls.Add(this.label608);
             this.panel13.Controls.Add(this.label609);
-            this.panel13.Controls.Add(this.label61);
             this.panel13.Controls.Add(this.label610);
             this.panel13.Controls.Add(this.label611);
-            this.panel13.Controls.Add(this.label62);
-            this.panel13.Controls.Add(this.label63);
             this.panel13.Controls.Add(this.label665);
             this.panel13.Controls.Add(this.label667);
             this.panel13.Controls.Add(this.label668);
@@ -5916,7 +5942,6 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label897);
             this.panel13.Controls.Add(this.label898);
             this.panel13.Controls.Add(this.label899);
-            this.panel13.Controls.Add(this.label9);
             this.panel13.Controls.Add(this.label90);
             this.panel13.Controls.Add(this.label900);
             this.panel13.Controls.Add(this.label91);
@@ -5982,7 +6007,7 @@ namespace ShineBus
             this.panel13.Controls.Add(this.textBox42);
             this.panel13.Controls.Add(this.textBox43);
             this.panel13.Controls.Add(this.textBox44);
-            this.panel13.Controls.Add(this.textBox53);
+            this.panel25.Controls.Add(this.textBox53);
             this.panel13.Controls.Add(this.textBox60);
             this.panel13.Controls.Add(this.textBox61);
             this.panel13.Controls.Add(this.textBox62);
@@ -6071,11 +6096,12 @@ namespace ShineBus
             this.panel26.Controls.Add(this.button52);
             this.panel26.Controls.Add(this.button54);
             this.panel26.Controls.Add(this.button56);
-            this.panel26.Controls.Add(this.button57);
+            this.panel25.Controls.Add(this.button57);
             this.panel26.Controls.Add(this.button59);
+            this.panel26.Controls.Add(this.btn_ExportEnergy);
             this.panel26.Controls.Add(this.button60);
             this.panel26.Controls.Add(this.button61);
-            this.panel26.Controls.Add(this.label684);
+            this.panel25.Controls.Add(this.label684);
             this.panel26.Controls.Add(this.label711);
             this.panel26.Controls.Add(this.label712);
             this.panel26.Controls.Add(this.label714);
@@ -6451,9 +6477,25 @@ namespace ShineBus
             // 
             // panel8
             // 
-            this.panel8.Controls.Add(this.button9);
-            this.panel8.Controls.Add(this.label162);
             this.panel8.Controls.Add(this.uC_MultiCbbModbusSend);
+            this.panel8.Controls.Add(this.textBox4);
+            this.panel8.Controls.Add(this.button11);
+            this.panel8.Controls.Add(this.button9);
+            this.panel8.Controls.Add(this.button_NotSetBaud);
+            this.panel8.Controls.Add(this.button_UpdateWithClearSysInfo);
+            this.panel8.Controls.Add(this.checkBox_ClearSysInfo);
+            this.panel8.Controls.Add(this.comboBox23);
+            this.panel8.Controls.Add(this.checkBox103);
+            this.panel8.Controls.Add(this.checkBox_updatetips);
+            this.panel8.Controls.Add(this.checkBox_VisibleDiffcode);
+            this.panel8.Controls.Add(this.checkBox_UpdateDiff);
+            this.panel8.Controls.Add(this.label162);
+            this.panel8.Controls.Add(this.label161);
+            this.panel8.Controls.Add(this.label157);
+            this.panel8.Controls.Add(this.label163);
+            this.panel8.Controls.Add(this.label158);
+            this.panel8.Controls.Add(this.label159);
+            this.panel8.Controls.Add(this.panel_DiffCode);
             this.panel8.AutoScroll = true;
             this.panel8.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel8.Visible = false;
@@ -6496,21 +6538,11 @@ namespace ShineBus
             // 
             // pl_autoTest
             // 
-            this.pl_autoTest.Controls.Add(this.cbPortName);
             this.pl_autoTest.Controls.Add(this.checkBox6);
-            this.pl_autoTest.Controls.Add(this.comboBox2);
-            this.pl_autoTest.Controls.Add(this.label10);
-            this.pl_autoTest.Controls.Add(this.label11);
-            this.pl_autoTest.Controls.Add(this.label12);
-            this.pl_autoTest.Controls.Add(this.label13);
             this.pl_autoTest.Controls.Add(this.label14);
             this.pl_autoTest.Controls.Add(this.label15);
-            this.pl_autoTest.Controls.Add(this.label157);
-            this.pl_autoTest.Controls.Add(this.label158);
-            this.pl_autoTest.Controls.Add(this.label159);
             this.pl_autoTest.Controls.Add(this.label16);
             this.pl_autoTest.Controls.Add(this.label160);
-            this.pl_autoTest.Controls.Add(this.label161);
             this.pl_autoTest.Controls.Add(this.label17);
             this.pl_autoTest.Controls.Add(this.label18);
             this.pl_autoTest.Controls.Add(this.label20);
@@ -6747,6 +6779,10 @@ namespace ShineBus
             // 
             // chart1
             // 
+            chartArea1.Name = "ChartArea1";
+            this.chart1.ChartAreas.Add(chartArea1);
+            legend1.Name = "Legend1";
+            this.chart1.Legends.Add(legend1);
             this.chart1.Location = new System.Drawing.Point(111, 69);
             this.chart1.Name = "chart1";
             this.chart1.Size = new System.Drawing.Size(140, 24);
@@ -6754,6 +6790,10 @@ namespace ShineBus
             // 
             // chart2
             // 
+            chartArea2.Name = "ChartArea1";
+            this.chart2.ChartAreas.Add(chartArea2);
+            legend2.Name = "Legend1";
+            this.chart2.Legends.Add(legend2);
             this.chart2.Location = new System.Drawing.Point(257, 69);
             this.chart2.Name = "chart2";
             this.chart2.Size = new System.Drawing.Size(140, 24);
@@ -7437,7 +7477,7 @@ namespace ShineBus
             // 
             // checkBox83
             // 
-            this.checkBox83.Location = new System.Drawing.Point(297, 365);
+            this.checkBox83.Location = new System.Drawing.Point(297, 85);
             this.checkBox83.Name = "checkBox83";
             this.checkBox83.Size = new System.Drawing.Size(140, 20);
             this.checkBox83.TabIndex = 90;
@@ -7649,7 +7689,7 @@ namespace ShineBus
             // 
             // comboBox19
             // 
-            this.comboBox19.Location = new System.Drawing.Point(443, 461);
+            this.comboBox19.Location = new System.Drawing.Point(5, 85);
             this.comboBox19.Name = "comboBox19";
             this.comboBox19.Size = new System.Drawing.Size(140, 20);
             this.comboBox19.TabIndex = 115;
@@ -7716,9 +7756,11 @@ namespace ShineBus
             // 
             // combobox_slave
             // 
-            this.combobox_slave.Location = new System.Drawing.Point(5, 509);
+            this.combobox_slave.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.combobox_slave.Items.AddRange(new object[] { "Single", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11", "12", "13", "14", "15" });
+            this.combobox_slave.Location = new System.Drawing.Point(305, 4);
             this.combobox_slave.Name = "combobox_slave";
-            this.combobox_slave.Size = new System.Drawing.Size(140, 20);
+            this.combobox_slave.Size = new System.Drawing.Size(80, 20);
             this.combobox_slave.TabIndex = 124;
             this.combobox_slave.SelectedIndexChanged += new System.EventHandler(this.combobox_slave_SelectedIndexChanged);
             // 
@@ -7736,6 +7778,7 @@ namespace ShineBus
             this.dataGridView2.Size = new System.Drawing.Size(600, 300);
             this.dataGridView2.TabIndex = 126;
             this.dataGridView2.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridView2_CellContentClick);
+            this.dataGridView2.AllowUserToAddRows = false;
             this.dataGridView2.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridView2_CellEndEdit);
             this.dataGridView2.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridView2_CellValueChanged);
             // 
@@ -7785,9 +7828,9 @@ namespace ShineBus
             // 
             // label1
             // 
-            this.label1.Location = new System.Drawing.Point(5, 1625);
+            this.label1.Location = new System.Drawing.Point(0, 8);
             this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(140, 20);
+            this.label1.Size = new System.Drawing.Size(60, 20);
             this.label1.TabIndex = 133;
             this.label1.Text = "label1";
             // 
@@ -9217,7 +9260,7 @@ namespace ShineBus
             // 
             // label59
             // 
-            this.label59.Location = new System.Drawing.Point(735, 2321);
+            this.label59.Location = new System.Drawing.Point(110, 40);
             this.label59.Name = "label59";
             this.label59.Size = new System.Drawing.Size(140, 20);
             this.label59.TabIndex = 312;
@@ -9305,9 +9348,9 @@ namespace ShineBus
             // 
             // label60
             // 
-            this.label60.Location = new System.Drawing.Point(589, 2369);
+            this.label60.Location = new System.Drawing.Point(110, 64);
             this.label60.Name = "label60";
-            this.label60.Size = new System.Drawing.Size(140, 20);
+            this.label60.Size = new System.Drawing.Size(200, 20);
             this.label60.TabIndex = 323;
             this.label60.Text = "label60";
             // 
@@ -9385,7 +9428,7 @@ namespace ShineBus
             // 
             // label61
             // 
-            this.label61.Location = new System.Drawing.Point(297, 2417);
+            this.label61.Location = new System.Drawing.Point(110, 88);
             this.label61.Name = "label61";
             this.label61.Size = new System.Drawing.Size(140, 20);
             this.label61.TabIndex = 333;
@@ -9409,7 +9452,7 @@ namespace ShineBus
             // 
             // label62
             // 
-            this.label62.Location = new System.Drawing.Point(735, 2417);
+            this.label62.Location = new System.Drawing.Point(110, 112);
             this.label62.Name = "label62";
             this.label62.Size = new System.Drawing.Size(140, 20);
             this.label62.TabIndex = 336;
@@ -9417,7 +9460,7 @@ namespace ShineBus
             // 
             // label63
             // 
-            this.label63.Location = new System.Drawing.Point(5, 2441);
+            this.label63.Location = new System.Drawing.Point(110, 136);
             this.label63.Name = "label63";
             this.label63.Size = new System.Drawing.Size(140, 20);
             this.label63.TabIndex = 337;
@@ -10513,7 +10556,7 @@ namespace ShineBus
             // 
             // label9
             // 
-            this.label9.Location = new System.Drawing.Point(735, 2969);
+            this.label9.Location = new System.Drawing.Point(5, 40);
             this.label9.Name = "label9";
             this.label9.Size = new System.Drawing.Size(140, 20);
             this.label9.TabIndex = 474;
@@ -11014,7 +11057,7 @@ namespace ShineBus
             // 
             // textBox53
             // 
-            this.textBox53.Location = new System.Drawing.Point(443, 4065);
+            this.textBox53.Location = new System.Drawing.Point(151, 85);
             this.textBox53.Name = "textBox53";
             this.textBox53.Size = new System.Drawing.Size(140, 21);
             this.textBox53.TabIndex = 540;
@@ -11171,9 +11214,13 @@ namespace ShineBus
             // 
             // panel32
             // 
-            this.panel32.Location = new System.Drawing.Point(535, 5);
+            this.panel32.Controls.Add(this.label1);
+            this.panel32.Controls.Add(this.cbPortName);
+            this.panel32.Controls.Add(this.comboBox2);
+            this.panel32.Controls.Add(this.combobox_slave);
+            this.panel32.Location = new System.Drawing.Point(535, 2);
             this.panel32.Name = "panel32";
-            this.panel32.Size = new System.Drawing.Size(300, 200);
+            this.panel32.Size = new System.Drawing.Size(400, 32);
             this.panel32.TabIndex = 5;
             // 
             // button47
@@ -11246,9 +11293,18 @@ namespace ShineBus
             this.button56.UseVisualStyleBackColor = true;
             this.button56.Click += new System.EventHandler(this.BtnGetEnergy_Click);
             // 
+            // btn_ExportEnergy
+            // 
+            this.btn_ExportEnergy.Location = new System.Drawing.Point(853, 5);
+            this.btn_ExportEnergy.Name = "btn_ExportEnergy";
+            this.btn_ExportEnergy.Size = new System.Drawing.Size(100, 28);
+            this.btn_ExportEnergy.Text = "Export Excel";
+            this.btn_ExportEnergy.UseVisualStyleBackColor = true;
+            this.btn_ExportEnergy.Click += new System.EventHandler(this.ExportDatagridviewClick);
+            // 
             // button57
             // 
-            this.button57.Location = new System.Drawing.Point(747, 5);
+            this.button57.Location = new System.Drawing.Point(443, 82);
             this.button57.Name = "button57";
             this.button57.Size = new System.Drawing.Size(100, 28);
             this.button57.TabIndex = 7;
@@ -11288,7 +11344,7 @@ namespace ShineBus
             // 
             // label684
             // 
-            this.label684.Location = new System.Drawing.Point(323, 37);
+            this.label684.Location = new System.Drawing.Point(589, 85);
             this.label684.Name = "label684";
             this.label684.Size = new System.Drawing.Size(140, 20);
             this.label684.TabIndex = 11;
@@ -11472,7 +11528,7 @@ namespace ShineBus
             // 
             // button9
             // 
-            this.button9.Location = new System.Drawing.Point(5, 5);
+            this.button9.Location = new System.Drawing.Point(515, 3);
             this.button9.Name = "button9";
             this.button9.Size = new System.Drawing.Size(100, 28);
             this.button9.TabIndex = 0;
@@ -11482,9 +11538,9 @@ namespace ShineBus
             // 
             // label162
             // 
-            this.label162.Location = new System.Drawing.Point(111, 5);
+            this.label162.Location = new System.Drawing.Point(5, 112);
             this.label162.Name = "label162";
-            this.label162.Size = new System.Drawing.Size(140, 20);
+            this.label162.Size = new System.Drawing.Size(100, 20);
             this.label162.TabIndex = 1;
             this.label162.Text = "label162";
             // 
@@ -11497,7 +11553,7 @@ namespace ShineBus
             // 
             // cbPortName
             // 
-            this.cbPortName.Location = new System.Drawing.Point(5, 5);
+            this.cbPortName.Location = new System.Drawing.Point(60, 4);
             this.cbPortName.Name = "cbPortName";
             this.cbPortName.Size = new System.Drawing.Size(140, 20);
             this.cbPortName.TabIndex = 0;
@@ -11517,15 +11573,15 @@ namespace ShineBus
             // 
             // the baud rates the program's other serial settings offer (UC_SerialportControl, FrmUpdater)
             this.comboBox2.Items.AddRange(new object[] { "9600", "19200", "38400", "57600", "115200" });
-            this.comboBox2.Location = new System.Drawing.Point(297, 5);
+            this.comboBox2.Location = new System.Drawing.Point(205, 4);
             this.comboBox2.Name = "comboBox2";
-            this.comboBox2.Size = new System.Drawing.Size(140, 20);
+            this.comboBox2.Size = new System.Drawing.Size(95, 20);
             this.comboBox2.TabIndex = 2;
             this.comboBox2.SelectedIndexChanged += new System.EventHandler(this.comboBox_BoudRate_SelectedIndexChanged_1);
             // 
             // label10
             // 
-            this.label10.Location = new System.Drawing.Point(443, 5);
+            this.label10.Location = new System.Drawing.Point(5, 112);
             this.label10.Name = "label10";
             this.label10.Size = new System.Drawing.Size(140, 20);
             this.label10.TabIndex = 3;
@@ -11533,7 +11589,7 @@ namespace ShineBus
             // 
             // label11
             // 
-            this.label11.Location = new System.Drawing.Point(589, 5);
+            this.label11.Location = new System.Drawing.Point(5, 64);
             this.label11.Name = "label11";
             this.label11.Size = new System.Drawing.Size(140, 20);
             this.label11.TabIndex = 4;
@@ -11541,7 +11597,7 @@ namespace ShineBus
             // 
             // label12
             // 
-            this.label12.Location = new System.Drawing.Point(735, 5);
+            this.label12.Location = new System.Drawing.Point(5, 88);
             this.label12.Name = "label12";
             this.label12.Size = new System.Drawing.Size(140, 20);
             this.label12.TabIndex = 5;
@@ -11549,7 +11605,7 @@ namespace ShineBus
             // 
             // label13
             // 
-            this.label13.Location = new System.Drawing.Point(5, 29);
+            this.label13.Location = new System.Drawing.Point(5, 136);
             this.label13.Name = "label13";
             this.label13.Size = new System.Drawing.Size(140, 20);
             this.label13.TabIndex = 6;
@@ -11573,25 +11629,25 @@ namespace ShineBus
             // 
             // label157
             // 
-            this.label157.Location = new System.Drawing.Point(443, 29);
+            this.label157.Location = new System.Drawing.Point(420, 112);
             this.label157.Name = "label157";
-            this.label157.Size = new System.Drawing.Size(140, 20);
+            this.label157.Size = new System.Drawing.Size(300, 20);
             this.label157.TabIndex = 9;
             this.label157.Text = "label157";
             // 
             // label158
             // 
-            this.label158.Location = new System.Drawing.Point(589, 29);
+            this.label158.Location = new System.Drawing.Point(110, 136);
             this.label158.Name = "label158";
-            this.label158.Size = new System.Drawing.Size(140, 20);
+            this.label158.Size = new System.Drawing.Size(300, 20);
             this.label158.TabIndex = 10;
             this.label158.Text = "label158";
             // 
             // label159
             // 
-            this.label159.Location = new System.Drawing.Point(735, 29);
+            this.label159.Location = new System.Drawing.Point(420, 136);
             this.label159.Name = "label159";
-            this.label159.Size = new System.Drawing.Size(140, 20);
+            this.label159.Size = new System.Drawing.Size(300, 20);
             this.label159.TabIndex = 11;
             this.label159.Text = "label159";
             // 
@@ -11613,9 +11669,9 @@ namespace ShineBus
             // 
             // label161
             // 
-            this.label161.Location = new System.Drawing.Point(297, 53);
+            this.label161.Location = new System.Drawing.Point(110, 112);
             this.label161.Name = "label161";
-            this.label161.Size = new System.Drawing.Size(140, 20);
+            this.label161.Size = new System.Drawing.Size(300, 20);
             this.label161.TabIndex = 14;
             this.label161.Text = "label161";
             // 
@@ -12109,22 +12165,25 @@ namespace ShineBus
             // 
             this.splitContainer2.Dock = System.Windows.Forms.DockStyle.Fill;
             this.splitContainer2.Name = "splitContainer2";
-            this.splitContainer2.SplitterDistance = 95;
-            this.splitContainer2.Panel1.Controls.Add(this.BtnEventlog);
-            this.splitContainer2.Panel1.Controls.Add(this.Btn_DeviceInfo);
-            this.splitContainer2.Panel1.Controls.Add(this.Btn_HistoryBattery);
-            this.splitContainer2.Panel1.Controls.Add(this.Btn_SetConfig);
-            this.splitContainer2.Panel1.Controls.Add(this.btn_SPHdebug);
-            this.splitContainer2.Panel1.Controls.Add(this.button55);
-            this.splitContainer2.Panel1.Controls.Add(this.buttonModbusTest);
-            this.splitContainer2.Panel1.Controls.Add(this.buttonProductSetting);
-            this.splitContainer2.Panel1.Controls.Add(this.buttonRecord);
-            this.splitContainer2.Panel1.Controls.Add(this.button_AFCI);
-            this.splitContainer2.Panel1.Controls.Add(this.button_HistoryData);
-            this.splitContainer2.Panel1.Controls.Add(this.button_ParameterOrder);
-            this.splitContainer2.Panel1.Controls.Add(this.button_smartTest);
-            this.splitContainer2.Panel1.Controls.Add(this.button_timeSetting);
-            this.splitContainer2.Panel1.Controls.Add(this.buttonautoTest);
+            this.splitContainer2.Location = new System.Drawing.Point(0, 36);
+            this.splitContainer2.Size = new System.Drawing.Size(1100, 644);
+            this.splitContainer2.SplitterDistance = 253;
+            this.splitContainer2.Panel1.Controls.Add(this.panel3);
+            this.panel3.Controls.Add(this.BtnEventlog);
+            this.panel3.Controls.Add(this.Btn_DeviceInfo);
+            this.panel3.Controls.Add(this.Btn_HistoryBattery);
+            this.panel3.Controls.Add(this.Btn_SetConfig);
+            this.panel3.Controls.Add(this.btn_SPHdebug);
+            this.panel3.Controls.Add(this.button55);
+            this.panel3.Controls.Add(this.buttonModbusTest);
+            this.panel3.Controls.Add(this.buttonProductSetting);
+            this.panel3.Controls.Add(this.buttonRecord);
+            this.panel3.Controls.Add(this.button_AFCI);
+            this.panel3.Controls.Add(this.button_HistoryData);
+            this.panel3.Controls.Add(this.button_ParameterOrder);
+            this.panel3.Controls.Add(this.button_smartTest);
+            this.panel3.Controls.Add(this.button_timeSetting);
+            this.panel3.Controls.Add(this.buttonautoTest);
             this.splitContainer2.Panel2.Controls.Add(this.Pl_safety);
             this.splitContainer2.Panel2.Controls.Add(this.panel10);
             this.splitContainer2.Panel2.Controls.Add(this.panel11);
@@ -12348,6 +12407,7 @@ namespace ShineBus
         private System.Windows.Forms.Button button56;
         private System.Windows.Forms.Button button57;
         private System.Windows.Forms.Button button59;
+        private System.Windows.Forms.Button btn_ExportEnergy;
         private System.Windows.Forms.Button button60;
         private System.Windows.Forms.Button button61;
         private System.Windows.Forms.Button button62;
@@ -13403,6 +13463,7 @@ namespace ShineBus
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel_AC_Outgrid;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel_interval;
         private System.Windows.Forms.ToolStripMenuItem testToolStripMenuItem_IsStartSaveData;
+        private System.Windows.Forms.ToolStripMenuItem 导出文档ToolStripMenuItem;
         private System.Windows.Forms.TextBox textBox14;
         private System.Windows.Forms.TextBox textBox15;
         private System.Windows.Forms.TextBox textBox16;

@@ -24,7 +24,7 @@ namespace ShineBus
         private string ATSversion = "";
         private Dictionary<string, List<ushort>> AddrsssList_listDefaultFileModelMVVMMAX = new Dictionary<string, List<ushort>>();
         private Dictionary<string, List<ushort>> AddrsssList_listDefaultFileModelMVVMWIT = new Dictionary<string, List<ushort>>();
-        private bool[] AllWenkend;
+        private bool[] AllWenkend = new bool[9];
         private int BDCslct;
         private bool BSkin;
         private string COMPHAR_I_R = "";
@@ -79,7 +79,9 @@ namespace ShineBus
         private bool[] TisWenkend = new bool[9];
         private string[] Tstart = new string[9];
         private int WaitSetTime;
-        private int WaitTime;
+        // polls (5 ms apart) a reply is waited for; the timeout box sets it to a tenth of an entry above 1000 ms,
+        // and the read loops end only on n == WaitTime, so it starts at the box's lowest: 100
+        private int WaitTime = 100;
         // the reply timeout as the user typed it: the box SerialportSetInterval builds binds its text here
         public string WaitTimeUser { get; set; }
         public UC_CodeDifferent _UCCodeDifferent;
@@ -113,7 +115,7 @@ namespace ShineBus
         private const int cSFLMax = 0x200000;
         private Color cfunc2;
         private Color cgroupbox2;
-        private FileToSend cn;
+        private FileToSend cn = new FileToSend();
         private string com = "";
         private int combobox_slaveSelectedIndex;
         private string[] config3X = { "0" };
@@ -163,21 +165,22 @@ namespace ShineBus
         private int dateMonthEnergyLen;
         private string dateTime = "";
         private string dateYearEnergy = "";
-        private string devicePeriod = "";
+        // ms between a Modbus test frame and reading its reply (nothing sets it; the reads parse it as a number)
+        private string devicePeriod = "500";
         private Dictionary<int, uint> dicElectriData = new Dictionary<int, uint>();
         private Dictionary<string, Dictionary<int, string>> dicSetFlowchart = new Dictionary<string, Dictionary<int, string>>();
         private int dspSoftDebugVersionValue;
         private DataTable dt01;
-        private System.DateTime[] dtDays;
-        private double[] dtDaysE;
-        private System.DateTime[] dtDaysR;
+        private System.DateTime[] dtDays = new System.DateTime[366];
+        private double[] dtDaysE = new double[366];
+        private System.DateTime[] dtDaysR = new System.DateTime[366];
         private DataTable dtErrLog;
-        private System.DateTime[] dtMonths;
-        private double[] dtMonthsE;
-        private System.DateTime[] dtMonthsR;
-        private System.DateTime[] dtYears;
-        private double[] dtYearsE;
-        private System.DateTime[] dtYearsR;
+        private System.DateTime[] dtMonths = new System.DateTime[300];
+        private double[] dtMonthsE = new double[300];
+        private System.DateTime[] dtMonthsR = new System.DateTime[300];
+        private System.DateTime[] dtYears = new System.DateTime[25];
+        private double[] dtYearsE = new double[25];
+        private System.DateTime[] dtYearsR = new System.DateTime[25];
         private uint dwAddrExtern;
         private uint dwAddrshift;
         private uint dwAddrsoft;
@@ -186,10 +189,10 @@ namespace ShineBus
         private string[] eTotal = new string[7];
         private string[] eYear = new string[7];
         private WITElecticModel electicModel;
-        private double[] energyDay;
-        private double[] energyMonth;
-        private double[] energyYear;
-        private string[,] eventRecord;
+        private double[] energyDay = new double[366];
+        private double[] energyMonth = new double[300];
+        private double[] energyYear = new double[25];
+        private string[,] eventRecord = new string[100, 101];
         private string firmwareVersion = "";
         private IFlashLogger flashLoggerExtension;
         private FrmRecordCommunicationLog frmFrmRecordCommunicationLog;
@@ -372,7 +375,7 @@ namespace ShineBus
         private string sModelSet = "";
         private string sOffset = "";
         private string sPGEN = "";
-        private SPH_DebugModel sPH_DebugModel;
+        private SPH_DebugModel sPH_DebugModel = SPH_DebugModel.Default;
         private string sPID_Fault = "";
         private string sPID_Status = "";
         private string sPVISO = "";

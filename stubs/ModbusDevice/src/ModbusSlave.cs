@@ -224,7 +224,10 @@ namespace DeviceStandIns
                 case 0x10:
                     return count < 7 ? -1 : 9 + buffer[6];
                 case 0x17:
+                case 0x21:
                     return count < 5 ? -1 : 7 + ((buffer[3] << 8) | buffer[4]);
+                case EepromFunction:
+                    return 9;
                 default:
                     return 8;
             }
@@ -253,7 +256,10 @@ namespace DeviceStandIns
                     case 0x10:
                         return WriteMultiple(frame);
                     case 0x17:
+                    case 0x21:
                         return Update(frame);
+                    case EepromFunction:
+                        return ReadEeprom(frame);
                     case 0x04:
                         return Read(frame, "input");
                     case 0x03:
@@ -296,6 +302,39 @@ namespace DeviceStandIns
                 if (!table.TryGetValue(address, out value))
                 {
                     return Exception(frame[1], 0x02);
+                }
+                reply.Add((byte)(value >> 8));
+                reply.Add((byte)value);
+            }
+            return WithCrc(reply);
+        }
+
+        /// <summary>EEPROM read (MainForm's modbusSendEEprom / getdataEEPROMCustom).</summary>
+        public const byte EepromFunction = 0x40;
+        public const int EepromBlockBytes = 1024;
+
+        /// <summary>
+        /// Function 0x40: address, 0x40, block 1-8, a 2-byte address and a 2-byte length (the
+        /// program sends 00 02 00 00; not used here), CRC. The reply is address, 0x40, the block,
+        /// the length 04 00, the block's 1024 bytes and a CRC. The EEPROM is the "0x40" register
+        /// table, two bytes a register, high byte first: block n is registers (n-1)*512 to
+        /// n*512-1; a register the table doesn't hold reads FF FF (erased).
+        /// </summary>
+        private byte[] ReadEeprom(byte[] frame)
+        {
+            int block = frame[2];
+            if (block < 1 || block > 8)
+            {
+                return Exception(EepromFunction, 0x02);
+            }
+            Dictionary<ushort, ushort> table = registers["0x40"];
+            var reply = new List<byte> { Address, EepromFunction, frame[2], EepromBlockBytes >> 8, EepromBlockBytes & 0xFF };
+            for (int i = 0; i < EepromBlockBytes / 2; i++)
+            {
+                ushort value;
+                if (!table.TryGetValue((ushort)((block - 1) * EepromBlockBytes / 2 + i), out value))
+                {
+                    value = 0xFFFF;
                 }
                 reply.Add((byte)(value >> 8));
                 reply.Add((byte)value);
@@ -373,11 +412,13 @@ namespace DeviceStandIns
         /// <summary>
         /// Function 0x17: address, 0x17, sub-command, 2-byte length, payload, CRC. Every accepted
         /// sub-command is acknowledged with address, 0x17, sub-command, 00 02, a 2-byte value
-        /// (the frame index for data frames, else 00 00), CRC.
+        /// (the frame index for data frames, else 00 00), CRC. Function 0x21 (the certificate and key
+        /// burning) is the same with its sub-commands one lower: 01 length, 02 CRC32, 03 erase, 04 data, 05 end.
         /// </summary>
         private byte[] Update(byte[] frame)
         {
-            byte sub = frame[2];
+            byte function = frame[1];
+            byte sub = (byte)(function == 0x21 ? frame[2] + 1 : frame[2]);
             int length = (frame[3] << 8) | frame[4];
             byte[] payload = frame.Skip(5).Take(length).ToArray();
             Dictionary<ushort, ushort> holding = registers["holding"];
@@ -400,7 +441,7 @@ namespace DeviceStandIns
                 case 0x05:
                     if (payload.Length < 2)
                     {
-                        return Exception(0x17, 0x03);
+                        return Exception(function, 0x03);
                     }
                     value = (ushort)((payload[0] << 8) | payload[1]);
                     blocks[value] = payload.Skip(2).ToArray();
@@ -412,15 +453,15 @@ namespace DeviceStandIns
                     {
                         Log(string.Format("firmware rejected: {0} bytes CRC32 {1:X8}, expected {2} bytes CRC32 {3:X8}", image.Length, crc, expectedLength, expectedCrc));
                         holding[RegBootProgress] = ProgressFault;
-                        return Exception(0x17, 0x01);
+                        return Exception(function, 0x01);
                     }
                     Log(string.Format("firmware accepted: {0} bytes in {1} frames", image.Length, blocks.Count));
                     holding[RegBootProgress] = 100;
                     break;
                 default:
-                    return Exception(0x17, 0x01);
+                    return Exception(function, 0x01);
             }
-            return WithCrc(new byte[] { Address, 0x17, sub, 0x00, 0x02, (byte)(value >> 8), (byte)value });
+            return WithCrc(new byte[] { Address, function, frame[2], 0x00, 0x02, (byte)(value >> 8), (byte)value });
         }
 
         private byte[] Exception(byte function, byte code)

@@ -5,12 +5,15 @@
 //
 //   mono ModbusDevice.exe --registers regs.txt --link /dev/ttyUSB10 [--slave 1] [--baud 9600]
 //   mono ModbusDevice.exe --registers regs.txt --port /tmp/dev10      (an end made elsewhere)
+//   mono ModbusDevice.exe --registers regs.txt --tcp 502               (Modbus TCP on 127.0.0.1)
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 
 namespace DeviceStandIns
@@ -25,13 +28,19 @@ namespace DeviceStandIns
             var options = ParseOptions(args);
             string link = Get(options, "link");
             string port = Get(options, "port");
-            if (link == null && port == null)
+            string tcp = Get(options, "tcp");
+            if (link == null && port == null && tcp == null)
             {
-                Console.Error.WriteLine("usage: ModbusDevice.exe --registers FILE (--link /dev/ttyUSBn | --port END) [--slave N] [--baud N]");
+                Console.Error.WriteLine("usage: ModbusDevice.exe --registers FILE (--link /dev/ttyUSBn | --port END | --tcp PORT) [--slave N] [--baud N]");
                 return 2;
             }
             RegisterTable registers = RegisterTable.Load(Get(options, "registers"));
             byte slave = (byte)RegisterTable.ParseNumber(Get(options, "slave") ?? (registers.Slave ?? 1).ToString());
+            if (tcp != null)
+            {
+                ServeTcp(int.Parse(tcp), new ModbusSlave(registers, slave) { Log = s => Console.WriteLine("  " + s) }, slave);
+                return 0;
+            }
             int baud = int.Parse(Get(options, "baud") ?? "9600");
 
             Process socat = null;
@@ -156,6 +165,53 @@ namespace DeviceStandIns
             serial.Flush();
             Console.WriteLine("-> " + ModbusSlave.Hex(reply));
             device.ReplySent();
+        }
+
+        /// <summary>
+        /// Modbus TCP: each request is an MBAP header (transaction, protocol 0, length, unit) and a
+        /// PDU; it is answered by the same slave as an RTU frame of the unit, the PDU and its CRC.
+        /// </summary>
+        private static void ServeTcp(int port, ModbusSlave device, byte slave)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            Console.WriteLine("ModbusDevice: slave {0} on Modbus TCP 127.0.0.1:{1}", slave, port);
+            while (true)
+            {
+                TcpClient client = listener.AcceptTcpClient();
+                new Thread(() =>
+                {
+                    using (client)
+                    using (NetworkStream stream = client.GetStream())
+                    {
+                        var header = new byte[7];
+                        while (ReadFull(stream, header))
+                        {
+                            var pdu = new byte[Math.Max(0, ((header[4] << 8) | header[5]) - 1)];
+                            if (!ReadFull(stream, pdu))
+                                break;
+                            byte[] rtu = ModbusSlave.WithCrc(new[] { header[6] }.Concat(pdu));
+                            Console.WriteLine("<- " + ModbusSlave.Hex(rtu.Take(16)));
+                            byte[] reply = device.Handle(rtu);
+                            if (reply == null)
+                                continue;
+                            int length = reply.Length - 2;
+                            byte[] answer = header.Take(4).Concat(new[] { (byte)(length >> 8), (byte)length }).Concat(reply.Take(length)).ToArray();
+                            stream.Write(answer, 0, answer.Length);
+                            Console.WriteLine("-> " + ModbusSlave.Hex(reply));
+                            device.ReplySent();
+                        }
+                    }
+                }) { IsBackground = true }.Start();
+            }
+        }
+
+        private static bool ReadFull(Stream stream, byte[] buffer)
+        {
+            for (int done = 0, n; done < buffer.Length; done += n)
+                if ((n = stream.Read(buffer, done, buffer.Length - done)) <= 0)
+                    return false;
+            return true;
         }
 
         internal static Dictionary<string, string> ParseOptions(string[] args)

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
-using PCANBasicExample;
 using CustomPeak.Can.Basic;
 
 namespace Renrano.ForWinform

@@ -45,10 +45,12 @@ namespace ShineBus.Model
         /// <summary>
         /// 数据源(下拉项)的取得方法,键为 DataSource
         /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
         public Func<string, BindingList<DataSourceItemByStringIndex>> _FuncGetDatasource = null;
         /// <summary>
         /// 自定义解析: (模型, 寄存器序号, 收到的寄存器, 地址, 功能码) -> 显示值
         /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
         public Func<DefaultFileModelMVVM, int, List<int>, int, string, string> ToResolveAction = null;
     }
     /// <summary>
@@ -238,15 +240,20 @@ namespace ShineBus.Model
     /// <summary>
     /// 读到值后调用的解析方法
     /// <summary>
+    [Newtonsoft.Json.JsonIgnore]
     public MyAsyncMethodDelegate Resolvection;
     /// <summary>
     /// 设置前调用的方法,返回要写的值
     /// <summary>
+    [Newtonsoft.Json.JsonIgnore]
     public MyAsyncMethodDelegateSet SetAction;
     /// <summary>
     /// 值改变时通知
     /// <summary>
+    [Newtonsoft.Json.JsonIgnore]
     public Action<string> PropertityChangedAction;
+    public override void RaisePropertyChanged(string propertyName = null) { base.RaisePropertyChanged(propertyName); PropertityChangedAction?.Invoke(propertyName); }
+    [Newtonsoft.Json.JsonIgnore]
     public Func<string, BindingList<DataSourceItemByStringIndex>> FuncGetDatasource { get { return _DataModel._FuncGetDatasource; } set { _DataModel._FuncGetDatasource = value; } }
     #endregion
     }

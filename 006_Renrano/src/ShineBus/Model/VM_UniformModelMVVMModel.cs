@@ -280,13 +280,16 @@ namespace ShineBus.Model
     }
     #region 调用方使用的成员
     /// <summary>
-    /// 功能码(十六进制文本 FuncCode 的字节值由调用方填写)
+    /// 功能码: the byte the hex text FuncCode holds (the register table's and the AutoCal rows' column)
     /// <summary>
-    public byte Funcode { get; set; }
-    public string SlaveAddress { get; set; } = "";
+    public byte Funcode { get => byte.TryParse(FuncCode?.Trim(), System.Globalization.NumberStyles.HexNumber, null, out byte code) ? code : (byte)0; set => FuncCode = value.ToString("X2"); }
+    /// <summary> The slave address: the AutoCal rows keep it in ColCount (ResolveReceivedArrayData matches it there). </summary>
+    public string SlaveAddress { get => ColCount; set => ColCount = value; }
     public string BMS_Or_PCS { get; set; } = "";
-    public string NameOfCode { get; set; } = "";
-    public string VariableName { get; set; } = "";
+    /// <summary> The table the register belongs to: SecGroupName (the register table's sheet, a row's variable_mapping_table). </summary>
+    public string NameOfCode { get => SecGroupName; set => SecGroupName = value; }
+    /// <summary> The variable's name: Name (the register table's column, a row's variable_name). </summary>
+    public string VariableName { get => Name; set => Name = value; }
     public string Address { get; set; } = "";
     public string DataType { get; set; } = "";
     public bool IsExecute { get; set; }

@@ -50,7 +50,8 @@ namespace ShineBus.SerialPortHelper
         /// </summary>
         public void CreatServerSerialPort(string name, string portName, int boudRate, int dataBit, StopBits stopBit)
         {
-            var port = new ServerSerialPort(portName, boudRate, dataBit, stopBit) { SerialMark = name };
+            // A whole Modbus RTU frame (at most 256 bytes) is handed on as one packet, not cut at the default 128.
+            var port = new ServerSerialPort(portName, boudRate, dataBit, stopBit) { SerialMark = name, SerialReceviedLengthMax = 256 };
             port.ConfigSerialPort(portName, boudRate, dataBit, stopBit, Parity.None);
             var model = new DeviceModel() { serialPortHelper = port, DeviceTypeName = name };
             port.BindSerialPortDataReceivedProcessEvent(model.SerialPortDataReceivedProcess);

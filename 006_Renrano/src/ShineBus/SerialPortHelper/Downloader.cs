@@ -684,6 +684,7 @@ namespace ShineBus.SerialPortHelper
                         case ReadType.低8位:
                             break;
                         /*整体数据*/
+                        case ReadType.ReadFloat:
                         case ReadType.数据:
                         case ReadType.十位1000:
                             // Ratio 0 means the caller already supplies the raw register value in

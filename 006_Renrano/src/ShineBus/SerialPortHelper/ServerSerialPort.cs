@@ -538,7 +538,7 @@ namespace ShineBus.SerialPortHelper
                                 _dataReceivedSubject.OnNext(byteData);
                                 _dataReceivedSubjectWithModel.OnNext(new SubRecevied(byteData, CurrentsendModel));
                             });
-                            ModbusHelperAction.OnReceivedSerialPort(byteData.ByteToHexStr());
+                            ModbusHelperAction.OnReceivedSerialPort(byteData.ByteToHexStr(0, -1, ""));
 
                             //解析接收到的数据
                             EventSerialPortDataReceivedProcess(this, byteData, CurrentsendModel);

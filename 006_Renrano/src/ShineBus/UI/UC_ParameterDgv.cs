@@ -113,6 +113,9 @@ namespace ShineBus.UI
                 uC_MultiCombobox1.Visible = false;
                 dgv_SequenceRunState.CellPainting += Dgv_SequenceRunState_CellPainting;
                 dgv_SequenceRunState.KeyPress += new KeyPressEventHandler(Dgv_SequenceRunState_KeyPress);
+                // Mono hands the keys typed into a cell being edited to the editing control only, not to the grid as .NET does.
+                if (Type.GetType("Mono.Runtime") != null)
+                    dgv_SequenceRunState.EditingControlShowing += (s, ev) => { ev.Control.KeyPress -= Dgv_SequenceRunState_KeyPress; ev.Control.KeyPress += Dgv_SequenceRunState_KeyPress; };
                 this.dgv_SequenceRunState.Dock = DockStyle.Fill;//Fill
                 dgv_SequenceRunState.MultiSelect = false;
 

@@ -113,8 +113,18 @@ namespace Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN
 
         public UC_CANMainForm()
         {
+            byId = Build();
+        }
+
+        /// <summary>The main program's views are built with its Device (ShinebusHelperMainUI), as every BaseUI screen.</summary>
+        public UC_CANMainForm(ShineBus.SerialPortHelper.Device device) : base(device)
+        {
+            byId = Build();
+        }
+
+        private Dictionary<uint, List<VM_CANFrameDefaultModels>> Build()
+        {
             var all = File.Exists(CANHelper.CANConfigName) ? CANHelper.ParseInput(CANHelper.CANConfigName) : new List<VM_CANFrameDefaultModels>();
-            byId = all.GroupBy(o => UC_PCSDataGridView.ParseId(o.ID)).ToDictionary(g => g.Key, g => g.ToList());
             grid.Columns.Add("Network", "网络");
             grid.Columns.Add("ID", "ID");
             grid.Columns.Add("Data", "数据");
@@ -122,10 +132,8 @@ namespace Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN
             grid.Columns.Add("Signals", "信号");
             Controls.Add(grid);
             UC_CANBase.OnFrameReceived += OnFrame;
+            return all.GroupBy(o => UC_PCSDataGridView.ParseId(o.ID)).ToDictionary(g => g.Key, g => g.ToList());
         }
-
-        /// <summary>The main program's views are built with its Device (ShinebusHelperMainUI).</summary>
-        public UC_CANMainForm(ShineBus.SerialPortHelper.Device device) : this() => ShinebusDevice = device;
 
         private void OnFrame(UC_CANBase network, MessageStatus message)
         {

@@ -191,6 +191,7 @@ namespace Renrano.Component.Cls
                     return SetResponse(message);
                 case FunctionCode.SetFunctionCode06:
                     return UniformRequestBytesWithObj(message);
+                case FunctionCode.ReadFunctionCode20:
                 case FunctionCode.ReadFunctionCode03:
                 case FunctionCode.ReadFunctionCode04:
                     var responseObj = ReadRespond(message);

@@ -156,8 +156,7 @@ namespace Renrano.Shinebus.Helper
         /// <param name="langs"></param>
         public static void InitialDChangeBtn(Langs langs)
         {
-            // Item3 is the role-based menu filter flag set in RegisterButton. The indexer throws
-            // if no entry was added for this key.
+            // Item3 is the role-based menu filter flag set in RegisterButton.
             if (DifferentDeviceHasDifferentMenuDic[langs].Item3())
             {
                 var form = ShinebusHelpWin.MajorForm as MainForm;
@@ -1074,6 +1073,9 @@ namespace Renrano.Shinebus.Helper
 
 
                 }
+                // A role without its own menu list (Admin, User, ...) sees every button: the filter is off.
+                if (!DifferentDeviceHasDifferentMenuDic.ContainsKey(Langs.ChangeLanguageMarker))
+                    DifferentDeviceHasDifferentMenuDic.Add(Langs.ChangeLanguageMarker, (new List<string>(), new List<string>(), () => false));
             }
             catch (Exception ex)
             {

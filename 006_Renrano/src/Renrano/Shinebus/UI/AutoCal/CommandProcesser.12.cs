@@ -25,6 +25,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             await semaphore.WaitAsync();
             try
             {
+                this.VM_AutoUConfigueModelParas = VM_AutoUConfigueModelSerialPortParas = VM_AutoUConfigueModelParas;
                 // Firmware upgrade instructions leave at once: once ExecuteUpdateAsync completes
                 // without throwing, the step is reported as Success and no register work follows.
                 if (VM_AutoUConfigueModelParas.instruction.Equals("start_up") || VM_AutoUConfigueModelParas.instruction.Equals("start_up_no_search") || VM_AutoUConfigueModelParas.instruction.Equals("start_up_Immediately") || VM_AutoUConfigueModelParas.instruction.Equals("start_dif_up") || VM_AutoUConfigueModelParas.instruction.Equals("start_dif_up_Immediately") || VM_AutoUConfigueModelParas.instruction.Equals("start_up_ThirdPart"))

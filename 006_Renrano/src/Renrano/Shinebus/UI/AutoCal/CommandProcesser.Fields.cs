@@ -8,10 +8,10 @@ namespace Renrano.Shinebus.UI.AutoCal
 {
     public partial class CommandProcesser
     {
-        /// <summary> The step StartUpdatePV runs. </summary>
+        /// <summary> The step StartUpdatePV or ExecuteCommandAsync runs (WaitForResponseSetAsync reads its output type). </summary>
         public VM_AutoUConfigueModel VM_AutoUConfigueModelParas;
 
-        /// <summary> The step a custom serial read/write runs; its reply goes to read_value. </summary>
+        /// <summary> The step a serial read/write runs (ExecuteCommandAsync sets it); its reply goes to read_value. </summary>
         public VM_AutoUConfigueModel VM_AutoUConfigueModelSerialPortParas;
 
         /// <summary> The update parameters StartUpdatePV was given. </summary>

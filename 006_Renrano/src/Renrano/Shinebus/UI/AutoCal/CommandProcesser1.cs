@@ -68,6 +68,7 @@ namespace Renrano.Shinebus.UI.AutoCal
         /// <param name="SalveCode">从机站号</param>
         public void ResolveReceivedArrayData(ShineBus.SerialPortHelper.ServerSerialPort.SerialPortSendModel serialPortSendModel, List<int> ReceivedListData, ushort firstAdd, string str, string sRecvCode, ushort SalveCode)
         {
+            string returnReadValue = null;
             try
             {
                 var resolveReceivedArrayDataToMessage = new List<VM_AutoUConfigueModel>();
@@ -237,12 +238,13 @@ namespace Renrano.Shinebus.UI.AutoCal
                             }
 
                             // Only the model that issued this request gets the decoded text back
-                            // as ReturnReadValue. Other models that share the address are updated
-                            // only through Value.
+                            // as ReturnReadValue, once the whole reply is decoded (its waiter then
+                            // reads the other registers' Value). Other models that share the
+                            // address are updated only through Value.
                             var modell = serialPortSendModel.NewCurrentModbusModel.obj as VM_UniformModelMVVMModel;
                             if (modell != null && modell.Equals(model))
                             {
-                                modell.ReturnReadValue = value;
+                                returnReadValue = value;
                             }
                         }
 
@@ -262,6 +264,10 @@ namespace Renrano.Shinebus.UI.AutoCal
                 // Any exception, such as a failed parse or a read past the end of the list, ends
                 // decoding for this reply and is only logged.
                 DuiHelperLog.WriteErrorLog(err);
+            }
+            finally
+            {
+                if (returnReadValue != null) ((VM_UniformModelMVVMModel)serialPortSendModel.NewCurrentModbusModel.obj).ReturnReadValue = returnReadValue;
             }
         }
         /// <summary>

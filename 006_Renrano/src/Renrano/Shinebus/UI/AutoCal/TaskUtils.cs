@@ -146,7 +146,9 @@ namespace Renrano.Component.Cls
 
         public static async Task<bool> HasPropertyChangedAsync(IEnumerable<INotifyPropertyChanged> models, string propertyName, TimeSpan delayTime)
         {
-            var changed = new TaskCompletionSource<bool>();
+            // The waiter goes on after the notifier's setter returns (the decoder sets the other
+            // registers of the same reply first), not inside it.
+            var changed = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             PropertyChangedEventHandler handler = (s, e) =>
             {
                 if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == propertyName)

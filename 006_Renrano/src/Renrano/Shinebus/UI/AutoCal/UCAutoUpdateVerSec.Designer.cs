@@ -121,11 +121,12 @@ namespace Renrano.Shinebus.UI.AutoCal
             groupBox3.Dock = DockStyle.Fill;
             groupBox3.Controls.Add(tableLayoutPanel4);
 
-            // run control (the start button goes in groupBox2, export in groupBox4)
+            // run control: the start button goes in groupBox2 (inside tableLayoutPanel3, which the User
+            // layout moves), export in groupBox4 below the fixture board's link (panel3)
             tableLayoutPanel3.Dock = DockStyle.Fill;
             groupBox2.Text = "Run Control";
             groupBox2.Dock = DockStyle.Fill;
-            groupBox2.Controls.Add(tableLayoutPanel3);
+            tableLayoutPanel3.Controls.Add(groupBox2);
             button_BS_Use_COM.Text = "开始";
             button3.Text = "开始";
             button1.Text = "button1";
@@ -135,7 +136,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             tableLayoutPanel7.Dock = DockStyle.Fill;
             tableLayoutPanel7.Controls.Add(panel3);
             groupBox4.Dock = DockStyle.Fill;
-            groupBox4.Controls.Add(tableLayoutPanel7);
+            tableLayoutPanel7.Controls.Add(groupBox4);
 
             // options
             checkBox_hideLog.Text = "隐藏日志";
@@ -175,8 +176,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                 tableLayoutPanel2.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 25F));
             tableLayoutPanel2.Dock = DockStyle.Fill;
             tableLayoutPanel2.Controls.Add(groupBox3, 0, 0);
-            tableLayoutPanel2.Controls.Add(groupBox2, 1, 0);
-            tableLayoutPanel2.Controls.Add(groupBox4, 2, 0);
+            tableLayoutPanel2.Controls.Add(tableLayoutPanel3, 1, 0);
+            tableLayoutPanel2.Controls.Add(tableLayoutPanel7, 2, 0);
             tableLayoutPanel2.Controls.Add(groupBox5, 3, 0);
 
             tableLayoutPanel1.ColumnCount = 1;

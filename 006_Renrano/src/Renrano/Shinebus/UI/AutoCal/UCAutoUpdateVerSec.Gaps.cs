@@ -34,11 +34,14 @@ namespace Renrano.Shinebus.UI.AutoCal
 
         /// <summary>
         /// Starts a message log on every connected link for the next run and keeps the names under
-        /// the run's number ("无" for a link that is not connected), so the export links them.
+        /// the run's number ("无" for a link that is not connected), so the export links them; the
+        /// run's own step log (the one the export reads) starts under the same title.
         /// </summary>
         private void RenameDicDifferentTimesLogFileName()
         {
             string title = GetLogTitleText();
+            flashLoggerExtensionRecordLogName_totalPath = title;
+            flashLoggerExtensionDirectory(nameof(UCAutoUpdateVerSec), title, selectedDirectory);
             var names = new List<(string, string)>();
             foreach (Control control in listcontrol)
             {

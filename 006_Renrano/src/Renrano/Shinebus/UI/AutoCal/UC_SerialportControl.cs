@@ -78,11 +78,16 @@ namespace Renrano.Shinebus.UI.AutoCal
             Controls.Add(panel);
         }
 
-        /// <summary> Renames the link (the runner names it after its port list). </summary>
+        /// <summary>
+        /// Renames the link (the runner names it after its port list); its processor then holds the
+        /// register table's rows of that port (the AutoUpdateModellist.xlsx sheet of the same name).
+        /// </summary>
         public void SetTitle(string newTitle)
         {
             title = newTitle;
             labelTitle.Text = newTitle;
+            if (commandProcesser != null && Models != null)
+                commandProcesser.lstElectricInformationModel = Models.Where(o => o.SecGroupName.Equals(newTitle)).ToList();
         }
 
         /// <summary> Whether this link's log has its header line. </summary>

@@ -1,7 +1,7 @@
 // Gap: small parts of the safety-parameter screens that no file defines, written from their callers:
 // CDataType (a parameter's data type, SafetyParameterModel.DataTypeSamplEnum), SParameterModelVMModel
 // (UC_SafetyParamMain's PM model field), SafetyModelOldAndNewname (old model number → safety name) and
-// SafetyParamToSelectedItem (a titled check-box group of parameters, UC_SafetyParamOneClickExport).
+// SafetyParamToSelectedItem (a titled check-box group of parameters, each box its IsCheck, UC_SafetyParamOneClickExport).
 using System.Collections.Generic;
 using System.Windows.Forms;
 using ShineBus.Model;
@@ -33,6 +33,14 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
         {
             uiCheckBoxGroup1 = new UICheckBoxCustomGroup { Dock = DockStyle.Fill, Text = title, ColumnCount = 4 };
             uiCheckBoxGroup1.Items.AddRange(items.ToArray());
+            // Each check box shows its parameter's name and is its IsCheck: ticking one puts the
+            // parameter in the set that is saved.
+            foreach (Control control in uiCheckBoxGroup1.Controls)
+                if (control is CheckBox box && box.Tag is DefaultFileModelMVVM item)
+                {
+                    box.Text = item.Name;
+                    box.DataBindings.Add("Checked", item, "IsCheck", false, DataSourceUpdateMode.OnPropertyChanged);
+                }
             Controls.Add(uiCheckBoxGroup1);
         }
 

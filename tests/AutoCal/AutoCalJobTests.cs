@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Renrano.Shinebus.UI.AutoCal;
+using ShineBus.Model;
+using ShineBus.SerialPortHelper;
+using Xunit;
+using StatusTask = Renrano.Component.Cls.TaskUtils.StatusTask;
+
+namespace Tests.AutoCal
+{
+    /// <summary>The inverter of an AutoCal run: its address (1) at register 0, registers 1-5, its serial number at 6, on /dev/ttyUSB66.</summary>
+    public sealed class AutoCalDevice : Tests.Forms.DeviceFixture
+    {
+        public AutoCalDevice() : base("/dev/ttyUSB66", "slave 1\nholding 0x0000 1 11 12 13 14 15\nholding 0x0006 \"SN12345678\"\n") { }
+    }
+
+    /// <summary>
+    /// AutoCal's serial steps (job 1 of issue 15) run as the runner joins them: a link
+    /// (UC_SerialportControl) named after its port takes that port's rows of the PM register table,
+    /// and its CommandProcesser runs the script rows against the device stand-in.
+    /// </summary>
+    public class AutoCalJobTests : IClassFixture<AutoCalDevice>
+    {
+        private readonly AutoCalDevice device;
+
+        public AutoCalJobTests(AutoCalDevice device)
+        {
+            this.device = device;
+        }
+
+        /// <summary>The register table's rows (AutoUpdateModellist.xlsx, sheet 逆变器485口) as the screen reads them.</summary>
+        private static List<VM_UniformModelMVVMModel> RegisterTable()
+        {
+            var rows = new List<VM_UniformModelMVVMModel>
+            {
+                new VM_UniformModelMVVMModel { Name = "序列号", StartAddress = "6", Count = "5", Type = "Hex", FuncCode = "03", ColCount = "1" },
+                new VM_UniformModelMVVMModel { Name = "PM通讯地址", StartAddress = "0", Count = "11", Type = "BitU16", FuncCode = "03", ColCount = "1" },
+            };
+            rows.AddRange(Enumerable.Range(1, 5).Select(i => new VM_UniformModelMVVMModel { Name = "PM寄存器" + i, StartAddress = i.ToString(), Count = "1", Type = "BitU16", FuncCode = "03", ColCount = "1" }));
+            rows.ForEach(o => { o.SecGroupName = "逆变器485口"; o.Ratio = "1"; });
+            return rows;
+        }
+
+        private static VM_AutoUConfigueModel Row(string instruction, string start = "", string write = "", string compare = "")
+        {
+            return new VM_AutoUConfigueModel
+            {
+                step_index = "1", step_name = instruction, com_port = "逆变器485口", baud_rate = "9600", slave_address = "1",
+                instruction = instruction, variable_name = "PM寄存器5", variable_mapping_table = "逆变器485口", start_register = start,
+                number_of_registers = "1", data_type = "Read16", write_value = write, compare_value = compare,
+                interval_time = "2000", maximum_number_of_retries = "1", NameTable = "测试",
+            };
+        }
+
+        [Fact]
+        public async Task AWrittenRegisterReadsBackAndComparesAgainstTheDevice()
+        {
+            UCAutoUpdateVerSec.cancellationTokenSourceMainRead = new CancellationTokenSource();
+            using (var link = new UC_SerialportControl("PM1:INV到PM1(485)", new Device(), RegisterTable()))
+            {
+                // the control installed a Windows Forms context on this thread that nothing pumps here
+                SynchronizationContext.SetSynchronizationContext(null);
+                link.SetTitle("逆变器485口");
+                Assert.True(await link.Reconnected(device.Link));
+                CommandProcesser processer = link.commandProcesser;
+
+                Assert.Equal(StatusTask.Success, await processer.LongRunningIsSendReadMessage06Async(CancellationToken.None, Row("0x06", "5", "123")));
+                // the stand-in prints the frame it took on its own time
+                Assert.True(SpinWait.SpinUntil(() => device.Output.Contains("01 06 00 05 00 7B"), 2000), device.Output);
+
+                var readBack = Row("0x03&&equal", compare: "123");
+                Assert.Equal(StatusTask.Success, await processer.LongRunningIsSendReadMessage03_EqualAsync(CancellationToken.None, readBack));
+                Assert.Contains("123", readBack.OutputString.Split(','));
+                Assert.Equal(StatusTask.Failure, await processer.LongRunningIsSendReadMessage03_EqualAsync(CancellationToken.None, Row("0x03&&equal", compare: "(1,100)")));
+            }
+        }
+
+        [Fact]
+        public async Task AReadOfADeviceThatDoesNotAnswerFailsAfterItsInterval()
+        {
+            UCAutoUpdateVerSec.cancellationTokenSourceMainRead = new CancellationTokenSource();
+            using (var link = new UC_SerialportControl("PM1:INV到PM1(485)", new Device(), RegisterTable()))
+            {
+                SynchronizationContext.SetSynchronizationContext(null);
+                link.SetTitle("逆变器485口");
+                Assert.True(await link.Reconnected(device.Link));
+                // the stand-in is slave 1: slave 2 gets no reply
+                var row = Row("0x03&&equal", compare: "15");
+                row.slave_address = "2";
+                row.interval_time = "500";
+                Assert.Equal(StatusTask.Failure, await link.commandProcesser.LongRunningIsSendReadMessage03_EqualAsync(CancellationToken.None, row));
+                Assert.True(SpinWait.SpinUntil(() => device.Output.Contains("slave 2 is not mine"), 2000), device.Output);
+            }
+        }
+    }
+}
