@@ -25,6 +25,9 @@ namespace ShineBus
             IPlugin plugin = new Renrano.Component.Component_Plugin();
             plugin.RegisterService();
             plugin.Init();
+            // the notice websocket (NoticeServerIP/NoticeServerPort settings), on which the window's closing sends its offline notice
+            Renrano.Component.Cls.HelperInitializeWebSocket.Instance.InitializeWebSocket();
+            Renrano.Component.Cls.HelperInitializeWebSocket.Instance.Connect(Application.ProductVersion);
             // the main program's pages and services, which the left menu resolves by type name
             Renrano.Shinebus.Helper.ShinebusHelperMainUI.RegisterSubUI();
 
