@@ -30,11 +30,18 @@ namespace StartupStandIn
                 var context = listener.GetContext();
                 string body = Answer(context.Request.Url.AbsolutePath, context.Request.QueryString["deviceSn"], context.Request.QueryString["path"]);
                 byte[] data = Encoding.UTF8.GetBytes(body);
-                context.Response.StatusCode = body == null ? 404 : 200;
-                context.Response.ContentType = "application/json";
-                if (body != null)
-                    context.Response.OutputStream.Write(data, 0, data.Length);
-                context.Response.Close();
+                try
+                {
+                    context.Response.StatusCode = body == null ? 404 : 200;
+                    context.Response.ContentType = "application/json";
+                    if (body != null)
+                        context.Response.OutputStream.Write(data, 0, data.Length);
+                    context.Response.Close();
+                }
+                catch (ObjectDisposedException)
+                {
+                    // the listener has answered this request itself (a POST without a length: 411)
+                }
             }
         }
 

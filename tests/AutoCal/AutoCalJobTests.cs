@@ -78,6 +78,38 @@ namespace Tests.AutoCal
             }
         }
 
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public async Task AFirmwareStepPassesOnlyWhenTheRecordReportsSuccess(bool accepted)
+        {
+            UCAutoUpdateVerSec.cancellationTokenSourceMainRead = new CancellationTokenSource();
+            var recorder = Renrano.Shinebus.UI.EEPROMAnalysis.UC_AutoProcess.RecordFileUseSerialPort;
+            // the main window's recorder reports "MCU烧录成功" through the runner's status route only for an accepted image
+            Renrano.Shinebus.UI.EEPROMAnalysis.UC_AutoProcess.RecordFileUseSerialPort = (path, token, port, helper) =>
+            {
+                if (accepted)
+                    UCAutoUpdateVerSec.IsRecordSuccessfulAction?.Invoke(true);
+                return Task.CompletedTask;
+            };
+            try
+            {
+                using (var link = new UC_SerialportControl("逆变器485口", new Device(), RegisterTable()))
+                {
+                    SynchronizationContext.SetSynchronizationContext(null);
+                    Task step = link.commandProcesser.LongRunningIs_start_up_SuccessfulAsync(CancellationToken.None, Row("start_up", write: "fw.bin"));
+                    if (accepted)
+                        await step;
+                    else
+                        await Assert.ThrowsAsync<OperationCanceledException>(() => step);
+                }
+            }
+            finally
+            {
+                Renrano.Shinebus.UI.EEPROMAnalysis.UC_AutoProcess.RecordFileUseSerialPort = recorder;
+            }
+        }
+
         [Fact]
         public async Task AReadOfADeviceThatDoesNotAnswerFailsAfterItsInterval()
         {

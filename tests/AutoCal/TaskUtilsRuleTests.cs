@@ -15,6 +15,9 @@ namespace Tests.AutoCal
         {
             Assert.All(new[] { StatusTask.Pass, StatusTask.No, StatusTask.True, StatusTask.Success, new StatusTask(true, null, null) }, s => Assert.True(s.IsSuccess, s.ToString()));
             Assert.All(new[] { StatusTask.Waiting, StatusTask.Completed, StatusTask.False, StatusTask.Failure, StatusTask.Cancel, StatusTask.Canceled, new StatusTask(false, null, null) }, s => Assert.False(s.IsSuccess, s.ToString()));
+            // a read's Success is the Pass (start-up server) or No (progress query) the steps test it against
+            Assert.True(StatusTask.Success == StatusTask.Pass && StatusTask.Success == StatusTask.No);
+            Assert.True(StatusTask.Failure != StatusTask.Pass && StatusTask.Failure != StatusTask.Waiting && StatusTask.Failure != StatusTask.Completed);
         }
 
         [Fact]

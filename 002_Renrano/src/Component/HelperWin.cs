@@ -14,7 +14,7 @@ namespace Renrano.Component
     public static class HelperWin
     {
         /// <summary>
-        /// Runs action on the thread that owns control (at once when already there).
+        /// Runs action on the thread that owns control and waits for it (at once when already there).
         /// </summary>
         public static void UpdateUI(this Control control, Action action)
         {
@@ -22,7 +22,7 @@ namespace Renrano.Component
             if (control.InvokeRequired)
             {
                 if (control.IsDisposed || !control.IsHandleCreated) return;
-                control.BeginInvoke(action);
+                control.Invoke(action);
             }
             else
             {

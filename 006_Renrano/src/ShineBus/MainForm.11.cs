@@ -482,6 +482,7 @@ namespace ShineBus
                                         string text10 = string.Format(Convert.ToInt32(DeviceModbus1).ToString("x2") + "170400020000{0}{1}", array14[0], array14[1]);
                                         switch (CommonHelper.sendRecordType)
                                         {
+                                            case SendRecordType.SendRecord: // what RecordFileCustomAutoupdateNoSerialNoSearchPortBaud sets for an update
                                             case SendRecordType.Original:
                                                 #region 原始模式
                                                 for (int eraseAttempt = 0; eraseAttempt <= 6; eraseAttempt++)

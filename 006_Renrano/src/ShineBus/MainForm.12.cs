@@ -530,6 +530,7 @@ namespace ShineBus
                                             string str1 = string.Format(Convert.ToInt32(DevAdd).ToString("x2") + "170400020000{0}{1}", crc1[0], crc1[1]);
                                             switch (CommonHelper.sendRecordType)
                                             {
+                                                case SendRecordType.SendRecord: // what RecordFileCustom sets for an update
                                                 case SendRecordType.Mac:
                                                     for (int j = 0; j <= 6; j++)
                                                     {

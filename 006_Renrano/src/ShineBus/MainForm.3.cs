@@ -304,15 +304,9 @@ namespace ShineBus
                 startButton.Text = (startButton.Text == "开始" || startButton.Text == "開始")
                                     ? "停止" : "Stop";
                 isTaskRunning = true;
-                ResetToDefaultSettings();
-                OpenSelectedPort();
 
                 // 使用Task.Run来启动异步任务
-                await Task.Run(async () =>
-                {
-                    await ProcessDeviceData();
-
-                });
+                await Task.Run(CreateDeviceReadTask(startButton));
             }
             else
             {

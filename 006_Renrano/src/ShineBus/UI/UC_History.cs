@@ -220,7 +220,7 @@ namespace Renrano.Component.UC
             buttonPrev.Click += (s, e) => { if (pageIndex > 0) { pageIndex--; Query(); } };
             buttonNext.Click += (s, e) => { if ((pageIndex + 1) * PageSize < rowCount) { pageIndex++; Query(); } };
             checkAll.CheckedChanged += (s, e) => Action_CheckAllRows?.Invoke(checkAll.Checked);
-            lineList.ItemCheck += (s, e) => BeginInvoke(new Action(() => Action_RefreshChart?.Invoke()));
+            lineList.ItemCheck += (s, e) => { if (IsHandleCreated) BeginInvoke(new Action(() => Action_RefreshChart?.Invoke())); };   // Init lists the columns before there is a handle
         }
 
         /// <summary>Lists the value columns, all shown.</summary>

@@ -198,6 +198,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             Downloader.OnReceivedListDataHandler += this.OnResolveParaData;
             Downloader.OnReseiveSingleDataHandler += this.OnResolveSingleData;
             Downloader.OnReceivedErrorHandler += this.onError;
+            UCAutoUpdateVerSec.IsRecordSuccessfulAction += o => { IsRecordSuccessful = true; };
 
 
 

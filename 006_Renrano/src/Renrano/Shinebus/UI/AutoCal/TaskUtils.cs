@@ -52,6 +52,15 @@ namespace Renrano.Component.Cls
             public List<ShineBus.Model.VM_UniformModelMVVMModel> Results { get; }
 
             public override string ToString() => name;
+
+            /// <summary> Every passed state is one outcome: the steps test a read's Success against Pass or No. </summary>
+            public static bool operator ==(StatusTask a, StatusTask b) => ReferenceEquals(a, b) || (a is not null && b is not null && a.IsSuccess && b.IsSuccess);
+
+            public static bool operator !=(StatusTask a, StatusTask b) => !(a == b);
+
+            public override bool Equals(object obj) => this == obj as StatusTask;
+
+            public override int GetHashCode() => IsSuccess ? 1 : name.GetHashCode();
         }
 
         /// <summary>
