@@ -256,7 +256,8 @@ namespace Renrano.DuiHelpers
         }
 
         /// <summary>
-        /// Objects to a table with one column per public property of the element type.
+        /// Objects to a table with one column per public property of the element type that holds a
+        /// cell value (text, number, flag, enum, date).
         /// </summary>
         public static DataTable ListObjectToDataTable(this IEnumerable list)
         {
@@ -275,7 +276,8 @@ namespace Renrano.DuiHelpers
             if (elementType == null)
                 return table;
             var props = elementType.GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .Where(p => p.GetIndexParameters().Length == 0).ToList();
+                .Where(p => p.GetIndexParameters().Length == 0 && (Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType) is Type t
+                    && (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal) || t == typeof(DateTime))).ToList();
             foreach (var p in props)
                 table.Columns.Add(p.Name, Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType);
             foreach (var o in list)

@@ -5,7 +5,16 @@
 //   POST /open-apis/bitable/v1/apps/{app}/tables/{table}/records          creates a record from "fields"
 //   POST /open-apis/bitable/v1/apps/{app}/tables/{table}/records/search   lists the table's records (page_size)
 //   POST /open-apis/bitable/v1/apps/{app}/tables/{table}/records/batch_delete   deletes "records" by id
-// Calls other than the token need "Authorization: Bearer <a token it issued>". The table's AI columns
+//   POST /open-apis/im/v1/messages?receive_id_type=email|chat_id   sends "content" (kept as sent) to a
+//        user (in the app's chat with that user, made on the first message) or into a chat
+//   GET  /open-apis/im/v1/messages?container_id_type=chat&container_id=..&start_time=..   a chat's
+//        messages since start_time (seconds), with their sender (sender_type app or user)
+//   GET  /open-apis/im/v1/messages/{id}/read_users      the users who have read the message
+//   PATCH /open-apis/im/v1/messages/{id}/urgent_app|urgent_phone   marks it urgent for "user_id_list"
+//   GET  /open-apis/im/v1/chats                           the chats (a user: the own chat with the app)
+// Calls other than the token need "Authorization: Bearer <a token it issued>"; a user (the person
+// the app writes to) uses "Bearer u-<e-mail>" (no sign-in is checked): the user may only send into
+// and list the own chat, and has then read every message in it. The table's AI columns
 // (Ds, Ds2, DS3, Markdown, Result, FinalResult) are not worked out by a model here: a record with
 // attachments gets in them a plain description of what it holds (name, image format and pixel size,
 // bytes), so the program's reading of those columns runs. No verdict column (IsPass) is made.
@@ -30,6 +39,8 @@ namespace FeishuStandIn
         private readonly Dictionary<string, (string Name, byte[] Data)> files = new Dictionary<string, (string, byte[])>();
         private readonly Dictionary<string, List<JObject>> tables = new Dictionary<string, List<JObject>>();
         private int nextId;
+        private readonly List<JObject> messages = new List<JObject>();
+        private readonly Dictionary<string, string> chatOfUser = new Dictionary<string, string>();
 
         public FeishuApiServer(int port)
         {
@@ -85,20 +96,25 @@ namespace FeishuStandIn
             string path = request.Url.AbsolutePath;
             byte[] raw;
             using (var ms = new MemoryStream()) { request.InputStream.CopyTo(ms); raw = ms.ToArray(); }
-            if (request.HttpMethod != "POST") { status = 404; return Error(404, "not found"); }
-
-            if (path == "/open-apis/auth/v3/tenant_access_token/internal")
+            if (path == "/open-apis/auth/v3/tenant_access_token/internal" && request.HttpMethod == "POST")
             {
                 string token = "t-" + Guid.NewGuid().ToString("N");
                 tokens.Add(token);
                 return new JObject { ["code"] = 0, ["msg"] = "ok", ["tenant_access_token"] = token, ["expire"] = 7200 };
             }
             string auth = request.Headers["Authorization"] ?? "";
-            if (!auth.StartsWith("Bearer ") || !tokens.Contains(auth.Substring(7)))
+            string user = auth.StartsWith("Bearer u-") ? auth.Substring(9) : null;
+            if (!auth.StartsWith("Bearer ") || (user == null && !tokens.Contains(auth.Substring(7))))
             {
                 status = 400;
                 return Error(99991663, "Invalid access token for authorization");
             }
+            if (path.StartsWith("/open-apis/im/v1/messages"))
+                return Messages(request, path, raw, user, ref status);
+            if (path == "/open-apis/im/v1/chats" && request.HttpMethod == "GET")
+                return Ok(new JObject { ["has_more"] = false, ["items"] = new JArray(chatOfUser.Where(c => user == null || c.Key == user)
+                    .Select(c => new JObject { ["chat_id"] = c.Value, ["name"] = c.Key, ["chat_mode"] = "p2p" })) });
+            if (request.HttpMethod != "POST" || user != null) { status = 404; return Error(404, "not found"); }
             if (path == "/open-apis/drive/v1/medias/upload_all")
                 return Upload(Multipart.Parse(request.ContentType, raw), ref status);
 
@@ -132,6 +148,107 @@ namespace FeishuStandIn
             }
             status = 404;
             return Error(404, "not found");
+        }
+
+        /// <summary>The messages routes; user is the e-mail of a user's token, null for the app.</summary>
+        private JObject Messages(HttpListenerRequest request, string path, byte[] raw, string user, ref int status)
+        {
+            string[] parts = path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+            // open-apis / im / v1 / messages [/ {id} [/ read_users | urgent_app | urgent_phone]]
+            if (parts.Length == 4 && request.HttpMethod == "POST")
+            {
+                JObject body = JObject.Parse(raw.Length == 0 ? "{}" : Encoding.UTF8.GetString(raw));
+                string type = request.QueryString["receive_id_type"], to = (string)body["receive_id"];
+                string chat;
+                if (type == "email" && !string.IsNullOrEmpty(to) && user == null)
+                {
+                    if (!chatOfUser.TryGetValue(to, out chat))
+                        chatOfUser[to] = chat = "oc_" + Guid.NewGuid().ToString("N");
+                }
+                else if (type == "chat_id" && to != null && chatOfUser.ContainsValue(to) && (user == null || chatOfUser.TryGetValue(user, out string own) && own == to))
+                    chat = to;
+                else
+                {
+                    status = 400;
+                    return Error(230001, "invalid receive_id or receive_id_type");
+                }
+                var message = new JObject
+                {
+                    ["message_id"] = "om_" + Guid.NewGuid().ToString("N"), ["chat_id"] = chat, ["msg_type"] = (string)body["msg_type"] ?? "text",
+                    ["create_time"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString(),
+                    ["sender"] = user == null ? new JObject { ["id"] = "cli_app", ["id_type"] = "app_id", ["sender_type"] = "app" }
+                                              : new JObject { ["id"] = user, ["id_type"] = "email", ["sender_type"] = "user" },
+                    ["body"] = new JObject { ["content"] = (string)body["content"] ?? "" }, ["read_users"] = new JArray(), ["urgent"] = new JArray()
+                };
+                if (user != null) MarkRead(chat, user);
+                messages.Add(message);
+                return Ok(Public(message));
+            }
+            if (parts.Length == 4 && request.HttpMethod == "GET")
+            {
+                string chat = request.QueryString["container_id"];
+                if (request.QueryString["container_id_type"] != "chat" || chat == null || !chatOfUser.ContainsValue(chat))
+                {
+                    status = 400;
+                    return Error(230001, "invalid container_id");
+                }
+                if (user != null) MarkRead(chat, user);
+                long from = long.TryParse(request.QueryString["start_time"], out long s) ? s * 1000 : 0;
+                var items = messages.Where(m => (string)m["chat_id"] == chat && long.Parse((string)m["create_time"]) >= from).Select(Public);
+                return Ok(new JObject { ["has_more"] = false, ["items"] = new JArray(items) });
+            }
+            JObject found = parts.Length == 6 ? messages.FirstOrDefault(m => (string)m["message_id"] == parts[4]) : null;
+            if (found == null || user != null)
+            {
+                status = 404;
+                return Error(230002, "message not found");
+            }
+            if (parts[5] == "read_users" && request.HttpMethod == "GET")
+                return Ok(new JObject { ["has_more"] = false, ["items"] = new JArray(found["read_users"].Select(u => new JObject { ["user_id_type"] = "email", ["user_id"] = u["user_id"], ["timestamp"] = u["timestamp"] })) });
+            if ((parts[5] == "urgent_app" || parts[5] == "urgent_phone") && request.HttpMethod == "PATCH")
+            {
+                JObject body = JObject.Parse(raw.Length == 0 ? "{}" : Encoding.UTF8.GetString(raw));
+                var invalid = new JArray();
+                foreach (string id in (body["user_id_list"] as JArray ?? new JArray()).Select(t => (string)t))
+                {
+                    if (chatOfUser.TryGetValue(id, out string chat) && chat == (string)found["chat_id"])
+                        ((JArray)found["urgent"]).Add(new JObject { ["user_id"] = id, ["kind"] = parts[5] });
+                    else
+                        invalid.Add(id);
+                }
+                return Ok(new JObject { ["invalid_user_id_list"] = invalid });
+            }
+            status = 404;
+            return Error(404, "not found");
+        }
+
+        /// <summary>A user who looks at a chat has read every message in it.</summary>
+        private void MarkRead(string chat, string user)
+        {
+            foreach (JObject m in messages.Where(m => (string)m["chat_id"] == chat && (string)m["sender"]["id"] != user))
+                if (!m["read_users"].Any(u => (string)u["user_id"] == user))
+                    ((JArray)m["read_users"]).Add(new JObject { ["user_id"] = user, ["timestamp"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString() });
+        }
+
+        /// <summary>A message as the API shows it (without who read it and the urgent marks).</summary>
+        private static JObject Public(JObject message)
+        {
+            var copy = (JObject)message.DeepClone();
+            copy.Remove("read_users");
+            copy.Remove("urgent");
+            return copy;
+        }
+
+        /// <summary>The id of the app's chat with the user of this e-mail (null before its first message).</summary>
+        public string ChatWith(string email)
+        {
+            lock (sync) return chatOfUser.TryGetValue(email, out string chat) ? chat : null;
+        }
+
+        /// <summary>The messages sent in a chat, with who read them and the urgent marks.</summary>
+        public List<JObject> ChatMessages(string chat)
+        {
+            lock (sync) return messages.Where(m => (string)m["chat_id"] == chat).Select(m => (JObject)m.DeepClone()).ToList();
         }
 
         private JObject Upload(Dictionary<string, (string FileName, byte[] Data)> form, ref int status)

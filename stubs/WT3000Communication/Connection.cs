@@ -1,6 +1,7 @@
 // Stand-in for the power analyzer communication library's connection class (the library can't be
 // had here). It opens a TCP connection to the analyzer named by devAddress, "host[:port],user,password"
-// (port 10001 when none is given), and sends commands one a line; the analyzer stand-in in
+// (when none is given: the RENRANO_WT3000_PORT environment variable, else 10001), and sends commands
+// one a line; the analyzer stand-in in
 // stubs/WT3000Analyzer answers them. Only the members the project calls are public.
 using System;
 using System.IO;
@@ -28,7 +29,7 @@ namespace Welbetor.Tm.WT3000CommSample.cs
         public int InitializeCustom(string command)
         {
             string host = devAddress.Split(',')[0];
-            int port = DEFAULT_PORT;
+            int port = int.TryParse(Environment.GetEnvironmentVariable("RENRANO_WT3000_PORT"), out int given) ? given : DEFAULT_PORT;
             int colon = host.LastIndexOf(':');
             if (colon >= 0)
             {

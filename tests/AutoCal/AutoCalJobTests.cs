@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Renrano.Shinebus.UI.AutoCal;
@@ -44,6 +46,19 @@ namespace Tests.AutoCal
             return rows;
         }
 
+        /// <summary>Closes the link's port when the test ends, so the next test's link is the only reader of the pty.</summary>
+        private static IDisposable Closing(UC_SerialportControl link)
+        {
+            return new Closer(() => link.ShinebusDevice.DicServerSerialPort[link.downloader.SerialHelpeName].serialPortHelper.CloseCom());
+        }
+
+        private sealed class Closer : IDisposable
+        {
+            private readonly Action close;
+            public Closer(Action close) { this.close = close; }
+            public void Dispose() => close();
+        }
+
         private static VM_AutoUConfigueModel Row(string instruction, string start = "", string write = "", string compare = "")
         {
             return new VM_AutoUConfigueModel
@@ -60,6 +75,7 @@ namespace Tests.AutoCal
         {
             UCAutoUpdateVerSec.cancellationTokenSourceMainRead = new CancellationTokenSource();
             using (var link = new UC_SerialportControl("PM1:INV到PM1(485)", new Device(), RegisterTable()))
+            using (Closing(link))
             {
                 // the control installed a Windows Forms context on this thread that nothing pumps here
                 SynchronizationContext.SetSynchronizationContext(null);
@@ -111,10 +127,54 @@ namespace Tests.AutoCal
         }
 
         [Fact]
+        public async Task TheStartUpServerStepSendsTheSerialNumberTheReadStepRead()
+        {
+            UCAutoUpdateVerSec.cancellationTokenSourceMainRead = new CancellationTokenSource();
+            var server = new HttpListener();
+            server.Prefixes.Add("http://127.0.0.1:43310/");
+            server.Start();
+            var request = Task.Run(() =>
+            {
+                var context = server.GetContext();
+                byte[] body = Encoding.UTF8.GetBytes("{\"result\":\"1\",\"msg\":\"started\"}");
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+                return context.Request.Url.Query;
+            });
+            // the script's define sheet names the server
+            UCAutoUpdateVerSec.definitelTuples = new List<DefinitelTuple> { new DefinitelTuple { Name = "HttpServerName", Value = "http://127.0.0.1:43310" } };
+            try
+            {
+                using (var link = new UC_SerialportControl("PM1:INV到PM1(485)", new Device(), RegisterTable()))
+                using (Closing(link))
+                {
+                    SynchronizationContext.SetSynchronizationContext(null);
+                    link.SetTitle("逆变器485口");
+                    Assert.True(await link.Reconnected(device.Link));
+                    var readSN = Row("ReadInverterSN", start: "6");
+                    readSN.number_of_registers = "5";
+                    // as the loader joins them: the row to the register it reads, and the run's SN row
+                    link.commandProcesser.lstElectricInformationModel.First(q => q.StartAddress == readSN.start_register).vM_AutoUConfigueModel = readSN;
+                    UITaskProcesser.vM_AutoUConfigueModel_ReadInverterSN = readSN;
+
+                    await link.commandProcesser.LongRunningIsSendReadSNAsync(CancellationToken.None, readSN);
+                    await link.commandProcesser.LongRunningStartUpServerAsync(CancellationToken.None, Row("start_up_server", write: "fw.bin"));
+                    Assert.Contains("deviceSn=SN12345678&", await request);
+                }
+            }
+            finally
+            {
+                server.Close();
+                UITaskProcesser.vM_AutoUConfigueModel_ReadInverterSN = null;
+            }
+        }
+
+        [Fact]
         public async Task AReadOfADeviceThatDoesNotAnswerFailsAfterItsInterval()
         {
             UCAutoUpdateVerSec.cancellationTokenSourceMainRead = new CancellationTokenSource();
             using (var link = new UC_SerialportControl("PM1:INV到PM1(485)", new Device(), RegisterTable()))
+            using (Closing(link))
             {
                 SynchronizationContext.SetSynchronizationContext(null);
                 link.SetTitle("逆变器485口");

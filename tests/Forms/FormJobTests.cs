@@ -137,6 +137,8 @@ namespace Tests.Forms
             using (var port = new SerialPort(device.Link, 9600) { ReadTimeout = 1000 })
             {
                 port.Open();
+                Thread.Sleep(300);
+                port.DiscardInBuffer();     // a reply that came after a page closed its port waits on the link
                 byte[] Send(byte[] frame)
                 {
                     port.Write(frame, 0, frame.Length);
@@ -189,6 +191,81 @@ namespace Tests.Forms
             Assert.True(DuiHelperParaSetting.LoadSetting());
             var item = Assert.Single(DuiHelperParaSetting.GetDataType("Grid"));
             Assert.Equal(("Vac", "52", "0.1"), (item.Name, item.Address, item.Scale));
+        }
+
+        /// <summary>
+        /// The IEEE1547 page's Set as its button runs it: a limit out of its range (the first five
+        /// 100..500) is refused; valid limits are saved, once the device answers, to layout/IEEE1547.txt
+        /// beside the program, which its Read loads back.
+        /// </summary>
+        [Fact]
+        public void IeeeLimitsAreCheckedAndSaved()
+        {
+            string file = Path.Combine(Renrano.Core.Service.ProgramDir, "layout", "IEEE1547.txt");
+            using (var page = new FrmSaveParaSetting("1", device.Link, "9600", "IEEE1547", false, "MAX", null))
+            using (var dialogs = new Tests.Component.Dialogs())
+            {
+                var boxes = Enumerable.Range(164, 12).Select(n => (TextBox)page.GetType().GetField("textBox" + n, Any).GetValue(page)).ToList();
+                var result = (Label)page.GetType().GetField("label177", Any).GetValue(page);
+                for (int i = 0; i < 12; i++) boxes[i].Text = (i == 0 ? 99 : 200 + 10 * i).ToString();
+                Call(page, "button22_Click", page, EventArgs.Empty);
+                Assert.Equal(("Set Failed!", "Please enter the appropriate value"), (result.Text, Assert.Single(dialogs.Messages)));
+                boxes[0].Text = "200";
+                Call(page, "button22_Click", page, EventArgs.Empty);
+                Assert.Equal("Set Successfully!", result.Text);
+                Assert.Equal(string.Concat(Enumerable.Range(0, 12).Select(i => (200 + 10 * i) + "*")), File.ReadAllText(file));
+            }
+            File.WriteAllText(file, "");
+        }
+
+        /// <summary>
+        /// The Czech page (the TOR page showing every setting): a read fills the inputs of its group
+        /// boxes and saves the report, with the settings only Czech shows; Print exports it as a PDF
+        /// to the desktop.
+        /// </summary>
+        [Fact]
+        public void CzechSettingsAreReadAndExportedAsPdf()
+        {
+            string desktop = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "forms-desktop-" + Guid.NewGuid().ToString("N"))).FullName;
+            string before = Renrano.Core.Service.ProgramDesktop;
+            Renrano.Core.Service.ProgramDesktop = desktop;
+            using (var page = new FrmSaveParaSetting("1", device.Link, "9600", "TOR Erzeuger", false, "TL-X", null, true))
+            using (var dialogs = new Tests.Component.Dialogs())
+            {
+                Call(page, "OpenSelectedPort");
+                Assert.True((bool)Call(page, "ReadTorDataTLXProcess"));
+                var input = page.Controls.Find("GridVoltLow1", true).OfType<TextBox>().Single();
+                Assert.Equal("gpb_Voltage and Frequency limit", input.Parent.Parent.Parent.Name);
+                Assert.True((bool)Call(page, "SaveTorDataFile"));
+                string report = File.ReadAllText(Path.Combine(Renrano.Core.Service.ProgramDir, "layout", "TOR Erzeuger_" + page.GetType().GetField("dataPath", Any).GetValue(page) + ".txt"));
+                Assert.Contains("Undervoltage U<=219.4V", report);
+                Assert.Equal(2, report.Split('\n').Count(l => l.StartsWith("Connect Vac Low=")));   // GridVoltLowC1 only on the Czech page
+                Call(page, "btn_TORP_Click", page, EventArgs.Empty);
+                Assert.Equal("Print Success!", Assert.Single(dialogs.Messages));
+                Assert.True(new FileInfo(Assert.Single(Directory.GetFiles(desktop, "TOR Erzeuger_*.pdf"))).Length > 0);
+            }
+            Renrano.Core.Service.ProgramDesktop = before;
+            Directory.Delete(desktop, true);
+        }
+
+        /// <summary>
+        /// The VDE page's Import reads a report chosen in the file dialog; its lines shorter than the
+        /// 7-character prefix (the "Q(v)模式" heading) are passed over.
+        /// </summary>
+        [Fact]
+        public void VdeReportIsImported()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "forms-vde-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(file, "Inverter\nProject name:\tDemo\nQ(v)模式\nVoltage rise protection (U>)(V):\t\t253.0\t100\n");
+            using (var page = new FrmSaveParaSetting("1", device.Link, "9600", "VDE AR-N 4105", false, "MAX", null))
+            using (var dialogs = new Tests.Component.Dialogs(file))
+            {
+                Call(page, "button10_Click", page, EventArgs.Empty);
+                Assert.Empty(dialogs.Messages);
+                Assert.Equal(("Demo", "253.0", "100"), ((string)page.GetType().GetField("PjName", Any).GetValue(page),
+                    (string)page.GetType().GetField("Volt_i1", Any).GetValue(page), (string)page.GetType().GetField("TimeV_i1", Any).GetValue(page)));
+            }
+            File.Delete(file);
         }
     }
 }

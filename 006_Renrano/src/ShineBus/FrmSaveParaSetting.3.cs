@@ -771,7 +771,7 @@ namespace ShineBus
                 if (serialPort1.IsOpen)
                 {
                     byte[] bytesss = new byte[serialPort1.BytesToRead];
-                    serialPort1.Read(bytesss, 0, bytesss.Length);
+                    if (bytesss.Length != 0) serialPort1.Read(bytesss, 0, bytesss.Length); // Mono's Read(…, 0) waits for a byte
                     string strDatass = null;
                     for (int i = 0; i < bytesss.Length; i++)
                         strDatass += bytesss[i].ToString("X2");

@@ -460,7 +460,9 @@ namespace ShineBus
                 while ((str = file.ReadLine()) != null)
                 {
                     //<!-- ProjectName -->
-                    string substr = str.Substring(0, 7);
+                    // padded: a heading shorter than 7 characters (the report's "Q(v)模式" where
+                    // the system code page is UTF-8) matches no prefix instead of throwing
+                    string substr = str.PadRight(7).Substring(0, 7);
                     if (substr == "Project")
                     { //读取单行数据
                         string[] temp = str.Split('\t');

@@ -318,6 +318,7 @@ namespace ShineBus
             this.chart2.ChartAreas.Add(new System.Windows.Forms.DataVisualization.Charting.ChartArea("ChartArea1"));
             this.chart2.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel3.Controls.Add(this.chart2);
+            this.chart3.ChartAreas.Add(new System.Windows.Forms.DataVisualization.Charting.ChartArea("ChartArea1"));
             this.chart3.Name = "chart3";
             this.chart3.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel8.Controls.Add(this.chart3);

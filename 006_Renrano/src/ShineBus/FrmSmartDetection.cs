@@ -200,7 +200,7 @@ namespace ShineBus
                     // BytesToRead is sampled once. Bytes arriving after this point stay in the
                     // buffer for the next read.
                     byte[] bytes = new byte[serialPort1.BytesToRead];
-                    serialPort1.Read(bytes, 0, bytes.Length);
+                    if (bytes.Length != 0) serialPort1.Read(bytes, 0, bytes.Length); // Mono's Read(…, 0) waits for a byte
                     // The string stays null when no bytes were buffered, so an empty read returns
                     // null rather than an empty string.
                     string hex = null;

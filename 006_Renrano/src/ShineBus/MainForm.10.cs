@@ -137,7 +137,10 @@ namespace ShineBus
                 DialogResult d = this.printDialog1.ShowDialog();
                 if (d == DialogResult.OK)
                 {
-                    this.printDocument1.Print();
+                    // With no printer installed (Mono lists the CUPS queues; print to file needs one
+                    // too) Print throws; it is shown instead of escaping the click handler.
+                    try { this.printDocument1.Print(); }
+                    catch (InvalidPrinterException ex) { MessageBox.Show(ex.Message); }
                 }
             }
         }

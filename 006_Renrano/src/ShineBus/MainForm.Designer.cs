@@ -1386,11 +1386,10 @@ namespace ShineBus
             // 
             // 当前软件版本号ToolStripMenuItem
             // 
-            this.当前软件版本号ToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripMenuItem_checkVersion});
             this.当前软件版本号ToolStripMenuItem.Name = "当前软件版本号ToolStripMenuItem";
             this.当前软件版本号ToolStripMenuItem.Size = new System.Drawing.Size(120, 24);
             this.当前软件版本号ToolStripMenuItem.Text = "当前软件版本号ToolStripMenuItem";
+            this.当前软件版本号ToolStripMenuItem.Click += new System.EventHandler(this.当前软件版本号ToolStripMenuItem_Click);
             // 
             // tLXToolStripMenuItem
             // 
@@ -1556,7 +1555,8 @@ namespace ShineBus
             this.DeviceStripMenuItem,
             this.tsm_SysSetting,
             this.语言ToolStripMenuItem,
-            this.当前软件版本号ToolStripMenuItem});
+            this.当前软件版本号ToolStripMenuItem,
+            this.toolStripMenuItem_checkVersion});
             this.menuStrip1.Location = new System.Drawing.Point(0, 0);
             this.menuStrip1.Name = "menuStrip1";
             this.menuStrip1.Size = new System.Drawing.Size(1100, 25);
@@ -5978,7 +5978,7 @@ namespace ShineBus
             this.panel13.Controls.Add(this.radioButton5);
             this.panel13.Controls.Add(this.radioButton6);
             this.panel13.Controls.Add(this.radioButton7);
-            this.panel13.Controls.Add(this.tableLayoutPanel28);
+            this.pl_timeSetting.Controls.Add(this.tableLayoutPanel28);
             this.panel13.Controls.Add(this.tableLayoutPanel29);
             this.panel13.Controls.Add(this.textBox14);
             this.panel13.Controls.Add(this.textBox15);
@@ -10851,6 +10851,7 @@ namespace ShineBus
             // tableLayoutPanel28
             // 
             this.tableLayoutPanel28.Location = new System.Drawing.Point(151, 3761);
+            this.tableLayoutPanel28.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanel28.Name = "tableLayoutPanel28";
             this.tableLayoutPanel28.Size = new System.Drawing.Size(300, 200);
             this.tableLayoutPanel28.TabIndex = 511;

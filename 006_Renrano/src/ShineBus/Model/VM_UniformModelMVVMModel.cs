@@ -12,6 +12,51 @@ namespace ShineBus.Model
     /// <summary>
     public class VM_UniformModelMVVMModel : ViewModelBase
     {
+    // The custom message grid's columns come first, in its order: UC_CustomSendMessage exports the
+    // list by property position and imports a sheet by column position.
+    /// <summary>
+    /// 功能码: the byte the hex text FuncCode holds (the register table's and the AutoCal rows' column); 0 when it holds none
+    /// <summary>
+    public byte Funcode { get => byte.TryParse(FuncCode?.Trim(), System.Globalization.NumberStyles.HexNumber, null, out byte code) ? code : (byte)0; set => FuncCode = value == 0 ? "" : value.ToString("X"); }
+
+    /// <summary>
+    /// Name
+    /// <summary>
+    public string Name {get { return  _DataModel.Name;} set { Set(ref _DataModel.Name, value); } }
+
+    /// <summary> 数据类型: the register's Type </summary>
+    public string DataType { get => Type; set => Type = value; }
+
+    /// <summary>
+    /// Ratio
+    /// <summary>
+    public string Ratio {get { return  _DataModel.Ratio;} set { Set(ref _DataModel.Ratio, value); } }
+
+    /// <summary> 地址: the register's StartAddress </summary>
+    public string Address { get => StartAddress; set => StartAddress = value; }
+
+    /// <summary>
+    /// Count
+    /// <summary>
+    public string Count {get { return  _DataModel.Count;} set { Set(ref _DataModel.Count, value); } }
+
+    /// <summary>
+    /// Value
+    /// <summary>
+    public string Value {get { return  _DataModel.Value;} set { Set(ref _DataModel.Value, value); } }
+
+    /// <summary>
+    /// SetValue
+    /// <summary>
+    public string SetValue {get { return  _DataModel.SetValue;} set { Set(ref _DataModel.SetValue, value); } }
+
+    /// <summary>
+    /// Remark
+    /// <summary>
+    public string Remark {get { return  _DataModel.Remark;} set { Set(ref _DataModel.Remark, value); } }
+
+    public bool IsExecute { get; set; }
+
     /// <summary>
     /// 数据模型
     /// <summary>
@@ -53,11 +98,6 @@ namespace ShineBus.Model
     public string Funtion {get { return  _DataModel.Funtion;} set { Set(ref _DataModel.Funtion, value); } }
 
     /// <summary>
-    /// Name
-    /// <summary>
-    public string Name {get { return  _DataModel.Name;} set { Set(ref _DataModel.Name, value); } }
-
-    /// <summary>
     /// ValueTitle
     /// <summary>
     public string ValueTitle {get { return  _DataModel.ValueTitle;} set { Set(ref _DataModel.ValueTitle, value); } }
@@ -66,11 +106,6 @@ namespace ShineBus.Model
     /// StartAddress
     /// <summary>
     public string StartAddress {get { return  _DataModel.StartAddress;} set { Set(ref _DataModel.StartAddress, value); } }
-
-    /// <summary>
-    /// Ratio
-    /// <summary>
-    public string Ratio {get { return  _DataModel.Ratio;} set { Set(ref _DataModel.Ratio, value); } }
 
     /// <summary>
     /// Type
@@ -88,11 +123,6 @@ namespace ShineBus.Model
     public string Startbit {get { return  _DataModel.Startbit;} set { Set(ref _DataModel.Startbit, value); } }
 
     /// <summary>
-    /// Count
-    /// <summary>
-    public string Count {get { return  _DataModel.Count;} set { Set(ref _DataModel.Count, value); } }
-
-    /// <summary>
     /// ParaName
     /// <summary>
     public string ParaName {get { return  _DataModel.ParaName;} set { Set(ref _DataModel.ParaName, value); } }
@@ -106,11 +136,6 @@ namespace ShineBus.Model
     /// EnTitle
     /// <summary>
     public string EnTitle {get { return  _DataModel.EnTitle;} set { Set(ref _DataModel.EnTitle, value); } }
-
-    /// <summary>
-    /// Remark
-    /// <summary>
-    public string Remark {get { return  _DataModel.Remark;} set { Set(ref _DataModel.Remark, value); } }
 
     /// <summary>
     /// CustomRange
@@ -131,11 +156,6 @@ namespace ShineBus.Model
     /// Ischeck
     /// <summary>
     public bool Ischeck {get { return  _DataModel.Ischeck;} set { Set(ref _DataModel.Ischeck, value); } }
-
-    /// <summary>
-    /// Value
-    /// <summary>
-    public string Value {get { return  _DataModel.Value;} set { Set(ref _DataModel.Value, value); } }
 
     /// <summary>
     /// SendTime
@@ -191,11 +211,6 @@ namespace ShineBus.Model
     /// SecGroupName
     /// <summary>
     public string SecGroupName {get { return  _DataModel.SecGroupName;} set { Set(ref _DataModel.SecGroupName, value); } }
-
-    /// <summary>
-    /// SetValue
-    /// <summary>
-    public string SetValue {get { return  _DataModel.SetValue;} set { Set(ref _DataModel.SetValue, value); } }
 
     /// <summary>
     /// multiplyingPower
@@ -279,10 +294,6 @@ namespace ShineBus.Model
     Signed = null;
     }
     #region 调用方使用的成员
-    /// <summary>
-    /// 功能码: the byte the hex text FuncCode holds (the register table's and the AutoCal rows' column)
-    /// <summary>
-    public byte Funcode { get => byte.TryParse(FuncCode?.Trim(), System.Globalization.NumberStyles.HexNumber, null, out byte code) ? code : (byte)0; set => FuncCode = value.ToString("X2"); }
     /// <summary> The slave address: the AutoCal rows keep it in ColCount (ResolveReceivedArrayData matches it there). </summary>
     public string SlaveAddress { get => ColCount; set => ColCount = value; }
     public string BMS_Or_PCS { get; set; } = "";
@@ -290,9 +301,6 @@ namespace ShineBus.Model
     public string NameOfCode { get => SecGroupName; set => SecGroupName = value; }
     /// <summary> The variable's name: Name (the register table's column, a row's variable_name). </summary>
     public string VariableName { get => Name; set => Name = value; }
-    public string Address { get; set; } = "";
-    public string DataType { get; set; } = "";
-    public bool IsExecute { get; set; }
     public List<byte> SendData { get; set; } = new List<byte>();
     public List<ushort> ushortsReceiveData { get; set; } = new List<ushort>();
     public Renrano.Shinebus.UI.AutoCal.VM_AutoUConfigueModel vM_AutoUConfigueModel { get; set; }

@@ -82,6 +82,12 @@ namespace Renrano.Component
             var props = bindObj.GetType().GetProperties(flags == 0 ? BindingFlags.Instance | BindingFlags.Public : flags)
                 .Select(p => new { p, help = p.GetCustomAttribute<UIHelpAttribute>() })
                 .Where(x => x.help != null && x.p.CanRead).ToList();
+            // members with a group go into one GroupBox a group ("gpb_" + group), one group a row,
+            // their inputs in cols columns inside it (FrmSaveParaSetting moves some boxes by name)
+            bool grouped = props.Any(x => x.help.GroupName != null);
+            if (grouped) tableLayoutPanel.ColumnCount = 1;
+            var boxes = new System.Collections.Generic.Dictionary<string, TableLayoutPanel>();
+            var counts = new System.Collections.Generic.Dictionary<TableLayoutPanel, int>();
             int i = 0;
             foreach (var x in props)
             {
@@ -93,7 +99,15 @@ namespace Renrano.Component
                 {
                     string prop = input is CheckBox ? "Checked" : "Text";
                     var mode = x.p.CanWrite && !readOnly ? DataSourceUpdateMode.OnPropertyChanged : DataSourceUpdateMode.Never;
-                    input.DataBindings.Add(new Binding(prop, bindObj, x.p.Name, true, mode));
+                    var binding = new Binding(prop, bindObj, x.p.Name, true, mode);
+                    input.DataBindings.Add(binding);
+                    // the model's change notice refreshes the input, as Windows Forms does and Mono's Binding doesn't
+                    if (bindObj is System.ComponentModel.INotifyPropertyChanged notify)
+                        notify.PropertyChanged += (s, e) =>
+                        {
+                            if (!string.IsNullOrEmpty(e.PropertyName) && e.PropertyName != x.p.Name || !input.IsHandleCreated || input.IsDisposed) return;
+                            if (input.InvokeRequired) input.BeginInvoke(new Action(binding.ReadValue)); else binding.ReadValue();
+                        };
                 }
                 if (!string.IsNullOrEmpty(x.help.Tips)) ToolTiplist?.SetToolTip(input, x.help.Tips);
                 if (!x.help.isVisible)
@@ -101,11 +115,31 @@ namespace Renrano.Component
                     comp.Visible = showHidden?.Invoke() ?? false;
                     GetUIAction?.Invoke(comp);
                 }
-                tableLayoutPanel.Controls.Add(comp, i % cols, i / cols);
+                if (grouped)
+                {
+                    string group = x.help.GroupName ?? "";
+                    if (!boxes.TryGetValue(group, out var inner))
+                    {
+                        var box = new GroupBox { Name = "gpb_" + group, Text = group, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink };
+                        inner = new TableLayoutPanel { ColumnCount = cols, AutoSize = true, Location = new Point(3, 18) };
+                        box.Controls.Add(inner);
+                        boxes.Add(group, inner);
+                        counts.Add(inner, 0);
+                        tableLayoutPanel.Controls.Add(box, 0, boxes.Count - 1);
+                    }
+                    int n = counts[inner]++;
+                    inner.Controls.Add(comp, n % cols, n / cols);
+                }
+                else
+                {
+                    tableLayoutPanel.Controls.Add(comp, i % cols, i / cols);
+                }
                 ActionGetControls?.Invoke(comp);
                 i++;
             }
+            foreach (var inner in boxes.Values) ActionGetControls?.Invoke(inner.Parent);
             panel.Controls.Add(tableLayoutPanel);
+            if (grouped) ActionGetControls?.Invoke(tableLayoutPanel);
             ChangeSize(panel.Width, panel.Height);
         }
 

@@ -641,6 +641,10 @@ namespace Renrano.Shinebus.UI.AutoCal
                 NotifiedMessageShowStep(vm);
                 VM_AutoUConfigueModelParas.output_value = string.Empty;
                 vM_UniformModelMVVMModel1Model = new VM_UniformModelMVVMModel();
+                // This wait is fixed at 100000 ms and ignores interval_time. It listens before the
+                // read is sent, so a reply that comes at once is not missed.
+                var replied = TaskUtils.HasPropertyChangedWithinTwoSecondsAsync(vM_UniformModelMVVMModel1Model,
+                                                            "ReturnUshorListValue", TimeSpan.FromMilliseconds(100000));
                 ///轮询发送输入输出
                 if (ushort.TryParse(VM_AutoUConfigueModelParas.start_register, out ushort item_start_register) &&
                     ushort.TryParse(VM_AutoUConfigueModelParas.number_of_registers, out ushort item_number_of_registers))
@@ -648,16 +652,13 @@ namespace Renrano.Shinebus.UI.AutoCal
                 else UCAutoUpdateVerSec.cancellationTokenSourceMainRead.Token.ThrowIfCancellationRequested();
                 try
                 {
-                    vM_UniformModelMVVMModel1Model.ReturnUshorListValue.Clear();
-                    // This wait is fixed at 100000 ms and ignores interval_time.
-                    var propertyChanged = await TaskUtils.HasPropertyChangedWithinTwoSecondsAsync(vM_UniformModelMVVMModel1Model,
-                                                                "ReturnUshorListValue", TimeSpan.FromMilliseconds(100000));
+                    var propertyChanged = await replied;
                     // The read succeeds only when exactly number_of_registers values came back.
-                    // The serial number is then taken from the view model's Value.
+                    // The serial number is then taken from the row's RawVal, where the decoder puts it.
                     if (ushort.TryParse(VM_AutoUConfigueModelParas.number_of_registers, out ushort number_of_registers) &&
                     vM_UniformModelMVVMModel1Model.ReturnUshorListValue.Count == number_of_registers)
                     {
-                        string finalValue = vM_UniformModelMVVMModel1Model.Value;
+                        string finalValue = vm.RawVal;
                         vm.output_value = finalValue;
                         VM_AutoUConfigueModelParas.result = this.StepResult;
                         break;

@@ -86,16 +86,6 @@ namespace Renrano.Shinebus.UI.AutoCal
                     // the string "103" with StartAddress.
                     int add = firstAdd + i;
 
-                    VM_UniformModelMVVMModel mODEL = serialPortSendModel.NewCurrentModbusModel.obj as VM_UniformModelMVVMModel;
-
-                    // Every register returned is handed to the requesting model as ushort values.
-                    // This is reassigned on each pass of the loop, with the same content each
-                    // time.
-                    if (mODEL != null)
-                    {
-                        mODEL.ReturnUshorListValue = ReceivedListData.Select(o => (ushort)o).ToList();
-                    }
-
                     // The function code arrives as hex text, so "03" gives 3 and "10" gives 16. A
                     // code that is not hex throws, and the catch below only logs it.
                     ushort dataCode = Convert.ToUInt16(sRecvCode, 16);
@@ -267,6 +257,10 @@ namespace Renrano.Shinebus.UI.AutoCal
             }
             finally
             {
+                // Every register returned is handed to the requesting model as ushort values once
+                // the whole reply is decoded, so its waiter finds the registers' decoded values.
+                if (serialPortSendModel.NewCurrentModbusModel?.obj is VM_UniformModelMVVMModel mODEL)
+                    mODEL.ReturnUshorListValue = ReceivedListData.Select(o => (ushort)o).ToList();
                 if (returnReadValue != null) ((VM_UniformModelMVVMModel)serialPortSendModel.NewCurrentModbusModel.obj).ReturnReadValue = returnReadValue;
             }
         }

@@ -474,6 +474,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     }
                     // From here on the caption is not Lang(143), so the next call to this method
                     // takes the stop branch.
+                    cancellationTokenSourceMainRead = new CancellationTokenSource();
                     BtnStartProcess.Text = "停止";
                     for (int i = 0; i < listcontrol.Count; i++)
                     {
@@ -508,8 +509,7 @@ namespace Renrano.Shinebus.UI.AutoCal
 
                                             status = (int)uITaskProcessers_Current[0].RunTaskAllDeviceResult.Status;
 
-                                            // cancellationTokenSourceMainRead must already exist
-                                            // here; it is created by the button handler.
+                                            // the token source made for this run above
                                             await Task.Delay(1000, cancellationTokenSourceMainRead.Token);
                                         }
                                     }, cancellationTokenSourceMainRead.Token);

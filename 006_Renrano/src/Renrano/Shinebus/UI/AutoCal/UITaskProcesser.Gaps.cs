@@ -225,7 +225,7 @@ namespace Renrano.Shinebus.Frm
         {
             逆变器485口,
             PM3485口,
-            USB口升级,
+            逆变器USB口,
             PM2485口,
             工装板,
             工装板2,

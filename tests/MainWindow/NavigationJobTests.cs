@@ -8,17 +8,12 @@ using Renrano.Shinebus.UI;
 using Renrano.Shinebus.UI.SafetyParameterExport;
 using Xunit;
 
-namespace Tests.Screens
+namespace Tests.MainWindow
 {
-    /// <summary>How the main window reaches its screens (ShinebusHelperMainUI).</summary>
+    /// <summary>How the main window reaches its screens (ShinebusHelperMainUI, registered once by the program's start).</summary>
+    [Collection(MainWindowCollection.Name)]
     public class NavigationJobTests
     {
-        // The main window registers its screens once; a second call would add its files twice.
-        static NavigationJobTests()
-        {
-            ShinebusHelperMainUI.RegisterSubUI();
-        }
-
         [Fact]
         public void RegisteredViewsAreFoundByName()
         {

@@ -1,0 +1,383 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Renrano.Core;
+using Renrano.DuiHelpers;
+using ShineBus;
+using ShineBus.UI;
+using Xunit;
+
+namespace Tests.MainWindow
+{
+    /// <summary>The main window's jobs 7-19 (issue 13) against the serial device stand-in.</summary>
+    [Collection(MainWindowCollection.Name)]
+    public class MainJobTests
+    {
+        private readonly MainWindowFixture main;
+
+        public MainJobTests(MainWindowFixture main)
+        {
+            this.main = main;
+            main.BeginTest();
+        }
+
+        private T C<T>(string name) where T : Control => (T)main.Control(name);
+
+        private void Set(Action a) => main.Ui(a);
+
+        private void ClosePort1() => Set(() => ((System.IO.Ports.SerialPort)typeof(MainForm).GetField("serialPort1", MainWindowFixture.Any).GetValue(main.Window)).Close());
+
+        /// <summary>Time period 1 (type 4: registers 3038-3039, hour * 128 + minute): read into the boxes, then written back (10) as entered.</summary>
+        [Fact]
+        public void TimePeriodIsReadAndWritten()
+        {
+            main.FreePort();
+            Set(() => C<ComboBox>("comboBox20").SelectedIndex = 4);
+            Set(() => C<CheckBox>("checkBox6").Checked = true);
+            main.Call("button23_Click", null, EventArgs.Empty);
+            Assert.Equal(("08:30", "10:00", true, 0), main.Ui(() => (C<TextBox>("textBox18").Text, C<TextBox>("textBox19").Text, C<CheckBox>("checkBox7").Checked, C<ComboBox>("comboBox7").SelectedIndex)));
+
+            Set(() => C<CheckBox>("checkBox6").Checked = false);
+            Set(() => C<TextBox>("textBox18").Text = "09:15");
+            main.Call("button23_Click", null, EventArgs.Empty);
+            Assert.Contains("<- 01 10 0B DE 00 02 04 84 8F 05 00", main.Frames);
+        }
+
+        /// <summary>The safety menu embeds the settings page of the standard chosen (UL) in the safety panel.</summary>
+        [Fact]
+        public void SafetyMenuEmbedsTheStandardsPage()
+        {
+            var menu = (ToolStripMenuItem)main.Field("toolStripMenuItem4");
+            main.Ui(() => menu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "UL").PerformClick());
+            var panel = ((SplitContainer)main.Control("Spc_safetyPara")).Panel2;
+            main.Pump(10000, () => panel.Controls.OfType<FrmSaveParaSetting>().Any());
+            Assert.Equal(("UL", 1), main.Ui(() => (menu.Text, panel.Controls.OfType<FrmSaveParaSetting>().Count())));
+        }
+
+        /// <summary>
+        /// The customer parameter grid (as the Excel import leaves it): read (03 from 0) shows each row's register
+        /// scaled, and a value entered in the set column is written (06) as (value - offset) / scale.
+        /// </summary>
+        [Fact]
+        public void CustomerParameterGridIsReadAndWritten()
+        {
+            main.FreePort();
+            var grid = (DataGridView)main.Control("dataGridView2");
+            var table = new DataTable();
+            foreach (string name in new[] { "Name", "Group", "Unit", "Address", "Type", "Scale", "Offset", "Remark", "Value", "设置值" })
+                table.Columns.Add(name, typeof(string));
+            table.Rows.Add("Vac", "Grid", "V", "20", "uint16", "0.1", "0", "", "", "");
+            table.Rows.Add("Temp", "Inv", "C", "21", "int16", "0.1", "0", "", "", "");
+            Set(() => grid.DataSource = table);
+            main.Call("button70_Click", null, EventArgs.Empty);
+            main.Pump(20000, () => grid.Rows[1].Cells[8].Value?.ToString() == "-20");
+            Assert.Equal(("230", "-20"), main.Ui(() => (grid.Rows[0].Cells[8].Value?.ToString(), grid.Rows[1].Cells[8].Value?.ToString())));
+
+            Set(() => grid.Rows[0].Cells[9].Value = "231");
+            main.Call("dataGridView2_CellEndEdit", grid, new DataGridViewCellEventArgs(9, 0));
+            main.Pump(5000, () => main.Frames.Contains("<- 01 06 00 14 09 06"));
+            Assert.Contains("<- 01 06 00 14 09 06", main.Frames);
+        }
+
+        /// <summary>A parameter table chosen in the file dialog is stored in SQLite (table Prm) and shown in the grid with a set column.</summary>
+        [Fact]
+        public void ExcelParameterTableIsImportedIntoSqlite()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "mainjobs-params.xlsx");
+            var book = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            var sheet = book.CreateSheet("Sheet1");
+            string[][] rows = { new[] { "Name", "Group", "Unit", "Address", "Type", "Scale", "Offset", "Remark", "Value" },
+                new[] { "Vac", "Grid", "V", "20", "uint16", "0.1", "0", "", "" }, new[] { "Temp", "Inv", "C", "21", "int16", "0.1", "0", "", "" } };
+            for (int r = 0; r < rows.Length; r++)
+                sheet.CreateRow(r);
+            for (int r = 0; r < rows.Length; r++)
+                for (int c = 0; c < rows[r].Length; c++)
+                    sheet.GetRow(r).CreateCell(c).SetCellValue(rows[r][c]);
+            using (var file = File.Create(path)) book.Write(file);
+
+            main.ChooseFile(path, "Open", () => main.Call("ExcelToDatatable_Click", null, EventArgs.Empty));
+            var grid = (DataGridView)main.Control("dataGridView2");
+            Assert.Equal((2, "设置值"), main.Ui(() => (grid.RowCount, grid.Columns[grid.ColumnCount - 1].HeaderText)));
+            using (var db = new System.Data.SQLite.SQLiteConnection("Data Source=" + DBHelper.DbPath))
+            {
+                db.Open();
+                var command = new System.Data.SQLite.SQLiteCommand("SELECT c0 || ':' || c3 FROM Prm ORDER BY rowid", db);
+                var stored = new System.Collections.Generic.List<string>();
+                using (var reader = command.ExecuteReader())
+                    while (reader.Read()) stored.Add(reader.GetString(0));
+                Assert.Equal(new[] { "Vac:20", "Temp:21" }, stored);
+            }
+        }
+
+        /// <summary>The run-data grid is exported to the CSV file chosen in the save dialog, header and rows.</summary>
+        [Fact]
+        public void GridIsExportedToCsv()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "mainjobs-export.csv");
+            File.Delete(path);
+            var table = new DataTable();
+            table.Columns.Add("time");
+            table.Columns.Add("data");
+            table.Rows.Add("2026-01-02 03:04:05", "230.1");
+            Set(() => C<DataGridView>("dataGridView1").DataSource = table);
+            main.ChooseFile(path, "Save", () => main.Call("ExportDatagridview1_Click", null, EventArgs.Empty));
+            string[] lines = File.ReadAllLines(path);
+            Assert.Contains("time", lines[0]);
+            Assert.Contains("2026-01-02 03:04:05", lines[1]);
+            Assert.Contains("230.1", lines[1]);
+        }
+
+        /// <summary>The event log reads all 100 records (102 registers each from 32768) into the grid, time first.</summary>
+        [Fact]
+        public void EventLogIsReadIntoTheGrid()
+        {
+            main.FreePort();
+            Set(() => C<Button>("button7").Text = "Read");
+            main.Call("button7_Click", null, EventArgs.Empty);
+            main.Pump(90000, () => C<DataGridView>("dataGridView3").DataSource != null);
+            var table = main.Ui(() => (DataTable)C<DataGridView>("dataGridView3").DataSource);
+            Assert.Equal(100, table.Rows.Count);
+            Assert.Equal(("2024-05-12 09:30:00", "1", "100"), ((string)table.Rows[0][0], (string)table.Rows[0][1], (string)table.Rows[0][2]));
+        }
+
+        /// <summary>The day chart of the history page shows the powers stored in SQLite for the serial number and day.</summary>
+        [Fact]
+        public void DayChartShowsStoredPowers()
+        {
+            var db = new DBHelper();
+            string sn = "SN" + DateTime.Now.Ticks;
+            db.insertToSqlPday(new[] { sn, "1500", "20" });
+            db.insertToSqlPday(new[] { sn, "1600", "30" });
+            Set(() => C<ComboBox>("comboBox17").Text = sn);
+            Set(() => C<DateTimePicker>("dateTimePicker3").Value = DateTime.Now);
+            Set(() => C<CheckBox>("checkBox63").Checked = true);
+            main.Call("button47_Click", null, EventArgs.Empty);
+            var chart = (System.Windows.Forms.DataVisualization.Charting.Chart)main.Control("chart1");
+            Assert.Equal(new[] { 1500.0, 1600.0 }, main.Ui(() => chart.Series["pv"].Points.Select(p => p.YValues[0]).ToArray()));
+        }
+
+        /// <summary>The run-data history lists the records of the serial number between the two times.</summary>
+        [Fact]
+        public void RunDataHistoryIsListedByTime()
+        {
+            string sn = "RUN" + DateTime.Now.Ticks;
+            new DBHelper().insertToSql(new[] { sn, "230.1", "50.00" });
+            Set(() => C<ComboBox>("comboBox18").Text = sn);
+            Set(() => C<DateTimePicker>("dateTimePicker1").Value = DateTime.Now.AddHours(-1));
+            Set(() => C<DateTimePicker>("dateTimePicker2").Value = DateTime.Now.AddHours(1));
+            main.Call("button52_Click", null, EventArgs.Empty);
+            var table = main.Ui(() => (DataTable)C<DataGridView>("dataGridView1").DataSource);
+            Assert.Equal(sn + ";230.1;50.00", (string)table.Rows.Cast<DataRow>().Single()["data"]);
+        }
+
+        /// <summary>The communication log viewer shows the frames received while recording is on.</summary>
+        [Fact]
+        public void CommunicationLogViewerShowsFrames()
+        {
+            main.FreePort();
+            main.Call("Btn_openRecordFileLog_Click", null, EventArgs.Empty);
+            var viewer = main.Ui(() => Application.OpenForms.OfType<ShineBus.Frm.FrmRecordCommunicationLog>().Last());
+            Set(() => UC_RecordCommunicationLog.IsRecordFile = true);
+            try
+            {
+                main.Call("OpenSelectedPort");
+                main.Call("modbusSend", "1", (byte)3, (short)20, (short)1);
+                var port = (System.IO.Ports.SerialPort)main.Field("serialPort1");
+                main.Pump(5000, () => port.BytesToRead >= 7);   // the whole reply: 01 03 02, the register, its CRC
+                main.Call("sRecvDataText");
+                var log = (TextBox)typeof(UC_RecordCommunicationLog).GetField("txtLog", MainWindowFixture.Any).GetValue(viewer.uC_RecordCommunicationLog);
+                main.Pump(5000, () => log.Text.Contains("RX"));
+                string reply = main.Frames.Split('\n').Last(l => l.StartsWith("-> 01 03 02")).Substring(3).Trim().Replace(' ', '-');
+                Assert.Contains("RX " + reply, main.Ui(() => log.Text));   // the device's answer as it came
+            }
+            finally
+            {
+                Set(() => UC_RecordCommunicationLog.IsRecordFile = false);
+                main.Ui(() => viewer.Close());
+                ClosePort1();
+            }
+        }
+
+        /// <summary>
+        /// The auto test's comparison against AutoTestConfig.xlsx: a trip inside the standard's window passes, one
+        /// outside (a frequency step, its values in tenths of the log's unit) is marked "Not In".
+        /// </summary>
+        [Fact]
+        public void AutoTestComparesTripsWithTheConfiguredLimits()
+        {
+            string xlsx = Service.ProgramDir + "\\Config\\AutoUpdateVerSecDirectory\\AutoTestConfig.xlsx";
+            var configs = Renrano.Component.Cls.ExcelHelperExtensions.ReadFromExcelMultipleSheetWithName(xlsx).Single().Item2
+                .DataTableToList<MainForm.AutoTestConfig>();
+            configs.ForEach(c => c.listDevices = c.Device.Split(',').ToList());
+            typeof(MainForm).GetField("autoTestConfigs", MainWindowFixture.Any).SetValue(main.Window, configs);
+
+            string volt = (string)main.Call("CompareVoltFrequency", "59.S2", "264.5", "265.0", "200", "210");
+            Assert.Contains("In [262.5V，266.5V]", volt);
+            Assert.DoesNotContain("Not", volt);
+            string freq = (string)main.Call("CompareVoltFrequency", "一阶高频", "505.0", "510.0", "100", "100");
+            Assert.Contains("Not In [50.45Hz，50.55Hz]", freq);
+        }
+
+        /// <summary>The RT setting chosen in the list is written (06, value * ratio: 50 -> 5000 at 163) and read back (03) into the box.</summary>
+        [Fact]
+        public void VoltFrequencySettingIsWrittenAndReadBack()
+        {
+            main.FreePort();
+            main.Call("button55_Click", null, EventArgs.Empty);
+            main.Call("label708_Click", null, EventArgs.Empty);
+            Set(() => { C<ComboBox>("comboBox19").SelectedIndex = 0; C<TextBox>("textBox53").Text = "50"; C<CheckBox>("checkBox83").Checked = false; });
+            main.Call("button57_Click", null, EventArgs.Empty);
+            main.Pump(5000, () => C<Label>("label684").Text != "");
+            Assert.Contains("<- 01 06 00 A3 13 88", main.Frames);
+            Assert.Contains(main.Ui(() => C<Label>("label684").Text), new[] { "设置成功！", "Set successfully" });
+
+            Set(() => { C<TextBox>("textBox53").Text = ""; C<CheckBox>("checkBox83").Checked = true; });
+            // the read takes what came within the program's fixed wait: under load a user presses again
+            for (int attempt = 0; attempt < 3 && main.Ui(() => C<TextBox>("textBox53").Text) == ""; attempt++)
+            {
+                main.Call("button57_Click", null, EventArgs.Empty);
+                main.Pump(5000, () => C<TextBox>("textBox53").Text != "");
+            }
+            Assert.Equal("50", main.Ui(() => C<TextBox>("textBox53").Text));
+        }
+
+        /// <summary>DC correction writes the entry chosen (06, 12.5 * 10 at 4099); the SPH debug set writes the six variables (10 at 1220).</summary>
+        [Fact]
+        public void DcCorrectionAndSphDebugVariablesAreWritten()
+        {
+            main.FreePort();
+            main.Call("setPanelVisible", main.Control("panel4"));   // the settings page (Btn_SetConfig)
+            Set(() => { C<ComboBox>("comboBox22").SelectedIndex = 0; C<TextBox>("textBox68").Text = "12.5"; C<Label>("label551").Text = ""; });
+            main.Ui(() => C<Button>("BtnsetCorrection").PerformClick());
+            main.Pump(5000, () => C<Label>("label551").Text != "");
+            Assert.Contains("<- 01 06 10 03 00 7D", main.Frames);
+            Assert.Contains(main.Ui(() => C<Label>("label551").Text), new[] { "设置成功！", "Set successfully" });
+
+            var model = ShineBus.Model.SPH_DebugModel.Default;
+            model.ReadWriteVar0 = "1"; model.ReadWriteVar1 = "2"; model.ReadWriteVar2 = "3";
+            model.ReadWriteVar3 = "4"; model.ReadWriteVar4 = "5"; model.ReadWriteVar5 = "6";
+            main.Ui(() => C<Button>("btn_sphDebugSet").PerformClick());
+            main.Pump(5000, () => C<Label>("lb_SPHDebugResult").Text != "");
+            Assert.Contains("<- 01 10 04 C4 00 06 0C 00 01 00 02 00 03 00 04 00", main.Frames);   // the stand-in prints 16 bytes of a frame
+            Assert.Equal("设置成功!", main.Ui(() => C<Label>("lb_SPHDebugResult").Text));
+        }
+
+        /// <summary>
+        /// The AFCI page's FFT read selects the curve (06 to 548), reads its 250 points (0x1E) and saves 128 of them,
+        /// which the page reads back when opened; the smart detection button embeds FrmSmartDetection.
+        /// </summary>
+        [Fact]
+        public void AfciCurveIsReadSavedAndShown()
+        {
+            main.FreePort();
+            string file = Path.Combine(Service.ProgramDir, "smartAnalysislog", "AFCIAstrength.txt");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.Delete(file);
+            main.Ui(() => C<Button>("button_AFCI").PerformClick());
+            main.Call("BtnGetFFT_Click", null, EventArgs.Empty);
+            for (int i = 0; i < 300 && !File.Exists(file); i++)
+                System.Threading.Thread.Sleep(100);
+            System.Threading.Thread.Sleep(500);
+            Assert.Contains("<- 01 06 02 24 00 01", main.Frames);
+            Assert.Equal("Astrength:" + string.Join(",", Enumerable.Range(0, 128).Select(i => i * 3)), File.ReadAllLines(file)[1]);
+
+            main.Ui(() => C<Button>("button_AFCI").PerformClick());
+            var curves = (System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>>)main.Field("DicmodeLst");
+            Assert.Equal(128, main.Ui(() => curves["Astrength"].Count));
+
+            main.Ui(() => C<Button>("button_smartTest").PerformClick());
+            Assert.True(main.Ui(() => main.Control("pl_autoTest").Visible && main.Control("pl_autoTest").Controls.OfType<FrmSmartDetection>().Single().Visible));
+        }
+
+        /// <summary>The energy page's Excel export writes the energy blocks to the .xlsx chosen in the save dialog.</summary>
+        [Fact]
+        public void EnergyIsExportedToExcel()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "mainjobs-energy.xlsx");
+            File.Delete(path);
+            ((double[])main.Field("energyDay"))[0] = 12.3;
+            main.Call("setPanelVisible", main.Control("panel26"));   // the energy page
+            main.ChooseFile(path, "Save", () => main.Ui(() => C<Button>("btn_ExportEnergy").PerformClick()));
+            using (var stream = File.OpenRead(path))
+            {
+                var sheet = new NPOI.XSSF.UserModel.XSSFWorkbook(stream).GetSheetAt(0);
+                Assert.StartsWith("Current Record Time:", sheet.GetRow(0).GetCell(0).StringCellValue);
+                Assert.Equal("Recent One Year(Every Day)", sheet.GetRow(1).GetCell(0).StringCellValue);
+                Assert.Equal(12.3, sheet.GetRow(3).GetCell(0).NumericCellValue);
+            }
+        }
+
+        /// <summary>The document export menu writes the run-data grid to a CSV file on the desktop, named by the time.</summary>
+        [Fact]
+        public void DocumentExportMenuWritesTheRunDataGrid()
+        {
+            var table = new DataTable();
+            table.Columns.Add("time");
+            table.Columns.Add("data");
+            table.Rows.Add("2026-01-02 03:04:05", "231.7");
+            Set(() => C<DataGridView>("dataGridView1").DataSource = table);
+            DateTime start = DateTime.Now.AddSeconds(-1);
+            var item = (ToolStripMenuItem)main.Field("导出文档ToolStripMenuItem");
+            main.Ui(() => item.PerformClick());
+            string desktop = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+            string file = Directory.GetFiles(desktop, "*.csv").Where(f => File.GetLastWriteTime(f) >= start).OrderBy(File.GetLastWriteTime).Last();
+            Assert.Contains("231.7", File.ReadAllText(file));
+        }
+
+        /// <summary>The run-data recording menu switches recording on, checks itself and hands the state to FrmRunData's export control.</summary>
+        [Fact]
+        public void RunDataRecordingIsSwitchedFromTheMenu()
+        {
+            var item = (ToolStripMenuItem)main.Field("testToolStripMenuItem_IsStartSaveData");
+            bool before = ShineBus.Model.CommonHelper.IsRecord;
+            try
+            {
+                main.Ui(() => item.PerformClick());
+                Assert.Equal((!before, !before), main.Ui(() => (ShineBus.Model.CommonHelper.IsRecord, item.Checked)));
+                Assert.NotNull(main.Field("frmhHistoryData"));
+            }
+            finally
+            {
+                if (ShineBus.Model.CommonHelper.IsRecord != before) main.Ui(() => item.PerformClick());
+            }
+        }
+
+        /// <summary>The auto test, started from its page's button, reads the identity, starts the device's test (06 to 4371) and logs its end state.</summary>
+        [Fact]
+        public void AutoTestLogsTheDeviceIdentityAndItsEndState()
+        {
+            Directory.CreateDirectory(Path.Combine(Service.ProgramDir, "TestAutotestLog"));
+            // as the user starts it: the auto test page, then its test button
+            main.Ui(() => C<Button>("buttonautoTest").PerformClick());
+            var test = C<Button>("button19");
+            string idle = main.Ui(() => test.Text);
+            main.Ui(() => test.PerformClick());
+            main.Pump(60000, () => test.Text == idle && main.Frames.Contains("<- 01 04 01 13"));
+            Assert.Equal(idle, main.Ui(() => test.Text));
+            string file = Directory.GetFiles(Path.Combine(Service.ProgramDir, "TestAutotestLog")).Where(f => f.Contains(DateTime.Now.ToString("yyyy-MM-dd"))).OrderBy(File.GetLastWriteTime).Last();
+            string log = File.ReadAllText(file);
+            Assert.Contains("TJAA1", log);
+            Assert.Contains(file.Contains("自动测试") ? "全部步骤通过" : "all tests pass", log);
+            Assert.Contains("<- 01 06 11 13 00 01", main.Frames);
+        }
+
+        /// <summary>The energy page reads the history (code 0x30, nine blocks): the date, total and daily values.</summary>
+        [Fact]
+        public void EnergyHistoryIsRead()
+        {
+            main.FreePort();
+            Set(() => C<Button>("button56").Text = "Start");
+            main.Call("BtnGetEnergy_Click", null, EventArgs.Empty);
+            // the read runs on its own thread, which then draws the chart on the window's
+            for (int i = 0; i < 300 && (string)typeof(MainForm).GetField("totalEnergy", MainWindowFixture.Any).GetValue(main.Window) != "1234.5"; i++)
+                System.Threading.Thread.Sleep(100);
+            System.Threading.Thread.Sleep(2000);
+            Assert.Equal(("2024-05-07", "1234.5", 366), main.Ui(() => (main.Control("label714").Text, main.Control("label715").Text,
+                ((System.Windows.Forms.DataVisualization.Charting.Chart)main.Control("chart3")).Series[0].Points.Count)));
+            Assert.Equal(12.3, ((double[])main.Field("energyDay"))[0]);
+        }
+    }
+}
