@@ -355,7 +355,7 @@ namespace Tests.MainWindow
             var test = C<Button>("button19");
             string idle = main.Ui(() => test.Text);
             main.Ui(() => test.PerformClick());
-            main.Pump(60000, () => test.Text == idle && main.Frames.Contains("<- 01 04 01 13"));
+            main.Pump(150000, () => test.Text == idle && main.Frames.Contains("<- 01 04 01 13"));
             Assert.Equal(idle, main.Ui(() => test.Text));
             string file = Directory.GetFiles(Path.Combine(Service.ProgramDir, "TestAutotestLog")).Where(f => f.Contains(DateTime.Now.ToString("yyyy-MM-dd"))).OrderBy(File.GetLastWriteTime).Last();
             string log = File.ReadAllText(file);

@@ -119,8 +119,9 @@ namespace Tests.MainWindow
             main.Ui(() => on.Checked = true);
             main.Pump(10000, () => main.Messages.Contains(":开"));
             Assert.True(main.Frames.Contains("<- 01 06 00 00 00 01"), main.Frames + main.Messages);
+            main.Pump(3000);   // the on write's task ends before the switch is turned again
             main.Ui(() => on.Checked = false);
-            main.Pump(10000, () => main.Messages.Contains(":关"));
+            main.Pump(10000, () => main.Messages.Contains(":关") && main.Frames.Contains("<- 01 06 00 00 00 00"));
             Assert.Contains("<- 01 06 00 00 00 00", main.Frames);
         }
 

@@ -138,6 +138,7 @@ namespace ShineBus
             var answer1bin = fsd + HLbin[0] + HLbin[1];
             ShineBus.Model.CommonHelper.SendUpdateString = answer1bin;
             ShineBus.Model.CommonHelper.SendDiff = true;
+            ShineBus.Model.CommonHelper.sendRecordType = SendRecordType.SendRecord;
             await sendMessageUpdateCustom(cancellation);
             if(serialPort1.IsOpen)serialPort1.Close();
         }
@@ -159,6 +160,7 @@ namespace ShineBus
             var answer1bin = fsd + HLbin[0] + HLbin[1];
             ShineBus.Model.CommonHelper.SendUpdateString = answer1bin;
             ShineBus.Model.CommonHelper.SendDiff = true;
+            ShineBus.Model.CommonHelper.sendRecordType = SendRecordType.SendRecord;
             await sendMessageUpdateCustom(cancellation, serialPort);
             if(serialPort1.IsOpen)serialPort1.Close();
         }

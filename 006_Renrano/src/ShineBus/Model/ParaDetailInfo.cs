@@ -44,15 +44,16 @@ namespace ShineBus.Model
     }
 
     /// <summary>
-    /// 参数表格的一行
+    /// 参数表格的一行 (members that hold a cell value in the order the exports index them: 1 the name, 5 the value)
     /// </summary>
     public class ParaDetailInfo
     {
+        public string ParaPropertyName { get; set; }
         public string ParaName { get; set; }
         public string ParamChineseName { get; set; }
         public string ParamEnlishName { get; set; }
-        public string ParaPropertyName { get; set; }
         public string FirstMenuCn { get; set; }
+        public string Value { get; set; }
         public string FirstMenuEn { get; set; }
         public string Country { get; set; }
         public string CN { get; set; }
@@ -63,7 +64,6 @@ namespace ShineBus.Model
         public string Unite { get; set; }
         public string Max { get; set; }
         public string Signed { get; set; }
-        public string Value { get; set; }
         public string Input { get; set; }
         public string RegisterValue { get; set; }
         public string Remark { get; set; }

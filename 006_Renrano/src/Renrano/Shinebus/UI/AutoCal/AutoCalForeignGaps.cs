@@ -174,8 +174,8 @@ namespace Renrano.Shinebus.UI.AutoCal
 
         /// <summary>
         /// The device work of the run whose button reads "停止": the differential update (button3),
-        /// the update over the serial port (button_BS_Use_COM), or the version read (button_VersionSec:
-        /// one pass of the system information reads, then each row's readings).
+        /// the differential update over the USB link (button_BS_Use_COM), or the update over the USB
+        /// link (button_VersionSec, on that link's row; SerialPortOutput_Updateanother resets it).
         /// </summary>
         private async Task ModbusInitialDeviceSync(object state)
         {
@@ -184,16 +184,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             else if (button_BS_Use_COM.Text == "停止")
                 await LongRunningBSUpdateUIteAsync(cancellationTokenSourceMain.Token);
             else
-            {
-                for (int i = 0; i < modelSettingSource.Count; i++)
-                {
-                    cancellationTokenSourceMain.Token.ThrowIfCancellationRequested();
-                    ShowBeginStrings(i);
-                    await SendSystemInformations(1);
-                    RichBoxGetAllPMBMINVInformation("读取版本号:", modelSettingSource[i]);
-                    CheckIsUpdateSuccessful(modelSettingSource[i]);
-                }
-            }
+                await SerialPortOutput_Updateanother();
         }
     }
 

@@ -105,7 +105,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                         // summary, export and caption reset run back in the form's context.
                         await Task.Run(async () =>
                         {
-                            await taskMain;
+                            await await taskMain;
                         });   // 等待执行结束
                         #endregion
                         #region 记录数据执行结果
@@ -384,7 +384,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                         #region 等待执行结束
                         await Task.Run(async () =>
                         {
-                            await taskMain;
+                            await await taskMain;
                         });   // 等待执行结束
                         #endregion
                         #region 记录数据执行结果

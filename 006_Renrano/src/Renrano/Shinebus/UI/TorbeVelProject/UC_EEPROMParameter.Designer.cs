@@ -295,6 +295,7 @@ namespace Renrano.Shinebus.UI.TorbeVelProject
             this.cb_country.Size = new System.Drawing.Size(215, 25);
             this.cb_country.TabIndex = 3;
             this.cb_country.Visible = false;
+            this.cb_country.SelectedValueChanged += new System.EventHandler(this.cb_country_SelectedValueChanged);
             // 
             // label1
             // 
