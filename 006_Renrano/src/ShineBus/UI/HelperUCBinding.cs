@@ -87,7 +87,6 @@ namespace Renrano.Component
             bool grouped = props.Any(x => x.help.GroupName != null);
             if (grouped) tableLayoutPanel.ColumnCount = 1;
             var boxes = new System.Collections.Generic.Dictionary<string, TableLayoutPanel>();
-            var counts = new System.Collections.Generic.Dictionary<TableLayoutPanel, int>();
             int i = 0;
             foreach (var x in props)
             {
@@ -124,10 +123,9 @@ namespace Renrano.Component
                         inner = new TableLayoutPanel { ColumnCount = cols, AutoSize = true, Location = new Point(3, 18) };
                         box.Controls.Add(inner);
                         boxes.Add(group, inner);
-                        counts.Add(inner, 0);
                         tableLayoutPanel.Controls.Add(box, 0, boxes.Count - 1);
                     }
-                    int n = counts[inner]++;
+                    int n = inner.Controls.Count;
                     inner.Controls.Add(comp, n % cols, n / cols);
                 }
                 else
