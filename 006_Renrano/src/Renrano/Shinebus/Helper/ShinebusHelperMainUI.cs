@@ -1180,6 +1180,7 @@ namespace Renrano.Shinebus.Helper
             types.Add(typeof(UC_VoltTempMAX));
             types.Add(typeof(UC_SafetyParamOneClickExport));
             types.Add(typeof(UC_TL_X_J_TimeSetting));
+            types.Add(typeof(UCAutoUpdate));
             // All types listed here share one workbook, where each type reads the sheet named
             // after it.
             LoadFileBySheet(ty, path, types);

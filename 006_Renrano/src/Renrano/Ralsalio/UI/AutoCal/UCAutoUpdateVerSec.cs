@@ -446,6 +446,7 @@ public partial class UCAutoUpdateVerSec : BaseUI
         CommandProcesser.NotifiedMessage += RichboxOutputNotifiedMessage;
         CommandProcesser.SnipatePicWinform += SnipatePicWinformFun;
         CommandProcesser.SnipatePicSCO += SnipatePicSCOFun;
+        SnipateUCAutoUpdateVerSec += path => CommandProcesser.Snipate(this, path, ref path);
 
 
         CommandProcesser.LastAction += LastAction;

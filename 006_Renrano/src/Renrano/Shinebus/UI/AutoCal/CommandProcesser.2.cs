@@ -721,8 +721,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                             string ip = splitResult[0];
 
                             // A step_name with more than three ';'/'；' parts takes the analysis
-                            // path. That path never sets result or breaks, so it repeats until
-                            // cancelled.
+                            // path. It repeats until an analysis comes back.
                             if (!string.IsNullOrEmpty(dataModel.step_name) && dataModel.step_name.Split(new[] { ';', '；' }, StringSplitOptions.RemoveEmptyEntries).Length > 3)
                             {
                                 //自动分析图
@@ -732,6 +731,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                                     item.StringBuilderPass.AppendLine("截图成功!");
                                     item.StringBuilderPass.AppendLine(localFilePath);
                                     dataModel.output_value = item.StringBuilderPass.ToString();
+                                    dataModel.result = StepResult;
+                                    break;
                                 }
                             }
                             else

@@ -651,7 +651,7 @@ namespace Renrano.Shinebus.UI.AutoCal
 
                         if (!string.IsNullOrEmpty(vm.write_value))
                         {
-                            var mainImagePath = Service.ProgramDir + "\\Config\\AutoUpdateVerSecDirectory\\TemplateImages\\" + vm.write_value;
+                            var mainImagePath = Path.Combine(Service.ProgramDir, "Config", "AutoUpdateVerSecDirectory", "TemplateImages", vm.write_value);
 
                             var result = DetectorMatchHelper.instanceDetector.MatchTemplate(mainImagePath);
 
@@ -1056,11 +1056,9 @@ namespace Renrano.Shinebus.UI.AutoCal
                 else
 
                 {
-                    // The value assigned here is not the one returned. Non-numeric reads therefore
-                    // pass.
                     if (list_compare_value.Contains(itemValue) || string.IsNullOrEmpty(itemValue))
                     {
-                        result = false;
+                        isNotEqual = false;
                     }
                 }
 
@@ -1123,7 +1121,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 {
                     if (list_compare_value.Contains(itemValue) || string.IsNullOrEmpty(itemValue))
                     {
-                        result = false;
+                        isNotEqual = false;
                     }
                 }
 
@@ -1188,7 +1186,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 {
                     if (list_compare_value.Contains(itemValue) || string.IsNullOrEmpty(itemValue))
                     {
-                        result = false;
+                        isNotEqual = false;
                     }
                 }
 

@@ -451,9 +451,16 @@ namespace Renrano.Shinebus.UI.AutoCal
         /// <returns></returns>
         public Task<(bool Success, CANBasic.Models.MessageStatus[] Response)> WaitFoCustomResponseCANAsync(int expectedResponseLength, int timeout, string sendData)
         {
-            // This always fails at once with an empty array; no CAN reply is awaited.
+            // Waits up to timeout ms for expectedResponseLength frames that the CAN link receives
+            // with the identifier the step names ("18FF50E5H"); an empty array when they don't come.
             return Task.Factory.StartNew(() =>
             {
+                uint id = Convert.ToUInt32(sendData.TrimEnd('H'), 16);
+                var frames = new List<CANBasic.Models.MessageStatus>();
+                using (var all = new CountdownEvent(expectedResponseLength))
+                using (uC_PCan.subjectPcanUpdateMessageMessageStatus.Subscribe(o => { lock (frames) if (o.ID == id && frames.Count < expectedResponseLength) { frames.Add(o); all.Signal(); } }))
+                    if (all.Wait(timeout, UCAutoUpdateVerSec.cancellationTokenSourceMainRead.Token))
+                        return (true, frames.ToArray());
                 return (false, new CANBasic.Models.MessageStatus[] { }); // 超时或错误
             });
         }

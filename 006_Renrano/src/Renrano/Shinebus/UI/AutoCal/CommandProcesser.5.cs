@@ -361,8 +361,9 @@ public partial class CommandProcesser
         {
             // The file name has one-second resolution. Two shots in the same second overwrite each
             // other.
+            Directory.CreateDirectory(DirecoryPath);
             string path = Path.Combine(DirecoryPath, "form_screenshot" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".png");
-            FileName = path;
+            FileName = psbPath = path;
             // The capture runs through UpdateUI so the control's size and screen position are read
             // on its UI thread.
             control.UpdateUI(() =>
@@ -393,8 +394,7 @@ public partial class CommandProcesser
 
                 }
             });
-            // The path is handed back only through FileName. The returned value here is always
-            // empty.
+            // The path is handed back through FileName and returned.
             return psbPath;
 
         }

@@ -546,8 +546,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                 {
                     if (int.TryParse(VM_AutoUConfigueModelParas.interval_time, out var intervaltime1))
                     {
-                        // Waits for three frames from any ID. This is the serial-number read.
-                        var response2 = await WaitFoCustomResponseSNCANAsync(3, intervaltime1, "");
+                        // Waits for three frames from any ID (data starting 00, 01, 02) the CAN link receives. This is the serial-number read.
+                        var response2 = await Task_ReceiveFramesAsyncByGrownetSelfDefinedCheck("", 3, intervaltime1);
                         if (response2.Item1)
                         {
                             // Frames are ordered by their data text. The first data byte appears

@@ -385,7 +385,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                   
                         if (list_compare_value.Contains(itemValue) || string.IsNullOrEmpty(itemValue))
                         {
-                            result = false;
+                            resultflage = false;
                         }
                  
                 

@@ -70,7 +70,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     if (modelSettingSource.Count > 0)
                     {
                         #region 声明
-                        var listResult = new List<string>();    // 记录结果
+                        listResult.Clear();    // 记录结果
                         Stopwatch stopwatch = new Stopwatch();      // 计算用时
                         #endregion
                         #region 执行函数
@@ -240,7 +240,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     if (modelSettingSource.Count > 0)
                     {
                         #region 声明
-                        var listResult = new List<string>();    // 记录结果
+                        listResult.Clear();    // 记录结果
                         Stopwatch stopwatch = new Stopwatch();      // 计算用时
                         #endregion
                         #region 执行函数
@@ -360,7 +360,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     if (modelSettingSource.Count > 0)
                     {
                         #region 声明
-                        var listResult = new List<string>();    // 记录结果
+                        listResult.Clear();    // 记录结果
                         Stopwatch stopwatch = new Stopwatch();      // 计算用时
                         #endregion
                         #region 执行函数

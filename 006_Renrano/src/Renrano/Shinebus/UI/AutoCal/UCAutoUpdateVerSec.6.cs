@@ -36,7 +36,9 @@ namespace Renrano.Shinebus.UI.AutoCal
             ReadH4,//    case 11: 按高4byte读
             ReadL4,//    case 12: 按低四byte读
             ReadStringNum,//    case 13:   // 按16进制读（小端在前）
-            ReadByteByte
+            ReadByteByte,
+            // the types the Modbus TCP steps decode (CommandProcesser.ResolveTCP)
+            int32, u32, u16, int16, u16Bit, ASCII, UTF8, Asc, pv1_upper_bit8, pv1_lower_bit4, pv1_upper_bit4
         }
 
 

@@ -84,7 +84,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             toolStripButton4.Text = "实时数据";
             toolStripButton4.Click += toolStripButton4_Click;
             toolStripLabel1.Text = "状态";
-            toolStripButton3.Text = "导出";
+            toolStripButton3.Text = "打开摄像头";
             toolStripButton3.Click += toolStripButton3_Click;
             toolStripLabel_currentSheet.Text = "";
             toolStrip1.Items.AddRange(new ToolStripItem[] { toolStripButton1, toolStripButton2, toolStripButton_DownloadXLSX, OpenLogDirectory, toolStripButton_ShowLogger, toolStripButton4, toolStripLabel1, toolStripButton3, toolStripLabel_currentSheet });

@@ -64,12 +64,12 @@ namespace Renrano.Shinebus.UI.AutoCal
         }
     }
 
-    /// <summary>A step row with its number columns typed: loading it reports the cells that are not numbers.</summary>
+    /// <summary>A step row with its number columns typed: loading it reports the cells that are not numbers (a jump target may also be next, now or back).</summary>
     public class AutoUpdateModelHasDatatype
     {
         public int step_index { get; set; }
-        public int success_step_index { get; set; }
-        public int failed_jump_step_index { get; set; }
+        public string success_step_index { get; set; }
+        public string failed_jump_step_index { get; set; }
         public int? baud_rate { get; set; }
         public int? interval_time { get; set; }
         public double? timeout { get; set; }

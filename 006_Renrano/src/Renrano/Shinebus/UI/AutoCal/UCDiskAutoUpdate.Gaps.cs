@@ -83,18 +83,23 @@ namespace Renrano.Shinebus.UI.AutoCal
             return Task.CompletedTask;
         }
 
-        /// <summary>The periodic read of the devices' information (the PM registers).</summary>
+        /// <summary>
+        /// The periodic read of the devices' information: the inverter's state block (04 from 0: the
+        /// INV state, its fault and warning codes), its versions (03 from 0) and the PM registers.
+        /// </summary>
         private Task SendAllMessageInitialInitial()
         {
+            downloader.ReadArrayRegisterData(4, CommonHelper.Address, 0, "PM", 125);
+            downloader.ReadArrayRegisterData(3, CommonHelper.Address, 0, "PM", 125);
             StartLoop_Send();
             return Task.CompletedTask;
         }
 
-        /// <summary>Normal operation: every PM runs normally, the inverter is not updating and no BM is in update mode.</summary>
+        /// <summary>Normal operation: every PM (if any, as WaitingNormalOperation counts them) runs normally, the inverter is not updating and no BM is in update mode.</summary>
         private bool IsNormal()
         {
             var pms = UCAutoUpdate.keyValuePairsDictionary_PMModelcs;
-            return pms.Count > 0 && pms.All(o => o.Status == "正常运行")
+            return pms.All(o => o.Status == "正常运行")
                 && keyValuePairs[0].FirstOrDefault(o => o.Name == "INV状态")?.Remark != "Updating"
                 && !UCAutoUpdate.keyValuePairsDictionary_BMModel.Any(o => o.BMMode == "升级");
         }
