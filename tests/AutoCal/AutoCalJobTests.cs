@@ -166,6 +166,7 @@ namespace Tests.AutoCal
             {
                 server.Close();
                 UITaskProcesser.vM_AutoUConfigueModel_ReadInverterSN = null;
+                UCAutoUpdateVerSec.definitelTuples.Clear();
             }
         }
 

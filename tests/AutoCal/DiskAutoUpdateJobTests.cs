@@ -84,7 +84,7 @@ namespace Tests.AutoCal
                 if (IOC.Default.GetInstance<Renrano.Component.Oscilloscope.Model.IFlashLogger>() == null)   // as the program's RegisterSubUI does
                     IOC.Default.Register<Renrano.Component.Oscilloscope.Model.IFlashLogger, Renrano.Component.Oscilloscope.Model.FlashLoggerExtension>();
                 ShinebusHelperMainUI.LoadFileBySheet(typeof(UC_BDCParaView), "BDCInfo.xlsx", new List<Type> { typeof(UCAutoUpdate) });
-                using (var board = new Tests.Forms.DeviceFixture("/dev/ttyUSB68", "slave 1\nholding 0x0010 1 1\n"))
+                using (var board = new Tests.Forms.DeviceFixture("/dev/ttyUSB68", "slave 1\nholding 0x0010 1 1 1\n"))
                 using (var dialogs = new Tests.Component.Dialogs())
                 {
                     var device = Device.CreateInstance("/dev/ttyUSB69", 9600, 8, StopBits.One);
@@ -108,6 +108,10 @@ namespace Tests.AutoCal
                     using (var files = new Tests.Component.Dialogs(Directory.GetFiles(desktop, "U盘模板*.xlsx").Single()))
                         Click(screen, "BtnInputFile_Click");
                     Assert.Contains("导入配置文件成功!", output.Text);
+                    // and a battery unit in store mode on relay 0x12: relays off, the sleep wait, then the wake (the inverter's clock set,
+                    // until its reply) and the wait for OnGrid; no BM version is read (no battery register map is shipped): 升级不成功!
+                    var units = (List<DiskAutoUpdateModel>)typeof(UCDiskAutoUpdate).GetField("modelSettingSource", Any).GetValue(null);
+                    units.Add(new DiskAutoUpdateModel { Index = "2", RegisterAddress = "0x12", Device = "BAT", FlagUpdate = "store", Meaasge1 = "BM_DSP", Register = "BM_DSP", VersionFirst = "TJBA", VersionSec = "02", PMCout = "1" });
                     Click(screen, "BtnStartProcess_Click");
                     Pump(() => board.Output.Contains("<- 01 06 00 11 00 01") && output.Text.Contains("升级中..."));
                     string frames = board.Output;
@@ -117,8 +121,12 @@ namespace Tests.AutoCal
                     inverter.Kill();
                     inverter.WaitForExit();
                     inverter = Inverter(end, 1, "TJAA04");   // updated: back on the grid
-                    Pump(() => output.Text.Contains("当前流程结束"));
-                    Assert.True(output.Text.Contains("PCS_DSP:TJAA04") && output.Text.Contains("0x10;0x11升级成功!") && output.Text.Contains("成功次数1"), output.Text + InverterFrames);
+                    Pump(() => output.Text.Contains("当前流程结束"), 300);   // the store unit waits 30 s for the battery's CAN to go quiet, then 60 s of sleep
+                    Assert.True(output.Text.Contains("PCS_DSP:TJAA04") && output.Text.Contains("0x10;0x11升级成功!") && output.Text.Contains("成功次数1，失败次数1"), output.Text + InverterFrames);
+                    frames = board.Output;
+                    on = frames.IndexOf("<- 01 06 00 12 00 01");
+                    Assert.True(on > 0 && frames.IndexOf("<- 01 06 00 12 00 00", on) > on, frames);   // on for the unit, off before the sleep
+                    Assert.True(InverterFrames.ToString().Contains("<- 01 10 00 2D 00 06") && output.Text.Contains("校时回复成功!") && output.Text.Contains("0x12升级不成功!"), output.Text + InverterFrames);
                     Assert.NotEmpty(Directory.GetFiles(Path.Combine(desktop, "Logs"), "固件升级U盘日志_*.pdf"));   // after the unit and at the end
                     Assert.Single(Directory.GetFiles(Path.Combine(desktop, "Logs", "AutoUpdateVerSecDirectory"), "auto_output_*.xlsx"));
 

@@ -26,7 +26,8 @@ namespace Tests.MainWindow
 
         /// <summary>
         /// The USB row's 开始 sends Config/AutoUpdateD/&lt;Filename&gt; on that row's link (the main window's RecordFileCustom)
-        /// and writes the unit's report row with the registers of its sheet (BDCInfo.xlsx, UCAutoUpdate).
+        /// while the screen's downloader reads the inverter on the main window's port, and writes the unit's report row with
+        /// the registers of its sheet (BDCInfo.xlsx, UCAutoUpdate) before|after.
         /// </summary>
         [Fact]
         public void TheUsbRowSendsTheFirmwareAndWritesTheReportRow()
@@ -36,30 +37,39 @@ namespace Tests.MainWindow
             File.WriteAllBytes(Path.Combine(dir, "fw.bin"), Enumerable.Range(0, 2000).Select(i => (byte)(i * 5)).ToArray());
             var rows = (List<AutoUpdateModel>)Get(null, "modelSettingSource");
             UCAutoUpdate screen = null;
+            string usbLink = System.Text.RegularExpressions.Regex.Replace(main.Device.Link, @"\d+$", m => (int.Parse(m.Value) + 1).ToString());
+            var usbDevice = new Tests.Forms.DeviceFixture(usbLink, MainWindowDevice.Registers());   // the same inverter's USB link
             var sendType = (CommonHelper.SendUpdateString, CommonHelper.SendDiff, CommonHelper.sendRecordType, ShineBus.UI.UC_RecordCommunicationLog.IsRecordFile);
             try
             {
                 main.Ui(() => screen = new UCAutoUpdate(ShinebusHelperMainUI.DeviceInstance));
                 rows.Add(new AutoUpdateModel { Index = "1", Filename = "fw.bin", PMCout = "1", Meaasge1 = "PCS_DSP" });
-                foreach (string wait in new[] { "TimesWaitReadMessageBegin", "TimesWaitReadMessageFinish" })   // 120 s and 180 s for the device to settle
-                    typeof(UCAutoUpdate).GetField(wait, MainWindowFixture.Any).SetValue(screen, 0);
+                foreach (string wait in new[] { "TimesWaitReadMessageBegin", "TimesWaitReadMessageFinish" })   // 120 s and 180 s for the device to settle, read every 3 s
+                    typeof(UCAutoUpdate).GetField(wait, MainWindowFixture.Any).SetValue(screen, 8000);
+                main.Pump(10000, () => main.Control<ComboBox>("cbPortName").Items.Contains(usbLink));   // the window lists the new port
+                main.ChoosePort();
+                Assert.True(ShinebusHelperMainUI.DeviceInstance.DicServerSerialPort["MainForm"].serialPortHelper.openSerial());   // the port chosen in the title bar
                 var usb = (UC_SerialportControl)Get(screen, "uC_485_UseNewSerialPort");
-                Assert.True(usb.Reconnected(main.Device.Link).Result);
+                Assert.True(usb.Reconnected(usbLink).Result);
                 var start = (Button)Get(screen, "button_VersionSec");
                 var output = (RichTextBox)Get(screen, "richTextBox1");
                 main.Ui(() => start.PerformClick());
                 main.Pump(180000, () => start.Text == "开始" && output.Text.Contains("文件导出桌面成功!"));
                 string shown = main.Ui(() => output.Text);
-                Assert.True(main.Frames.Contains("firmware accepted: 2000 bytes"), main.Frames + shown);
+                Assert.True(usbDevice.Output.Contains("firmware accepted: 2000 bytes"), usbDevice.Output + shown);
                 Assert.Contains("fw.bin升级流程结束!", shown);
                 Assert.DoesNotContain("已停止", shown);
                 Assert.Contains("总次数1，成功次数1", shown);
                 Assert.Equal("success", rows[0].MeaasgeResultActual);
-                Assert.Contains("1,fw.bin,,,PCS_DSP,1,,success,", Get(screen, "StringBuilderOutput").ToString());   // the unit's report row
+                string row = Get(screen, "StringBuilderOutput").ToString();   // the unit's report row: input register 0 is 1 (OnGrid), no codes
+                Assert.Contains("1,fw.bin,,,PCS_DSP,1,,success,", row);
+                Assert.Contains(",OnGrid,null(0),null(0),OnGrid|OnGrid,null(0)|null(0),", row);
             }
             finally
             {
                 rows.Clear();
+                main.FreePort();
+                usbDevice.Dispose();
                 (CommonHelper.SendUpdateString, CommonHelper.SendDiff, CommonHelper.sendRecordType, ShineBus.UI.UC_RecordCommunicationLog.IsRecordFile) = sendType;   // what the main window's update left
                 main.Ui(() => screen?.Dispose());
             }

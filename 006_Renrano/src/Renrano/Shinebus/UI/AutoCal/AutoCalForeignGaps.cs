@@ -175,7 +175,8 @@ namespace Renrano.Shinebus.UI.AutoCal
         /// <summary>
         /// The device work of the run whose button reads "停止": the differential update (button3),
         /// the differential update over the USB link (button_BS_Use_COM), or the update over the USB
-        /// link (button_VersionSec, on that link's row; SerialPortOutput_Updateanother resets it).
+        /// link (button_VersionSec, on that link's row; SerialPortOutput_Updateanother resets it). Meanwhile the screen's
+        /// downloader reads the inverter on the main window's port (LoopSendSystemInformations) until the run ends.
         /// </summary>
         private async Task ModbusInitialDeviceSync(object state)
         {
@@ -184,7 +185,10 @@ namespace Renrano.Shinebus.UI.AutoCal
             else if (button_BS_Use_COM.Text == "停止")
                 await LongRunningBSUpdateUIteAsync(cancellationTokenSourceMain.Token);
             else
+            {
+                _ = LoopSendSystemInformations(cancellationTokenSourceMain.Token);   // the firmware goes over the USB link
                 await SerialPortOutput_Updateanother();
+            }
         }
     }
 

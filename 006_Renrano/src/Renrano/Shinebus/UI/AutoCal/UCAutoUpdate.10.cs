@@ -179,6 +179,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                 // Wait for x seconds before performing the next function call
                 await Task.Delay(3000);
                 cancellationTokenSourceMain.Token.ThrowIfCancellationRequested();
+                downloader.ReadArrayRegisterData(4, ShineBus.Model.CommonHelper.Address, 0, "PM", 125);   // INV状态, fault and warning codes
+                downloader.ReadArrayRegisterData(3, ShineBus.Model.CommonHelper.Address, 0, "PM", 125);   // PCS_DSP, PCS_M3 and INV_M0 versions
             }
         }
     }
