@@ -59,6 +59,17 @@ namespace Tests.ServerSteps
             }
         }
 
+        /// <summary>
+        /// The frame loop (and its OpenCV window) ends when the camera's flag drops, so it doesn't outlive the test. A method of
+        /// its own: Mono runs the camera's static constructors when it compiles a method that names them, before the dlopen.
+        /// </summary>
+        private static void StopCamera(Task camera)
+        {
+            var helper = (GetVideoCaptureHelper)typeof(DetectorMatchHelper).GetField("_VideoCaptureHelper", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(DetectorMatchHelper.instanceDetector);
+            helper.IsOpenVideo = false;
+            camera.Wait(5000);
+        }
+
         [Fact]
         public async Task AnOcrStepPassesWhenTheCameraShowsTheCompareValueAndTimesOutWhenNot()
         {
@@ -73,12 +84,13 @@ namespace Tests.ServerSteps
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PaddleOCRSharpDemo.exe"), program, true);
             UCAutoUpdateVerSec.imageSender = new ImageSender(program);
             UCAutoUpdateVerSec.imageSender.Start();
+            Task camera = Task.CompletedTask;
             try
             {
                 // xunit loads OpenCvSharp.dll from a shadow copy, where Mono doesn't look for the native library
                 dlopen(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libOpenCvSharpExtern.so"), 2 | 0x100);
                 // the camera runs its frame loop on the thread that opens it, as the camera button does (which then waits 10 s)
-                _ = Task.Run(() => DetectorMatchHelper.instanceDetector.OPenVideoCap());
+                camera = Task.Run(() => DetectorMatchHelper.instanceDetector.OPenVideoCap());
                 Assert.True(SpinWait.SpinUntil(() => DetectorMatchHelper.instanceDetector.IsOpen() && !DetectorMatchHelper.instanceDetector.GetMat().Empty(), 20000), "no camera frame");
 
                 var row = new VM_AutoUConfigueModel
@@ -97,6 +109,7 @@ namespace Tests.ServerSteps
             }
             finally
             {
+                StopCamera(camera);
                 UCAutoUpdateVerSec.imageSender.Terminate();
                 if (madeProgram)
                     Directory.Delete(programDir, true);
