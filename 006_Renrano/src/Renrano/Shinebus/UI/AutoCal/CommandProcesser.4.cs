@@ -12,6 +12,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -452,17 +454,14 @@ namespace Renrano.Shinebus.UI.AutoCal
         public Task<(bool Success, CANBasic.Models.MessageStatus[] Response)> WaitFoCustomResponseCANAsync(int expectedResponseLength, int timeout, string sendData)
         {
             // Waits up to timeout ms for expectedResponseLength frames that the CAN link receives
-            // with the identifier the step names ("18FF50E5H"); an empty array when they don't come.
-            return Task.Factory.StartNew(() =>
-            {
-                uint id = Convert.ToUInt32(sendData.TrimEnd('H'), 16);
-                var frames = new List<CANBasic.Models.MessageStatus>();
-                using (var all = new CountdownEvent(expectedResponseLength))
-                using (uC_PCan.subjectPcanUpdateMessageMessageStatus.Subscribe(o => { lock (frames) if (o.ID == id && frames.Count < expectedResponseLength) { frames.Add(o); all.Signal(); } }))
-                    if (all.Wait(timeout, UCAutoUpdateVerSec.cancellationTokenSourceMainRead.Token))
-                        return (true, frames.ToArray());
-                return (false, new CANBasic.Models.MessageStatus[] { }); // 超时或错误
-            });
+            // with the identifier the step names ("18FF50E5H"), as the frame waits of
+            // CommandProcesser.11 do; an empty array when they don't come.
+            uint id = Convert.ToUInt32(sendData.TrimEnd('H'), 16);
+            return uC_PCan.subjectPcanUpdateMessageMessageStatus.Where(o => o.ID == id).Take(expectedResponseLength).ToArray()
+                .Timeout(TimeSpan.FromMilliseconds(timeout))
+                .Select(frames => (true, frames))
+                .Catch<(bool, CANBasic.Models.MessageStatus[]), TimeoutException>(_ => Observable.Return((false, new CANBasic.Models.MessageStatus[] { }))) // 超时或错误
+                .ToTask(UCAutoUpdateVerSec.cancellationTokenSourceMainRead.Token);
         }
 
 
