@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -47,6 +48,37 @@ namespace Tests.SampleNet
             Assert.Contains("有效值范围: 109.9", output);
             Assert.Contains("低电压跌落: 检测到", output);
             Assert.Empty(Directory.GetFiles(Path.Combine(fixture.FtpRoot, "Flash_Mem")));
+        }
+
+        [Fact]
+        public void OpenStopsWithItsMessageOnAWaveformFileOfAnUnknownModel()
+        {
+            string file = Path.Combine(fixture.Root, "tek.WDF");
+            File.WriteAllText(file, "%WDF TEK2000 test\nTRACES 1\nTRACE CH1 0.5 0 3\n1\n2\n3\n");
+
+            // the empty path is what openbutton_Click checks before it loads the library
+            Assert.Equal("message\n[]", fixture.Run("model", file).Trim());
+        }
+
+        [Fact]
+        public void CaptureGivesNoVerdictWhenTheDownloadIsRefused()
+        {
+            // a previous capture's file is left beside the program; the FTP of 127.0.0.96 (port 21) refuses
+            File.WriteAllText(Path.Combine(fixture.ProgramDir, "SampleWDP.wdf"), "%WDF DLM5000 test\nTRACES 1\nTRACE CH1 0.5 0 25000\n" +
+                string.Join("\n", Enumerable.Range(0, 25000).Select(i => (int)(622 * System.Math.Sin(System.Math.PI * i / 6250)))) + "\n");
+            var scope = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"\"{Path.Combine(SampleNetFixture.RepoDir(), "stubs", "NetworkOscilloscope", "network_oscilloscope.py")}\" " +
+                $"--host 127.0.0.96 --port 42960 --ftp-port 42961 --passive-ports 42962-42963 --root \"{Path.Combine(fixture.Root, "refused")}\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            try
+            {
+                Assert.Equal("ready", scope.StandardOutput.ReadLine());
+
+                Assert.EndsWith("null", fixture.Run("capture", "42960", "127.0.0.96").Trim());
+            }
+            finally
+            {
+                scope.Kill();
+                scope.WaitForExit(5000);
+            }
         }
 
         [Fact]

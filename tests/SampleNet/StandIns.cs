@@ -39,8 +39,16 @@ static class SampleRun
         }
         else if (a[0] == ""capture"")
         {
-            var v = new FormWelbetor().GetDispWaveCheck(""127.0.0.1"", int.Parse(a[1]), 625000, 50, 201, 50);
+            var v = new FormWelbetor().GetDispWaveCheck(a.Length > 2 ? a[2] : ""127.0.0.1"", int.Parse(a[1]), 625000, 50, 201, 50);
             Console.WriteLine(v == null ? ""null"" : v.StringBuilderPass.ToString());
+        }
+        else if (a[0] == ""model"")
+        {
+            // openbutton_Click's path: GetDLLPath, whose message box this closes
+            var timer = new Timer { Interval = 500 };
+            timer.Tick += (s, e) => { for (int i = Application.OpenForms.Count - 1; i >= 0; i--) if (Application.OpenForms[i].Text == ""SampleNet"") { Console.WriteLine(""message""); Application.OpenForms[i].Close(); } };
+            timer.Start();
+            Console.WriteLine(""["" + typeof(FormWelbetor).GetMethod(""GetDLLPath"", bf).Invoke(new FormWelbetor(), new object[] { a[1] }) + ""]"");
         }
         else if (a[0] == ""plot"")
         {

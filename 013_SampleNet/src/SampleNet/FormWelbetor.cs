@@ -173,8 +173,8 @@ public class FormWelbetor : System.Windows.Forms.Form
             {   // Get Dll global root path
                 string dllPath = GetDLLPath(openFileDialog.FileName);
 
-                // GetDLLPath returns empty only when the format check fails, and it has already
-                // shown a message in that case.
+                // GetDLLPath returns empty when the format check fails or the model is unknown, and
+                // it has already shown a message in that case.
                 if (dllPath != string.Empty)
                 {
                     DispWave(openFileDialog.FileName, dllPath);
@@ -244,8 +244,8 @@ public class FormWelbetor : System.Windows.Forms.Form
         {
             // 获取模拟电压源
             WelbetorOscilloscopeTool welbetorOscilloscopeTool = new WelbetorOscilloscopeTool(IP, filename, port);
-            // This only requests the save. If the download below fails, DispWaveFromFtp still
-            // decodes whatever local file a previous capture left.
+            // This only requests the save. If the download below fails, DispWaveFromFtp returns
+            // null and the analysis below throws, so this returns null.
             welbetorOscilloscopeTool.ReadData();
 
             var data = DispWaveFromFtp(filename, "any", "123", "ftp://" + IP + "/Flash_Mem/", 0);
@@ -361,9 +361,10 @@ public class FormWelbetor : System.Windows.Forms.Form
         else
         {
             Console.WriteLine("文件下载或删除失败。");
+            // A failed download gives no data, not a stale local file's.
+            return null;
         }
 
-        // This runs even when the download failed, so a stale local file may be read.
         string dllPath = GetDLLPath(localFilePath);
 
         // Display waveform
@@ -480,8 +481,7 @@ public class FormWelbetor : System.Windows.Forms.Form
     // 获取DLL所在路径
     private string GetDLLPath(string filePath)
     {
-        // An unrecognised model still produces the DLL folder path with no file name, after a
-        // message box.
+        // An unrecognised model gives empty, after a message box.
         string localPath = "";
         string dllName = "";
 
@@ -490,6 +490,10 @@ public class FormWelbetor : System.Windows.Forms.Form
         {
             // 获取DLL名称
             GetDLLName(filePath, out dllName);
+            if (dllName == string.Empty)
+            {
+                return localPath;
+            }
 
             string appPath = System.Windows.Forms.Application.ExecutablePath;
 
