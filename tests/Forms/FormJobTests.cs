@@ -219,6 +219,28 @@ namespace Tests.Forms
         }
 
         /// <summary>
+        /// TOR Erzeuger's Read as its button runs it: the boxes built from Tor show what was read,
+        /// though Tor's members raise no change notice.
+        /// </summary>
+        [Fact]
+        public void TorReadShowsTheDevicesValuesInTheBoxes()
+        {
+            using (var page = new FrmSaveParaSetting("1", device.Link, "9600", "TOR Erzeuger", false, "TL-X", null))
+            using (var dialogs = new Tests.Component.Dialogs())
+            {
+                page.Show();
+                Call(page, "btn_TORR_Click", page, EventArgs.Empty);
+                for (int i = 0; i < 600 && dialogs.Messages.Count == 0; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+                Assert.Equal("Read Successful!", Assert.Single(dialogs.Messages));
+                Assert.Equal("239.6", page.Controls.Find("GridVoltHigh1", true).OfType<TextBox>().Single().Text);
+            }
+        }
+
+        /// <summary>
         /// The Czech page (the TOR page showing every setting): a read fills the inputs of its group
         /// boxes and saves the report, with the settings only Czech shows; Print exports it as a PDF
         /// to the desktop.

@@ -479,6 +479,8 @@ namespace ShineBus
                     base.BeginInvoke(new Action(delegate {
                         if (t.Result)
                         {
+                            // Tor raises no change notice for what the read put into it.
+                            HelperUCBinding.ReadBindings(this);
                             this.btn_TORR.Enabled = true;
                             ShinebusHelpWin.ShowMessage("Read Successful!", ShinebusHelpWin.MajorForm);
                             // A successful read writes the report file at once and unlocks the

@@ -74,6 +74,19 @@ namespace Renrano.Component
             OnChangeParentSize?.Invoke(this, tableLayoutPanel);
         }
 
+        /// <summary>
+        /// Reads every bound input inside container again from its model: a model whose members raise
+        /// no change notice (Tor) shows what a read put into it only after this.
+        /// </summary>
+        public static void ReadBindings(Control container)
+        {
+            foreach (Control control in container.Controls)
+            {
+                foreach (Binding binding in control.DataBindings) binding.ReadValue();
+                ReadBindings(control);
+            }
+        }
+
         private void Build(Panel panel, bool readOnly, object bindObj, ContentAlignment alignment, int cols, BindingFlags flags, Func<bool> showHidden, bool custom)
         {
             if (cols < 1) cols = 1;
