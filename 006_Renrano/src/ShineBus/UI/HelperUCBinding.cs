@@ -27,6 +27,8 @@ namespace Renrano.Component
             Title.Name = "lab_" + name;
             Title.Text = title;
             Title.TextAlign = alignment;
+            // a caption wider than titleWidth wraps onto the lines it needs, so it is read whole
+            height = Math.Max(height, Title.GetPreferredSize(new Size(titleWidth, 0)).Height);
             Title.SetBounds(0, 0, titleWidth, height);
             // a combo is named cmb_<member>: callers find its member after the '_'
             input.Name = (input is ComboBox ? "cmb_" : "") + name;
