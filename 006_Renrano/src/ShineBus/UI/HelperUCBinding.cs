@@ -27,6 +27,8 @@ namespace Renrano.Component
             Title.Name = "lab_" + name;
             Title.Text = title;
             Title.TextAlign = alignment;
+            // a caption wider than titleWidth wraps onto the lines it needs, so it is read whole
+            height = Math.Max(height, Title.GetPreferredSize(new Size(titleWidth, 0)).Height);
             Title.SetBounds(0, 0, titleWidth, height);
             // a combo is named cmb_<member>: callers find its member after the '_'
             input.Name = (input is ComboBox ? "cmb_" : "") + name;
@@ -72,6 +74,19 @@ namespace Renrano.Component
             if (tableLayoutPanel == null) return;
             tableLayoutPanel.Width = width;
             OnChangeParentSize?.Invoke(this, tableLayoutPanel);
+        }
+
+        /// <summary>
+        /// Reads every bound input inside container again from its model: a model whose members raise
+        /// no change notice (Tor) shows what a read put into it only after this.
+        /// </summary>
+        public static void ReadBindings(Control container)
+        {
+            foreach (Control control in container.Controls)
+            {
+                foreach (Binding binding in control.DataBindings) binding.ReadValue();
+                ReadBindings(control);
+            }
         }
 
         private void Build(Panel panel, bool readOnly, object bindObj, ContentAlignment alignment, int cols, BindingFlags flags, Func<bool> showHidden, bool custom)
