@@ -159,6 +159,19 @@ namespace Tests.MainWindow
             Assert.Equal(new[] { 1500.0, 1600.0 }, main.Ui(() => chart.Series["pv"].Points.Select(p => p.YValues[0]).ToArray()));
         }
 
+        /// <summary>The total chart of the history page shows the energies stored in SQLite for the serial number, one column a year.</summary>
+        [Fact]
+        public void TotalChartShowsStoredEnergies()
+        {
+            string sn = "SN" + DateTime.Now.Ticks;
+            new DBHelper().insertToSqlEtotal(new[] { sn, "4321" });
+            Set(() => C<ComboBox>("comboBox17").Text = sn);
+            Set(() => C<CheckBox>("checkBox63").Checked = true);
+            main.Call("button50_Click", null, EventArgs.Empty);
+            var chart = (System.Windows.Forms.DataVisualization.Charting.Chart)main.Control("chart2");
+            Assert.Equal((DateTime.Now.Year, 4321.0), main.Ui(() => chart.Series["pv"].Points.Select(p => ((int)p.XValue, p.YValues[0])).Single()));
+        }
+
         /// <summary>The run-data history lists the records of the serial number between the two times.</summary>
         [Fact]
         public void RunDataHistoryIsListedByTime()
@@ -327,17 +340,36 @@ namespace Tests.MainWindow
             Assert.Contains("231.7", File.ReadAllText(file));
         }
 
-        /// <summary>The run-data recording menu switches recording on, checks itself and hands the state to FrmRunData's export control.</summary>
+        /// <summary>
+        /// The run-data recording menu switches recording on and shows FrmRunData; while the device information is polled, its
+        /// records reach the run-data log on the desktop (Logs/设备信息_*.csv, written every 30 s).
+        /// </summary>
         [Fact]
-        public void RunDataRecordingIsSwitchedFromTheMenu()
+        public void RunDataIsRecordedWhileTheDeviceIsPolled()
         {
             var item = (ToolStripMenuItem)main.Field("testToolStripMenuItem_IsStartSaveData");
+            var start = C<Button>("BtnReadDeviceInfo");
+            string logs = Path.Combine(Service.ProgramDesktop, "Logs");
+            DateTime since = DateTime.Now.AddSeconds(-1);
+            string Read(string file)
+            {
+                using (var reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                    return reader.ReadToEnd();
+            }
+            Func<bool> recorded = () => Directory.Exists(logs) && Directory.GetFiles(logs, "设备信息_*.csv")
+                .Any(f => File.GetLastWriteTime(f) >= since && Read(f).Contains(",XGH1234567ABCDEFGHIJKLMNOPQRST,"));
             bool before = ShineBus.Model.CommonHelper.IsRecord;
             try
             {
-                main.Ui(() => item.PerformClick());
-                Assert.Equal((!before, !before), main.Ui(() => (ShineBus.Model.CommonHelper.IsRecord, item.Checked)));
-                Assert.NotNull(main.Field("frmhHistoryData"));
+                if (!before) main.Ui(() => item.PerformClick());
+                var recording = (Form)main.Field("frmhHistoryData");
+                Assert.True(main.Ui(() => item.Checked && recording.Visible));
+                main.FreePort();
+                main.Call("BtnReadDeviceInfo_Click", start, EventArgs.Empty);
+                main.Pump(120000, recorded);
+                main.Call("BtnReadDeviceInfo_Click", start, EventArgs.Empty);   // 停止
+                main.Pump(30000, () => start.Text == "开始");
+                Assert.True(recorded(), main.Messages);
             }
             finally
             {

@@ -947,8 +947,8 @@ namespace ShineBus
         {
             ToolStripMenuItem toolStripMenuItem = sender as ToolStripMenuItem;
 
-            // The run-data form is created once, on first use. Later toggles only pass the checked
-            // state to its export control.
+            // The run-data form is created once, on first use. Each toggle passes the checked state to
+            // its export control, and switching recording on shows the form.
             if (frmhHistoryData == null)
             {
                 frmhHistoryData = new FrmRunData(ShinebusHelperMainUI.DeviceInstance, CommonHelper.DeviceNow);
@@ -956,6 +956,7 @@ namespace ShineBus
             }
 
             if (toolStripMenuItem != null) frmhHistoryData.uC_ExportRunData.SetCheck(toolStripMenuItem.Checked);
+            if (toolStripMenuItem != null && toolStripMenuItem.Checked) frmhHistoryData.Show();
 
         }
 

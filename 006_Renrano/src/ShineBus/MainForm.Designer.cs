@@ -1063,6 +1063,11 @@ namespace ShineBus
             this.panel26 = new System.Windows.Forms.Panel();
             this.panel27 = new System.Windows.Forms.Panel();
             this.panel28 = new System.Windows.Forms.Panel();
+            this.labelHistorySN = new System.Windows.Forms.Label();
+            this.labelHistoryDate = new System.Windows.Forms.Label();
+            this.labelRunDataSN = new System.Windows.Forms.Label();
+            this.labelRunDataStart = new System.Windows.Forms.Label();
+            this.labelRunDataEnd = new System.Windows.Forms.Label();
             this.panel29 = new System.Windows.Forms.Panel();
             this.panel3 = new System.Windows.Forms.Panel();
             this.panel3Data = new System.Windows.Forms.Panel();
@@ -5482,18 +5487,13 @@ namespace ShineBus
             this.panel13.Controls.Add(this.button38);
             this.panel13.Controls.Add(this.button39);
             this.panel13.Controls.Add(this.button40);
-            this.panel13.Controls.Add(this.button41);
             this.panel13.Controls.Add(this.button62);
-            this.panel13.Controls.Add(this.button65);
             this.panel13.Controls.Add(this.button66);
             this.panel13.Controls.Add(this.button67);
             this.panel13.Controls.Add(this.button68);
             this.panel13.Controls.Add(this.button69);
-            this.panel13.Controls.Add(this.button7);
             this.panel13.Controls.Add(this.button70);
             this.panel13.Controls.Add(this.button74);
-            this.panel13.Controls.Add(this.chart1);
-            this.panel13.Controls.Add(this.chart2);
             this.panel13.Controls.Add(this.checkBox10);
             this.panel13.Controls.Add(this.checkBox104);
             this.panel13.Controls.Add(this.checkBox105);
@@ -5556,12 +5556,6 @@ namespace ShineBus
             this.panel13.Controls.Add(this.checkBox60);
             this.panel13.Controls.Add(this.checkBox61);
             this.panel13.Controls.Add(this.checkBox62);
-            this.panel13.Controls.Add(this.checkBox63);
-            this.panel13.Controls.Add(this.checkBox64);
-            this.panel13.Controls.Add(this.checkBox65);
-            this.panel13.Controls.Add(this.checkBox66);
-            this.panel13.Controls.Add(this.checkBox67);
-            this.panel13.Controls.Add(this.checkBox68);
             this.panel13.Controls.Add(this.checkBox7);
             this.panel13.Controls.Add(this.checkBox8);
             this.panel13.Controls.Add(this.checkBox82);
@@ -5588,8 +5582,6 @@ namespace ShineBus
             this.panel13.Controls.Add(this.comboBox13);
             this.panel13.Controls.Add(this.comboBox14);
             this.panel13.Controls.Add(this.comboBox15);
-            this.panel13.Controls.Add(this.comboBox17);
-            this.panel13.Controls.Add(this.comboBox18);
             this.panel25.Controls.Add(this.comboBox19);
             this.panel13.Controls.Add(this.comboBox20);
             this.panel13.Controls.Add(this.comboBox21);
@@ -5599,12 +5591,7 @@ namespace ShineBus
             this.panel13.Controls.Add(this.comboBox7);
             this.panel13.Controls.Add(this.comboBox8);
             this.panel13.Controls.Add(this.comboBox9);
-            this.panel13.Controls.Add(this.dataGridView1);
             this.panel13.Controls.Add(this.dataGridView2);
-            this.panel13.Controls.Add(this.dataGridView3);
-            this.panel13.Controls.Add(this.dateTimePicker1);
-            this.panel13.Controls.Add(this.dateTimePicker2);
-            this.panel13.Controls.Add(this.dateTimePicker3);
             this.panel13.Controls.Add(this.groupBox33);
             this.panel13.Controls.Add(this.groupBox34);
             this.panel13.Controls.Add(this.label100);
@@ -5807,8 +5794,6 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label610);
             this.panel13.Controls.Add(this.label611);
             this.panel13.Controls.Add(this.label665);
-            this.panel13.Controls.Add(this.label667);
-            this.panel13.Controls.Add(this.label668);
             this.panel13.Controls.Add(this.label671);
             this.panel13.Controls.Add(this.label672);
             this.panel13.Controls.Add(this.label673);
@@ -6049,18 +6034,80 @@ namespace ShineBus
             // 
             // panel22
             // 
-            this.panel22.Controls.Add(this.tabControl1);
+            this.panel22.Controls.Add(this.labelHistorySN);
+            this.panel22.Controls.Add(this.comboBox17);
+            this.panel22.Controls.Add(this.labelHistoryDate);
+            this.panel22.Controls.Add(this.dateTimePicker3);
+            this.panel22.Controls.Add(this.button47);
+            this.panel22.Controls.Add(this.button48);
+            this.panel22.Controls.Add(this.button49);
+            this.panel22.Controls.Add(this.button50);
+            this.panel22.Controls.Add(this.button41);
+            this.panel22.Controls.Add(this.checkBox63);
+            this.panel22.Controls.Add(this.checkBox64);
+            this.panel22.Controls.Add(this.checkBox65);
+            this.panel22.Controls.Add(this.checkBox66);
+            this.panel22.Controls.Add(this.checkBox67);
+            this.panel22.Controls.Add(this.checkBox68);
+            this.panel22.Controls.Add(this.label668);
+            this.panel22.Controls.Add(this.label667);
+            this.panel22.Controls.Add(this.chart1);
+            this.panel22.Controls.Add(this.chart2);
             this.panel22.AutoScroll = true;
             this.panel22.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel22.Visible = false;
             this.panel22.Name = "panel22";
             // 
+            // labelHistorySN
+            // 
+            this.labelHistorySN.Location = new System.Drawing.Point(5, 10);
+            this.labelHistorySN.Name = "labelHistorySN";
+            this.labelHistorySN.Size = new System.Drawing.Size(40, 20);
+            this.labelHistorySN.Text = "SN:";
+            // 
+            // labelHistoryDate
+            // 
+            this.labelHistoryDate.Location = new System.Drawing.Point(215, 10);
+            this.labelHistoryDate.Name = "labelHistoryDate";
+            this.labelHistoryDate.Size = new System.Drawing.Size(40, 20);
+            this.labelHistoryDate.Text = "Date:";
+            // 
             // panel23
             // 
+            this.panel23.Controls.Add(this.labelRunDataSN);
+            this.panel23.Controls.Add(this.comboBox18);
+            this.panel23.Controls.Add(this.labelRunDataStart);
+            this.panel23.Controls.Add(this.dateTimePicker1);
+            this.panel23.Controls.Add(this.labelRunDataEnd);
+            this.panel23.Controls.Add(this.dateTimePicker2);
+            this.panel23.Controls.Add(this.button52);
+            this.panel23.Controls.Add(this.button54);
+            this.panel23.Controls.Add(this.dataGridView1);
             this.panel23.AutoScroll = true;
             this.panel23.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel23.Visible = false;
             this.panel23.Name = "panel23";
+            // 
+            // labelRunDataSN
+            // 
+            this.labelRunDataSN.Location = new System.Drawing.Point(5, 10);
+            this.labelRunDataSN.Name = "labelRunDataSN";
+            this.labelRunDataSN.Size = new System.Drawing.Size(40, 20);
+            this.labelRunDataSN.Text = "SN:";
+            // 
+            // labelRunDataStart
+            // 
+            this.labelRunDataStart.Location = new System.Drawing.Point(215, 10);
+            this.labelRunDataStart.Name = "labelRunDataStart";
+            this.labelRunDataStart.Size = new System.Drawing.Size(40, 20);
+            this.labelRunDataStart.Text = "Start:";
+            // 
+            // labelRunDataEnd
+            // 
+            this.labelRunDataEnd.Location = new System.Drawing.Point(415, 10);
+            this.labelRunDataEnd.Name = "labelRunDataEnd";
+            this.labelRunDataEnd.Size = new System.Drawing.Size(35, 20);
+            this.labelRunDataEnd.Text = "End:";
             // 
             // panel25
             // 
@@ -6089,12 +6136,6 @@ namespace ShineBus
             // 
             // panel26
             // 
-            this.panel26.Controls.Add(this.button47);
-            this.panel26.Controls.Add(this.button48);
-            this.panel26.Controls.Add(this.button49);
-            this.panel26.Controls.Add(this.button50);
-            this.panel26.Controls.Add(this.button52);
-            this.panel26.Controls.Add(this.button54);
             this.panel26.Controls.Add(this.button56);
             this.panel25.Controls.Add(this.button57);
             this.panel26.Controls.Add(this.button59);
@@ -6141,6 +6182,9 @@ namespace ShineBus
             // 
             // panel28
             // 
+            this.panel28.Controls.Add(this.button7);
+            this.panel28.Controls.Add(this.button65);
+            this.panel28.Controls.Add(this.dataGridView3);
             this.panel28.AutoScroll = true;
             this.panel28.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel28.Visible = false;
@@ -6679,7 +6723,7 @@ namespace ShineBus
             // 
             // button41
             // 
-            this.button41.Location = new System.Drawing.Point(747, 5);
+            this.button41.Location = new System.Drawing.Point(680, 4);
             this.button41.Name = "button41";
             this.button41.Size = new System.Drawing.Size(100, 28);
             this.button41.TabIndex = 7;
@@ -6699,7 +6743,7 @@ namespace ShineBus
             // 
             // button65
             // 
-            this.button65.Location = new System.Drawing.Point(111, 37);
+            this.button65.Location = new System.Drawing.Point(111, 4);
             this.button65.Name = "button65";
             this.button65.Size = new System.Drawing.Size(100, 28);
             this.button65.TabIndex = 9;
@@ -6749,7 +6793,7 @@ namespace ShineBus
             // 
             // button7
             // 
-            this.button7.Location = new System.Drawing.Point(641, 37);
+            this.button7.Location = new System.Drawing.Point(5, 4);
             this.button7.Name = "button7";
             this.button7.Size = new System.Drawing.Size(100, 28);
             this.button7.TabIndex = 14;
@@ -6783,9 +6827,9 @@ namespace ShineBus
             this.chart1.ChartAreas.Add(chartArea1);
             legend1.Name = "Legend1";
             this.chart1.Legends.Add(legend1);
-            this.chart1.Location = new System.Drawing.Point(111, 69);
+            this.chart1.Location = new System.Drawing.Point(14, 66);
             this.chart1.Name = "chart1";
-            this.chart1.Size = new System.Drawing.Size(140, 24);
+            this.chart1.Size = new System.Drawing.Size(790, 280);
             this.chart1.TabIndex = 17;
             // 
             // chart2
@@ -6794,9 +6838,9 @@ namespace ShineBus
             this.chart2.ChartAreas.Add(chartArea2);
             legend2.Name = "Legend1";
             this.chart2.Legends.Add(legend2);
-            this.chart2.Location = new System.Drawing.Point(257, 69);
+            this.chart2.Location = new System.Drawing.Point(14, 66);
             this.chart2.Name = "chart2";
-            this.chart2.Size = new System.Drawing.Size(140, 24);
+            this.chart2.Size = new System.Drawing.Size(790, 280);
             this.chart2.TabIndex = 18;
             // 
             // checkBox10
@@ -7390,61 +7434,61 @@ namespace ShineBus
             // 
             // checkBox63
             // 
-            this.checkBox63.Location = new System.Drawing.Point(735, 317);
+            this.checkBox63.Location = new System.Drawing.Point(14, 38);
             this.checkBox63.Name = "checkBox63";
-            this.checkBox63.Size = new System.Drawing.Size(140, 20);
+            this.checkBox63.Size = new System.Drawing.Size(90, 22);
             this.checkBox63.TabIndex = 81;
-            this.checkBox63.Text = "checkBox63";
+            this.checkBox63.Text = "PV";
             this.checkBox63.UseVisualStyleBackColor = true;
             this.checkBox63.CheckedChanged += new System.EventHandler(this.checkBox63_CheckedChanged);
             // 
             // checkBox64
             // 
-            this.checkBox64.Location = new System.Drawing.Point(5, 341);
+            this.checkBox64.Location = new System.Drawing.Point(109, 38);
             this.checkBox64.Name = "checkBox64";
-            this.checkBox64.Size = new System.Drawing.Size(140, 20);
+            this.checkBox64.Size = new System.Drawing.Size(90, 22);
             this.checkBox64.TabIndex = 82;
-            this.checkBox64.Text = "checkBox64";
+            this.checkBox64.Text = "ToGrid";
             this.checkBox64.UseVisualStyleBackColor = true;
             this.checkBox64.CheckedChanged += new System.EventHandler(this.checkBox64_CheckedChanged);
             // 
             // checkBox65
             // 
-            this.checkBox65.Location = new System.Drawing.Point(151, 341);
+            this.checkBox65.Location = new System.Drawing.Point(204, 38);
             this.checkBox65.Name = "checkBox65";
-            this.checkBox65.Size = new System.Drawing.Size(140, 20);
+            this.checkBox65.Size = new System.Drawing.Size(90, 22);
             this.checkBox65.TabIndex = 83;
-            this.checkBox65.Text = "checkBox65";
+            this.checkBox65.Text = "Load";
             this.checkBox65.UseVisualStyleBackColor = true;
             this.checkBox65.CheckedChanged += new System.EventHandler(this.checkBox65_CheckedChanged);
             // 
             // checkBox66
             // 
-            this.checkBox66.Location = new System.Drawing.Point(297, 341);
+            this.checkBox66.Location = new System.Drawing.Point(299, 38);
             this.checkBox66.Name = "checkBox66";
-            this.checkBox66.Size = new System.Drawing.Size(140, 20);
+            this.checkBox66.Size = new System.Drawing.Size(90, 22);
             this.checkBox66.TabIndex = 84;
-            this.checkBox66.Text = "checkBox66";
+            this.checkBox66.Text = "Discharge";
             this.checkBox66.UseVisualStyleBackColor = true;
             this.checkBox66.CheckedChanged += new System.EventHandler(this.checkBox66_CheckedChanged);
             // 
             // checkBox67
             // 
-            this.checkBox67.Location = new System.Drawing.Point(443, 341);
+            this.checkBox67.Location = new System.Drawing.Point(394, 38);
             this.checkBox67.Name = "checkBox67";
-            this.checkBox67.Size = new System.Drawing.Size(140, 20);
+            this.checkBox67.Size = new System.Drawing.Size(90, 22);
             this.checkBox67.TabIndex = 85;
-            this.checkBox67.Text = "checkBox67";
+            this.checkBox67.Text = "FromGrid";
             this.checkBox67.UseVisualStyleBackColor = true;
             this.checkBox67.CheckedChanged += new System.EventHandler(this.checkBox67_CheckedChanged);
             // 
             // checkBox68
             // 
-            this.checkBox68.Location = new System.Drawing.Point(589, 341);
+            this.checkBox68.Location = new System.Drawing.Point(489, 38);
             this.checkBox68.Name = "checkBox68";
-            this.checkBox68.Size = new System.Drawing.Size(140, 20);
+            this.checkBox68.Size = new System.Drawing.Size(90, 22);
             this.checkBox68.TabIndex = 86;
-            this.checkBox68.Text = "checkBox68";
+            this.checkBox68.Text = "Charge";
             this.checkBox68.UseVisualStyleBackColor = true;
             this.checkBox68.CheckedChanged += new System.EventHandler(this.checkBox68_CheckedChanged);
             // 
@@ -7674,17 +7718,17 @@ namespace ShineBus
             // 
             // comboBox17
             // 
-            this.comboBox17.Location = new System.Drawing.Point(151, 461);
+            this.comboBox17.Location = new System.Drawing.Point(45, 7);
             this.comboBox17.Name = "comboBox17";
-            this.comboBox17.Size = new System.Drawing.Size(140, 20);
+            this.comboBox17.Size = new System.Drawing.Size(160, 20);
             this.comboBox17.TabIndex = 113;
             this.comboBox17.SelectedIndexChanged += new System.EventHandler(this.comboBox17_SelectedIndexChanged);
             // 
             // comboBox18
             // 
-            this.comboBox18.Location = new System.Drawing.Point(297, 461);
+            this.comboBox18.Location = new System.Drawing.Point(45, 7);
             this.comboBox18.Name = "comboBox18";
-            this.comboBox18.Size = new System.Drawing.Size(140, 20);
+            this.comboBox18.Size = new System.Drawing.Size(160, 20);
             this.comboBox18.TabIndex = 114;
             // 
             // comboBox19
@@ -7766,9 +7810,9 @@ namespace ShineBus
             // 
             // dataGridView1
             // 
-            this.dataGridView1.Location = new System.Drawing.Point(151, 509);
+            this.dataGridView1.Location = new System.Drawing.Point(5, 40);
             this.dataGridView1.Name = "dataGridView1";
-            this.dataGridView1.Size = new System.Drawing.Size(600, 300);
+            this.dataGridView1.Size = new System.Drawing.Size(820, 480);
             this.dataGridView1.TabIndex = 125;
             // 
             // dataGridView2
@@ -7784,30 +7828,36 @@ namespace ShineBus
             // 
             // dataGridView3
             // 
-            this.dataGridView3.Location = new System.Drawing.Point(5, 1117);
+            this.dataGridView3.Location = new System.Drawing.Point(5, 40);
             this.dataGridView3.Name = "dataGridView3";
-            this.dataGridView3.Size = new System.Drawing.Size(600, 300);
+            this.dataGridView3.Size = new System.Drawing.Size(820, 480);
             this.dataGridView3.TabIndex = 127;
             // 
             // dateTimePicker1
             // 
-            this.dateTimePicker1.Location = new System.Drawing.Point(611, 1117);
+            this.dateTimePicker1.Location = new System.Drawing.Point(255, 7);
             this.dateTimePicker1.Name = "dateTimePicker1";
-            this.dateTimePicker1.Size = new System.Drawing.Size(140, 21);
+            this.dateTimePicker1.Size = new System.Drawing.Size(150, 21);
+            this.dateTimePicker1.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
+            this.dateTimePicker1.CustomFormat = "yyyy-MM-dd HH:mm:ss";
             this.dateTimePicker1.TabIndex = 128;
             // 
             // dateTimePicker2
             // 
-            this.dateTimePicker2.Location = new System.Drawing.Point(757, 1117);
+            this.dateTimePicker2.Location = new System.Drawing.Point(450, 7);
             this.dateTimePicker2.Name = "dateTimePicker2";
-            this.dateTimePicker2.Size = new System.Drawing.Size(140, 21);
+            this.dateTimePicker2.Size = new System.Drawing.Size(150, 21);
+            this.dateTimePicker2.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
+            this.dateTimePicker2.CustomFormat = "yyyy-MM-dd HH:mm:ss";
             this.dateTimePicker2.TabIndex = 129;
             // 
             // dateTimePicker3
             // 
-            this.dateTimePicker3.Location = new System.Drawing.Point(5, 1421);
+            this.dateTimePicker3.Location = new System.Drawing.Point(255, 7);
             this.dateTimePicker3.Name = "dateTimePicker3";
-            this.dateTimePicker3.Size = new System.Drawing.Size(140, 21);
+            this.dateTimePicker3.Size = new System.Drawing.Size(110, 21);
+            this.dateTimePicker3.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
+            this.dateTimePicker3.CustomFormat = "yyyy-MM-dd";
             this.dateTimePicker3.TabIndex = 130;
             // 
             // groupBox33
@@ -9476,17 +9526,17 @@ namespace ShineBus
             // 
             // label667
             // 
-            this.label667.Location = new System.Drawing.Point(297, 2441);
+            this.label667.Location = new System.Drawing.Point(650, 40);
             this.label667.Name = "label667";
-            this.label667.Size = new System.Drawing.Size(140, 20);
+            this.label667.Size = new System.Drawing.Size(100, 20);
             this.label667.TabIndex = 339;
             this.label667.Text = "label667";
             // 
             // label668
             // 
-            this.label668.Location = new System.Drawing.Point(443, 2441);
+            this.label668.Location = new System.Drawing.Point(600, 40);
             this.label668.Name = "label668";
-            this.label668.Size = new System.Drawing.Size(140, 20);
+            this.label668.Size = new System.Drawing.Size(40, 20);
             this.label668.TabIndex = 340;
             this.label668.Text = "label668";
             // 
@@ -11226,9 +11276,9 @@ namespace ShineBus
             // 
             // button47
             // 
-            this.button47.Location = new System.Drawing.Point(5, 5);
+            this.button47.Location = new System.Drawing.Point(375, 4);
             this.button47.Name = "button47";
-            this.button47.Size = new System.Drawing.Size(100, 28);
+            this.button47.Size = new System.Drawing.Size(70, 28);
             this.button47.TabIndex = 0;
             this.button47.Text = "button47";
             this.button47.UseVisualStyleBackColor = true;
@@ -11236,9 +11286,9 @@ namespace ShineBus
             // 
             // button48
             // 
-            this.button48.Location = new System.Drawing.Point(111, 5);
+            this.button48.Location = new System.Drawing.Point(450, 4);
             this.button48.Name = "button48";
-            this.button48.Size = new System.Drawing.Size(100, 28);
+            this.button48.Size = new System.Drawing.Size(70, 28);
             this.button48.TabIndex = 1;
             this.button48.Text = "button48";
             this.button48.UseVisualStyleBackColor = true;
@@ -11246,9 +11296,9 @@ namespace ShineBus
             // 
             // button49
             // 
-            this.button49.Location = new System.Drawing.Point(217, 5);
+            this.button49.Location = new System.Drawing.Point(525, 4);
             this.button49.Name = "button49";
-            this.button49.Size = new System.Drawing.Size(100, 28);
+            this.button49.Size = new System.Drawing.Size(70, 28);
             this.button49.TabIndex = 2;
             this.button49.Text = "button49";
             this.button49.UseVisualStyleBackColor = true;
@@ -11256,9 +11306,9 @@ namespace ShineBus
             // 
             // button50
             // 
-            this.button50.Location = new System.Drawing.Point(323, 5);
+            this.button50.Location = new System.Drawing.Point(600, 4);
             this.button50.Name = "button50";
-            this.button50.Size = new System.Drawing.Size(100, 28);
+            this.button50.Size = new System.Drawing.Size(70, 28);
             this.button50.TabIndex = 3;
             this.button50.Text = "button50";
             this.button50.UseVisualStyleBackColor = true;
@@ -11266,9 +11316,9 @@ namespace ShineBus
             // 
             // button52
             // 
-            this.button52.Location = new System.Drawing.Point(429, 5);
+            this.button52.Location = new System.Drawing.Point(610, 4);
             this.button52.Name = "button52";
-            this.button52.Size = new System.Drawing.Size(100, 28);
+            this.button52.Size = new System.Drawing.Size(90, 28);
             this.button52.TabIndex = 4;
             this.button52.Text = "button52";
             this.button52.UseVisualStyleBackColor = true;
@@ -11276,7 +11326,7 @@ namespace ShineBus
             // 
             // button54
             // 
-            this.button54.Location = new System.Drawing.Point(535, 5);
+            this.button54.Location = new System.Drawing.Point(705, 4);
             this.button54.Name = "button54";
             this.button54.Size = new System.Drawing.Size(100, 28);
             this.button54.TabIndex = 5;
@@ -13396,6 +13446,11 @@ namespace ShineBus
         private System.Windows.Forms.Panel panel26;
         private System.Windows.Forms.Panel panel27;
         private System.Windows.Forms.Panel panel28;
+        private System.Windows.Forms.Label labelHistorySN;
+        private System.Windows.Forms.Label labelHistoryDate;
+        private System.Windows.Forms.Label labelRunDataSN;
+        private System.Windows.Forms.Label labelRunDataStart;
+        private System.Windows.Forms.Label labelRunDataEnd;
         private System.Windows.Forms.Panel panel29;
         private System.Windows.Forms.Panel panel3;
         private System.Windows.Forms.Panel panel3Data;

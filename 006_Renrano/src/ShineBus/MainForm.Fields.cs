@@ -391,8 +391,8 @@ namespace ShineBus
         private string sPfromgridS = "";
         private string sPfromgridT = "";
         private string sPgrid = "";
-        private string[] sPidI;
-        private string[] sPidV;
+        private string[] sPidI = new string[16];
+        private string[] sPidV = new string[16];
         private string sPload = "";
         private string sPloadR = "";
         private string sPloadS = "";

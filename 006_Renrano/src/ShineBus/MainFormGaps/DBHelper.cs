@@ -60,12 +60,13 @@ namespace ShineBus
         /// <summary>This month's energies; one row a month.</summary>
         public int updateToSqlEyear(string[] eYear) => Save("Eyear", DateTime.Now.ToString("yyyy-MM"), eYear, true);
 
-        /// <summary>This year's energies, when its row exists (0 otherwise, see insertToSqlEtotal).</summary>
-        public int updateToSqlEtotal(string[] eTotal) => Save("Etotal", DateTime.Now.ToString("yyyy"), eTotal, false);
+        /// <summary>This year's energies, when its row exists (0 otherwise, see insertToSqlEtotal); the row's time is the
+        /// year's first month, yyyy-MM, the form the total chart reads.</summary>
+        public int updateToSqlEtotal(string[] eTotal) => Save("Etotal", ThisYear(), eTotal, false);
 
         public int insertToSqlEtotal(string[] eTotal)
         {
-            var values = new List<object> { eTotal[0], DateTime.Now.ToString("yyyy") };
+            var values = new List<object> { eTotal[0], ThisYear() };
             for (int i = 0; i < Energies.Length; i++) values.Add(i + 1 < eTotal.Length ? eTotal[i + 1] : null);
             return Execute("INSERT INTO Etotal VALUES (" + string.Join(", ", values.Select((v, i) => "@p" + i)) + ")", values.ToArray());
         }
@@ -162,6 +163,8 @@ namespace ShineBus
         // ---- plumbing ----
 
         static string Now() => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+
+        static string ThisYear() => new DateTime(DateTime.Now.Year, 1, 1).ToString("yyyy-MM");
 
         static DateTime Parse(string text) => DateTime.TryParse(text, out DateTime d) ? d : DateTime.Now;
 

@@ -18,6 +18,25 @@ namespace ShineBus.Frm
             Text = "Run data " + deviceName;
             ClientSize = new Size(900, 560);
             Controls.Add(uC_ExportRunData);
+            // the records the main window hands on while recording (setArray) go to the run-data log, which
+            // writes them to Desktop/Logs
+            uC_ExportRunData.InitialDatabase();
+            uC_ExportRunData.FuncOnSenddata = record =>
+            {
+                uC_ExportRunData.communicationLog.AddSQL(record);
+                return true;
+            };
+        }
+
+        /// <summary>Closing hides the form: the main window keeps recording through it and shows it again.</summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                Hide();
+            }
+            base.OnFormClosing(e);
         }
     }
 }

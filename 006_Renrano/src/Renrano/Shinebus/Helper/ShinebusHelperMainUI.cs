@@ -1124,6 +1124,7 @@ namespace Renrano.Shinebus.Helper
             IOC.Default.Register<ICommunicationShinebus, CommunicationShinebus>();
             IOC.Default.Register<IUploadFileFTTP, UploadFileFTTP>();
             IOC.Default.Register<IFlashLogger, FlashLoggerExtension>();
+            IOC.Default.Register<ICommunicationLog, Renrano.SQLite.CommunicationLog>();
             IOC.Default.Register<IUserControlCreate, UserControlCreate>();
             IOC.Default.Register<IView, UC_FaultRecord>();
             IOC.Default.Register<IView, UC_AutoOneClickTest>();
