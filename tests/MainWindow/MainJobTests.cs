@@ -244,21 +244,19 @@ namespace Tests.MainWindow
             Assert.Equal("50", main.Ui(() => C<TextBox>("textBox53").Text));
         }
 
-        /// <summary>DC correction writes the entry chosen (06, 12.5 * 10 at 4099); the SPH debug set writes the six variables (10 at 1220).</summary>
+        /// <summary>DC correction writes the entry chosen (06, 12.5 * 10 at 4099); the SPH debug set writes the six variables typed into its boxes (10 at 1220).</summary>
         [Fact]
         public void DcCorrectionAndSphDebugVariablesAreWritten()
         {
             main.FreePort();
-            main.Call("setPanelVisible", main.Control("panel4"));   // the settings page (Btn_SetConfig)
+            main.Call("setPanelVisible", main.Control("panel9"));   // the settings page (buttonProductSetting)
             Set(() => { C<ComboBox>("comboBox22").SelectedIndex = 0; C<TextBox>("textBox68").Text = "12.5"; C<Label>("label551").Text = ""; });
             main.Ui(() => C<Button>("BtnsetCorrection").PerformClick());
             main.Pump(5000, () => C<Label>("label551").Text != "");
             Assert.Contains("<- 01 06 10 03 00 7D", main.Frames);
             Assert.Contains(main.Ui(() => C<Label>("label551").Text), new[] { "设置成功！", "Set successfully" });
 
-            var model = ShineBus.Model.SPH_DebugModel.Default;
-            model.ReadWriteVar0 = "1"; model.ReadWriteVar1 = "2"; model.ReadWriteVar2 = "3";
-            model.ReadWriteVar3 = "4"; model.ReadWriteVar4 = "5"; model.ReadWriteVar5 = "6";
+            Set(() => { for (int i = 0; i < 6; i++) main.Control("pl_sphdebugmodel").Controls.Find("ReadWriteVar" + i, true).OfType<TextBox>().First().Text = (i + 1).ToString(); });
             main.Ui(() => C<Button>("btn_sphDebugSet").PerformClick());
             main.Pump(5000, () => C<Label>("lb_SPHDebugResult").Text != "");
             Assert.Contains("<- 01 10 04 C4 00 06 0C 00 01 00 02 00 03 00 04 00", main.Frames);   // the stand-in prints 16 bytes of a frame

@@ -418,6 +418,7 @@ namespace ShineBus
                                             {
 
                                                 case SendRecordType.XML:
+                                                default: // the update buttons set no record type of their own
                                                     {
                                                         for (int i2 = 0; i2 <= 6; i2++)
                                                         {

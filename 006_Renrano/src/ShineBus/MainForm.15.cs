@@ -443,13 +443,10 @@ namespace ShineBus
 										byte[] sendbytes = crc.strToHexByte(str4);
 										string[] hex4 = crcHL(sendbytes);
 										string str5 = string.Format($"{(Convert.ToInt32(sCom).ToString("x2"))}{"170400020000"}{hex4[0]}{hex4[1]}");
-										// Only RecordTypeFour and RecordTypeEight perform the
-										// erase. Any other record type leaves schedule at 4, so
-										// the remaining outer passes repeat this step without
-										// sending anything until t runs out.
 										switch ((CommonHelper.sendRecordType))
 										{
 											case SendRecordType.RecordTypeFour:
+											default: // the update buttons set no record type of their own
 												// The erase can take longer than the other steps, so
 												// this poll uses 250 steps of 10 ms, roughly 2.5 s
 												// per attempt.

@@ -656,7 +656,7 @@ namespace ShineBus
                 {
                     // Only file names are offered in the dialog. The full path is rebuilt from
                     // directPath after selection.
-                    var filelist = Directory.GetFiles(directPath).Select(o => o.Split('\\').Last()).ToList();
+                    var filelist = Directory.GetFiles(directPath).Select(o => o.Split('\\', '/').Last()).ToList();
                     int index = 0;
                     try
                     {

@@ -59,6 +59,8 @@ namespace ShineBus
             BtnEventlog.Text = rm.GetString("Event log");
             button7.Text = rm.GetString("Read");
             button9.Text = rm.GetString("Update");
+            button_NotSetBaud.Text = rm.GetString("Update");
+            button_UpdateWithClearSysInfo.Text = rm.GetString("Update");
             Btn_DeviceInfo.Text = rm.GetString("Device Info");
             button11.Text = rm.GetString("Browse");
             button11.Text = rm.GetString("Browse");
@@ -109,6 +111,7 @@ namespace ShineBus
             button69.Text = rm.GetString("Import");
             button74.Text = rm.GetString("Export Excel");
             BtnsetCorrection.Text = rm.GetString("Set");
+            btn_sphDebugSet.Text = rm.GetString("Set");
             // This overwrites the "customparam" text given to the same button near the top of the
             // method; moving either line changes which caption the button shows.
             button_ParameterOrder.Text = rm.GetString("correction");

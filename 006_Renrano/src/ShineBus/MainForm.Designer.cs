@@ -1050,6 +1050,9 @@ namespace ShineBus
             this.panel10 = new System.Windows.Forms.Panel();
             this.panel11 = new System.Windows.Forms.Panel();
             this.panel12 = new System.Windows.Forms.Panel();
+            this.label_ModbusFunction = new System.Windows.Forms.Label();
+            this.label_ModbusAddress = new System.Windows.Forms.Label();
+            this.label_ModbusLength = new System.Windows.Forms.Label();
             this.panel13 = new System.Windows.Forms.Panel();
             this.panel14 = new System.Windows.Forms.Panel();
             this.panel17 = new System.Windows.Forms.Panel();
@@ -1076,6 +1079,7 @@ namespace ShineBus
             this.panel8 = new System.Windows.Forms.Panel();
             this.panel89 = new System.Windows.Forms.Panel();
             this.panel9 = new System.Windows.Forms.Panel();
+            this.groupBox_SPHDebug = new System.Windows.Forms.GroupBox();
             this.panel93 = new System.Windows.Forms.Panel();
             this.panel94 = new System.Windows.Forms.Panel();
             this.panelSwitchINV = new System.Windows.Forms.TableLayoutPanel();
@@ -1105,6 +1109,17 @@ namespace ShineBus
             this.pl_safetyPara = new System.Windows.Forms.Panel();
             this.pl_sphdebugmodel = new System.Windows.Forms.Panel();
             this.pl_timeSetting = new System.Windows.Forms.Panel();
+            this.panel_TimePeriods = new System.Windows.Forms.Panel();
+            this.label_TimeMode = new System.Windows.Forms.Label();
+            this.groupBox_TimePeriod1 = new System.Windows.Forms.GroupBox();
+            this.groupBox_TimePeriod2 = new System.Windows.Forms.GroupBox();
+            this.groupBox_TimePeriod3 = new System.Windows.Forms.GroupBox();
+            this.groupBox_TimePeriod4 = new System.Windows.Forms.GroupBox();
+            this.groupBox_TimePeriod5 = new System.Windows.Forms.GroupBox();
+            this.groupBox_TimePeriod6 = new System.Windows.Forms.GroupBox();
+            this.groupBox_TimePeriod7 = new System.Windows.Forms.GroupBox();
+            this.groupBox_TimePeriod8 = new System.Windows.Forms.GroupBox();
+            this.groupBox_TimePeriod9 = new System.Windows.Forms.GroupBox();
             this.plflow = new System.Windows.Forms.Panel();
             this.printDialog1 = new System.Windows.Forms.PrintDialog();
             this.printDocument1 = new System.Drawing.Printing.PrintDocument();
@@ -1594,7 +1609,7 @@ namespace ShineBus
             // 
             // BtnsetCorrection
             // 
-            this.BtnsetCorrection.Location = new System.Drawing.Point(217, 5);
+            this.BtnsetCorrection.Location = new System.Drawing.Point(355, 196);
             this.BtnsetCorrection.Name = "BtnsetCorrection";
             this.BtnsetCorrection.Size = new System.Drawing.Size(100, 28);
             this.BtnsetCorrection.TabIndex = 2;
@@ -1612,7 +1627,7 @@ namespace ShineBus
             // 
             // btn_read
             // 
-            this.btn_read.Location = new System.Drawing.Point(469, 5);
+            this.btn_read.Location = new System.Drawing.Point(230, 98);
             this.btn_read.Name = "btn_read";
             this.btn_read.Size = new System.Drawing.Size(100, 28);
             this.btn_read.TabIndex = 4;
@@ -1622,7 +1637,7 @@ namespace ShineBus
             // 
             // button13
             // 
-            this.button13.Location = new System.Drawing.Point(575, 5);
+            this.button13.Location = new System.Drawing.Point(125, 98);
             this.button13.Name = "button13";
             this.button13.Size = new System.Drawing.Size(100, 28);
             this.button13.TabIndex = 5;
@@ -1632,14 +1647,14 @@ namespace ShineBus
             // 
             // comboBox16
             // 
-            this.comboBox16.Location = new System.Drawing.Point(681, 5);
+            this.comboBox16.Location = new System.Drawing.Point(125, 70);
             this.comboBox16.Name = "comboBox16";
-            this.comboBox16.Size = new System.Drawing.Size(140, 20);
+            this.comboBox16.Size = new System.Drawing.Size(160, 20);
             this.comboBox16.TabIndex = 6;
             // 
             // comboBox22
             // 
-            this.comboBox22.Location = new System.Drawing.Point(5, 37);
+            this.comboBox22.Location = new System.Drawing.Point(125, 200);
             this.comboBox22.Name = "comboBox22";
             this.comboBox22.Size = new System.Drawing.Size(140, 20);
             this.comboBox22.TabIndex = 7;
@@ -1927,89 +1942,89 @@ namespace ShineBus
             // 
             // label165
             // 
-            this.label165.Location = new System.Drawing.Point(5, 3301);
+            this.label165.Location = new System.Drawing.Point(335, 104);
             this.label165.Name = "label165";
-            this.label165.Size = new System.Drawing.Size(140, 20);
+            this.label165.Size = new System.Drawing.Size(250, 20);
             this.label165.TabIndex = 43;
-            this.label165.Text = "label165";
+            this.label165.Text = "";
             // 
             // label166
             // 
-            this.label166.Location = new System.Drawing.Point(151, 3301);
+            this.label166.Location = new System.Drawing.Point(125, 140);
             this.label166.Name = "label166";
-            this.label166.Size = new System.Drawing.Size(140, 20);
+            this.label166.Size = new System.Drawing.Size(260, 20);
             this.label166.TabIndex = 44;
-            this.label166.Text = "label166";
+            this.label166.Text = "";
             // 
             // label167
             // 
-            this.label167.Location = new System.Drawing.Point(297, 3301);
+            this.label167.Location = new System.Drawing.Point(125, 164);
             this.label167.Name = "label167";
-            this.label167.Size = new System.Drawing.Size(140, 20);
+            this.label167.Size = new System.Drawing.Size(260, 20);
             this.label167.TabIndex = 45;
-            this.label167.Text = "label167";
+            this.label167.Text = "";
             // 
             // label168
             // 
-            this.label168.Location = new System.Drawing.Point(443, 3301);
+            this.label168.Location = new System.Drawing.Point(10, 140);
             this.label168.Name = "label168";
-            this.label168.Size = new System.Drawing.Size(140, 20);
+            this.label168.Size = new System.Drawing.Size(110, 20);
             this.label168.TabIndex = 46;
             this.label168.Text = "label168";
             // 
             // label169
             // 
-            this.label169.Location = new System.Drawing.Point(589, 3301);
+            this.label169.Location = new System.Drawing.Point(10, 164);
             this.label169.Name = "label169";
-            this.label169.Size = new System.Drawing.Size(140, 20);
+            this.label169.Size = new System.Drawing.Size(110, 20);
             this.label169.TabIndex = 47;
             this.label169.Text = "label169";
             // 
             // label170
             // 
-            this.label170.Location = new System.Drawing.Point(735, 3301);
+            this.label170.Location = new System.Drawing.Point(445, 164);
             this.label170.Name = "label170";
-            this.label170.Size = new System.Drawing.Size(140, 20);
+            this.label170.Size = new System.Drawing.Size(260, 20);
             this.label170.TabIndex = 48;
-            this.label170.Text = "label170";
+            this.label170.Text = "";
             // 
             // label171
             // 
-            this.label171.Location = new System.Drawing.Point(5, 3325);
+            this.label171.Location = new System.Drawing.Point(445, 140);
             this.label171.Name = "label171";
-            this.label171.Size = new System.Drawing.Size(140, 20);
+            this.label171.Size = new System.Drawing.Size(260, 20);
             this.label171.TabIndex = 49;
-            this.label171.Text = "label171";
+            this.label171.Text = "";
             // 
             // label172
             // 
-            this.label172.Location = new System.Drawing.Point(151, 3325);
+            this.label172.Location = new System.Drawing.Point(10, 14);
             this.label172.Name = "label172";
-            this.label172.Size = new System.Drawing.Size(140, 20);
+            this.label172.Size = new System.Drawing.Size(110, 20);
             this.label172.TabIndex = 50;
             this.label172.Text = "label172";
             // 
             // label173
             // 
-            this.label173.Location = new System.Drawing.Point(297, 3325);
+            this.label173.Location = new System.Drawing.Point(10, 44);
             this.label173.Name = "label173";
-            this.label173.Size = new System.Drawing.Size(140, 20);
+            this.label173.Size = new System.Drawing.Size(110, 20);
             this.label173.TabIndex = 51;
             this.label173.Text = "label173";
             // 
             // label174
             // 
-            this.label174.Location = new System.Drawing.Point(443, 3325);
+            this.label174.Location = new System.Drawing.Point(390, 140);
             this.label174.Name = "label174";
-            this.label174.Size = new System.Drawing.Size(140, 20);
+            this.label174.Size = new System.Drawing.Size(50, 20);
             this.label174.TabIndex = 52;
             this.label174.Text = "label174";
             // 
             // label175
             // 
-            this.label175.Location = new System.Drawing.Point(589, 3325);
+            this.label175.Location = new System.Drawing.Point(390, 164);
             this.label175.Name = "label175";
-            this.label175.Size = new System.Drawing.Size(140, 20);
+            this.label175.Size = new System.Drawing.Size(50, 20);
             this.label175.TabIndex = 53;
             this.label175.Text = "label175";
             // 
@@ -3375,11 +3390,11 @@ namespace ShineBus
             // 
             // label551
             // 
-            this.label551.Location = new System.Drawing.Point(151, 4021);
+            this.label551.Location = new System.Drawing.Point(460, 202);
             this.label551.Name = "label551";
-            this.label551.Size = new System.Drawing.Size(140, 20);
+            this.label551.Size = new System.Drawing.Size(200, 20);
             this.label551.TabIndex = 224;
-            this.label551.Text = "label551";
+            this.label551.Text = "";
             // 
             // label555
             // 
@@ -3527,9 +3542,9 @@ namespace ShineBus
             // 
             // label666
             // 
-            this.label666.Location = new System.Drawing.Point(297, 4093);
+            this.label666.Location = new System.Drawing.Point(10, 74);
             this.label666.Name = "label666";
-            this.label666.Size = new System.Drawing.Size(140, 20);
+            this.label666.Size = new System.Drawing.Size(110, 20);
             this.label666.TabIndex = 243;
             this.label666.Text = "label666";
             // 
@@ -3727,11 +3742,11 @@ namespace ShineBus
             // 
             // lb_SPHDebugResult
             // 
-            this.lb_SPHDebugResult.Location = new System.Drawing.Point(443, 4189);
+            this.lb_SPHDebugResult.Location = new System.Drawing.Point(265, 552);
             this.lb_SPHDebugResult.Name = "lb_SPHDebugResult";
-            this.lb_SPHDebugResult.Size = new System.Drawing.Size(140, 20);
+            this.lb_SPHDebugResult.Size = new System.Drawing.Size(250, 20);
             this.lb_SPHDebugResult.TabIndex = 268;
-            this.lb_SPHDebugResult.Text = "lb_SPHDebugResult";
+            this.lb_SPHDebugResult.Text = "";
             // 
             // lb_hz
             // 
@@ -3874,23 +3889,23 @@ namespace ShineBus
             // 
             // textBox35_sn
             // 
-            this.textBox35_sn.Location = new System.Drawing.Point(617, 5053);
+            this.textBox35_sn.Location = new System.Drawing.Point(125, 10);
             this.textBox35_sn.Name = "textBox35_sn";
-            this.textBox35_sn.Size = new System.Drawing.Size(140, 21);
+            this.textBox35_sn.Size = new System.Drawing.Size(260, 21);
             this.textBox35_sn.TabIndex = 286;
             // 
             // textBox68
             // 
-            this.textBox68.Location = new System.Drawing.Point(5, 5257);
+            this.textBox68.Location = new System.Drawing.Point(270, 200);
             this.textBox68.Name = "textBox68";
-            this.textBox68.Size = new System.Drawing.Size(140, 21);
+            this.textBox68.Size = new System.Drawing.Size(80, 21);
             this.textBox68.TabIndex = 287;
             // 
             // textBox_mode
             // 
-            this.textBox_mode.Location = new System.Drawing.Point(151, 5257);
+            this.textBox_mode.Location = new System.Drawing.Point(125, 40);
             this.textBox_mode.Name = "textBox_mode";
-            this.textBox_mode.Size = new System.Drawing.Size(140, 21);
+            this.textBox_mode.Size = new System.Drawing.Size(260, 21);
             this.textBox_mode.TabIndex = 288;
             // 
             // txtOutputVoltageL2_N
@@ -3909,7 +3924,7 @@ namespace ShineBus
             // 
             // uC_MultiCbb_SPHdebug
             // 
-            this.uC_MultiCbb_SPHdebug.Location = new System.Drawing.Point(589, 5257);
+            this.uC_MultiCbb_SPHdebug.Location = new System.Drawing.Point(10, 550);
             this.uC_MultiCbb_SPHdebug.Name = "uC_MultiCbb_SPHdebug";
             this.uC_MultiCbb_SPHdebug.Size = new System.Drawing.Size(140, 24);
             this.uC_MultiCbb_SPHdebug.TabIndex = 291;
@@ -3933,7 +3948,7 @@ namespace ShineBus
             // 
             // btn_sphDebugSet
             // 
-            this.btn_sphDebugSet.Location = new System.Drawing.Point(111, 5285);
+            this.btn_sphDebugSet.Location = new System.Drawing.Point(160, 546);
             this.btn_sphDebugSet.Name = "btn_sphDebugSet";
             this.btn_sphDebugSet.Size = new System.Drawing.Size(100, 28);
             this.btn_sphDebugSet.TabIndex = 294;
@@ -4134,7 +4149,7 @@ namespace ShineBus
             // 
             // button20
             // 
-            this.button20.Location = new System.Drawing.Point(681, 5);
+            this.button20.Location = new System.Drawing.Point(300, 95);
             this.button20.Name = "button20";
             this.button20.Size = new System.Drawing.Size(100, 28);
             this.button20.TabIndex = 6;
@@ -4288,11 +4303,11 @@ namespace ShineBus
             // 
             // checkBox5
             // 
-            this.checkBox5.Location = new System.Drawing.Point(297, 93);
+            this.checkBox5.Location = new System.Drawing.Point(125, 100);
             this.checkBox5.Name = "checkBox5";
-            this.checkBox5.Size = new System.Drawing.Size(140, 20);
+            this.checkBox5.Size = new System.Drawing.Size(160, 20);
             this.checkBox5.TabIndex = 22;
-            this.checkBox5.Text = "checkBox5";
+            this.checkBox5.Text = "Continuous read";
             this.checkBox5.UseVisualStyleBackColor = true;
             // 
             // checkBox99
@@ -4353,9 +4368,9 @@ namespace ShineBus
             // 
             // comboBox6
             // 
-            this.comboBox6.Location = new System.Drawing.Point(443, 117);
+            this.comboBox6.Location = new System.Drawing.Point(125, 10);
             this.comboBox6.Name = "comboBox6";
-            this.comboBox6.Size = new System.Drawing.Size(140, 20);
+            this.comboBox6.Size = new System.Drawing.Size(160, 20);
             this.comboBox6.TabIndex = 29;
             // 
             // groupBox35
@@ -5126,7 +5141,7 @@ namespace ShineBus
             // 
             // richTextBox2
             // 
-            this.richTextBox2.Location = new System.Drawing.Point(5, 2061);
+            this.richTextBox2.Location = new System.Drawing.Point(10, 130);
             this.richTextBox2.Name = "richTextBox2";
             this.richTextBox2.Size = new System.Drawing.Size(600, 200);
             this.richTextBox2.TabIndex = 127;
@@ -5167,17 +5182,17 @@ namespace ShineBus
             // 
             // textBox16
             // 
-            this.textBox16.Location = new System.Drawing.Point(311, 2469);
+            this.textBox16.Location = new System.Drawing.Point(125, 70);
             this.textBox16.Name = "textBox16";
-            this.textBox16.Size = new System.Drawing.Size(140, 21);
+            this.textBox16.Size = new System.Drawing.Size(160, 21);
             this.textBox16.TabIndex = 131;
             this.textBox16.TextChanged += new System.EventHandler(this.textBox16_TextChanged);
             // 
             // textBox17
             // 
-            this.textBox17.Location = new System.Drawing.Point(457, 2469);
+            this.textBox17.Location = new System.Drawing.Point(125, 40);
             this.textBox17.Name = "textBox17";
-            this.textBox17.Size = new System.Drawing.Size(140, 21);
+            this.textBox17.Size = new System.Drawing.Size(160, 21);
             this.textBox17.TabIndex = 132;
             this.textBox17.TextChanged += new System.EventHandler(this.textBox17_TextChanged);
             // 
@@ -5198,9 +5213,11 @@ namespace ShineBus
             // 
             // txtDataReceived
             // 
-            this.txtDataReceived.Location = new System.Drawing.Point(5, 2673);
+            this.txtDataReceived.Location = new System.Drawing.Point(10, 340);
             this.txtDataReceived.Name = "txtDataReceived";
-            this.txtDataReceived.Size = new System.Drawing.Size(140, 21);
+            this.txtDataReceived.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.txtDataReceived.Multiline = true;
+            this.txtDataReceived.Size = new System.Drawing.Size(600, 200);
             this.txtDataReceived.TabIndex = 135;
             // 
             // uC_BinFileCombine1
@@ -5212,101 +5229,101 @@ namespace ShineBus
             // 
             // button23
             // 
-            this.button23.Location = new System.Drawing.Point(297, 2673);
+            this.button23.Location = new System.Drawing.Point(600, 12);
             this.button23.Name = "button23";
-            this.button23.Size = new System.Drawing.Size(100, 28);
+            this.button23.Size = new System.Drawing.Size(110, 28);
             this.button23.TabIndex = 137;
-            this.button23.Text = "button23";
+            this.button23.Text = "Read / Set";
             this.button23.UseVisualStyleBackColor = true;
             this.button23.Click += new System.EventHandler(this.button23_Click);
             // 
             // button24
             // 
-            this.button24.Location = new System.Drawing.Point(403, 2673);
+            this.button24.Location = new System.Drawing.Point(600, 12);
             this.button24.Name = "button24";
-            this.button24.Size = new System.Drawing.Size(100, 28);
+            this.button24.Size = new System.Drawing.Size(110, 28);
             this.button24.TabIndex = 138;
-            this.button24.Text = "button24";
+            this.button24.Text = "Read / Set";
             this.button24.UseVisualStyleBackColor = true;
             this.button24.Click += new System.EventHandler(this.button24_Click);
             // 
             // button25
             // 
-            this.button25.Location = new System.Drawing.Point(509, 2673);
+            this.button25.Location = new System.Drawing.Point(600, 12);
             this.button25.Name = "button25";
-            this.button25.Size = new System.Drawing.Size(100, 28);
+            this.button25.Size = new System.Drawing.Size(110, 28);
             this.button25.TabIndex = 139;
-            this.button25.Text = "button25";
+            this.button25.Text = "Read / Set";
             this.button25.UseVisualStyleBackColor = true;
             this.button25.Click += new System.EventHandler(this.button25_Click);
             // 
             // button26
             // 
-            this.button26.Location = new System.Drawing.Point(615, 2673);
+            this.button26.Location = new System.Drawing.Point(600, 12);
             this.button26.Name = "button26";
-            this.button26.Size = new System.Drawing.Size(100, 28);
+            this.button26.Size = new System.Drawing.Size(110, 28);
             this.button26.TabIndex = 140;
-            this.button26.Text = "button26";
+            this.button26.Text = "Read / Set";
             this.button26.UseVisualStyleBackColor = true;
             this.button26.Click += new System.EventHandler(this.button26_Click);
             // 
             // button27
             // 
-            this.button27.Location = new System.Drawing.Point(721, 2673);
+            this.button27.Location = new System.Drawing.Point(600, 12);
             this.button27.Name = "button27";
-            this.button27.Size = new System.Drawing.Size(100, 28);
+            this.button27.Size = new System.Drawing.Size(110, 28);
             this.button27.TabIndex = 141;
-            this.button27.Text = "button27";
+            this.button27.Text = "Read / Set";
             this.button27.UseVisualStyleBackColor = true;
             this.button27.Click += new System.EventHandler(this.button27_Click);
             // 
             // button28
             // 
-            this.button28.Location = new System.Drawing.Point(5, 2705);
+            this.button28.Location = new System.Drawing.Point(600, 12);
             this.button28.Name = "button28";
-            this.button28.Size = new System.Drawing.Size(100, 28);
+            this.button28.Size = new System.Drawing.Size(110, 28);
             this.button28.TabIndex = 142;
-            this.button28.Text = "button28";
+            this.button28.Text = "Read / Set";
             this.button28.UseVisualStyleBackColor = true;
             this.button28.Click += new System.EventHandler(this.button28_Click);
             // 
             // button29
             // 
-            this.button29.Location = new System.Drawing.Point(111, 2705);
+            this.button29.Location = new System.Drawing.Point(600, 12);
             this.button29.Name = "button29";
-            this.button29.Size = new System.Drawing.Size(100, 28);
+            this.button29.Size = new System.Drawing.Size(110, 28);
             this.button29.TabIndex = 143;
-            this.button29.Text = "button29";
+            this.button29.Text = "Read / Set";
             this.button29.UseVisualStyleBackColor = true;
             this.button29.Click += new System.EventHandler(this.button29_Click);
             // 
             // button30
             // 
-            this.button30.Location = new System.Drawing.Point(217, 2705);
+            this.button30.Location = new System.Drawing.Point(600, 12);
             this.button30.Name = "button30";
-            this.button30.Size = new System.Drawing.Size(100, 28);
+            this.button30.Size = new System.Drawing.Size(110, 28);
             this.button30.TabIndex = 144;
-            this.button30.Text = "button30";
+            this.button30.Text = "Read / Set";
             this.button30.UseVisualStyleBackColor = true;
             this.button30.Click += new System.EventHandler(this.button30_Click);
             // 
             // button31
             // 
-            this.button31.Location = new System.Drawing.Point(323, 2705);
+            this.button31.Location = new System.Drawing.Point(600, 12);
             this.button31.Name = "button31";
-            this.button31.Size = new System.Drawing.Size(100, 28);
+            this.button31.Size = new System.Drawing.Size(110, 28);
             this.button31.TabIndex = 145;
-            this.button31.Text = "button31";
+            this.button31.Text = "Read / Set";
             this.button31.UseVisualStyleBackColor = true;
             this.button31.Click += new System.EventHandler(this.button31_Click);
             // 
             // button32
             // 
-            this.button32.Location = new System.Drawing.Point(429, 2705);
+            this.button32.Location = new System.Drawing.Point(370, 1);
             this.button32.Name = "button32";
             this.button32.Size = new System.Drawing.Size(100, 28);
             this.button32.TabIndex = 146;
-            this.button32.Text = "button32";
+            this.button32.Text = "Read all";
             this.button32.UseVisualStyleBackColor = true;
             this.button32.Click += new System.EventHandler(this.button32_Click);
             // 
@@ -5330,7 +5347,6 @@ namespace ShineBus
             this.panel11.Controls.Add(this.Label_outPutDeviceFrm);
             this.panel11.Controls.Add(this.button16);
             this.panel11.Controls.Add(this.button19);
-            this.panel11.Controls.Add(this.button20);
             this.panel11.Controls.Add(this.button_AutoTestLog);
             this.panel11.Controls.Add(this.buttonhh);
             this.panel11.Controls.Add(this.chart3);
@@ -5343,9 +5359,7 @@ namespace ShineBus
             this.panel11.Controls.Add(this.checkBox2);
             this.panel11.Controls.Add(this.checkBox3);
             this.panel11.Controls.Add(this.checkBox4);
-            this.panel11.Controls.Add(this.checkBox5);
             this.panel11.Controls.Add(this.checkBox99);
-            this.panel11.Controls.Add(this.comboBox6);
             this.panel11.Controls.Add(this.groupBox35);
             this.panel11.Controls.Add(this.groupBox36);
             this.panel11.Controls.Add(this.label164);
@@ -5441,33 +5455,49 @@ namespace ShineBus
             this.panel11.Controls.Add(this.panel_WITGenPort);
             this.panel11.Controls.Add(this.pl_Electric);
             this.panel11.Controls.Add(this.pl_SPH_Electric);
-            this.panel11.Controls.Add(this.pl_sphdebugmodel);
-            this.panel11.Controls.Add(this.richTextBox2);
             this.panel11.Controls.Add(this.tableLayoutPanel14);
             this.panel11.Controls.Add(this.tableLayoutPanel9);
             this.panel11.Controls.Add(this.tableLayoutPanel_interval);
-            this.panel11.Controls.Add(this.textBox16);
-            this.panel11.Controls.Add(this.textBox17);
             this.panel11.Controls.Add(this.textBox3);
-            this.panel11.Controls.Add(this.txtDataReceived);
             this.panel11.Controls.Add(this.uC_BinFileCombine1);
-            this.panel11.Controls.Add(this.button23);
-            this.panel11.Controls.Add(this.button24);
-            this.panel11.Controls.Add(this.button25);
-            this.panel11.Controls.Add(this.button26);
-            this.panel11.Controls.Add(this.button27);
-            this.panel11.Controls.Add(this.button28);
-            this.panel11.Controls.Add(this.button29);
-            this.panel11.Controls.Add(this.button30);
-            this.panel11.Controls.Add(this.button31);
-            this.panel11.Controls.Add(this.button32);
             this.panel11.AutoScroll = true;
             this.panel11.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel11.Visible = false;
             this.panel11.Name = "panel11";
             // 
+            // label_ModbusFunction
+            // 
+            this.label_ModbusFunction.Location = new System.Drawing.Point(10, 14);
+            this.label_ModbusFunction.Name = "label_ModbusFunction";
+            this.label_ModbusFunction.Size = new System.Drawing.Size(110, 20);
+            this.label_ModbusFunction.Text = "Function";
+            // 
+            // label_ModbusAddress
+            // 
+            this.label_ModbusAddress.Location = new System.Drawing.Point(10, 44);
+            this.label_ModbusAddress.Name = "label_ModbusAddress";
+            this.label_ModbusAddress.Size = new System.Drawing.Size(110, 20);
+            this.label_ModbusAddress.Text = "Address";
+            // 
+            // label_ModbusLength
+            // 
+            this.label_ModbusLength.Location = new System.Drawing.Point(10, 74);
+            this.label_ModbusLength.Name = "label_ModbusLength";
+            this.label_ModbusLength.Size = new System.Drawing.Size(110, 20);
+            this.label_ModbusLength.Text = "Length / Value";
+            // 
             // panel12
             // 
+            this.panel12.Controls.Add(this.label_ModbusFunction);
+            this.panel12.Controls.Add(this.label_ModbusAddress);
+            this.panel12.Controls.Add(this.label_ModbusLength);
+            this.panel12.Controls.Add(this.comboBox6);
+            this.panel12.Controls.Add(this.textBox17);
+            this.panel12.Controls.Add(this.textBox16);
+            this.panel12.Controls.Add(this.checkBox5);
+            this.panel12.Controls.Add(this.button20);
+            this.panel12.Controls.Add(this.richTextBox2);
+            this.panel12.Controls.Add(this.txtDataReceived);
             this.panel12.AutoScroll = true;
             this.panel12.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel12.Visible = false;
@@ -5494,29 +5524,6 @@ namespace ShineBus
             this.panel13.Controls.Add(this.button74);
             this.panel13.Controls.Add(this.chart1);
             this.panel13.Controls.Add(this.chart2);
-            this.panel13.Controls.Add(this.checkBox10);
-            this.panel13.Controls.Add(this.checkBox104);
-            this.panel13.Controls.Add(this.checkBox105);
-            this.panel13.Controls.Add(this.checkBox106);
-            this.panel13.Controls.Add(this.checkBox107);
-            this.panel13.Controls.Add(this.checkBox108);
-            this.panel13.Controls.Add(this.checkBox109);
-            this.panel13.Controls.Add(this.checkBox11);
-            this.panel13.Controls.Add(this.checkBox110);
-            this.panel13.Controls.Add(this.checkBox111);
-            this.panel13.Controls.Add(this.checkBox112);
-            this.panel13.Controls.Add(this.checkBox12);
-            this.panel13.Controls.Add(this.checkBox13);
-            this.panel13.Controls.Add(this.checkBox14);
-            this.panel13.Controls.Add(this.checkBox15);
-            this.panel13.Controls.Add(this.checkBox16);
-            this.panel13.Controls.Add(this.checkBox17);
-            this.panel13.Controls.Add(this.checkBox18);
-            this.panel13.Controls.Add(this.checkBox19);
-            this.panel13.Controls.Add(this.checkBox20);
-            this.panel13.Controls.Add(this.checkBox21);
-            this.panel13.Controls.Add(this.checkBox22);
-            this.panel13.Controls.Add(this.checkBox23);
             this.panel13.Controls.Add(this.checkBox24);
             this.panel13.Controls.Add(this.checkBox25);
             this.panel13.Controls.Add(this.checkBox26);
@@ -5562,43 +5569,21 @@ namespace ShineBus
             this.panel13.Controls.Add(this.checkBox66);
             this.panel13.Controls.Add(this.checkBox67);
             this.panel13.Controls.Add(this.checkBox68);
-            this.panel13.Controls.Add(this.checkBox7);
-            this.panel13.Controls.Add(this.checkBox8);
             this.panel13.Controls.Add(this.checkBox82);
             this.panel25.Controls.Add(this.checkBox83);
             this.panel13.Controls.Add(this.checkBox84);
             this.panel13.Controls.Add(this.checkBox85);
-            this.panel13.Controls.Add(this.checkBox86);
-            this.panel13.Controls.Add(this.checkBox87);
-            this.panel13.Controls.Add(this.checkBox88);
-            this.panel13.Controls.Add(this.checkBox89);
-            this.panel13.Controls.Add(this.checkBox9);
-            this.panel13.Controls.Add(this.checkBox90);
-            this.panel13.Controls.Add(this.checkBox91);
-            this.panel13.Controls.Add(this.checkBox92);
-            this.panel13.Controls.Add(this.checkBox93);
-            this.panel13.Controls.Add(this.checkBox94);
             this.panel13.Controls.Add(this.checkBox95);
             this.panel13.Controls.Add(this.checkBox96);
             this.panel13.Controls.Add(this.checkBox97);
             this.panel13.Controls.Add(this.checkBox98);
-            this.panel13.Controls.Add(this.comboBox10);
-            this.panel13.Controls.Add(this.comboBox11);
-            this.panel13.Controls.Add(this.comboBox12);
-            this.panel13.Controls.Add(this.comboBox13);
-            this.panel13.Controls.Add(this.comboBox14);
-            this.panel13.Controls.Add(this.comboBox15);
             this.panel13.Controls.Add(this.comboBox17);
             this.panel13.Controls.Add(this.comboBox18);
             this.panel25.Controls.Add(this.comboBox19);
-            this.panel13.Controls.Add(this.comboBox20);
             this.panel13.Controls.Add(this.comboBox21);
             this.panel13.Controls.Add(this.comboBox3);
             this.panel13.Controls.Add(this.comboBox4);
             this.panel13.Controls.Add(this.comboBox5);
-            this.panel13.Controls.Add(this.comboBox7);
-            this.panel13.Controls.Add(this.comboBox8);
-            this.panel13.Controls.Add(this.comboBox9);
             this.panel13.Controls.Add(this.dataGridView1);
             this.panel13.Controls.Add(this.dataGridView2);
             this.panel13.Controls.Add(this.dataGridView3);
@@ -5677,7 +5662,6 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label222);
             this.panel13.Controls.Add(this.label223);
             this.panel13.Controls.Add(this.label228);
-            this.panel13.Controls.Add(this.label241);
             this.panel13.Controls.Add(this.label243);
             this.panel13.Controls.Add(this.label246);
             this.panel13.Controls.Add(this.label247);
@@ -5690,9 +5674,7 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label254);
             this.panel13.Controls.Add(this.label255);
             this.panel13.Controls.Add(this.label256);
-            this.panel13.Controls.Add(this.label257);
             this.panel13.Controls.Add(this.label258);
-            this.panel13.Controls.Add(this.label259);
             this.panel13.Controls.Add(this.label260);
             this.panel13.Controls.Add(this.label261);
             this.panel13.Controls.Add(this.label262);
@@ -5770,7 +5752,6 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label55);
             this.panel13.Controls.Add(this.label57);
             this.panel13.Controls.Add(this.label574);
-            this.panel13.Controls.Add(this.label575);
             this.panel13.Controls.Add(this.label576);
             this.panel13.Controls.Add(this.label577);
             this.panel13.Controls.Add(this.label578);
@@ -5917,7 +5898,6 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label86);
             this.panel13.Controls.Add(this.label860);
             this.panel13.Controls.Add(this.label861);
-            this.panel13.Controls.Add(this.label864);
             this.panel13.Controls.Add(this.label867);
             this.panel13.Controls.Add(this.label868);
             this.panel13.Controls.Add(this.label869);
@@ -5940,7 +5920,6 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label894);
             this.panel13.Controls.Add(this.label895);
             this.panel13.Controls.Add(this.label897);
-            this.panel13.Controls.Add(this.label898);
             this.panel13.Controls.Add(this.label899);
             this.panel13.Controls.Add(this.label90);
             this.panel13.Controls.Add(this.label900);
@@ -5975,31 +5954,12 @@ namespace ShineBus
             this.panel13.Controls.Add(this.pictureBox9);
             this.panel13.Controls.Add(this.radioButton1);
             this.panel13.Controls.Add(this.radioButton4);
-            this.panel13.Controls.Add(this.radioButton5);
-            this.panel13.Controls.Add(this.radioButton6);
             this.panel13.Controls.Add(this.radioButton7);
             this.pl_timeSetting.Controls.Add(this.tableLayoutPanel28);
+            this.pl_timeSetting.Controls.Add(this.panel_TimePeriods);
             this.panel13.Controls.Add(this.tableLayoutPanel29);
             this.panel13.Controls.Add(this.textBox14);
             this.panel13.Controls.Add(this.textBox15);
-            this.panel13.Controls.Add(this.textBox18);
-            this.panel13.Controls.Add(this.textBox19);
-            this.panel13.Controls.Add(this.textBox20);
-            this.panel13.Controls.Add(this.textBox21);
-            this.panel13.Controls.Add(this.textBox22);
-            this.panel13.Controls.Add(this.textBox23);
-            this.panel13.Controls.Add(this.textBox24);
-            this.panel13.Controls.Add(this.textBox25);
-            this.panel13.Controls.Add(this.textBox26);
-            this.panel13.Controls.Add(this.textBox27);
-            this.panel13.Controls.Add(this.textBox28);
-            this.panel13.Controls.Add(this.textBox29);
-            this.panel13.Controls.Add(this.textBox30);
-            this.panel13.Controls.Add(this.textBox31);
-            this.panel13.Controls.Add(this.textBox32);
-            this.panel13.Controls.Add(this.textBox33);
-            this.panel13.Controls.Add(this.textBox36);
-            this.panel13.Controls.Add(this.textBox37);
             this.panel13.Controls.Add(this.textBox38);
             this.panel13.Controls.Add(this.textBox39);
             this.panel13.Controls.Add(this.textBox40);
@@ -6164,12 +6124,7 @@ namespace ShineBus
             // 
             this.panel4.Controls.Add(this.BtnConfigSet);
             this.panel4.Controls.Add(this.BtnParaInfo);
-            this.panel4.Controls.Add(this.BtnsetCorrection);
             this.panel4.Controls.Add(this.SPHACInfo);
-            this.panel4.Controls.Add(this.btn_read);
-            this.panel4.Controls.Add(this.button13);
-            this.panel4.Controls.Add(this.comboBox16);
-            this.panel4.Controls.Add(this.comboBox22);
             this.panel4.Controls.Add(this.emsUi1);
             this.panel4.Controls.Add(this.groupBox1);
             this.panel4.Controls.Add(this.groupBox10);
@@ -6205,17 +6160,6 @@ namespace ShineBus
             this.panel4.Controls.Add(this.label154);
             this.panel4.Controls.Add(this.label155);
             this.panel4.Controls.Add(this.label156);
-            this.panel4.Controls.Add(this.label165);
-            this.panel4.Controls.Add(this.label166);
-            this.panel4.Controls.Add(this.label167);
-            this.panel4.Controls.Add(this.label168);
-            this.panel4.Controls.Add(this.label169);
-            this.panel4.Controls.Add(this.label170);
-            this.panel4.Controls.Add(this.label171);
-            this.panel4.Controls.Add(this.label172);
-            this.panel4.Controls.Add(this.label173);
-            this.panel4.Controls.Add(this.label174);
-            this.panel4.Controls.Add(this.label175);
             this.panel4.Controls.Add(this.label329);
             this.panel4.Controls.Add(this.label330);
             this.panel4.Controls.Add(this.label331);
@@ -6386,7 +6330,6 @@ namespace ShineBus
             this.panel4.Controls.Add(this.label548);
             this.panel4.Controls.Add(this.label549);
             this.panel4.Controls.Add(this.label550);
-            this.panel4.Controls.Add(this.label551);
             this.panel4.Controls.Add(this.label555);
             this.panel4.Controls.Add(this.label556);
             this.panel4.Controls.Add(this.label557);
@@ -6405,7 +6348,6 @@ namespace ShineBus
             this.panel4.Controls.Add(this.label571);
             this.panel4.Controls.Add(this.label572);
             this.panel4.Controls.Add(this.label573);
-            this.panel4.Controls.Add(this.label666);
             this.panel4.Controls.Add(this.label681);
             this.panel4.Controls.Add(this.label682);
             this.panel4.Controls.Add(this.label683);
@@ -6430,7 +6372,6 @@ namespace ShineBus
             this.panel4.Controls.Add(this.labelright);
             this.panel4.Controls.Add(this.lb_ATSVersion);
             this.panel4.Controls.Add(this.lb_PF);
-            this.panel4.Controls.Add(this.lb_SPHDebugResult);
             this.panel4.Controls.Add(this.lb_hz);
             this.panel4.Controls.Add(this.lb_load);
             this.panel4.Controls.Add(this.lb_output);
@@ -6448,15 +6389,10 @@ namespace ShineBus
             this.panel4.Controls.Add(this.tableLayoutPanel24);
             this.panel4.Controls.Add(this.tableLayoutPanel32);
             this.panel4.Controls.Add(this.tableLayoutPanel_AC_Outgrid);
-            this.panel4.Controls.Add(this.textBox35_sn);
-            this.panel4.Controls.Add(this.textBox68);
-            this.panel4.Controls.Add(this.textBox_mode);
             this.panel4.Controls.Add(this.txtOutputVoltageL2_N);
             this.panel4.Controls.Add(this.uC_MultiCbbProductSetting);
-            this.panel4.Controls.Add(this.uC_MultiCbb_SPHdebug);
             this.panel4.Controls.Add(this.uC_SystemInformationSet1);
             this.panel4.Controls.Add(this.Btn_openRecordFileLog);
-            this.panel4.Controls.Add(this.btn_sphDebugSet);
             this.panel4.AutoScroll = true;
             this.panel4.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel4.Name = "panel4";
@@ -6501,8 +6437,42 @@ namespace ShineBus
             this.panel8.Visible = false;
             this.panel8.Name = "panel8";
             // 
+            // groupBox_SPHDebug
+            // 
+            this.groupBox_SPHDebug.Controls.Add(this.pl_sphdebugmodel);
+            this.groupBox_SPHDebug.Location = new System.Drawing.Point(10, 240);
+            this.groupBox_SPHDebug.Name = "groupBox_SPHDebug";
+            this.groupBox_SPHDebug.Size = new System.Drawing.Size(600, 300);
+            this.groupBox_SPHDebug.Text = "SPH debug";
+            // 
             // panel9
             // 
+            this.panel9.Controls.Add(this.label172);
+            this.panel9.Controls.Add(this.textBox35_sn);
+            this.panel9.Controls.Add(this.label173);
+            this.panel9.Controls.Add(this.textBox_mode);
+            this.panel9.Controls.Add(this.comboBox16);
+            this.panel9.Controls.Add(this.button13);
+            this.panel9.Controls.Add(this.btn_read);
+            this.panel9.Controls.Add(this.label165);
+            this.panel9.Controls.Add(this.label666);
+            this.panel9.Controls.Add(this.label168);
+            this.panel9.Controls.Add(this.label166);
+            this.panel9.Controls.Add(this.label174);
+            this.panel9.Controls.Add(this.label171);
+            this.panel9.Controls.Add(this.label169);
+            this.panel9.Controls.Add(this.label167);
+            this.panel9.Controls.Add(this.label175);
+            this.panel9.Controls.Add(this.label170);
+            this.panel9.Controls.Add(this.label898);
+            this.panel9.Controls.Add(this.comboBox22);
+            this.panel9.Controls.Add(this.textBox68);
+            this.panel9.Controls.Add(this.BtnsetCorrection);
+            this.panel9.Controls.Add(this.label551);
+            this.panel9.Controls.Add(this.groupBox_SPHDebug);
+            this.panel9.Controls.Add(this.uC_MultiCbb_SPHdebug);
+            this.panel9.Controls.Add(this.btn_sphDebugSet);
+            this.panel9.Controls.Add(this.lb_SPHDebugResult);
             this.panel9.AutoScroll = true;
             this.panel9.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel9.Visible = false;
@@ -6538,7 +6508,6 @@ namespace ShineBus
             // 
             // pl_autoTest
             // 
-            this.pl_autoTest.Controls.Add(this.checkBox6);
             this.pl_autoTest.Controls.Add(this.label14);
             this.pl_autoTest.Controls.Add(this.label15);
             this.pl_autoTest.Controls.Add(this.label16);
@@ -6595,6 +6564,173 @@ namespace ShineBus
             this.pl_safetyPara.Dock = System.Windows.Forms.DockStyle.Fill;
             this.pl_safetyPara.Visible = false;
             this.pl_safetyPara.Name = "pl_safetyPara";
+            // 
+            // groupBox_TimePeriod9
+            // 
+            this.groupBox_TimePeriod9.Controls.Add(this.checkBox23);
+            this.groupBox_TimePeriod9.Controls.Add(this.textBox36);
+            this.groupBox_TimePeriod9.Controls.Add(this.textBox37);
+            this.groupBox_TimePeriod9.Controls.Add(this.comboBox15);
+            this.groupBox_TimePeriod9.Controls.Add(this.checkBox22);
+            this.groupBox_TimePeriod9.Controls.Add(this.checkBox94);
+            this.groupBox_TimePeriod9.Controls.Add(this.checkBox112);
+            this.groupBox_TimePeriod9.Controls.Add(this.button31);
+            this.groupBox_TimePeriod9.Location = new System.Drawing.Point(5, 438);
+            this.groupBox_TimePeriod9.Name = "groupBox_TimePeriod9";
+            this.groupBox_TimePeriod9.Size = new System.Drawing.Size(720, 46);
+            this.groupBox_TimePeriod9.Text = "Period 9";
+            // 
+            // groupBox_TimePeriod8
+            // 
+            this.groupBox_TimePeriod8.Controls.Add(this.checkBox21);
+            this.groupBox_TimePeriod8.Controls.Add(this.textBox32);
+            this.groupBox_TimePeriod8.Controls.Add(this.textBox33);
+            this.groupBox_TimePeriod8.Controls.Add(this.comboBox14);
+            this.groupBox_TimePeriod8.Controls.Add(this.checkBox20);
+            this.groupBox_TimePeriod8.Controls.Add(this.checkBox93);
+            this.groupBox_TimePeriod8.Controls.Add(this.checkBox111);
+            this.groupBox_TimePeriod8.Controls.Add(this.button30);
+            this.groupBox_TimePeriod8.Location = new System.Drawing.Point(5, 390);
+            this.groupBox_TimePeriod8.Name = "groupBox_TimePeriod8";
+            this.groupBox_TimePeriod8.Size = new System.Drawing.Size(720, 46);
+            this.groupBox_TimePeriod8.Text = "Period 8";
+            // 
+            // groupBox_TimePeriod7
+            // 
+            this.groupBox_TimePeriod7.Controls.Add(this.checkBox19);
+            this.groupBox_TimePeriod7.Controls.Add(this.textBox30);
+            this.groupBox_TimePeriod7.Controls.Add(this.textBox31);
+            this.groupBox_TimePeriod7.Controls.Add(this.comboBox13);
+            this.groupBox_TimePeriod7.Controls.Add(this.checkBox18);
+            this.groupBox_TimePeriod7.Controls.Add(this.checkBox92);
+            this.groupBox_TimePeriod7.Controls.Add(this.checkBox110);
+            this.groupBox_TimePeriod7.Controls.Add(this.button29);
+            this.groupBox_TimePeriod7.Location = new System.Drawing.Point(5, 342);
+            this.groupBox_TimePeriod7.Name = "groupBox_TimePeriod7";
+            this.groupBox_TimePeriod7.Size = new System.Drawing.Size(720, 46);
+            this.groupBox_TimePeriod7.Text = "Period 7";
+            // 
+            // groupBox_TimePeriod6
+            // 
+            this.groupBox_TimePeriod6.Controls.Add(this.checkBox17);
+            this.groupBox_TimePeriod6.Controls.Add(this.textBox28);
+            this.groupBox_TimePeriod6.Controls.Add(this.textBox29);
+            this.groupBox_TimePeriod6.Controls.Add(this.comboBox12);
+            this.groupBox_TimePeriod6.Controls.Add(this.checkBox16);
+            this.groupBox_TimePeriod6.Controls.Add(this.checkBox91);
+            this.groupBox_TimePeriod6.Controls.Add(this.checkBox109);
+            this.groupBox_TimePeriod6.Controls.Add(this.button28);
+            this.groupBox_TimePeriod6.Location = new System.Drawing.Point(5, 294);
+            this.groupBox_TimePeriod6.Name = "groupBox_TimePeriod6";
+            this.groupBox_TimePeriod6.Size = new System.Drawing.Size(720, 46);
+            this.groupBox_TimePeriod6.Text = "Period 6";
+            // 
+            // groupBox_TimePeriod5
+            // 
+            this.groupBox_TimePeriod5.Controls.Add(this.checkBox15);
+            this.groupBox_TimePeriod5.Controls.Add(this.textBox26);
+            this.groupBox_TimePeriod5.Controls.Add(this.textBox27);
+            this.groupBox_TimePeriod5.Controls.Add(this.comboBox11);
+            this.groupBox_TimePeriod5.Controls.Add(this.checkBox14);
+            this.groupBox_TimePeriod5.Controls.Add(this.checkBox90);
+            this.groupBox_TimePeriod5.Controls.Add(this.checkBox108);
+            this.groupBox_TimePeriod5.Controls.Add(this.button27);
+            this.groupBox_TimePeriod5.Location = new System.Drawing.Point(5, 246);
+            this.groupBox_TimePeriod5.Name = "groupBox_TimePeriod5";
+            this.groupBox_TimePeriod5.Size = new System.Drawing.Size(720, 46);
+            this.groupBox_TimePeriod5.Text = "Period 5";
+            // 
+            // groupBox_TimePeriod4
+            // 
+            this.groupBox_TimePeriod4.Controls.Add(this.checkBox13);
+            this.groupBox_TimePeriod4.Controls.Add(this.textBox24);
+            this.groupBox_TimePeriod4.Controls.Add(this.textBox25);
+            this.groupBox_TimePeriod4.Controls.Add(this.comboBox10);
+            this.groupBox_TimePeriod4.Controls.Add(this.checkBox12);
+            this.groupBox_TimePeriod4.Controls.Add(this.checkBox89);
+            this.groupBox_TimePeriod4.Controls.Add(this.checkBox107);
+            this.groupBox_TimePeriod4.Controls.Add(this.button26);
+            this.groupBox_TimePeriod4.Location = new System.Drawing.Point(5, 198);
+            this.groupBox_TimePeriod4.Name = "groupBox_TimePeriod4";
+            this.groupBox_TimePeriod4.Size = new System.Drawing.Size(720, 46);
+            this.groupBox_TimePeriod4.Text = "Period 4";
+            // 
+            // groupBox_TimePeriod3
+            // 
+            this.groupBox_TimePeriod3.Controls.Add(this.checkBox11);
+            this.groupBox_TimePeriod3.Controls.Add(this.textBox22);
+            this.groupBox_TimePeriod3.Controls.Add(this.textBox23);
+            this.groupBox_TimePeriod3.Controls.Add(this.comboBox9);
+            this.groupBox_TimePeriod3.Controls.Add(this.checkBox10);
+            this.groupBox_TimePeriod3.Controls.Add(this.checkBox88);
+            this.groupBox_TimePeriod3.Controls.Add(this.checkBox106);
+            this.groupBox_TimePeriod3.Controls.Add(this.button25);
+            this.groupBox_TimePeriod3.Location = new System.Drawing.Point(5, 150);
+            this.groupBox_TimePeriod3.Name = "groupBox_TimePeriod3";
+            this.groupBox_TimePeriod3.Size = new System.Drawing.Size(720, 46);
+            this.groupBox_TimePeriod3.Text = "Period 3";
+            // 
+            // groupBox_TimePeriod2
+            // 
+            this.groupBox_TimePeriod2.Controls.Add(this.checkBox9);
+            this.groupBox_TimePeriod2.Controls.Add(this.textBox20);
+            this.groupBox_TimePeriod2.Controls.Add(this.textBox21);
+            this.groupBox_TimePeriod2.Controls.Add(this.comboBox8);
+            this.groupBox_TimePeriod2.Controls.Add(this.checkBox8);
+            this.groupBox_TimePeriod2.Controls.Add(this.checkBox87);
+            this.groupBox_TimePeriod2.Controls.Add(this.checkBox105);
+            this.groupBox_TimePeriod2.Controls.Add(this.button24);
+            this.groupBox_TimePeriod2.Location = new System.Drawing.Point(5, 102);
+            this.groupBox_TimePeriod2.Name = "groupBox_TimePeriod2";
+            this.groupBox_TimePeriod2.Size = new System.Drawing.Size(720, 46);
+            this.groupBox_TimePeriod2.Text = "Period 2";
+            // 
+            // groupBox_TimePeriod1
+            // 
+            this.groupBox_TimePeriod1.Controls.Add(this.checkBox6);
+            this.groupBox_TimePeriod1.Controls.Add(this.textBox18);
+            this.groupBox_TimePeriod1.Controls.Add(this.textBox19);
+            this.groupBox_TimePeriod1.Controls.Add(this.comboBox7);
+            this.groupBox_TimePeriod1.Controls.Add(this.checkBox7);
+            this.groupBox_TimePeriod1.Controls.Add(this.checkBox86);
+            this.groupBox_TimePeriod1.Controls.Add(this.checkBox104);
+            this.groupBox_TimePeriod1.Controls.Add(this.button23);
+            this.groupBox_TimePeriod1.Location = new System.Drawing.Point(5, 54);
+            this.groupBox_TimePeriod1.Name = "groupBox_TimePeriod1";
+            this.groupBox_TimePeriod1.Size = new System.Drawing.Size(720, 46);
+            this.groupBox_TimePeriod1.Text = "Period 1";
+            // 
+            // label_TimeMode
+            // 
+            this.label_TimeMode.Location = new System.Drawing.Point(210, 36);
+            this.label_TimeMode.Name = "label_TimeMode";
+            this.label_TimeMode.Size = new System.Drawing.Size(150, 18);
+            this.label_TimeMode.Text = "Mode";
+            // 
+            // panel_TimePeriods
+            // 
+            this.panel_TimePeriods.Controls.Add(this.radioButton5);
+            this.panel_TimePeriods.Controls.Add(this.radioButton6);
+            this.panel_TimePeriods.Controls.Add(this.comboBox20);
+            this.panel_TimePeriods.Controls.Add(this.button32);
+            this.panel_TimePeriods.Controls.Add(this.label241);
+            this.panel_TimePeriods.Controls.Add(this.label259);
+            this.panel_TimePeriods.Controls.Add(this.label257);
+            this.panel_TimePeriods.Controls.Add(this.label864);
+            this.panel_TimePeriods.Controls.Add(this.label575);
+            this.panel_TimePeriods.Controls.Add(this.label_TimeMode);
+            this.panel_TimePeriods.Controls.Add(this.groupBox_TimePeriod1);
+            this.panel_TimePeriods.Controls.Add(this.groupBox_TimePeriod2);
+            this.panel_TimePeriods.Controls.Add(this.groupBox_TimePeriod3);
+            this.panel_TimePeriods.Controls.Add(this.groupBox_TimePeriod4);
+            this.panel_TimePeriods.Controls.Add(this.groupBox_TimePeriod5);
+            this.panel_TimePeriods.Controls.Add(this.groupBox_TimePeriod6);
+            this.panel_TimePeriods.Controls.Add(this.groupBox_TimePeriod7);
+            this.panel_TimePeriods.Controls.Add(this.groupBox_TimePeriod8);
+            this.panel_TimePeriods.Controls.Add(this.groupBox_TimePeriod9);
+            this.panel_TimePeriods.Dock = System.Windows.Forms.DockStyle.Top;
+            this.panel_TimePeriods.Name = "panel_TimePeriods";
+            this.panel_TimePeriods.Size = new System.Drawing.Size(730, 490);
             // 
             // pl_timeSetting
             // 
@@ -6801,90 +6937,90 @@ namespace ShineBus
             // 
             // checkBox10
             // 
-            this.checkBox10.Location = new System.Drawing.Point(403, 69);
+            this.checkBox10.Location = new System.Drawing.Point(360, 18);
             this.checkBox10.Name = "checkBox10";
-            this.checkBox10.Size = new System.Drawing.Size(140, 20);
+            this.checkBox10.Size = new System.Drawing.Size(80, 20);
             this.checkBox10.TabIndex = 19;
             this.checkBox10.Text = "checkBox10";
             this.checkBox10.UseVisualStyleBackColor = true;
             // 
             // checkBox104
             // 
-            this.checkBox104.Location = new System.Drawing.Point(549, 69);
+            this.checkBox104.Location = new System.Drawing.Point(520, 18);
             this.checkBox104.Name = "checkBox104";
-            this.checkBox104.Size = new System.Drawing.Size(140, 20);
+            this.checkBox104.Size = new System.Drawing.Size(70, 20);
             this.checkBox104.TabIndex = 20;
             this.checkBox104.Text = "checkBox104";
             this.checkBox104.UseVisualStyleBackColor = true;
             // 
             // checkBox105
             // 
-            this.checkBox105.Location = new System.Drawing.Point(695, 69);
+            this.checkBox105.Location = new System.Drawing.Point(520, 18);
             this.checkBox105.Name = "checkBox105";
-            this.checkBox105.Size = new System.Drawing.Size(140, 20);
+            this.checkBox105.Size = new System.Drawing.Size(70, 20);
             this.checkBox105.TabIndex = 21;
             this.checkBox105.Text = "checkBox105";
             this.checkBox105.UseVisualStyleBackColor = true;
             // 
             // checkBox106
             // 
-            this.checkBox106.Location = new System.Drawing.Point(5, 101);
+            this.checkBox106.Location = new System.Drawing.Point(520, 18);
             this.checkBox106.Name = "checkBox106";
-            this.checkBox106.Size = new System.Drawing.Size(140, 20);
+            this.checkBox106.Size = new System.Drawing.Size(70, 20);
             this.checkBox106.TabIndex = 22;
             this.checkBox106.Text = "checkBox106";
             this.checkBox106.UseVisualStyleBackColor = true;
             // 
             // checkBox107
             // 
-            this.checkBox107.Location = new System.Drawing.Point(151, 101);
+            this.checkBox107.Location = new System.Drawing.Point(520, 18);
             this.checkBox107.Name = "checkBox107";
-            this.checkBox107.Size = new System.Drawing.Size(140, 20);
+            this.checkBox107.Size = new System.Drawing.Size(70, 20);
             this.checkBox107.TabIndex = 23;
             this.checkBox107.Text = "checkBox107";
             this.checkBox107.UseVisualStyleBackColor = true;
             // 
             // checkBox108
             // 
-            this.checkBox108.Location = new System.Drawing.Point(297, 101);
+            this.checkBox108.Location = new System.Drawing.Point(520, 18);
             this.checkBox108.Name = "checkBox108";
-            this.checkBox108.Size = new System.Drawing.Size(140, 20);
+            this.checkBox108.Size = new System.Drawing.Size(70, 20);
             this.checkBox108.TabIndex = 24;
             this.checkBox108.Text = "checkBox108";
             this.checkBox108.UseVisualStyleBackColor = true;
             // 
             // checkBox109
             // 
-            this.checkBox109.Location = new System.Drawing.Point(443, 101);
+            this.checkBox109.Location = new System.Drawing.Point(520, 18);
             this.checkBox109.Name = "checkBox109";
-            this.checkBox109.Size = new System.Drawing.Size(140, 20);
+            this.checkBox109.Size = new System.Drawing.Size(70, 20);
             this.checkBox109.TabIndex = 25;
             this.checkBox109.Text = "checkBox109";
             this.checkBox109.UseVisualStyleBackColor = true;
             // 
             // checkBox11
             // 
-            this.checkBox11.Location = new System.Drawing.Point(589, 101);
+            this.checkBox11.Location = new System.Drawing.Point(6, 18);
             this.checkBox11.Name = "checkBox11";
-            this.checkBox11.Size = new System.Drawing.Size(140, 20);
+            this.checkBox11.Size = new System.Drawing.Size(66, 20);
             this.checkBox11.TabIndex = 26;
             this.checkBox11.Text = "checkBox11";
             this.checkBox11.UseVisualStyleBackColor = true;
             // 
             // checkBox110
             // 
-            this.checkBox110.Location = new System.Drawing.Point(735, 101);
+            this.checkBox110.Location = new System.Drawing.Point(520, 18);
             this.checkBox110.Name = "checkBox110";
-            this.checkBox110.Size = new System.Drawing.Size(140, 20);
+            this.checkBox110.Size = new System.Drawing.Size(70, 20);
             this.checkBox110.TabIndex = 27;
             this.checkBox110.Text = "checkBox110";
             this.checkBox110.UseVisualStyleBackColor = true;
             // 
             // checkBox111
             // 
-            this.checkBox111.Location = new System.Drawing.Point(5, 125);
+            this.checkBox111.Location = new System.Drawing.Point(520, 18);
             this.checkBox111.Name = "checkBox111";
-            this.checkBox111.Size = new System.Drawing.Size(140, 20);
+            this.checkBox111.Size = new System.Drawing.Size(70, 20);
             this.checkBox111.TabIndex = 28;
             this.checkBox111.Text = "checkBox111";
             this.checkBox111.UseVisualStyleBackColor = true;
@@ -6892,117 +7028,117 @@ namespace ShineBus
             // 
             // checkBox112
             // 
-            this.checkBox112.Location = new System.Drawing.Point(151, 125);
+            this.checkBox112.Location = new System.Drawing.Point(520, 18);
             this.checkBox112.Name = "checkBox112";
-            this.checkBox112.Size = new System.Drawing.Size(140, 20);
+            this.checkBox112.Size = new System.Drawing.Size(70, 20);
             this.checkBox112.TabIndex = 29;
             this.checkBox112.Text = "checkBox112";
             this.checkBox112.UseVisualStyleBackColor = true;
             // 
             // checkBox12
             // 
-            this.checkBox12.Location = new System.Drawing.Point(297, 125);
+            this.checkBox12.Location = new System.Drawing.Point(360, 18);
             this.checkBox12.Name = "checkBox12";
-            this.checkBox12.Size = new System.Drawing.Size(140, 20);
+            this.checkBox12.Size = new System.Drawing.Size(80, 20);
             this.checkBox12.TabIndex = 30;
             this.checkBox12.Text = "checkBox12";
             this.checkBox12.UseVisualStyleBackColor = true;
             // 
             // checkBox13
             // 
-            this.checkBox13.Location = new System.Drawing.Point(443, 125);
+            this.checkBox13.Location = new System.Drawing.Point(6, 18);
             this.checkBox13.Name = "checkBox13";
-            this.checkBox13.Size = new System.Drawing.Size(140, 20);
+            this.checkBox13.Size = new System.Drawing.Size(66, 20);
             this.checkBox13.TabIndex = 31;
             this.checkBox13.Text = "checkBox13";
             this.checkBox13.UseVisualStyleBackColor = true;
             // 
             // checkBox14
             // 
-            this.checkBox14.Location = new System.Drawing.Point(589, 125);
+            this.checkBox14.Location = new System.Drawing.Point(360, 18);
             this.checkBox14.Name = "checkBox14";
-            this.checkBox14.Size = new System.Drawing.Size(140, 20);
+            this.checkBox14.Size = new System.Drawing.Size(80, 20);
             this.checkBox14.TabIndex = 32;
             this.checkBox14.Text = "checkBox14";
             this.checkBox14.UseVisualStyleBackColor = true;
             // 
             // checkBox15
             // 
-            this.checkBox15.Location = new System.Drawing.Point(735, 125);
+            this.checkBox15.Location = new System.Drawing.Point(6, 18);
             this.checkBox15.Name = "checkBox15";
-            this.checkBox15.Size = new System.Drawing.Size(140, 20);
+            this.checkBox15.Size = new System.Drawing.Size(66, 20);
             this.checkBox15.TabIndex = 33;
             this.checkBox15.Text = "checkBox15";
             this.checkBox15.UseVisualStyleBackColor = true;
             // 
             // checkBox16
             // 
-            this.checkBox16.Location = new System.Drawing.Point(5, 149);
+            this.checkBox16.Location = new System.Drawing.Point(360, 18);
             this.checkBox16.Name = "checkBox16";
-            this.checkBox16.Size = new System.Drawing.Size(140, 20);
+            this.checkBox16.Size = new System.Drawing.Size(80, 20);
             this.checkBox16.TabIndex = 34;
             this.checkBox16.Text = "checkBox16";
             this.checkBox16.UseVisualStyleBackColor = true;
             // 
             // checkBox17
             // 
-            this.checkBox17.Location = new System.Drawing.Point(151, 149);
+            this.checkBox17.Location = new System.Drawing.Point(6, 18);
             this.checkBox17.Name = "checkBox17";
-            this.checkBox17.Size = new System.Drawing.Size(140, 20);
+            this.checkBox17.Size = new System.Drawing.Size(66, 20);
             this.checkBox17.TabIndex = 35;
             this.checkBox17.Text = "checkBox17";
             this.checkBox17.UseVisualStyleBackColor = true;
             // 
             // checkBox18
             // 
-            this.checkBox18.Location = new System.Drawing.Point(297, 149);
+            this.checkBox18.Location = new System.Drawing.Point(360, 18);
             this.checkBox18.Name = "checkBox18";
-            this.checkBox18.Size = new System.Drawing.Size(140, 20);
+            this.checkBox18.Size = new System.Drawing.Size(80, 20);
             this.checkBox18.TabIndex = 36;
             this.checkBox18.Text = "checkBox18";
             this.checkBox18.UseVisualStyleBackColor = true;
             // 
             // checkBox19
             // 
-            this.checkBox19.Location = new System.Drawing.Point(443, 149);
+            this.checkBox19.Location = new System.Drawing.Point(6, 18);
             this.checkBox19.Name = "checkBox19";
-            this.checkBox19.Size = new System.Drawing.Size(140, 20);
+            this.checkBox19.Size = new System.Drawing.Size(66, 20);
             this.checkBox19.TabIndex = 37;
             this.checkBox19.Text = "checkBox19";
             this.checkBox19.UseVisualStyleBackColor = true;
             // 
             // checkBox20
             // 
-            this.checkBox20.Location = new System.Drawing.Point(589, 149);
+            this.checkBox20.Location = new System.Drawing.Point(360, 18);
             this.checkBox20.Name = "checkBox20";
-            this.checkBox20.Size = new System.Drawing.Size(140, 20);
+            this.checkBox20.Size = new System.Drawing.Size(80, 20);
             this.checkBox20.TabIndex = 38;
             this.checkBox20.Text = "checkBox20";
             this.checkBox20.UseVisualStyleBackColor = true;
             // 
             // checkBox21
             // 
-            this.checkBox21.Location = new System.Drawing.Point(735, 149);
+            this.checkBox21.Location = new System.Drawing.Point(6, 18);
             this.checkBox21.Name = "checkBox21";
-            this.checkBox21.Size = new System.Drawing.Size(140, 20);
+            this.checkBox21.Size = new System.Drawing.Size(66, 20);
             this.checkBox21.TabIndex = 39;
             this.checkBox21.Text = "checkBox21";
             this.checkBox21.UseVisualStyleBackColor = true;
             // 
             // checkBox22
             // 
-            this.checkBox22.Location = new System.Drawing.Point(5, 173);
+            this.checkBox22.Location = new System.Drawing.Point(360, 18);
             this.checkBox22.Name = "checkBox22";
-            this.checkBox22.Size = new System.Drawing.Size(140, 20);
+            this.checkBox22.Size = new System.Drawing.Size(80, 20);
             this.checkBox22.TabIndex = 40;
             this.checkBox22.Text = "checkBox22";
             this.checkBox22.UseVisualStyleBackColor = true;
             // 
             // checkBox23
             // 
-            this.checkBox23.Location = new System.Drawing.Point(151, 173);
+            this.checkBox23.Location = new System.Drawing.Point(6, 18);
             this.checkBox23.Name = "checkBox23";
-            this.checkBox23.Size = new System.Drawing.Size(140, 20);
+            this.checkBox23.Size = new System.Drawing.Size(66, 20);
             this.checkBox23.TabIndex = 41;
             this.checkBox23.Text = "checkBox23";
             this.checkBox23.UseVisualStyleBackColor = true;
@@ -7450,18 +7586,18 @@ namespace ShineBus
             // 
             // checkBox7
             // 
-            this.checkBox7.Location = new System.Drawing.Point(735, 341);
+            this.checkBox7.Location = new System.Drawing.Point(360, 18);
             this.checkBox7.Name = "checkBox7";
-            this.checkBox7.Size = new System.Drawing.Size(140, 20);
+            this.checkBox7.Size = new System.Drawing.Size(80, 20);
             this.checkBox7.TabIndex = 87;
             this.checkBox7.Text = "checkBox7";
             this.checkBox7.UseVisualStyleBackColor = true;
             // 
             // checkBox8
             // 
-            this.checkBox8.Location = new System.Drawing.Point(5, 365);
+            this.checkBox8.Location = new System.Drawing.Point(360, 18);
             this.checkBox8.Name = "checkBox8";
-            this.checkBox8.Size = new System.Drawing.Size(140, 20);
+            this.checkBox8.Size = new System.Drawing.Size(80, 20);
             this.checkBox8.TabIndex = 88;
             this.checkBox8.Text = "checkBox8";
             this.checkBox8.UseVisualStyleBackColor = true;
@@ -7506,90 +7642,90 @@ namespace ShineBus
             // 
             // checkBox86
             // 
-            this.checkBox86.Location = new System.Drawing.Point(735, 365);
+            this.checkBox86.Location = new System.Drawing.Point(445, 18);
             this.checkBox86.Name = "checkBox86";
-            this.checkBox86.Size = new System.Drawing.Size(140, 20);
+            this.checkBox86.Size = new System.Drawing.Size(70, 20);
             this.checkBox86.TabIndex = 93;
             this.checkBox86.Text = "checkBox86";
             this.checkBox86.UseVisualStyleBackColor = true;
             // 
             // checkBox87
             // 
-            this.checkBox87.Location = new System.Drawing.Point(5, 389);
+            this.checkBox87.Location = new System.Drawing.Point(445, 18);
             this.checkBox87.Name = "checkBox87";
-            this.checkBox87.Size = new System.Drawing.Size(140, 20);
+            this.checkBox87.Size = new System.Drawing.Size(70, 20);
             this.checkBox87.TabIndex = 94;
             this.checkBox87.Text = "checkBox87";
             this.checkBox87.UseVisualStyleBackColor = true;
             // 
             // checkBox88
             // 
-            this.checkBox88.Location = new System.Drawing.Point(151, 389);
+            this.checkBox88.Location = new System.Drawing.Point(445, 18);
             this.checkBox88.Name = "checkBox88";
-            this.checkBox88.Size = new System.Drawing.Size(140, 20);
+            this.checkBox88.Size = new System.Drawing.Size(70, 20);
             this.checkBox88.TabIndex = 95;
             this.checkBox88.Text = "checkBox88";
             this.checkBox88.UseVisualStyleBackColor = true;
             // 
             // checkBox89
             // 
-            this.checkBox89.Location = new System.Drawing.Point(297, 389);
+            this.checkBox89.Location = new System.Drawing.Point(445, 18);
             this.checkBox89.Name = "checkBox89";
-            this.checkBox89.Size = new System.Drawing.Size(140, 20);
+            this.checkBox89.Size = new System.Drawing.Size(70, 20);
             this.checkBox89.TabIndex = 96;
             this.checkBox89.Text = "checkBox89";
             this.checkBox89.UseVisualStyleBackColor = true;
             // 
             // checkBox9
             // 
-            this.checkBox9.Location = new System.Drawing.Point(443, 389);
+            this.checkBox9.Location = new System.Drawing.Point(6, 18);
             this.checkBox9.Name = "checkBox9";
-            this.checkBox9.Size = new System.Drawing.Size(140, 20);
+            this.checkBox9.Size = new System.Drawing.Size(66, 20);
             this.checkBox9.TabIndex = 97;
             this.checkBox9.Text = "checkBox9";
             this.checkBox9.UseVisualStyleBackColor = true;
             // 
             // checkBox90
             // 
-            this.checkBox90.Location = new System.Drawing.Point(589, 389);
+            this.checkBox90.Location = new System.Drawing.Point(445, 18);
             this.checkBox90.Name = "checkBox90";
-            this.checkBox90.Size = new System.Drawing.Size(140, 20);
+            this.checkBox90.Size = new System.Drawing.Size(70, 20);
             this.checkBox90.TabIndex = 98;
             this.checkBox90.Text = "checkBox90";
             this.checkBox90.UseVisualStyleBackColor = true;
             // 
             // checkBox91
             // 
-            this.checkBox91.Location = new System.Drawing.Point(735, 389);
+            this.checkBox91.Location = new System.Drawing.Point(445, 18);
             this.checkBox91.Name = "checkBox91";
-            this.checkBox91.Size = new System.Drawing.Size(140, 20);
+            this.checkBox91.Size = new System.Drawing.Size(70, 20);
             this.checkBox91.TabIndex = 99;
             this.checkBox91.Text = "checkBox91";
             this.checkBox91.UseVisualStyleBackColor = true;
             // 
             // checkBox92
             // 
-            this.checkBox92.Location = new System.Drawing.Point(5, 413);
+            this.checkBox92.Location = new System.Drawing.Point(445, 18);
             this.checkBox92.Name = "checkBox92";
-            this.checkBox92.Size = new System.Drawing.Size(140, 20);
+            this.checkBox92.Size = new System.Drawing.Size(70, 20);
             this.checkBox92.TabIndex = 100;
             this.checkBox92.Text = "checkBox92";
             this.checkBox92.UseVisualStyleBackColor = true;
             // 
             // checkBox93
             // 
-            this.checkBox93.Location = new System.Drawing.Point(151, 413);
+            this.checkBox93.Location = new System.Drawing.Point(445, 18);
             this.checkBox93.Name = "checkBox93";
-            this.checkBox93.Size = new System.Drawing.Size(140, 20);
+            this.checkBox93.Size = new System.Drawing.Size(70, 20);
             this.checkBox93.TabIndex = 101;
             this.checkBox93.Text = "checkBox93";
             this.checkBox93.UseVisualStyleBackColor = true;
             // 
             // checkBox94
             // 
-            this.checkBox94.Location = new System.Drawing.Point(297, 413);
+            this.checkBox94.Location = new System.Drawing.Point(445, 18);
             this.checkBox94.Name = "checkBox94";
-            this.checkBox94.Size = new System.Drawing.Size(140, 20);
+            this.checkBox94.Size = new System.Drawing.Size(70, 20);
             this.checkBox94.TabIndex = 102;
             this.checkBox94.Text = "checkBox94";
             this.checkBox94.UseVisualStyleBackColor = true;
@@ -7632,44 +7768,44 @@ namespace ShineBus
             // 
             // comboBox10
             // 
-            this.comboBox10.Location = new System.Drawing.Point(151, 437);
+            this.comboBox10.Location = new System.Drawing.Point(205, 16);
             this.comboBox10.Name = "comboBox10";
-            this.comboBox10.Size = new System.Drawing.Size(140, 20);
+            this.comboBox10.Size = new System.Drawing.Size(150, 20);
             this.comboBox10.TabIndex = 107;
             // 
             // comboBox11
             // 
-            this.comboBox11.Location = new System.Drawing.Point(297, 437);
+            this.comboBox11.Location = new System.Drawing.Point(205, 16);
             this.comboBox11.Name = "comboBox11";
-            this.comboBox11.Size = new System.Drawing.Size(140, 20);
+            this.comboBox11.Size = new System.Drawing.Size(150, 20);
             this.comboBox11.TabIndex = 108;
             // 
             // comboBox12
             // 
-            this.comboBox12.Location = new System.Drawing.Point(443, 437);
+            this.comboBox12.Location = new System.Drawing.Point(205, 16);
             this.comboBox12.Name = "comboBox12";
-            this.comboBox12.Size = new System.Drawing.Size(140, 20);
+            this.comboBox12.Size = new System.Drawing.Size(150, 20);
             this.comboBox12.TabIndex = 109;
             // 
             // comboBox13
             // 
-            this.comboBox13.Location = new System.Drawing.Point(589, 437);
+            this.comboBox13.Location = new System.Drawing.Point(205, 16);
             this.comboBox13.Name = "comboBox13";
-            this.comboBox13.Size = new System.Drawing.Size(140, 20);
+            this.comboBox13.Size = new System.Drawing.Size(150, 20);
             this.comboBox13.TabIndex = 110;
             // 
             // comboBox14
             // 
-            this.comboBox14.Location = new System.Drawing.Point(735, 437);
+            this.comboBox14.Location = new System.Drawing.Point(205, 16);
             this.comboBox14.Name = "comboBox14";
-            this.comboBox14.Size = new System.Drawing.Size(140, 20);
+            this.comboBox14.Size = new System.Drawing.Size(150, 20);
             this.comboBox14.TabIndex = 111;
             // 
             // comboBox15
             // 
-            this.comboBox15.Location = new System.Drawing.Point(5, 461);
+            this.comboBox15.Location = new System.Drawing.Point(205, 16);
             this.comboBox15.Name = "comboBox15";
-            this.comboBox15.Size = new System.Drawing.Size(140, 20);
+            this.comboBox15.Size = new System.Drawing.Size(150, 20);
             this.comboBox15.TabIndex = 112;
             // 
             // comboBox17
@@ -7697,9 +7833,9 @@ namespace ShineBus
             // 
             // comboBox20
             // 
-            this.comboBox20.Location = new System.Drawing.Point(589, 461);
+            this.comboBox20.Location = new System.Drawing.Point(200, 5);
             this.comboBox20.Name = "comboBox20";
-            this.comboBox20.Size = new System.Drawing.Size(140, 20);
+            this.comboBox20.Size = new System.Drawing.Size(160, 20);
             this.comboBox20.TabIndex = 116;
             this.comboBox20.SelectedIndexChanged += new System.EventHandler(this.comboBox20_SelectedIndexChanged);
             // 
@@ -7735,23 +7871,23 @@ namespace ShineBus
             // 
             // comboBox7
             // 
-            this.comboBox7.Location = new System.Drawing.Point(443, 485);
+            this.comboBox7.Location = new System.Drawing.Point(205, 16);
             this.comboBox7.Name = "comboBox7";
-            this.comboBox7.Size = new System.Drawing.Size(140, 20);
+            this.comboBox7.Size = new System.Drawing.Size(150, 20);
             this.comboBox7.TabIndex = 121;
             // 
             // comboBox8
             // 
-            this.comboBox8.Location = new System.Drawing.Point(589, 485);
+            this.comboBox8.Location = new System.Drawing.Point(205, 16);
             this.comboBox8.Name = "comboBox8";
-            this.comboBox8.Size = new System.Drawing.Size(140, 20);
+            this.comboBox8.Size = new System.Drawing.Size(150, 20);
             this.comboBox8.TabIndex = 122;
             // 
             // comboBox9
             // 
-            this.comboBox9.Location = new System.Drawing.Point(735, 485);
+            this.comboBox9.Location = new System.Drawing.Point(205, 16);
             this.comboBox9.Name = "comboBox9";
-            this.comboBox9.Size = new System.Drawing.Size(140, 20);
+            this.comboBox9.Size = new System.Drawing.Size(150, 20);
             this.comboBox9.TabIndex = 123;
             // 
             // combobox_slave
@@ -8396,11 +8532,11 @@ namespace ShineBus
             // 
             // label241
             // 
-            this.label241.Location = new System.Drawing.Point(735, 1889);
+            this.label241.Location = new System.Drawing.Point(480, 8);
             this.label241.Name = "label241";
-            this.label241.Size = new System.Drawing.Size(140, 20);
+            this.label241.Size = new System.Drawing.Size(240, 20);
             this.label241.TabIndex = 204;
-            this.label241.Text = "label241";
+            this.label241.Text = "";
             // 
             // label243
             // 
@@ -8500,11 +8636,11 @@ namespace ShineBus
             // 
             // label257
             // 
-            this.label257.Location = new System.Drawing.Point(5, 1961);
+            this.label257.Location = new System.Drawing.Point(145, 36);
             this.label257.Name = "label257";
-            this.label257.Size = new System.Drawing.Size(140, 20);
+            this.label257.Size = new System.Drawing.Size(60, 18);
             this.label257.TabIndex = 217;
-            this.label257.Text = "label257";
+            this.label257.Text = "End";
             // 
             // label258
             // 
@@ -8516,11 +8652,11 @@ namespace ShineBus
             // 
             // label259
             // 
-            this.label259.Location = new System.Drawing.Point(297, 1961);
+            this.label259.Location = new System.Drawing.Point(80, 36);
             this.label259.Name = "label259";
-            this.label259.Size = new System.Drawing.Size(140, 20);
+            this.label259.Size = new System.Drawing.Size(60, 18);
             this.label259.TabIndex = 219;
-            this.label259.Text = "label259";
+            this.label259.Text = "Start";
             // 
             // label260
             // 
@@ -9140,11 +9276,11 @@ namespace ShineBus
             // 
             // label575
             // 
-            this.label575.Location = new System.Drawing.Point(297, 2273);
+            this.label575.Location = new System.Drawing.Point(525, 36);
             this.label575.Name = "label575";
-            this.label575.Size = new System.Drawing.Size(140, 20);
+            this.label575.Size = new System.Drawing.Size(70, 18);
             this.label575.TabIndex = 297;
-            this.label575.Text = "label575";
+            this.label575.Text = "All week";
             // 
             // label576
             // 
@@ -9260,9 +9396,9 @@ namespace ShineBus
             // 
             // label59
             // 
-            this.label59.Location = new System.Drawing.Point(110, 40);
+            this.label59.Location = new System.Drawing.Point(84, 40);
             this.label59.Name = "label59";
-            this.label59.Size = new System.Drawing.Size(140, 20);
+            this.label59.Size = new System.Drawing.Size(250, 20);
             this.label59.TabIndex = 312;
             this.label59.Text = "label59";
             // 
@@ -9348,9 +9484,9 @@ namespace ShineBus
             // 
             // label60
             // 
-            this.label60.Location = new System.Drawing.Point(110, 64);
+            this.label60.Location = new System.Drawing.Point(84, 64);
             this.label60.Name = "label60";
-            this.label60.Size = new System.Drawing.Size(200, 20);
+            this.label60.Size = new System.Drawing.Size(250, 20);
             this.label60.TabIndex = 323;
             this.label60.Text = "label60";
             // 
@@ -9428,9 +9564,9 @@ namespace ShineBus
             // 
             // label61
             // 
-            this.label61.Location = new System.Drawing.Point(110, 88);
+            this.label61.Location = new System.Drawing.Point(84, 88);
             this.label61.Name = "label61";
-            this.label61.Size = new System.Drawing.Size(140, 20);
+            this.label61.Size = new System.Drawing.Size(250, 20);
             this.label61.TabIndex = 333;
             this.label61.Text = "label61";
             // 
@@ -9452,17 +9588,17 @@ namespace ShineBus
             // 
             // label62
             // 
-            this.label62.Location = new System.Drawing.Point(110, 112);
+            this.label62.Location = new System.Drawing.Point(84, 112);
             this.label62.Name = "label62";
-            this.label62.Size = new System.Drawing.Size(140, 20);
+            this.label62.Size = new System.Drawing.Size(250, 20);
             this.label62.TabIndex = 336;
             this.label62.Text = "label62";
             // 
             // label63
             // 
-            this.label63.Location = new System.Drawing.Point(110, 136);
+            this.label63.Location = new System.Drawing.Point(84, 136);
             this.label63.Name = "label63";
-            this.label63.Size = new System.Drawing.Size(140, 20);
+            this.label63.Size = new System.Drawing.Size(250, 20);
             this.label63.TabIndex = 337;
             this.label63.Text = "label63";
             // 
@@ -10356,11 +10492,11 @@ namespace ShineBus
             // 
             // label864
             // 
-            this.label864.Location = new System.Drawing.Point(589, 2873);
+            this.label864.Location = new System.Drawing.Point(450, 36);
             this.label864.Name = "label864";
-            this.label864.Size = new System.Drawing.Size(140, 20);
+            this.label864.Size = new System.Drawing.Size(70, 18);
             this.label864.TabIndex = 449;
-            this.label864.Text = "label864";
+            this.label864.Text = "Weekend";
             // 
             // label867
             // 
@@ -10540,9 +10676,9 @@ namespace ShineBus
             // 
             // label898
             // 
-            this.label898.Location = new System.Drawing.Point(443, 2969);
+            this.label898.Location = new System.Drawing.Point(10, 204);
             this.label898.Name = "label898";
-            this.label898.Size = new System.Drawing.Size(140, 20);
+            this.label898.Size = new System.Drawing.Size(110, 20);
             this.label898.TabIndex = 472;
             this.label898.Text = "label898";
             // 
@@ -10558,7 +10694,7 @@ namespace ShineBus
             // 
             this.label9.Location = new System.Drawing.Point(5, 40);
             this.label9.Name = "label9";
-            this.label9.Size = new System.Drawing.Size(140, 20);
+            this.label9.Size = new System.Drawing.Size(80, 20);
             this.label9.TabIndex = 474;
             this.label9.Text = "label9";
             // 
@@ -10820,9 +10956,9 @@ namespace ShineBus
             // 
             // radioButton5
             // 
-            this.radioButton5.Location = new System.Drawing.Point(555, 3677);
+            this.radioButton5.Location = new System.Drawing.Point(10, 6);
             this.radioButton5.Name = "radioButton5";
-            this.radioButton5.Size = new System.Drawing.Size(140, 20);
+            this.radioButton5.Size = new System.Drawing.Size(90, 20);
             this.radioButton5.TabIndex = 508;
             this.radioButton5.Text = "radioButton5";
             this.radioButton5.UseVisualStyleBackColor = true;
@@ -10830,11 +10966,11 @@ namespace ShineBus
             // 
             // radioButton6
             // 
-            this.radioButton6.Location = new System.Drawing.Point(701, 3677);
+            this.radioButton6.Location = new System.Drawing.Point(105, 6);
             this.radioButton6.Name = "radioButton6";
-            this.radioButton6.Size = new System.Drawing.Size(140, 20);
+            this.radioButton6.Size = new System.Drawing.Size(90, 20);
             this.radioButton6.TabIndex = 509;
-            this.radioButton6.Text = "radioButton6";
+            this.radioButton6.Text = "TL-X US";
             this.radioButton6.UseVisualStyleBackColor = true;
             this.radioButton6.CheckedChanged += new System.EventHandler(this.radioButton6_CheckedChanged);
             // 
@@ -10883,128 +11019,128 @@ namespace ShineBus
             // 
             // textBox18
             // 
-            this.textBox18.Location = new System.Drawing.Point(297, 3965);
+            this.textBox18.Location = new System.Drawing.Point(75, 16);
             this.textBox18.Name = "textBox18";
-            this.textBox18.Size = new System.Drawing.Size(140, 21);
+            this.textBox18.Size = new System.Drawing.Size(60, 21);
             this.textBox18.TabIndex = 515;
             // 
             // textBox19
             // 
-            this.textBox19.Location = new System.Drawing.Point(443, 3965);
+            this.textBox19.Location = new System.Drawing.Point(140, 16);
             this.textBox19.Name = "textBox19";
-            this.textBox19.Size = new System.Drawing.Size(140, 21);
+            this.textBox19.Size = new System.Drawing.Size(60, 21);
             this.textBox19.TabIndex = 516;
             // 
             // textBox20
             // 
-            this.textBox20.Location = new System.Drawing.Point(589, 3965);
+            this.textBox20.Location = new System.Drawing.Point(75, 16);
             this.textBox20.Name = "textBox20";
-            this.textBox20.Size = new System.Drawing.Size(140, 21);
+            this.textBox20.Size = new System.Drawing.Size(60, 21);
             this.textBox20.TabIndex = 517;
             // 
             // textBox21
             // 
-            this.textBox21.Location = new System.Drawing.Point(735, 3965);
+            this.textBox21.Location = new System.Drawing.Point(140, 16);
             this.textBox21.Name = "textBox21";
-            this.textBox21.Size = new System.Drawing.Size(140, 21);
+            this.textBox21.Size = new System.Drawing.Size(60, 21);
             this.textBox21.TabIndex = 518;
             // 
             // textBox22
             // 
-            this.textBox22.Location = new System.Drawing.Point(5, 3990);
+            this.textBox22.Location = new System.Drawing.Point(75, 16);
             this.textBox22.Name = "textBox22";
-            this.textBox22.Size = new System.Drawing.Size(140, 21);
+            this.textBox22.Size = new System.Drawing.Size(60, 21);
             this.textBox22.TabIndex = 519;
             // 
             // textBox23
             // 
-            this.textBox23.Location = new System.Drawing.Point(151, 3990);
+            this.textBox23.Location = new System.Drawing.Point(140, 16);
             this.textBox23.Name = "textBox23";
-            this.textBox23.Size = new System.Drawing.Size(140, 21);
+            this.textBox23.Size = new System.Drawing.Size(60, 21);
             this.textBox23.TabIndex = 520;
             // 
             // textBox24
             // 
-            this.textBox24.Location = new System.Drawing.Point(297, 3990);
+            this.textBox24.Location = new System.Drawing.Point(75, 16);
             this.textBox24.Name = "textBox24";
-            this.textBox24.Size = new System.Drawing.Size(140, 21);
+            this.textBox24.Size = new System.Drawing.Size(60, 21);
             this.textBox24.TabIndex = 521;
             // 
             // textBox25
             // 
-            this.textBox25.Location = new System.Drawing.Point(443, 3990);
+            this.textBox25.Location = new System.Drawing.Point(140, 16);
             this.textBox25.Name = "textBox25";
-            this.textBox25.Size = new System.Drawing.Size(140, 21);
+            this.textBox25.Size = new System.Drawing.Size(60, 21);
             this.textBox25.TabIndex = 522;
             // 
             // textBox26
             // 
-            this.textBox26.Location = new System.Drawing.Point(589, 3990);
+            this.textBox26.Location = new System.Drawing.Point(75, 16);
             this.textBox26.Name = "textBox26";
-            this.textBox26.Size = new System.Drawing.Size(140, 21);
+            this.textBox26.Size = new System.Drawing.Size(60, 21);
             this.textBox26.TabIndex = 523;
             // 
             // textBox27
             // 
-            this.textBox27.Location = new System.Drawing.Point(735, 3990);
+            this.textBox27.Location = new System.Drawing.Point(140, 16);
             this.textBox27.Name = "textBox27";
-            this.textBox27.Size = new System.Drawing.Size(140, 21);
+            this.textBox27.Size = new System.Drawing.Size(60, 21);
             this.textBox27.TabIndex = 524;
             // 
             // textBox28
             // 
-            this.textBox28.Location = new System.Drawing.Point(5, 4015);
+            this.textBox28.Location = new System.Drawing.Point(75, 16);
             this.textBox28.Name = "textBox28";
-            this.textBox28.Size = new System.Drawing.Size(140, 21);
+            this.textBox28.Size = new System.Drawing.Size(60, 21);
             this.textBox28.TabIndex = 525;
             // 
             // textBox29
             // 
-            this.textBox29.Location = new System.Drawing.Point(151, 4015);
+            this.textBox29.Location = new System.Drawing.Point(140, 16);
             this.textBox29.Name = "textBox29";
-            this.textBox29.Size = new System.Drawing.Size(140, 21);
+            this.textBox29.Size = new System.Drawing.Size(60, 21);
             this.textBox29.TabIndex = 526;
             // 
             // textBox30
             // 
-            this.textBox30.Location = new System.Drawing.Point(297, 4015);
+            this.textBox30.Location = new System.Drawing.Point(75, 16);
             this.textBox30.Name = "textBox30";
-            this.textBox30.Size = new System.Drawing.Size(140, 21);
+            this.textBox30.Size = new System.Drawing.Size(60, 21);
             this.textBox30.TabIndex = 527;
             // 
             // textBox31
             // 
-            this.textBox31.Location = new System.Drawing.Point(443, 4015);
+            this.textBox31.Location = new System.Drawing.Point(140, 16);
             this.textBox31.Name = "textBox31";
-            this.textBox31.Size = new System.Drawing.Size(140, 21);
+            this.textBox31.Size = new System.Drawing.Size(60, 21);
             this.textBox31.TabIndex = 528;
             // 
             // textBox32
             // 
-            this.textBox32.Location = new System.Drawing.Point(589, 4015);
+            this.textBox32.Location = new System.Drawing.Point(75, 16);
             this.textBox32.Name = "textBox32";
-            this.textBox32.Size = new System.Drawing.Size(140, 21);
+            this.textBox32.Size = new System.Drawing.Size(60, 21);
             this.textBox32.TabIndex = 529;
             // 
             // textBox33
             // 
-            this.textBox33.Location = new System.Drawing.Point(735, 4015);
+            this.textBox33.Location = new System.Drawing.Point(140, 16);
             this.textBox33.Name = "textBox33";
-            this.textBox33.Size = new System.Drawing.Size(140, 21);
+            this.textBox33.Size = new System.Drawing.Size(60, 21);
             this.textBox33.TabIndex = 530;
             // 
             // textBox36
             // 
-            this.textBox36.Location = new System.Drawing.Point(5, 4040);
+            this.textBox36.Location = new System.Drawing.Point(75, 16);
             this.textBox36.Name = "textBox36";
-            this.textBox36.Size = new System.Drawing.Size(140, 21);
+            this.textBox36.Size = new System.Drawing.Size(60, 21);
             this.textBox36.TabIndex = 531;
             // 
             // textBox37
             // 
-            this.textBox37.Location = new System.Drawing.Point(151, 4040);
+            this.textBox37.Location = new System.Drawing.Point(140, 16);
             this.textBox37.Name = "textBox37";
-            this.textBox37.Size = new System.Drawing.Size(140, 21);
+            this.textBox37.Size = new System.Drawing.Size(60, 21);
             this.textBox37.TabIndex = 532;
             // 
             // textBox38
@@ -11563,9 +11699,9 @@ namespace ShineBus
             // 
             // checkBox6
             // 
-            this.checkBox6.Location = new System.Drawing.Point(151, 5);
+            this.checkBox6.Location = new System.Drawing.Point(6, 18);
             this.checkBox6.Name = "checkBox6";
-            this.checkBox6.Size = new System.Drawing.Size(140, 20);
+            this.checkBox6.Size = new System.Drawing.Size(66, 20);
             this.checkBox6.TabIndex = 1;
             this.checkBox6.Text = "checkBox6";
             this.checkBox6.UseVisualStyleBackColor = true;
@@ -11584,7 +11720,7 @@ namespace ShineBus
             // 
             this.label10.Location = new System.Drawing.Point(5, 112);
             this.label10.Name = "label10";
-            this.label10.Size = new System.Drawing.Size(140, 20);
+            this.label10.Size = new System.Drawing.Size(80, 20);
             this.label10.TabIndex = 3;
             this.label10.Text = "label10";
             // 
@@ -11592,7 +11728,7 @@ namespace ShineBus
             // 
             this.label11.Location = new System.Drawing.Point(5, 64);
             this.label11.Name = "label11";
-            this.label11.Size = new System.Drawing.Size(140, 20);
+            this.label11.Size = new System.Drawing.Size(80, 20);
             this.label11.TabIndex = 4;
             this.label11.Text = "label11";
             // 
@@ -11600,7 +11736,7 @@ namespace ShineBus
             // 
             this.label12.Location = new System.Drawing.Point(5, 88);
             this.label12.Name = "label12";
-            this.label12.Size = new System.Drawing.Size(140, 20);
+            this.label12.Size = new System.Drawing.Size(80, 20);
             this.label12.TabIndex = 5;
             this.label12.Text = "label12";
             // 
@@ -11608,7 +11744,7 @@ namespace ShineBus
             // 
             this.label13.Location = new System.Drawing.Point(5, 136);
             this.label13.Name = "label13";
-            this.label13.Size = new System.Drawing.Size(140, 20);
+            this.label13.Size = new System.Drawing.Size(80, 20);
             this.label13.TabIndex = 6;
             this.label13.Text = "label13";
             // 
@@ -13383,6 +13519,9 @@ namespace ShineBus
         private System.Windows.Forms.Panel panel10;
         private System.Windows.Forms.Panel panel11;
         private System.Windows.Forms.Panel panel12;
+        private System.Windows.Forms.Label label_ModbusFunction;
+        private System.Windows.Forms.Label label_ModbusAddress;
+        private System.Windows.Forms.Label label_ModbusLength;
         private System.Windows.Forms.Panel panel13;
         private System.Windows.Forms.Panel panel14;
         private System.Windows.Forms.Panel panel17;
@@ -13409,6 +13548,7 @@ namespace ShineBus
         private System.Windows.Forms.Panel panel8;
         private System.Windows.Forms.Panel panel89;
         private System.Windows.Forms.Panel panel9;
+        private System.Windows.Forms.GroupBox groupBox_SPHDebug;
         private System.Windows.Forms.Panel panel93;
         private System.Windows.Forms.Panel panel94;
         private System.Windows.Forms.TableLayoutPanel panelSwitchINV;
@@ -13438,6 +13578,17 @@ namespace ShineBus
         private System.Windows.Forms.Panel pl_safetyPara;
         private System.Windows.Forms.Panel pl_sphdebugmodel;
         private System.Windows.Forms.Panel pl_timeSetting;
+        private System.Windows.Forms.Panel panel_TimePeriods;
+        private System.Windows.Forms.Label label_TimeMode;
+        private System.Windows.Forms.GroupBox groupBox_TimePeriod1;
+        private System.Windows.Forms.GroupBox groupBox_TimePeriod2;
+        private System.Windows.Forms.GroupBox groupBox_TimePeriod3;
+        private System.Windows.Forms.GroupBox groupBox_TimePeriod4;
+        private System.Windows.Forms.GroupBox groupBox_TimePeriod5;
+        private System.Windows.Forms.GroupBox groupBox_TimePeriod6;
+        private System.Windows.Forms.GroupBox groupBox_TimePeriod7;
+        private System.Windows.Forms.GroupBox groupBox_TimePeriod8;
+        private System.Windows.Forms.GroupBox groupBox_TimePeriod9;
         private System.Windows.Forms.Panel plflow;
         private System.Windows.Forms.PrintDialog printDialog1;
         private System.Drawing.Printing.PrintDocument printDocument1;

@@ -100,6 +100,8 @@ namespace Renrano.Component
                     var mode = x.p.CanWrite && !readOnly ? DataSourceUpdateMode.OnPropertyChanged : DataSourceUpdateMode.Never;
                     var binding = new Binding(prop, bindObj, x.p.Name, true, mode);
                     input.DataBindings.Add(binding);
+                    // Mono leaves an input bound off the form unbound once its page is shown: it is bound again then
+                    input.HandleCreated += (s, e) => { if (!binding.IsBinding) { input.DataBindings.Remove(binding); input.DataBindings.Add(binding); } };
                     // the model's change notice refreshes the input, as Windows Forms does and Mono's Binding doesn't
                     if (bindObj is System.ComponentModel.INotifyPropertyChanged notify)
                         notify.PropertyChanged += (s, e) =>
