@@ -73,6 +73,37 @@ namespace Tests.MainWindow
             Assert.Equal(1, main.Frames.Split('\n').Count(l => l.Contains("file length")));
         }
 
+        /// <summary>Update without baud change (its caption from the language): length, CRC32, erase, data and end at the port's baud.</summary>
+        [Fact]
+        public void FirmwareIsSentWithoutBaudChange()
+        {
+            string firmware = Path.GetTempFileName() + ".bin";
+            File.WriteAllBytes(firmware, Enumerable.Range(0, 3000).Select(i => (byte)(i * 7)).ToArray());
+            main.Ui(() => main.Control<TextBox>("textBox4").Text = firmware);
+            ((FileToSend)main.Field("cn")).filename = firmware;
+            Assert.Equal("更新", main.Text("button_NotSetBaud"));
+            main.Call("button_NOsetBaud_Click", null, EventArgs.Empty);
+            main.Pump(120000, () => main.Control<Label>("label161").Text == "MCU烧录成功");
+            Assert.True(main.Frames.Contains("firmware accepted: 3000 bytes"), main.Frames);
+            Assert.DoesNotContain("<- 01 06 00 16", main.Frames);
+        }
+
+        /// <summary>Update with clear: the run its button starts (programAutoSelectFile) erases and sends the chosen file.</summary>
+        [Fact]
+        public void UpdateWithClearSendsTheChosenFile()
+        {
+            string firmware = Path.GetTempFileName() + ".bin";
+            File.WriteAllBytes(firmware, Enumerable.Range(0, 3000).Select(i => (byte)(i * 7)).ToArray());
+            ((FileToSend)main.Field("cn")).filename = firmware;
+            main.Ui(() => { typeof(MainForm).GetField("com", MainWindowFixture.Any).SetValue(main.Window, main.Device.Link); typeof(MainForm).GetField("bot", MainWindowFixture.Any).SetValue(main.Window, "9600"); });   // as its click keeps them
+            main.Call("ResetToDefaultSettings");
+            main.Call("OpenSelectedPort");
+            var run = new Thread(() => main.Window.GetType().GetMethod("programAutoSelectFile", MainWindowFixture.Any).Invoke(main.Window, null));
+            run.Start();
+            Assert.True(run.Join(120000));
+            Assert.True(main.Frames.Contains("<- 01 17 04") && main.Frames.Contains("firmware accepted: 3000 bytes"), main.Frames);
+        }
+
         /// <summary>Job 4: the certificate type to 0x4E21, then the file over function 0x21 (length, CRC32, erase, data, end).</summary>
         [Fact]
         public void CertificateIsBurnedOverFunction21()

@@ -1110,6 +1110,8 @@ namespace ShineBus
             this.pl_sphdebugmodel = new System.Windows.Forms.Panel();
             this.pl_timeSetting = new System.Windows.Forms.Panel();
             this.panel_TimePeriods = new System.Windows.Forms.Panel();
+            this.label_TimeStart = new System.Windows.Forms.Label();
+            this.label_TimeEnd = new System.Windows.Forms.Label();
             this.label_TimeMode = new System.Windows.Forms.Label();
             this.groupBox_TimePeriod1 = new System.Windows.Forms.GroupBox();
             this.groupBox_TimePeriod2 = new System.Windows.Forms.GroupBox();
@@ -5674,7 +5676,9 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label254);
             this.panel13.Controls.Add(this.label255);
             this.panel13.Controls.Add(this.label256);
+            this.panel13.Controls.Add(this.label257);
             this.panel13.Controls.Add(this.label258);
+            this.panel13.Controls.Add(this.label259);
             this.panel13.Controls.Add(this.label260);
             this.panel13.Controls.Add(this.label261);
             this.panel13.Controls.Add(this.label262);
@@ -6700,6 +6704,20 @@ namespace ShineBus
             this.groupBox_TimePeriod1.Size = new System.Drawing.Size(720, 46);
             this.groupBox_TimePeriod1.Text = "Period 1";
             // 
+            // label_TimeStart
+            // 
+            this.label_TimeStart.Location = new System.Drawing.Point(80, 36);
+            this.label_TimeStart.Name = "label_TimeStart";
+            this.label_TimeStart.Size = new System.Drawing.Size(60, 18);
+            this.label_TimeStart.Text = "Start";
+            // 
+            // label_TimeEnd
+            // 
+            this.label_TimeEnd.Location = new System.Drawing.Point(145, 36);
+            this.label_TimeEnd.Name = "label_TimeEnd";
+            this.label_TimeEnd.Size = new System.Drawing.Size(60, 18);
+            this.label_TimeEnd.Text = "End";
+            // 
             // label_TimeMode
             // 
             this.label_TimeMode.Location = new System.Drawing.Point(210, 36);
@@ -6714,10 +6732,10 @@ namespace ShineBus
             this.panel_TimePeriods.Controls.Add(this.comboBox20);
             this.panel_TimePeriods.Controls.Add(this.button32);
             this.panel_TimePeriods.Controls.Add(this.label241);
-            this.panel_TimePeriods.Controls.Add(this.label259);
-            this.panel_TimePeriods.Controls.Add(this.label257);
             this.panel_TimePeriods.Controls.Add(this.label864);
             this.panel_TimePeriods.Controls.Add(this.label575);
+            this.panel_TimePeriods.Controls.Add(this.label_TimeStart);
+            this.panel_TimePeriods.Controls.Add(this.label_TimeEnd);
             this.panel_TimePeriods.Controls.Add(this.label_TimeMode);
             this.panel_TimePeriods.Controls.Add(this.groupBox_TimePeriod1);
             this.panel_TimePeriods.Controls.Add(this.groupBox_TimePeriod2);
@@ -8636,11 +8654,11 @@ namespace ShineBus
             // 
             // label257
             // 
-            this.label257.Location = new System.Drawing.Point(145, 36);
+            this.label257.Location = new System.Drawing.Point(5, 1961);
             this.label257.Name = "label257";
-            this.label257.Size = new System.Drawing.Size(60, 18);
+            this.label257.Size = new System.Drawing.Size(140, 20);
             this.label257.TabIndex = 217;
-            this.label257.Text = "End";
+            this.label257.Text = "label257";
             // 
             // label258
             // 
@@ -8652,11 +8670,11 @@ namespace ShineBus
             // 
             // label259
             // 
-            this.label259.Location = new System.Drawing.Point(80, 36);
+            this.label259.Location = new System.Drawing.Point(297, 1961);
             this.label259.Name = "label259";
-            this.label259.Size = new System.Drawing.Size(60, 18);
+            this.label259.Size = new System.Drawing.Size(140, 20);
             this.label259.TabIndex = 219;
-            this.label259.Text = "Start";
+            this.label259.Text = "label259";
             // 
             // label260
             // 
@@ -13579,6 +13597,8 @@ namespace ShineBus
         private System.Windows.Forms.Panel pl_sphdebugmodel;
         private System.Windows.Forms.Panel pl_timeSetting;
         private System.Windows.Forms.Panel panel_TimePeriods;
+        private System.Windows.Forms.Label label_TimeStart;
+        private System.Windows.Forms.Label label_TimeEnd;
         private System.Windows.Forms.Label label_TimeMode;
         private System.Windows.Forms.GroupBox groupBox_TimePeriod1;
         private System.Windows.Forms.GroupBox groupBox_TimePeriod2;
