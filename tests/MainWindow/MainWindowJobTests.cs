@@ -83,7 +83,7 @@ namespace Tests.MainWindow
             ((FileToSend)main.Field("cn")).filename = firmware;
             Assert.Equal("更新", main.Text("button_NotSetBaud"));
             main.Call("button_NOsetBaud_Click", null, EventArgs.Empty);
-            main.Pump(120000, () => main.Control<Label>("label161").Text == "MCU烧录成功");
+            main.Pump(120000, () => main.Control<Label>("label161").Text == "MCU烧录成功" && main.Control<Button>("button_NotSetBaud").Text == "更新");   // the run's end
             Assert.True(main.Frames.Contains("firmware accepted: 3000 bytes"), main.Frames);
             Assert.DoesNotContain("<- 01 06 00 16", main.Frames);
         }
