@@ -41,7 +41,8 @@ namespace Renrano.Shinebus.UI.ModbusModual
             buttonSend.Click += (s, e) => Send();
             if (device == null)
                 return;
-            string port = nameof(Frm_MainForm_SerialPort);
+            // the assistant's RS485 port, or (in the main program) the main window's
+            string port = device.DicServerSerialPort.ContainsKey(nameof(Frm_MainForm_SerialPort)) ? nameof(Frm_MainForm_SerialPort) : null;
             downloader = new Downloader(device, Guid.NewGuid().ToString(), nameof(UC_ModbusSend), port);
             downloader.OnReceivedListDataHandler += (model, values, address, dic, ok, code) =>
                 Show($"RX {code} {address}: " + string.Join(" ", values));
@@ -65,7 +66,7 @@ namespace Renrano.Shinebus.UI.ModbusModual
                 Show("地址或个数/值错误");
                 return;
             }
-            var port = device.DicServerSerialPort[nameof(Frm_MainForm_SerialPort)].serialPortHelper;
+            var port = device.DicServerSerialPort[downloader.SerialHelpeName].serialPortHelper;
             if (!port.IsConnected)
                 port.openSerial();
             byte function = Convert.ToByte(comboBoxFunction.Text, 16);
