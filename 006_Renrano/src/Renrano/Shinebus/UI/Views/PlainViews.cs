@@ -40,11 +40,23 @@ namespace Renrano.Shinebus.UI.BDCInfo
 
 namespace Renrano.Shinebus.UI
 {
+    /// <summary>
+    /// The serial firmware update: hosts the updater's window (FrmUpdater), which opens the port chosen
+    /// in it itself. The page's downloader (the main window's page switch clears its queue) is on the
+    /// device's own port: the assistant's RS485 port, or the main window's (MainForm).
+    /// </summary>
     public class UC_FirmwareUpdate : BaseUI
     {
-        public UC_FirmwareUpdate(ShineBus.SerialPortHelper.Device device) : base(device)
+        public UC_FirmwareUpdate(ShineBus.SerialPortHelper.Device device) : base()
         {
+            ShinebusDevice = device;
+            string port = nameof(Renrano.SerialPortAssistant.Frm_MainForm_SerialPort);
+            if (device != null)
+                downloader = new ShineBus.SerialPortHelper.Downloader(device, System.Guid.NewGuid().ToString(), nameof(UC_FirmwareUpdate), device.DicServerSerialPort.ContainsKey(port) ? port : null);
             PlainView.Fill(this, nameof(UC_FirmwareUpdate));
+            var updater = new Renrano.ForWinform.FrmUpdater { TopLevel = false, FormBorderStyle = FormBorderStyle.None, Dock = DockStyle.Fill, Visible = true };
+            Controls.Add(updater);
+            updater.BringToFront();
         }
     }
 
