@@ -33,7 +33,7 @@ namespace ShineBus.UI
             btnOpen.Click += (s, e) =>
             {
                 Directory.CreateDirectory(LogDirectory);
-                System.Diagnostics.Process.Start(LogDirectory);
+                System.Diagnostics.Process.Start("explorer.exe", LogDirectory);
             };
             top.Controls.Add(btnOpen);
             Controls.Add(txtLog);
