@@ -1533,7 +1533,7 @@ namespace ShineBus.UI.CustomPara
                 }
                 // The selected index (0 DRMS, 1 RCR, 2 custom) is sent for 978, the register that
                 // ResolveReceiveArrayData maps back to this combo box.
-                downloader.SetSingleData(CommonHelper.Address, 0, 1, 978.ToString(), false, (short)itemvalue, "ReadFloat", null,
+                downloader.SetSingleData(CommonHelper.Address, 978, 1, itemvalue.ToString(), false, (short)itemvalue, "ReadFloat", null,
                         true, 6);
 
             }
