@@ -685,6 +685,7 @@ namespace ShineBus.SerialPortHelper
                             break;
                         /*整体数据*/
                         case ReadType.ReadFloat:
+                        case ReadType.Read16:
                         case ReadType.数据:
                         case ReadType.十位1000:
                             // Ratio 0 means the caller already supplies the raw register value in
