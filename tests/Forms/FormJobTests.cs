@@ -267,5 +267,143 @@ namespace Tests.Forms
             }
             File.Delete(file);
         }
+
+        /// <summary>Pumps the test thread's messages until the device stand-in has taken the frame given.</summary>
+        private void WaitForFrame(string frame, int ms = 10000) =>
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return device.Output.Contains(frame); }, ms), device.Output);
+
+        /// <summary>The Modbus test page (UC_ModbusSend) of the main program, on the main window's port: 发送 reads 03.</summary>
+        [Fact]
+        public void ModbusTestPageReadsOnTheMainWindowsPort()
+        {
+            var main = ShineBus.SerialPortHelper.Device.CreateInstance(device.Link, 9600, 8, StopBits.One);
+            using (var page = new Renrano.Shinebus.UI.ModbusModual.UC_ModbusSend(main))
+            {
+                ((TextBox)page.GetType().GetField("textBoxAddress", Any).GetValue(page)).Text = "120";
+                ((TextBox)page.GetType().GetField("textBoxValue", Any).GetValue(page)).Text = "1";
+                ((Button)page.GetType().GetField("buttonSend", Any).GetValue(page)).PerformClick();
+                var box = (RichTextBox)page.GetType().GetField("richTextBox", Any).GetValue(page);
+                Assert.True(SpinWait.SpinUntil(() => box.Text.Contains("RX 03 120: 257"), 5000), box.Text);
+                main.DicServerSerialPort["MainForm"].serialPortHelper.closeSerial();
+            }
+        }
+
+        /// <summary>
+        /// The firmware update page with the assistant's device (its one port the RS485 one): the updater
+        /// window it hosts sends the file, chosen with the port, to the device's boot loader.
+        /// </summary>
+        [Fact]
+        public void FirmwareUpdatePageSendsTheFileToTheBootLoader()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllBytes(file, Enumerable.Range(0, 300).Select(i => (byte)i).ToArray());
+            var rs485 = new ShineBus.SerialPortHelper.Device();
+            rs485.CreatServerSerialPort(nameof(Renrano.SerialPortAssistant.Frm_MainForm_SerialPort), device.Link, 9600, 8, StopBits.One);
+            using (var page = new Renrano.Shinebus.UI.UC_FirmwareUpdate(rs485))
+            {
+                var updater = page.Controls.OfType<Renrano.ForWinform.FrmUpdater>().Single();
+                var port = (ComboBox)updater.GetType().GetField("_comPortComboBox", Any).GetValue(updater);
+                if (!port.Items.Contains(device.Link)) port.Items.Add(device.Link);
+                port.SelectedItem = device.Link;
+                ((TextBox)updater.GetType().GetField("textBoxFilePath", Any).GetValue(updater)).Text = file;
+                var start = (Button)updater.GetType().GetField("buttonStartCancel", Any).GetValue(updater);
+                SynchronizationContext.SetSynchronizationContext(null);   // the run's steps go on on the pool, the test thread has no message loop
+                start.PerformClick();
+                WaitForFrame("firmware accepted: 300 bytes", 20000);
+                Assert.True(SpinWait.SpinUntil(() => start.Text == "开始", 20000));   // the run ended: line speed set back, port closed
+            }
+            File.Delete(file);
+        }
+
+        /// <summary>The communication log viewer's Open folder hands the log folder to explorer.exe.</summary>
+        [Fact]
+        public void CommunicationLogFolderIsOpenedInExplorer()
+        {
+            string bin = Path.Combine(Path.GetTempPath(), "forms-explorer-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(bin);
+            File.WriteAllText(Path.Combine(bin, "explorer.exe"), "#!/bin/sh\necho \"$*\" > \"$(dirname \"$0\")/shown\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "explorer.exe")).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+            try
+            {
+                using (var viewer = new ShineBus.UI.UC_RecordCommunicationLog())
+                    viewer.Controls.OfType<Panel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Open folder").PerformClick();
+                Assert.True(SpinWait.SpinUntil(() => File.Exists(Path.Combine(bin, "shown")), 5000));
+                Assert.Equal(ShineBus.UI.UC_RecordCommunicationLog.LogDirectory, File.ReadAllText(Path.Combine(bin, "shown")).Trim());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+        }
+
+        /// <summary>The parameter grid: a value typed in 条件设置 and r write the parameter (06), times its ratio (10).</summary>
+        [Fact]
+        public void ParameterGridWritesTheValueTyped()
+        {
+            Renrano.Core.PubLangSer.Init("CN");
+            Renrano.Shinebus.Helper.ShinebusHelperMainUI.LoadFileBySheet(typeof(ShineBus.UI.UC_BDCParaView), "BDCInfo.xlsx", new System.Collections.Generic.List<Type> { typeof(ShineBus.UI.UC_ParameterDgv) });
+            Renrano.Shinebus.Helper.ShinebusHelperMainUI.GetCreatetDataTable(typeof(ShineBus.UI.UC_ParameterSetting),
+                Renrano.Component.Cls.ExcelHelper.ReadFromExcelMultipleSheet(Path.Combine(Renrano.Core.Service.ProgramDir, "Config", "ParaModelList -10SafetyPara.xlsx")));
+            var main = ShineBus.SerialPortHelper.Device.CreateInstance(device.Link, 9600, 8, StopBits.One);
+            CommonHelper.Address = "1";
+            using (var form = new Form())
+            {
+                var view = new ShineBus.UI.UC_ParameterSetting(main, form, () => new System.Collections.Generic.Dictionary<string, string>()) { Dock = DockStyle.Fill };
+                form.Controls.Add(view);
+                form.Show();
+                CommonHelper.KeyUI = "UC_ParameterSetting";   // the page shown, as the main window marks it (its type name)
+                var grid = (ShineBus.UI.UC_ParameterDgv)view.GetType().GetField("uC_ParameterDgv", Any).GetValue(view);
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return ((System.Collections.IList)view.GetType().GetField("strCountryNameLst", Any).GetValue(view)).Contains("EN50549-1"); }, 5000));
+                ((ComboBox)view.GetType().GetField("cb_country", Any).GetValue(view)).SelectedItem = "EN50549-1";
+                var dgv = (DataGridView)grid.GetType().GetField("dgv_SequenceRunState", Any).GetValue(grid);
+                Assert.Equal("52", ((ParaDetailInfo)dgv.Rows[0].DataBoundItem).Addr);
+                main.DicServerSerialPort["MainForm"].serialPortHelper.openSerial();
+                // 读取数据 first: the set columns are locked until a read has succeeded
+                view.GetType().GetMethod("StartReadButton", Any).Invoke(view, null);
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return view.WriteReadResultString.Contains("成功") && !dgv.Columns[3].ReadOnly; }, 10000), view.WriteReadResultString);
+                dgv.CurrentCell = dgv.Rows[0].Cells[3];
+                if (!dgv.IsCurrentCellInEditMode) dgv.BeginEdit(true);
+                dgv.EditingControl.Text = "380";   // the value the device holds (3800), which the other jobs read
+                grid.GetType().GetMethod("Dgv_SequenceRunState_KeyPress", Any).Invoke(grid, new object[] { dgv, new KeyPressEventArgs('r') });
+                WaitForFrame("<- 01 06 00 34 0E D8");
+                main.DicServerSerialPort["MainForm"].serialPortHelper.closeSerial();
+            }
+        }
+
+        /// <summary>Dry contacts (MAX): choosing the remote control mode writes it (RCR = 1) to register 978.</summary>
+        [Fact]
+        public void DryContactModeIsWrittenToRegister978()
+        {
+            var main = ShineBus.SerialPortHelper.Device.CreateInstance(device.Link, 9600, 8, StopBits.One);
+            CommonHelper.Address = "1";
+            using (var page = new ShineBus.UI.CustomPara.UC_DryConcentratedSetting(main))
+            {
+                main.DicServerSerialPort["MainForm"].serialPortHelper.openSerial();
+                ((ComboBox)page.GetType().GetField("comboBox_dryMode", Any).GetValue(page)).SelectedIndex = 1;
+                WaitForFrame("<- 01 06 03 D2 00 01");
+                main.DicServerSerialPort["MainForm"].serialPortHelper.closeSerial();
+            }
+        }
+
+        /// <summary>UC_CustomParameter's 模板文件下载 copies the template to the desktop; its import reads the columns back.</summary>
+        [Fact]
+        public void CustomParameterTemplateIsDownloadedAndImports()
+        {
+            string desktop = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+            Directory.CreateDirectory(desktop);
+            var before = Directory.GetFiles(desktop, "paras_*.xlsx");
+            var closer = new System.Windows.Forms.Timer { Interval = 100 };
+            closer.Tick += (s, e) => Application.OpenForms.OfType<Renrano.Component.Frm.FrmMesssageBox>().ToList().ForEach(f => f.DialogResult = DialogResult.OK);
+            closer.Start();
+            using (var page = new ShineBus.UI.CustomPara.UC_CustomParameter(ShineBus.SerialPortHelper.Device.CreateInstance(device.Link, 9600, 8, StopBits.One)))
+                Call(page, "toolStripButton_showExportModual_Click", page, EventArgs.Empty);
+            closer.Dispose();
+            string copy = Directory.GetFiles(desktop, "paras_*.xlsx").Except(before).Single();
+            var rows = Renrano.DuiHelpers.DuiHelperConvert.DataTableToList<CustomParaSetting>(Renrano.Component.Cls.ExcelHelper.ReadFromExcel(copy, new System.Collections.Generic.List<int> { 0 })[0]);
+            Assert.Equal(("OnOff", "uint16", "1", "0"), (rows[0].Name, rows[0].DataType, rows[0].Scale, rows[0].Address));
+            File.Delete(copy);
+        }
     }
 }
