@@ -307,8 +307,10 @@ namespace Tests.Forms
                 port.SelectedItem = device.Link;
                 ((TextBox)updater.GetType().GetField("textBoxFilePath", Any).GetValue(updater)).Text = file;
                 var start = (Button)updater.GetType().GetField("buttonStartCancel", Any).GetValue(updater);
+                var context = SynchronizationContext.Current;
                 SynchronizationContext.SetSynchronizationContext(null);   // the run's steps go on on the pool, the test thread has no message loop
                 start.PerformClick();
+                SynchronizationContext.SetSynchronizationContext(context);
                 WaitForFrame("firmware accepted: 300 bytes", 20000);
                 Assert.True(SpinWait.SpinUntil(() => start.Text == "开始", 20000));   // the run ended: line speed set back, port closed
             }
