@@ -632,8 +632,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                 ////判定这个token是否已经被要求取消。如果取消的话，就会抛出异常
                 cancellationToken.ThrowIfCancellationRequested();
                 UCAutoUpdateVerSec.cancellationTokenSourceMainRead.Token.ThrowIfCancellationRequested();
-                // 检查serialPort是否关闭
-                if (!shinebusDevice.DicServerSerialPort[Downloader.SerialHelpeName].serialPortHelper.serialPort.IsOpen)
+                // 检查serialPort是否关闭 (or left with its reading disabled by a raw-port step such as ReadEEPROM)
+                if (!shinebusDevice.DicServerSerialPort[Downloader.SerialHelpeName].serialPortHelper.serialPort.IsOpen || shinebusDevice.DicServerSerialPort[Downloader.SerialHelpeName].serialPortHelper.DisabledToRead)
                 {
                     shinebusDevice.DicServerSerialPort[Downloader.SerialHelpeName].serialPortHelper.openSerial();
                 }

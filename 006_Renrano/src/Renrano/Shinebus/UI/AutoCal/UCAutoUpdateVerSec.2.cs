@@ -372,6 +372,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                                         }
                                     });
 
+                                    // The sheets run side by side; this worker waits until all have ended (finished or stopped).
+                                    Task.WaitAll(uITaskProcessers_Current.Select(o => o.RunTaskAllDeviceResult).ToArray());
                                     return;
                                 }
                             }
@@ -405,10 +407,12 @@ namespace Renrano.Shinebus.UI.AutoCal
                             }
                             finally
                             {
-                                // This runs on success, on failure and on early return, so the
-                                // busy flag is always released and the first 485 port is
-                                // reconnected to the COM name shown in its combo box.
+                                // This runs once the run has ended (finished, stopped or failed),
+                                // so the busy flag is always released, the start caption and the
+                                // locked inputs come back and the first 485 port is reconnected to
+                                // the COM name shown in its combo box.
                                 processedTask = false;
+                                HelperWin.UpdateUI(this, lvx);
 
                                 await ((UC_SerialportControl)uC_485list[0]).Reconnected($"{uC_485list[0].cbCom.Text}");
                             }
@@ -579,6 +583,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                                     }
                                 });
 
+                                // As above: the caller's await lasts until the sheets' runs have ended.
+                                Task.WaitAll(uITaskProcessers_Current.Select(o => o.RunTaskAllDeviceResult).ToArray());
                                 return;
                             }
                         }
@@ -611,9 +617,11 @@ namespace Renrano.Shinebus.UI.AutoCal
                         finally
                         {
                             processedTask = false;
+                            HelperWin.UpdateUI(this, lvx);
 
-                            // As in the button handler, the busy flag is cleared and the first 485
-                            // port is reconnected however the run ends.
+                            // As in the button handler, the busy flag is cleared, the start caption
+                            // and the locked inputs come back and the first 485 port is reconnected
+                            // however the run ends.
                             await ((UC_SerialportControl)uC_485list[0]).Reconnected($"{uC_485list[0].cbCom.Text}");
                         }
                     });
@@ -627,8 +635,8 @@ namespace Renrano.Shinebus.UI.AutoCal
 
                     RichboxOutputStringNew(PubLangSer.Lang(917));
                     RichboxOutputStringNew(PubLangSer.Lang(918) + "...");
-                    // Stopping here cancels the token but does not set the caption back; that is
-                    // left to whoever handles the stop.
+                    // Stopping here cancels the token; the run's finally sets the caption back
+                    // once the run has ended.
                     cancellationTokenSourceMainRead.Cancel();
                 }
             }

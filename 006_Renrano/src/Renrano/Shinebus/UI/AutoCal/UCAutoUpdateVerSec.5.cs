@@ -75,7 +75,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                             {
                                 item.Value.Item2.LongRunning_Cancel_Update_ItemCancel_Async(CancellationToken.None);
                             }
-                            BtnStartProcess.Text = PubLangSer.Lang(Langs.StartSheetTest);
+                            BtnStartProcess.Text = PubLangSer.Lang(143);
                             AutotestCurrentDocxName = string.Empty;
 
                             CloseAllSerialport();
@@ -194,7 +194,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     RadioBtn.Enabled = true;
                     toolStripButton1.Enabled = true;
                     flowLayoutPanel1.Enabled = true;
-                    BtnStartProcess.Text = PubLangSer.Lang(Langs.StartSheetTest);
+                    BtnStartProcess.Text = PubLangSer.Lang(143);
                 });
             }
             catch (Exception)
@@ -213,7 +213,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     RadioBtn2.Enabled = true;
                     RadioBtn.Enabled = true;
 
-                    BtnStartProcess.Text = PubLangSer.Lang(Langs.StartSheetTest);
+                    BtnStartProcess.Text = PubLangSer.Lang(143);
                 });
             }
             finally
@@ -262,7 +262,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             RadioBtn.Enabled = true;
 
 
-            BtnStartProcess.Text = PubLangSer.Lang(Langs.StartSheetTest);
+            BtnStartProcess.Text = PubLangSer.Lang(143);
         }
 
         public static Renrano.Component.ImageSender imageSender = null;

@@ -131,14 +131,24 @@ namespace Renrano.Shinebus.UI.AutoCal
         /// <summary>The run of the sheet's steps StartTask began (the runner's watchdog reads its state).</summary>
         public Task RunTaskAllDeviceResult { get; private set; } = Task.CompletedTask;
 
-        /// <summary>Runs the sheet's steps from its first step, following each step's jumps, until a -1 target.</summary>
+        /// <summary>
+        /// Runs the sheet's steps from its first step, following each step's jumps, until a -1 target or a stop.
+        /// A stopped run has ended too: the next run's watchdog, which first reads this run's state, must not
+        /// take it for a cancelled run and restart (that is, stop) the new one.
+        /// </summary>
         public Task StartTask()
         {
             indexTask = new IndexTask();
             RunTaskAllDeviceResult = Task.Run(async () =>
             {
-                foreach (var tasks in ListDictionaryTask.OrderBy(o => o.Key).Select(o => o.Value).Where(o => o.Count > 0))
-                    await indexTask.RunTasks(tasks, tasks[0].Index);
+                try
+                {
+                    foreach (var tasks in ListDictionaryTask.OrderBy(o => o.Key).Select(o => o.Value).Where(o => o.Count > 0))
+                        await indexTask.RunTasks(tasks, tasks[0].Index);
+                }
+                catch (OperationCanceledException)
+                {
+                }
             });
             return RunTaskAllDeviceResult;
         }

@@ -579,6 +579,8 @@ namespace Renrano.Shinebus.UI.EEPROMAnalysis
                                                 // An exception skips it, and the log gets "已停止,流程失败"
                                                 // instead.
                                                 await instance.StartTask(this);
+                                                // the run has ended (finished or stopped): the next click starts again
+                                                button_Begin.Text = "开始";
 
                                                 //  获取UI信息
                                                 StringBuilder sb = new StringBuilder();
