@@ -131,8 +131,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                     {
                         Task task = listitem.StartTask();
                         await task;
-                        // After a plain await, reaching here means the task ran to completion,
-                        // because a cancelled or faulted task throws into the catch instead.
+                        // After a plain await, reaching here means the task ran to completion (a
+                        // stopped run ends as one too), because a faulted task throws into the catch instead.
                         if (task.IsCanceled || task.IsFaulted || task.IsCompleted)
                         {
                             string tab = listitem.GetTableName();
