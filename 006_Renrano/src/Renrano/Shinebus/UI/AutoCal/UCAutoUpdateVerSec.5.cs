@@ -75,7 +75,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                             {
                                 item.Value.Item2.LongRunning_Cancel_Update_ItemCancel_Async(CancellationToken.None);
                             }
-                            BtnStartProcess.Text = PubLangSer.Lang(Langs.StartSheetTest);
+                            BtnStartProcess.Text = PubLangSer.Lang(143);
                             AutotestCurrentDocxName = string.Empty;
 
                             CloseAllSerialport();
@@ -131,8 +131,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                     {
                         Task task = listitem.StartTask();
                         await task;
-                        // After a plain await, reaching here means the task ran to completion,
-                        // because a cancelled or faulted task throws into the catch instead.
+                        // After a plain await, reaching here means the task ran to completion (a
+                        // stopped run ends as one too), because a faulted task throws into the catch instead.
                         if (task.IsCanceled || task.IsFaulted || task.IsCompleted)
                         {
                             string tab = listitem.GetTableName();
@@ -194,7 +194,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     RadioBtn.Enabled = true;
                     toolStripButton1.Enabled = true;
                     flowLayoutPanel1.Enabled = true;
-                    BtnStartProcess.Text = PubLangSer.Lang(Langs.StartSheetTest);
+                    BtnStartProcess.Text = PubLangSer.Lang(143);
                 });
             }
             catch (Exception)
@@ -213,7 +213,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     RadioBtn2.Enabled = true;
                     RadioBtn.Enabled = true;
 
-                    BtnStartProcess.Text = PubLangSer.Lang(Langs.StartSheetTest);
+                    BtnStartProcess.Text = PubLangSer.Lang(143);
                 });
             }
             finally
@@ -262,7 +262,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             RadioBtn.Enabled = true;
 
 
-            BtnStartProcess.Text = PubLangSer.Lang(Langs.StartSheetTest);
+            BtnStartProcess.Text = PubLangSer.Lang(143);
         }
 
         public static Renrano.Component.ImageSender imageSender = null;
