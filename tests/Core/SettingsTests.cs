@@ -7,8 +7,17 @@ using Xunit;
 namespace Tests.Core
 {
     [Collection("Core")]
-    public class SettingsTests
+    public class SettingsTests : System.IDisposable
     {
+        // the store's file as the other classes have it, put back after each test (they read its Langs group)
+        private readonly string settingFile = DuiHelperSetting.SettingFilePath;
+
+        public void Dispose()
+        {
+            DuiHelperSetting.SettingFilePath = settingFile;
+            DuiHelperSetting.SettingDs = null;
+        }
+
         [Fact]
         public void SettingStoreSavesAndReloads()
         {
