@@ -159,6 +159,15 @@ namespace Tests.Forms
             Assert.Contains("firmware accepted: 600 bytes in 3 frames", device.Output);
         }
 
+        /// <summary>The parameter grid's tables as the start loads them: BDCInfo.xlsx's sheet and each standard's template sheet.</summary>
+        private static void LoadParameterGridTables()
+        {
+            Renrano.Core.PubLangSer.Init("CN");
+            Renrano.Shinebus.Helper.ShinebusHelperMainUI.LoadFileBySheet(typeof(ShineBus.UI.UC_BDCParaView), "BDCInfo.xlsx", new System.Collections.Generic.List<Type> { typeof(ShineBus.UI.UC_ParameterDgv) });
+            Renrano.Shinebus.Helper.ShinebusHelperMainUI.GetCreatetDataTable(typeof(ShineBus.UI.UC_ParameterSetting),
+                Renrano.Component.Cls.ExcelHelper.ReadFromExcelMultipleSheet(Path.Combine(Renrano.Core.Service.ProgramDir, "Config", "ParaModelList -10SafetyPara.xlsx")));
+        }
+
         /// <summary>
         /// The parameter grid (UC_ParameterSetting) builds every standard's groups from the standard's
         /// table (the 国家/标准 texts, BDCInfo.xlsx) joined with each standard's template sheet.
@@ -166,10 +175,7 @@ namespace Tests.Forms
         [Fact]
         public void ParameterGridListsAStandardsTemplateParameters()
         {
-            Renrano.Core.PubLangSer.Init("CN");
-            Renrano.Shinebus.Helper.ShinebusHelperMainUI.LoadFileBySheet(typeof(ShineBus.UI.UC_BDCParaView), "BDCInfo.xlsx", new System.Collections.Generic.List<Type> { typeof(ShineBus.UI.UC_ParameterDgv) });
-            Renrano.Shinebus.Helper.ShinebusHelperMainUI.GetCreatetDataTable(typeof(ShineBus.UI.UC_ParameterSetting),
-                Renrano.Component.Cls.ExcelHelper.ReadFromExcelMultipleSheet(Path.Combine(Renrano.Core.Service.ProgramDir, "Config", "ParaModelList -10SafetyPara.xlsx")));
+            LoadParameterGridTables();
             var view = new ShineBus.UI.UC_ParameterSetting(ShineBus.SerialPortHelper.Device.CreateInstance(device.Link, 9600, 8, StopBits.One), new Form(), () => new System.Collections.Generic.Dictionary<string, string>());
             var lists = (System.Collections.IDictionary)view.GetType().GetField("dicCountryParaInfo", Any).GetValue(view);
             System.Collections.Generic.List<ParaDetailInfo> safety = null;
@@ -366,10 +372,7 @@ namespace Tests.Forms
         [Fact]
         public void ParameterGridWritesTheValueTyped()
         {
-            Renrano.Core.PubLangSer.Init("CN");
-            Renrano.Shinebus.Helper.ShinebusHelperMainUI.LoadFileBySheet(typeof(ShineBus.UI.UC_BDCParaView), "BDCInfo.xlsx", new System.Collections.Generic.List<Type> { typeof(ShineBus.UI.UC_ParameterDgv) });
-            Renrano.Shinebus.Helper.ShinebusHelperMainUI.GetCreatetDataTable(typeof(ShineBus.UI.UC_ParameterSetting),
-                Renrano.Component.Cls.ExcelHelper.ReadFromExcelMultipleSheet(Path.Combine(Renrano.Core.Service.ProgramDir, "Config", "ParaModelList -10SafetyPara.xlsx")));
+            LoadParameterGridTables();
             var main = ShineBus.SerialPortHelper.Device.CreateInstance(device.Link, 9600, 8, StopBits.One);
             CommonHelper.Address = "1";
             using (var form = new Form())
