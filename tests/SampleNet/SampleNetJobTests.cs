@@ -41,6 +41,23 @@ namespace Tests.SampleNet
         }
 
         [Fact]
+        public void OpenDrawsASquareWavesLowLevelOnTheLastRow()
+        {
+            // +30 V / -70 V, 0.5 V a count, 50 points each
+            string file = Path.Combine(fixture.Root, "square.WDF");
+            File.WriteAllText(file, "%WDF DLM3000 test\nTRACES 1\nTRACE CH1 0.5 0 100\n" + string.Join("\n", Enumerable.Range(0, 100).Select(i => i < 50 ? 60 : -140)) + "\n");
+            string png = Path.Combine(fixture.Root, "square.png");
+
+            fixture.Run("open", file, png);
+
+            using (var bmp = new Bitmap(png))
+            {
+                Assert.True(IsWave(bmp, bmp.Width / 4, 0));
+                Assert.True(IsWave(bmp, bmp.Width * 3 / 4, bmp.Height - 1));
+            }
+        }
+
+        [Fact]
         public void CaptureFetchesTheSavedFileAndFindsTheDip()
         {
             string output = fixture.Run("capture", SampleNetFixture.CommandPort.ToString());

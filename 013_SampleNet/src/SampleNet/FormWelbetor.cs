@@ -450,10 +450,10 @@ public class FormWelbetor : System.Windows.Forms.Form
         Pen linePen = new Pen(WAVE_COLOR, 1);
 
         int canvasWidth = wavePictureBox.Width;
-        // Maps maxValue to y=0 and minValue to the box height, because screen y grows downward.
-        // With height 250, min -300 and max 300, the gradient is about -0.417 and the intercept is
-        // 125, so 300→0, 0→125 and -300→250. Equal min and max divide by zero.
-        double gradient = wavePictureBox.Height / (minValue - maxValue);
+        // Maps maxValue to y=0 and minValue to the last row (height - 1), because screen y grows downward.
+        // With height 250, min -300 and max 300, the gradient is -0.415 and the intercept is
+        // 124.5, so 300→0, 0→124 and -300→249. Equal min and max divide by zero.
+        double gradient = (wavePictureBox.Height - 1) / (minValue - maxValue);
         double intercept = (-gradient) * maxValue;
         int axisX = 0;
 
