@@ -69,6 +69,24 @@ namespace Tests.Component
             }
         }
 
+        /// <summary>DataTime is the QN's yyyyMMddHHmmss (the chromatograph data's, ID 2, yyyyMMddHH), as the centre keeps it.</summary>
+        [Fact]
+        public void Hj212DataTimeIsTheQnsTime()
+        {
+            using (var centre = new HJ212Centre(42405))
+            {
+                foreach (int id in new[] { 1, 2 })
+                {
+                    var client = new TCPClient();
+                    var param = new HJ212Param { ID = id, QN = "20261214153042789", ConcDic = new Dictionary<string, double> { { "a01001", 12.5 } } };
+                    client.SendData("127.0.0.1", 42405, new UpLoadData { SampleName = "S1" }, client.MakeSendDataPack("N7000Upload", param));
+                    WaitFor(() => centre.Packets.Count == 2 * id && client.state == 0);
+                }
+                Assert.Contains(";CP=&&DataTime=20261214153042;", centre.Packets[0].Data);
+                Assert.Contains(";CP=&&DataTime=2026121415;", centre.Packets[2].Data);
+            }
+        }
+
         [Fact]
         public void NoticeSocketGreetsReceivesNoticesAndSaysGoodbye()
         {

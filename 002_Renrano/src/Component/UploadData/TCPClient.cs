@@ -89,7 +89,7 @@ namespace Renrano.Component.UploadData
                         {
                             case 0:
                                 //这是发送超标因子的数据
-                                SendStr += "CP=&&DataTime=" + hj212.QN.Remove(13, 3) + ";";
+                                SendStr += "CP=&&DataTime=" + hj212.QN.Remove(14, 3) + ";";
                                 foreach (var item in hj212.ConcDic)
                                 {
                                     SendStr += item.Key + "-Rtd=" + string.Format("{0:f2}", item.Value) + "," + item.Key + "-Flag=N;";
@@ -97,7 +97,7 @@ namespace Renrano.Component.UploadData
                                 break;
                             case 1://分析仪数据
                                 int i = 0;
-                                SendStr += "CP=&&DataTime=" + hj212.QN.Remove(13, 3) + ";";
+                                SendStr += "CP=&&DataTime=" + hj212.QN.Remove(14, 3) + ";";
                                 foreach (var item in hj212.ConcDic)
                                 {
                                     i++;
@@ -113,7 +113,7 @@ namespace Renrano.Component.UploadData
                                 break;
                             case 2://发色谱数据
                                 int icolor = 0;
-                                SendStr += "CP=&&DataTime=" + hj212.QN.Remove(9, 7) + ";";
+                                SendStr += "CP=&&DataTime=" + hj212.QN.Remove(10, 7) + ";";
                                 foreach (var item in hj212.ConcDic)
                                 {
                                     icolor++;
@@ -129,7 +129,7 @@ namespace Renrano.Component.UploadData
                                 break;
                             case 3:
                                 int ivoc = 0;
-                                SendStr += "CP=&&DataTime=" + hj212.QN.Remove(13, 3) + ";";
+                                SendStr += "CP=&&DataTime=" + hj212.QN.Remove(14, 3) + ";";
                                 foreach (var item in hj212.ConcDic)
                                 {
                                     ivoc++;
