@@ -27,7 +27,7 @@ namespace Renrano.Shinebus.UI.ModbusModual
 
         public UC_ModbusSend(Device device)
         {
-            this.device = device;
+            ShinebusDevice = this.device = device;
             comboBoxFunction.Items.AddRange(new object[] { "03", "04", "06" });
             comboBoxFunction.SelectedIndex = 0;
             var top = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
