@@ -94,6 +94,45 @@ namespace Tests.AutoCal
             }
         }
 
+        [Fact]
+        public async Task A0x10StepPassesOnTheAcknowledgementAndFailsOnAnExceptionReply()
+        {
+            UCAutoUpdateVerSec.cancellationTokenSourceMainRead = new CancellationTokenSource();
+            using (var link = new UC_SerialportControl("PM1:INV到PM1(485)", new Device(), RegisterTable()))
+            using (Closing(link))
+            {
+                SynchronizationContext.SetSynchronizationContext(null);
+                link.SetTitle("逆变器485口");
+                Assert.True(await link.Reconnected(device.Link));
+                CommandProcesser processer = link.commandProcesser;
+                // registers 3 and 4 get the values they hold; the 8-byte acknowledgement passes
+                Assert.Equal(StatusTask.Success, await processer.LongRunningIsSendReadMessage10Async(CancellationToken.None, Row("0x10", "3", "13&14")));
+                // a read leaves its reply; the stand-in holds no register 200 and answers exception 02
+                Assert.Equal(StatusTask.Success, await processer.LongRunningIsSendReadMessage03_EqualAsync(CancellationToken.None, Row("0x03&&equal", compare: "(0,65535)")));
+                Assert.Equal(StatusTask.Failure, await processer.LongRunningIsSendReadMessage10Async(CancellationToken.None, Row("0x10", "200", "1")));
+                Assert.True(SpinWait.SpinUntil(() => device.Output.Contains("01 90 02"), 2000), device.Output);
+            }
+        }
+
+        [Fact]
+        public async Task AReadCompareChecksTheRegisterItsStepNames()
+        {
+            UCAutoUpdateVerSec.cancellationTokenSourceMainRead = new CancellationTokenSource();
+            using (var link = new UC_SerialportControl("PM1:INV到PM1(485)", new Device(), RegisterTable()))
+            using (Closing(link))
+            {
+                SynchronizationContext.SetSynchronizationContext(null);
+                link.SetTitle("逆变器485口");
+                Assert.True(await link.Reconnected(device.Link));
+                // register 2 holds 12; the later rows of the table hold other values
+                var named = Row("0x03&&equal", compare: "12");
+                named.variable_name = "PM寄存器2";
+                Assert.Equal(StatusTask.Success, await link.commandProcesser.LongRunningIsSendReadMessage03_EqualAsync(CancellationToken.None, named));
+                named.compare_value = "14";
+                Assert.Equal(StatusTask.Failure, await link.commandProcesser.LongRunningIsSendReadMessage03_EqualAsync(CancellationToken.None, named));
+            }
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]

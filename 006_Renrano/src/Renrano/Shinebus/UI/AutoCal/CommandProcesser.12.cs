@@ -86,6 +86,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                                 // address throws instead of failing the step.
                                 SendData = MessageGenerationModule.GetArrayDataWriteMessage(int.Parse(VM_AutoUConfigueModelParas.slave_address), start_register, result);
                                 VM_AutoUConfigueModelParas.SendData = SendData;
+                                // a reply an earlier step left unread is not this write's reply
+                                this.shinebusDevice.DicServerSerialPort[this.Downloader.SerialHelpeName].ReadBuffer(out _);
                                 this.Downloader.SendCustomDataMethod(this.Downloader.SerialHelpeName, SendData, true, true, VM_AutoUConfigueModelParas);
                                 result = null;
                                 SendData = null; ;
@@ -97,11 +99,10 @@ namespace Renrano.Shinebus.UI.AutoCal
                             var DataModels = VM_AutoUConfigueModelParas.DataModel as AutoUConfigueModel;
                             try
                             {
-                                // SendData is whatever the step last stored. If the write above
-                                // was skipped and nothing was stored earlier, SendData is null and
-                                // Length throws NullReferenceException. interval_time must parse
-                                // as an integer.
-                                var data = await WaitForResponseSetAsync(VM_AutoUConfigueModelParas.SendData.Length, int.Parse(VM_AutoUConfigueModelParas.interval_time));
+                                // The device's acknowledgement of 0x10 is 8 bytes; an exception
+                                // reply (5 bytes) never reaches that, so the step then fails after
+                                // interval_time, which must parse as an integer.
+                                var data = await WaitForResponseSetAsync(8, int.Parse(VM_AutoUConfigueModelParas.interval_time));
                                 // Only Item1 of the response tuple decides success; a timeout or a
                                 // cancellation falls through to the retry/failure check at the end
                                 // of the loop.
@@ -236,15 +237,11 @@ namespace Renrano.Shinebus.UI.AutoCal
                                         var Group = vM_UniformModelMVVMModels.Select(o => o.Value);
                                         if (funcgetcompareItem != null)
                                         {
-                                            // compare_value is split on '|' and passed to the
-                                            // comparer with each matched value in turn. The
-                                            // running IsSuccess is fed back each time, so the
-                                            // outcome depends on how the callback combines it.
+                                            // compare_value is split on '|' and compared with
+                                            // the value of the matched row the step names
+                                            // (variable_name); no such row gives null.
                                             var strs = VM_AutoUConfigueModelParas.compare_value.Split('|');
-                                            foreach (var item in Group)
-                                            {
-                                                IsSuccess = funcgetcompareItem?.Invoke(strs, IsSuccess, item) ?? IsSuccess;
-                                            }
+                                            IsSuccess = funcgetcompareItem?.Invoke(strs, IsSuccess, vM_UniformModelMVVMModels.FirstOrDefault(o => o.VariableName == VM_AutoUConfigueModelParas.variable_name)?.Value) ?? IsSuccess;
                                         }
                                         else if (funcgetItem != null)
                                         {
@@ -254,9 +251,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                                             }
                                         }
                                         // Success returns on the first candidate whose check
-                                        // passes. Because Group always holds every match, each
-                                        // pass of this loop repeats the same check, so later
-                                        // passes give the same outcome.
+                                        // passes. The check is the same for every candidate, so
+                                        // later passes give the same outcome.
                                         if (IsSuccess)
                                         {
                                             model.result = StepResult;
