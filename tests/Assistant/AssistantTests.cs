@@ -86,6 +86,33 @@ namespace Tests.Assistant
             }
         }
 
+        /// <summary>固件更新 as the first RS485 page: the RS485 window it opens opens the port; the page gets the device with the port closed, for the updater alone.</summary>
+        [Fact]
+        public void FirstFirmwareUpdatePageLeavesThePortClosed()
+        {
+            using (var device = new Tests.Forms.DeviceFixture("/dev/ttyUSB154", "slave 1\n"))
+            {
+                var old = (Frm_MainForm_SerialPort._DeviceInstance, Frm_MainForm_SerialPort._Downloader);
+                Frm_MainForm_SerialPort._DeviceInstance = null;
+                bool opened = false;
+                EventHandler choose = (s, e) =>
+                {
+                    var window = Application.OpenForms.OfType<Frm_MainForm_SerialPort>().FirstOrDefault(f => f.Visible);
+                    if (window == null) return;
+                    opened = Frm_MainForm_SerialPort.Open(device.Link, 9600);   // as the user: the port, 打开串口, then close
+                    window.Close();
+                };
+                Application.Idle += choose;
+                var form = new Frm_MainForm();
+                typeof(Frm_MainForm).GetMethod("LeftMenuClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { new TreeNode { Name = Frm_MainForm.NavMenuItemtextName.SerialPortext3 }, null, 0 });
+                Application.Idle -= choose;
+                bool connected = Frm_MainForm_SerialPort._DeviceInstance.DicServerSerialPort[nameof(Frm_MainForm_SerialPort)].serialPortHelper.IsConnected;
+                (Frm_MainForm_SerialPort._DeviceInstance, Frm_MainForm_SerialPort._Downloader) = old;
+                Assert.True(opened);
+                Assert.False(connected);
+            }
+        }
+
         /// <summary>A PCAN network connects to the bus; the BMS CAN data panel decodes its frames with the protocol file's signals.</summary>
         [Fact]
         public void CanDataPanelDecodesTheBmsFrames()

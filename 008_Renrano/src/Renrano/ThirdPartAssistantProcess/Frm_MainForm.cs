@@ -436,7 +436,7 @@ namespace Renrano.ThirdPartAssistantProcess
                     }
                     // Must run before CreateAndShowUserControl, which passes the current RS485
                     // device instance to new pages. With no instance yet, the RS485 configuration
-                    // form is opened instead of closing a port.
+                    // form is opened first; the port is closed in both cases.
                     CloseSerialPortAndInitDeviceInstance(name);
                     CreateAndShowUserControl(name);
                     break;
@@ -457,8 +457,8 @@ namespace Renrano.ThirdPartAssistantProcess
             {
                 ShowMenuName?.Invoke(name);
                 CurrentMenuName = name;
-                SerialPortAssistant.Frm_MainForm_SerialPort._DeviceInstance.DicServerSerialPort[nameof(SerialPortAssistant.Frm_MainForm_SerialPort)].serialPortHelper.closeSerial();
             }
+            SerialPortAssistant.Frm_MainForm_SerialPort._DeviceInstance?.DicServerSerialPort[nameof(SerialPortAssistant.Frm_MainForm_SerialPort)].serialPortHelper.closeSerial();
         }
 
         /// <summary>
