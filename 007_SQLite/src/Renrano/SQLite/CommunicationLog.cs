@@ -13,8 +13,8 @@ namespace Renrano.SQLite
 {
     /// <summary>
     /// Buffers rows handed in through AddSQL and, once per second on a background loop, passes them
-    /// to ActionShowLog; also rolls over to a new "NL" + yyyyMMdd table each day and drops tables
-    /// older than the retention window.
+    /// to ActionShowLog and inserts them into the day's table; also rolls over to a new "NL" +
+    /// yyyyMMdd table each day and drops tables older than the retention window.
     /// </summary>
     public class CommunicationLog : ICommunicationLog
     {
@@ -103,10 +103,14 @@ namespace Renrano.SQLite
                                 // produces 10 callback calls.
                                 ActionShowLog?.Invoke(string.Join(",", ColumnNames)+"头部");
                                 ActionShowLog?.Invoke(string.Join(",", strsql));
+                                // Value i goes to column i; InTime (column 0) is the flush time.
+                                var parms = new List<SQLiteParameter> { new SQLiteParameter("@InTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")) };
+                                for (int i = 1; i < ColumnNames.Count; i++)
+                                    parms.Add(new SQLiteParameter("@" + ColumnNames[i], i < strsql.Count ? strsql[i] : null));
+                                sqlStringList.Add(insertSql);
+                                cmdParmsList.Add(parms.ToArray());
                             }
 
-                            // Both lists are still empty at this point, so the transaction
-                            // receives no statements.
                             helperSQLite.ExecuteSqlTran(sqlStringList, cmdParmsList);
                             count = 0;
                         }
