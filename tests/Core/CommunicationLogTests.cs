@@ -39,7 +39,7 @@ namespace Tests.Core
             Assert.Equal(202, shown.Count);
         }
 
-        /// <summary>A flushed batch of run-data records (as FrmRunData hands them on) is stored in the day's table: value i in column i.</summary>
+        /// <summary>A flushed batch of run-data records (as FrmRunData hands them on) is stored in the day's table: value i in column i; the search reads them a page at a time.</summary>
         [Fact]
         public void FlushStoresTheRecordsInTheDaysTable()
         {
@@ -54,6 +54,7 @@ namespace Tests.Core
             Assert.True(read.Connection(db));
             Assert.True(SpinWait.SpinUntil(() => Convert.ToInt32(read.ExecuteScalar("select count(*) from " + today)) == 101, 15000));
             Assert.Equal("SN100", read.ExecuteScalar("select sSn from " + today + " where sAutoTestStatus = '1' and date(InTime) = date('now', 'localtime') order by rowid desc limit 1"));
+            Assert.Equal(1, read.GetPageTable("select * from " + today, 100, 20, null, "").Rows.Count);   // FrmRunData's search: the page from row 100 (20 a page)
         }
     }
 }

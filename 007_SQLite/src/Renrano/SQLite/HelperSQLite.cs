@@ -236,12 +236,13 @@ namespace Renrano.SQLite
         }
 
         /// <summary>
-        /// One page of a query's rows: pageCount rows from offset, filtered and ordered.
+        /// One page of a query's rows, filtered and ordered: from row pageCount (the rows before the page), offset rows
+        /// (the page's size), as UC_ExportRunData passes them.
         /// </summary>
         public DataTable GetPageTable(string selsql, int pageCount, int offset, string wheresql, string orderby)
         {
             string sql = "select * from (" + selsql + ") as tt" + Where(wheresql) + " " + (orderby ?? "")
-                + " limit " + pageCount + " offset " + offset + ";";
+                + " limit " + offset + " offset " + pageCount + ";";
             return ExecuteTable(sql);
         }
 
