@@ -262,13 +262,14 @@ namespace Tests.MainWindow
         public void DcCorrectionAndSphDebugVariablesAreWritten()
         {
             main.FreePort();
-            main.Call("setPanelVisible", main.Control("panel9"));   // the settings page (buttonProductSetting)
+            main.Call("setPanelVisible", main.Control("panel31"));   // the correction page (button_ParameterOrder)
             Set(() => { C<ComboBox>("comboBox22").SelectedIndex = 0; C<TextBox>("textBox68").Text = "12.5"; C<Label>("label551").Text = ""; });
             main.Ui(() => C<Button>("BtnsetCorrection").PerformClick());
             main.Pump(5000, () => C<Label>("label551").Text != "");
             Assert.Contains("<- 01 06 10 03 00 7D", main.Frames);
             Assert.Contains(main.Ui(() => C<Label>("label551").Text), new[] { "设置成功！", "Set successfully" });
 
+            main.Call("setPanelVisible", main.Control("panel9"));   // the settings page (buttonProductSetting)
             Set(() => { for (int i = 0; i < 6; i++) main.Control("pl_sphdebugmodel").Controls.Find("ReadWriteVar" + i, true).OfType<TextBox>().First().Text = (i + 1).ToString(); });
             main.Ui(() => C<Button>("btn_sphDebugSet").PerformClick());
             main.Pump(5000, () => C<Label>("lb_SPHDebugResult").Text != "");

@@ -1056,6 +1056,42 @@ namespace ShineBus
             this.panel13 = new System.Windows.Forms.Panel();
             this.panel14 = new System.Windows.Forms.Panel();
             this.panel17 = new System.Windows.Forms.Panel();
+            this.lb_SpaAcR = new System.Windows.Forms.Label();
+            this.lb_SpaPload = new System.Windows.Forms.Label();
+            this.lb_SpaPgrid = new System.Windows.Forms.Label();
+            this.lb_SpaSoc = new System.Windows.Forms.Label();
+            this.lb_SpaOffgridR = new System.Windows.Forms.Label();
+            this.lb_SpaPv1 = new System.Windows.Forms.Label();
+            this.lb_SpaPv2 = new System.Windows.Forms.Label();
+            this.lb_SpaPvTotal = new System.Windows.Forms.Label();
+            this.lb_MaxPv1 = new System.Windows.Forms.Label();
+            this.lb_MaxPv2 = new System.Windows.Forms.Label();
+            this.lb_MaxPv3 = new System.Windows.Forms.Label();
+            this.lb_MaxPv4 = new System.Windows.Forms.Label();
+            this.lb_MaxPv5 = new System.Windows.Forms.Label();
+            this.lb_MaxPv6 = new System.Windows.Forms.Label();
+            this.lb_MaxPv7 = new System.Windows.Forms.Label();
+            this.lb_MaxPv8 = new System.Windows.Forms.Label();
+            this.lb_MaxPv9 = new System.Windows.Forms.Label();
+            this.lb_MaxPv10 = new System.Windows.Forms.Label();
+            this.lb_MaxPv11 = new System.Windows.Forms.Label();
+            this.lb_MaxPv12 = new System.Windows.Forms.Label();
+            this.lb_MaxPv13 = new System.Windows.Forms.Label();
+            this.lb_MaxPv14 = new System.Windows.Forms.Label();
+            this.lb_MaxPv15 = new System.Windows.Forms.Label();
+            this.lb_MaxPv16 = new System.Windows.Forms.Label();
+            this.lb_MaxAcR = new System.Windows.Forms.Label();
+            this.lb_MaxAcS = new System.Windows.Forms.Label();
+            this.lb_MaxAcT = new System.Windows.Forms.Label();
+            this.lb_MaxPF = new System.Windows.Forms.Label();
+            this.lb_MaxPBus = new System.Windows.Forms.Label();
+            this.lb_MaxNBus = new System.Windows.Forms.Label();
+            this.lb_MaxBus = new System.Windows.Forms.Label();
+            this.lb_MaxIso = new System.Windows.Forms.Label();
+            this.lb_MaxTIpm = new System.Windows.Forms.Label();
+            this.lb_MaxTBoost = new System.Windows.Forms.Label();
+            this.lb_MaxTInv = new System.Windows.Forms.Label();
+            this.lb_MaxTResvd = new System.Windows.Forms.Label();
             this.panel18 = new System.Windows.Forms.Panel();
             this.panel19 = new System.Windows.Forms.Panel();
             this.panel20 = new System.Windows.Forms.Panel();
@@ -1616,7 +1652,7 @@ namespace ShineBus
             // 
             // BtnsetCorrection
             // 
-            this.BtnsetCorrection.Location = new System.Drawing.Point(355, 196);
+            this.BtnsetCorrection.Location = new System.Drawing.Point(355, 16);
             this.BtnsetCorrection.Name = "BtnsetCorrection";
             this.BtnsetCorrection.Size = new System.Drawing.Size(100, 28);
             this.BtnsetCorrection.TabIndex = 2;
@@ -1626,7 +1662,7 @@ namespace ShineBus
             // 
             // SPHACInfo
             // 
-            this.SPHACInfo.Location = new System.Drawing.Point(323, 5);
+            this.SPHACInfo.Location = new System.Drawing.Point(8, 50);
             this.SPHACInfo.Name = "SPHACInfo";
             this.SPHACInfo.Size = new System.Drawing.Size(140, 20);
             this.SPHACInfo.TabIndex = 3;
@@ -1661,7 +1697,7 @@ namespace ShineBus
             // 
             // comboBox22
             // 
-            this.comboBox22.Location = new System.Drawing.Point(125, 200);
+            this.comboBox22.Location = new System.Drawing.Point(125, 20);
             this.comboBox22.Name = "comboBox22";
             this.comboBox22.Size = new System.Drawing.Size(140, 20);
             this.comboBox22.TabIndex = 7;
@@ -1675,7 +1711,7 @@ namespace ShineBus
             // 
             // groupBox1
             // 
-            this.groupBox1.Location = new System.Drawing.Point(297, 37);
+            this.groupBox1.Location = new System.Drawing.Point(311, 37);
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.Size = new System.Drawing.Size(300, 200);
             this.groupBox1.TabIndex = 9;
@@ -1739,17 +1775,51 @@ namespace ShineBus
             // 
             // groupBox17
             // 
-            this.groupBox17.Location = new System.Drawing.Point(311, 853);
+            this.groupBox17.Controls.Add(this.label377);
+            this.groupBox17.Controls.Add(this.label368);
+            this.groupBox17.Controls.Add(this.label375);
+            this.groupBox17.Controls.Add(this.label366);
+            this.groupBox17.Controls.Add(this.label373);
+            this.groupBox17.Controls.Add(this.label367);
+            this.groupBox17.Controls.Add(this.label371);
+            this.groupBox17.Controls.Add(this.label365);
+            this.groupBox17.Controls.Add(this.label653);
+            this.groupBox17.Controls.Add(this.label654);
+            this.groupBox17.Controls.Add(this.label380);
+            this.groupBox17.Controls.Add(this.label364);
+            this.groupBox17.Controls.Add(this.label330);
+            this.groupBox17.Controls.Add(this.label329);
+            this.groupBox17.Location = new System.Drawing.Point(330, 5);
             this.groupBox17.Name = "groupBox17";
-            this.groupBox17.Size = new System.Drawing.Size(300, 200);
+            this.groupBox17.Size = new System.Drawing.Size(440, 200);
             this.groupBox17.TabIndex = 17;
             this.groupBox17.Text = "groupBox17";
             // 
             // groupBox18
             // 
-            this.groupBox18.Location = new System.Drawing.Point(5, 1057);
+            this.groupBox18.Controls.Add(this.label414);
+            this.groupBox18.Controls.Add(this.label369);
+            this.groupBox18.Controls.Add(this.label437);
+            this.groupBox18.Controls.Add(this.label359);
+            this.groupBox18.Controls.Add(this.label370);
+            this.groupBox18.Controls.Add(this.lb_SpaPv1);
+            this.groupBox18.Controls.Add(this.label415);
+            this.groupBox18.Controls.Add(this.label362);
+            this.groupBox18.Controls.Add(this.label361);
+            this.groupBox18.Controls.Add(this.label360);
+            this.groupBox18.Controls.Add(this.label357);
+            this.groupBox18.Controls.Add(this.lb_SpaPv2);
+            this.groupBox18.Controls.Add(this.label413);
+            this.groupBox18.Controls.Add(this.label407);
+            this.groupBox18.Controls.Add(this.label408);
+            this.groupBox18.Controls.Add(this.label409);
+            this.groupBox18.Controls.Add(this.label410);
+            this.groupBox18.Controls.Add(this.lb_SpaPvTotal);
+            this.groupBox18.Controls.Add(this.label372);
+            this.groupBox18.Controls.Add(this.label376);
+            this.groupBox18.Location = new System.Drawing.Point(5, 260);
             this.groupBox18.Name = "groupBox18";
-            this.groupBox18.Size = new System.Drawing.Size(300, 200);
+            this.groupBox18.Size = new System.Drawing.Size(320, 105);
             this.groupBox18.TabIndex = 18;
             this.groupBox18.Text = "groupBox18";
             // 
@@ -1772,41 +1842,129 @@ namespace ShineBus
             // 
             // groupBox20
             // 
-            this.groupBox20.Location = new System.Drawing.Point(311, 1261);
+            this.groupBox20.Controls.Add(this.lb_SpaSoc);
+            this.groupBox20.Controls.Add(this.label350);
+            this.groupBox20.Controls.Add(this.label354);
+            this.groupBox20.Controls.Add(this.label352);
+            this.groupBox20.Controls.Add(this.label661);
+            this.groupBox20.Controls.Add(this.label662);
+            this.groupBox20.Controls.Add(this.label351);
+            this.groupBox20.Controls.Add(this.label348);
+            this.groupBox20.Controls.Add(this.label356);
+            this.groupBox20.Controls.Add(this.label358);
+            this.groupBox20.Location = new System.Drawing.Point(330, 210);
             this.groupBox20.Name = "groupBox20";
-            this.groupBox20.Size = new System.Drawing.Size(300, 200);
+            this.groupBox20.Size = new System.Drawing.Size(440, 130);
             this.groupBox20.TabIndex = 21;
             this.groupBox20.Text = "groupBox20";
             // 
             // groupBox21
             // 
-            this.groupBox21.Location = new System.Drawing.Point(5, 1465);
+            this.groupBox21.Controls.Add(this.label443);
+            this.groupBox21.Controls.Add(this.label446);
+            this.groupBox21.Controls.Add(this.label448);
+            this.groupBox21.Controls.Add(this.lb_SpaOffgridR);
+            this.groupBox21.Controls.Add(this.label444);
+            this.groupBox21.Controls.Add(this.label447);
+            this.groupBox21.Controls.Add(this.label449);
+            this.groupBox21.Controls.Add(this.label441);
+            this.groupBox21.Controls.Add(this.label442);
+            this.groupBox21.Controls.Add(this.label445);
+            this.groupBox21.Controls.Add(this.label335);
+            this.groupBox21.Controls.Add(this.label440);
+            this.groupBox21.Controls.Add(this.label338);
+            this.groupBox21.Controls.Add(this.label341);
+            this.groupBox21.Controls.Add(this.label333);
+            this.groupBox21.Controls.Add(this.label339);
+            this.groupBox21.Controls.Add(this.label336);
+            this.groupBox21.Location = new System.Drawing.Point(330, 345);
             this.groupBox21.Name = "groupBox21";
-            this.groupBox21.Size = new System.Drawing.Size(300, 200);
+            this.groupBox21.Size = new System.Drawing.Size(440, 125);
             this.groupBox21.TabIndex = 22;
             this.groupBox21.Text = "groupBox21";
             // 
             // groupBox23
             // 
-            this.groupBox23.Location = new System.Drawing.Point(311, 1465);
+            this.groupBox23.Controls.Add(this.lb_MaxPBus);
+            this.groupBox23.Controls.Add(this.label482);
+            this.groupBox23.Controls.Add(this.lb_MaxNBus);
+            this.groupBox23.Controls.Add(this.label481);
+            this.groupBox23.Controls.Add(this.lb_MaxBus);
+            this.groupBox23.Controls.Add(this.label480);
+            this.groupBox23.Controls.Add(this.lb_MaxIso);
+            this.groupBox23.Controls.Add(this.label483);
+            this.groupBox23.Controls.Add(this.lb_MaxTIpm);
+            this.groupBox23.Controls.Add(this.label478);
+            this.groupBox23.Controls.Add(this.lb_MaxTBoost);
+            this.groupBox23.Controls.Add(this.label477);
+            this.groupBox23.Controls.Add(this.lb_MaxTInv);
+            this.groupBox23.Controls.Add(this.label479);
+            this.groupBox23.Controls.Add(this.lb_MaxTResvd);
+            this.groupBox23.Controls.Add(this.label476);
+            this.groupBox23.Controls.Add(this.label541);
+            this.groupBox23.Controls.Add(this.label523);
+            this.groupBox23.Controls.Add(this.label540);
+            this.groupBox23.Controls.Add(this.label522);
+            this.groupBox23.Controls.Add(this.label543);
+            this.groupBox23.Controls.Add(this.label899);
+            this.groupBox23.Controls.Add(this.label542);
+            this.groupBox23.Controls.Add(this.label897);
+            this.groupBox23.Location = new System.Drawing.Point(5, 595);
             this.groupBox23.Name = "groupBox23";
-            this.groupBox23.Size = new System.Drawing.Size(300, 200);
+            this.groupBox23.Size = new System.Drawing.Size(765, 110);
             this.groupBox23.TabIndex = 23;
             this.groupBox23.Text = "groupBox23";
             // 
             // groupBox24
             // 
-            this.groupBox24.Location = new System.Drawing.Point(5, 1669);
+            this.groupBox24.Controls.Add(this.label499);
+            this.groupBox24.Controls.Add(this.label502);
+            this.groupBox24.Controls.Add(this.label500);
+            this.groupBox24.Controls.Add(this.label503);
+            this.groupBox24.Controls.Add(this.label497);
+            this.groupBox24.Controls.Add(this.label498);
+            this.groupBox24.Controls.Add(this.label495);
+            this.groupBox24.Controls.Add(this.label496);
+            this.groupBox24.Controls.Add(this.label501);
+            this.groupBox24.Controls.Add(this.label504);
+            this.groupBox24.Controls.Add(this.label567);
+            this.groupBox24.Controls.Add(this.label568);
+            this.groupBox24.Controls.Add(this.label_AtsVersionT);
+            this.groupBox24.Controls.Add(this.lb_ATSVersion);
+            this.groupBox24.Location = new System.Drawing.Point(330, 5);
             this.groupBox24.Name = "groupBox24";
-            this.groupBox24.Size = new System.Drawing.Size(300, 200);
+            this.groupBox24.Size = new System.Drawing.Size(440, 200);
             this.groupBox24.TabIndex = 24;
             this.groupBox24.Text = "groupBox24";
             // 
             // groupBox25
             // 
-            this.groupBox25.Location = new System.Drawing.Point(311, 1669);
+            this.groupBox25.Controls.Add(this.label518);
+            this.groupBox25.Controls.Add(this.label519);
+            this.groupBox25.Controls.Add(this.label509);
+            this.groupBox25.Controls.Add(this.lb_MaxAcR);
+            this.groupBox25.Controls.Add(this.label520);
+            this.groupBox25.Controls.Add(this.label521);
+            this.groupBox25.Controls.Add(this.label507);
+            this.groupBox25.Controls.Add(this.lb_MaxAcS);
+            this.groupBox25.Controls.Add(this.label514);
+            this.groupBox25.Controls.Add(this.label513);
+            this.groupBox25.Controls.Add(this.label506);
+            this.groupBox25.Controls.Add(this.lb_MaxAcT);
+            this.groupBox25.Controls.Add(this.label512);
+            this.groupBox25.Controls.Add(this.label511);
+            this.groupBox25.Controls.Add(this.label505);
+            this.groupBox25.Controls.Add(this.label510);
+            this.groupBox25.Controls.Add(this.label508);
+            this.groupBox25.Controls.Add(this.label573);
+            this.groupBox25.Controls.Add(this.label574);
+            this.groupBox25.Controls.Add(this.label566);
+            this.groupBox25.Controls.Add(this.label555);
+            this.groupBox25.Controls.Add(this.lb_MaxPF);
+            this.groupBox25.Controls.Add(this.label556);
+            this.groupBox25.Location = new System.Drawing.Point(5, 415);
             this.groupBox25.Name = "groupBox25";
-            this.groupBox25.Size = new System.Drawing.Size(300, 200);
+            this.groupBox25.Size = new System.Drawing.Size(380, 175);
             this.groupBox25.TabIndex = 25;
             this.groupBox25.Text = "groupBox25";
             this.groupBox25.Enter += new System.EventHandler(this.groupBox25_Enter);
@@ -1821,25 +1979,111 @@ namespace ShineBus
             // 
             // groupBox27
             // 
-            this.groupBox27.Location = new System.Drawing.Point(311, 1873);
+            this.groupBox27.Controls.Add(this.label561);
+            this.groupBox27.Controls.Add(this.label557);
+            this.groupBox27.Controls.Add(this.label563);
+            this.groupBox27.Controls.Add(this.label558);
+            this.groupBox27.Controls.Add(this.label562);
+            this.groupBox27.Controls.Add(this.label559);
+            this.groupBox27.Controls.Add(this.label564);
+            this.groupBox27.Controls.Add(this.label560);
+            this.groupBox27.Controls.Add(this.label492);
+            this.groupBox27.Controls.Add(this.label475);
+            this.groupBox27.Controls.Add(this.label569);
+            this.groupBox27.Controls.Add(this.label571);
+            this.groupBox27.Controls.Add(this.label570);
+            this.groupBox27.Controls.Add(this.label572);
+            this.groupBox27.Controls.Add(this.label382);
+            this.groupBox27.Controls.Add(this.label411);
+            this.groupBox27.Location = new System.Drawing.Point(390, 415);
             this.groupBox27.Name = "groupBox27";
-            this.groupBox27.Size = new System.Drawing.Size(300, 200);
+            this.groupBox27.Size = new System.Drawing.Size(380, 175);
             this.groupBox27.TabIndex = 27;
             this.groupBox27.Text = "groupBox27";
             // 
             // groupBox28
             // 
-            this.groupBox28.Location = new System.Drawing.Point(5, 2077);
+            this.groupBox28.Location = new System.Drawing.Point(8, 233);
             this.groupBox28.Name = "groupBox28";
-            this.groupBox28.Size = new System.Drawing.Size(300, 200);
+            this.groupBox28.Size = new System.Drawing.Size(65, 19);
             this.groupBox28.TabIndex = 28;
             this.groupBox28.Text = "groupBox28";
             // 
             // groupBox29
             // 
-            this.groupBox29.Location = new System.Drawing.Point(311, 2077);
+            this.groupBox29.Controls.Add(this.lb_MaxPv1);
+            this.groupBox29.Controls.Add(this.lb_MaxPv2);
+            this.groupBox29.Controls.Add(this.lb_MaxPv3);
+            this.groupBox29.Controls.Add(this.lb_MaxPv4);
+            this.groupBox29.Controls.Add(this.lb_MaxPv5);
+            this.groupBox29.Controls.Add(this.lb_MaxPv6);
+            this.groupBox29.Controls.Add(this.lb_MaxPv7);
+            this.groupBox29.Controls.Add(this.lb_MaxPv8);
+            this.groupBox29.Controls.Add(this.label628);
+            this.groupBox29.Controls.Add(this.label638);
+            this.groupBox29.Controls.Add(this.label637);
+            this.groupBox29.Controls.Add(this.label640);
+            this.groupBox29.Controls.Add(this.label639);
+            this.groupBox29.Controls.Add(this.label642);
+            this.groupBox29.Controls.Add(this.label641);
+            this.groupBox29.Controls.Add(this.label644);
+            this.groupBox29.Controls.Add(this.label643);
+            this.groupBox29.Controls.Add(this.label627);
+            this.groupBox29.Controls.Add(this.label646);
+            this.groupBox29.Controls.Add(this.label645);
+            this.groupBox29.Controls.Add(this.label649);
+            this.groupBox29.Controls.Add(this.label647);
+            this.groupBox29.Controls.Add(this.label651);
+            this.groupBox29.Controls.Add(this.label648);
+            this.groupBox29.Controls.Add(this.label652);
+            this.groupBox29.Controls.Add(this.label650);
+            this.groupBox29.Controls.Add(this.label818);
+            this.groupBox29.Controls.Add(this.label830);
+            this.groupBox29.Controls.Add(this.label831);
+            this.groupBox29.Controls.Add(this.label832);
+            this.groupBox29.Controls.Add(this.label833);
+            this.groupBox29.Controls.Add(this.label834);
+            this.groupBox29.Controls.Add(this.label835);
+            this.groupBox29.Controls.Add(this.label836);
+            this.groupBox29.Controls.Add(this.label837);
+            this.groupBox29.Controls.Add(this.lb_MaxPv9);
+            this.groupBox29.Controls.Add(this.lb_MaxPv10);
+            this.groupBox29.Controls.Add(this.lb_MaxPv11);
+            this.groupBox29.Controls.Add(this.lb_MaxPv12);
+            this.groupBox29.Controls.Add(this.lb_MaxPv13);
+            this.groupBox29.Controls.Add(this.lb_MaxPv14);
+            this.groupBox29.Controls.Add(this.lb_MaxPv15);
+            this.groupBox29.Controls.Add(this.lb_MaxPv16);
+            this.groupBox29.Controls.Add(this.label819);
+            this.groupBox29.Controls.Add(this.label838);
+            this.groupBox29.Controls.Add(this.label839);
+            this.groupBox29.Controls.Add(this.label840);
+            this.groupBox29.Controls.Add(this.label841);
+            this.groupBox29.Controls.Add(this.label842);
+            this.groupBox29.Controls.Add(this.label843);
+            this.groupBox29.Controls.Add(this.label844);
+            this.groupBox29.Controls.Add(this.label845);
+            this.groupBox29.Controls.Add(this.label820);
+            this.groupBox29.Controls.Add(this.label846);
+            this.groupBox29.Controls.Add(this.label847);
+            this.groupBox29.Controls.Add(this.label848);
+            this.groupBox29.Controls.Add(this.label849);
+            this.groupBox29.Controls.Add(this.label850);
+            this.groupBox29.Controls.Add(this.label851);
+            this.groupBox29.Controls.Add(this.label852);
+            this.groupBox29.Controls.Add(this.label853);
+            this.groupBox29.Controls.Add(this.label821);
+            this.groupBox29.Controls.Add(this.label854);
+            this.groupBox29.Controls.Add(this.label855);
+            this.groupBox29.Controls.Add(this.label856);
+            this.groupBox29.Controls.Add(this.label857);
+            this.groupBox29.Controls.Add(this.label858);
+            this.groupBox29.Controls.Add(this.label859);
+            this.groupBox29.Controls.Add(this.label860);
+            this.groupBox29.Controls.Add(this.label861);
+            this.groupBox29.Location = new System.Drawing.Point(8, 254);
             this.groupBox29.Name = "groupBox29";
-            this.groupBox29.Size = new System.Drawing.Size(300, 200);
+            this.groupBox29.Size = new System.Drawing.Size(548, 154);
             this.groupBox29.TabIndex = 29;
             this.groupBox29.Text = "groupBox29";
             // 
@@ -1861,9 +2105,37 @@ namespace ShineBus
             // 
             // groupBox31
             // 
-            this.groupBox31.Location = new System.Drawing.Point(5, 2485);
+            this.groupBox31.Controls.Add(this.label345);
+            this.groupBox31.Controls.Add(this.label342);
+            this.groupBox31.Controls.Add(this.label343);
+            this.groupBox31.Controls.Add(this.label340);
+            this.groupBox31.Controls.Add(this.label349);
+            this.groupBox31.Controls.Add(this.label346);
+            this.groupBox31.Controls.Add(this.label347);
+            this.groupBox31.Controls.Add(this.label344);
+            this.groupBox31.Controls.Add(this.label427);
+            this.groupBox31.Controls.Add(this.label431);
+            this.groupBox31.Controls.Add(this.label428);
+            this.groupBox31.Controls.Add(this.label432);
+            this.groupBox31.Controls.Add(this.label655);
+            this.groupBox31.Controls.Add(this.label656);
+            this.groupBox31.Controls.Add(this.label658);
+            this.groupBox31.Controls.Add(this.label657);
+            this.groupBox31.Controls.Add(this.label337);
+            this.groupBox31.Controls.Add(this.label334);
+            this.groupBox31.Controls.Add(this.label659);
+            this.groupBox31.Controls.Add(this.label660);
+            this.groupBox31.Controls.Add(this.label886);
+            this.groupBox31.Controls.Add(this.label892);
+            this.groupBox31.Controls.Add(this.label887);
+            this.groupBox31.Controls.Add(this.label893);
+            this.groupBox31.Controls.Add(this.label888);
+            this.groupBox31.Controls.Add(this.label894);
+            this.groupBox31.Controls.Add(this.label889);
+            this.groupBox31.Controls.Add(this.label895);
+            this.groupBox31.Location = new System.Drawing.Point(5, 480);
             this.groupBox31.Name = "groupBox31";
-            this.groupBox31.Size = new System.Drawing.Size(300, 200);
+            this.groupBox31.Size = new System.Drawing.Size(765, 115);
             this.groupBox31.TabIndex = 32;
             this.groupBox31.Text = "groupBox31";
             // 
@@ -2037,353 +2309,353 @@ namespace ShineBus
             // 
             // label329
             // 
-            this.label329.Location = new System.Drawing.Point(735, 3325);
+            this.label329.Location = new System.Drawing.Point(108, 152);
             this.label329.Name = "label329";
-            this.label329.Size = new System.Drawing.Size(140, 20);
+            this.label329.Size = new System.Drawing.Size(320, 20);
             this.label329.TabIndex = 54;
             this.label329.Text = "label329";
             // 
             // label330
             // 
-            this.label330.Location = new System.Drawing.Point(5, 3349);
+            this.label330.Location = new System.Drawing.Point(8, 152);
             this.label330.Name = "label330";
-            this.label330.Size = new System.Drawing.Size(140, 20);
+            this.label330.Size = new System.Drawing.Size(100, 20);
             this.label330.TabIndex = 55;
             this.label330.Text = "label330";
             // 
             // label331
             // 
-            this.label331.Location = new System.Drawing.Point(151, 3349);
+            this.label331.Location = new System.Drawing.Point(138, 154);
             this.label331.Name = "label331";
-            this.label331.Size = new System.Drawing.Size(140, 20);
+            this.label331.Size = new System.Drawing.Size(120, 20);
             this.label331.TabIndex = 56;
             this.label331.Text = "label331";
             // 
             // label332
             // 
-            this.label332.Location = new System.Drawing.Point(297, 3349);
+            this.label332.Location = new System.Drawing.Point(8, 154);
             this.label332.Name = "label332";
-            this.label332.Size = new System.Drawing.Size(140, 20);
+            this.label332.Size = new System.Drawing.Size(130, 20);
             this.label332.TabIndex = 57;
             this.label332.Text = "label332";
             // 
             // label333
             // 
-            this.label333.Location = new System.Drawing.Point(443, 3349);
+            this.label333.Location = new System.Drawing.Point(248, 76);
             this.label333.Name = "label333";
-            this.label333.Size = new System.Drawing.Size(140, 20);
+            this.label333.Size = new System.Drawing.Size(96, 20);
             this.label333.TabIndex = 58;
             this.label333.Text = "label333";
             // 
             // label334
             // 
-            this.label334.Location = new System.Drawing.Point(589, 3349);
+            this.label334.Location = new System.Drawing.Point(508, 18);
             this.label334.Name = "label334";
-            this.label334.Size = new System.Drawing.Size(140, 20);
+            this.label334.Size = new System.Drawing.Size(65, 20);
             this.label334.TabIndex = 59;
             this.label334.Text = "label334";
             // 
             // label335
             // 
-            this.label335.Location = new System.Drawing.Point(735, 3349);
+            this.label335.Location = new System.Drawing.Point(248, 56);
             this.label335.Name = "label335";
-            this.label335.Size = new System.Drawing.Size(140, 20);
+            this.label335.Size = new System.Drawing.Size(96, 20);
             this.label335.TabIndex = 60;
             this.label335.Text = "label335";
             // 
             // label336
             // 
-            this.label336.Location = new System.Drawing.Point(5, 3373);
+            this.label336.Location = new System.Drawing.Point(88, 98);
             this.label336.Name = "label336";
-            this.label336.Size = new System.Drawing.Size(140, 20);
+            this.label336.Size = new System.Drawing.Size(120, 20);
             this.label336.TabIndex = 61;
             this.label336.Text = "label336";
             // 
             // label337
             // 
-            this.label337.Location = new System.Drawing.Point(151, 3373);
+            this.label337.Location = new System.Drawing.Point(388, 18);
             this.label337.Name = "label337";
-            this.label337.Size = new System.Drawing.Size(140, 20);
+            this.label337.Size = new System.Drawing.Size(120, 20);
             this.label337.TabIndex = 62;
             this.label337.Text = "label337";
             // 
             // label338
             // 
-            this.label338.Location = new System.Drawing.Point(297, 3373);
+            this.label338.Location = new System.Drawing.Point(48, 76);
             this.label338.Name = "label338";
-            this.label338.Size = new System.Drawing.Size(140, 20);
+            this.label338.Size = new System.Drawing.Size(96, 20);
             this.label338.TabIndex = 63;
             this.label338.Text = "label338";
             // 
             // label339
             // 
-            this.label339.Location = new System.Drawing.Point(443, 3373);
+            this.label339.Location = new System.Drawing.Point(8, 98);
             this.label339.Name = "label339";
-            this.label339.Size = new System.Drawing.Size(140, 20);
+            this.label339.Size = new System.Drawing.Size(80, 20);
             this.label339.TabIndex = 64;
             this.label339.Text = "label339";
             // 
             // label340
             // 
-            this.label340.Location = new System.Drawing.Point(589, 3373);
+            this.label340.Location = new System.Drawing.Point(128, 40);
             this.label340.Name = "label340";
-            this.label340.Size = new System.Drawing.Size(140, 20);
+            this.label340.Size = new System.Drawing.Size(65, 20);
             this.label340.TabIndex = 65;
             this.label340.Text = "label340";
             // 
             // label341
             // 
-            this.label341.Location = new System.Drawing.Point(735, 3373);
+            this.label341.Location = new System.Drawing.Point(148, 76);
             this.label341.Name = "label341";
-            this.label341.Size = new System.Drawing.Size(140, 20);
+            this.label341.Size = new System.Drawing.Size(96, 20);
             this.label341.TabIndex = 66;
             this.label341.Text = "label341";
             // 
             // label342
             // 
-            this.label342.Location = new System.Drawing.Point(5, 3397);
+            this.label342.Location = new System.Drawing.Point(128, 18);
             this.label342.Name = "label342";
-            this.label342.Size = new System.Drawing.Size(140, 20);
+            this.label342.Size = new System.Drawing.Size(65, 20);
             this.label342.TabIndex = 67;
             this.label342.Text = "label342";
             // 
             // label343
             // 
-            this.label343.Location = new System.Drawing.Point(151, 3397);
+            this.label343.Location = new System.Drawing.Point(8, 40);
             this.label343.Name = "label343";
-            this.label343.Size = new System.Drawing.Size(140, 20);
+            this.label343.Size = new System.Drawing.Size(120, 20);
             this.label343.TabIndex = 68;
             this.label343.Text = "label343";
             // 
             // label344
             // 
-            this.label344.Location = new System.Drawing.Point(297, 3397);
+            this.label344.Location = new System.Drawing.Point(128, 84);
             this.label344.Name = "label344";
-            this.label344.Size = new System.Drawing.Size(140, 20);
+            this.label344.Size = new System.Drawing.Size(65, 20);
             this.label344.TabIndex = 69;
             this.label344.Text = "label344";
             // 
             // label345
             // 
-            this.label345.Location = new System.Drawing.Point(443, 3397);
+            this.label345.Location = new System.Drawing.Point(8, 18);
             this.label345.Name = "label345";
-            this.label345.Size = new System.Drawing.Size(140, 20);
+            this.label345.Size = new System.Drawing.Size(120, 20);
             this.label345.TabIndex = 70;
             this.label345.Text = "label345";
             // 
             // label346
             // 
-            this.label346.Location = new System.Drawing.Point(589, 3397);
+            this.label346.Location = new System.Drawing.Point(128, 62);
             this.label346.Name = "label346";
-            this.label346.Size = new System.Drawing.Size(140, 20);
+            this.label346.Size = new System.Drawing.Size(65, 20);
             this.label346.TabIndex = 71;
             this.label346.Text = "label346";
             // 
             // label347
             // 
-            this.label347.Location = new System.Drawing.Point(735, 3397);
+            this.label347.Location = new System.Drawing.Point(8, 84);
             this.label347.Name = "label347";
-            this.label347.Size = new System.Drawing.Size(140, 20);
+            this.label347.Size = new System.Drawing.Size(120, 20);
             this.label347.TabIndex = 72;
             this.label347.Text = "label347";
             // 
             // label348
             // 
-            this.label348.Location = new System.Drawing.Point(5, 3421);
+            this.label348.Location = new System.Drawing.Point(138, 81);
             this.label348.Name = "label348";
-            this.label348.Size = new System.Drawing.Size(140, 20);
+            this.label348.Size = new System.Drawing.Size(200, 20);
             this.label348.TabIndex = 73;
             this.label348.Text = "label348";
             // 
             // label349
             // 
-            this.label349.Location = new System.Drawing.Point(151, 3421);
+            this.label349.Location = new System.Drawing.Point(8, 62);
             this.label349.Name = "label349";
-            this.label349.Size = new System.Drawing.Size(140, 20);
+            this.label349.Size = new System.Drawing.Size(120, 20);
             this.label349.TabIndex = 74;
             this.label349.Text = "label349";
             // 
             // label350
             // 
-            this.label350.Location = new System.Drawing.Point(297, 3421);
+            this.label350.Location = new System.Drawing.Point(138, 18);
             this.label350.Name = "label350";
-            this.label350.Size = new System.Drawing.Size(140, 20);
+            this.label350.Size = new System.Drawing.Size(200, 20);
             this.label350.TabIndex = 75;
             this.label350.Text = "label350";
             // 
             // label351
             // 
-            this.label351.Location = new System.Drawing.Point(443, 3421);
+            this.label351.Location = new System.Drawing.Point(8, 81);
             this.label351.Name = "label351";
-            this.label351.Size = new System.Drawing.Size(140, 20);
+            this.label351.Size = new System.Drawing.Size(130, 20);
             this.label351.TabIndex = 76;
             this.label351.Text = "label351";
             // 
             // label352
             // 
-            this.label352.Location = new System.Drawing.Point(589, 3421);
+            this.label352.Location = new System.Drawing.Point(138, 39);
             this.label352.Name = "label352";
-            this.label352.Size = new System.Drawing.Size(140, 20);
+            this.label352.Size = new System.Drawing.Size(200, 20);
             this.label352.TabIndex = 77;
             this.label352.Text = "label352";
             // 
             // label354
             // 
-            this.label354.Location = new System.Drawing.Point(735, 3421);
+            this.label354.Location = new System.Drawing.Point(8, 39);
             this.label354.Name = "label354";
-            this.label354.Size = new System.Drawing.Size(140, 20);
+            this.label354.Size = new System.Drawing.Size(130, 20);
             this.label354.TabIndex = 78;
             this.label354.Text = "label354";
             // 
             // label355
             // 
-            this.label355.Location = new System.Drawing.Point(5, 3445);
+            this.label355.Location = new System.Drawing.Point(138, 214);
             this.label355.Name = "label355";
-            this.label355.Size = new System.Drawing.Size(140, 20);
+            this.label355.Size = new System.Drawing.Size(120, 20);
             this.label355.TabIndex = 79;
             this.label355.Text = "label355";
             // 
             // label356
             // 
-            this.label356.Location = new System.Drawing.Point(151, 3445);
+            this.label356.Location = new System.Drawing.Point(8, 102);
             this.label356.Name = "label356";
-            this.label356.Size = new System.Drawing.Size(140, 20);
+            this.label356.Size = new System.Drawing.Size(130, 20);
             this.label356.TabIndex = 80;
             this.label356.Text = "label356";
             // 
             // label357
             // 
-            this.label357.Location = new System.Drawing.Point(297, 3445);
+            this.label357.Location = new System.Drawing.Point(266, 36);
             this.label357.Name = "label357";
-            this.label357.Size = new System.Drawing.Size(140, 20);
+            this.label357.Size = new System.Drawing.Size(51, 20);
             this.label357.TabIndex = 81;
             this.label357.Text = "label357";
             // 
             // label358
             // 
-            this.label358.Location = new System.Drawing.Point(443, 3445);
+            this.label358.Location = new System.Drawing.Point(138, 102);
             this.label358.Name = "label358";
-            this.label358.Size = new System.Drawing.Size(140, 20);
+            this.label358.Size = new System.Drawing.Size(200, 20);
             this.label358.TabIndex = 82;
             this.label358.Text = "label358";
             // 
             // label359
             // 
-            this.label359.Location = new System.Drawing.Point(589, 3445);
+            this.label359.Location = new System.Drawing.Point(211, 16);
             this.label359.Name = "label359";
-            this.label359.Size = new System.Drawing.Size(140, 20);
+            this.label359.Size = new System.Drawing.Size(51, 20);
             this.label359.TabIndex = 83;
             this.label359.Text = "label359";
             // 
             // label360
             // 
-            this.label360.Location = new System.Drawing.Point(735, 3445);
+            this.label360.Location = new System.Drawing.Point(211, 36);
             this.label360.Name = "label360";
-            this.label360.Size = new System.Drawing.Size(140, 20);
+            this.label360.Size = new System.Drawing.Size(51, 20);
             this.label360.TabIndex = 84;
             this.label360.Text = "label360";
             // 
             // label361
             // 
-            this.label361.Location = new System.Drawing.Point(5, 3469);
+            this.label361.Location = new System.Drawing.Point(156, 36);
             this.label361.Name = "label361";
-            this.label361.Size = new System.Drawing.Size(140, 20);
+            this.label361.Size = new System.Drawing.Size(51, 20);
             this.label361.TabIndex = 85;
             this.label361.Text = "label361";
             // 
             // label362
             // 
-            this.label362.Location = new System.Drawing.Point(151, 3469);
+            this.label362.Location = new System.Drawing.Point(101, 36);
             this.label362.Name = "label362";
-            this.label362.Size = new System.Drawing.Size(140, 20);
+            this.label362.Size = new System.Drawing.Size(51, 20);
             this.label362.TabIndex = 86;
             this.label362.Text = "label362";
             // 
             // label363
             // 
-            this.label363.Location = new System.Drawing.Point(297, 3469);
+            this.label363.Location = new System.Drawing.Point(138, 174);
             this.label363.Name = "label363";
-            this.label363.Size = new System.Drawing.Size(140, 20);
+            this.label363.Size = new System.Drawing.Size(120, 20);
             this.label363.TabIndex = 87;
             this.label363.Text = "label363";
             // 
             // label364
             // 
-            this.label364.Location = new System.Drawing.Point(443, 3469);
+            this.label364.Location = new System.Drawing.Point(108, 130);
             this.label364.Name = "label364";
-            this.label364.Size = new System.Drawing.Size(140, 20);
+            this.label364.Size = new System.Drawing.Size(320, 20);
             this.label364.TabIndex = 88;
             this.label364.Text = "label364";
             // 
             // label365
             // 
-            this.label365.Location = new System.Drawing.Point(589, 3469);
+            this.label365.Location = new System.Drawing.Point(108, 86);
             this.label365.Name = "label365";
-            this.label365.Size = new System.Drawing.Size(140, 20);
+            this.label365.Size = new System.Drawing.Size(320, 20);
             this.label365.TabIndex = 89;
             this.label365.Text = "label365";
             // 
             // label366
             // 
-            this.label366.Location = new System.Drawing.Point(735, 3469);
+            this.label366.Location = new System.Drawing.Point(108, 42);
             this.label366.Name = "label366";
-            this.label366.Size = new System.Drawing.Size(140, 20);
+            this.label366.Size = new System.Drawing.Size(320, 20);
             this.label366.TabIndex = 90;
             this.label366.Text = "label366";
             // 
             // label367
             // 
-            this.label367.Location = new System.Drawing.Point(5, 3493);
+            this.label367.Location = new System.Drawing.Point(108, 64);
             this.label367.Name = "label367";
-            this.label367.Size = new System.Drawing.Size(140, 20);
+            this.label367.Size = new System.Drawing.Size(320, 20);
             this.label367.TabIndex = 91;
             this.label367.Text = "label367";
             // 
             // label368
             // 
-            this.label368.Location = new System.Drawing.Point(151, 3493);
+            this.label368.Location = new System.Drawing.Point(108, 20);
             this.label368.Name = "label368";
-            this.label368.Size = new System.Drawing.Size(140, 20);
+            this.label368.Size = new System.Drawing.Size(320, 20);
             this.label368.TabIndex = 92;
             this.label368.Text = "label368";
             // 
             // label369
             // 
-            this.label369.Location = new System.Drawing.Point(297, 3493);
+            this.label369.Location = new System.Drawing.Point(101, 16);
             this.label369.Name = "label369";
-            this.label369.Size = new System.Drawing.Size(140, 20);
+            this.label369.Size = new System.Drawing.Size(51, 20);
             this.label369.TabIndex = 93;
             this.label369.Text = "label369";
             // 
             // label370
             // 
-            this.label370.Location = new System.Drawing.Point(443, 3493);
+            this.label370.Location = new System.Drawing.Point(266, 16);
             this.label370.Name = "label370";
-            this.label370.Size = new System.Drawing.Size(140, 20);
+            this.label370.Size = new System.Drawing.Size(51, 20);
             this.label370.TabIndex = 94;
             this.label370.Text = "label370";
             // 
             // label371
             // 
-            this.label371.Location = new System.Drawing.Point(589, 3493);
+            this.label371.Location = new System.Drawing.Point(8, 86);
             this.label371.Name = "label371";
-            this.label371.Size = new System.Drawing.Size(140, 20);
+            this.label371.Size = new System.Drawing.Size(100, 20);
             this.label371.TabIndex = 95;
             this.label371.Text = "label371";
             // 
             // label372
             // 
-            this.label372.Location = new System.Drawing.Point(735, 3493);
+            this.label372.Location = new System.Drawing.Point(211, 76);
             this.label372.Name = "label372";
-            this.label372.Size = new System.Drawing.Size(140, 20);
+            this.label372.Size = new System.Drawing.Size(51, 20);
             this.label372.TabIndex = 96;
             this.label372.Text = "label372";
             // 
             // label373
             // 
-            this.label373.Location = new System.Drawing.Point(5, 3517);
+            this.label373.Location = new System.Drawing.Point(8, 64);
             this.label373.Name = "label373";
-            this.label373.Size = new System.Drawing.Size(140, 20);
+            this.label373.Size = new System.Drawing.Size(100, 20);
             this.label373.TabIndex = 97;
             this.label373.Text = "label373";
             // 
@@ -2397,33 +2669,33 @@ namespace ShineBus
             // 
             // label375
             // 
-            this.label375.Location = new System.Drawing.Point(297, 3517);
+            this.label375.Location = new System.Drawing.Point(8, 42);
             this.label375.Name = "label375";
-            this.label375.Size = new System.Drawing.Size(140, 20);
+            this.label375.Size = new System.Drawing.Size(100, 20);
             this.label375.TabIndex = 99;
             this.label375.Text = "label375";
             // 
             // label376
             // 
-            this.label376.Location = new System.Drawing.Point(443, 3517);
+            this.label376.Location = new System.Drawing.Point(266, 76);
             this.label376.Name = "label376";
-            this.label376.Size = new System.Drawing.Size(140, 20);
+            this.label376.Size = new System.Drawing.Size(51, 20);
             this.label376.TabIndex = 100;
             this.label376.Text = "label376";
             // 
             // label377
             // 
-            this.label377.Location = new System.Drawing.Point(589, 3517);
+            this.label377.Location = new System.Drawing.Point(8, 20);
             this.label377.Name = "label377";
-            this.label377.Size = new System.Drawing.Size(140, 20);
+            this.label377.Size = new System.Drawing.Size(100, 20);
             this.label377.TabIndex = 101;
             this.label377.Text = "label377";
             // 
             // label378
             // 
-            this.label378.Location = new System.Drawing.Point(735, 3517);
+            this.label378.Location = new System.Drawing.Point(8, 174);
             this.label378.Name = "label378";
-            this.label378.Size = new System.Drawing.Size(140, 20);
+            this.label378.Size = new System.Drawing.Size(130, 20);
             this.label378.TabIndex = 102;
             this.label378.Text = "label378";
             // 
@@ -2437,9 +2709,9 @@ namespace ShineBus
             // 
             // label380
             // 
-            this.label380.Location = new System.Drawing.Point(151, 3541);
+            this.label380.Location = new System.Drawing.Point(8, 130);
             this.label380.Name = "label380";
-            this.label380.Size = new System.Drawing.Size(140, 20);
+            this.label380.Size = new System.Drawing.Size(100, 20);
             this.label380.TabIndex = 104;
             this.label380.Text = "label380";
             // 
@@ -2453,33 +2725,33 @@ namespace ShineBus
             // 
             // label382
             // 
-            this.label382.Location = new System.Drawing.Point(443, 3541);
+            this.label382.Location = new System.Drawing.Point(8, 149);
             this.label382.Name = "label382";
-            this.label382.Size = new System.Drawing.Size(140, 20);
+            this.label382.Size = new System.Drawing.Size(110, 20);
             this.label382.TabIndex = 106;
             this.label382.Text = "label382";
             // 
             // label416
             // 
-            this.label416.Location = new System.Drawing.Point(589, 3541);
+            this.label416.Location = new System.Drawing.Point(48, 110);
             this.label416.Name = "label416";
-            this.label416.Size = new System.Drawing.Size(140, 20);
+            this.label416.Size = new System.Drawing.Size(96, 20);
             this.label416.TabIndex = 107;
             this.label416.Text = "label416";
             // 
             // label417
             // 
-            this.label417.Location = new System.Drawing.Point(735, 3541);
+            this.label417.Location = new System.Drawing.Point(48, 70);
             this.label417.Name = "label417";
-            this.label417.Size = new System.Drawing.Size(140, 20);
+            this.label417.Size = new System.Drawing.Size(96, 20);
             this.label417.TabIndex = 108;
             this.label417.Text = "label417";
             // 
             // label418
             // 
-            this.label418.Location = new System.Drawing.Point(5, 3565);
+            this.label418.Location = new System.Drawing.Point(48, 90);
             this.label418.Name = "label418";
-            this.label418.Size = new System.Drawing.Size(140, 20);
+            this.label418.Size = new System.Drawing.Size(96, 20);
             this.label418.TabIndex = 109;
             this.label418.Text = "label418";
             // 
@@ -2493,153 +2765,153 @@ namespace ShineBus
             // 
             // label420
             // 
-            this.label420.Location = new System.Drawing.Point(297, 3565);
+            this.label420.Location = new System.Drawing.Point(8, 110);
             this.label420.Name = "label420";
-            this.label420.Size = new System.Drawing.Size(140, 20);
+            this.label420.Size = new System.Drawing.Size(38, 20);
             this.label420.TabIndex = 111;
-            this.label420.Text = "label420";
+            this.label420.Text = "S";
             // 
             // label421
             // 
-            this.label421.Location = new System.Drawing.Point(443, 3565);
+            this.label421.Location = new System.Drawing.Point(148, 110);
             this.label421.Name = "label421";
-            this.label421.Size = new System.Drawing.Size(140, 20);
+            this.label421.Size = new System.Drawing.Size(96, 20);
             this.label421.TabIndex = 112;
             this.label421.Text = "label421";
             // 
             // label422
             // 
-            this.label422.Location = new System.Drawing.Point(589, 3565);
+            this.label422.Location = new System.Drawing.Point(248, 110);
             this.label422.Name = "label422";
-            this.label422.Size = new System.Drawing.Size(140, 20);
+            this.label422.Size = new System.Drawing.Size(96, 20);
             this.label422.TabIndex = 113;
             this.label422.Text = "label422";
             // 
             // label423
             // 
-            this.label423.Location = new System.Drawing.Point(735, 3565);
+            this.label423.Location = new System.Drawing.Point(8, 194);
             this.label423.Name = "label423";
-            this.label423.Size = new System.Drawing.Size(140, 20);
+            this.label423.Size = new System.Drawing.Size(130, 20);
             this.label423.TabIndex = 114;
             this.label423.Text = "label423";
             // 
             // label424
             // 
-            this.label424.Location = new System.Drawing.Point(5, 3589);
+            this.label424.Location = new System.Drawing.Point(138, 194);
             this.label424.Name = "label424";
-            this.label424.Size = new System.Drawing.Size(140, 20);
+            this.label424.Size = new System.Drawing.Size(120, 20);
             this.label424.TabIndex = 115;
             this.label424.Text = "label424";
             // 
             // label425
             // 
-            this.label425.Location = new System.Drawing.Point(151, 3589);
+            this.label425.Location = new System.Drawing.Point(148, 70);
             this.label425.Name = "label425";
-            this.label425.Size = new System.Drawing.Size(140, 20);
+            this.label425.Size = new System.Drawing.Size(96, 20);
             this.label425.TabIndex = 116;
             this.label425.Text = "label425";
             // 
             // label426
             // 
-            this.label426.Location = new System.Drawing.Point(297, 3589);
+            this.label426.Location = new System.Drawing.Point(248, 70);
             this.label426.Name = "label426";
-            this.label426.Size = new System.Drawing.Size(140, 20);
+            this.label426.Size = new System.Drawing.Size(96, 20);
             this.label426.TabIndex = 117;
             this.label426.Text = "label426";
             // 
             // label427
             // 
-            this.label427.Location = new System.Drawing.Point(443, 3589);
+            this.label427.Location = new System.Drawing.Point(198, 18);
             this.label427.Name = "label427";
-            this.label427.Size = new System.Drawing.Size(140, 20);
+            this.label427.Size = new System.Drawing.Size(120, 20);
             this.label427.TabIndex = 118;
             this.label427.Text = "label427";
             // 
             // label428
             // 
-            this.label428.Location = new System.Drawing.Point(589, 3589);
+            this.label428.Location = new System.Drawing.Point(198, 40);
             this.label428.Name = "label428";
-            this.label428.Size = new System.Drawing.Size(140, 20);
+            this.label428.Size = new System.Drawing.Size(120, 20);
             this.label428.TabIndex = 119;
             this.label428.Text = "label428";
             // 
             // label429
             // 
-            this.label429.Location = new System.Drawing.Point(735, 3589);
+            this.label429.Location = new System.Drawing.Point(148, 90);
             this.label429.Name = "label429";
-            this.label429.Size = new System.Drawing.Size(140, 20);
+            this.label429.Size = new System.Drawing.Size(96, 20);
             this.label429.TabIndex = 120;
             this.label429.Text = "label429";
             // 
             // label430
             // 
-            this.label430.Location = new System.Drawing.Point(5, 3613);
+            this.label430.Location = new System.Drawing.Point(248, 90);
             this.label430.Name = "label430";
-            this.label430.Size = new System.Drawing.Size(140, 20);
+            this.label430.Size = new System.Drawing.Size(96, 20);
             this.label430.TabIndex = 121;
             this.label430.Text = "label430";
             // 
             // label431
             // 
-            this.label431.Location = new System.Drawing.Point(151, 3613);
+            this.label431.Location = new System.Drawing.Point(318, 18);
             this.label431.Name = "label431";
-            this.label431.Size = new System.Drawing.Size(140, 20);
+            this.label431.Size = new System.Drawing.Size(65, 20);
             this.label431.TabIndex = 122;
             this.label431.Text = "label431";
             // 
             // label432
             // 
-            this.label432.Location = new System.Drawing.Point(297, 3613);
+            this.label432.Location = new System.Drawing.Point(318, 40);
             this.label432.Name = "label432";
-            this.label432.Size = new System.Drawing.Size(140, 20);
+            this.label432.Size = new System.Drawing.Size(65, 20);
             this.label432.TabIndex = 123;
             this.label432.Text = "label432";
             // 
             // label433
             // 
-            this.label433.Location = new System.Drawing.Point(443, 3613);
+            this.label433.Location = new System.Drawing.Point(48, 130);
             this.label433.Name = "label433";
-            this.label433.Size = new System.Drawing.Size(140, 20);
+            this.label433.Size = new System.Drawing.Size(96, 20);
             this.label433.TabIndex = 124;
             this.label433.Text = "label433";
             // 
             // label434
             // 
-            this.label434.Location = new System.Drawing.Point(589, 3613);
+            this.label434.Location = new System.Drawing.Point(8, 130);
             this.label434.Name = "label434";
-            this.label434.Size = new System.Drawing.Size(140, 20);
+            this.label434.Size = new System.Drawing.Size(38, 20);
             this.label434.TabIndex = 125;
-            this.label434.Text = "label434";
+            this.label434.Text = "T";
             // 
             // label435
             // 
-            this.label435.Location = new System.Drawing.Point(735, 3613);
+            this.label435.Location = new System.Drawing.Point(148, 130);
             this.label435.Name = "label435";
-            this.label435.Size = new System.Drawing.Size(140, 20);
+            this.label435.Size = new System.Drawing.Size(96, 20);
             this.label435.TabIndex = 126;
             this.label435.Text = "label435";
             // 
             // label436
             // 
-            this.label436.Location = new System.Drawing.Point(5, 3637);
+            this.label436.Location = new System.Drawing.Point(248, 130);
             this.label436.Name = "label436";
-            this.label436.Size = new System.Drawing.Size(140, 20);
+            this.label436.Size = new System.Drawing.Size(96, 20);
             this.label436.TabIndex = 127;
             this.label436.Text = "label436";
             // 
             // label437
             // 
-            this.label437.Location = new System.Drawing.Point(151, 3637);
+            this.label437.Location = new System.Drawing.Point(156, 16);
             this.label437.Name = "label437";
-            this.label437.Size = new System.Drawing.Size(140, 20);
+            this.label437.Size = new System.Drawing.Size(51, 20);
             this.label437.TabIndex = 128;
             this.label437.Text = "label437";
             // 
             // label438
             // 
-            this.label438.Location = new System.Drawing.Point(297, 3637);
+            this.label438.Location = new System.Drawing.Point(138, 234);
             this.label438.Name = "label438";
-            this.label438.Size = new System.Drawing.Size(140, 20);
+            this.label438.Size = new System.Drawing.Size(120, 20);
             this.label438.TabIndex = 129;
             this.label438.Text = "label438";
             // 
@@ -2653,81 +2925,81 @@ namespace ShineBus
             // 
             // label440
             // 
-            this.label440.Location = new System.Drawing.Point(589, 3637);
+            this.label440.Location = new System.Drawing.Point(8, 76);
             this.label440.Name = "label440";
-            this.label440.Size = new System.Drawing.Size(140, 20);
+            this.label440.Size = new System.Drawing.Size(38, 20);
             this.label440.TabIndex = 131;
-            this.label440.Text = "label440";
+            this.label440.Text = "T";
             // 
             // label441
             // 
-            this.label441.Location = new System.Drawing.Point(735, 3637);
+            this.label441.Location = new System.Drawing.Point(8, 56);
             this.label441.Name = "label441";
-            this.label441.Size = new System.Drawing.Size(140, 20);
+            this.label441.Size = new System.Drawing.Size(38, 20);
             this.label441.TabIndex = 132;
-            this.label441.Text = "label441";
+            this.label441.Text = "S";
             // 
             // label442
             // 
-            this.label442.Location = new System.Drawing.Point(5, 3661);
+            this.label442.Location = new System.Drawing.Point(48, 56);
             this.label442.Name = "label442";
-            this.label442.Size = new System.Drawing.Size(140, 20);
+            this.label442.Size = new System.Drawing.Size(96, 20);
             this.label442.TabIndex = 133;
             this.label442.Text = "label442";
             // 
             // label443
             // 
-            this.label443.Location = new System.Drawing.Point(151, 3661);
+            this.label443.Location = new System.Drawing.Point(48, 16);
             this.label443.Name = "label443";
-            this.label443.Size = new System.Drawing.Size(140, 20);
+            this.label443.Size = new System.Drawing.Size(96, 20);
             this.label443.TabIndex = 134;
             this.label443.Text = "label443";
             // 
             // label444
             // 
-            this.label444.Location = new System.Drawing.Point(297, 3661);
+            this.label444.Location = new System.Drawing.Point(48, 36);
             this.label444.Name = "label444";
-            this.label444.Size = new System.Drawing.Size(140, 20);
+            this.label444.Size = new System.Drawing.Size(96, 20);
             this.label444.TabIndex = 135;
             this.label444.Text = "label444";
             // 
             // label445
             // 
-            this.label445.Location = new System.Drawing.Point(443, 3661);
+            this.label445.Location = new System.Drawing.Point(148, 56);
             this.label445.Name = "label445";
-            this.label445.Size = new System.Drawing.Size(140, 20);
+            this.label445.Size = new System.Drawing.Size(96, 20);
             this.label445.TabIndex = 136;
             this.label445.Text = "label445";
             // 
             // label446
             // 
-            this.label446.Location = new System.Drawing.Point(589, 3661);
+            this.label446.Location = new System.Drawing.Point(148, 16);
             this.label446.Name = "label446";
-            this.label446.Size = new System.Drawing.Size(140, 20);
+            this.label446.Size = new System.Drawing.Size(96, 20);
             this.label446.TabIndex = 137;
             this.label446.Text = "label446";
             // 
             // label447
             // 
-            this.label447.Location = new System.Drawing.Point(735, 3661);
+            this.label447.Location = new System.Drawing.Point(148, 36);
             this.label447.Name = "label447";
-            this.label447.Size = new System.Drawing.Size(140, 20);
+            this.label447.Size = new System.Drawing.Size(96, 20);
             this.label447.TabIndex = 138;
             this.label447.Text = "label447";
             // 
             // label448
             // 
-            this.label448.Location = new System.Drawing.Point(5, 3685);
+            this.label448.Location = new System.Drawing.Point(248, 16);
             this.label448.Name = "label448";
-            this.label448.Size = new System.Drawing.Size(140, 20);
+            this.label448.Size = new System.Drawing.Size(96, 20);
             this.label448.TabIndex = 139;
             this.label448.Text = "label448";
             // 
             // label449
             // 
-            this.label449.Location = new System.Drawing.Point(151, 3685);
+            this.label449.Location = new System.Drawing.Point(248, 36);
             this.label449.Name = "label449";
-            this.label449.Size = new System.Drawing.Size(140, 20);
+            this.label449.Size = new System.Drawing.Size(96, 20);
             this.label449.TabIndex = 140;
             this.label449.Text = "label449";
             // 
@@ -2861,15 +3133,15 @@ namespace ShineBus
             // 
             // label475
             // 
-            this.label475.Location = new System.Drawing.Point(5, 3757);
+            this.label475.Location = new System.Drawing.Point(118, 92);
             this.label475.Name = "label475";
-            this.label475.Size = new System.Drawing.Size(140, 20);
+            this.label475.Size = new System.Drawing.Size(250, 20);
             this.label475.TabIndex = 157;
             this.label475.Text = "label475";
             // 
             // label476
             // 
-            this.label476.Location = new System.Drawing.Point(151, 3757);
+            this.label476.Location = new System.Drawing.Point(360, 81);
             this.label476.Name = "label476";
             this.label476.Size = new System.Drawing.Size(140, 20);
             this.label476.TabIndex = 158;
@@ -2877,7 +3149,7 @@ namespace ShineBus
             // 
             // label477
             // 
-            this.label477.Location = new System.Drawing.Point(297, 3757);
+            this.label477.Location = new System.Drawing.Point(360, 39);
             this.label477.Name = "label477";
             this.label477.Size = new System.Drawing.Size(140, 20);
             this.label477.TabIndex = 159;
@@ -2885,7 +3157,7 @@ namespace ShineBus
             // 
             // label478
             // 
-            this.label478.Location = new System.Drawing.Point(443, 3757);
+            this.label478.Location = new System.Drawing.Point(360, 18);
             this.label478.Name = "label478";
             this.label478.Size = new System.Drawing.Size(140, 20);
             this.label478.TabIndex = 160;
@@ -2893,7 +3165,7 @@ namespace ShineBus
             // 
             // label479
             // 
-            this.label479.Location = new System.Drawing.Point(589, 3757);
+            this.label479.Location = new System.Drawing.Point(360, 60);
             this.label479.Name = "label479";
             this.label479.Size = new System.Drawing.Size(140, 20);
             this.label479.TabIndex = 161;
@@ -2901,7 +3173,7 @@ namespace ShineBus
             // 
             // label480
             // 
-            this.label480.Location = new System.Drawing.Point(735, 3757);
+            this.label480.Location = new System.Drawing.Point(108, 60);
             this.label480.Name = "label480";
             this.label480.Size = new System.Drawing.Size(140, 20);
             this.label480.TabIndex = 162;
@@ -2909,7 +3181,7 @@ namespace ShineBus
             // 
             // label481
             // 
-            this.label481.Location = new System.Drawing.Point(5, 3781);
+            this.label481.Location = new System.Drawing.Point(108, 39);
             this.label481.Name = "label481";
             this.label481.Size = new System.Drawing.Size(140, 20);
             this.label481.TabIndex = 163;
@@ -2917,7 +3189,7 @@ namespace ShineBus
             // 
             // label482
             // 
-            this.label482.Location = new System.Drawing.Point(151, 3781);
+            this.label482.Location = new System.Drawing.Point(108, 18);
             this.label482.Name = "label482";
             this.label482.Size = new System.Drawing.Size(140, 20);
             this.label482.TabIndex = 164;
@@ -2925,7 +3197,7 @@ namespace ShineBus
             // 
             // label483
             // 
-            this.label483.Location = new System.Drawing.Point(297, 3781);
+            this.label483.Location = new System.Drawing.Point(108, 81);
             this.label483.Name = "label483";
             this.label483.Size = new System.Drawing.Size(140, 20);
             this.label483.TabIndex = 165;
@@ -2949,9 +3221,9 @@ namespace ShineBus
             // 
             // label492
             // 
-            this.label492.Location = new System.Drawing.Point(735, 3781);
+            this.label492.Location = new System.Drawing.Point(8, 92);
             this.label492.Name = "label492";
-            this.label492.Size = new System.Drawing.Size(140, 20);
+            this.label492.Size = new System.Drawing.Size(110, 20);
             this.label492.TabIndex = 168;
             this.label492.Text = "label492";
             // 
@@ -2973,199 +3245,199 @@ namespace ShineBus
             // 
             // label495
             // 
-            this.label495.Location = new System.Drawing.Point(297, 3805);
+            this.label495.Location = new System.Drawing.Point(8, 86);
             this.label495.Name = "label495";
-            this.label495.Size = new System.Drawing.Size(140, 20);
+            this.label495.Size = new System.Drawing.Size(100, 20);
             this.label495.TabIndex = 171;
             this.label495.Text = "label495";
             // 
             // label496
             // 
-            this.label496.Location = new System.Drawing.Point(443, 3805);
+            this.label496.Location = new System.Drawing.Point(108, 86);
             this.label496.Name = "label496";
-            this.label496.Size = new System.Drawing.Size(140, 20);
+            this.label496.Size = new System.Drawing.Size(320, 20);
             this.label496.TabIndex = 172;
             this.label496.Text = "label496";
             // 
             // label497
             // 
-            this.label497.Location = new System.Drawing.Point(589, 3805);
+            this.label497.Location = new System.Drawing.Point(8, 64);
             this.label497.Name = "label497";
-            this.label497.Size = new System.Drawing.Size(140, 20);
+            this.label497.Size = new System.Drawing.Size(100, 20);
             this.label497.TabIndex = 173;
             this.label497.Text = "label497";
             // 
             // label498
             // 
-            this.label498.Location = new System.Drawing.Point(735, 3805);
+            this.label498.Location = new System.Drawing.Point(108, 64);
             this.label498.Name = "label498";
-            this.label498.Size = new System.Drawing.Size(140, 20);
+            this.label498.Size = new System.Drawing.Size(320, 20);
             this.label498.TabIndex = 174;
             this.label498.Text = "label498";
             // 
             // label499
             // 
-            this.label499.Location = new System.Drawing.Point(5, 3829);
+            this.label499.Location = new System.Drawing.Point(8, 20);
             this.label499.Name = "label499";
-            this.label499.Size = new System.Drawing.Size(140, 20);
+            this.label499.Size = new System.Drawing.Size(100, 20);
             this.label499.TabIndex = 175;
             this.label499.Text = "label499";
             // 
             // label500
             // 
-            this.label500.Location = new System.Drawing.Point(151, 3829);
+            this.label500.Location = new System.Drawing.Point(8, 42);
             this.label500.Name = "label500";
-            this.label500.Size = new System.Drawing.Size(140, 20);
+            this.label500.Size = new System.Drawing.Size(100, 20);
             this.label500.TabIndex = 176;
             this.label500.Text = "label500";
             // 
             // label501
             // 
-            this.label501.Location = new System.Drawing.Point(297, 3829);
+            this.label501.Location = new System.Drawing.Point(8, 108);
             this.label501.Name = "label501";
-            this.label501.Size = new System.Drawing.Size(140, 20);
+            this.label501.Size = new System.Drawing.Size(100, 20);
             this.label501.TabIndex = 177;
             this.label501.Text = "label501";
             // 
             // label502
             // 
-            this.label502.Location = new System.Drawing.Point(443, 3829);
+            this.label502.Location = new System.Drawing.Point(108, 20);
             this.label502.Name = "label502";
-            this.label502.Size = new System.Drawing.Size(140, 20);
+            this.label502.Size = new System.Drawing.Size(320, 20);
             this.label502.TabIndex = 178;
             this.label502.Text = "label502";
             // 
             // label503
             // 
-            this.label503.Location = new System.Drawing.Point(589, 3829);
+            this.label503.Location = new System.Drawing.Point(108, 42);
             this.label503.Name = "label503";
-            this.label503.Size = new System.Drawing.Size(140, 20);
+            this.label503.Size = new System.Drawing.Size(320, 20);
             this.label503.TabIndex = 179;
             this.label503.Text = "label503";
             // 
             // label504
             // 
-            this.label504.Location = new System.Drawing.Point(735, 3829);
+            this.label504.Location = new System.Drawing.Point(108, 108);
             this.label504.Name = "label504";
-            this.label504.Size = new System.Drawing.Size(140, 20);
+            this.label504.Size = new System.Drawing.Size(320, 20);
             this.label504.TabIndex = 180;
             this.label504.Text = "label504";
             // 
             // label505
             // 
-            this.label505.Location = new System.Drawing.Point(5, 3853);
+            this.label505.Location = new System.Drawing.Point(248, 76);
             this.label505.Name = "label505";
-            this.label505.Size = new System.Drawing.Size(140, 20);
+            this.label505.Size = new System.Drawing.Size(96, 20);
             this.label505.TabIndex = 181;
             this.label505.Text = "label505";
             // 
             // label506
             // 
-            this.label506.Location = new System.Drawing.Point(151, 3853);
+            this.label506.Location = new System.Drawing.Point(248, 56);
             this.label506.Name = "label506";
-            this.label506.Size = new System.Drawing.Size(140, 20);
+            this.label506.Size = new System.Drawing.Size(96, 20);
             this.label506.TabIndex = 182;
             this.label506.Text = "label506";
             // 
             // label507
             // 
-            this.label507.Location = new System.Drawing.Point(297, 3853);
+            this.label507.Location = new System.Drawing.Point(248, 36);
             this.label507.Name = "label507";
-            this.label507.Size = new System.Drawing.Size(140, 20);
+            this.label507.Size = new System.Drawing.Size(96, 20);
             this.label507.TabIndex = 183;
             this.label507.Text = "label507";
             // 
             // label508
             // 
-            this.label508.Location = new System.Drawing.Point(443, 3853);
+            this.label508.Location = new System.Drawing.Point(138, 98);
             this.label508.Name = "label508";
-            this.label508.Size = new System.Drawing.Size(140, 20);
+            this.label508.Size = new System.Drawing.Size(120, 20);
             this.label508.TabIndex = 184;
             this.label508.Text = "label508";
             // 
             // label509
             // 
-            this.label509.Location = new System.Drawing.Point(589, 3853);
+            this.label509.Location = new System.Drawing.Point(248, 16);
             this.label509.Name = "label509";
-            this.label509.Size = new System.Drawing.Size(140, 20);
+            this.label509.Size = new System.Drawing.Size(96, 20);
             this.label509.TabIndex = 185;
             this.label509.Text = "label509";
             // 
             // label510
             // 
-            this.label510.Location = new System.Drawing.Point(735, 3853);
+            this.label510.Location = new System.Drawing.Point(8, 98);
             this.label510.Name = "label510";
-            this.label510.Size = new System.Drawing.Size(140, 20);
+            this.label510.Size = new System.Drawing.Size(130, 20);
             this.label510.TabIndex = 186;
             this.label510.Text = "label510";
             // 
             // label511
             // 
-            this.label511.Location = new System.Drawing.Point(5, 3877);
+            this.label511.Location = new System.Drawing.Point(148, 76);
             this.label511.Name = "label511";
-            this.label511.Size = new System.Drawing.Size(140, 20);
+            this.label511.Size = new System.Drawing.Size(96, 20);
             this.label511.TabIndex = 187;
             this.label511.Text = "label511";
             // 
             // label512
             // 
-            this.label512.Location = new System.Drawing.Point(151, 3877);
+            this.label512.Location = new System.Drawing.Point(48, 76);
             this.label512.Name = "label512";
-            this.label512.Size = new System.Drawing.Size(140, 20);
+            this.label512.Size = new System.Drawing.Size(96, 20);
             this.label512.TabIndex = 188;
             this.label512.Text = "label512";
             // 
             // label513
             // 
-            this.label513.Location = new System.Drawing.Point(297, 3877);
+            this.label513.Location = new System.Drawing.Point(148, 56);
             this.label513.Name = "label513";
-            this.label513.Size = new System.Drawing.Size(140, 20);
+            this.label513.Size = new System.Drawing.Size(96, 20);
             this.label513.TabIndex = 189;
             this.label513.Text = "label513";
             // 
             // label514
             // 
-            this.label514.Location = new System.Drawing.Point(443, 3877);
+            this.label514.Location = new System.Drawing.Point(48, 56);
             this.label514.Name = "label514";
-            this.label514.Size = new System.Drawing.Size(140, 20);
+            this.label514.Size = new System.Drawing.Size(96, 20);
             this.label514.TabIndex = 190;
             this.label514.Text = "label514";
             // 
             // label518
             // 
-            this.label518.Location = new System.Drawing.Point(589, 3877);
+            this.label518.Location = new System.Drawing.Point(48, 16);
             this.label518.Name = "label518";
-            this.label518.Size = new System.Drawing.Size(140, 20);
+            this.label518.Size = new System.Drawing.Size(96, 20);
             this.label518.TabIndex = 191;
             this.label518.Text = "label518";
             // 
             // label519
             // 
-            this.label519.Location = new System.Drawing.Point(735, 3877);
+            this.label519.Location = new System.Drawing.Point(148, 16);
             this.label519.Name = "label519";
-            this.label519.Size = new System.Drawing.Size(140, 20);
+            this.label519.Size = new System.Drawing.Size(96, 20);
             this.label519.TabIndex = 192;
             this.label519.Text = "label519";
             // 
             // label520
             // 
-            this.label520.Location = new System.Drawing.Point(5, 3901);
+            this.label520.Location = new System.Drawing.Point(48, 36);
             this.label520.Name = "label520";
-            this.label520.Size = new System.Drawing.Size(140, 20);
+            this.label520.Size = new System.Drawing.Size(96, 20);
             this.label520.TabIndex = 193;
             this.label520.Text = "label520";
             // 
             // label521
             // 
-            this.label521.Location = new System.Drawing.Point(151, 3901);
+            this.label521.Location = new System.Drawing.Point(148, 36);
             this.label521.Name = "label521";
-            this.label521.Size = new System.Drawing.Size(140, 20);
+            this.label521.Size = new System.Drawing.Size(96, 20);
             this.label521.TabIndex = 194;
             this.label521.Text = "label521";
             // 
             // label522
             // 
-            this.label522.Location = new System.Drawing.Point(297, 3901);
+            this.label522.Location = new System.Drawing.Point(612, 39);
             this.label522.Name = "label522";
             this.label522.Size = new System.Drawing.Size(140, 20);
             this.label522.TabIndex = 195;
@@ -3173,7 +3445,7 @@ namespace ShineBus
             // 
             // label523
             // 
-            this.label523.Location = new System.Drawing.Point(443, 3901);
+            this.label523.Location = new System.Drawing.Point(612, 18);
             this.label523.Name = "label523";
             this.label523.Size = new System.Drawing.Size(140, 20);
             this.label523.TabIndex = 196;
@@ -3309,33 +3581,33 @@ namespace ShineBus
             // 
             // label540
             // 
-            this.label540.Location = new System.Drawing.Point(297, 3973);
+            this.label540.Location = new System.Drawing.Point(512, 39);
             this.label540.Name = "label540";
-            this.label540.Size = new System.Drawing.Size(140, 20);
+            this.label540.Size = new System.Drawing.Size(100, 20);
             this.label540.TabIndex = 213;
             this.label540.Text = "label540";
             // 
             // label541
             // 
-            this.label541.Location = new System.Drawing.Point(443, 3973);
+            this.label541.Location = new System.Drawing.Point(512, 18);
             this.label541.Name = "label541";
-            this.label541.Size = new System.Drawing.Size(140, 20);
+            this.label541.Size = new System.Drawing.Size(100, 20);
             this.label541.TabIndex = 214;
             this.label541.Text = "label541";
             // 
             // label542
             // 
-            this.label542.Location = new System.Drawing.Point(589, 3973);
+            this.label542.Location = new System.Drawing.Point(512, 81);
             this.label542.Name = "label542";
-            this.label542.Size = new System.Drawing.Size(140, 20);
+            this.label542.Size = new System.Drawing.Size(100, 20);
             this.label542.TabIndex = 215;
             this.label542.Text = "label542";
             // 
             // label543
             // 
-            this.label543.Location = new System.Drawing.Point(735, 3973);
+            this.label543.Location = new System.Drawing.Point(512, 60);
             this.label543.Name = "label543";
-            this.label543.Size = new System.Drawing.Size(140, 20);
+            this.label543.Size = new System.Drawing.Size(100, 20);
             this.label543.TabIndex = 216;
             this.label543.Text = "label543";
             // 
@@ -3397,7 +3669,7 @@ namespace ShineBus
             // 
             // label551
             // 
-            this.label551.Location = new System.Drawing.Point(460, 202);
+            this.label551.Location = new System.Drawing.Point(460, 22);
             this.label551.Name = "label551";
             this.label551.Size = new System.Drawing.Size(200, 20);
             this.label551.TabIndex = 224;
@@ -3405,145 +3677,145 @@ namespace ShineBus
             // 
             // label555
             // 
-            this.label555.Location = new System.Drawing.Point(297, 4021);
+            this.label555.Location = new System.Drawing.Point(138, 136);
             this.label555.Name = "label555";
-            this.label555.Size = new System.Drawing.Size(140, 20);
+            this.label555.Size = new System.Drawing.Size(120, 20);
             this.label555.TabIndex = 225;
             this.label555.Text = "label555";
             // 
             // label556
             // 
-            this.label556.Location = new System.Drawing.Point(443, 4021);
+            this.label556.Location = new System.Drawing.Point(138, 155);
             this.label556.Name = "label556";
-            this.label556.Size = new System.Drawing.Size(140, 20);
+            this.label556.Size = new System.Drawing.Size(120, 20);
             this.label556.TabIndex = 226;
             this.label556.Text = "label556";
             // 
             // label557
             // 
-            this.label557.Location = new System.Drawing.Point(589, 4021);
+            this.label557.Location = new System.Drawing.Point(118, 16);
             this.label557.Name = "label557";
-            this.label557.Size = new System.Drawing.Size(140, 20);
+            this.label557.Size = new System.Drawing.Size(250, 20);
             this.label557.TabIndex = 227;
             this.label557.Text = "label557";
             // 
             // label558
             // 
-            this.label558.Location = new System.Drawing.Point(735, 4021);
+            this.label558.Location = new System.Drawing.Point(118, 35);
             this.label558.Name = "label558";
-            this.label558.Size = new System.Drawing.Size(140, 20);
+            this.label558.Size = new System.Drawing.Size(250, 20);
             this.label558.TabIndex = 228;
             this.label558.Text = "label558";
             // 
             // label559
             // 
-            this.label559.Location = new System.Drawing.Point(5, 4045);
+            this.label559.Location = new System.Drawing.Point(118, 54);
             this.label559.Name = "label559";
-            this.label559.Size = new System.Drawing.Size(140, 20);
+            this.label559.Size = new System.Drawing.Size(250, 20);
             this.label559.TabIndex = 229;
             this.label559.Text = "label559";
             // 
             // label560
             // 
-            this.label560.Location = new System.Drawing.Point(151, 4045);
+            this.label560.Location = new System.Drawing.Point(118, 73);
             this.label560.Name = "label560";
-            this.label560.Size = new System.Drawing.Size(140, 20);
+            this.label560.Size = new System.Drawing.Size(250, 20);
             this.label560.TabIndex = 230;
             this.label560.Text = "label560";
             // 
             // label561
             // 
-            this.label561.Location = new System.Drawing.Point(297, 4045);
+            this.label561.Location = new System.Drawing.Point(8, 16);
             this.label561.Name = "label561";
-            this.label561.Size = new System.Drawing.Size(140, 20);
+            this.label561.Size = new System.Drawing.Size(110, 20);
             this.label561.TabIndex = 231;
             this.label561.Text = "label561";
             // 
             // label562
             // 
-            this.label562.Location = new System.Drawing.Point(443, 4045);
+            this.label562.Location = new System.Drawing.Point(8, 54);
             this.label562.Name = "label562";
-            this.label562.Size = new System.Drawing.Size(140, 20);
+            this.label562.Size = new System.Drawing.Size(110, 20);
             this.label562.TabIndex = 232;
             this.label562.Text = "label562";
             // 
             // label563
             // 
-            this.label563.Location = new System.Drawing.Point(589, 4045);
+            this.label563.Location = new System.Drawing.Point(8, 35);
             this.label563.Name = "label563";
-            this.label563.Size = new System.Drawing.Size(140, 20);
+            this.label563.Size = new System.Drawing.Size(110, 20);
             this.label563.TabIndex = 233;
             this.label563.Text = "label563";
             // 
             // label564
             // 
-            this.label564.Location = new System.Drawing.Point(735, 4045);
+            this.label564.Location = new System.Drawing.Point(8, 73);
             this.label564.Name = "label564";
-            this.label564.Size = new System.Drawing.Size(140, 20);
+            this.label564.Size = new System.Drawing.Size(110, 20);
             this.label564.TabIndex = 234;
             this.label564.Text = "label564";
             // 
             // label566
             // 
-            this.label566.Location = new System.Drawing.Point(5, 4069);
+            this.label566.Location = new System.Drawing.Point(8, 136);
             this.label566.Name = "label566";
-            this.label566.Size = new System.Drawing.Size(140, 20);
+            this.label566.Size = new System.Drawing.Size(130, 20);
             this.label566.TabIndex = 235;
             this.label566.Text = "label566";
             // 
             // label567
             // 
-            this.label567.Location = new System.Drawing.Point(151, 4069);
+            this.label567.Location = new System.Drawing.Point(8, 130);
             this.label567.Name = "label567";
-            this.label567.Size = new System.Drawing.Size(140, 20);
+            this.label567.Size = new System.Drawing.Size(100, 20);
             this.label567.TabIndex = 236;
             this.label567.Text = "label567";
             // 
             // label568
             // 
-            this.label568.Location = new System.Drawing.Point(297, 4069);
+            this.label568.Location = new System.Drawing.Point(108, 130);
             this.label568.Name = "label568";
-            this.label568.Size = new System.Drawing.Size(140, 20);
+            this.label568.Size = new System.Drawing.Size(320, 20);
             this.label568.TabIndex = 237;
             this.label568.Text = "label568";
             // 
             // label569
             // 
-            this.label569.Location = new System.Drawing.Point(443, 4069);
+            this.label569.Location = new System.Drawing.Point(8, 111);
             this.label569.Name = "label569";
-            this.label569.Size = new System.Drawing.Size(140, 20);
+            this.label569.Size = new System.Drawing.Size(110, 20);
             this.label569.TabIndex = 238;
             this.label569.Text = "label569";
             // 
             // label570
             // 
-            this.label570.Location = new System.Drawing.Point(589, 4069);
+            this.label570.Location = new System.Drawing.Point(8, 130);
             this.label570.Name = "label570";
-            this.label570.Size = new System.Drawing.Size(140, 20);
+            this.label570.Size = new System.Drawing.Size(110, 20);
             this.label570.TabIndex = 239;
             this.label570.Text = "label570";
             // 
             // label571
             // 
-            this.label571.Location = new System.Drawing.Point(735, 4069);
+            this.label571.Location = new System.Drawing.Point(118, 111);
             this.label571.Name = "label571";
-            this.label571.Size = new System.Drawing.Size(140, 20);
+            this.label571.Size = new System.Drawing.Size(250, 20);
             this.label571.TabIndex = 240;
             this.label571.Text = "label571";
             // 
             // label572
             // 
-            this.label572.Location = new System.Drawing.Point(5, 4093);
+            this.label572.Location = new System.Drawing.Point(118, 130);
             this.label572.Name = "label572";
-            this.label572.Size = new System.Drawing.Size(140, 20);
+            this.label572.Size = new System.Drawing.Size(250, 20);
             this.label572.TabIndex = 241;
             this.label572.Text = "label572";
             // 
             // label573
             // 
-            this.label573.Location = new System.Drawing.Point(151, 4093);
+            this.label573.Location = new System.Drawing.Point(8, 117);
             this.label573.Name = "label573";
-            this.label573.Size = new System.Drawing.Size(140, 20);
+            this.label573.Size = new System.Drawing.Size(130, 20);
             this.label573.TabIndex = 242;
             this.label573.Text = "label573";
             // 
@@ -3693,9 +3965,9 @@ namespace ShineBus
             // 
             // label_AtsVersionT
             // 
-            this.label_AtsVersionT.Location = new System.Drawing.Point(297, 4165);
+            this.label_AtsVersionT.Location = new System.Drawing.Point(8, 152);
             this.label_AtsVersionT.Name = "label_AtsVersionT";
-            this.label_AtsVersionT.Size = new System.Drawing.Size(140, 20);
+            this.label_AtsVersionT.Size = new System.Drawing.Size(100, 20);
             this.label_AtsVersionT.TabIndex = 261;
             this.label_AtsVersionT.Text = "label_AtsVersionT";
             // 
@@ -3733,9 +4005,9 @@ namespace ShineBus
             // 
             // lb_ATSVersion
             // 
-            this.lb_ATSVersion.Location = new System.Drawing.Point(151, 4189);
+            this.lb_ATSVersion.Location = new System.Drawing.Point(108, 152);
             this.lb_ATSVersion.Name = "lb_ATSVersion";
-            this.lb_ATSVersion.Size = new System.Drawing.Size(140, 20);
+            this.lb_ATSVersion.Size = new System.Drawing.Size(320, 20);
             this.lb_ATSVersion.TabIndex = 266;
             this.lb_ATSVersion.Text = "lb_ATSVersion";
             // 
@@ -3868,9 +4140,9 @@ namespace ShineBus
             // 
             // plflow
             // 
-            this.plflow.Location = new System.Drawing.Point(5, 4849);
+            this.plflow.Location = new System.Drawing.Point(5, 5);
             this.plflow.Name = "plflow";
-            this.plflow.Size = new System.Drawing.Size(300, 200);
+            this.plflow.Size = new System.Drawing.Size(320, 40);
             this.plflow.TabIndex = 282;
             // 
             // tableLayoutPanel24
@@ -3882,9 +4154,9 @@ namespace ShineBus
             // 
             // tableLayoutPanel32
             // 
-            this.tableLayoutPanel32.Location = new System.Drawing.Point(5, 5053);
+            this.tableLayoutPanel32.Location = new System.Drawing.Point(5, 5);
             this.tableLayoutPanel32.Name = "tableLayoutPanel32";
-            this.tableLayoutPanel32.Size = new System.Drawing.Size(300, 200);
+            this.tableLayoutPanel32.Size = new System.Drawing.Size(320, 40);
             this.tableLayoutPanel32.TabIndex = 284;
             // 
             // tableLayoutPanel_AC_Outgrid
@@ -3903,7 +4175,7 @@ namespace ShineBus
             // 
             // textBox68
             // 
-            this.textBox68.Location = new System.Drawing.Point(270, 200);
+            this.textBox68.Location = new System.Drawing.Point(270, 20);
             this.textBox68.Name = "textBox68";
             this.textBox68.Size = new System.Drawing.Size(80, 21);
             this.textBox68.TabIndex = 287;
@@ -4806,225 +5078,225 @@ namespace ShineBus
             // 
             // label627
             // 
-            this.label627.Location = new System.Drawing.Point(735, 693);
+            this.label627.Location = new System.Drawing.Point(6, 48);
             this.label627.Name = "label627";
-            this.label627.Size = new System.Drawing.Size(140, 20);
+            this.label627.Size = new System.Drawing.Size(60, 17);
             this.label627.TabIndex = 83;
             this.label627.Text = "label627";
             // 
             // label628
             // 
-            this.label628.Location = new System.Drawing.Point(5, 717);
+            this.label628.Location = new System.Drawing.Point(6, 31);
             this.label628.Name = "label628";
-            this.label628.Size = new System.Drawing.Size(140, 20);
+            this.label628.Size = new System.Drawing.Size(60, 17);
             this.label628.TabIndex = 84;
             this.label628.Text = "label628";
             // 
             // label637
             // 
-            this.label637.Location = new System.Drawing.Point(151, 717);
+            this.label637.Location = new System.Drawing.Point(124, 31);
             this.label637.Name = "label637";
-            this.label637.Size = new System.Drawing.Size(140, 20);
+            this.label637.Size = new System.Drawing.Size(54, 17);
             this.label637.TabIndex = 85;
             this.label637.Text = "label637";
             // 
             // label638
             // 
-            this.label638.Location = new System.Drawing.Point(297, 717);
+            this.label638.Location = new System.Drawing.Point(66, 31);
             this.label638.Name = "label638";
-            this.label638.Size = new System.Drawing.Size(140, 20);
+            this.label638.Size = new System.Drawing.Size(54, 17);
             this.label638.TabIndex = 86;
             this.label638.Text = "label638";
             // 
             // label639
             // 
-            this.label639.Location = new System.Drawing.Point(443, 717);
+            this.label639.Location = new System.Drawing.Point(240, 31);
             this.label639.Name = "label639";
-            this.label639.Size = new System.Drawing.Size(140, 20);
+            this.label639.Size = new System.Drawing.Size(54, 17);
             this.label639.TabIndex = 87;
             this.label639.Text = "label639";
             // 
             // label640
             // 
-            this.label640.Location = new System.Drawing.Point(589, 717);
+            this.label640.Location = new System.Drawing.Point(182, 31);
             this.label640.Name = "label640";
-            this.label640.Size = new System.Drawing.Size(140, 20);
+            this.label640.Size = new System.Drawing.Size(54, 17);
             this.label640.TabIndex = 88;
             this.label640.Text = "label640";
             // 
             // label641
             // 
-            this.label641.Location = new System.Drawing.Point(735, 717);
+            this.label641.Location = new System.Drawing.Point(356, 31);
             this.label641.Name = "label641";
-            this.label641.Size = new System.Drawing.Size(140, 20);
+            this.label641.Size = new System.Drawing.Size(54, 17);
             this.label641.TabIndex = 89;
             this.label641.Text = "label641";
             // 
             // label642
             // 
-            this.label642.Location = new System.Drawing.Point(5, 741);
+            this.label642.Location = new System.Drawing.Point(298, 31);
             this.label642.Name = "label642";
-            this.label642.Size = new System.Drawing.Size(140, 20);
+            this.label642.Size = new System.Drawing.Size(54, 17);
             this.label642.TabIndex = 90;
             this.label642.Text = "label642";
             // 
             // label643
             // 
-            this.label643.Location = new System.Drawing.Point(151, 741);
+            this.label643.Location = new System.Drawing.Point(472, 31);
             this.label643.Name = "label643";
-            this.label643.Size = new System.Drawing.Size(140, 20);
+            this.label643.Size = new System.Drawing.Size(54, 17);
             this.label643.TabIndex = 91;
             this.label643.Text = "label643";
             // 
             // label644
             // 
-            this.label644.Location = new System.Drawing.Point(297, 741);
+            this.label644.Location = new System.Drawing.Point(414, 31);
             this.label644.Name = "label644";
-            this.label644.Size = new System.Drawing.Size(140, 20);
+            this.label644.Size = new System.Drawing.Size(54, 17);
             this.label644.TabIndex = 92;
             this.label644.Text = "label644";
             // 
             // label645
             // 
-            this.label645.Location = new System.Drawing.Point(443, 741);
+            this.label645.Location = new System.Drawing.Point(124, 48);
             this.label645.Name = "label645";
-            this.label645.Size = new System.Drawing.Size(140, 20);
+            this.label645.Size = new System.Drawing.Size(54, 17);
             this.label645.TabIndex = 93;
             this.label645.Text = "label645";
             // 
             // label646
             // 
-            this.label646.Location = new System.Drawing.Point(589, 741);
+            this.label646.Location = new System.Drawing.Point(66, 48);
             this.label646.Name = "label646";
-            this.label646.Size = new System.Drawing.Size(140, 20);
+            this.label646.Size = new System.Drawing.Size(54, 17);
             this.label646.TabIndex = 94;
             this.label646.Text = "label646";
             // 
             // label647
             // 
-            this.label647.Location = new System.Drawing.Point(735, 741);
+            this.label647.Location = new System.Drawing.Point(240, 48);
             this.label647.Name = "label647";
-            this.label647.Size = new System.Drawing.Size(140, 20);
+            this.label647.Size = new System.Drawing.Size(54, 17);
             this.label647.TabIndex = 95;
             this.label647.Text = "label647";
             // 
             // label648
             // 
-            this.label648.Location = new System.Drawing.Point(5, 765);
+            this.label648.Location = new System.Drawing.Point(356, 48);
             this.label648.Name = "label648";
-            this.label648.Size = new System.Drawing.Size(140, 20);
+            this.label648.Size = new System.Drawing.Size(54, 17);
             this.label648.TabIndex = 96;
             this.label648.Text = "label648";
             // 
             // label649
             // 
-            this.label649.Location = new System.Drawing.Point(151, 765);
+            this.label649.Location = new System.Drawing.Point(182, 48);
             this.label649.Name = "label649";
-            this.label649.Size = new System.Drawing.Size(140, 20);
+            this.label649.Size = new System.Drawing.Size(54, 17);
             this.label649.TabIndex = 97;
             this.label649.Text = "label649";
             // 
             // label650
             // 
-            this.label650.Location = new System.Drawing.Point(297, 765);
+            this.label650.Location = new System.Drawing.Point(472, 48);
             this.label650.Name = "label650";
-            this.label650.Size = new System.Drawing.Size(140, 20);
+            this.label650.Size = new System.Drawing.Size(54, 17);
             this.label650.TabIndex = 98;
             this.label650.Text = "label650";
             // 
             // label651
             // 
-            this.label651.Location = new System.Drawing.Point(443, 765);
+            this.label651.Location = new System.Drawing.Point(298, 48);
             this.label651.Name = "label651";
-            this.label651.Size = new System.Drawing.Size(140, 20);
+            this.label651.Size = new System.Drawing.Size(54, 17);
             this.label651.TabIndex = 99;
             this.label651.Text = "label651";
             // 
             // label652
             // 
-            this.label652.Location = new System.Drawing.Point(589, 765);
+            this.label652.Location = new System.Drawing.Point(414, 48);
             this.label652.Name = "label652";
-            this.label652.Size = new System.Drawing.Size(140, 20);
+            this.label652.Size = new System.Drawing.Size(54, 17);
             this.label652.TabIndex = 100;
             this.label652.Text = "label652";
             // 
             // label653
             // 
-            this.label653.Location = new System.Drawing.Point(735, 765);
+            this.label653.Location = new System.Drawing.Point(8, 108);
             this.label653.Name = "label653";
-            this.label653.Size = new System.Drawing.Size(140, 20);
+            this.label653.Size = new System.Drawing.Size(100, 20);
             this.label653.TabIndex = 101;
             this.label653.Text = "label653";
             // 
             // label654
             // 
-            this.label654.Location = new System.Drawing.Point(5, 789);
+            this.label654.Location = new System.Drawing.Point(108, 108);
             this.label654.Name = "label654";
-            this.label654.Size = new System.Drawing.Size(140, 20);
+            this.label654.Size = new System.Drawing.Size(320, 20);
             this.label654.TabIndex = 102;
             this.label654.Text = "label654";
             // 
             // label655
             // 
-            this.label655.Location = new System.Drawing.Point(151, 789);
+            this.label655.Location = new System.Drawing.Point(198, 62);
             this.label655.Name = "label655";
-            this.label655.Size = new System.Drawing.Size(140, 20);
+            this.label655.Size = new System.Drawing.Size(120, 20);
             this.label655.TabIndex = 103;
             this.label655.Text = "label655";
             // 
             // label656
             // 
-            this.label656.Location = new System.Drawing.Point(297, 789);
+            this.label656.Location = new System.Drawing.Point(318, 62);
             this.label656.Name = "label656";
-            this.label656.Size = new System.Drawing.Size(140, 20);
+            this.label656.Size = new System.Drawing.Size(65, 20);
             this.label656.TabIndex = 104;
             this.label656.Text = "label656";
             // 
             // label657
             // 
-            this.label657.Location = new System.Drawing.Point(443, 789);
+            this.label657.Location = new System.Drawing.Point(318, 84);
             this.label657.Name = "label657";
-            this.label657.Size = new System.Drawing.Size(140, 20);
+            this.label657.Size = new System.Drawing.Size(65, 20);
             this.label657.TabIndex = 105;
             this.label657.Text = "label657";
             // 
             // label658
             // 
-            this.label658.Location = new System.Drawing.Point(589, 789);
+            this.label658.Location = new System.Drawing.Point(198, 84);
             this.label658.Name = "label658";
-            this.label658.Size = new System.Drawing.Size(140, 20);
+            this.label658.Size = new System.Drawing.Size(120, 20);
             this.label658.TabIndex = 106;
             this.label658.Text = "label658";
             // 
             // label659
             // 
-            this.label659.Location = new System.Drawing.Point(735, 789);
+            this.label659.Location = new System.Drawing.Point(388, 40);
             this.label659.Name = "label659";
-            this.label659.Size = new System.Drawing.Size(140, 20);
+            this.label659.Size = new System.Drawing.Size(120, 20);
             this.label659.TabIndex = 107;
             this.label659.Text = "label659";
             // 
             // label660
             // 
-            this.label660.Location = new System.Drawing.Point(5, 813);
+            this.label660.Location = new System.Drawing.Point(508, 40);
             this.label660.Name = "label660";
-            this.label660.Size = new System.Drawing.Size(140, 20);
+            this.label660.Size = new System.Drawing.Size(65, 20);
             this.label660.TabIndex = 108;
             this.label660.Text = "label660";
             // 
             // label661
             // 
-            this.label661.Location = new System.Drawing.Point(151, 813);
+            this.label661.Location = new System.Drawing.Point(8, 60);
             this.label661.Name = "label661";
-            this.label661.Size = new System.Drawing.Size(140, 20);
+            this.label661.Size = new System.Drawing.Size(130, 20);
             this.label661.TabIndex = 109;
             this.label661.Text = "label661";
             // 
             // label662
             // 
-            this.label662.Location = new System.Drawing.Point(297, 813);
+            this.label662.Location = new System.Drawing.Point(138, 60);
             this.label662.Name = "label662";
-            this.label662.Size = new System.Drawing.Size(140, 20);
+            this.label662.Size = new System.Drawing.Size(200, 20);
             this.label662.TabIndex = 110;
             this.label662.Text = "label662";
             // 
@@ -5419,34 +5691,6 @@ namespace ShineBus
             this.panel11.Controls.Add(this.label624);
             this.panel11.Controls.Add(this.label625);
             this.panel11.Controls.Add(this.label626);
-            this.panel11.Controls.Add(this.label627);
-            this.panel11.Controls.Add(this.label628);
-            this.panel11.Controls.Add(this.label637);
-            this.panel11.Controls.Add(this.label638);
-            this.panel11.Controls.Add(this.label639);
-            this.panel11.Controls.Add(this.label640);
-            this.panel11.Controls.Add(this.label641);
-            this.panel11.Controls.Add(this.label642);
-            this.panel11.Controls.Add(this.label643);
-            this.panel11.Controls.Add(this.label644);
-            this.panel11.Controls.Add(this.label645);
-            this.panel11.Controls.Add(this.label646);
-            this.panel11.Controls.Add(this.label647);
-            this.panel11.Controls.Add(this.label648);
-            this.panel11.Controls.Add(this.label649);
-            this.panel11.Controls.Add(this.label650);
-            this.panel11.Controls.Add(this.label651);
-            this.panel11.Controls.Add(this.label652);
-            this.panel11.Controls.Add(this.label653);
-            this.panel11.Controls.Add(this.label654);
-            this.panel11.Controls.Add(this.label655);
-            this.panel11.Controls.Add(this.label656);
-            this.panel11.Controls.Add(this.label657);
-            this.panel11.Controls.Add(this.label658);
-            this.panel11.Controls.Add(this.label659);
-            this.panel11.Controls.Add(this.label660);
-            this.panel11.Controls.Add(this.label661);
-            this.panel11.Controls.Add(this.label662);
             this.panel11.Controls.Add(this.label663);
             this.panel11.Controls.Add(this.label664);
             this.panel11.Controls.Add(this.label862);
@@ -5730,19 +5974,10 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label404);
             this.panel13.Controls.Add(this.label405);
             this.panel13.Controls.Add(this.label406);
-            this.panel13.Controls.Add(this.label407);
-            this.panel13.Controls.Add(this.label408);
-            this.panel13.Controls.Add(this.label409);
-            this.panel13.Controls.Add(this.label410);
-            this.panel13.Controls.Add(this.label411);
-            this.panel13.Controls.Add(this.label413);
-            this.panel13.Controls.Add(this.label414);
-            this.panel13.Controls.Add(this.label415);
             this.panel13.Controls.Add(this.label5);
             this.panel13.Controls.Add(this.label54);
             this.panel13.Controls.Add(this.label55);
             this.panel13.Controls.Add(this.label57);
-            this.panel13.Controls.Add(this.label574);
             this.panel13.Controls.Add(this.label576);
             this.panel13.Controls.Add(this.label577);
             this.panel13.Controls.Add(this.label578);
@@ -5847,46 +6082,10 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label815);
             this.panel13.Controls.Add(this.label816);
             this.panel13.Controls.Add(this.label817);
-            this.panel13.Controls.Add(this.label818);
-            this.panel13.Controls.Add(this.label819);
             this.panel13.Controls.Add(this.label82);
-            this.panel13.Controls.Add(this.label820);
-            this.panel13.Controls.Add(this.label821);
             this.panel13.Controls.Add(this.label83);
-            this.panel13.Controls.Add(this.label830);
-            this.panel13.Controls.Add(this.label831);
-            this.panel13.Controls.Add(this.label832);
-            this.panel13.Controls.Add(this.label833);
-            this.panel13.Controls.Add(this.label834);
-            this.panel13.Controls.Add(this.label835);
-            this.panel13.Controls.Add(this.label836);
-            this.panel13.Controls.Add(this.label837);
-            this.panel13.Controls.Add(this.label838);
-            this.panel13.Controls.Add(this.label839);
             this.panel13.Controls.Add(this.label84);
-            this.panel13.Controls.Add(this.label840);
-            this.panel13.Controls.Add(this.label841);
-            this.panel13.Controls.Add(this.label842);
-            this.panel13.Controls.Add(this.label843);
-            this.panel13.Controls.Add(this.label844);
-            this.panel13.Controls.Add(this.label845);
-            this.panel13.Controls.Add(this.label846);
-            this.panel13.Controls.Add(this.label847);
-            this.panel13.Controls.Add(this.label848);
-            this.panel13.Controls.Add(this.label849);
-            this.panel13.Controls.Add(this.label850);
-            this.panel13.Controls.Add(this.label851);
-            this.panel13.Controls.Add(this.label852);
-            this.panel13.Controls.Add(this.label853);
-            this.panel13.Controls.Add(this.label854);
-            this.panel13.Controls.Add(this.label855);
-            this.panel13.Controls.Add(this.label856);
-            this.panel13.Controls.Add(this.label857);
-            this.panel13.Controls.Add(this.label858);
-            this.panel13.Controls.Add(this.label859);
             this.panel13.Controls.Add(this.label86);
-            this.panel13.Controls.Add(this.label860);
-            this.panel13.Controls.Add(this.label861);
             this.panel13.Controls.Add(this.label867);
             this.panel13.Controls.Add(this.label868);
             this.panel13.Controls.Add(this.label869);
@@ -5899,17 +6098,7 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label879);
             this.panel13.Controls.Add(this.label88);
             this.panel13.Controls.Add(this.label883);
-            this.panel13.Controls.Add(this.label886);
-            this.panel13.Controls.Add(this.label887);
-            this.panel13.Controls.Add(this.label888);
-            this.panel13.Controls.Add(this.label889);
             this.panel13.Controls.Add(this.label89);
-            this.panel13.Controls.Add(this.label892);
-            this.panel13.Controls.Add(this.label893);
-            this.panel13.Controls.Add(this.label894);
-            this.panel13.Controls.Add(this.label895);
-            this.panel13.Controls.Add(this.label897);
-            this.panel13.Controls.Add(this.label899);
             this.panel13.Controls.Add(this.label90);
             this.panel13.Controls.Add(this.label900);
             this.panel13.Controls.Add(this.label91);
@@ -5975,8 +6164,292 @@ namespace ShineBus
             this.panel13.Visible = false;
             this.panel13.Name = "panel13";
             // 
+            // lb_SpaAcR
+            // 
+            this.lb_SpaAcR.Location = new System.Drawing.Point(8, 90);
+            this.lb_SpaAcR.Name = "lb_SpaAcR";
+            this.lb_SpaAcR.Size = new System.Drawing.Size(38, 20);
+            this.lb_SpaAcR.Text = "R";
+            // 
+            // lb_SpaPload
+            // 
+            this.lb_SpaPload.Location = new System.Drawing.Point(8, 214);
+            this.lb_SpaPload.Name = "lb_SpaPload";
+            this.lb_SpaPload.Size = new System.Drawing.Size(130, 20);
+            this.lb_SpaPload.Text = "Pload(W):";
+            // 
+            // lb_SpaPgrid
+            // 
+            this.lb_SpaPgrid.Location = new System.Drawing.Point(8, 234);
+            this.lb_SpaPgrid.Name = "lb_SpaPgrid";
+            this.lb_SpaPgrid.Size = new System.Drawing.Size(130, 20);
+            this.lb_SpaPgrid.Text = "Pgrid(W):";
+            // 
+            // lb_SpaSoc
+            // 
+            this.lb_SpaSoc.Location = new System.Drawing.Point(8, 18);
+            this.lb_SpaSoc.Name = "lb_SpaSoc";
+            this.lb_SpaSoc.Size = new System.Drawing.Size(130, 20);
+            this.lb_SpaSoc.Text = "SOC(%):";
+            // 
+            // lb_SpaOffgridR
+            // 
+            this.lb_SpaOffgridR.Location = new System.Drawing.Point(8, 36);
+            this.lb_SpaOffgridR.Name = "lb_SpaOffgridR";
+            this.lb_SpaOffgridR.Size = new System.Drawing.Size(38, 20);
+            this.lb_SpaOffgridR.Text = "R";
+            // 
+            // lb_SpaPv1
+            // 
+            this.lb_SpaPv1.Location = new System.Drawing.Point(6, 36);
+            this.lb_SpaPv1.Name = "lb_SpaPv1";
+            this.lb_SpaPv1.Size = new System.Drawing.Size(38, 20);
+            this.lb_SpaPv1.Text = "PV1";
+            // 
+            // lb_SpaPv2
+            // 
+            this.lb_SpaPv2.Location = new System.Drawing.Point(6, 56);
+            this.lb_SpaPv2.Name = "lb_SpaPv2";
+            this.lb_SpaPv2.Size = new System.Drawing.Size(38, 20);
+            this.lb_SpaPv2.Text = "PV2";
+            // 
+            // lb_SpaPvTotal
+            // 
+            this.lb_SpaPvTotal.Location = new System.Drawing.Point(6, 76);
+            this.lb_SpaPvTotal.Name = "lb_SpaPvTotal";
+            this.lb_SpaPvTotal.Size = new System.Drawing.Size(38, 20);
+            this.lb_SpaPvTotal.Text = "Total";
+            // 
+            // lb_MaxPv1
+            // 
+            this.lb_MaxPv1.Location = new System.Drawing.Point(66, 14);
+            this.lb_MaxPv1.Name = "lb_MaxPv1";
+            this.lb_MaxPv1.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxPv1.Text = "PV1";
+            // 
+            // lb_MaxPv2
+            // 
+            this.lb_MaxPv2.Location = new System.Drawing.Point(124, 14);
+            this.lb_MaxPv2.Name = "lb_MaxPv2";
+            this.lb_MaxPv2.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxPv2.Text = "PV2";
+            // 
+            // lb_MaxPv3
+            // 
+            this.lb_MaxPv3.Location = new System.Drawing.Point(182, 14);
+            this.lb_MaxPv3.Name = "lb_MaxPv3";
+            this.lb_MaxPv3.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxPv3.Text = "PV3";
+            // 
+            // lb_MaxPv4
+            // 
+            this.lb_MaxPv4.Location = new System.Drawing.Point(240, 14);
+            this.lb_MaxPv4.Name = "lb_MaxPv4";
+            this.lb_MaxPv4.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxPv4.Text = "PV4";
+            // 
+            // lb_MaxPv5
+            // 
+            this.lb_MaxPv5.Location = new System.Drawing.Point(298, 14);
+            this.lb_MaxPv5.Name = "lb_MaxPv5";
+            this.lb_MaxPv5.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxPv5.Text = "PV5";
+            // 
+            // lb_MaxPv6
+            // 
+            this.lb_MaxPv6.Location = new System.Drawing.Point(356, 14);
+            this.lb_MaxPv6.Name = "lb_MaxPv6";
+            this.lb_MaxPv6.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxPv6.Text = "PV6";
+            // 
+            // lb_MaxPv7
+            // 
+            this.lb_MaxPv7.Location = new System.Drawing.Point(414, 14);
+            this.lb_MaxPv7.Name = "lb_MaxPv7";
+            this.lb_MaxPv7.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxPv7.Text = "PV7";
+            // 
+            // lb_MaxPv8
+            // 
+            this.lb_MaxPv8.Location = new System.Drawing.Point(472, 14);
+            this.lb_MaxPv8.Name = "lb_MaxPv8";
+            this.lb_MaxPv8.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxPv8.Text = "PV8";
+            // 
+            // lb_MaxPv9
+            // 
+            this.lb_MaxPv9.Location = new System.Drawing.Point(66, 82);
+            this.lb_MaxPv9.Name = "lb_MaxPv9";
+            this.lb_MaxPv9.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxPv9.Text = "PV9";
+            // 
+            // lb_MaxPv10
+            // 
+            this.lb_MaxPv10.Location = new System.Drawing.Point(124, 82);
+            this.lb_MaxPv10.Name = "lb_MaxPv10";
+            this.lb_MaxPv10.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxPv10.Text = "PV10";
+            // 
+            // lb_MaxPv11
+            // 
+            this.lb_MaxPv11.Location = new System.Drawing.Point(182, 82);
+            this.lb_MaxPv11.Name = "lb_MaxPv11";
+            this.lb_MaxPv11.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxPv11.Text = "PV11";
+            // 
+            // lb_MaxPv12
+            // 
+            this.lb_MaxPv12.Location = new System.Drawing.Point(240, 82);
+            this.lb_MaxPv12.Name = "lb_MaxPv12";
+            this.lb_MaxPv12.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxPv12.Text = "PV12";
+            // 
+            // lb_MaxPv13
+            // 
+            this.lb_MaxPv13.Location = new System.Drawing.Point(298, 82);
+            this.lb_MaxPv13.Name = "lb_MaxPv13";
+            this.lb_MaxPv13.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxPv13.Text = "PV13";
+            // 
+            // lb_MaxPv14
+            // 
+            this.lb_MaxPv14.Location = new System.Drawing.Point(356, 82);
+            this.lb_MaxPv14.Name = "lb_MaxPv14";
+            this.lb_MaxPv14.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxPv14.Text = "PV14";
+            // 
+            // lb_MaxPv15
+            // 
+            this.lb_MaxPv15.Location = new System.Drawing.Point(414, 82);
+            this.lb_MaxPv15.Name = "lb_MaxPv15";
+            this.lb_MaxPv15.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxPv15.Text = "PV15";
+            // 
+            // lb_MaxPv16
+            // 
+            this.lb_MaxPv16.Location = new System.Drawing.Point(472, 82);
+            this.lb_MaxPv16.Name = "lb_MaxPv16";
+            this.lb_MaxPv16.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxPv16.Text = "PV16";
+            // 
+            // lb_MaxAcR
+            // 
+            this.lb_MaxAcR.Location = new System.Drawing.Point(8, 36);
+            this.lb_MaxAcR.Name = "lb_MaxAcR";
+            this.lb_MaxAcR.Size = new System.Drawing.Size(38, 20);
+            this.lb_MaxAcR.Text = "R";
+            // 
+            // lb_MaxAcS
+            // 
+            this.lb_MaxAcS.Location = new System.Drawing.Point(8, 56);
+            this.lb_MaxAcS.Name = "lb_MaxAcS";
+            this.lb_MaxAcS.Size = new System.Drawing.Size(38, 20);
+            this.lb_MaxAcS.Text = "S";
+            // 
+            // lb_MaxAcT
+            // 
+            this.lb_MaxAcT.Location = new System.Drawing.Point(8, 76);
+            this.lb_MaxAcT.Name = "lb_MaxAcT";
+            this.lb_MaxAcT.Size = new System.Drawing.Size(38, 20);
+            this.lb_MaxAcT.Text = "T";
+            // 
+            // lb_MaxPF
+            // 
+            this.lb_MaxPF.Location = new System.Drawing.Point(8, 155);
+            this.lb_MaxPF.Name = "lb_MaxPF";
+            this.lb_MaxPF.Size = new System.Drawing.Size(130, 20);
+            this.lb_MaxPF.Text = "PF:";
+            // 
+            // lb_MaxPBus
+            // 
+            this.lb_MaxPBus.Location = new System.Drawing.Point(8, 18);
+            this.lb_MaxPBus.Name = "lb_MaxPBus";
+            this.lb_MaxPBus.Size = new System.Drawing.Size(100, 20);
+            this.lb_MaxPBus.Text = "PBus(V):";
+            // 
+            // lb_MaxNBus
+            // 
+            this.lb_MaxNBus.Location = new System.Drawing.Point(8, 39);
+            this.lb_MaxNBus.Name = "lb_MaxNBus";
+            this.lb_MaxNBus.Size = new System.Drawing.Size(100, 20);
+            this.lb_MaxNBus.Text = "NBus(V):";
+            // 
+            // lb_MaxBus
+            // 
+            this.lb_MaxBus.Location = new System.Drawing.Point(8, 60);
+            this.lb_MaxBus.Name = "lb_MaxBus";
+            this.lb_MaxBus.Size = new System.Drawing.Size(100, 20);
+            this.lb_MaxBus.Text = "Bus(V):";
+            // 
+            // lb_MaxIso
+            // 
+            this.lb_MaxIso.Location = new System.Drawing.Point(8, 81);
+            this.lb_MaxIso.Name = "lb_MaxIso";
+            this.lb_MaxIso.Size = new System.Drawing.Size(100, 20);
+            this.lb_MaxIso.Text = "ISO:";
+            // 
+            // lb_MaxTIpm
+            // 
+            this.lb_MaxTIpm.Location = new System.Drawing.Point(260, 18);
+            this.lb_MaxTIpm.Name = "lb_MaxTIpm";
+            this.lb_MaxTIpm.Size = new System.Drawing.Size(100, 20);
+            this.lb_MaxTIpm.Text = "IPM(℃):";
+            // 
+            // lb_MaxTBoost
+            // 
+            this.lb_MaxTBoost.Location = new System.Drawing.Point(260, 39);
+            this.lb_MaxTBoost.Name = "lb_MaxTBoost";
+            this.lb_MaxTBoost.Size = new System.Drawing.Size(100, 20);
+            this.lb_MaxTBoost.Text = "Boost(℃):";
+            // 
+            // lb_MaxTInv
+            // 
+            this.lb_MaxTInv.Location = new System.Drawing.Point(260, 60);
+            this.lb_MaxTInv.Name = "lb_MaxTInv";
+            this.lb_MaxTInv.Size = new System.Drawing.Size(100, 20);
+            this.lb_MaxTInv.Text = "Inv(℃):";
+            // 
+            // lb_MaxTResvd
+            // 
+            this.lb_MaxTResvd.Location = new System.Drawing.Point(260, 81);
+            this.lb_MaxTResvd.Name = "lb_MaxTResvd";
+            this.lb_MaxTResvd.Size = new System.Drawing.Size(100, 20);
+            this.lb_MaxTResvd.Text = "Resvd(℃):";
+            // 
             // panel14
             // 
+            this.panel14.Controls.Add(this.plflow);
+            this.panel14.Controls.Add(this.groupBox17);
+            this.panel14.Controls.Add(this.SPHACInfo);
+            this.panel14.Controls.Add(this.label417);
+            this.panel14.Controls.Add(this.label425);
+            this.panel14.Controls.Add(this.label426);
+            this.panel14.Controls.Add(this.lb_SpaAcR);
+            this.panel14.Controls.Add(this.label418);
+            this.panel14.Controls.Add(this.label429);
+            this.panel14.Controls.Add(this.label430);
+            this.panel14.Controls.Add(this.label420);
+            this.panel14.Controls.Add(this.label416);
+            this.panel14.Controls.Add(this.label421);
+            this.panel14.Controls.Add(this.label422);
+            this.panel14.Controls.Add(this.label434);
+            this.panel14.Controls.Add(this.label433);
+            this.panel14.Controls.Add(this.label435);
+            this.panel14.Controls.Add(this.label436);
+            this.panel14.Controls.Add(this.label332);
+            this.panel14.Controls.Add(this.label331);
+            this.panel14.Controls.Add(this.label378);
+            this.panel14.Controls.Add(this.label363);
+            this.panel14.Controls.Add(this.label423);
+            this.panel14.Controls.Add(this.label424);
+            this.panel14.Controls.Add(this.lb_SpaPload);
+            this.panel14.Controls.Add(this.label355);
+            this.panel14.Controls.Add(this.lb_SpaPgrid);
+            this.panel14.Controls.Add(this.label438);
+            this.panel14.Controls.Add(this.groupBox20);
+            this.panel14.Controls.Add(this.groupBox21);
+            this.panel14.Controls.Add(this.groupBox31);
+            this.panel14.Controls.Add(this.groupBox18);
             this.panel14.AutoScroll = true;
             this.panel14.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel14.Visible = false;
@@ -5984,6 +6457,13 @@ namespace ShineBus
             // 
             // panel17
             // 
+            this.panel17.Controls.Add(this.tableLayoutPanel32);
+            this.panel17.Controls.Add(this.groupBox24);
+            this.panel17.Controls.Add(this.groupBox28);
+            this.panel17.Controls.Add(this.groupBox29);
+            this.panel17.Controls.Add(this.groupBox25);
+            this.panel17.Controls.Add(this.groupBox27);
+            this.panel17.Controls.Add(this.groupBox23);
             this.panel17.AutoScroll = true;
             this.panel17.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel17.Visible = false;
@@ -6163,6 +6643,11 @@ namespace ShineBus
             // 
             // panel31
             // 
+            this.panel31.Controls.Add(this.label898);
+            this.panel31.Controls.Add(this.comboBox22);
+            this.panel31.Controls.Add(this.textBox68);
+            this.panel31.Controls.Add(this.BtnsetCorrection);
+            this.panel31.Controls.Add(this.label551);
             this.panel31.AutoScroll = true;
             this.panel31.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel31.Visible = false;
@@ -6172,7 +6657,6 @@ namespace ShineBus
             // 
             this.panel4.Controls.Add(this.BtnConfigSet);
             this.panel4.Controls.Add(this.BtnParaInfo);
-            this.panel4.Controls.Add(this.SPHACInfo);
             this.panel4.Controls.Add(this.emsUi1);
             this.panel4.Controls.Add(this.groupBox1);
             this.panel4.Controls.Add(this.groupBox10);
@@ -6182,22 +6666,11 @@ namespace ShineBus
             this.panel4.Controls.Add(this.groupBox14);
             this.panel4.Controls.Add(this.groupBox15);
             this.panel4.Controls.Add(this.groupBox16);
-            this.panel4.Controls.Add(this.groupBox17);
-            this.panel4.Controls.Add(this.groupBox18);
             this.panel4.Controls.Add(this.groupBox19);
             this.panel4.Controls.Add(this.groupBox2);
-            this.panel4.Controls.Add(this.groupBox20);
-            this.panel4.Controls.Add(this.groupBox21);
-            this.panel4.Controls.Add(this.groupBox23);
-            this.panel4.Controls.Add(this.groupBox24);
-            this.panel4.Controls.Add(this.groupBox25);
             this.panel4.Controls.Add(this.groupBox26);
-            this.panel4.Controls.Add(this.groupBox27);
-            this.panel4.Controls.Add(this.groupBox28);
-            this.panel4.Controls.Add(this.groupBox29);
             this.panel4.Controls.Add(this.groupBox3);
             this.panel4.Controls.Add(this.groupBox30);
-            this.panel4.Controls.Add(this.groupBox31);
             this.panel4.Controls.Add(this.groupBox4);
             this.panel4.Controls.Add(this.groupBox5);
             this.panel4.Controls.Add(this.groupBox6);
@@ -6208,93 +6681,11 @@ namespace ShineBus
             this.panel4.Controls.Add(this.label154);
             this.panel4.Controls.Add(this.label155);
             this.panel4.Controls.Add(this.label156);
-            this.panel4.Controls.Add(this.label329);
-            this.panel4.Controls.Add(this.label330);
-            this.panel4.Controls.Add(this.label331);
-            this.panel4.Controls.Add(this.label332);
-            this.panel4.Controls.Add(this.label333);
-            this.panel4.Controls.Add(this.label334);
-            this.panel4.Controls.Add(this.label335);
-            this.panel4.Controls.Add(this.label336);
-            this.panel4.Controls.Add(this.label337);
-            this.panel4.Controls.Add(this.label338);
-            this.panel4.Controls.Add(this.label339);
-            this.panel4.Controls.Add(this.label340);
-            this.panel4.Controls.Add(this.label341);
-            this.panel4.Controls.Add(this.label342);
-            this.panel4.Controls.Add(this.label343);
-            this.panel4.Controls.Add(this.label344);
-            this.panel4.Controls.Add(this.label345);
-            this.panel4.Controls.Add(this.label346);
-            this.panel4.Controls.Add(this.label347);
-            this.panel4.Controls.Add(this.label348);
-            this.panel4.Controls.Add(this.label349);
-            this.panel4.Controls.Add(this.label350);
-            this.panel4.Controls.Add(this.label351);
-            this.panel4.Controls.Add(this.label352);
-            this.panel4.Controls.Add(this.label354);
-            this.panel4.Controls.Add(this.label355);
-            this.panel4.Controls.Add(this.label356);
-            this.panel4.Controls.Add(this.label357);
-            this.panel4.Controls.Add(this.label358);
-            this.panel4.Controls.Add(this.label359);
-            this.panel4.Controls.Add(this.label360);
-            this.panel4.Controls.Add(this.label361);
-            this.panel4.Controls.Add(this.label362);
-            this.panel4.Controls.Add(this.label363);
-            this.panel4.Controls.Add(this.label364);
-            this.panel4.Controls.Add(this.label365);
-            this.panel4.Controls.Add(this.label366);
-            this.panel4.Controls.Add(this.label367);
-            this.panel4.Controls.Add(this.label368);
-            this.panel4.Controls.Add(this.label369);
-            this.panel4.Controls.Add(this.label370);
-            this.panel4.Controls.Add(this.label371);
-            this.panel4.Controls.Add(this.label372);
-            this.panel4.Controls.Add(this.label373);
             this.panel4.Controls.Add(this.label374);
-            this.panel4.Controls.Add(this.label375);
-            this.panel4.Controls.Add(this.label376);
-            this.panel4.Controls.Add(this.label377);
-            this.panel4.Controls.Add(this.label378);
             this.panel4.Controls.Add(this.label379);
-            this.panel4.Controls.Add(this.label380);
             this.panel4.Controls.Add(this.label381);
-            this.panel4.Controls.Add(this.label382);
-            this.panel4.Controls.Add(this.label416);
-            this.panel4.Controls.Add(this.label417);
-            this.panel4.Controls.Add(this.label418);
             this.panel4.Controls.Add(this.label419);
-            this.panel4.Controls.Add(this.label420);
-            this.panel4.Controls.Add(this.label421);
-            this.panel4.Controls.Add(this.label422);
-            this.panel4.Controls.Add(this.label423);
-            this.panel4.Controls.Add(this.label424);
-            this.panel4.Controls.Add(this.label425);
-            this.panel4.Controls.Add(this.label426);
-            this.panel4.Controls.Add(this.label427);
-            this.panel4.Controls.Add(this.label428);
-            this.panel4.Controls.Add(this.label429);
-            this.panel4.Controls.Add(this.label430);
-            this.panel4.Controls.Add(this.label431);
-            this.panel4.Controls.Add(this.label432);
-            this.panel4.Controls.Add(this.label433);
-            this.panel4.Controls.Add(this.label434);
-            this.panel4.Controls.Add(this.label435);
-            this.panel4.Controls.Add(this.label436);
-            this.panel4.Controls.Add(this.label437);
-            this.panel4.Controls.Add(this.label438);
             this.panel4.Controls.Add(this.label439);
-            this.panel4.Controls.Add(this.label440);
-            this.panel4.Controls.Add(this.label441);
-            this.panel4.Controls.Add(this.label442);
-            this.panel4.Controls.Add(this.label443);
-            this.panel4.Controls.Add(this.label444);
-            this.panel4.Controls.Add(this.label445);
-            this.panel4.Controls.Add(this.label446);
-            this.panel4.Controls.Add(this.label447);
-            this.panel4.Controls.Add(this.label448);
-            this.panel4.Controls.Add(this.label449);
             this.panel4.Controls.Add(this.label450);
             this.panel4.Controls.Add(this.label451);
             this.panel4.Controls.Add(this.label452);
@@ -6311,46 +6702,10 @@ namespace ShineBus
             this.panel4.Controls.Add(this.label464);
             this.panel4.Controls.Add(this.label465);
             this.panel4.Controls.Add(this.label466);
-            this.panel4.Controls.Add(this.label475);
-            this.panel4.Controls.Add(this.label476);
-            this.panel4.Controls.Add(this.label477);
-            this.panel4.Controls.Add(this.label478);
-            this.panel4.Controls.Add(this.label479);
-            this.panel4.Controls.Add(this.label480);
-            this.panel4.Controls.Add(this.label481);
-            this.panel4.Controls.Add(this.label482);
-            this.panel4.Controls.Add(this.label483);
             this.panel4.Controls.Add(this.label485);
             this.panel4.Controls.Add(this.label488);
-            this.panel4.Controls.Add(this.label492);
             this.panel4.Controls.Add(this.label493);
             this.panel4.Controls.Add(this.label494);
-            this.panel4.Controls.Add(this.label495);
-            this.panel4.Controls.Add(this.label496);
-            this.panel4.Controls.Add(this.label497);
-            this.panel4.Controls.Add(this.label498);
-            this.panel4.Controls.Add(this.label499);
-            this.panel4.Controls.Add(this.label500);
-            this.panel4.Controls.Add(this.label501);
-            this.panel4.Controls.Add(this.label502);
-            this.panel4.Controls.Add(this.label503);
-            this.panel4.Controls.Add(this.label504);
-            this.panel4.Controls.Add(this.label505);
-            this.panel4.Controls.Add(this.label506);
-            this.panel4.Controls.Add(this.label507);
-            this.panel4.Controls.Add(this.label508);
-            this.panel4.Controls.Add(this.label509);
-            this.panel4.Controls.Add(this.label510);
-            this.panel4.Controls.Add(this.label511);
-            this.panel4.Controls.Add(this.label512);
-            this.panel4.Controls.Add(this.label513);
-            this.panel4.Controls.Add(this.label514);
-            this.panel4.Controls.Add(this.label518);
-            this.panel4.Controls.Add(this.label519);
-            this.panel4.Controls.Add(this.label520);
-            this.panel4.Controls.Add(this.label521);
-            this.panel4.Controls.Add(this.label522);
-            this.panel4.Controls.Add(this.label523);
             this.panel4.Controls.Add(this.label524);
             this.panel4.Controls.Add(this.label525);
             this.panel4.Controls.Add(this.label526);
@@ -6367,10 +6722,6 @@ namespace ShineBus
             this.panel4.Controls.Add(this.label537);
             this.panel4.Controls.Add(this.label538);
             this.panel4.Controls.Add(this.label539);
-            this.panel4.Controls.Add(this.label540);
-            this.panel4.Controls.Add(this.label541);
-            this.panel4.Controls.Add(this.label542);
-            this.panel4.Controls.Add(this.label543);
             this.panel4.Controls.Add(this.label544);
             this.panel4.Controls.Add(this.label545);
             this.panel4.Controls.Add(this.label546);
@@ -6378,24 +6729,6 @@ namespace ShineBus
             this.panel4.Controls.Add(this.label548);
             this.panel4.Controls.Add(this.label549);
             this.panel4.Controls.Add(this.label550);
-            this.panel4.Controls.Add(this.label555);
-            this.panel4.Controls.Add(this.label556);
-            this.panel4.Controls.Add(this.label557);
-            this.panel4.Controls.Add(this.label558);
-            this.panel4.Controls.Add(this.label559);
-            this.panel4.Controls.Add(this.label560);
-            this.panel4.Controls.Add(this.label561);
-            this.panel4.Controls.Add(this.label562);
-            this.panel4.Controls.Add(this.label563);
-            this.panel4.Controls.Add(this.label564);
-            this.panel4.Controls.Add(this.label566);
-            this.panel4.Controls.Add(this.label567);
-            this.panel4.Controls.Add(this.label568);
-            this.panel4.Controls.Add(this.label569);
-            this.panel4.Controls.Add(this.label570);
-            this.panel4.Controls.Add(this.label571);
-            this.panel4.Controls.Add(this.label572);
-            this.panel4.Controls.Add(this.label573);
             this.panel4.Controls.Add(this.label681);
             this.panel4.Controls.Add(this.label682);
             this.panel4.Controls.Add(this.label683);
@@ -6413,12 +6746,10 @@ namespace ShineBus
             this.panel4.Controls.Add(this.labelSTSCurr);
             this.panel4.Controls.Add(this.labelTop);
             this.panel4.Controls.Add(this.label_ACChargeEnable);
-            this.panel4.Controls.Add(this.label_AtsVersionT);
             this.panel4.Controls.Add(this.label_ReActPower);
             this.panel4.Controls.Add(this.label_STSVolt);
             this.panel4.Controls.Add(this.label_dspSoftDebugVersionTitle);
             this.panel4.Controls.Add(this.labelright);
-            this.panel4.Controls.Add(this.lb_ATSVersion);
             this.panel4.Controls.Add(this.lb_PF);
             this.panel4.Controls.Add(this.lb_hz);
             this.panel4.Controls.Add(this.lb_load);
@@ -6433,9 +6764,7 @@ namespace ShineBus
             this.panel4.Controls.Add(this.pl_ComboboxSlave);
             this.panel4.Controls.Add(this.pl_pv1);
             this.panel4.Controls.Add(this.pl_pv2);
-            this.panel4.Controls.Add(this.plflow);
             this.panel4.Controls.Add(this.tableLayoutPanel24);
-            this.panel4.Controls.Add(this.tableLayoutPanel32);
             this.panel4.Controls.Add(this.tableLayoutPanel_AC_Outgrid);
             this.panel4.Controls.Add(this.txtOutputVoltageL2_N);
             this.panel4.Controls.Add(this.uC_MultiCbbProductSetting);
@@ -6512,11 +6841,6 @@ namespace ShineBus
             this.panel9.Controls.Add(this.label167);
             this.panel9.Controls.Add(this.label175);
             this.panel9.Controls.Add(this.label170);
-            this.panel9.Controls.Add(this.label898);
-            this.panel9.Controls.Add(this.comboBox22);
-            this.panel9.Controls.Add(this.textBox68);
-            this.panel9.Controls.Add(this.BtnsetCorrection);
-            this.panel9.Controls.Add(this.label551);
             this.panel9.Controls.Add(this.groupBox_SPHDebug);
             this.panel9.Controls.Add(this.uC_MultiCbb_SPHdebug);
             this.panel9.Controls.Add(this.btn_sphDebugSet);
@@ -9240,65 +9564,65 @@ namespace ShineBus
             // 
             // label407
             // 
-            this.label407.Location = new System.Drawing.Point(151, 2225);
+            this.label407.Location = new System.Drawing.Point(101, 56);
             this.label407.Name = "label407";
-            this.label407.Size = new System.Drawing.Size(140, 20);
+            this.label407.Size = new System.Drawing.Size(51, 20);
             this.label407.TabIndex = 284;
             this.label407.Text = "label407";
             // 
             // label408
             // 
-            this.label408.Location = new System.Drawing.Point(297, 2225);
+            this.label408.Location = new System.Drawing.Point(156, 56);
             this.label408.Name = "label408";
-            this.label408.Size = new System.Drawing.Size(140, 20);
+            this.label408.Size = new System.Drawing.Size(51, 20);
             this.label408.TabIndex = 285;
             this.label408.Text = "label408";
             // 
             // label409
             // 
-            this.label409.Location = new System.Drawing.Point(443, 2225);
+            this.label409.Location = new System.Drawing.Point(211, 56);
             this.label409.Name = "label409";
-            this.label409.Size = new System.Drawing.Size(140, 20);
+            this.label409.Size = new System.Drawing.Size(51, 20);
             this.label409.TabIndex = 286;
             this.label409.Text = "label409";
             // 
             // label410
             // 
-            this.label410.Location = new System.Drawing.Point(589, 2225);
+            this.label410.Location = new System.Drawing.Point(266, 56);
             this.label410.Name = "label410";
-            this.label410.Size = new System.Drawing.Size(140, 20);
+            this.label410.Size = new System.Drawing.Size(51, 20);
             this.label410.TabIndex = 287;
             this.label410.Text = "label410";
             // 
             // label411
             // 
-            this.label411.Location = new System.Drawing.Point(735, 2225);
+            this.label411.Location = new System.Drawing.Point(118, 149);
             this.label411.Name = "label411";
-            this.label411.Size = new System.Drawing.Size(140, 20);
+            this.label411.Size = new System.Drawing.Size(250, 20);
             this.label411.TabIndex = 288;
             this.label411.Text = "label411";
             // 
             // label413
             // 
-            this.label413.Location = new System.Drawing.Point(5, 2249);
+            this.label413.Location = new System.Drawing.Point(46, 56);
             this.label413.Name = "label413";
-            this.label413.Size = new System.Drawing.Size(140, 20);
+            this.label413.Size = new System.Drawing.Size(51, 20);
             this.label413.TabIndex = 289;
             this.label413.Text = "label413";
             // 
             // label414
             // 
-            this.label414.Location = new System.Drawing.Point(151, 2249);
+            this.label414.Location = new System.Drawing.Point(46, 16);
             this.label414.Name = "label414";
-            this.label414.Size = new System.Drawing.Size(140, 20);
+            this.label414.Size = new System.Drawing.Size(51, 20);
             this.label414.TabIndex = 290;
             this.label414.Text = "label414";
             // 
             // label415
             // 
-            this.label415.Location = new System.Drawing.Point(297, 2249);
+            this.label415.Location = new System.Drawing.Point(46, 36);
             this.label415.Name = "label415";
-            this.label415.Size = new System.Drawing.Size(140, 20);
+            this.label415.Size = new System.Drawing.Size(51, 20);
             this.label415.TabIndex = 291;
             this.label415.Text = "label415";
             // 
@@ -9336,9 +9660,9 @@ namespace ShineBus
             // 
             // label574
             // 
-            this.label574.Location = new System.Drawing.Point(151, 2273);
+            this.label574.Location = new System.Drawing.Point(138, 117);
             this.label574.Name = "label574";
-            this.label574.Size = new System.Drawing.Size(140, 20);
+            this.label574.Size = new System.Drawing.Size(120, 20);
             this.label574.TabIndex = 296;
             this.label574.Text = "label574";
             // 
@@ -9466,7 +9790,7 @@ namespace ShineBus
             // 
             this.label59.Location = new System.Drawing.Point(84, 40);
             this.label59.Name = "label59";
-            this.label59.Size = new System.Drawing.Size(250, 20);
+            this.label59.Size = new System.Drawing.Size(220, 20);
             this.label59.TabIndex = 312;
             this.label59.Text = "label59";
             // 
@@ -10240,17 +10564,17 @@ namespace ShineBus
             // 
             // label818
             // 
-            this.label818.Location = new System.Drawing.Point(5, 2729);
+            this.label818.Location = new System.Drawing.Point(6, 65);
             this.label818.Name = "label818";
-            this.label818.Size = new System.Drawing.Size(140, 20);
+            this.label818.Size = new System.Drawing.Size(60, 17);
             this.label818.TabIndex = 409;
             this.label818.Text = "label818";
             // 
             // label819
             // 
-            this.label819.Location = new System.Drawing.Point(151, 2729);
+            this.label819.Location = new System.Drawing.Point(6, 99);
             this.label819.Name = "label819";
-            this.label819.Size = new System.Drawing.Size(140, 20);
+            this.label819.Size = new System.Drawing.Size(60, 17);
             this.label819.TabIndex = 410;
             this.label819.Text = "label819";
             // 
@@ -10264,17 +10588,17 @@ namespace ShineBus
             // 
             // label820
             // 
-            this.label820.Location = new System.Drawing.Point(443, 2729);
+            this.label820.Location = new System.Drawing.Point(6, 116);
             this.label820.Name = "label820";
-            this.label820.Size = new System.Drawing.Size(140, 20);
+            this.label820.Size = new System.Drawing.Size(60, 17);
             this.label820.TabIndex = 412;
             this.label820.Text = "label820";
             // 
             // label821
             // 
-            this.label821.Location = new System.Drawing.Point(589, 2729);
+            this.label821.Location = new System.Drawing.Point(6, 133);
             this.label821.Name = "label821";
-            this.label821.Size = new System.Drawing.Size(140, 20);
+            this.label821.Size = new System.Drawing.Size(60, 17);
             this.label821.TabIndex = 413;
             this.label821.Text = "label821";
             // 
@@ -10288,81 +10612,81 @@ namespace ShineBus
             // 
             // label830
             // 
-            this.label830.Location = new System.Drawing.Point(5, 2753);
+            this.label830.Location = new System.Drawing.Point(66, 65);
             this.label830.Name = "label830";
-            this.label830.Size = new System.Drawing.Size(140, 20);
+            this.label830.Size = new System.Drawing.Size(54, 17);
             this.label830.TabIndex = 415;
             this.label830.Text = "label830";
             // 
             // label831
             // 
-            this.label831.Location = new System.Drawing.Point(151, 2753);
+            this.label831.Location = new System.Drawing.Point(124, 65);
             this.label831.Name = "label831";
-            this.label831.Size = new System.Drawing.Size(140, 20);
+            this.label831.Size = new System.Drawing.Size(54, 17);
             this.label831.TabIndex = 416;
             this.label831.Text = "label831";
             // 
             // label832
             // 
-            this.label832.Location = new System.Drawing.Point(297, 2753);
+            this.label832.Location = new System.Drawing.Point(182, 65);
             this.label832.Name = "label832";
-            this.label832.Size = new System.Drawing.Size(140, 20);
+            this.label832.Size = new System.Drawing.Size(54, 17);
             this.label832.TabIndex = 417;
             this.label832.Text = "label832";
             // 
             // label833
             // 
-            this.label833.Location = new System.Drawing.Point(443, 2753);
+            this.label833.Location = new System.Drawing.Point(240, 65);
             this.label833.Name = "label833";
-            this.label833.Size = new System.Drawing.Size(140, 20);
+            this.label833.Size = new System.Drawing.Size(54, 17);
             this.label833.TabIndex = 418;
             this.label833.Text = "label833";
             // 
             // label834
             // 
-            this.label834.Location = new System.Drawing.Point(589, 2753);
+            this.label834.Location = new System.Drawing.Point(298, 65);
             this.label834.Name = "label834";
-            this.label834.Size = new System.Drawing.Size(140, 20);
+            this.label834.Size = new System.Drawing.Size(54, 17);
             this.label834.TabIndex = 419;
             this.label834.Text = "label834";
             // 
             // label835
             // 
-            this.label835.Location = new System.Drawing.Point(735, 2753);
+            this.label835.Location = new System.Drawing.Point(356, 65);
             this.label835.Name = "label835";
-            this.label835.Size = new System.Drawing.Size(140, 20);
+            this.label835.Size = new System.Drawing.Size(54, 17);
             this.label835.TabIndex = 420;
             this.label835.Text = "label835";
             // 
             // label836
             // 
-            this.label836.Location = new System.Drawing.Point(5, 2777);
+            this.label836.Location = new System.Drawing.Point(414, 65);
             this.label836.Name = "label836";
-            this.label836.Size = new System.Drawing.Size(140, 20);
+            this.label836.Size = new System.Drawing.Size(54, 17);
             this.label836.TabIndex = 421;
             this.label836.Text = "label836";
             // 
             // label837
             // 
-            this.label837.Location = new System.Drawing.Point(151, 2777);
+            this.label837.Location = new System.Drawing.Point(472, 65);
             this.label837.Name = "label837";
-            this.label837.Size = new System.Drawing.Size(140, 20);
+            this.label837.Size = new System.Drawing.Size(54, 17);
             this.label837.TabIndex = 422;
             this.label837.Text = "label837";
             // 
             // label838
             // 
-            this.label838.Location = new System.Drawing.Point(297, 2777);
+            this.label838.Location = new System.Drawing.Point(66, 99);
             this.label838.Name = "label838";
-            this.label838.Size = new System.Drawing.Size(140, 20);
+            this.label838.Size = new System.Drawing.Size(54, 17);
             this.label838.TabIndex = 423;
             this.label838.Text = "label838";
             // 
             // label839
             // 
-            this.label839.Location = new System.Drawing.Point(443, 2777);
+            this.label839.Location = new System.Drawing.Point(124, 99);
             this.label839.Name = "label839";
-            this.label839.Size = new System.Drawing.Size(140, 20);
+            this.label839.Size = new System.Drawing.Size(54, 17);
             this.label839.TabIndex = 424;
             this.label839.Text = "label839";
             // 
@@ -10376,161 +10700,161 @@ namespace ShineBus
             // 
             // label840
             // 
-            this.label840.Location = new System.Drawing.Point(735, 2777);
+            this.label840.Location = new System.Drawing.Point(182, 99);
             this.label840.Name = "label840";
-            this.label840.Size = new System.Drawing.Size(140, 20);
+            this.label840.Size = new System.Drawing.Size(54, 17);
             this.label840.TabIndex = 426;
             this.label840.Text = "label840";
             // 
             // label841
             // 
-            this.label841.Location = new System.Drawing.Point(5, 2801);
+            this.label841.Location = new System.Drawing.Point(240, 99);
             this.label841.Name = "label841";
-            this.label841.Size = new System.Drawing.Size(140, 20);
+            this.label841.Size = new System.Drawing.Size(54, 17);
             this.label841.TabIndex = 427;
             this.label841.Text = "label841";
             // 
             // label842
             // 
-            this.label842.Location = new System.Drawing.Point(151, 2801);
+            this.label842.Location = new System.Drawing.Point(298, 99);
             this.label842.Name = "label842";
-            this.label842.Size = new System.Drawing.Size(140, 20);
+            this.label842.Size = new System.Drawing.Size(54, 17);
             this.label842.TabIndex = 428;
             this.label842.Text = "label842";
             // 
             // label843
             // 
-            this.label843.Location = new System.Drawing.Point(297, 2801);
+            this.label843.Location = new System.Drawing.Point(356, 99);
             this.label843.Name = "label843";
-            this.label843.Size = new System.Drawing.Size(140, 20);
+            this.label843.Size = new System.Drawing.Size(54, 17);
             this.label843.TabIndex = 429;
             this.label843.Text = "label843";
             // 
             // label844
             // 
-            this.label844.Location = new System.Drawing.Point(443, 2801);
+            this.label844.Location = new System.Drawing.Point(414, 99);
             this.label844.Name = "label844";
-            this.label844.Size = new System.Drawing.Size(140, 20);
+            this.label844.Size = new System.Drawing.Size(54, 17);
             this.label844.TabIndex = 430;
             this.label844.Text = "label844";
             // 
             // label845
             // 
-            this.label845.Location = new System.Drawing.Point(589, 2801);
+            this.label845.Location = new System.Drawing.Point(472, 99);
             this.label845.Name = "label845";
-            this.label845.Size = new System.Drawing.Size(140, 20);
+            this.label845.Size = new System.Drawing.Size(54, 17);
             this.label845.TabIndex = 431;
             this.label845.Text = "label845";
             // 
             // label846
             // 
-            this.label846.Location = new System.Drawing.Point(735, 2801);
+            this.label846.Location = new System.Drawing.Point(66, 116);
             this.label846.Name = "label846";
-            this.label846.Size = new System.Drawing.Size(140, 20);
+            this.label846.Size = new System.Drawing.Size(54, 17);
             this.label846.TabIndex = 432;
             this.label846.Text = "label846";
             // 
             // label847
             // 
-            this.label847.Location = new System.Drawing.Point(5, 2825);
+            this.label847.Location = new System.Drawing.Point(124, 116);
             this.label847.Name = "label847";
-            this.label847.Size = new System.Drawing.Size(140, 20);
+            this.label847.Size = new System.Drawing.Size(54, 17);
             this.label847.TabIndex = 433;
             this.label847.Text = "label847";
             // 
             // label848
             // 
-            this.label848.Location = new System.Drawing.Point(151, 2825);
+            this.label848.Location = new System.Drawing.Point(182, 116);
             this.label848.Name = "label848";
-            this.label848.Size = new System.Drawing.Size(140, 20);
+            this.label848.Size = new System.Drawing.Size(54, 17);
             this.label848.TabIndex = 434;
             this.label848.Text = "label848";
             // 
             // label849
             // 
-            this.label849.Location = new System.Drawing.Point(297, 2825);
+            this.label849.Location = new System.Drawing.Point(240, 116);
             this.label849.Name = "label849";
-            this.label849.Size = new System.Drawing.Size(140, 20);
+            this.label849.Size = new System.Drawing.Size(54, 17);
             this.label849.TabIndex = 435;
             this.label849.Text = "label849";
             // 
             // label850
             // 
-            this.label850.Location = new System.Drawing.Point(443, 2825);
+            this.label850.Location = new System.Drawing.Point(298, 116);
             this.label850.Name = "label850";
-            this.label850.Size = new System.Drawing.Size(140, 20);
+            this.label850.Size = new System.Drawing.Size(54, 17);
             this.label850.TabIndex = 436;
             this.label850.Text = "label850";
             // 
             // label851
             // 
-            this.label851.Location = new System.Drawing.Point(589, 2825);
+            this.label851.Location = new System.Drawing.Point(356, 116);
             this.label851.Name = "label851";
-            this.label851.Size = new System.Drawing.Size(140, 20);
+            this.label851.Size = new System.Drawing.Size(54, 17);
             this.label851.TabIndex = 437;
             this.label851.Text = "label851";
             // 
             // label852
             // 
-            this.label852.Location = new System.Drawing.Point(735, 2825);
+            this.label852.Location = new System.Drawing.Point(414, 116);
             this.label852.Name = "label852";
-            this.label852.Size = new System.Drawing.Size(140, 20);
+            this.label852.Size = new System.Drawing.Size(54, 17);
             this.label852.TabIndex = 438;
             this.label852.Text = "label852";
             // 
             // label853
             // 
-            this.label853.Location = new System.Drawing.Point(5, 2849);
+            this.label853.Location = new System.Drawing.Point(472, 116);
             this.label853.Name = "label853";
-            this.label853.Size = new System.Drawing.Size(140, 20);
+            this.label853.Size = new System.Drawing.Size(54, 17);
             this.label853.TabIndex = 439;
             this.label853.Text = "label853";
             // 
             // label854
             // 
-            this.label854.Location = new System.Drawing.Point(151, 2849);
+            this.label854.Location = new System.Drawing.Point(66, 133);
             this.label854.Name = "label854";
-            this.label854.Size = new System.Drawing.Size(140, 20);
+            this.label854.Size = new System.Drawing.Size(54, 17);
             this.label854.TabIndex = 440;
             this.label854.Text = "label854";
             // 
             // label855
             // 
-            this.label855.Location = new System.Drawing.Point(297, 2849);
+            this.label855.Location = new System.Drawing.Point(124, 133);
             this.label855.Name = "label855";
-            this.label855.Size = new System.Drawing.Size(140, 20);
+            this.label855.Size = new System.Drawing.Size(54, 17);
             this.label855.TabIndex = 441;
             this.label855.Text = "label855";
             // 
             // label856
             // 
-            this.label856.Location = new System.Drawing.Point(443, 2849);
+            this.label856.Location = new System.Drawing.Point(182, 133);
             this.label856.Name = "label856";
-            this.label856.Size = new System.Drawing.Size(140, 20);
+            this.label856.Size = new System.Drawing.Size(54, 17);
             this.label856.TabIndex = 442;
             this.label856.Text = "label856";
             // 
             // label857
             // 
-            this.label857.Location = new System.Drawing.Point(589, 2849);
+            this.label857.Location = new System.Drawing.Point(240, 133);
             this.label857.Name = "label857";
-            this.label857.Size = new System.Drawing.Size(140, 20);
+            this.label857.Size = new System.Drawing.Size(54, 17);
             this.label857.TabIndex = 443;
             this.label857.Text = "label857";
             // 
             // label858
             // 
-            this.label858.Location = new System.Drawing.Point(735, 2849);
+            this.label858.Location = new System.Drawing.Point(298, 133);
             this.label858.Name = "label858";
-            this.label858.Size = new System.Drawing.Size(140, 20);
+            this.label858.Size = new System.Drawing.Size(54, 17);
             this.label858.TabIndex = 444;
             this.label858.Text = "label858";
             // 
             // label859
             // 
-            this.label859.Location = new System.Drawing.Point(5, 2873);
+            this.label859.Location = new System.Drawing.Point(356, 133);
             this.label859.Name = "label859";
-            this.label859.Size = new System.Drawing.Size(140, 20);
+            this.label859.Size = new System.Drawing.Size(54, 17);
             this.label859.TabIndex = 445;
             this.label859.Text = "label859";
             // 
@@ -10544,17 +10868,17 @@ namespace ShineBus
             // 
             // label860
             // 
-            this.label860.Location = new System.Drawing.Point(297, 2873);
+            this.label860.Location = new System.Drawing.Point(414, 133);
             this.label860.Name = "label860";
-            this.label860.Size = new System.Drawing.Size(140, 20);
+            this.label860.Size = new System.Drawing.Size(54, 17);
             this.label860.TabIndex = 447;
             this.label860.Text = "label860";
             // 
             // label861
             // 
-            this.label861.Location = new System.Drawing.Point(443, 2873);
+            this.label861.Location = new System.Drawing.Point(472, 133);
             this.label861.Name = "label861";
-            this.label861.Size = new System.Drawing.Size(140, 20);
+            this.label861.Size = new System.Drawing.Size(54, 17);
             this.label861.TabIndex = 448;
             this.label861.Text = "label861";
             // 
@@ -10664,33 +10988,33 @@ namespace ShineBus
             // 
             // label886
             // 
-            this.label886.Location = new System.Drawing.Point(735, 2921);
+            this.label886.Location = new System.Drawing.Point(388, 62);
             this.label886.Name = "label886";
-            this.label886.Size = new System.Drawing.Size(140, 20);
+            this.label886.Size = new System.Drawing.Size(120, 20);
             this.label886.TabIndex = 462;
             this.label886.Text = "label886";
             // 
             // label887
             // 
-            this.label887.Location = new System.Drawing.Point(5, 2945);
+            this.label887.Location = new System.Drawing.Point(388, 84);
             this.label887.Name = "label887";
-            this.label887.Size = new System.Drawing.Size(140, 20);
+            this.label887.Size = new System.Drawing.Size(120, 20);
             this.label887.TabIndex = 463;
             this.label887.Text = "label887";
             // 
             // label888
             // 
-            this.label888.Location = new System.Drawing.Point(151, 2945);
+            this.label888.Location = new System.Drawing.Point(578, 18);
             this.label888.Name = "label888";
-            this.label888.Size = new System.Drawing.Size(140, 20);
+            this.label888.Size = new System.Drawing.Size(120, 20);
             this.label888.TabIndex = 464;
             this.label888.Text = "label888";
             // 
             // label889
             // 
-            this.label889.Location = new System.Drawing.Point(297, 2945);
+            this.label889.Location = new System.Drawing.Point(578, 40);
             this.label889.Name = "label889";
-            this.label889.Size = new System.Drawing.Size(140, 20);
+            this.label889.Size = new System.Drawing.Size(120, 20);
             this.label889.TabIndex = 465;
             this.label889.Text = "label889";
             // 
@@ -10704,39 +11028,39 @@ namespace ShineBus
             // 
             // label892
             // 
-            this.label892.Location = new System.Drawing.Point(589, 2945);
+            this.label892.Location = new System.Drawing.Point(508, 62);
             this.label892.Name = "label892";
-            this.label892.Size = new System.Drawing.Size(140, 20);
+            this.label892.Size = new System.Drawing.Size(65, 20);
             this.label892.TabIndex = 467;
             this.label892.Text = "label892";
             // 
             // label893
             // 
-            this.label893.Location = new System.Drawing.Point(735, 2945);
+            this.label893.Location = new System.Drawing.Point(508, 84);
             this.label893.Name = "label893";
-            this.label893.Size = new System.Drawing.Size(140, 20);
+            this.label893.Size = new System.Drawing.Size(65, 20);
             this.label893.TabIndex = 468;
             this.label893.Text = "label893";
             // 
             // label894
             // 
-            this.label894.Location = new System.Drawing.Point(5, 2969);
+            this.label894.Location = new System.Drawing.Point(698, 18);
             this.label894.Name = "label894";
-            this.label894.Size = new System.Drawing.Size(140, 20);
+            this.label894.Size = new System.Drawing.Size(65, 20);
             this.label894.TabIndex = 469;
             this.label894.Text = "label894";
             // 
             // label895
             // 
-            this.label895.Location = new System.Drawing.Point(151, 2969);
+            this.label895.Location = new System.Drawing.Point(698, 40);
             this.label895.Name = "label895";
-            this.label895.Size = new System.Drawing.Size(140, 20);
+            this.label895.Size = new System.Drawing.Size(65, 20);
             this.label895.TabIndex = 470;
             this.label895.Text = "label895";
             // 
             // label897
             // 
-            this.label897.Location = new System.Drawing.Point(297, 2969);
+            this.label897.Location = new System.Drawing.Point(612, 81);
             this.label897.Name = "label897";
             this.label897.Size = new System.Drawing.Size(140, 20);
             this.label897.TabIndex = 471;
@@ -10744,7 +11068,7 @@ namespace ShineBus
             // 
             // label898
             // 
-            this.label898.Location = new System.Drawing.Point(10, 204);
+            this.label898.Location = new System.Drawing.Point(10, 24);
             this.label898.Name = "label898";
             this.label898.Size = new System.Drawing.Size(110, 20);
             this.label898.TabIndex = 472;
@@ -10752,7 +11076,7 @@ namespace ShineBus
             // 
             // label899
             // 
-            this.label899.Location = new System.Drawing.Point(589, 2969);
+            this.label899.Location = new System.Drawing.Point(612, 60);
             this.label899.Name = "label899";
             this.label899.Size = new System.Drawing.Size(140, 20);
             this.label899.TabIndex = 473;
@@ -13593,6 +13917,42 @@ namespace ShineBus
         private System.Windows.Forms.Panel panel13;
         private System.Windows.Forms.Panel panel14;
         private System.Windows.Forms.Panel panel17;
+        private System.Windows.Forms.Label lb_SpaAcR;
+        private System.Windows.Forms.Label lb_SpaPload;
+        private System.Windows.Forms.Label lb_SpaPgrid;
+        private System.Windows.Forms.Label lb_SpaSoc;
+        private System.Windows.Forms.Label lb_SpaOffgridR;
+        private System.Windows.Forms.Label lb_SpaPv1;
+        private System.Windows.Forms.Label lb_SpaPv2;
+        private System.Windows.Forms.Label lb_SpaPvTotal;
+        private System.Windows.Forms.Label lb_MaxPv1;
+        private System.Windows.Forms.Label lb_MaxPv2;
+        private System.Windows.Forms.Label lb_MaxPv3;
+        private System.Windows.Forms.Label lb_MaxPv4;
+        private System.Windows.Forms.Label lb_MaxPv5;
+        private System.Windows.Forms.Label lb_MaxPv6;
+        private System.Windows.Forms.Label lb_MaxPv7;
+        private System.Windows.Forms.Label lb_MaxPv8;
+        private System.Windows.Forms.Label lb_MaxPv9;
+        private System.Windows.Forms.Label lb_MaxPv10;
+        private System.Windows.Forms.Label lb_MaxPv11;
+        private System.Windows.Forms.Label lb_MaxPv12;
+        private System.Windows.Forms.Label lb_MaxPv13;
+        private System.Windows.Forms.Label lb_MaxPv14;
+        private System.Windows.Forms.Label lb_MaxPv15;
+        private System.Windows.Forms.Label lb_MaxPv16;
+        private System.Windows.Forms.Label lb_MaxAcR;
+        private System.Windows.Forms.Label lb_MaxAcS;
+        private System.Windows.Forms.Label lb_MaxAcT;
+        private System.Windows.Forms.Label lb_MaxPF;
+        private System.Windows.Forms.Label lb_MaxPBus;
+        private System.Windows.Forms.Label lb_MaxNBus;
+        private System.Windows.Forms.Label lb_MaxBus;
+        private System.Windows.Forms.Label lb_MaxIso;
+        private System.Windows.Forms.Label lb_MaxTIpm;
+        private System.Windows.Forms.Label lb_MaxTBoost;
+        private System.Windows.Forms.Label lb_MaxTInv;
+        private System.Windows.Forms.Label lb_MaxTResvd;
         private System.Windows.Forms.Panel panel18;
         private System.Windows.Forms.Panel panel19;
         private System.Windows.Forms.Panel panel20;

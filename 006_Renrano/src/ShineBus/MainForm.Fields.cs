@@ -361,7 +361,7 @@ namespace ShineBus
         private string sIPF = "";
         private string sIPFLorL = "";
         private string sISO = "";
-        private string[] sIString = new string[10];
+        private string[] sIString = new string[32];
         private string sIacR = "";
         private string sIacS = "";
         private string sIacT = "";
@@ -369,7 +369,7 @@ namespace ShineBus
         private string sIoffR = "";
         private string sIoffS = "";
         private string sIoffT = "";
-        private string[] sIpv = new string[8];
+        private string[] sIpv = new string[16];
         private string sLength = "";
         private string sModbusVersion = "";
         private string sModelSet = "";
@@ -404,7 +404,7 @@ namespace ShineBus
         private string sPoutAprt = "";
         private string sPoutin = "";
         private string sPpv = "";
-        private string[] sPpvs = new string[8];
+        private string[] sPpvs = new string[16];
         private string sPrac = "";
         private string sPreverse = "";
         private string sProgressRate = "";
@@ -459,7 +459,7 @@ namespace ShineBus
         private string sVNbus = "";
         private string sVPBus = "";
         private string sVPbus = "";
-        private string[] sVString = new string[10];
+        private string[] sVString = new string[32];
         private string sVacR = "";
         private string sVacRS = "";
         private string sVacS = "";
@@ -472,7 +472,7 @@ namespace ShineBus
         private string sVoffR = "";
         private string sVoffS = "";
         private string sVoffT = "";
-        private string[] sVpv = new string[8];
+        private string[] sVpv = new string[16];
         private string sWarn = "";
         private int schedule;
         private int sdfwe;
