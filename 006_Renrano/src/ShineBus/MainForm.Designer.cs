@@ -1092,6 +1092,15 @@ namespace ShineBus
             this.lb_MaxTBoost = new System.Windows.Forms.Label();
             this.lb_MaxTInv = new System.Windows.Forms.Label();
             this.lb_MaxTResvd = new System.Windows.Forms.Label();
+            this.lb_MaxCtR = new System.Windows.Forms.Label();
+            this.lb_MaxCtS = new System.Windows.Forms.Label();
+            this.lb_MaxCtT = new System.Windows.Forms.Label();
+            this.lb_MaxCtI = new System.Windows.Forms.Label();
+            this.lb_MaxCtQ = new System.Windows.Forms.Label();
+            this.lb_MaxCtHarI = new System.Windows.Forms.Label();
+            this.lb_MaxCompQ = new System.Windows.Forms.Label();
+            this.lb_MaxCompHarI = new System.Windows.Forms.Label();
+            this.lb_MaxSvg = new System.Windows.Forms.Label();
             this.panel18 = new System.Windows.Forms.Panel();
             this.panel19 = new System.Windows.Forms.Panel();
             this.panel20 = new System.Windows.Forms.Panel();
@@ -1909,9 +1918,34 @@ namespace ShineBus
             this.groupBox23.Controls.Add(this.label899);
             this.groupBox23.Controls.Add(this.label542);
             this.groupBox23.Controls.Add(this.label897);
+            this.groupBox23.Controls.Add(this.lb_MaxCtR);
+            this.groupBox23.Controls.Add(this.lb_MaxCtS);
+            this.groupBox23.Controls.Add(this.lb_MaxCtT);
+            this.groupBox23.Controls.Add(this.lb_MaxCtI);
+            this.groupBox23.Controls.Add(this.label466);
+            this.groupBox23.Controls.Add(this.label461);
+            this.groupBox23.Controls.Add(this.label454);
+            this.groupBox23.Controls.Add(this.lb_MaxCtQ);
+            this.groupBox23.Controls.Add(this.label464);
+            this.groupBox23.Controls.Add(this.label457);
+            this.groupBox23.Controls.Add(this.label452);
+            this.groupBox23.Controls.Add(this.lb_MaxCtHarI);
+            this.groupBox23.Controls.Add(this.label465);
+            this.groupBox23.Controls.Add(this.label459);
+            this.groupBox23.Controls.Add(this.label453);
+            this.groupBox23.Controls.Add(this.lb_MaxCompQ);
+            this.groupBox23.Controls.Add(this.label463);
+            this.groupBox23.Controls.Add(this.label456);
+            this.groupBox23.Controls.Add(this.label451);
+            this.groupBox23.Controls.Add(this.lb_MaxCompHarI);
+            this.groupBox23.Controls.Add(this.label462);
+            this.groupBox23.Controls.Add(this.label455);
+            this.groupBox23.Controls.Add(this.label450);
+            this.groupBox23.Controls.Add(this.lb_MaxSvg);
+            this.groupBox23.Controls.Add(this.label458);
             this.groupBox23.Location = new System.Drawing.Point(5, 595);
             this.groupBox23.Name = "groupBox23";
-            this.groupBox23.Size = new System.Drawing.Size(765, 110);
+            this.groupBox23.Size = new System.Drawing.Size(765, 230);
             this.groupBox23.TabIndex = 23;
             this.groupBox23.Text = "groupBox23";
             // 
@@ -3005,71 +3039,71 @@ namespace ShineBus
             // 
             // label450
             // 
-            this.label450.Location = new System.Drawing.Point(297, 3685);
+            this.label450.Location = new System.Drawing.Point(298, 206);
             this.label450.Name = "label450";
-            this.label450.Size = new System.Drawing.Size(140, 20);
+            this.label450.Size = new System.Drawing.Size(96, 20);
             this.label450.TabIndex = 141;
             this.label450.Text = "label450";
             // 
             // label451
             // 
-            this.label451.Location = new System.Drawing.Point(443, 3685);
+            this.label451.Location = new System.Drawing.Point(298, 186);
             this.label451.Name = "label451";
-            this.label451.Size = new System.Drawing.Size(140, 20);
+            this.label451.Size = new System.Drawing.Size(96, 20);
             this.label451.TabIndex = 142;
             this.label451.Text = "label451";
             // 
             // label452
             // 
-            this.label452.Location = new System.Drawing.Point(589, 3685);
+            this.label452.Location = new System.Drawing.Point(298, 146);
             this.label452.Name = "label452";
-            this.label452.Size = new System.Drawing.Size(140, 20);
+            this.label452.Size = new System.Drawing.Size(96, 20);
             this.label452.TabIndex = 143;
             this.label452.Text = "label452";
             // 
             // label453
             // 
-            this.label453.Location = new System.Drawing.Point(735, 3685);
+            this.label453.Location = new System.Drawing.Point(298, 166);
             this.label453.Name = "label453";
-            this.label453.Size = new System.Drawing.Size(140, 20);
+            this.label453.Size = new System.Drawing.Size(96, 20);
             this.label453.TabIndex = 144;
             this.label453.Text = "label453";
             // 
             // label454
             // 
-            this.label454.Location = new System.Drawing.Point(5, 3709);
+            this.label454.Location = new System.Drawing.Point(298, 126);
             this.label454.Name = "label454";
-            this.label454.Size = new System.Drawing.Size(140, 20);
+            this.label454.Size = new System.Drawing.Size(96, 20);
             this.label454.TabIndex = 145;
             this.label454.Text = "label454";
             // 
             // label455
             // 
-            this.label455.Location = new System.Drawing.Point(151, 3709);
+            this.label455.Location = new System.Drawing.Point(198, 206);
             this.label455.Name = "label455";
-            this.label455.Size = new System.Drawing.Size(140, 20);
+            this.label455.Size = new System.Drawing.Size(96, 20);
             this.label455.TabIndex = 146;
             this.label455.Text = "label455";
             // 
             // label456
             // 
-            this.label456.Location = new System.Drawing.Point(297, 3709);
+            this.label456.Location = new System.Drawing.Point(198, 186);
             this.label456.Name = "label456";
-            this.label456.Size = new System.Drawing.Size(140, 20);
+            this.label456.Size = new System.Drawing.Size(96, 20);
             this.label456.TabIndex = 147;
             this.label456.Text = "label456";
             // 
             // label457
             // 
-            this.label457.Location = new System.Drawing.Point(443, 3709);
+            this.label457.Location = new System.Drawing.Point(198, 146);
             this.label457.Name = "label457";
-            this.label457.Size = new System.Drawing.Size(140, 20);
+            this.label457.Size = new System.Drawing.Size(96, 20);
             this.label457.TabIndex = 148;
             this.label457.Text = "label457";
             // 
             // label458
             // 
-            this.label458.Location = new System.Drawing.Point(589, 3709);
+            this.label458.Location = new System.Drawing.Point(520, 126);
             this.label458.Name = "label458";
             this.label458.Size = new System.Drawing.Size(140, 20);
             this.label458.TabIndex = 149;
@@ -3077,57 +3111,57 @@ namespace ShineBus
             // 
             // label459
             // 
-            this.label459.Location = new System.Drawing.Point(735, 3709);
+            this.label459.Location = new System.Drawing.Point(198, 166);
             this.label459.Name = "label459";
-            this.label459.Size = new System.Drawing.Size(140, 20);
+            this.label459.Size = new System.Drawing.Size(96, 20);
             this.label459.TabIndex = 150;
             this.label459.Text = "label459";
             // 
             // label461
             // 
-            this.label461.Location = new System.Drawing.Point(5, 3733);
+            this.label461.Location = new System.Drawing.Point(198, 126);
             this.label461.Name = "label461";
-            this.label461.Size = new System.Drawing.Size(140, 20);
+            this.label461.Size = new System.Drawing.Size(96, 20);
             this.label461.TabIndex = 151;
             this.label461.Text = "label461";
             // 
             // label462
             // 
-            this.label462.Location = new System.Drawing.Point(151, 3733);
+            this.label462.Location = new System.Drawing.Point(98, 206);
             this.label462.Name = "label462";
-            this.label462.Size = new System.Drawing.Size(140, 20);
+            this.label462.Size = new System.Drawing.Size(96, 20);
             this.label462.TabIndex = 152;
             this.label462.Text = "label462";
             // 
             // label463
             // 
-            this.label463.Location = new System.Drawing.Point(297, 3733);
+            this.label463.Location = new System.Drawing.Point(98, 186);
             this.label463.Name = "label463";
-            this.label463.Size = new System.Drawing.Size(140, 20);
+            this.label463.Size = new System.Drawing.Size(96, 20);
             this.label463.TabIndex = 153;
             this.label463.Text = "label463";
             // 
             // label464
             // 
-            this.label464.Location = new System.Drawing.Point(443, 3733);
+            this.label464.Location = new System.Drawing.Point(98, 146);
             this.label464.Name = "label464";
-            this.label464.Size = new System.Drawing.Size(140, 20);
+            this.label464.Size = new System.Drawing.Size(96, 20);
             this.label464.TabIndex = 154;
             this.label464.Text = "label464";
             // 
             // label465
             // 
-            this.label465.Location = new System.Drawing.Point(589, 3733);
+            this.label465.Location = new System.Drawing.Point(98, 166);
             this.label465.Name = "label465";
-            this.label465.Size = new System.Drawing.Size(140, 20);
+            this.label465.Size = new System.Drawing.Size(96, 20);
             this.label465.TabIndex = 155;
             this.label465.Text = "label465";
             // 
             // label466
             // 
-            this.label466.Location = new System.Drawing.Point(735, 3733);
+            this.label466.Location = new System.Drawing.Point(98, 126);
             this.label466.Name = "label466";
-            this.label466.Size = new System.Drawing.Size(140, 20);
+            this.label466.Size = new System.Drawing.Size(96, 20);
             this.label466.TabIndex = 156;
             this.label466.Text = "label466";
             // 
@@ -6416,6 +6450,69 @@ namespace ShineBus
             this.lb_MaxTResvd.Size = new System.Drawing.Size(100, 20);
             this.lb_MaxTResvd.Text = "Resvd(℃):";
             // 
+            // lb_MaxCtR
+            // 
+            this.lb_MaxCtR.Location = new System.Drawing.Point(98, 106);
+            this.lb_MaxCtR.Name = "lb_MaxCtR";
+            this.lb_MaxCtR.Size = new System.Drawing.Size(96, 20);
+            this.lb_MaxCtR.Text = "R";
+            // 
+            // lb_MaxCtS
+            // 
+            this.lb_MaxCtS.Location = new System.Drawing.Point(198, 106);
+            this.lb_MaxCtS.Name = "lb_MaxCtS";
+            this.lb_MaxCtS.Size = new System.Drawing.Size(96, 20);
+            this.lb_MaxCtS.Text = "S";
+            // 
+            // lb_MaxCtT
+            // 
+            this.lb_MaxCtT.Location = new System.Drawing.Point(298, 106);
+            this.lb_MaxCtT.Name = "lb_MaxCtT";
+            this.lb_MaxCtT.Size = new System.Drawing.Size(96, 20);
+            this.lb_MaxCtT.Text = "T";
+            // 
+            // lb_MaxCtI
+            // 
+            this.lb_MaxCtI.Location = new System.Drawing.Point(8, 126);
+            this.lb_MaxCtI.Name = "lb_MaxCtI";
+            this.lb_MaxCtI.Size = new System.Drawing.Size(88, 20);
+            this.lb_MaxCtI.Text = "CT I";
+            // 
+            // lb_MaxCtQ
+            // 
+            this.lb_MaxCtQ.Location = new System.Drawing.Point(8, 146);
+            this.lb_MaxCtQ.Name = "lb_MaxCtQ";
+            this.lb_MaxCtQ.Size = new System.Drawing.Size(88, 20);
+            this.lb_MaxCtQ.Text = "CT Q";
+            // 
+            // lb_MaxCtHarI
+            // 
+            this.lb_MaxCtHarI.Location = new System.Drawing.Point(8, 166);
+            this.lb_MaxCtHarI.Name = "lb_MaxCtHarI";
+            this.lb_MaxCtHarI.Size = new System.Drawing.Size(88, 20);
+            this.lb_MaxCtHarI.Text = "CT HAR I";
+            // 
+            // lb_MaxCompQ
+            // 
+            this.lb_MaxCompQ.Location = new System.Drawing.Point(8, 186);
+            this.lb_MaxCompQ.Name = "lb_MaxCompQ";
+            this.lb_MaxCompQ.Size = new System.Drawing.Size(88, 20);
+            this.lb_MaxCompQ.Text = "COMP Q";
+            // 
+            // lb_MaxCompHarI
+            // 
+            this.lb_MaxCompHarI.Location = new System.Drawing.Point(8, 206);
+            this.lb_MaxCompHarI.Name = "lb_MaxCompHarI";
+            this.lb_MaxCompHarI.Size = new System.Drawing.Size(88, 20);
+            this.lb_MaxCompHarI.Text = "COMP HAR I";
+            // 
+            // lb_MaxSvg
+            // 
+            this.lb_MaxSvg.Location = new System.Drawing.Point(420, 126);
+            this.lb_MaxSvg.Name = "lb_MaxSvg";
+            this.lb_MaxSvg.Size = new System.Drawing.Size(100, 20);
+            this.lb_MaxSvg.Text = "SVG status:";
+            // 
             // panel14
             // 
             this.panel14.Controls.Add(this.plflow);
@@ -6686,22 +6783,6 @@ namespace ShineBus
             this.panel4.Controls.Add(this.label381);
             this.panel4.Controls.Add(this.label419);
             this.panel4.Controls.Add(this.label439);
-            this.panel4.Controls.Add(this.label450);
-            this.panel4.Controls.Add(this.label451);
-            this.panel4.Controls.Add(this.label452);
-            this.panel4.Controls.Add(this.label453);
-            this.panel4.Controls.Add(this.label454);
-            this.panel4.Controls.Add(this.label455);
-            this.panel4.Controls.Add(this.label456);
-            this.panel4.Controls.Add(this.label457);
-            this.panel4.Controls.Add(this.label458);
-            this.panel4.Controls.Add(this.label459);
-            this.panel4.Controls.Add(this.label461);
-            this.panel4.Controls.Add(this.label462);
-            this.panel4.Controls.Add(this.label463);
-            this.panel4.Controls.Add(this.label464);
-            this.panel4.Controls.Add(this.label465);
-            this.panel4.Controls.Add(this.label466);
             this.panel4.Controls.Add(this.label485);
             this.panel4.Controls.Add(this.label488);
             this.panel4.Controls.Add(this.label493);
@@ -13953,6 +14034,15 @@ namespace ShineBus
         private System.Windows.Forms.Label lb_MaxTBoost;
         private System.Windows.Forms.Label lb_MaxTInv;
         private System.Windows.Forms.Label lb_MaxTResvd;
+        private System.Windows.Forms.Label lb_MaxCtR;
+        private System.Windows.Forms.Label lb_MaxCtS;
+        private System.Windows.Forms.Label lb_MaxCtT;
+        private System.Windows.Forms.Label lb_MaxCtI;
+        private System.Windows.Forms.Label lb_MaxCtQ;
+        private System.Windows.Forms.Label lb_MaxCtHarI;
+        private System.Windows.Forms.Label lb_MaxCompQ;
+        private System.Windows.Forms.Label lb_MaxCompHarI;
+        private System.Windows.Forms.Label lb_MaxSvg;
         private System.Windows.Forms.Panel panel18;
         private System.Windows.Forms.Panel panel19;
         private System.Windows.Forms.Panel panel20;
