@@ -856,6 +856,8 @@ namespace ShineBus
             this.label711 = new System.Windows.Forms.Label();
             this.label712 = new System.Windows.Forms.Label();
             this.label714 = new System.Windows.Forms.Label();
+            this.label_EnergyDateT = new System.Windows.Forms.Label();
+            this.label_EnergyTotalT = new System.Windows.Forms.Label();
             this.label715 = new System.Windows.Forms.Label();
             this.label718 = new System.Windows.Forms.Label();
             this.label719 = new System.Windows.Forms.Label();
@@ -4209,9 +4211,9 @@ namespace ShineBus
             this.chart3.ChartAreas.Add(chartArea3);
             legend3.Name = "Legend1";
             this.chart3.Legends.Add(legend3);
-            this.chart3.Location = new System.Drawing.Point(323, 37);
+            this.chart3.Location = new System.Drawing.Point(5, 93);
             this.chart3.Name = "chart3";
-            this.chart3.Size = new System.Drawing.Size(140, 24);
+            this.chart3.Size = new System.Drawing.Size(810, 470);
             this.chart3.TabIndex = 11;
             // 
             // chart4
@@ -5356,7 +5358,7 @@ namespace ShineBus
             this.panel11.Controls.Add(this.button19);
             this.panel11.Controls.Add(this.button_AutoTestLog);
             this.panel11.Controls.Add(this.buttonhh);
-            this.panel11.Controls.Add(this.chart3);
+            this.panel26.Controls.Add(this.chart3);
             this.panel11.Controls.Add(this.chart4);
             this.panel11.Controls.Add(this.chart5);
             this.panel11.Controls.Add(this.checkBox1);
@@ -5579,7 +5581,7 @@ namespace ShineBus
             this.panel13.Controls.Add(this.comboBox4);
             this.panel13.Controls.Add(this.comboBox5);
             this.panel13.Controls.Add(this.dataGridView2);
-            this.panel13.Controls.Add(this.groupBox33);
+            this.panel25.Controls.Add(this.groupBox33);
             this.panel13.Controls.Add(this.groupBox34);
             this.panel13.Controls.Add(this.label100);
             this.panel13.Controls.Add(this.label101);
@@ -6107,28 +6109,30 @@ namespace ShineBus
             this.panel26.Controls.Add(this.button60);
             this.panel26.Controls.Add(this.button61);
             this.panel25.Controls.Add(this.label684);
-            this.panel26.Controls.Add(this.label711);
-            this.panel26.Controls.Add(this.label712);
+            this.groupBox33.Controls.Add(this.label711);
+            this.groupBox33.Controls.Add(this.label712);
             this.panel26.Controls.Add(this.label714);
+            this.panel26.Controls.Add(this.label_EnergyDateT);
+            this.panel26.Controls.Add(this.label_EnergyTotalT);
             this.panel26.Controls.Add(this.label715);
-            this.panel26.Controls.Add(this.label718);
-            this.panel26.Controls.Add(this.label719);
-            this.panel26.Controls.Add(this.label720);
-            this.panel26.Controls.Add(this.label721);
-            this.panel26.Controls.Add(this.label722);
-            this.panel26.Controls.Add(this.label723);
+            this.groupBox33.Controls.Add(this.label718);
+            this.groupBox33.Controls.Add(this.label719);
+            this.groupBox33.Controls.Add(this.label720);
+            this.groupBox33.Controls.Add(this.label721);
+            this.groupBox33.Controls.Add(this.label722);
+            this.groupBox33.Controls.Add(this.label723);
             this.panel26.Controls.Add(this.label726);
-            this.panel26.Controls.Add(this.label727);
-            this.panel26.Controls.Add(this.label728);
-            this.panel26.Controls.Add(this.label729);
-            this.panel26.Controls.Add(this.label730);
-            this.panel26.Controls.Add(this.label731);
-            this.panel26.Controls.Add(this.label732);
-            this.panel26.Controls.Add(this.label733);
-            this.panel26.Controls.Add(this.label734);
-            this.panel26.Controls.Add(this.label735);
-            this.panel26.Controls.Add(this.label736);
-            this.panel26.Controls.Add(this.label737);
+            this.panel25.Controls.Add(this.label727);
+            this.panel25.Controls.Add(this.label728);
+            this.panel25.Controls.Add(this.label729);
+            this.groupBox33.Controls.Add(this.label730);
+            this.groupBox33.Controls.Add(this.label731);
+            this.groupBox33.Controls.Add(this.label732);
+            this.groupBox33.Controls.Add(this.label733);
+            this.groupBox33.Controls.Add(this.label734);
+            this.groupBox33.Controls.Add(this.label735);
+            this.panel25.Controls.Add(this.label736);
+            this.panel25.Controls.Add(this.label737);
             this.panel26.AutoScroll = true;
             this.panel26.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel26.Visible = false;
@@ -8020,7 +8024,7 @@ namespace ShineBus
             this.groupBox33.Name = "groupBox33";
             this.groupBox33.Size = new System.Drawing.Size(300, 200);
             this.groupBox33.TabIndex = 131;
-            this.groupBox33.Text = "groupBox33";
+            this.groupBox33.Text = "SGIP";
             // 
             // groupBox34
             // 
@@ -11490,17 +11494,17 @@ namespace ShineBus
             // 
             // button56
             // 
-            this.button56.Location = new System.Drawing.Point(641, 5);
+            this.button56.Location = new System.Drawing.Point(5, 5);
             this.button56.Name = "button56";
             this.button56.Size = new System.Drawing.Size(100, 28);
             this.button56.TabIndex = 6;
-            this.button56.Text = "button56";
+            this.button56.Text = "Start";
             this.button56.UseVisualStyleBackColor = true;
             this.button56.Click += new System.EventHandler(this.BtnGetEnergy_Click);
             // 
             // btn_ExportEnergy
             // 
-            this.btn_ExportEnergy.Location = new System.Drawing.Point(853, 5);
+            this.btn_ExportEnergy.Location = new System.Drawing.Point(111, 5);
             this.btn_ExportEnergy.Name = "btn_ExportEnergy";
             this.btn_ExportEnergy.Size = new System.Drawing.Size(100, 28);
             this.btn_ExportEnergy.Text = "Export Excel";
@@ -11523,7 +11527,7 @@ namespace ShineBus
             this.button59.Name = "button59";
             this.button59.Size = new System.Drawing.Size(100, 28);
             this.button59.TabIndex = 8;
-            this.button59.Text = "button59";
+            this.button59.Text = "Year";
             this.button59.UseVisualStyleBackColor = true;
             this.button59.Click += new System.EventHandler(this.button59_Click);
             // 
@@ -11533,7 +11537,7 @@ namespace ShineBus
             this.button60.Name = "button60";
             this.button60.Size = new System.Drawing.Size(100, 28);
             this.button60.TabIndex = 9;
-            this.button60.Text = "button60";
+            this.button60.Text = "Month";
             this.button60.UseVisualStyleBackColor = true;
             this.button60.Click += new System.EventHandler(this.button60_Click);
             // 
@@ -11543,7 +11547,7 @@ namespace ShineBus
             this.button61.Name = "button61";
             this.button61.Size = new System.Drawing.Size(100, 28);
             this.button61.TabIndex = 10;
-            this.button61.Text = "button61";
+            this.button61.Text = "Day";
             this.button61.UseVisualStyleBackColor = true;
             this.button61.Click += new System.EventHandler(this.button61_Click);
             // 
@@ -11557,177 +11561,191 @@ namespace ShineBus
             // 
             // label711
             // 
-            this.label711.Location = new System.Drawing.Point(469, 37);
+            this.label711.Location = new System.Drawing.Point(215, 202);
             this.label711.Name = "label711";
-            this.label711.Size = new System.Drawing.Size(140, 20);
+            this.label711.Size = new System.Drawing.Size(200, 20);
             this.label711.TabIndex = 12;
-            this.label711.Text = "label711";
+            this.label711.Text = "";
             // 
             // label712
             // 
-            this.label712.Location = new System.Drawing.Point(615, 37);
+            this.label712.Location = new System.Drawing.Point(10, 202);
             this.label712.Name = "label712";
-            this.label712.Size = new System.Drawing.Size(140, 20);
+            this.label712.Size = new System.Drawing.Size(200, 20);
             this.label712.TabIndex = 13;
             this.label712.Text = "label712";
             // 
             // label714
             // 
-            this.label714.Location = new System.Drawing.Point(5, 69);
+            this.label714.Location = new System.Drawing.Point(75, 69);
             this.label714.Name = "label714";
-            this.label714.Size = new System.Drawing.Size(140, 20);
+            this.label714.Size = new System.Drawing.Size(100, 20);
             this.label714.TabIndex = 14;
-            this.label714.Text = "label714";
+            this.label714.Text = "";
+            // 
+            // label_EnergyDateT
+            // 
+            this.label_EnergyDateT.Location = new System.Drawing.Point(5, 69);
+            this.label_EnergyDateT.Name = "label_EnergyDateT";
+            this.label_EnergyDateT.Size = new System.Drawing.Size(70, 20);
+            this.label_EnergyDateT.Text = "Date:";
+            // 
+            // label_EnergyTotalT
+            // 
+            this.label_EnergyTotalT.Location = new System.Drawing.Point(181, 69);
+            this.label_EnergyTotalT.Name = "label_EnergyTotalT";
+            this.label_EnergyTotalT.Size = new System.Drawing.Size(94, 20);
+            this.label_EnergyTotalT.Text = "Total:";
             // 
             // label715
             // 
-            this.label715.Location = new System.Drawing.Point(151, 69);
+            this.label715.Location = new System.Drawing.Point(275, 69);
             this.label715.Name = "label715";
-            this.label715.Size = new System.Drawing.Size(140, 20);
+            this.label715.Size = new System.Drawing.Size(100, 20);
             this.label715.TabIndex = 15;
-            this.label715.Text = "label715";
+            this.label715.Text = "";
             // 
             // label718
             // 
-            this.label718.Location = new System.Drawing.Point(297, 69);
+            this.label718.Location = new System.Drawing.Point(10, 22);
             this.label718.Name = "label718";
-            this.label718.Size = new System.Drawing.Size(140, 20);
+            this.label718.Size = new System.Drawing.Size(200, 20);
             this.label718.TabIndex = 16;
             this.label718.Text = "label718";
             // 
             // label719
             // 
-            this.label719.Location = new System.Drawing.Point(443, 69);
+            this.label719.Location = new System.Drawing.Point(10, 52);
             this.label719.Name = "label719";
-            this.label719.Size = new System.Drawing.Size(140, 20);
+            this.label719.Size = new System.Drawing.Size(200, 20);
             this.label719.TabIndex = 17;
             this.label719.Text = "label719";
             // 
             // label720
             // 
-            this.label720.Location = new System.Drawing.Point(589, 69);
+            this.label720.Location = new System.Drawing.Point(10, 82);
             this.label720.Name = "label720";
-            this.label720.Size = new System.Drawing.Size(140, 20);
+            this.label720.Size = new System.Drawing.Size(200, 20);
             this.label720.TabIndex = 18;
             this.label720.Text = "label720";
             // 
             // label721
             // 
-            this.label721.Location = new System.Drawing.Point(735, 69);
+            this.label721.Location = new System.Drawing.Point(10, 112);
             this.label721.Name = "label721";
-            this.label721.Size = new System.Drawing.Size(140, 20);
+            this.label721.Size = new System.Drawing.Size(200, 20);
             this.label721.TabIndex = 19;
             this.label721.Text = "label721";
             // 
             // label722
             // 
-            this.label722.Location = new System.Drawing.Point(5, 93);
+            this.label722.Location = new System.Drawing.Point(10, 142);
             this.label722.Name = "label722";
-            this.label722.Size = new System.Drawing.Size(140, 20);
+            this.label722.Size = new System.Drawing.Size(200, 20);
             this.label722.TabIndex = 20;
             this.label722.Text = "label722";
             // 
             // label723
             // 
-            this.label723.Location = new System.Drawing.Point(151, 93);
+            this.label723.Location = new System.Drawing.Point(10, 172);
             this.label723.Name = "label723";
-            this.label723.Size = new System.Drawing.Size(140, 20);
+            this.label723.Size = new System.Drawing.Size(200, 20);
             this.label723.TabIndex = 21;
             this.label723.Text = "label723";
             // 
             // label726
             // 
-            this.label726.Location = new System.Drawing.Point(297, 93);
+            this.label726.Location = new System.Drawing.Point(381, 69);
             this.label726.Name = "label726";
             this.label726.Size = new System.Drawing.Size(140, 20);
             this.label726.TabIndex = 22;
-            this.label726.Text = "label726";
+            this.label726.Text = "no data";
             // 
             // label727
             // 
-            this.label727.Location = new System.Drawing.Point(443, 93);
+            this.label727.Location = new System.Drawing.Point(5, 130);
             this.label727.Name = "label727";
-            this.label727.Size = new System.Drawing.Size(140, 20);
+            this.label727.Size = new System.Drawing.Size(200, 20);
             this.label727.TabIndex = 23;
             this.label727.Text = "label727";
             // 
             // label728
             // 
-            this.label728.Location = new System.Drawing.Point(589, 93);
+            this.label728.Location = new System.Drawing.Point(5, 154);
             this.label728.Name = "label728";
-            this.label728.Size = new System.Drawing.Size(140, 20);
+            this.label728.Size = new System.Drawing.Size(200, 20);
             this.label728.TabIndex = 24;
             this.label728.Text = "label728";
             // 
             // label729
             // 
-            this.label729.Location = new System.Drawing.Point(735, 93);
+            this.label729.Location = new System.Drawing.Point(5, 178);
             this.label729.Name = "label729";
-            this.label729.Size = new System.Drawing.Size(140, 20);
+            this.label729.Size = new System.Drawing.Size(200, 20);
             this.label729.TabIndex = 25;
             this.label729.Text = "label729";
             // 
             // label730
             // 
-            this.label730.Location = new System.Drawing.Point(5, 117);
+            this.label730.Location = new System.Drawing.Point(215, 22);
             this.label730.Name = "label730";
-            this.label730.Size = new System.Drawing.Size(140, 20);
+            this.label730.Size = new System.Drawing.Size(200, 20);
             this.label730.TabIndex = 26;
-            this.label730.Text = "label730";
+            this.label730.Text = "";
             // 
             // label731
             // 
-            this.label731.Location = new System.Drawing.Point(151, 117);
+            this.label731.Location = new System.Drawing.Point(215, 52);
             this.label731.Name = "label731";
-            this.label731.Size = new System.Drawing.Size(140, 20);
+            this.label731.Size = new System.Drawing.Size(200, 20);
             this.label731.TabIndex = 27;
-            this.label731.Text = "label731";
+            this.label731.Text = "";
             // 
             // label732
             // 
-            this.label732.Location = new System.Drawing.Point(297, 117);
+            this.label732.Location = new System.Drawing.Point(215, 82);
             this.label732.Name = "label732";
-            this.label732.Size = new System.Drawing.Size(140, 20);
+            this.label732.Size = new System.Drawing.Size(200, 20);
             this.label732.TabIndex = 28;
-            this.label732.Text = "label732";
+            this.label732.Text = "";
             // 
             // label733
             // 
-            this.label733.Location = new System.Drawing.Point(443, 117);
+            this.label733.Location = new System.Drawing.Point(215, 112);
             this.label733.Name = "label733";
-            this.label733.Size = new System.Drawing.Size(140, 20);
+            this.label733.Size = new System.Drawing.Size(200, 20);
             this.label733.TabIndex = 29;
-            this.label733.Text = "label733";
+            this.label733.Text = "";
             // 
             // label734
             // 
-            this.label734.Location = new System.Drawing.Point(589, 117);
+            this.label734.Location = new System.Drawing.Point(215, 142);
             this.label734.Name = "label734";
-            this.label734.Size = new System.Drawing.Size(140, 20);
+            this.label734.Size = new System.Drawing.Size(200, 20);
             this.label734.TabIndex = 30;
-            this.label734.Text = "label734";
+            this.label734.Text = "";
             // 
             // label735
             // 
-            this.label735.Location = new System.Drawing.Point(735, 117);
+            this.label735.Location = new System.Drawing.Point(215, 172);
             this.label735.Name = "label735";
-            this.label735.Size = new System.Drawing.Size(140, 20);
+            this.label735.Size = new System.Drawing.Size(200, 20);
             this.label735.TabIndex = 31;
-            this.label735.Text = "label735";
+            this.label735.Text = "";
             // 
             // label736
             // 
-            this.label736.Location = new System.Drawing.Point(5, 141);
+            this.label736.Location = new System.Drawing.Point(5, 202);
             this.label736.Name = "label736";
-            this.label736.Size = new System.Drawing.Size(140, 20);
+            this.label736.Size = new System.Drawing.Size(200, 20);
             this.label736.TabIndex = 32;
             this.label736.Text = "label736";
             // 
             // label737
             // 
-            this.label737.Location = new System.Drawing.Point(151, 141);
+            this.label737.Location = new System.Drawing.Point(5, 226);
             this.label737.Name = "label737";
-            this.label737.Size = new System.Drawing.Size(140, 20);
+            this.label737.Size = new System.Drawing.Size(200, 20);
             this.label737.TabIndex = 33;
             this.label737.Text = "label737";
             // 
@@ -13393,6 +13411,8 @@ namespace ShineBus
         private System.Windows.Forms.Label label711;
         private System.Windows.Forms.Label label712;
         private System.Windows.Forms.Label label714;
+        private System.Windows.Forms.Label label_EnergyDateT;
+        private System.Windows.Forms.Label label_EnergyTotalT;
         private System.Windows.Forms.Label label715;
         private System.Windows.Forms.Label label718;
         private System.Windows.Forms.Label label719;
