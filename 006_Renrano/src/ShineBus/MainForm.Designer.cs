@@ -4101,7 +4101,7 @@ namespace ShineBus
             // 
             // BtnGetFFT
             // 
-            this.BtnGetFFT.Location = new System.Drawing.Point(5, 5);
+            this.BtnGetFFT.Location = new System.Drawing.Point(443, 1);
             this.BtnGetFFT.Name = "BtnGetFFT";
             this.BtnGetFFT.Size = new System.Drawing.Size(100, 28);
             this.BtnGetFFT.TabIndex = 0;
@@ -4222,9 +4222,9 @@ namespace ShineBus
             this.chart4.ChartAreas.Add(chartArea4);
             legend4.Name = "Legend1";
             this.chart4.Legends.Add(legend4);
-            this.chart4.Location = new System.Drawing.Point(469, 37);
+            this.chart4.Location = new System.Drawing.Point(5, 33);
             this.chart4.Name = "chart4";
-            this.chart4.Size = new System.Drawing.Size(140, 24);
+            this.chart4.Size = new System.Drawing.Size(810, 260);
             this.chart4.TabIndex = 12;
             // 
             // chart5
@@ -4233,9 +4233,9 @@ namespace ShineBus
             this.chart5.ChartAreas.Add(chartArea5);
             legend5.Name = "Legend1";
             this.chart5.Legends.Add(legend5);
-            this.chart5.Location = new System.Drawing.Point(615, 37);
+            this.chart5.Location = new System.Drawing.Point(5, 299);
             this.chart5.Name = "chart5";
-            this.chart5.Size = new System.Drawing.Size(140, 24);
+            this.chart5.Size = new System.Drawing.Size(810, 260);
             this.chart5.TabIndex = 13;
             // 
             // checkBox1
@@ -4249,29 +4249,29 @@ namespace ShineBus
             // 
             // checkBox100
             // 
-            this.checkBox100.Location = new System.Drawing.Point(151, 69);
+            this.checkBox100.Location = new System.Drawing.Point(260, 224);
             this.checkBox100.Name = "checkBox100";
-            this.checkBox100.Size = new System.Drawing.Size(140, 20);
+            this.checkBox100.Size = new System.Drawing.Size(100, 20);
             this.checkBox100.TabIndex = 15;
-            this.checkBox100.Text = "checkBox100";
+            this.checkBox100.Text = "Enable";
             this.checkBox100.UseVisualStyleBackColor = true;
             // 
             // checkBox101
             // 
-            this.checkBox101.Location = new System.Drawing.Point(297, 69);
+            this.checkBox101.Location = new System.Drawing.Point(260, 254);
             this.checkBox101.Name = "checkBox101";
-            this.checkBox101.Size = new System.Drawing.Size(140, 20);
+            this.checkBox101.Size = new System.Drawing.Size(100, 20);
             this.checkBox101.TabIndex = 16;
-            this.checkBox101.Text = "checkBox101";
+            this.checkBox101.Text = "Enable";
             this.checkBox101.UseVisualStyleBackColor = true;
             // 
             // checkBox102
             // 
-            this.checkBox102.Location = new System.Drawing.Point(443, 69);
+            this.checkBox102.Location = new System.Drawing.Point(260, 284);
             this.checkBox102.Name = "checkBox102";
-            this.checkBox102.Size = new System.Drawing.Size(140, 20);
+            this.checkBox102.Size = new System.Drawing.Size(100, 20);
             this.checkBox102.TabIndex = 17;
-            this.checkBox102.Text = "checkBox102";
+            this.checkBox102.Text = "Enable";
             this.checkBox102.UseVisualStyleBackColor = true;
             // 
             // checkBox103
@@ -4321,11 +4321,11 @@ namespace ShineBus
             // 
             // checkBox99
             // 
-            this.checkBox99.Location = new System.Drawing.Point(443, 93);
+            this.checkBox99.Location = new System.Drawing.Point(5, 284);
             this.checkBox99.Name = "checkBox99";
-            this.checkBox99.Size = new System.Drawing.Size(140, 20);
+            this.checkBox99.Size = new System.Drawing.Size(80, 20);
             this.checkBox99.TabIndex = 23;
-            this.checkBox99.Text = "checkBox99";
+            this.checkBox99.Text = "Read";
             this.checkBox99.UseVisualStyleBackColor = true;
             // 
             // checkBox_ClearSysInfo
@@ -5088,9 +5088,9 @@ namespace ShineBus
             // 
             // panel19
             // 
-            this.panel19.Location = new System.Drawing.Point(5, 1041);
+            this.panel19.Location = new System.Drawing.Point(5, 95);
             this.panel19.Name = "panel19";
-            this.panel19.Size = new System.Drawing.Size(300, 200);
+            this.panel19.Size = new System.Drawing.Size(520, 28);
             this.panel19.TabIndex = 118;
             // 
             // panel3
@@ -5352,23 +5352,23 @@ namespace ShineBus
             // 
             // panel11
             // 
-            this.panel11.Controls.Add(this.BtnGetFFT);
+            this.panel27.Controls.Add(this.BtnGetFFT);
             this.panel11.Controls.Add(this.Label_outPutDeviceFrm);
             this.panel11.Controls.Add(this.button16);
             this.panel11.Controls.Add(this.button19);
             this.panel11.Controls.Add(this.button_AutoTestLog);
             this.panel11.Controls.Add(this.buttonhh);
             this.panel26.Controls.Add(this.chart3);
-            this.panel11.Controls.Add(this.chart4);
-            this.panel11.Controls.Add(this.chart5);
+            this.panel27.Controls.Add(this.chart4);
+            this.panel27.Controls.Add(this.chart5);
             this.panel11.Controls.Add(this.checkBox1);
-            this.panel11.Controls.Add(this.checkBox100);
-            this.panel11.Controls.Add(this.checkBox101);
-            this.panel11.Controls.Add(this.checkBox102);
+            this.panel18.Controls.Add(this.checkBox100);
+            this.panel18.Controls.Add(this.checkBox101);
+            this.panel18.Controls.Add(this.checkBox102);
             this.panel11.Controls.Add(this.checkBox2);
             this.panel11.Controls.Add(this.checkBox3);
             this.panel11.Controls.Add(this.checkBox4);
-            this.panel11.Controls.Add(this.checkBox99);
+            this.panel18.Controls.Add(this.checkBox99);
             this.panel11.Controls.Add(this.groupBox35);
             this.panel11.Controls.Add(this.groupBox36);
             this.panel11.Controls.Add(this.label164);
@@ -5456,7 +5456,7 @@ namespace ShineBus
             this.panel11.Controls.Add(this.label_ReActPowerTitle);
             this.panel11.Controls.Add(this.lb_StatusInformatBlock);
             this.panel11.Controls.Add(this.panel1);
-            this.panel11.Controls.Add(this.panel19);
+            this.panel18.Controls.Add(this.panel19);
             // panel3Data
             this.panel3Data.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel3Data.Name = "panel3Data";
@@ -5515,16 +5515,16 @@ namespace ShineBus
             // panel13
             // 
             this.panel13.Controls.Add(this.button2);
-            this.panel13.Controls.Add(this.button34);
-            this.panel13.Controls.Add(this.button36);
-            this.panel13.Controls.Add(this.button37);
-            this.panel13.Controls.Add(this.button38);
-            this.panel13.Controls.Add(this.button39);
-            this.panel13.Controls.Add(this.button40);
+            this.panel29.Controls.Add(this.button34);
+            this.panel20.Controls.Add(this.button36);
+            this.panel19.Controls.Add(this.button37);
+            this.panel18.Controls.Add(this.button38);
+            this.panel18.Controls.Add(this.button39);
+            this.panel18.Controls.Add(this.button40);
             this.panel13.Controls.Add(this.button62);
-            this.panel13.Controls.Add(this.button66);
-            this.panel13.Controls.Add(this.button67);
-            this.panel13.Controls.Add(this.button68);
+            this.panel18.Controls.Add(this.button66);
+            this.panel18.Controls.Add(this.button67);
+            this.panel18.Controls.Add(this.button68);
             this.panel13.Controls.Add(this.button69);
             this.panel13.Controls.Add(this.button70);
             this.panel13.Controls.Add(this.button74);
@@ -5558,26 +5558,26 @@ namespace ShineBus
             this.panel13.Controls.Add(this.checkBox51);
             this.panel13.Controls.Add(this.checkBox52);
             this.panel13.Controls.Add(this.checkBox53);
-            this.panel13.Controls.Add(this.checkBox54);
-            this.panel13.Controls.Add(this.checkBox55);
-            this.panel13.Controls.Add(this.checkBox56);
-            this.panel13.Controls.Add(this.checkBox57);
-            this.panel13.Controls.Add(this.checkBox58);
-            this.panel13.Controls.Add(this.checkBox59);
-            this.panel13.Controls.Add(this.checkBox60);
-            this.panel13.Controls.Add(this.checkBox61);
-            this.panel13.Controls.Add(this.checkBox62);
+            this.panel29.Controls.Add(this.checkBox54);
+            this.panel20.Controls.Add(this.checkBox55);
+            this.panel19.Controls.Add(this.checkBox56);
+            this.panel18.Controls.Add(this.checkBox57);
+            this.panel18.Controls.Add(this.checkBox58);
+            this.panel18.Controls.Add(this.checkBox59);
+            this.panel18.Controls.Add(this.checkBox60);
+            this.panel18.Controls.Add(this.checkBox61);
+            this.panel18.Controls.Add(this.checkBox62);
             this.panel13.Controls.Add(this.checkBox82);
             this.panel25.Controls.Add(this.checkBox83);
             this.panel13.Controls.Add(this.checkBox84);
             this.panel13.Controls.Add(this.checkBox85);
             this.panel13.Controls.Add(this.checkBox95);
             this.panel13.Controls.Add(this.checkBox96);
-            this.panel13.Controls.Add(this.checkBox97);
-            this.panel13.Controls.Add(this.checkBox98);
+            this.panel18.Controls.Add(this.checkBox97);
+            this.panel18.Controls.Add(this.checkBox98);
             this.panel25.Controls.Add(this.comboBox19);
             this.panel13.Controls.Add(this.comboBox21);
-            this.panel13.Controls.Add(this.comboBox3);
+            this.panel18.Controls.Add(this.comboBox3);
             this.panel13.Controls.Add(this.comboBox4);
             this.panel13.Controls.Add(this.comboBox5);
             this.panel13.Controls.Add(this.dataGridView2);
@@ -5726,12 +5726,12 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label318);
             this.panel13.Controls.Add(this.label319);
             this.panel13.Controls.Add(this.label320);
-            this.panel13.Controls.Add(this.label401);
-            this.panel13.Controls.Add(this.label402);
-            this.panel13.Controls.Add(this.label403);
-            this.panel13.Controls.Add(this.label404);
-            this.panel13.Controls.Add(this.label405);
-            this.panel13.Controls.Add(this.label406);
+            this.panel29.Controls.Add(this.label401);
+            this.panel20.Controls.Add(this.label402);
+            this.panel19.Controls.Add(this.label403);
+            this.panel18.Controls.Add(this.label404);
+            this.panel18.Controls.Add(this.label405);
+            this.panel29.Controls.Add(this.label406);
             this.panel13.Controls.Add(this.label407);
             this.panel13.Controls.Add(this.label408);
             this.panel13.Controls.Add(this.label409);
@@ -5780,7 +5780,7 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label609);
             this.panel13.Controls.Add(this.label610);
             this.panel13.Controls.Add(this.label611);
-            this.panel13.Controls.Add(this.label665);
+            this.panel20.Controls.Add(this.label665);
             this.panel13.Controls.Add(this.label671);
             this.panel13.Controls.Add(this.label672);
             this.panel13.Controls.Add(this.label673);
@@ -5931,8 +5931,8 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label_AFCI);
             this.panel13.Controls.Add(this.label_M3Debug);
             this.panel13.Controls.Add(this.label_dspSoftdebugVersion);
-            this.panel13.Controls.Add(this.panel20);
-            this.panel13.Controls.Add(this.panel29);
+            this.panel18.Controls.Add(this.panel20);
+            this.panel18.Controls.Add(this.panel29);
             this.panel13.Controls.Add(this.panel89);
             this.panel13.Controls.Add(this.panel93);
             this.panel13.Controls.Add(this.panel94);
@@ -5949,26 +5949,26 @@ namespace ShineBus
             this.pl_timeSetting.Controls.Add(this.tableLayoutPanel28);
             this.pl_timeSetting.Controls.Add(this.panel_TimePeriods);
             this.panel13.Controls.Add(this.tableLayoutPanel29);
-            this.panel13.Controls.Add(this.textBox14);
-            this.panel13.Controls.Add(this.textBox15);
-            this.panel13.Controls.Add(this.textBox38);
-            this.panel13.Controls.Add(this.textBox39);
-            this.panel13.Controls.Add(this.textBox40);
-            this.panel13.Controls.Add(this.textBox41);
-            this.panel13.Controls.Add(this.textBox42);
-            this.panel13.Controls.Add(this.textBox43);
-            this.panel13.Controls.Add(this.textBox44);
+            this.panel29.Controls.Add(this.textBox14);
+            this.panel20.Controls.Add(this.textBox15);
+            this.panel19.Controls.Add(this.textBox38);
+            this.panel18.Controls.Add(this.textBox39);
+            this.panel18.Controls.Add(this.textBox40);
+            this.panel18.Controls.Add(this.textBox41);
+            this.panel18.Controls.Add(this.textBox42);
+            this.panel18.Controls.Add(this.textBox43);
+            this.panel18.Controls.Add(this.textBox44);
             this.panel25.Controls.Add(this.textBox53);
             this.panel13.Controls.Add(this.textBox60);
             this.panel13.Controls.Add(this.textBox61);
-            this.panel13.Controls.Add(this.textBox62);
-            this.panel13.Controls.Add(this.textBox63);
-            this.panel13.Controls.Add(this.textBox64);
-            this.panel13.Controls.Add(this.textBox65);
-            this.panel13.Controls.Add(this.textBox66);
-            this.panel13.Controls.Add(this.textBox67);
+            this.panel18.Controls.Add(this.textBox62);
+            this.panel18.Controls.Add(this.textBox63);
+            this.panel18.Controls.Add(this.textBox64);
+            this.panel18.Controls.Add(this.textBox65);
+            this.panel18.Controls.Add(this.textBox66);
+            this.panel18.Controls.Add(this.textBox67);
             this.panel13.Controls.Add(this.uC_MultiCbbTimeSetting);
-            this.panel13.Controls.Add(this.uc_DryContactFunction);
+            this.tableLayoutPanel28.Controls.Add(this.uc_DryContactFunction, 0, 2);
             this.panel13.Controls.Add(this.radioButton2);
             this.panel13.Controls.Add(this.radioButton3);
             this.panel13.Controls.Add(this.button63);
@@ -6821,61 +6821,61 @@ namespace ShineBus
             // 
             // button34
             // 
-            this.button34.Location = new System.Drawing.Point(111, 5);
+            this.button34.Location = new System.Drawing.Point(405, 0);
             this.button34.Name = "button34";
             this.button34.Size = new System.Drawing.Size(100, 28);
             this.button34.TabIndex = 1;
-            this.button34.Text = "button34";
+            this.button34.Text = "Set";
             this.button34.UseVisualStyleBackColor = true;
             this.button34.Click += new System.EventHandler(this.buttonSPHTimer_Click);
             // 
             // button36
             // 
-            this.button36.Location = new System.Drawing.Point(217, 5);
+            this.button36.Location = new System.Drawing.Point(405, 0);
             this.button36.Name = "button36";
             this.button36.Size = new System.Drawing.Size(100, 28);
             this.button36.TabIndex = 2;
-            this.button36.Text = "button36";
+            this.button36.Text = "Set";
             this.button36.UseVisualStyleBackColor = true;
             this.button36.Click += new System.EventHandler(this.buttonSPHTimer_Click);
             // 
             // button37
             // 
-            this.button37.Location = new System.Drawing.Point(323, 5);
+            this.button37.Location = new System.Drawing.Point(405, 0);
             this.button37.Name = "button37";
             this.button37.Size = new System.Drawing.Size(100, 28);
             this.button37.TabIndex = 3;
-            this.button37.Text = "button37";
+            this.button37.Text = "Set";
             this.button37.UseVisualStyleBackColor = true;
             this.button37.Click += new System.EventHandler(this.buttonSPHTimer_Click);
             // 
             // button38
             // 
-            this.button38.Location = new System.Drawing.Point(429, 5);
+            this.button38.Location = new System.Drawing.Point(365, 190);
             this.button38.Name = "button38";
-            this.button38.Size = new System.Drawing.Size(100, 28);
+            this.button38.Size = new System.Drawing.Size(160, 28);
             this.button38.TabIndex = 4;
-            this.button38.Text = "button38";
+            this.button38.Text = "Period 3: Read / Set";
             this.button38.UseVisualStyleBackColor = true;
             this.button38.Click += new System.EventHandler(this.buttonSPHTimer_Click);
             // 
             // button39
             // 
-            this.button39.Location = new System.Drawing.Point(535, 5);
+            this.button39.Location = new System.Drawing.Point(365, 160);
             this.button39.Name = "button39";
-            this.button39.Size = new System.Drawing.Size(100, 28);
+            this.button39.Size = new System.Drawing.Size(160, 28);
             this.button39.TabIndex = 5;
-            this.button39.Text = "button39";
+            this.button39.Text = "Period 2: Read / Set";
             this.button39.UseVisualStyleBackColor = true;
             this.button39.Click += new System.EventHandler(this.buttonSPHTimer_Click);
             // 
             // button40
             // 
-            this.button40.Location = new System.Drawing.Point(641, 5);
+            this.button40.Location = new System.Drawing.Point(365, 130);
             this.button40.Name = "button40";
-            this.button40.Size = new System.Drawing.Size(100, 28);
+            this.button40.Size = new System.Drawing.Size(160, 28);
             this.button40.TabIndex = 6;
-            this.button40.Text = "button40";
+            this.button40.Text = "Period 1: Read / Set";
             this.button40.UseVisualStyleBackColor = true;
             this.button40.Click += new System.EventHandler(this.buttonSPHTimer_Click);
             // 
@@ -6891,11 +6891,11 @@ namespace ShineBus
             // 
             // button62
             // 
-            this.button62.Location = new System.Drawing.Point(5, 37);
+            this.button62.Location = new System.Drawing.Point(415, 101);
             this.button62.Name = "button62";
             this.button62.Size = new System.Drawing.Size(100, 28);
             this.button62.TabIndex = 8;
-            this.button62.Text = "button62";
+            this.button62.Text = "Read / Set";
             this.button62.UseVisualStyleBackColor = true;
             this.button62.Click += new System.EventHandler(this.button62_Click);
             // 
@@ -6911,31 +6911,31 @@ namespace ShineBus
             // 
             // button66
             // 
-            this.button66.Location = new System.Drawing.Point(217, 37);
+            this.button66.Location = new System.Drawing.Point(365, 220);
             this.button66.Name = "button66";
-            this.button66.Size = new System.Drawing.Size(100, 28);
+            this.button66.Size = new System.Drawing.Size(160, 28);
             this.button66.TabIndex = 10;
-            this.button66.Text = "button66";
+            this.button66.Text = "Period 4: Read / Set";
             this.button66.UseVisualStyleBackColor = true;
             this.button66.Click += new System.EventHandler(this.buttonSPHTimer_Click);
             // 
             // button67
             // 
-            this.button67.Location = new System.Drawing.Point(323, 37);
+            this.button67.Location = new System.Drawing.Point(365, 250);
             this.button67.Name = "button67";
-            this.button67.Size = new System.Drawing.Size(100, 28);
+            this.button67.Size = new System.Drawing.Size(160, 28);
             this.button67.TabIndex = 11;
-            this.button67.Text = "button67";
+            this.button67.Text = "Period 5: Read / Set";
             this.button67.UseVisualStyleBackColor = true;
             this.button67.Click += new System.EventHandler(this.buttonSPHTimer_Click);
             // 
             // button68
             // 
-            this.button68.Location = new System.Drawing.Point(429, 37);
+            this.button68.Location = new System.Drawing.Point(365, 280);
             this.button68.Name = "button68";
-            this.button68.Size = new System.Drawing.Size(100, 28);
+            this.button68.Size = new System.Drawing.Size(160, 28);
             this.button68.TabIndex = 12;
-            this.button68.Text = "button68";
+            this.button68.Text = "Period 6: Read / Set";
             this.button68.UseVisualStyleBackColor = true;
             this.button68.Click += new System.EventHandler(this.buttonSPHTimer_Click);
             // 
@@ -7511,83 +7511,83 @@ namespace ShineBus
             // 
             // checkBox54
             // 
-            this.checkBox54.Location = new System.Drawing.Point(297, 293);
+            this.checkBox54.Location = new System.Drawing.Point(310, 4);
             this.checkBox54.Name = "checkBox54";
-            this.checkBox54.Size = new System.Drawing.Size(140, 20);
+            this.checkBox54.Size = new System.Drawing.Size(90, 20);
             this.checkBox54.TabIndex = 72;
-            this.checkBox54.Text = "checkBox54";
+            this.checkBox54.Text = "Read";
             this.checkBox54.UseVisualStyleBackColor = true;
             // 
             // checkBox55
             // 
-            this.checkBox55.Location = new System.Drawing.Point(443, 293);
+            this.checkBox55.Location = new System.Drawing.Point(310, 4);
             this.checkBox55.Name = "checkBox55";
-            this.checkBox55.Size = new System.Drawing.Size(140, 20);
+            this.checkBox55.Size = new System.Drawing.Size(90, 20);
             this.checkBox55.TabIndex = 73;
-            this.checkBox55.Text = "checkBox55";
+            this.checkBox55.Text = "Read";
             this.checkBox55.UseVisualStyleBackColor = true;
             // 
             // checkBox56
             // 
-            this.checkBox56.Location = new System.Drawing.Point(589, 293);
+            this.checkBox56.Location = new System.Drawing.Point(310, 4);
             this.checkBox56.Name = "checkBox56";
-            this.checkBox56.Size = new System.Drawing.Size(140, 20);
+            this.checkBox56.Size = new System.Drawing.Size(90, 20);
             this.checkBox56.TabIndex = 74;
-            this.checkBox56.Text = "checkBox56";
+            this.checkBox56.Text = "Read";
             this.checkBox56.UseVisualStyleBackColor = true;
             // 
             // checkBox57
             // 
-            this.checkBox57.Location = new System.Drawing.Point(735, 293);
+            this.checkBox57.Location = new System.Drawing.Point(5, 194);
             this.checkBox57.Name = "checkBox57";
-            this.checkBox57.Size = new System.Drawing.Size(140, 20);
+            this.checkBox57.Size = new System.Drawing.Size(80, 20);
             this.checkBox57.TabIndex = 75;
-            this.checkBox57.Text = "checkBox57";
+            this.checkBox57.Text = "Read";
             this.checkBox57.UseVisualStyleBackColor = true;
             // 
             // checkBox58
             // 
-            this.checkBox58.Location = new System.Drawing.Point(5, 317);
+            this.checkBox58.Location = new System.Drawing.Point(5, 164);
             this.checkBox58.Name = "checkBox58";
-            this.checkBox58.Size = new System.Drawing.Size(140, 20);
+            this.checkBox58.Size = new System.Drawing.Size(80, 20);
             this.checkBox58.TabIndex = 76;
-            this.checkBox58.Text = "checkBox58";
+            this.checkBox58.Text = "Read";
             this.checkBox58.UseVisualStyleBackColor = true;
             // 
             // checkBox59
             // 
-            this.checkBox59.Location = new System.Drawing.Point(151, 317);
+            this.checkBox59.Location = new System.Drawing.Point(5, 134);
             this.checkBox59.Name = "checkBox59";
-            this.checkBox59.Size = new System.Drawing.Size(140, 20);
+            this.checkBox59.Size = new System.Drawing.Size(80, 20);
             this.checkBox59.TabIndex = 77;
-            this.checkBox59.Text = "checkBox59";
+            this.checkBox59.Text = "Read";
             this.checkBox59.UseVisualStyleBackColor = true;
             // 
             // checkBox60
             // 
-            this.checkBox60.Location = new System.Drawing.Point(297, 317);
+            this.checkBox60.Location = new System.Drawing.Point(260, 164);
             this.checkBox60.Name = "checkBox60";
-            this.checkBox60.Size = new System.Drawing.Size(140, 20);
+            this.checkBox60.Size = new System.Drawing.Size(100, 20);
             this.checkBox60.TabIndex = 78;
-            this.checkBox60.Text = "checkBox60";
+            this.checkBox60.Text = "Enable";
             this.checkBox60.UseVisualStyleBackColor = true;
             // 
             // checkBox61
             // 
-            this.checkBox61.Location = new System.Drawing.Point(443, 317);
+            this.checkBox61.Location = new System.Drawing.Point(260, 194);
             this.checkBox61.Name = "checkBox61";
-            this.checkBox61.Size = new System.Drawing.Size(140, 20);
+            this.checkBox61.Size = new System.Drawing.Size(100, 20);
             this.checkBox61.TabIndex = 79;
-            this.checkBox61.Text = "checkBox61";
+            this.checkBox61.Text = "Enable";
             this.checkBox61.UseVisualStyleBackColor = true;
             // 
             // checkBox62
             // 
-            this.checkBox62.Location = new System.Drawing.Point(589, 317);
+            this.checkBox62.Location = new System.Drawing.Point(260, 134);
             this.checkBox62.Name = "checkBox62";
-            this.checkBox62.Size = new System.Drawing.Size(140, 20);
+            this.checkBox62.Size = new System.Drawing.Size(100, 20);
             this.checkBox62.TabIndex = 80;
-            this.checkBox62.Text = "checkBox62";
+            this.checkBox62.Text = "Enable";
             this.checkBox62.UseVisualStyleBackColor = true;
             // 
             // checkBox63
@@ -7798,38 +7798,38 @@ namespace ShineBus
             // 
             // checkBox95
             // 
-            this.checkBox95.Location = new System.Drawing.Point(443, 413);
+            this.checkBox95.Location = new System.Drawing.Point(5, 105);
             this.checkBox95.Name = "checkBox95";
-            this.checkBox95.Size = new System.Drawing.Size(140, 20);
+            this.checkBox95.Size = new System.Drawing.Size(80, 20);
             this.checkBox95.TabIndex = 103;
-            this.checkBox95.Text = "checkBox95";
+            this.checkBox95.Text = "Read";
             this.checkBox95.UseVisualStyleBackColor = true;
             // 
             // checkBox96
             // 
-            this.checkBox96.Location = new System.Drawing.Point(589, 413);
+            this.checkBox96.Location = new System.Drawing.Point(320, 105);
             this.checkBox96.Name = "checkBox96";
-            this.checkBox96.Size = new System.Drawing.Size(140, 20);
+            this.checkBox96.Size = new System.Drawing.Size(90, 20);
             this.checkBox96.TabIndex = 104;
-            this.checkBox96.Text = "checkBox96";
+            this.checkBox96.Text = "Enable";
             this.checkBox96.UseVisualStyleBackColor = true;
             // 
             // checkBox97
             // 
-            this.checkBox97.Location = new System.Drawing.Point(735, 413);
+            this.checkBox97.Location = new System.Drawing.Point(5, 224);
             this.checkBox97.Name = "checkBox97";
-            this.checkBox97.Size = new System.Drawing.Size(140, 20);
+            this.checkBox97.Size = new System.Drawing.Size(80, 20);
             this.checkBox97.TabIndex = 105;
-            this.checkBox97.Text = "checkBox97";
+            this.checkBox97.Text = "Read";
             this.checkBox97.UseVisualStyleBackColor = true;
             // 
             // checkBox98
             // 
-            this.checkBox98.Location = new System.Drawing.Point(5, 437);
+            this.checkBox98.Location = new System.Drawing.Point(5, 254);
             this.checkBox98.Name = "checkBox98";
-            this.checkBox98.Size = new System.Drawing.Size(140, 20);
+            this.checkBox98.Size = new System.Drawing.Size(80, 20);
             this.checkBox98.TabIndex = 106;
-            this.checkBox98.Text = "checkBox98";
+            this.checkBox98.Text = "Read";
             this.checkBox98.UseVisualStyleBackColor = true;
             // 
             // comboBox10
@@ -7915,9 +7915,9 @@ namespace ShineBus
             // 
             // comboBox3
             // 
-            this.comboBox3.Location = new System.Drawing.Point(5, 485);
+            this.comboBox3.Location = new System.Drawing.Point(80, 5);
             this.comboBox3.Name = "comboBox3";
-            this.comboBox3.Size = new System.Drawing.Size(140, 20);
+            this.comboBox3.Size = new System.Drawing.Size(120, 20);
             this.comboBox3.TabIndex = 118;
             this.comboBox3.SelectedIndexChanged += new System.EventHandler(this.comboBox3_SelectedIndexChanged);
             // 
@@ -8708,9 +8708,9 @@ namespace ShineBus
             // 
             // label257
             // 
-            this.label257.Location = new System.Drawing.Point(5, 1961);
+            this.label257.Location = new System.Drawing.Point(205, 107);
             this.label257.Name = "label257";
-            this.label257.Size = new System.Drawing.Size(140, 20);
+            this.label257.Size = new System.Drawing.Size(45, 20);
             this.label257.TabIndex = 217;
             this.label257.Text = "label257";
             // 
@@ -8724,9 +8724,9 @@ namespace ShineBus
             // 
             // label259
             // 
-            this.label259.Location = new System.Drawing.Point(297, 1961);
+            this.label259.Location = new System.Drawing.Point(90, 107);
             this.label259.Name = "label259";
-            this.label259.Size = new System.Drawing.Size(140, 20);
+            this.label259.Size = new System.Drawing.Size(45, 20);
             this.label259.TabIndex = 219;
             this.label259.Text = "label259";
             // 
@@ -9196,49 +9196,49 @@ namespace ShineBus
             // 
             // label401
             // 
-            this.label401.Location = new System.Drawing.Point(151, 2201);
+            this.label401.Location = new System.Drawing.Point(0, 4);
             this.label401.Name = "label401";
-            this.label401.Size = new System.Drawing.Size(140, 20);
+            this.label401.Size = new System.Drawing.Size(200, 20);
             this.label401.TabIndex = 278;
             this.label401.Text = "label401";
             // 
             // label402
             // 
-            this.label402.Location = new System.Drawing.Point(297, 2201);
+            this.label402.Location = new System.Drawing.Point(0, 4);
             this.label402.Name = "label402";
-            this.label402.Size = new System.Drawing.Size(140, 20);
+            this.label402.Size = new System.Drawing.Size(200, 20);
             this.label402.TabIndex = 279;
             this.label402.Text = "label402";
             // 
             // label403
             // 
-            this.label403.Location = new System.Drawing.Point(443, 2201);
+            this.label403.Location = new System.Drawing.Point(0, 4);
             this.label403.Name = "label403";
-            this.label403.Size = new System.Drawing.Size(140, 20);
+            this.label403.Size = new System.Drawing.Size(200, 20);
             this.label403.TabIndex = 280;
             this.label403.Text = "label403";
             // 
             // label404
             // 
-            this.label404.Location = new System.Drawing.Point(589, 2201);
+            this.label404.Location = new System.Drawing.Point(210, 8);
             this.label404.Name = "label404";
-            this.label404.Size = new System.Drawing.Size(140, 20);
+            this.label404.Size = new System.Drawing.Size(400, 20);
             this.label404.TabIndex = 281;
-            this.label404.Text = "label404";
+            this.label404.Text = "";
             // 
             // label405
             // 
-            this.label405.Location = new System.Drawing.Point(735, 2201);
+            this.label405.Location = new System.Drawing.Point(5, 8);
             this.label405.Name = "label405";
-            this.label405.Size = new System.Drawing.Size(140, 20);
+            this.label405.Size = new System.Drawing.Size(70, 20);
             this.label405.TabIndex = 282;
             this.label405.Text = "label405";
             // 
             // label406
             // 
-            this.label406.Location = new System.Drawing.Point(5, 2225);
+            this.label406.Location = new System.Drawing.Point(0, 4);
             this.label406.Name = "label406";
-            this.label406.Size = new System.Drawing.Size(140, 20);
+            this.label406.Size = new System.Drawing.Size(200, 20);
             this.label406.TabIndex = 283;
             this.label406.Text = "label406";
             // 
@@ -9676,9 +9676,9 @@ namespace ShineBus
             // 
             // label665
             // 
-            this.label665.Location = new System.Drawing.Point(151, 2441);
+            this.label665.Location = new System.Drawing.Point(0, 4);
             this.label665.Name = "label665";
-            this.label665.Size = new System.Drawing.Size(140, 20);
+            this.label665.Size = new System.Drawing.Size(200, 20);
             this.label665.TabIndex = 338;
             this.label665.Text = "label665";
             // 
@@ -10924,16 +10924,16 @@ namespace ShineBus
             // 
             // panel20
             // 
-            this.panel20.Location = new System.Drawing.Point(151, 3065);
+            this.panel20.Location = new System.Drawing.Point(5, 35);
             this.panel20.Name = "panel20";
-            this.panel20.Size = new System.Drawing.Size(300, 200);
+            this.panel20.Size = new System.Drawing.Size(520, 28);
             this.panel20.TabIndex = 494;
             // 
             // panel29
             // 
-            this.panel29.Location = new System.Drawing.Point(457, 3065);
+            this.panel29.Location = new System.Drawing.Point(5, 65);
             this.panel29.Name = "panel29";
-            this.panel29.Size = new System.Drawing.Size(300, 200);
+            this.panel29.Size = new System.Drawing.Size(520, 28);
             this.panel29.TabIndex = 495;
             // 
             // panel89
@@ -11077,16 +11077,16 @@ namespace ShineBus
             // 
             // textBox14
             // 
-            this.textBox14.Location = new System.Drawing.Point(5, 3965);
+            this.textBox14.Location = new System.Drawing.Point(205, 2);
             this.textBox14.Name = "textBox14";
-            this.textBox14.Size = new System.Drawing.Size(140, 21);
+            this.textBox14.Size = new System.Drawing.Size(100, 21);
             this.textBox14.TabIndex = 513;
             // 
             // textBox15
             // 
-            this.textBox15.Location = new System.Drawing.Point(151, 3965);
+            this.textBox15.Location = new System.Drawing.Point(205, 2);
             this.textBox15.Name = "textBox15";
-            this.textBox15.Size = new System.Drawing.Size(140, 21);
+            this.textBox15.Size = new System.Drawing.Size(100, 21);
             this.textBox15.TabIndex = 514;
             // 
             // textBox18
@@ -11217,51 +11217,51 @@ namespace ShineBus
             // 
             // textBox38
             // 
-            this.textBox38.Location = new System.Drawing.Point(297, 4040);
+            this.textBox38.Location = new System.Drawing.Point(205, 2);
             this.textBox38.Name = "textBox38";
-            this.textBox38.Size = new System.Drawing.Size(140, 21);
+            this.textBox38.Size = new System.Drawing.Size(100, 21);
             this.textBox38.TabIndex = 533;
             // 
             // textBox39
             // 
-            this.textBox39.Location = new System.Drawing.Point(443, 4040);
+            this.textBox39.Location = new System.Drawing.Point(90, 192);
             this.textBox39.Name = "textBox39";
-            this.textBox39.Size = new System.Drawing.Size(140, 21);
+            this.textBox39.Size = new System.Drawing.Size(80, 21);
             this.textBox39.TabIndex = 534;
             // 
             // textBox40
             // 
-            this.textBox40.Location = new System.Drawing.Point(589, 4040);
+            this.textBox40.Location = new System.Drawing.Point(90, 162);
             this.textBox40.Name = "textBox40";
-            this.textBox40.Size = new System.Drawing.Size(140, 21);
+            this.textBox40.Size = new System.Drawing.Size(80, 21);
             this.textBox40.TabIndex = 535;
             // 
             // textBox41
             // 
-            this.textBox41.Location = new System.Drawing.Point(735, 4040);
+            this.textBox41.Location = new System.Drawing.Point(175, 192);
             this.textBox41.Name = "textBox41";
-            this.textBox41.Size = new System.Drawing.Size(140, 21);
+            this.textBox41.Size = new System.Drawing.Size(80, 21);
             this.textBox41.TabIndex = 536;
             // 
             // textBox42
             // 
-            this.textBox42.Location = new System.Drawing.Point(5, 4065);
+            this.textBox42.Location = new System.Drawing.Point(175, 162);
             this.textBox42.Name = "textBox42";
-            this.textBox42.Size = new System.Drawing.Size(140, 21);
+            this.textBox42.Size = new System.Drawing.Size(80, 21);
             this.textBox42.TabIndex = 537;
             // 
             // textBox43
             // 
-            this.textBox43.Location = new System.Drawing.Point(151, 4065);
+            this.textBox43.Location = new System.Drawing.Point(175, 132);
             this.textBox43.Name = "textBox43";
-            this.textBox43.Size = new System.Drawing.Size(140, 21);
+            this.textBox43.Size = new System.Drawing.Size(80, 21);
             this.textBox43.TabIndex = 538;
             // 
             // textBox44
             // 
-            this.textBox44.Location = new System.Drawing.Point(297, 4065);
+            this.textBox44.Location = new System.Drawing.Point(90, 132);
             this.textBox44.Name = "textBox44";
-            this.textBox44.Size = new System.Drawing.Size(140, 21);
+            this.textBox44.Size = new System.Drawing.Size(80, 21);
             this.textBox44.TabIndex = 539;
             // 
             // textBox53
@@ -11273,58 +11273,58 @@ namespace ShineBus
             // 
             // textBox60
             // 
-            this.textBox60.Location = new System.Drawing.Point(589, 4065);
+            this.textBox60.Location = new System.Drawing.Point(140, 103);
             this.textBox60.Name = "textBox60";
-            this.textBox60.Size = new System.Drawing.Size(140, 21);
+            this.textBox60.Size = new System.Drawing.Size(60, 21);
             this.textBox60.TabIndex = 541;
             // 
             // textBox61
             // 
-            this.textBox61.Location = new System.Drawing.Point(735, 4065);
+            this.textBox61.Location = new System.Drawing.Point(255, 103);
             this.textBox61.Name = "textBox61";
-            this.textBox61.Size = new System.Drawing.Size(140, 21);
+            this.textBox61.Size = new System.Drawing.Size(60, 21);
             this.textBox61.TabIndex = 542;
             // 
             // textBox62
             // 
-            this.textBox62.Location = new System.Drawing.Point(5, 4090);
+            this.textBox62.Location = new System.Drawing.Point(90, 222);
             this.textBox62.Name = "textBox62";
-            this.textBox62.Size = new System.Drawing.Size(140, 21);
+            this.textBox62.Size = new System.Drawing.Size(80, 21);
             this.textBox62.TabIndex = 543;
             // 
             // textBox63
             // 
-            this.textBox63.Location = new System.Drawing.Point(151, 4090);
+            this.textBox63.Location = new System.Drawing.Point(90, 252);
             this.textBox63.Name = "textBox63";
-            this.textBox63.Size = new System.Drawing.Size(140, 21);
+            this.textBox63.Size = new System.Drawing.Size(80, 21);
             this.textBox63.TabIndex = 544;
             // 
             // textBox64
             // 
-            this.textBox64.Location = new System.Drawing.Point(297, 4090);
+            this.textBox64.Location = new System.Drawing.Point(90, 282);
             this.textBox64.Name = "textBox64";
-            this.textBox64.Size = new System.Drawing.Size(140, 21);
+            this.textBox64.Size = new System.Drawing.Size(80, 21);
             this.textBox64.TabIndex = 545;
             // 
             // textBox65
             // 
-            this.textBox65.Location = new System.Drawing.Point(443, 4090);
+            this.textBox65.Location = new System.Drawing.Point(175, 222);
             this.textBox65.Name = "textBox65";
-            this.textBox65.Size = new System.Drawing.Size(140, 21);
+            this.textBox65.Size = new System.Drawing.Size(80, 21);
             this.textBox65.TabIndex = 546;
             // 
             // textBox66
             // 
-            this.textBox66.Location = new System.Drawing.Point(589, 4090);
+            this.textBox66.Location = new System.Drawing.Point(175, 252);
             this.textBox66.Name = "textBox66";
-            this.textBox66.Size = new System.Drawing.Size(140, 21);
+            this.textBox66.Size = new System.Drawing.Size(80, 21);
             this.textBox66.TabIndex = 547;
             // 
             // textBox67
             // 
-            this.textBox67.Location = new System.Drawing.Point(735, 4090);
+            this.textBox67.Location = new System.Drawing.Point(175, 282);
             this.textBox67.Name = "textBox67";
-            this.textBox67.Size = new System.Drawing.Size(140, 21);
+            this.textBox67.Size = new System.Drawing.Size(80, 21);
             this.textBox67.TabIndex = 548;
             // 
             // uC_MultiCbbTimeSetting
@@ -11561,17 +11561,17 @@ namespace ShineBus
             // 
             // label711
             // 
-            this.label711.Location = new System.Drawing.Point(215, 202);
+            this.label711.Location = new System.Drawing.Point(190, 174);
             this.label711.Name = "label711";
-            this.label711.Size = new System.Drawing.Size(200, 20);
+            this.label711.Size = new System.Drawing.Size(180, 20);
             this.label711.TabIndex = 12;
             this.label711.Text = "";
             // 
             // label712
             // 
-            this.label712.Location = new System.Drawing.Point(10, 202);
+            this.label712.Location = new System.Drawing.Point(8, 174);
             this.label712.Name = "label712";
-            this.label712.Size = new System.Drawing.Size(200, 20);
+            this.label712.Size = new System.Drawing.Size(180, 20);
             this.label712.TabIndex = 13;
             this.label712.Text = "label712";
             // 
@@ -11607,49 +11607,49 @@ namespace ShineBus
             // 
             // label718
             // 
-            this.label718.Location = new System.Drawing.Point(10, 22);
+            this.label718.Location = new System.Drawing.Point(8, 18);
             this.label718.Name = "label718";
-            this.label718.Size = new System.Drawing.Size(200, 20);
+            this.label718.Size = new System.Drawing.Size(180, 20);
             this.label718.TabIndex = 16;
             this.label718.Text = "label718";
             // 
             // label719
             // 
-            this.label719.Location = new System.Drawing.Point(10, 52);
+            this.label719.Location = new System.Drawing.Point(8, 44);
             this.label719.Name = "label719";
-            this.label719.Size = new System.Drawing.Size(200, 20);
+            this.label719.Size = new System.Drawing.Size(180, 20);
             this.label719.TabIndex = 17;
             this.label719.Text = "label719";
             // 
             // label720
             // 
-            this.label720.Location = new System.Drawing.Point(10, 82);
+            this.label720.Location = new System.Drawing.Point(8, 70);
             this.label720.Name = "label720";
-            this.label720.Size = new System.Drawing.Size(200, 20);
+            this.label720.Size = new System.Drawing.Size(180, 20);
             this.label720.TabIndex = 18;
             this.label720.Text = "label720";
             // 
             // label721
             // 
-            this.label721.Location = new System.Drawing.Point(10, 112);
+            this.label721.Location = new System.Drawing.Point(8, 96);
             this.label721.Name = "label721";
-            this.label721.Size = new System.Drawing.Size(200, 20);
+            this.label721.Size = new System.Drawing.Size(180, 20);
             this.label721.TabIndex = 19;
             this.label721.Text = "label721";
             // 
             // label722
             // 
-            this.label722.Location = new System.Drawing.Point(10, 142);
+            this.label722.Location = new System.Drawing.Point(8, 122);
             this.label722.Name = "label722";
-            this.label722.Size = new System.Drawing.Size(200, 20);
+            this.label722.Size = new System.Drawing.Size(180, 20);
             this.label722.TabIndex = 20;
             this.label722.Text = "label722";
             // 
             // label723
             // 
-            this.label723.Location = new System.Drawing.Point(10, 172);
+            this.label723.Location = new System.Drawing.Point(8, 148);
             this.label723.Name = "label723";
-            this.label723.Size = new System.Drawing.Size(200, 20);
+            this.label723.Size = new System.Drawing.Size(180, 20);
             this.label723.TabIndex = 21;
             this.label723.Text = "label723";
             // 
@@ -11687,49 +11687,49 @@ namespace ShineBus
             // 
             // label730
             // 
-            this.label730.Location = new System.Drawing.Point(215, 22);
+            this.label730.Location = new System.Drawing.Point(190, 18);
             this.label730.Name = "label730";
-            this.label730.Size = new System.Drawing.Size(200, 20);
+            this.label730.Size = new System.Drawing.Size(180, 20);
             this.label730.TabIndex = 26;
             this.label730.Text = "";
             // 
             // label731
             // 
-            this.label731.Location = new System.Drawing.Point(215, 52);
+            this.label731.Location = new System.Drawing.Point(190, 44);
             this.label731.Name = "label731";
-            this.label731.Size = new System.Drawing.Size(200, 20);
+            this.label731.Size = new System.Drawing.Size(180, 20);
             this.label731.TabIndex = 27;
             this.label731.Text = "";
             // 
             // label732
             // 
-            this.label732.Location = new System.Drawing.Point(215, 82);
+            this.label732.Location = new System.Drawing.Point(190, 70);
             this.label732.Name = "label732";
-            this.label732.Size = new System.Drawing.Size(200, 20);
+            this.label732.Size = new System.Drawing.Size(180, 20);
             this.label732.TabIndex = 28;
             this.label732.Text = "";
             // 
             // label733
             // 
-            this.label733.Location = new System.Drawing.Point(215, 112);
+            this.label733.Location = new System.Drawing.Point(190, 96);
             this.label733.Name = "label733";
-            this.label733.Size = new System.Drawing.Size(200, 20);
+            this.label733.Size = new System.Drawing.Size(180, 20);
             this.label733.TabIndex = 29;
             this.label733.Text = "";
             // 
             // label734
             // 
-            this.label734.Location = new System.Drawing.Point(215, 142);
+            this.label734.Location = new System.Drawing.Point(190, 122);
             this.label734.Name = "label734";
-            this.label734.Size = new System.Drawing.Size(200, 20);
+            this.label734.Size = new System.Drawing.Size(180, 20);
             this.label734.TabIndex = 30;
             this.label734.Text = "";
             // 
             // label735
             // 
-            this.label735.Location = new System.Drawing.Point(215, 172);
+            this.label735.Location = new System.Drawing.Point(190, 148);
             this.label735.Name = "label735";
-            this.label735.Size = new System.Drawing.Size(200, 20);
+            this.label735.Size = new System.Drawing.Size(180, 20);
             this.label735.TabIndex = 31;
             this.label735.Text = "";
             // 
