@@ -160,11 +160,12 @@ namespace ShineBus
         private int dataSet;
         private string dataSetSPh = "";
         private DataTable datata;
-        private string dateDayEnergy = "";
-        private string dateMonthEnergy = "";
+        // the energy chart's dates: the device's once its energy is read, today until then
+        private string dateDayEnergy = System.DateTime.Now.ToString("yyyy-MM-dd");
+        private string dateMonthEnergy = System.DateTime.Now.ToString("yyyy-MM");
         private int dateMonthEnergyLen;
         private string dateTime = "";
-        private string dateYearEnergy = "";
+        private string dateYearEnergy = System.DateTime.Now.ToString("yyyy");
         // ms between a Modbus test frame and reading its reply (nothing sets it; the reads parse it as a number)
         private string devicePeriod = "500";
         private Dictionary<int, uint> dicElectriData = new Dictionary<int, uint>();
