@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests.Forms
 {
-    /// <summary>A device with the TOR registers 0-700, a 250-point FFT table (function 0x1E) and the boot loader, on /dev/ttyUSB70.</summary>
+    /// <summary>A device with the TOR registers 0-700, the smart diagnosis results (6000-6124), a 250-point FFT table (function 0x1E) and the boot loader, on /dev/ttyUSB70.</summary>
     public sealed class FormsDevice : DeviceFixture
     {
         public FormsDevice() : base("/dev/ttyUSB70", Registers()) { }
@@ -26,7 +26,10 @@ namespace Tests.Forms
             holding[92] = 50;        // FH rate point: 2000/50
             holding[120] = 0x0101;   // voltage level 1 (three-phase)
             var fft = Enumerable.Range(0, 250).Select(i => i % 2 == 0 ? i : 65536 - i);
-            return "slave 1\nholding 0 " + string.Join(" ", holding) + "\n0x1E 0 " + string.Join(" ", fft) + "\n";
+            var results = new int[125];    // the diagnosis results (0x14 from 6000): R's THDV total 3.25 %, orders 3-19 0.10-0.90 %
+            results[0] = 325;
+            for (int i = 2; i <= 10; i++) results[i] = (i - 1) * 10;
+            return "slave 1\nholding 0 " + string.Join(" ", holding) + "\nholding 6000 " + string.Join(" ", results) + "\n0x1E 0 " + string.Join(" ", fft) + "\n";
         }
     }
 
@@ -120,6 +123,33 @@ namespace Tests.Forms
                 var chart5 = (System.Windows.Forms.DataVisualization.Charting.Chart)page.GetType().GetField("chart5", Any).GetValue(page);
                 Assert.Equal(250, chart5.Series["B"].Points.Count);
                 Assert.StartsWith("Bfft:0,-1,2,-3", File.ReadAllLines(Path.Combine(Renrano.Core.Service.ProgramDir, "smartAnalysislog", "AFCIBfft.txt"))[1]);
+            }
+        }
+
+        /// <summary>
+        /// Smart detection's One click diagnosis tab, THDV ticked, then Read: the harmonic measurement is started
+        /// (0x10 to 265) and its results read (0x14, 125 from 6000) onto chart2 and label7.
+        /// </summary>
+        [Fact]
+        public void OneClickDiagnosisReadsTheTickedHarmonics()
+        {
+            using (var port = new SerialPort(device.Link, 9600))
+            using (var page = new FrmSmartDetection(port, "1", device.Link, "9600", "read", "1", false, "TL-X"))
+            {
+                page.Show();    // the results come to the charts through Invoke
+                Call(page, "button2_Click", page.GetType().GetField("button5", Any).GetValue(page), EventArgs.Empty);
+                ((CheckBox)page.GetType().GetField("checkBox9", Any).GetValue(page)).Checked = true;
+                Call(page, "button1_Click", page, EventArgs.Empty);
+                var work = (Thread)page.GetType().GetField("workThread", Any).GetValue(page);
+                for (int i = 0; i < 1500 && work.IsAlive; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(20);
+                }
+                Assert.Contains("<- 01 10 01 09 00 01 02 00 01", device.Output);
+                var chart2 = (System.Windows.Forms.DataVisualization.Charting.Chart)page.GetType().GetField("chart2", Any).GetValue(page);
+                Assert.Equal(new[] { 0.1, 0.2, 0.3, 0.4, 0.5, 0.6, 0.7, 0.8, 0.9 }, chart2.Series["R"].Points.Select(p => p.YValues[0]));
+                Assert.Equal("3.25%", ((Label)page.GetType().GetField("label7", Any).GetValue(page)).Text);
             }
         }
 

@@ -825,6 +825,7 @@ namespace ShineBus
         // Frm加载
         private void Form2_Load(object sender, EventArgs e)
         {
+            UpDataMainFormUILanguage();
             loadZedGraph();
             zedGraphControl1.Visible = true;
             this.label43.Text = "";

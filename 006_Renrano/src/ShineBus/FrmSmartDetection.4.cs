@@ -734,6 +734,30 @@ namespace ShineBus
             }
         }
 
+        // Read runs the chosen tab's job on the work thread, as BtnGetFFT_Click does: the one-click
+        // diagnosis of the ticked sections, or the I-V scan (MAX asks register 183; then 32 or 8 strings).
+        private void button1_Click(object sender, EventArgs e)
+        {
+            button1.Text = button1.Text == "Read" ? "reading" : button1.Text == "讀取" ? "讀取中" : "读取中";
+            ResetToDefaultSettings();
+            OpenSelectedPort();
+            IvPv = checkBox10.Checked; harmonicWave = checkBox9.Checked; AC = checkBox8.Checked; impedanceGrid = checkBox11.Checked; PvIso = checkBox13.Checked;
+            workThread = new Thread(funcnow == "One click diagnosis" ? oneClickDiagnosis : deviceNow == "MAX" ? IvPvCurveX : deviceNow == "MAX-1500V" || is32 || deviceNow == "WIT系列" ? (ThreadStart)IvPvCurveH : IvPvCurve) { IsBackground = true };
+            workThread.Start();
+        }
+
+        // The tabs Smart I-V diagnosis (button2) and One click diagnosis (button5) choose what Read runs.
+        private void button2_Click(object sender, EventArgs e)
+        {
+            funcnow = sender == button5 ? "One click diagnosis" : "Smart I-V diagnosis";
+            SetBtnStyleX((Button)sender);
+        }
+
+        private void button6_Click(object sender, EventArgs e)
+        {
+            if (deviceNow == "MAX-1500V" || is32 || deviceNow == "WIT系列") ex4H(); else ex4();
+        }
+
         private void setInfo(string name, int[] array)
         {
             try

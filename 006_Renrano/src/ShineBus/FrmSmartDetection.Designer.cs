@@ -324,12 +324,12 @@ namespace ShineBus
             this.panel8.Controls.Add(this.chart3);
             this.chart4.Name = "chart4";
             this.chart4.ChartAreas.Add(new System.Windows.Forms.DataVisualization.Charting.ChartArea("ChartArea1"));
-            this.chart4.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.panel9.Controls.Add(this.chart4);
+            this.chart4.Dock = System.Windows.Forms.DockStyle.Top;
+            this.chart4.Height = 260;
             this.chart5.Name = "chart5";
             this.chart5.ChartAreas.Add(new System.Windows.Forms.DataVisualization.Charting.ChartArea("ChartArea1"));
-            this.chart5.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.panel5.Controls.Add(this.chart5);
+            this.chart5.Dock = System.Windows.Forms.DockStyle.Top;
+            this.chart5.Height = 260;
             this.checkBox1.Name = "checkBox1";
             this.checkBox1.Text = "checkBox1";
             this.checkBox1.Location = new System.Drawing.Point(4, 88);
@@ -763,6 +763,10 @@ namespace ShineBus
             this.splitContainer2.Panel1.Controls.Add(this.radioButton6);
             this.tableLayoutPanel4.Name = "tableLayoutPanel4";
             this.tableLayoutPanel4.Dock = System.Windows.Forms.DockStyle.Top;
+            // The FFT curves (BtnGetFFT) follow the I-V curves: panel9 and panel5, where they were, are the
+            // impedance and ISO sections that the page hides until their boxes are ticked.
+            this.panel11.Controls.Add(this.chart5);
+            this.panel11.Controls.Add(this.chart4);
             this.panel11.Controls.Add(this.tableLayoutPanel4);
             this.zedGraphControl.Name = "zedGraphControl";
             this.zedGraphControl.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -771,6 +775,10 @@ namespace ShineBus
             this.zedGraphControl1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanel4.Controls.Add(this.zedGraphControl1);
             this.BtnGetFFT.Click += new System.EventHandler(this.BtnGetFFT_Click);
+            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.button2.Click += new System.EventHandler(this.button2_Click);
+            this.button5.Click += new System.EventHandler(this.button2_Click);
+            this.button6.Click += new System.EventHandler(this.button6_Click);
             this.button7.Click += new System.EventHandler(this.button7_Click);
             this.button8.Click += new System.EventHandler(this.button8_Click);
             this.button9.Click += new System.EventHandler(this.button9_Click);
@@ -796,7 +804,7 @@ namespace ShineBus
             this.Text = "FrmSmartDetection";
             this.ClientSize = new System.Drawing.Size(1200, 760);
             this.splitContainer2.Orientation = System.Windows.Forms.Orientation.Horizontal;
-            this.splitContainer2.SplitterDistance = 260;
+            this.splitContainer2.SplitterDistance = 340;
         }
     }
 }
