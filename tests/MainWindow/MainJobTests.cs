@@ -394,21 +394,5 @@ namespace Tests.MainWindow
             Assert.Contains(file.Contains("自动测试") ? "全部步骤通过" : "all tests pass", log);
             Assert.Contains("<- 01 06 11 13 00 01", main.Frames);
         }
-
-        /// <summary>The energy page reads the history (code 0x30, nine blocks): the date, total and daily values.</summary>
-        [Fact]
-        public void EnergyHistoryIsRead()
-        {
-            main.FreePort();
-            Set(() => C<Button>("button56").Text = "Start");
-            main.Call("BtnGetEnergy_Click", null, EventArgs.Empty);
-            // the read runs on its own thread, which then draws the chart on the window's
-            for (int i = 0; i < 300 && (string)typeof(MainForm).GetField("totalEnergy", MainWindowFixture.Any).GetValue(main.Window) != "1234.5"; i++)
-                System.Threading.Thread.Sleep(100);
-            System.Threading.Thread.Sleep(2000);
-            Assert.Equal(("2024-05-07", "1234.5", 366), main.Ui(() => (main.Control("label714").Text, main.Control("label715").Text,
-                ((System.Windows.Forms.DataVisualization.Charting.Chart)main.Control("chart3")).Series[0].Points.Count)));
-            Assert.Equal(12.3, ((double[])main.Field("energyDay"))[0]);
-        }
     }
 }

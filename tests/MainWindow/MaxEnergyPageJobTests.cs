@@ -31,6 +31,7 @@ namespace Tests.MainWindow
             Assert.Equal(("2024-05-07", "1234.5", 25, 293, 366),
                 (main.Text("label714"), main.Text("label715"), Points("button59"), Points("button60"), Points("button61")));
             Assert.Contains("<- 01 30 03 E8 00 7D", main.Frames);   // the ninth block, registers 1000-1124
+            Assert.Equal(12.3, ((double[])main.Field("energyDay"))[0]);
         }
     }
 }
