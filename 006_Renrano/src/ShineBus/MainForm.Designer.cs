@@ -5803,9 +5803,9 @@ namespace ShineBus
             this.panel18.Controls.Add(this.button66);
             this.panel18.Controls.Add(this.button67);
             this.panel18.Controls.Add(this.button68);
-            this.panel13.Controls.Add(this.button69);
-            this.panel13.Controls.Add(this.button70);
-            this.panel13.Controls.Add(this.button74);
+            this.panel31.Controls.Add(this.button69);
+            this.panel31.Controls.Add(this.button70);
+            this.panel31.Controls.Add(this.button74);
             this.panel13.Controls.Add(this.checkBox24);
             this.panel13.Controls.Add(this.checkBox25);
             this.panel13.Controls.Add(this.checkBox26);
@@ -5858,7 +5858,7 @@ namespace ShineBus
             this.panel18.Controls.Add(this.comboBox3);
             this.panel13.Controls.Add(this.comboBox4);
             this.panel13.Controls.Add(this.comboBox5);
-            this.panel13.Controls.Add(this.dataGridView2);
+            this.panel31.Controls.Add(this.dataGridView2);
             this.panel25.Controls.Add(this.groupBox33);
             this.panel13.Controls.Add(this.groupBox34);
             this.panel13.Controls.Add(this.label100);
@@ -7346,7 +7346,7 @@ namespace ShineBus
             // 
             // button69
             // 
-            this.button69.Location = new System.Drawing.Point(535, 37);
+            this.button69.Location = new System.Drawing.Point(10, 56);
             this.button69.Name = "button69";
             this.button69.Size = new System.Drawing.Size(100, 28);
             this.button69.TabIndex = 13;
@@ -7366,7 +7366,7 @@ namespace ShineBus
             // 
             // button70
             // 
-            this.button70.Location = new System.Drawing.Point(747, 37);
+            this.button70.Location = new System.Drawing.Point(115, 56);
             this.button70.Name = "button70";
             this.button70.Size = new System.Drawing.Size(100, 28);
             this.button70.TabIndex = 15;
@@ -7376,7 +7376,7 @@ namespace ShineBus
             // 
             // button74
             // 
-            this.button74.Location = new System.Drawing.Point(5, 69);
+            this.button74.Location = new System.Drawing.Point(220, 56);
             this.button74.Name = "button74";
             this.button74.Size = new System.Drawing.Size(100, 28);
             this.button74.TabIndex = 16;
@@ -8380,9 +8380,9 @@ namespace ShineBus
             // 
             // dataGridView2
             // 
-            this.dataGridView2.Location = new System.Drawing.Point(5, 813);
+            this.dataGridView2.Location = new System.Drawing.Point(10, 92);
             this.dataGridView2.Name = "dataGridView2";
-            this.dataGridView2.Size = new System.Drawing.Size(600, 300);
+            this.dataGridView2.Size = new System.Drawing.Size(800, 400);
             this.dataGridView2.TabIndex = 126;
             this.dataGridView2.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridView2_CellContentClick);
             this.dataGridView2.AllowUserToAddRows = false;
