@@ -1082,6 +1082,42 @@ namespace ShineBus
             this.lb_MaxPv14 = new System.Windows.Forms.Label();
             this.lb_MaxPv15 = new System.Windows.Forms.Label();
             this.lb_MaxPv16 = new System.Windows.Forms.Label();
+            this.lb_MaxStrVolt1 = new System.Windows.Forms.Label();
+            this.lb_MaxStrCurr1 = new System.Windows.Forms.Label();
+            this.lb_MaxStrVolt2 = new System.Windows.Forms.Label();
+            this.lb_MaxStrCurr2 = new System.Windows.Forms.Label();
+            this.lb_MaxStr1 = new System.Windows.Forms.Label();
+            this.lb_MaxStr2 = new System.Windows.Forms.Label();
+            this.lb_MaxStr3 = new System.Windows.Forms.Label();
+            this.lb_MaxStr4 = new System.Windows.Forms.Label();
+            this.lb_MaxStr5 = new System.Windows.Forms.Label();
+            this.lb_MaxStr6 = new System.Windows.Forms.Label();
+            this.lb_MaxStr7 = new System.Windows.Forms.Label();
+            this.lb_MaxStr8 = new System.Windows.Forms.Label();
+            this.lb_MaxStr9 = new System.Windows.Forms.Label();
+            this.lb_MaxStr10 = new System.Windows.Forms.Label();
+            this.lb_MaxStr11 = new System.Windows.Forms.Label();
+            this.lb_MaxStr12 = new System.Windows.Forms.Label();
+            this.lb_MaxStr13 = new System.Windows.Forms.Label();
+            this.lb_MaxStr14 = new System.Windows.Forms.Label();
+            this.lb_MaxStr15 = new System.Windows.Forms.Label();
+            this.lb_MaxStr16 = new System.Windows.Forms.Label();
+            this.lb_MaxStr17 = new System.Windows.Forms.Label();
+            this.lb_MaxStr18 = new System.Windows.Forms.Label();
+            this.lb_MaxStr19 = new System.Windows.Forms.Label();
+            this.lb_MaxStr20 = new System.Windows.Forms.Label();
+            this.lb_MaxStr21 = new System.Windows.Forms.Label();
+            this.lb_MaxStr22 = new System.Windows.Forms.Label();
+            this.lb_MaxStr23 = new System.Windows.Forms.Label();
+            this.lb_MaxStr24 = new System.Windows.Forms.Label();
+            this.lb_MaxStr25 = new System.Windows.Forms.Label();
+            this.lb_MaxStr26 = new System.Windows.Forms.Label();
+            this.lb_MaxStr27 = new System.Windows.Forms.Label();
+            this.lb_MaxStr28 = new System.Windows.Forms.Label();
+            this.lb_MaxStr29 = new System.Windows.Forms.Label();
+            this.lb_MaxStr30 = new System.Windows.Forms.Label();
+            this.lb_MaxStr31 = new System.Windows.Forms.Label();
+            this.lb_MaxStr32 = new System.Windows.Forms.Label();
             this.lb_MaxAcR = new System.Windows.Forms.Label();
             this.lb_MaxAcS = new System.Windows.Forms.Label();
             this.lb_MaxAcT = new System.Windows.Forms.Label();
@@ -2039,6 +2075,42 @@ namespace ShineBus
             // 
             // groupBox28
             // 
+            this.panel17.Controls.Add(this.lb_MaxStrVolt1);
+            this.panel17.Controls.Add(this.lb_MaxStrCurr1);
+            this.panel17.Controls.Add(this.lb_MaxStrVolt2);
+            this.panel17.Controls.Add(this.lb_MaxStrCurr2);
+            this.panel17.Controls.Add(this.lb_MaxStr1);
+            this.panel17.Controls.Add(this.lb_MaxStr2);
+            this.panel17.Controls.Add(this.lb_MaxStr3);
+            this.panel17.Controls.Add(this.lb_MaxStr4);
+            this.panel17.Controls.Add(this.lb_MaxStr5);
+            this.panel17.Controls.Add(this.lb_MaxStr6);
+            this.panel17.Controls.Add(this.lb_MaxStr7);
+            this.panel17.Controls.Add(this.lb_MaxStr8);
+            this.panel17.Controls.Add(this.lb_MaxStr9);
+            this.panel17.Controls.Add(this.lb_MaxStr10);
+            this.panel17.Controls.Add(this.lb_MaxStr11);
+            this.panel17.Controls.Add(this.lb_MaxStr12);
+            this.panel17.Controls.Add(this.lb_MaxStr13);
+            this.panel17.Controls.Add(this.lb_MaxStr14);
+            this.panel17.Controls.Add(this.lb_MaxStr15);
+            this.panel17.Controls.Add(this.lb_MaxStr16);
+            this.panel17.Controls.Add(this.lb_MaxStr17);
+            this.panel17.Controls.Add(this.lb_MaxStr18);
+            this.panel17.Controls.Add(this.lb_MaxStr19);
+            this.panel17.Controls.Add(this.lb_MaxStr20);
+            this.panel17.Controls.Add(this.lb_MaxStr21);
+            this.panel17.Controls.Add(this.lb_MaxStr22);
+            this.panel17.Controls.Add(this.lb_MaxStr23);
+            this.panel17.Controls.Add(this.lb_MaxStr24);
+            this.panel17.Controls.Add(this.lb_MaxStr25);
+            this.panel17.Controls.Add(this.lb_MaxStr26);
+            this.panel17.Controls.Add(this.lb_MaxStr27);
+            this.panel17.Controls.Add(this.lb_MaxStr28);
+            this.panel17.Controls.Add(this.lb_MaxStr29);
+            this.panel17.Controls.Add(this.lb_MaxStr30);
+            this.panel17.Controls.Add(this.lb_MaxStr31);
+            this.panel17.Controls.Add(this.lb_MaxStr32);
             this.groupBox28.Location = new System.Drawing.Point(8, 233);
             this.groupBox28.Name = "groupBox28";
             this.groupBox28.Size = new System.Drawing.Size(65, 19);
@@ -5010,9 +5082,9 @@ namespace ShineBus
             // 
             // label614
             // 
-            this.label614.Location = new System.Drawing.Point(589, 645);
+            this.label614.Location = new System.Drawing.Point(215, 1067);
             this.label614.Name = "label614";
-            this.label614.Size = new System.Drawing.Size(140, 20);
+            this.label614.Size = new System.Drawing.Size(140, 17);
             this.label614.TabIndex = 70;
             this.label614.Text = "label614";
             // 
@@ -5026,9 +5098,9 @@ namespace ShineBus
             // 
             // label616
             // 
-            this.label616.Location = new System.Drawing.Point(5, 669);
+            this.label616.Location = new System.Drawing.Point(70, 1067);
             this.label616.Name = "label616";
-            this.label616.Size = new System.Drawing.Size(140, 20);
+            this.label616.Size = new System.Drawing.Size(140, 17);
             this.label616.TabIndex = 72;
             this.label616.Text = "label616";
             // 
@@ -5050,65 +5122,65 @@ namespace ShineBus
             // 
             // label619
             // 
-            this.label619.Location = new System.Drawing.Point(443, 669);
+            this.label619.Location = new System.Drawing.Point(215, 1085);
             this.label619.Name = "label619";
-            this.label619.Size = new System.Drawing.Size(140, 20);
+            this.label619.Size = new System.Drawing.Size(140, 17);
             this.label619.TabIndex = 75;
             this.label619.Text = "label619";
             // 
             // label620
             // 
-            this.label620.Location = new System.Drawing.Point(589, 669);
+            this.label620.Location = new System.Drawing.Point(70, 1085);
             this.label620.Name = "label620";
-            this.label620.Size = new System.Drawing.Size(140, 20);
+            this.label620.Size = new System.Drawing.Size(140, 17);
             this.label620.TabIndex = 76;
             this.label620.Text = "label620";
             // 
             // label621
             // 
-            this.label621.Location = new System.Drawing.Point(735, 669);
+            this.label621.Location = new System.Drawing.Point(215, 1103);
             this.label621.Name = "label621";
-            this.label621.Size = new System.Drawing.Size(140, 20);
+            this.label621.Size = new System.Drawing.Size(140, 17);
             this.label621.TabIndex = 77;
             this.label621.Text = "label621";
             // 
             // label622
             // 
-            this.label622.Location = new System.Drawing.Point(5, 693);
+            this.label622.Location = new System.Drawing.Point(70, 1103);
             this.label622.Name = "label622";
-            this.label622.Size = new System.Drawing.Size(140, 20);
+            this.label622.Size = new System.Drawing.Size(140, 17);
             this.label622.TabIndex = 78;
             this.label622.Text = "label622";
             // 
             // label623
             // 
-            this.label623.Location = new System.Drawing.Point(151, 693);
+            this.label623.Location = new System.Drawing.Point(215, 1121);
             this.label623.Name = "label623";
-            this.label623.Size = new System.Drawing.Size(140, 20);
+            this.label623.Size = new System.Drawing.Size(140, 17);
             this.label623.TabIndex = 79;
             this.label623.Text = "label623";
             // 
             // label624
             // 
-            this.label624.Location = new System.Drawing.Point(297, 693);
+            this.label624.Location = new System.Drawing.Point(70, 1121);
             this.label624.Name = "label624";
-            this.label624.Size = new System.Drawing.Size(140, 20);
+            this.label624.Size = new System.Drawing.Size(140, 17);
             this.label624.TabIndex = 80;
             this.label624.Text = "label624";
             // 
             // label625
             // 
-            this.label625.Location = new System.Drawing.Point(443, 693);
+            this.label625.Location = new System.Drawing.Point(215, 1139);
             this.label625.Name = "label625";
-            this.label625.Size = new System.Drawing.Size(140, 20);
+            this.label625.Size = new System.Drawing.Size(140, 17);
             this.label625.TabIndex = 81;
             this.label625.Text = "label625";
             // 
             // label626
             // 
-            this.label626.Location = new System.Drawing.Point(589, 693);
+            this.label626.Location = new System.Drawing.Point(70, 1139);
             this.label626.Name = "label626";
-            this.label626.Size = new System.Drawing.Size(140, 20);
+            this.label626.Size = new System.Drawing.Size(140, 17);
             this.label626.TabIndex = 82;
             this.label626.Text = "label626";
             // 
@@ -5714,19 +5786,19 @@ namespace ShineBus
             this.panel11.Controls.Add(this.label238);
             this.panel11.Controls.Add(this.label612);
             this.panel11.Controls.Add(this.label613);
-            this.panel11.Controls.Add(this.label614);
+            this.panel17.Controls.Add(this.label614);
             this.panel11.Controls.Add(this.label615);
-            this.panel11.Controls.Add(this.label616);
+            this.panel17.Controls.Add(this.label616);
             this.panel11.Controls.Add(this.label617);
             this.panel11.Controls.Add(this.label618);
-            this.panel11.Controls.Add(this.label619);
-            this.panel11.Controls.Add(this.label620);
-            this.panel11.Controls.Add(this.label621);
-            this.panel11.Controls.Add(this.label622);
-            this.panel11.Controls.Add(this.label623);
-            this.panel11.Controls.Add(this.label624);
-            this.panel11.Controls.Add(this.label625);
-            this.panel11.Controls.Add(this.label626);
+            this.panel17.Controls.Add(this.label619);
+            this.panel17.Controls.Add(this.label620);
+            this.panel17.Controls.Add(this.label621);
+            this.panel17.Controls.Add(this.label622);
+            this.panel17.Controls.Add(this.label623);
+            this.panel17.Controls.Add(this.label624);
+            this.panel17.Controls.Add(this.label625);
+            this.panel17.Controls.Add(this.label626);
             this.panel11.Controls.Add(this.label663);
             this.panel11.Controls.Add(this.label664);
             this.panel11.Controls.Add(this.label862);
@@ -5845,7 +5917,7 @@ namespace ShineBus
             this.panel18.Controls.Add(this.checkBox60);
             this.panel18.Controls.Add(this.checkBox61);
             this.panel18.Controls.Add(this.checkBox62);
-            this.panel13.Controls.Add(this.checkBox82);
+            this.panel25.Controls.Add(this.checkBox82);
             this.panel25.Controls.Add(this.checkBox83);
             this.panel13.Controls.Add(this.checkBox84);
             this.panel13.Controls.Add(this.checkBox85);
@@ -6014,41 +6086,41 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label54);
             this.panel13.Controls.Add(this.label55);
             this.panel13.Controls.Add(this.label57);
-            this.panel13.Controls.Add(this.label576);
-            this.panel13.Controls.Add(this.label577);
+            this.panel17.Controls.Add(this.label576);
+            this.panel17.Controls.Add(this.label577);
             this.panel13.Controls.Add(this.label578);
-            this.panel13.Controls.Add(this.label579);
+            this.panel17.Controls.Add(this.label579);
             this.panel13.Controls.Add(this.label58);
-            this.panel13.Controls.Add(this.label580);
+            this.panel17.Controls.Add(this.label580);
             this.panel13.Controls.Add(this.label581);
             this.panel13.Controls.Add(this.label583);
-            this.panel13.Controls.Add(this.label584);
-            this.panel13.Controls.Add(this.label585);
+            this.panel17.Controls.Add(this.label584);
+            this.panel17.Controls.Add(this.label585);
             this.panel13.Controls.Add(this.label586);
             this.panel13.Controls.Add(this.label587);
-            this.panel13.Controls.Add(this.label588);
-            this.panel13.Controls.Add(this.label589);
+            this.panel17.Controls.Add(this.label588);
+            this.panel17.Controls.Add(this.label589);
             this.panel13.Controls.Add(this.label590);
-            this.panel13.Controls.Add(this.label591);
-            this.panel13.Controls.Add(this.label592);
+            this.panel17.Controls.Add(this.label591);
+            this.panel17.Controls.Add(this.label592);
             this.panel13.Controls.Add(this.label593);
-            this.panel13.Controls.Add(this.label594);
-            this.panel13.Controls.Add(this.label595);
+            this.panel17.Controls.Add(this.label594);
+            this.panel17.Controls.Add(this.label595);
             this.panel13.Controls.Add(this.label596);
             this.panel13.Controls.Add(this.label597);
-            this.panel13.Controls.Add(this.label598);
-            this.panel13.Controls.Add(this.label599);
+            this.panel17.Controls.Add(this.label598);
+            this.panel17.Controls.Add(this.label599);
             this.panel13.Controls.Add(this.label600);
             this.panel13.Controls.Add(this.label601);
-            this.panel13.Controls.Add(this.label602);
-            this.panel13.Controls.Add(this.label603);
-            this.panel13.Controls.Add(this.label604);
-            this.panel13.Controls.Add(this.label605);
+            this.panel17.Controls.Add(this.label602);
+            this.panel17.Controls.Add(this.label603);
+            this.panel17.Controls.Add(this.label604);
+            this.panel17.Controls.Add(this.label605);
             this.panel13.Controls.Add(this.label606);
-            this.panel13.Controls.Add(this.label608);
-            this.panel13.Controls.Add(this.label609);
-            this.panel13.Controls.Add(this.label610);
-            this.panel13.Controls.Add(this.label611);
+            this.panel17.Controls.Add(this.label608);
+            this.panel17.Controls.Add(this.label609);
+            this.panel17.Controls.Add(this.label610);
+            this.panel17.Controls.Add(this.label611);
             this.panel20.Controls.Add(this.label665);
             this.panel13.Controls.Add(this.label671);
             this.panel13.Controls.Add(this.label672);
@@ -6065,7 +6137,7 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label70);
             this.panel13.Controls.Add(this.label702);
             this.panel13.Controls.Add(this.label703);
-            this.panel13.Controls.Add(this.label704);
+            this.panel25.Controls.Add(this.label704);
             this.panel13.Controls.Add(this.label71);
             this.panel13.Controls.Add(this.label72);
             this.panel13.Controls.Add(this.label73);
@@ -6083,41 +6155,41 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label763);
             this.panel13.Controls.Add(this.label77);
             this.panel13.Controls.Add(this.label78);
-            this.panel13.Controls.Add(this.label786);
-            this.panel13.Controls.Add(this.label787);
-            this.panel13.Controls.Add(this.label788);
-            this.panel13.Controls.Add(this.label789);
+            this.panel17.Controls.Add(this.label786);
+            this.panel17.Controls.Add(this.label787);
+            this.panel17.Controls.Add(this.label788);
+            this.panel17.Controls.Add(this.label789);
             this.panel13.Controls.Add(this.label79);
-            this.panel13.Controls.Add(this.label790);
-            this.panel13.Controls.Add(this.label791);
-            this.panel13.Controls.Add(this.label792);
-            this.panel13.Controls.Add(this.label793);
-            this.panel13.Controls.Add(this.label794);
-            this.panel13.Controls.Add(this.label795);
-            this.panel13.Controls.Add(this.label796);
-            this.panel13.Controls.Add(this.label797);
-            this.panel13.Controls.Add(this.label798);
-            this.panel13.Controls.Add(this.label799);
+            this.panel17.Controls.Add(this.label790);
+            this.panel17.Controls.Add(this.label791);
+            this.panel17.Controls.Add(this.label792);
+            this.panel17.Controls.Add(this.label793);
+            this.panel17.Controls.Add(this.label794);
+            this.panel17.Controls.Add(this.label795);
+            this.panel17.Controls.Add(this.label796);
+            this.panel17.Controls.Add(this.label797);
+            this.panel17.Controls.Add(this.label798);
+            this.panel17.Controls.Add(this.label799);
             this.panel13.Controls.Add(this.label8);
-            this.panel13.Controls.Add(this.label800);
-            this.panel13.Controls.Add(this.label801);
-            this.panel13.Controls.Add(this.label802);
-            this.panel13.Controls.Add(this.label803);
-            this.panel13.Controls.Add(this.label804);
-            this.panel13.Controls.Add(this.label805);
-            this.panel13.Controls.Add(this.label806);
-            this.panel13.Controls.Add(this.label807);
-            this.panel13.Controls.Add(this.label808);
-            this.panel13.Controls.Add(this.label809);
+            this.panel17.Controls.Add(this.label800);
+            this.panel17.Controls.Add(this.label801);
+            this.panel17.Controls.Add(this.label802);
+            this.panel17.Controls.Add(this.label803);
+            this.panel17.Controls.Add(this.label804);
+            this.panel17.Controls.Add(this.label805);
+            this.panel17.Controls.Add(this.label806);
+            this.panel17.Controls.Add(this.label807);
+            this.panel17.Controls.Add(this.label808);
+            this.panel17.Controls.Add(this.label809);
             this.panel13.Controls.Add(this.label81);
-            this.panel13.Controls.Add(this.label810);
-            this.panel13.Controls.Add(this.label811);
-            this.panel13.Controls.Add(this.label812);
-            this.panel13.Controls.Add(this.label813);
-            this.panel13.Controls.Add(this.label814);
-            this.panel13.Controls.Add(this.label815);
-            this.panel13.Controls.Add(this.label816);
-            this.panel13.Controls.Add(this.label817);
+            this.panel17.Controls.Add(this.label810);
+            this.panel17.Controls.Add(this.label811);
+            this.panel17.Controls.Add(this.label812);
+            this.panel17.Controls.Add(this.label813);
+            this.panel17.Controls.Add(this.label814);
+            this.panel17.Controls.Add(this.label815);
+            this.panel17.Controls.Add(this.label816);
+            this.panel17.Controls.Add(this.label817);
             this.panel13.Controls.Add(this.label82);
             this.panel13.Controls.Add(this.label83);
             this.panel13.Controls.Add(this.label84);
@@ -6161,7 +6233,7 @@ namespace ShineBus
             this.panel13.Controls.Add(this.panel94);
             this.panel13.Controls.Add(this.panel_TimeSettingTop);
             this.panel13.Controls.Add(this.pictureBox10);
-            this.panel13.Controls.Add(this.pictureBox11);
+            this.panel25.Controls.Add(this.pictureBox11);
             this.panel13.Controls.Add(this.pictureBox13);
             this.panel13.Controls.Add(this.pictureBox7);
             this.panel13.Controls.Add(this.pictureBox8);
@@ -6367,6 +6439,258 @@ namespace ShineBus
             this.lb_MaxPv16.Name = "lb_MaxPv16";
             this.lb_MaxPv16.Size = new System.Drawing.Size(54, 17);
             this.lb_MaxPv16.Text = "PV16";
+            // 
+            // lb_MaxStrVolt1
+            // 
+            this.lb_MaxStrVolt1.Location = new System.Drawing.Point(70, 850);
+            this.lb_MaxStrVolt1.Name = "lb_MaxStrVolt1";
+            this.lb_MaxStrVolt1.Size = new System.Drawing.Size(140, 17);
+            this.lb_MaxStrVolt1.Text = "Volt(V)";
+            // 
+            // lb_MaxStrCurr1
+            // 
+            this.lb_MaxStrCurr1.Location = new System.Drawing.Point(215, 850);
+            this.lb_MaxStrCurr1.Name = "lb_MaxStrCurr1";
+            this.lb_MaxStrCurr1.Size = new System.Drawing.Size(140, 17);
+            this.lb_MaxStrCurr1.Text = "Curr(A)";
+            // 
+            // lb_MaxStrVolt2
+            // 
+            this.lb_MaxStrVolt2.Location = new System.Drawing.Point(450, 850);
+            this.lb_MaxStrVolt2.Name = "lb_MaxStrVolt2";
+            this.lb_MaxStrVolt2.Size = new System.Drawing.Size(140, 17);
+            this.lb_MaxStrVolt2.Text = "Volt(V)";
+            // 
+            // lb_MaxStrCurr2
+            // 
+            this.lb_MaxStrCurr2.Location = new System.Drawing.Point(595, 850);
+            this.lb_MaxStrCurr2.Name = "lb_MaxStrCurr2";
+            this.lb_MaxStrCurr2.Size = new System.Drawing.Size(140, 17);
+            this.lb_MaxStrCurr2.Text = "Curr(A)";
+            // 
+            // lb_MaxStr1
+            // 
+            this.lb_MaxStr1.Location = new System.Drawing.Point(8, 869);
+            this.lb_MaxStr1.Name = "lb_MaxStr1";
+            this.lb_MaxStr1.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr1.Text = "Str1";
+            // 
+            // lb_MaxStr2
+            // 
+            this.lb_MaxStr2.Location = new System.Drawing.Point(8, 887);
+            this.lb_MaxStr2.Name = "lb_MaxStr2";
+            this.lb_MaxStr2.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr2.Text = "Str2";
+            // 
+            // lb_MaxStr3
+            // 
+            this.lb_MaxStr3.Location = new System.Drawing.Point(8, 905);
+            this.lb_MaxStr3.Name = "lb_MaxStr3";
+            this.lb_MaxStr3.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr3.Text = "Str3";
+            // 
+            // lb_MaxStr4
+            // 
+            this.lb_MaxStr4.Location = new System.Drawing.Point(8, 923);
+            this.lb_MaxStr4.Name = "lb_MaxStr4";
+            this.lb_MaxStr4.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr4.Text = "Str4";
+            // 
+            // lb_MaxStr5
+            // 
+            this.lb_MaxStr5.Location = new System.Drawing.Point(8, 941);
+            this.lb_MaxStr5.Name = "lb_MaxStr5";
+            this.lb_MaxStr5.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr5.Text = "Str5";
+            // 
+            // lb_MaxStr6
+            // 
+            this.lb_MaxStr6.Location = new System.Drawing.Point(8, 959);
+            this.lb_MaxStr6.Name = "lb_MaxStr6";
+            this.lb_MaxStr6.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr6.Text = "Str6";
+            // 
+            // lb_MaxStr7
+            // 
+            this.lb_MaxStr7.Location = new System.Drawing.Point(8, 977);
+            this.lb_MaxStr7.Name = "lb_MaxStr7";
+            this.lb_MaxStr7.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr7.Text = "Str7";
+            // 
+            // lb_MaxStr8
+            // 
+            this.lb_MaxStr8.Location = new System.Drawing.Point(8, 995);
+            this.lb_MaxStr8.Name = "lb_MaxStr8";
+            this.lb_MaxStr8.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr8.Text = "Str8";
+            // 
+            // lb_MaxStr9
+            // 
+            this.lb_MaxStr9.Location = new System.Drawing.Point(8, 1013);
+            this.lb_MaxStr9.Name = "lb_MaxStr9";
+            this.lb_MaxStr9.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr9.Text = "Str9";
+            // 
+            // lb_MaxStr10
+            // 
+            this.lb_MaxStr10.Location = new System.Drawing.Point(8, 1031);
+            this.lb_MaxStr10.Name = "lb_MaxStr10";
+            this.lb_MaxStr10.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr10.Text = "Str10";
+            // 
+            // lb_MaxStr11
+            // 
+            this.lb_MaxStr11.Location = new System.Drawing.Point(8, 1049);
+            this.lb_MaxStr11.Name = "lb_MaxStr11";
+            this.lb_MaxStr11.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr11.Text = "Str11";
+            // 
+            // lb_MaxStr12
+            // 
+            this.lb_MaxStr12.Location = new System.Drawing.Point(8, 1067);
+            this.lb_MaxStr12.Name = "lb_MaxStr12";
+            this.lb_MaxStr12.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr12.Text = "Str12";
+            // 
+            // lb_MaxStr13
+            // 
+            this.lb_MaxStr13.Location = new System.Drawing.Point(8, 1085);
+            this.lb_MaxStr13.Name = "lb_MaxStr13";
+            this.lb_MaxStr13.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr13.Text = "Str13";
+            // 
+            // lb_MaxStr14
+            // 
+            this.lb_MaxStr14.Location = new System.Drawing.Point(8, 1103);
+            this.lb_MaxStr14.Name = "lb_MaxStr14";
+            this.lb_MaxStr14.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr14.Text = "Str14";
+            // 
+            // lb_MaxStr15
+            // 
+            this.lb_MaxStr15.Location = new System.Drawing.Point(8, 1121);
+            this.lb_MaxStr15.Name = "lb_MaxStr15";
+            this.lb_MaxStr15.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr15.Text = "Str15";
+            // 
+            // lb_MaxStr16
+            // 
+            this.lb_MaxStr16.Location = new System.Drawing.Point(8, 1139);
+            this.lb_MaxStr16.Name = "lb_MaxStr16";
+            this.lb_MaxStr16.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr16.Text = "Str16";
+            // 
+            // lb_MaxStr17
+            // 
+            this.lb_MaxStr17.Location = new System.Drawing.Point(388, 869);
+            this.lb_MaxStr17.Name = "lb_MaxStr17";
+            this.lb_MaxStr17.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr17.Text = "Str17";
+            // 
+            // lb_MaxStr18
+            // 
+            this.lb_MaxStr18.Location = new System.Drawing.Point(388, 887);
+            this.lb_MaxStr18.Name = "lb_MaxStr18";
+            this.lb_MaxStr18.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr18.Text = "Str18";
+            // 
+            // lb_MaxStr19
+            // 
+            this.lb_MaxStr19.Location = new System.Drawing.Point(388, 905);
+            this.lb_MaxStr19.Name = "lb_MaxStr19";
+            this.lb_MaxStr19.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr19.Text = "Str19";
+            // 
+            // lb_MaxStr20
+            // 
+            this.lb_MaxStr20.Location = new System.Drawing.Point(388, 923);
+            this.lb_MaxStr20.Name = "lb_MaxStr20";
+            this.lb_MaxStr20.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr20.Text = "Str20";
+            // 
+            // lb_MaxStr21
+            // 
+            this.lb_MaxStr21.Location = new System.Drawing.Point(388, 941);
+            this.lb_MaxStr21.Name = "lb_MaxStr21";
+            this.lb_MaxStr21.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr21.Text = "Str21";
+            // 
+            // lb_MaxStr22
+            // 
+            this.lb_MaxStr22.Location = new System.Drawing.Point(388, 959);
+            this.lb_MaxStr22.Name = "lb_MaxStr22";
+            this.lb_MaxStr22.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr22.Text = "Str22";
+            // 
+            // lb_MaxStr23
+            // 
+            this.lb_MaxStr23.Location = new System.Drawing.Point(388, 977);
+            this.lb_MaxStr23.Name = "lb_MaxStr23";
+            this.lb_MaxStr23.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr23.Text = "Str23";
+            // 
+            // lb_MaxStr24
+            // 
+            this.lb_MaxStr24.Location = new System.Drawing.Point(388, 995);
+            this.lb_MaxStr24.Name = "lb_MaxStr24";
+            this.lb_MaxStr24.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr24.Text = "Str24";
+            // 
+            // lb_MaxStr25
+            // 
+            this.lb_MaxStr25.Location = new System.Drawing.Point(388, 1013);
+            this.lb_MaxStr25.Name = "lb_MaxStr25";
+            this.lb_MaxStr25.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr25.Text = "Str25";
+            // 
+            // lb_MaxStr26
+            // 
+            this.lb_MaxStr26.Location = new System.Drawing.Point(388, 1031);
+            this.lb_MaxStr26.Name = "lb_MaxStr26";
+            this.lb_MaxStr26.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr26.Text = "Str26";
+            // 
+            // lb_MaxStr27
+            // 
+            this.lb_MaxStr27.Location = new System.Drawing.Point(388, 1049);
+            this.lb_MaxStr27.Name = "lb_MaxStr27";
+            this.lb_MaxStr27.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr27.Text = "Str27";
+            // 
+            // lb_MaxStr28
+            // 
+            this.lb_MaxStr28.Location = new System.Drawing.Point(388, 1067);
+            this.lb_MaxStr28.Name = "lb_MaxStr28";
+            this.lb_MaxStr28.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr28.Text = "Str28";
+            // 
+            // lb_MaxStr29
+            // 
+            this.lb_MaxStr29.Location = new System.Drawing.Point(388, 1085);
+            this.lb_MaxStr29.Name = "lb_MaxStr29";
+            this.lb_MaxStr29.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr29.Text = "Str29";
+            // 
+            // lb_MaxStr30
+            // 
+            this.lb_MaxStr30.Location = new System.Drawing.Point(388, 1103);
+            this.lb_MaxStr30.Name = "lb_MaxStr30";
+            this.lb_MaxStr30.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr30.Text = "Str30";
+            // 
+            // lb_MaxStr31
+            // 
+            this.lb_MaxStr31.Location = new System.Drawing.Point(388, 1121);
+            this.lb_MaxStr31.Name = "lb_MaxStr31";
+            this.lb_MaxStr31.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr31.Text = "Str31";
+            // 
+            // lb_MaxStr32
+            // 
+            this.lb_MaxStr32.Location = new System.Drawing.Point(388, 1139);
+            this.lb_MaxStr32.Name = "lb_MaxStr32";
+            this.lb_MaxStr32.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr32.Text = "Str32";
             // 
             // lb_MaxAcR
             // 
@@ -8075,7 +8399,7 @@ namespace ShineBus
             // 
             // checkBox82
             // 
-            this.checkBox82.Location = new System.Drawing.Point(151, 365);
+            this.checkBox82.Location = new System.Drawing.Point(297, 108);
             this.checkBox82.Name = "checkBox82";
             this.checkBox82.Size = new System.Drawing.Size(140, 20);
             this.checkBox82.TabIndex = 89;
@@ -9761,17 +10085,17 @@ namespace ShineBus
             // 
             // label576
             // 
-            this.label576.Location = new System.Drawing.Point(443, 2273);
+            this.label576.Location = new System.Drawing.Point(215, 869);
             this.label576.Name = "label576";
-            this.label576.Size = new System.Drawing.Size(140, 20);
+            this.label576.Size = new System.Drawing.Size(140, 17);
             this.label576.TabIndex = 298;
             this.label576.Text = "label576";
             // 
             // label577
             // 
-            this.label577.Location = new System.Drawing.Point(589, 2273);
+            this.label577.Location = new System.Drawing.Point(70, 869);
             this.label577.Name = "label577";
-            this.label577.Size = new System.Drawing.Size(140, 20);
+            this.label577.Size = new System.Drawing.Size(140, 17);
             this.label577.TabIndex = 299;
             this.label577.Text = "label577";
             // 
@@ -9785,9 +10109,9 @@ namespace ShineBus
             // 
             // label579
             // 
-            this.label579.Location = new System.Drawing.Point(5, 2297);
+            this.label579.Location = new System.Drawing.Point(215, 887);
             this.label579.Name = "label579";
-            this.label579.Size = new System.Drawing.Size(140, 20);
+            this.label579.Size = new System.Drawing.Size(140, 17);
             this.label579.TabIndex = 301;
             this.label579.Text = "label579";
             // 
@@ -9801,9 +10125,9 @@ namespace ShineBus
             // 
             // label580
             // 
-            this.label580.Location = new System.Drawing.Point(297, 2297);
+            this.label580.Location = new System.Drawing.Point(70, 887);
             this.label580.Name = "label580";
-            this.label580.Size = new System.Drawing.Size(140, 20);
+            this.label580.Size = new System.Drawing.Size(140, 17);
             this.label580.TabIndex = 303;
             this.label580.Text = "label580";
             // 
@@ -9825,17 +10149,17 @@ namespace ShineBus
             // 
             // label584
             // 
-            this.label584.Location = new System.Drawing.Point(735, 2297);
+            this.label584.Location = new System.Drawing.Point(215, 905);
             this.label584.Name = "label584";
-            this.label584.Size = new System.Drawing.Size(140, 20);
+            this.label584.Size = new System.Drawing.Size(140, 17);
             this.label584.TabIndex = 306;
             this.label584.Text = "label584";
             // 
             // label585
             // 
-            this.label585.Location = new System.Drawing.Point(5, 2321);
+            this.label585.Location = new System.Drawing.Point(70, 905);
             this.label585.Name = "label585";
-            this.label585.Size = new System.Drawing.Size(140, 20);
+            this.label585.Size = new System.Drawing.Size(140, 17);
             this.label585.TabIndex = 307;
             this.label585.Text = "label585";
             // 
@@ -9857,17 +10181,17 @@ namespace ShineBus
             // 
             // label588
             // 
-            this.label588.Location = new System.Drawing.Point(443, 2321);
+            this.label588.Location = new System.Drawing.Point(215, 923);
             this.label588.Name = "label588";
-            this.label588.Size = new System.Drawing.Size(140, 20);
+            this.label588.Size = new System.Drawing.Size(140, 17);
             this.label588.TabIndex = 310;
             this.label588.Text = "label588";
             // 
             // label589
             // 
-            this.label589.Location = new System.Drawing.Point(589, 2321);
+            this.label589.Location = new System.Drawing.Point(70, 923);
             this.label589.Name = "label589";
-            this.label589.Size = new System.Drawing.Size(140, 20);
+            this.label589.Size = new System.Drawing.Size(140, 17);
             this.label589.TabIndex = 311;
             this.label589.Text = "label589";
             // 
@@ -9889,17 +10213,17 @@ namespace ShineBus
             // 
             // label591
             // 
-            this.label591.Location = new System.Drawing.Point(151, 2345);
+            this.label591.Location = new System.Drawing.Point(215, 941);
             this.label591.Name = "label591";
-            this.label591.Size = new System.Drawing.Size(140, 20);
+            this.label591.Size = new System.Drawing.Size(140, 17);
             this.label591.TabIndex = 314;
             this.label591.Text = "label591";
             // 
             // label592
             // 
-            this.label592.Location = new System.Drawing.Point(297, 2345);
+            this.label592.Location = new System.Drawing.Point(70, 941);
             this.label592.Name = "label592";
-            this.label592.Size = new System.Drawing.Size(140, 20);
+            this.label592.Size = new System.Drawing.Size(140, 17);
             this.label592.TabIndex = 315;
             this.label592.Text = "label592";
             // 
@@ -9913,17 +10237,17 @@ namespace ShineBus
             // 
             // label594
             // 
-            this.label594.Location = new System.Drawing.Point(589, 2345);
+            this.label594.Location = new System.Drawing.Point(215, 959);
             this.label594.Name = "label594";
-            this.label594.Size = new System.Drawing.Size(140, 20);
+            this.label594.Size = new System.Drawing.Size(140, 17);
             this.label594.TabIndex = 317;
             this.label594.Text = "label594";
             // 
             // label595
             // 
-            this.label595.Location = new System.Drawing.Point(735, 2345);
+            this.label595.Location = new System.Drawing.Point(70, 959);
             this.label595.Name = "label595";
-            this.label595.Size = new System.Drawing.Size(140, 20);
+            this.label595.Size = new System.Drawing.Size(140, 17);
             this.label595.TabIndex = 318;
             this.label595.Text = "label595";
             // 
@@ -9945,17 +10269,17 @@ namespace ShineBus
             // 
             // label598
             // 
-            this.label598.Location = new System.Drawing.Point(297, 2369);
+            this.label598.Location = new System.Drawing.Point(215, 977);
             this.label598.Name = "label598";
-            this.label598.Size = new System.Drawing.Size(140, 20);
+            this.label598.Size = new System.Drawing.Size(140, 17);
             this.label598.TabIndex = 321;
             this.label598.Text = "label598";
             // 
             // label599
             // 
-            this.label599.Location = new System.Drawing.Point(443, 2369);
+            this.label599.Location = new System.Drawing.Point(70, 977);
             this.label599.Name = "label599";
-            this.label599.Size = new System.Drawing.Size(140, 20);
+            this.label599.Size = new System.Drawing.Size(140, 17);
             this.label599.TabIndex = 322;
             this.label599.Text = "label599";
             // 
@@ -9985,33 +10309,33 @@ namespace ShineBus
             // 
             // label602
             // 
-            this.label602.Location = new System.Drawing.Point(151, 2393);
+            this.label602.Location = new System.Drawing.Point(215, 995);
             this.label602.Name = "label602";
-            this.label602.Size = new System.Drawing.Size(140, 20);
+            this.label602.Size = new System.Drawing.Size(140, 17);
             this.label602.TabIndex = 326;
             this.label602.Text = "label602";
             // 
             // label603
             // 
-            this.label603.Location = new System.Drawing.Point(297, 2393);
+            this.label603.Location = new System.Drawing.Point(70, 995);
             this.label603.Name = "label603";
-            this.label603.Size = new System.Drawing.Size(140, 20);
+            this.label603.Size = new System.Drawing.Size(140, 17);
             this.label603.TabIndex = 327;
             this.label603.Text = "label603";
             // 
             // label604
             // 
-            this.label604.Location = new System.Drawing.Point(443, 2393);
+            this.label604.Location = new System.Drawing.Point(215, 1013);
             this.label604.Name = "label604";
-            this.label604.Size = new System.Drawing.Size(140, 20);
+            this.label604.Size = new System.Drawing.Size(140, 17);
             this.label604.TabIndex = 328;
             this.label604.Text = "label604";
             // 
             // label605
             // 
-            this.label605.Location = new System.Drawing.Point(589, 2393);
+            this.label605.Location = new System.Drawing.Point(70, 1013);
             this.label605.Name = "label605";
-            this.label605.Size = new System.Drawing.Size(140, 20);
+            this.label605.Size = new System.Drawing.Size(140, 17);
             this.label605.TabIndex = 329;
             this.label605.Text = "label605";
             // 
@@ -10025,17 +10349,17 @@ namespace ShineBus
             // 
             // label608
             // 
-            this.label608.Location = new System.Drawing.Point(5, 2417);
+            this.label608.Location = new System.Drawing.Point(215, 1031);
             this.label608.Name = "label608";
-            this.label608.Size = new System.Drawing.Size(140, 20);
+            this.label608.Size = new System.Drawing.Size(140, 17);
             this.label608.TabIndex = 331;
             this.label608.Text = "label608";
             // 
             // label609
             // 
-            this.label609.Location = new System.Drawing.Point(151, 2417);
+            this.label609.Location = new System.Drawing.Point(70, 1031);
             this.label609.Name = "label609";
-            this.label609.Size = new System.Drawing.Size(140, 20);
+            this.label609.Size = new System.Drawing.Size(140, 17);
             this.label609.TabIndex = 332;
             this.label609.Text = "label609";
             // 
@@ -10049,17 +10373,17 @@ namespace ShineBus
             // 
             // label610
             // 
-            this.label610.Location = new System.Drawing.Point(443, 2417);
+            this.label610.Location = new System.Drawing.Point(215, 1049);
             this.label610.Name = "label610";
-            this.label610.Size = new System.Drawing.Size(140, 20);
+            this.label610.Size = new System.Drawing.Size(140, 17);
             this.label610.TabIndex = 334;
             this.label610.Text = "label610";
             // 
             // label611
             // 
-            this.label611.Location = new System.Drawing.Point(589, 2417);
+            this.label611.Location = new System.Drawing.Point(70, 1049);
             this.label611.Name = "label611";
-            this.label611.Size = new System.Drawing.Size(140, 20);
+            this.label611.Size = new System.Drawing.Size(140, 17);
             this.label611.TabIndex = 335;
             this.label611.Text = "label611";
             // 
@@ -10225,11 +10549,11 @@ namespace ShineBus
             // 
             // label704
             // 
-            this.label704.Location = new System.Drawing.Point(151, 2513);
+            this.label704.Location = new System.Drawing.Point(151, 108);
             this.label704.Name = "label704";
             this.label704.Size = new System.Drawing.Size(140, 20);
             this.label704.TabIndex = 356;
-            this.label704.Text = "label704";
+            this.label704.Text = "";
             // 
             // label71
             // 
@@ -10369,33 +10693,33 @@ namespace ShineBus
             // 
             // label786
             // 
-            this.label786.Location = new System.Drawing.Point(151, 2585);
+            this.label786.Location = new System.Drawing.Point(450, 869);
             this.label786.Name = "label786";
-            this.label786.Size = new System.Drawing.Size(140, 20);
+            this.label786.Size = new System.Drawing.Size(140, 17);
             this.label786.TabIndex = 374;
             this.label786.Text = "label786";
             // 
             // label787
             // 
-            this.label787.Location = new System.Drawing.Point(297, 2585);
+            this.label787.Location = new System.Drawing.Point(450, 887);
             this.label787.Name = "label787";
-            this.label787.Size = new System.Drawing.Size(140, 20);
+            this.label787.Size = new System.Drawing.Size(140, 17);
             this.label787.TabIndex = 375;
             this.label787.Text = "label787";
             // 
             // label788
             // 
-            this.label788.Location = new System.Drawing.Point(443, 2585);
+            this.label788.Location = new System.Drawing.Point(450, 905);
             this.label788.Name = "label788";
-            this.label788.Size = new System.Drawing.Size(140, 20);
+            this.label788.Size = new System.Drawing.Size(140, 17);
             this.label788.TabIndex = 376;
             this.label788.Text = "label788";
             // 
             // label789
             // 
-            this.label789.Location = new System.Drawing.Point(589, 2585);
+            this.label789.Location = new System.Drawing.Point(450, 923);
             this.label789.Name = "label789";
-            this.label789.Size = new System.Drawing.Size(140, 20);
+            this.label789.Size = new System.Drawing.Size(140, 17);
             this.label789.TabIndex = 377;
             this.label789.Text = "label789";
             // 
@@ -10409,81 +10733,81 @@ namespace ShineBus
             // 
             // label790
             // 
-            this.label790.Location = new System.Drawing.Point(5, 2609);
+            this.label790.Location = new System.Drawing.Point(450, 941);
             this.label790.Name = "label790";
-            this.label790.Size = new System.Drawing.Size(140, 20);
+            this.label790.Size = new System.Drawing.Size(140, 17);
             this.label790.TabIndex = 379;
             this.label790.Text = "label790";
             // 
             // label791
             // 
-            this.label791.Location = new System.Drawing.Point(151, 2609);
+            this.label791.Location = new System.Drawing.Point(450, 959);
             this.label791.Name = "label791";
-            this.label791.Size = new System.Drawing.Size(140, 20);
+            this.label791.Size = new System.Drawing.Size(140, 17);
             this.label791.TabIndex = 380;
             this.label791.Text = "label791";
             // 
             // label792
             // 
-            this.label792.Location = new System.Drawing.Point(297, 2609);
+            this.label792.Location = new System.Drawing.Point(450, 977);
             this.label792.Name = "label792";
-            this.label792.Size = new System.Drawing.Size(140, 20);
+            this.label792.Size = new System.Drawing.Size(140, 17);
             this.label792.TabIndex = 381;
             this.label792.Text = "label792";
             // 
             // label793
             // 
-            this.label793.Location = new System.Drawing.Point(443, 2609);
+            this.label793.Location = new System.Drawing.Point(450, 995);
             this.label793.Name = "label793";
-            this.label793.Size = new System.Drawing.Size(140, 20);
+            this.label793.Size = new System.Drawing.Size(140, 17);
             this.label793.TabIndex = 382;
             this.label793.Text = "label793";
             // 
             // label794
             // 
-            this.label794.Location = new System.Drawing.Point(589, 2609);
+            this.label794.Location = new System.Drawing.Point(450, 1013);
             this.label794.Name = "label794";
-            this.label794.Size = new System.Drawing.Size(140, 20);
+            this.label794.Size = new System.Drawing.Size(140, 17);
             this.label794.TabIndex = 383;
             this.label794.Text = "label794";
             // 
             // label795
             // 
-            this.label795.Location = new System.Drawing.Point(735, 2609);
+            this.label795.Location = new System.Drawing.Point(450, 1031);
             this.label795.Name = "label795";
-            this.label795.Size = new System.Drawing.Size(140, 20);
+            this.label795.Size = new System.Drawing.Size(140, 17);
             this.label795.TabIndex = 384;
             this.label795.Text = "label795";
             // 
             // label796
             // 
-            this.label796.Location = new System.Drawing.Point(5, 2633);
+            this.label796.Location = new System.Drawing.Point(450, 1049);
             this.label796.Name = "label796";
-            this.label796.Size = new System.Drawing.Size(140, 20);
+            this.label796.Size = new System.Drawing.Size(140, 17);
             this.label796.TabIndex = 385;
             this.label796.Text = "label796";
             // 
             // label797
             // 
-            this.label797.Location = new System.Drawing.Point(151, 2633);
+            this.label797.Location = new System.Drawing.Point(450, 1067);
             this.label797.Name = "label797";
-            this.label797.Size = new System.Drawing.Size(140, 20);
+            this.label797.Size = new System.Drawing.Size(140, 17);
             this.label797.TabIndex = 386;
             this.label797.Text = "label797";
             // 
             // label798
             // 
-            this.label798.Location = new System.Drawing.Point(297, 2633);
+            this.label798.Location = new System.Drawing.Point(450, 1085);
             this.label798.Name = "label798";
-            this.label798.Size = new System.Drawing.Size(140, 20);
+            this.label798.Size = new System.Drawing.Size(140, 17);
             this.label798.TabIndex = 387;
             this.label798.Text = "label798";
             // 
             // label799
             // 
-            this.label799.Location = new System.Drawing.Point(443, 2633);
+            this.label799.Location = new System.Drawing.Point(450, 1103);
             this.label799.Name = "label799";
-            this.label799.Size = new System.Drawing.Size(140, 20);
+            this.label799.Size = new System.Drawing.Size(140, 17);
             this.label799.TabIndex = 388;
             this.label799.Text = "label799";
             // 
@@ -10497,81 +10821,81 @@ namespace ShineBus
             // 
             // label800
             // 
-            this.label800.Location = new System.Drawing.Point(735, 2633);
+            this.label800.Location = new System.Drawing.Point(450, 1121);
             this.label800.Name = "label800";
-            this.label800.Size = new System.Drawing.Size(140, 20);
+            this.label800.Size = new System.Drawing.Size(140, 17);
             this.label800.TabIndex = 390;
             this.label800.Text = "label800";
             // 
             // label801
             // 
-            this.label801.Location = new System.Drawing.Point(5, 2657);
+            this.label801.Location = new System.Drawing.Point(450, 1139);
             this.label801.Name = "label801";
-            this.label801.Size = new System.Drawing.Size(140, 20);
+            this.label801.Size = new System.Drawing.Size(140, 17);
             this.label801.TabIndex = 391;
             this.label801.Text = "label801";
             // 
             // label802
             // 
-            this.label802.Location = new System.Drawing.Point(151, 2657);
+            this.label802.Location = new System.Drawing.Point(595, 869);
             this.label802.Name = "label802";
-            this.label802.Size = new System.Drawing.Size(140, 20);
+            this.label802.Size = new System.Drawing.Size(140, 17);
             this.label802.TabIndex = 392;
             this.label802.Text = "label802";
             // 
             // label803
             // 
-            this.label803.Location = new System.Drawing.Point(297, 2657);
+            this.label803.Location = new System.Drawing.Point(595, 887);
             this.label803.Name = "label803";
-            this.label803.Size = new System.Drawing.Size(140, 20);
+            this.label803.Size = new System.Drawing.Size(140, 17);
             this.label803.TabIndex = 393;
             this.label803.Text = "label803";
             // 
             // label804
             // 
-            this.label804.Location = new System.Drawing.Point(443, 2657);
+            this.label804.Location = new System.Drawing.Point(595, 905);
             this.label804.Name = "label804";
-            this.label804.Size = new System.Drawing.Size(140, 20);
+            this.label804.Size = new System.Drawing.Size(140, 17);
             this.label804.TabIndex = 394;
             this.label804.Text = "label804";
             // 
             // label805
             // 
-            this.label805.Location = new System.Drawing.Point(589, 2657);
+            this.label805.Location = new System.Drawing.Point(595, 923);
             this.label805.Name = "label805";
-            this.label805.Size = new System.Drawing.Size(140, 20);
+            this.label805.Size = new System.Drawing.Size(140, 17);
             this.label805.TabIndex = 395;
             this.label805.Text = "label805";
             // 
             // label806
             // 
-            this.label806.Location = new System.Drawing.Point(735, 2657);
+            this.label806.Location = new System.Drawing.Point(595, 941);
             this.label806.Name = "label806";
-            this.label806.Size = new System.Drawing.Size(140, 20);
+            this.label806.Size = new System.Drawing.Size(140, 17);
             this.label806.TabIndex = 396;
             this.label806.Text = "label806";
             // 
             // label807
             // 
-            this.label807.Location = new System.Drawing.Point(5, 2681);
+            this.label807.Location = new System.Drawing.Point(595, 959);
             this.label807.Name = "label807";
-            this.label807.Size = new System.Drawing.Size(140, 20);
+            this.label807.Size = new System.Drawing.Size(140, 17);
             this.label807.TabIndex = 397;
             this.label807.Text = "label807";
             // 
             // label808
             // 
-            this.label808.Location = new System.Drawing.Point(151, 2681);
+            this.label808.Location = new System.Drawing.Point(595, 977);
             this.label808.Name = "label808";
-            this.label808.Size = new System.Drawing.Size(140, 20);
+            this.label808.Size = new System.Drawing.Size(140, 17);
             this.label808.TabIndex = 398;
             this.label808.Text = "label808";
             // 
             // label809
             // 
-            this.label809.Location = new System.Drawing.Point(297, 2681);
+            this.label809.Location = new System.Drawing.Point(595, 995);
             this.label809.Name = "label809";
-            this.label809.Size = new System.Drawing.Size(140, 20);
+            this.label809.Size = new System.Drawing.Size(140, 17);
             this.label809.TabIndex = 399;
             this.label809.Text = "label809";
             // 
@@ -10585,65 +10909,65 @@ namespace ShineBus
             // 
             // label810
             // 
-            this.label810.Location = new System.Drawing.Point(589, 2681);
+            this.label810.Location = new System.Drawing.Point(595, 1013);
             this.label810.Name = "label810";
-            this.label810.Size = new System.Drawing.Size(140, 20);
+            this.label810.Size = new System.Drawing.Size(140, 17);
             this.label810.TabIndex = 401;
             this.label810.Text = "label810";
             // 
             // label811
             // 
-            this.label811.Location = new System.Drawing.Point(735, 2681);
+            this.label811.Location = new System.Drawing.Point(595, 1031);
             this.label811.Name = "label811";
-            this.label811.Size = new System.Drawing.Size(140, 20);
+            this.label811.Size = new System.Drawing.Size(140, 17);
             this.label811.TabIndex = 402;
             this.label811.Text = "label811";
             // 
             // label812
             // 
-            this.label812.Location = new System.Drawing.Point(5, 2705);
+            this.label812.Location = new System.Drawing.Point(595, 1049);
             this.label812.Name = "label812";
-            this.label812.Size = new System.Drawing.Size(140, 20);
+            this.label812.Size = new System.Drawing.Size(140, 17);
             this.label812.TabIndex = 403;
             this.label812.Text = "label812";
             // 
             // label813
             // 
-            this.label813.Location = new System.Drawing.Point(151, 2705);
+            this.label813.Location = new System.Drawing.Point(595, 1067);
             this.label813.Name = "label813";
-            this.label813.Size = new System.Drawing.Size(140, 20);
+            this.label813.Size = new System.Drawing.Size(140, 17);
             this.label813.TabIndex = 404;
             this.label813.Text = "label813";
             // 
             // label814
             // 
-            this.label814.Location = new System.Drawing.Point(297, 2705);
+            this.label814.Location = new System.Drawing.Point(595, 1085);
             this.label814.Name = "label814";
-            this.label814.Size = new System.Drawing.Size(140, 20);
+            this.label814.Size = new System.Drawing.Size(140, 17);
             this.label814.TabIndex = 405;
             this.label814.Text = "label814";
             // 
             // label815
             // 
-            this.label815.Location = new System.Drawing.Point(443, 2705);
+            this.label815.Location = new System.Drawing.Point(595, 1103);
             this.label815.Name = "label815";
-            this.label815.Size = new System.Drawing.Size(140, 20);
+            this.label815.Size = new System.Drawing.Size(140, 17);
             this.label815.TabIndex = 406;
             this.label815.Text = "label815";
             // 
             // label816
             // 
-            this.label816.Location = new System.Drawing.Point(589, 2705);
+            this.label816.Location = new System.Drawing.Point(595, 1121);
             this.label816.Name = "label816";
-            this.label816.Size = new System.Drawing.Size(140, 20);
+            this.label816.Size = new System.Drawing.Size(140, 17);
             this.label816.TabIndex = 407;
             this.label816.Text = "label816";
             // 
             // label817
             // 
-            this.label817.Location = new System.Drawing.Point(735, 2705);
+            this.label817.Location = new System.Drawing.Point(595, 1139);
             this.label817.Name = "label817";
-            this.label817.Size = new System.Drawing.Size(140, 20);
+            this.label817.Size = new System.Drawing.Size(140, 17);
             this.label817.TabIndex = 408;
             this.label817.Text = "label817";
             // 
@@ -11378,7 +11702,7 @@ namespace ShineBus
             // 
             // pictureBox11
             // 
-            this.pictureBox11.Location = new System.Drawing.Point(703, 3473);
+            this.pictureBox11.Location = new System.Drawing.Point(472, 130);
             this.pictureBox11.Name = "pictureBox11";
             this.pictureBox11.Size = new System.Drawing.Size(80, 80);
             this.pictureBox11.TabIndex = 501;
@@ -14042,6 +14366,42 @@ namespace ShineBus
         private System.Windows.Forms.Label lb_MaxPv14;
         private System.Windows.Forms.Label lb_MaxPv15;
         private System.Windows.Forms.Label lb_MaxPv16;
+        private System.Windows.Forms.Label lb_MaxStrVolt1;
+        private System.Windows.Forms.Label lb_MaxStrCurr1;
+        private System.Windows.Forms.Label lb_MaxStrVolt2;
+        private System.Windows.Forms.Label lb_MaxStrCurr2;
+        private System.Windows.Forms.Label lb_MaxStr1;
+        private System.Windows.Forms.Label lb_MaxStr2;
+        private System.Windows.Forms.Label lb_MaxStr3;
+        private System.Windows.Forms.Label lb_MaxStr4;
+        private System.Windows.Forms.Label lb_MaxStr5;
+        private System.Windows.Forms.Label lb_MaxStr6;
+        private System.Windows.Forms.Label lb_MaxStr7;
+        private System.Windows.Forms.Label lb_MaxStr8;
+        private System.Windows.Forms.Label lb_MaxStr9;
+        private System.Windows.Forms.Label lb_MaxStr10;
+        private System.Windows.Forms.Label lb_MaxStr11;
+        private System.Windows.Forms.Label lb_MaxStr12;
+        private System.Windows.Forms.Label lb_MaxStr13;
+        private System.Windows.Forms.Label lb_MaxStr14;
+        private System.Windows.Forms.Label lb_MaxStr15;
+        private System.Windows.Forms.Label lb_MaxStr16;
+        private System.Windows.Forms.Label lb_MaxStr17;
+        private System.Windows.Forms.Label lb_MaxStr18;
+        private System.Windows.Forms.Label lb_MaxStr19;
+        private System.Windows.Forms.Label lb_MaxStr20;
+        private System.Windows.Forms.Label lb_MaxStr21;
+        private System.Windows.Forms.Label lb_MaxStr22;
+        private System.Windows.Forms.Label lb_MaxStr23;
+        private System.Windows.Forms.Label lb_MaxStr24;
+        private System.Windows.Forms.Label lb_MaxStr25;
+        private System.Windows.Forms.Label lb_MaxStr26;
+        private System.Windows.Forms.Label lb_MaxStr27;
+        private System.Windows.Forms.Label lb_MaxStr28;
+        private System.Windows.Forms.Label lb_MaxStr29;
+        private System.Windows.Forms.Label lb_MaxStr30;
+        private System.Windows.Forms.Label lb_MaxStr31;
+        private System.Windows.Forms.Label lb_MaxStr32;
         private System.Windows.Forms.Label lb_MaxAcR;
         private System.Windows.Forms.Label lb_MaxAcS;
         private System.Windows.Forms.Label lb_MaxAcT;
