@@ -1086,6 +1086,42 @@ namespace ShineBus
             this.lb_MaxStrCurr1 = new System.Windows.Forms.Label();
             this.lb_MaxStrVolt2 = new System.Windows.Forms.Label();
             this.lb_MaxStrCurr2 = new System.Windows.Forms.Label();
+            this.lb_TlxPv1 = new System.Windows.Forms.Label();
+            this.lb_TlxPv2 = new System.Windows.Forms.Label();
+            this.lb_TlxPv3 = new System.Windows.Forms.Label();
+            this.lb_TlxPv4 = new System.Windows.Forms.Label();
+            this.lb_TlxPvV = new System.Windows.Forms.Label();
+            this.lb_TlxPvI = new System.Windows.Forms.Label();
+            this.lb_TlxPvP = new System.Windows.Forms.Label();
+            this.lb_TlxAcV = new System.Windows.Forms.Label();
+            this.lb_TlxAcI = new System.Windows.Forms.Label();
+            this.lb_TlxAcP = new System.Windows.Forms.Label();
+            this.lb_TlxAcR = new System.Windows.Forms.Label();
+            this.lb_TlxAcS = new System.Windows.Forms.Label();
+            this.lb_TlxAcT = new System.Windows.Forms.Label();
+            this.lb_TlxAcLine = new System.Windows.Forms.Label();
+            this.lb_TlxFac = new System.Windows.Forms.Label();
+            this.lb_TlxPac = new System.Windows.Forms.Label();
+            this.lb_TlxPapp = new System.Windows.Forms.Label();
+            this.lb_TlxPF = new System.Windows.Forms.Label();
+            this.lb_TlxWarn = new System.Windows.Forms.Label();
+            this.lb_TlxError = new System.Windows.Forms.Label();
+            this.lb_TlxCountdown = new System.Windows.Forms.Label();
+            this.lb_TlxDerate = new System.Windows.Forms.Label();
+            this.lb_TlxEToday = new System.Windows.Forms.Label();
+            this.lb_TlxETotal = new System.Windows.Forms.Label();
+            this.lb_TlxIso = new System.Windows.Forms.Label();
+            this.lb_TlxTracker = new System.Windows.Forms.Label();
+            this.lb_TlxPBus = new System.Windows.Forms.Label();
+            this.lb_TlxNBus = new System.Windows.Forms.Label();
+            this.lb_TlxBus = new System.Windows.Forms.Label();
+            this.lb_TlxTInv = new System.Windows.Forms.Label();
+            this.lb_TlxTBoost = new System.Windows.Forms.Label();
+            this.lb_TlxTIpm = new System.Windows.Forms.Label();
+            this.lb_TlxComVer = new System.Windows.Forms.Label();
+            this.lb_TlxAfci = new System.Windows.Forms.Label();
+            this.lb_TlxDspDebug = new System.Windows.Forms.Label();
+            this.lb_TlxM3Debug = new System.Windows.Forms.Label();
             this.lb_MaxStr1 = new System.Windows.Forms.Label();
             this.lb_MaxStr2 = new System.Windows.Forms.Label();
             this.lb_MaxStr3 = new System.Windows.Forms.Label();
@@ -1758,6 +1794,13 @@ namespace ShineBus
             // 
             // groupBox1
             // 
+            this.groupBox1.Controls.Add(this.lb_TlxPv1);
+            this.groupBox1.Controls.Add(this.lb_TlxPv2);
+            this.groupBox1.Controls.Add(this.lb_TlxPv3);
+            this.groupBox1.Controls.Add(this.lb_TlxPv4);
+            this.groupBox1.Controls.Add(this.lb_TlxPvV);
+            this.groupBox1.Controls.Add(this.lb_TlxPvI);
+            this.groupBox1.Controls.Add(this.lb_TlxPvP);
             this.groupBox1.Location = new System.Drawing.Point(311, 37);
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.Size = new System.Drawing.Size(300, 200);
@@ -1774,6 +1817,20 @@ namespace ShineBus
             // 
             // groupBox11
             // 
+            this.groupBox11.Controls.Add(this.lb_TlxWarn);
+            this.groupBox11.Controls.Add(this.lb_TlxError);
+            this.groupBox11.Controls.Add(this.lb_TlxCountdown);
+            this.groupBox11.Controls.Add(this.lb_TlxDerate);
+            this.groupBox11.Controls.Add(this.lb_TlxEToday);
+            this.groupBox11.Controls.Add(this.lb_TlxETotal);
+            this.groupBox11.Controls.Add(this.lb_TlxIso);
+            this.groupBox11.Controls.Add(this.lb_TlxTracker);
+            this.groupBox11.Controls.Add(this.lb_TlxPBus);
+            this.groupBox11.Controls.Add(this.lb_TlxNBus);
+            this.groupBox11.Controls.Add(this.lb_TlxBus);
+            this.groupBox11.Controls.Add(this.lb_TlxTInv);
+            this.groupBox11.Controls.Add(this.lb_TlxTBoost);
+            this.groupBox11.Controls.Add(this.lb_TlxTIpm);
             this.groupBox11.Location = new System.Drawing.Point(311, 241);
             this.groupBox11.Name = "groupBox11";
             this.groupBox11.Size = new System.Drawing.Size(300, 200);
@@ -1790,6 +1847,10 @@ namespace ShineBus
             // 
             // groupBox13
             // 
+            this.groupBox13.Controls.Add(this.lb_TlxComVer);
+            this.groupBox13.Controls.Add(this.lb_TlxAfci);
+            this.groupBox13.Controls.Add(this.lb_TlxDspDebug);
+            this.groupBox13.Controls.Add(this.lb_TlxM3Debug);
             this.groupBox13.Location = new System.Drawing.Point(311, 445);
             this.groupBox13.Name = "groupBox13";
             this.groupBox13.Size = new System.Drawing.Size(300, 200);
@@ -1798,6 +1859,17 @@ namespace ShineBus
             // 
             // groupBox14
             // 
+            this.groupBox14.Controls.Add(this.lb_TlxAcV);
+            this.groupBox14.Controls.Add(this.lb_TlxAcI);
+            this.groupBox14.Controls.Add(this.lb_TlxAcP);
+            this.groupBox14.Controls.Add(this.lb_TlxAcR);
+            this.groupBox14.Controls.Add(this.lb_TlxAcS);
+            this.groupBox14.Controls.Add(this.lb_TlxAcT);
+            this.groupBox14.Controls.Add(this.lb_TlxAcLine);
+            this.groupBox14.Controls.Add(this.lb_TlxFac);
+            this.groupBox14.Controls.Add(this.lb_TlxPac);
+            this.groupBox14.Controls.Add(this.lb_TlxPapp);
+            this.groupBox14.Controls.Add(this.lb_TlxPF);
             this.groupBox14.Location = new System.Drawing.Point(5, 649);
             this.groupBox14.Name = "groupBox14";
             this.groupBox14.Size = new System.Drawing.Size(300, 200);
@@ -5937,8 +6009,8 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label101);
             this.panel13.Controls.Add(this.label102);
             this.panel13.Controls.Add(this.label103);
-            this.panel13.Controls.Add(this.label104);
-            this.panel13.Controls.Add(this.label105);
+            this.groupBox11.Controls.Add(this.label104);
+            this.groupBox11.Controls.Add(this.label105);
             this.panel13.Controls.Add(this.label106);
             this.panel13.Controls.Add(this.label110);
             this.panel13.Controls.Add(this.label114);
@@ -5980,29 +6052,29 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label151);
             this.panel13.Controls.Add(this.label1693);
             this.panel13.Controls.Add(this.label176);
-            this.panel13.Controls.Add(this.label177);
+            this.groupBox13.Controls.Add(this.label177);
             this.panel13.Controls.Add(this.label178);
             this.panel13.Controls.Add(this.label2);
             this.panel13.Controls.Add(this.label2006);
-            this.panel13.Controls.Add(this.label206);
-            this.panel13.Controls.Add(this.label207);
-            this.panel13.Controls.Add(this.label208);
-            this.panel13.Controls.Add(this.label209);
-            this.panel13.Controls.Add(this.label210);
-            this.panel13.Controls.Add(this.label211);
-            this.panel13.Controls.Add(this.label212);
-            this.panel13.Controls.Add(this.label213);
-            this.panel13.Controls.Add(this.label214);
-            this.panel13.Controls.Add(this.label215);
-            this.panel13.Controls.Add(this.label216);
-            this.panel13.Controls.Add(this.label217);
+            this.groupBox11.Controls.Add(this.label206);
+            this.groupBox11.Controls.Add(this.label207);
+            this.groupBox14.Controls.Add(this.label208);
+            this.groupBox14.Controls.Add(this.label209);
+            this.groupBox14.Controls.Add(this.label210);
+            this.groupBox14.Controls.Add(this.label211);
+            this.groupBox11.Controls.Add(this.label212);
+            this.groupBox11.Controls.Add(this.label213);
+            this.groupBox11.Controls.Add(this.label214);
+            this.groupBox11.Controls.Add(this.label215);
+            this.groupBox11.Controls.Add(this.label216);
+            this.groupBox11.Controls.Add(this.label217);
             this.panel13.Controls.Add(this.label218);
             this.panel13.Controls.Add(this.label219);
-            this.panel13.Controls.Add(this.label220);
-            this.panel13.Controls.Add(this.label221);
-            this.panel13.Controls.Add(this.label222);
-            this.panel13.Controls.Add(this.label223);
-            this.panel13.Controls.Add(this.label228);
+            this.groupBox11.Controls.Add(this.label220);
+            this.groupBox11.Controls.Add(this.label221);
+            this.groupBox14.Controls.Add(this.label222);
+            this.groupBox14.Controls.Add(this.label223);
+            this.groupBox11.Controls.Add(this.label228);
             this.panel13.Controls.Add(this.label243);
             this.panel13.Controls.Add(this.label246);
             this.panel13.Controls.Add(this.label247);
@@ -6082,9 +6154,9 @@ namespace ShineBus
             this.panel18.Controls.Add(this.label404);
             this.panel18.Controls.Add(this.label405);
             this.panel29.Controls.Add(this.label406);
-            this.panel13.Controls.Add(this.label5);
+            this.groupBox11.Controls.Add(this.label5);
             this.panel13.Controls.Add(this.label54);
-            this.panel13.Controls.Add(this.label55);
+            this.groupBox14.Controls.Add(this.label55);
             this.panel13.Controls.Add(this.label57);
             this.panel17.Controls.Add(this.label576);
             this.panel17.Controls.Add(this.label577);
@@ -6133,7 +6205,7 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label679);
             this.panel13.Controls.Add(this.label68);
             this.panel13.Controls.Add(this.label69);
-            this.panel13.Controls.Add(this.label7);
+            this.groupBox14.Controls.Add(this.label7);
             this.panel13.Controls.Add(this.label70);
             this.panel13.Controls.Add(this.label702);
             this.panel13.Controls.Add(this.label703);
@@ -6143,23 +6215,23 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label73);
             this.panel13.Controls.Add(this.label74);
             this.panel13.Controls.Add(this.label75);
-            this.panel13.Controls.Add(this.label755);
-            this.panel13.Controls.Add(this.label756);
-            this.panel13.Controls.Add(this.label757);
-            this.panel13.Controls.Add(this.label758);
-            this.panel13.Controls.Add(this.label759);
+            this.groupBox1.Controls.Add(this.label755);
+            this.groupBox1.Controls.Add(this.label756);
+            this.groupBox1.Controls.Add(this.label757);
+            this.groupBox1.Controls.Add(this.label758);
+            this.groupBox1.Controls.Add(this.label759);
             this.panel13.Controls.Add(this.label76);
-            this.panel13.Controls.Add(this.label760);
+            this.groupBox1.Controls.Add(this.label760);
             this.panel13.Controls.Add(this.label761);
-            this.panel13.Controls.Add(this.label762);
-            this.panel13.Controls.Add(this.label763);
+            this.groupBox1.Controls.Add(this.label762);
+            this.groupBox1.Controls.Add(this.label763);
             this.panel13.Controls.Add(this.label77);
             this.panel13.Controls.Add(this.label78);
             this.panel17.Controls.Add(this.label786);
             this.panel17.Controls.Add(this.label787);
             this.panel17.Controls.Add(this.label788);
             this.panel17.Controls.Add(this.label789);
-            this.panel13.Controls.Add(this.label79);
+            this.groupBox14.Controls.Add(this.label79);
             this.panel17.Controls.Add(this.label790);
             this.panel17.Controls.Add(this.label791);
             this.panel17.Controls.Add(this.label792);
@@ -6181,7 +6253,7 @@ namespace ShineBus
             this.panel17.Controls.Add(this.label807);
             this.panel17.Controls.Add(this.label808);
             this.panel17.Controls.Add(this.label809);
-            this.panel13.Controls.Add(this.label81);
+            this.groupBox14.Controls.Add(this.label81);
             this.panel17.Controls.Add(this.label810);
             this.panel17.Controls.Add(this.label811);
             this.panel17.Controls.Add(this.label812);
@@ -6190,21 +6262,21 @@ namespace ShineBus
             this.panel17.Controls.Add(this.label815);
             this.panel17.Controls.Add(this.label816);
             this.panel17.Controls.Add(this.label817);
-            this.panel13.Controls.Add(this.label82);
-            this.panel13.Controls.Add(this.label83);
-            this.panel13.Controls.Add(this.label84);
+            this.groupBox14.Controls.Add(this.label82);
+            this.groupBox14.Controls.Add(this.label83);
+            this.groupBox1.Controls.Add(this.label84);
             this.panel13.Controls.Add(this.label86);
             this.panel13.Controls.Add(this.label867);
             this.panel13.Controls.Add(this.label868);
             this.panel13.Controls.Add(this.label869);
             this.panel13.Controls.Add(this.label87);
-            this.panel13.Controls.Add(this.label873);
-            this.panel13.Controls.Add(this.label874);
-            this.panel13.Controls.Add(this.label875);
+            this.groupBox14.Controls.Add(this.label873);
+            this.groupBox14.Controls.Add(this.label874);
+            this.groupBox14.Controls.Add(this.label875);
             this.panel13.Controls.Add(this.label876);
             this.panel13.Controls.Add(this.label877);
             this.panel13.Controls.Add(this.label879);
-            this.panel13.Controls.Add(this.label88);
+            this.groupBox1.Controls.Add(this.label88);
             this.panel13.Controls.Add(this.label883);
             this.panel13.Controls.Add(this.label89);
             this.panel13.Controls.Add(this.label90);
@@ -6215,17 +6287,17 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label917);
             this.panel13.Controls.Add(this.label918);
             this.panel13.Controls.Add(this.label919);
-            this.panel13.Controls.Add(this.label92);
+            this.groupBox1.Controls.Add(this.label92);
             this.panel13.Controls.Add(this.label920);
             this.panel13.Controls.Add(this.label921);
-            this.panel13.Controls.Add(this.label93);
-            this.panel13.Controls.Add(this.label94);
+            this.groupBox14.Controls.Add(this.label93);
+            this.groupBox1.Controls.Add(this.label94);
             this.panel13.Controls.Add(this.label95);
             this.panel13.Controls.Add(this.label96);
             this.panel13.Controls.Add(this.label98);
-            this.panel13.Controls.Add(this.label_AFCI);
-            this.panel13.Controls.Add(this.label_M3Debug);
-            this.panel13.Controls.Add(this.label_dspSoftdebugVersion);
+            this.groupBox13.Controls.Add(this.label_AFCI);
+            this.groupBox13.Controls.Add(this.label_M3Debug);
+            this.groupBox13.Controls.Add(this.label_dspSoftdebugVersion);
             this.panel18.Controls.Add(this.panel20);
             this.panel18.Controls.Add(this.panel29);
             this.panel13.Controls.Add(this.panel89);
@@ -6467,6 +6539,258 @@ namespace ShineBus
             this.lb_MaxStrCurr2.Name = "lb_MaxStrCurr2";
             this.lb_MaxStrCurr2.Size = new System.Drawing.Size(140, 17);
             this.lb_MaxStrCurr2.Text = "Curr(A)";
+            // 
+            // lb_TlxPv1
+            // 
+            this.lb_TlxPv1.Location = new System.Drawing.Point(62, 16);
+            this.lb_TlxPv1.Name = "lb_TlxPv1";
+            this.lb_TlxPv1.Size = new System.Drawing.Size(56, 17);
+            this.lb_TlxPv1.Text = "PV1";
+            // 
+            // lb_TlxPv2
+            // 
+            this.lb_TlxPv2.Location = new System.Drawing.Point(120, 16);
+            this.lb_TlxPv2.Name = "lb_TlxPv2";
+            this.lb_TlxPv2.Size = new System.Drawing.Size(56, 17);
+            this.lb_TlxPv2.Text = "PV2";
+            // 
+            // lb_TlxPv3
+            // 
+            this.lb_TlxPv3.Location = new System.Drawing.Point(178, 16);
+            this.lb_TlxPv3.Name = "lb_TlxPv3";
+            this.lb_TlxPv3.Size = new System.Drawing.Size(56, 17);
+            this.lb_TlxPv3.Text = "PV3";
+            // 
+            // lb_TlxPv4
+            // 
+            this.lb_TlxPv4.Location = new System.Drawing.Point(236, 16);
+            this.lb_TlxPv4.Name = "lb_TlxPv4";
+            this.lb_TlxPv4.Size = new System.Drawing.Size(56, 17);
+            this.lb_TlxPv4.Text = "PV4";
+            // 
+            // lb_TlxPvV
+            // 
+            this.lb_TlxPvV.Location = new System.Drawing.Point(6, 35);
+            this.lb_TlxPvV.Name = "lb_TlxPvV";
+            this.lb_TlxPvV.Size = new System.Drawing.Size(56, 17);
+            this.lb_TlxPvV.Text = "Volt(V)";
+            // 
+            // lb_TlxPvI
+            // 
+            this.lb_TlxPvI.Location = new System.Drawing.Point(6, 55);
+            this.lb_TlxPvI.Name = "lb_TlxPvI";
+            this.lb_TlxPvI.Size = new System.Drawing.Size(56, 17);
+            this.lb_TlxPvI.Text = "Curr(A)";
+            // 
+            // lb_TlxPvP
+            // 
+            this.lb_TlxPvP.Location = new System.Drawing.Point(6, 75);
+            this.lb_TlxPvP.Name = "lb_TlxPvP";
+            this.lb_TlxPvP.Size = new System.Drawing.Size(56, 17);
+            this.lb_TlxPvP.Text = "Power(W)";
+            // 
+            // lb_TlxAcV
+            // 
+            this.lb_TlxAcV.Location = new System.Drawing.Point(66, 16);
+            this.lb_TlxAcV.Name = "lb_TlxAcV";
+            this.lb_TlxAcV.Size = new System.Drawing.Size(75, 17);
+            this.lb_TlxAcV.Text = "Volt(V)";
+            // 
+            // lb_TlxAcI
+            // 
+            this.lb_TlxAcI.Location = new System.Drawing.Point(143, 16);
+            this.lb_TlxAcI.Name = "lb_TlxAcI";
+            this.lb_TlxAcI.Size = new System.Drawing.Size(75, 17);
+            this.lb_TlxAcI.Text = "Curr(A)";
+            // 
+            // lb_TlxAcP
+            // 
+            this.lb_TlxAcP.Location = new System.Drawing.Point(220, 16);
+            this.lb_TlxAcP.Name = "lb_TlxAcP";
+            this.lb_TlxAcP.Size = new System.Drawing.Size(75, 17);
+            this.lb_TlxAcP.Text = "Power(W)";
+            // 
+            // lb_TlxAcR
+            // 
+            this.lb_TlxAcR.Location = new System.Drawing.Point(6, 35);
+            this.lb_TlxAcR.Name = "lb_TlxAcR";
+            this.lb_TlxAcR.Size = new System.Drawing.Size(60, 17);
+            this.lb_TlxAcR.Text = "R";
+            // 
+            // lb_TlxAcS
+            // 
+            this.lb_TlxAcS.Location = new System.Drawing.Point(6, 53);
+            this.lb_TlxAcS.Name = "lb_TlxAcS";
+            this.lb_TlxAcS.Size = new System.Drawing.Size(60, 17);
+            this.lb_TlxAcS.Text = "S";
+            // 
+            // lb_TlxAcT
+            // 
+            this.lb_TlxAcT.Location = new System.Drawing.Point(6, 71);
+            this.lb_TlxAcT.Name = "lb_TlxAcT";
+            this.lb_TlxAcT.Size = new System.Drawing.Size(60, 17);
+            this.lb_TlxAcT.Text = "T";
+            // 
+            // lb_TlxAcLine
+            // 
+            this.lb_TlxAcLine.Location = new System.Drawing.Point(6, 89);
+            this.lb_TlxAcLine.Name = "lb_TlxAcLine";
+            this.lb_TlxAcLine.Size = new System.Drawing.Size(60, 17);
+            this.lb_TlxAcLine.Text = "RS/ST/TR";
+            // 
+            // lb_TlxFac
+            // 
+            this.lb_TlxFac.Location = new System.Drawing.Point(6, 110);
+            this.lb_TlxFac.Name = "lb_TlxFac";
+            this.lb_TlxFac.Size = new System.Drawing.Size(120, 17);
+            this.lb_TlxFac.Text = "Freq(Hz):";
+            // 
+            // lb_TlxPac
+            // 
+            this.lb_TlxPac.Location = new System.Drawing.Point(6, 128);
+            this.lb_TlxPac.Name = "lb_TlxPac";
+            this.lb_TlxPac.Size = new System.Drawing.Size(120, 17);
+            this.lb_TlxPac.Text = "Pout Active(W):";
+            // 
+            // lb_TlxPapp
+            // 
+            this.lb_TlxPapp.Location = new System.Drawing.Point(6, 146);
+            this.lb_TlxPapp.Name = "lb_TlxPapp";
+            this.lb_TlxPapp.Size = new System.Drawing.Size(120, 17);
+            this.lb_TlxPapp.Text = "Pout Apparent(VA):";
+            // 
+            // lb_TlxPF
+            // 
+            this.lb_TlxPF.Location = new System.Drawing.Point(6, 164);
+            this.lb_TlxPF.Name = "lb_TlxPF";
+            this.lb_TlxPF.Size = new System.Drawing.Size(120, 17);
+            this.lb_TlxPF.Text = "PF:";
+            // 
+            // lb_TlxWarn
+            // 
+            this.lb_TlxWarn.Location = new System.Drawing.Point(6, 16);
+            this.lb_TlxWarn.Name = "lb_TlxWarn";
+            this.lb_TlxWarn.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxWarn.Text = "Warn:";
+            // 
+            // lb_TlxError
+            // 
+            this.lb_TlxError.Location = new System.Drawing.Point(6, 34);
+            this.lb_TlxError.Name = "lb_TlxError";
+            this.lb_TlxError.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxError.Text = "Error:";
+            // 
+            // lb_TlxCountdown
+            // 
+            this.lb_TlxCountdown.Location = new System.Drawing.Point(6, 52);
+            this.lb_TlxCountdown.Name = "lb_TlxCountdown";
+            this.lb_TlxCountdown.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxCountdown.Text = "Count down:";
+            // 
+            // lb_TlxDerate
+            // 
+            this.lb_TlxDerate.Location = new System.Drawing.Point(6, 70);
+            this.lb_TlxDerate.Name = "lb_TlxDerate";
+            this.lb_TlxDerate.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxDerate.Text = "Derate Mode:";
+            // 
+            // lb_TlxEToday
+            // 
+            this.lb_TlxEToday.Location = new System.Drawing.Point(6, 88);
+            this.lb_TlxEToday.Name = "lb_TlxEToday";
+            this.lb_TlxEToday.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxEToday.Text = "E Today:";
+            // 
+            // lb_TlxETotal
+            // 
+            this.lb_TlxETotal.Location = new System.Drawing.Point(6, 106);
+            this.lb_TlxETotal.Name = "lb_TlxETotal";
+            this.lb_TlxETotal.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxETotal.Text = "E Total:";
+            // 
+            // lb_TlxIso
+            // 
+            this.lb_TlxIso.Location = new System.Drawing.Point(6, 124);
+            this.lb_TlxIso.Name = "lb_TlxIso";
+            this.lb_TlxIso.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxIso.Text = "ISO:";
+            // 
+            // lb_TlxTracker
+            // 
+            this.lb_TlxTracker.Location = new System.Drawing.Point(6, 142);
+            this.lb_TlxTracker.Name = "lb_TlxTracker";
+            this.lb_TlxTracker.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxTracker.Text = "Tracker:";
+            // 
+            // lb_TlxPBus
+            // 
+            this.lb_TlxPBus.Location = new System.Drawing.Point(152, 16);
+            this.lb_TlxPBus.Name = "lb_TlxPBus";
+            this.lb_TlxPBus.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxPBus.Text = "PBus(V):";
+            // 
+            // lb_TlxNBus
+            // 
+            this.lb_TlxNBus.Location = new System.Drawing.Point(152, 34);
+            this.lb_TlxNBus.Name = "lb_TlxNBus";
+            this.lb_TlxNBus.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxNBus.Text = "NBus(V):";
+            // 
+            // lb_TlxBus
+            // 
+            this.lb_TlxBus.Location = new System.Drawing.Point(152, 52);
+            this.lb_TlxBus.Name = "lb_TlxBus";
+            this.lb_TlxBus.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxBus.Text = "Bus(V):";
+            // 
+            // lb_TlxTInv
+            // 
+            this.lb_TlxTInv.Location = new System.Drawing.Point(152, 70);
+            this.lb_TlxTInv.Name = "lb_TlxTInv";
+            this.lb_TlxTInv.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxTInv.Text = "Inv(℃):";
+            // 
+            // lb_TlxTBoost
+            // 
+            this.lb_TlxTBoost.Location = new System.Drawing.Point(152, 88);
+            this.lb_TlxTBoost.Name = "lb_TlxTBoost";
+            this.lb_TlxTBoost.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxTBoost.Text = "Boost(℃):";
+            // 
+            // lb_TlxTIpm
+            // 
+            this.lb_TlxTIpm.Location = new System.Drawing.Point(152, 106);
+            this.lb_TlxTIpm.Name = "lb_TlxTIpm";
+            this.lb_TlxTIpm.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxTIpm.Text = "IPM(℃):";
+            // 
+            // lb_TlxComVer
+            // 
+            this.lb_TlxComVer.Location = new System.Drawing.Point(6, 16);
+            this.lb_TlxComVer.Name = "lb_TlxComVer";
+            this.lb_TlxComVer.Size = new System.Drawing.Size(110, 17);
+            this.lb_TlxComVer.Text = "Com Ver:";
+            // 
+            // lb_TlxAfci
+            // 
+            this.lb_TlxAfci.Location = new System.Drawing.Point(6, 34);
+            this.lb_TlxAfci.Name = "lb_TlxAfci";
+            this.lb_TlxAfci.Size = new System.Drawing.Size(110, 17);
+            this.lb_TlxAfci.Text = "AFCI Ver:";
+            // 
+            // lb_TlxDspDebug
+            // 
+            this.lb_TlxDspDebug.Location = new System.Drawing.Point(6, 52);
+            this.lb_TlxDspDebug.Name = "lb_TlxDspDebug";
+            this.lb_TlxDspDebug.Size = new System.Drawing.Size(110, 17);
+            this.lb_TlxDspDebug.Text = "DSP Debug Ver:";
+            // 
+            // lb_TlxM3Debug
+            // 
+            this.lb_TlxM3Debug.Location = new System.Drawing.Point(6, 70);
+            this.lb_TlxM3Debug.Name = "lb_TlxM3Debug";
+            this.lb_TlxM3Debug.Size = new System.Drawing.Size(110, 17);
+            this.lb_TlxM3Debug.Text = "M3 Debug Ver:";
             // 
             // lb_MaxStr1
             // 
@@ -8805,17 +9129,17 @@ namespace ShineBus
             // 
             // label104
             // 
-            this.label104.Location = new System.Drawing.Point(735, 1625);
+            this.label104.Location = new System.Drawing.Point(88, 88);
             this.label104.Name = "label104";
-            this.label104.Size = new System.Drawing.Size(140, 20);
+            this.label104.Size = new System.Drawing.Size(62, 17);
             this.label104.TabIndex = 138;
             this.label104.Text = "label104";
             // 
             // label105
             // 
-            this.label105.Location = new System.Drawing.Point(5, 1649);
+            this.label105.Location = new System.Drawing.Point(88, 106);
             this.label105.Name = "label105";
-            this.label105.Size = new System.Drawing.Size(140, 20);
+            this.label105.Size = new System.Drawing.Size(62, 17);
             this.label105.TabIndex = 139;
             this.label105.Text = "label105";
             // 
@@ -9149,9 +9473,9 @@ namespace ShineBus
             // 
             // label177
             // 
-            this.label177.Location = new System.Drawing.Point(5, 1817);
+            this.label177.Location = new System.Drawing.Point(118, 16);
             this.label177.Name = "label177";
-            this.label177.Size = new System.Drawing.Size(140, 20);
+            this.label177.Size = new System.Drawing.Size(175, 17);
             this.label177.TabIndex = 181;
             this.label177.Text = "label177";
             // 
@@ -9181,97 +9505,97 @@ namespace ShineBus
             // 
             // label206
             // 
-            this.label206.Location = new System.Drawing.Point(589, 1817);
+            this.label206.Location = new System.Drawing.Point(88, 142);
             this.label206.Name = "label206";
-            this.label206.Size = new System.Drawing.Size(140, 20);
+            this.label206.Size = new System.Drawing.Size(210, 17);
             this.label206.TabIndex = 185;
             this.label206.Text = "label206";
             // 
             // label207
             // 
-            this.label207.Location = new System.Drawing.Point(735, 1817);
+            this.label207.Location = new System.Drawing.Point(88, 16);
             this.label207.Name = "label207";
-            this.label207.Size = new System.Drawing.Size(140, 20);
+            this.label207.Size = new System.Drawing.Size(62, 17);
             this.label207.TabIndex = 186;
             this.label207.Text = "label207";
             // 
             // label208
             // 
-            this.label208.Location = new System.Drawing.Point(5, 1841);
+            this.label208.Location = new System.Drawing.Point(130, 110);
             this.label208.Name = "label208";
-            this.label208.Size = new System.Drawing.Size(140, 20);
+            this.label208.Size = new System.Drawing.Size(165, 17);
             this.label208.TabIndex = 187;
             this.label208.Text = "label208";
             // 
             // label209
             // 
-            this.label209.Location = new System.Drawing.Point(151, 1841);
+            this.label209.Location = new System.Drawing.Point(220, 35);
             this.label209.Name = "label209";
-            this.label209.Size = new System.Drawing.Size(140, 20);
+            this.label209.Size = new System.Drawing.Size(75, 17);
             this.label209.TabIndex = 188;
             this.label209.Text = "label209";
             // 
             // label210
             // 
-            this.label210.Location = new System.Drawing.Point(297, 1841);
+            this.label210.Location = new System.Drawing.Point(220, 53);
             this.label210.Name = "label210";
-            this.label210.Size = new System.Drawing.Size(140, 20);
+            this.label210.Size = new System.Drawing.Size(75, 17);
             this.label210.TabIndex = 189;
             this.label210.Text = "label210";
             // 
             // label211
             // 
-            this.label211.Location = new System.Drawing.Point(443, 1841);
+            this.label211.Location = new System.Drawing.Point(220, 71);
             this.label211.Name = "label211";
-            this.label211.Size = new System.Drawing.Size(140, 20);
+            this.label211.Size = new System.Drawing.Size(75, 17);
             this.label211.TabIndex = 190;
             this.label211.Text = "label211";
             // 
             // label212
             // 
-            this.label212.Location = new System.Drawing.Point(589, 1841);
+            this.label212.Location = new System.Drawing.Point(88, 34);
             this.label212.Name = "label212";
-            this.label212.Size = new System.Drawing.Size(140, 20);
+            this.label212.Size = new System.Drawing.Size(62, 17);
             this.label212.TabIndex = 191;
             this.label212.Text = "label212";
             // 
             // label213
             // 
-            this.label213.Location = new System.Drawing.Point(735, 1841);
+            this.label213.Location = new System.Drawing.Point(234, 16);
             this.label213.Name = "label213";
-            this.label213.Size = new System.Drawing.Size(140, 20);
+            this.label213.Size = new System.Drawing.Size(62, 17);
             this.label213.TabIndex = 192;
             this.label213.Text = "label213";
             // 
             // label214
             // 
-            this.label214.Location = new System.Drawing.Point(5, 1865);
+            this.label214.Location = new System.Drawing.Point(234, 34);
             this.label214.Name = "label214";
-            this.label214.Size = new System.Drawing.Size(140, 20);
+            this.label214.Size = new System.Drawing.Size(62, 17);
             this.label214.TabIndex = 193;
             this.label214.Text = "label214";
             // 
             // label215
             // 
-            this.label215.Location = new System.Drawing.Point(151, 1865);
+            this.label215.Location = new System.Drawing.Point(234, 52);
             this.label215.Name = "label215";
-            this.label215.Size = new System.Drawing.Size(140, 20);
+            this.label215.Size = new System.Drawing.Size(62, 17);
             this.label215.TabIndex = 194;
             this.label215.Text = "label215";
             // 
             // label216
             // 
-            this.label216.Location = new System.Drawing.Point(297, 1865);
+            this.label216.Location = new System.Drawing.Point(234, 106);
             this.label216.Name = "label216";
-            this.label216.Size = new System.Drawing.Size(140, 20);
+            this.label216.Size = new System.Drawing.Size(62, 17);
             this.label216.TabIndex = 195;
             this.label216.Text = "label216";
             // 
             // label217
             // 
-            this.label217.Location = new System.Drawing.Point(443, 1865);
+            this.label217.Location = new System.Drawing.Point(234, 70);
             this.label217.Name = "label217";
-            this.label217.Size = new System.Drawing.Size(140, 20);
+            this.label217.Size = new System.Drawing.Size(62, 17);
             this.label217.TabIndex = 196;
             this.label217.Text = "label217";
             // 
@@ -9293,41 +9617,41 @@ namespace ShineBus
             // 
             // label220
             // 
-            this.label220.Location = new System.Drawing.Point(5, 1889);
+            this.label220.Location = new System.Drawing.Point(88, 70);
             this.label220.Name = "label220";
-            this.label220.Size = new System.Drawing.Size(140, 20);
+            this.label220.Size = new System.Drawing.Size(62, 17);
             this.label220.TabIndex = 199;
             this.label220.Text = "label220";
             // 
             // label221
             // 
-            this.label221.Location = new System.Drawing.Point(151, 1889);
+            this.label221.Location = new System.Drawing.Point(88, 52);
             this.label221.Name = "label221";
-            this.label221.Size = new System.Drawing.Size(140, 20);
+            this.label221.Size = new System.Drawing.Size(62, 17);
             this.label221.TabIndex = 200;
             this.label221.Text = "label221";
             // 
             // label222
             // 
-            this.label222.Location = new System.Drawing.Point(297, 1889);
+            this.label222.Location = new System.Drawing.Point(130, 164);
             this.label222.Name = "label222";
-            this.label222.Size = new System.Drawing.Size(140, 20);
+            this.label222.Size = new System.Drawing.Size(165, 17);
             this.label222.TabIndex = 201;
             this.label222.Text = "label222";
             // 
             // label223
             // 
-            this.label223.Location = new System.Drawing.Point(443, 1889);
+            this.label223.Location = new System.Drawing.Point(130, 146);
             this.label223.Name = "label223";
-            this.label223.Size = new System.Drawing.Size(140, 20);
+            this.label223.Size = new System.Drawing.Size(165, 17);
             this.label223.TabIndex = 202;
             this.label223.Text = "label223";
             // 
             // label228
             // 
-            this.label228.Location = new System.Drawing.Point(589, 1889);
+            this.label228.Location = new System.Drawing.Point(88, 124);
             this.label228.Name = "label228";
-            this.label228.Size = new System.Drawing.Size(140, 20);
+            this.label228.Size = new System.Drawing.Size(210, 17);
             this.label228.TabIndex = 203;
             this.label228.Text = "label228";
             // 
@@ -10037,9 +10361,9 @@ namespace ShineBus
             // 
             // label5
             // 
-            this.label5.Location = new System.Drawing.Point(443, 2249);
+            this.label5.Location = new System.Drawing.Point(234, 88);
             this.label5.Name = "label5";
-            this.label5.Size = new System.Drawing.Size(140, 20);
+            this.label5.Size = new System.Drawing.Size(62, 17);
             this.label5.TabIndex = 292;
             this.label5.Text = "label5";
             // 
@@ -10053,9 +10377,9 @@ namespace ShineBus
             // 
             // label55
             // 
-            this.label55.Location = new System.Drawing.Point(735, 2249);
+            this.label55.Location = new System.Drawing.Point(143, 35);
             this.label55.Name = "label55";
-            this.label55.Size = new System.Drawing.Size(140, 20);
+            this.label55.Size = new System.Drawing.Size(75, 17);
             this.label55.TabIndex = 294;
             this.label55.Text = "label55";
             // 
@@ -10517,9 +10841,9 @@ namespace ShineBus
             // 
             // label7
             // 
-            this.label7.Location = new System.Drawing.Point(443, 2489);
+            this.label7.Location = new System.Drawing.Point(66, 35);
             this.label7.Name = "label7";
-            this.label7.Size = new System.Drawing.Size(140, 20);
+            this.label7.Size = new System.Drawing.Size(75, 17);
             this.label7.TabIndex = 352;
             this.label7.Text = "label7";
             // 
@@ -10597,41 +10921,41 @@ namespace ShineBus
             // 
             // label755
             // 
-            this.label755.Location = new System.Drawing.Point(151, 2537);
+            this.label755.Location = new System.Drawing.Point(178, 35);
             this.label755.Name = "label755";
-            this.label755.Size = new System.Drawing.Size(140, 20);
+            this.label755.Size = new System.Drawing.Size(56, 17);
             this.label755.TabIndex = 362;
             this.label755.Text = "label755";
             // 
             // label756
             // 
-            this.label756.Location = new System.Drawing.Point(297, 2537);
+            this.label756.Location = new System.Drawing.Point(178, 55);
             this.label756.Name = "label756";
-            this.label756.Size = new System.Drawing.Size(140, 20);
+            this.label756.Size = new System.Drawing.Size(56, 17);
             this.label756.TabIndex = 363;
             this.label756.Text = "label756";
             // 
             // label757
             // 
-            this.label757.Location = new System.Drawing.Point(443, 2537);
+            this.label757.Location = new System.Drawing.Point(236, 35);
             this.label757.Name = "label757";
-            this.label757.Size = new System.Drawing.Size(140, 20);
+            this.label757.Size = new System.Drawing.Size(56, 17);
             this.label757.TabIndex = 364;
             this.label757.Text = "label757";
             // 
             // label758
             // 
-            this.label758.Location = new System.Drawing.Point(589, 2537);
+            this.label758.Location = new System.Drawing.Point(236, 55);
             this.label758.Name = "label758";
-            this.label758.Size = new System.Drawing.Size(140, 20);
+            this.label758.Size = new System.Drawing.Size(56, 17);
             this.label758.TabIndex = 365;
             this.label758.Text = "label758";
             // 
             // label759
             // 
-            this.label759.Location = new System.Drawing.Point(735, 2537);
+            this.label759.Location = new System.Drawing.Point(236, 75);
             this.label759.Name = "label759";
-            this.label759.Size = new System.Drawing.Size(140, 20);
+            this.label759.Size = new System.Drawing.Size(56, 17);
             this.label759.TabIndex = 366;
             this.label759.Text = "label759";
             // 
@@ -10645,9 +10969,9 @@ namespace ShineBus
             // 
             // label760
             // 
-            this.label760.Location = new System.Drawing.Point(151, 2561);
+            this.label760.Location = new System.Drawing.Point(178, 75);
             this.label760.Name = "label760";
-            this.label760.Size = new System.Drawing.Size(140, 20);
+            this.label760.Size = new System.Drawing.Size(56, 17);
             this.label760.TabIndex = 368;
             this.label760.Text = "label760";
             // 
@@ -10661,17 +10985,17 @@ namespace ShineBus
             // 
             // label762
             // 
-            this.label762.Location = new System.Drawing.Point(443, 2561);
+            this.label762.Location = new System.Drawing.Point(120, 75);
             this.label762.Name = "label762";
-            this.label762.Size = new System.Drawing.Size(140, 20);
+            this.label762.Size = new System.Drawing.Size(56, 17);
             this.label762.TabIndex = 370;
             this.label762.Text = "label762";
             // 
             // label763
             // 
-            this.label763.Location = new System.Drawing.Point(589, 2561);
+            this.label763.Location = new System.Drawing.Point(62, 75);
             this.label763.Name = "label763";
-            this.label763.Size = new System.Drawing.Size(140, 20);
+            this.label763.Size = new System.Drawing.Size(56, 17);
             this.label763.TabIndex = 371;
             this.label763.Text = "label763";
             // 
@@ -10725,9 +11049,9 @@ namespace ShineBus
             // 
             // label79
             // 
-            this.label79.Location = new System.Drawing.Point(735, 2585);
+            this.label79.Location = new System.Drawing.Point(130, 128);
             this.label79.Name = "label79";
-            this.label79.Size = new System.Drawing.Size(140, 20);
+            this.label79.Size = new System.Drawing.Size(165, 17);
             this.label79.TabIndex = 378;
             this.label79.Text = "label79";
             // 
@@ -10901,9 +11225,9 @@ namespace ShineBus
             // 
             // label81
             // 
-            this.label81.Location = new System.Drawing.Point(443, 2681);
+            this.label81.Location = new System.Drawing.Point(66, 53);
             this.label81.Name = "label81";
-            this.label81.Size = new System.Drawing.Size(140, 20);
+            this.label81.Size = new System.Drawing.Size(75, 17);
             this.label81.TabIndex = 400;
             this.label81.Text = "label81";
             // 
@@ -10989,9 +11313,9 @@ namespace ShineBus
             // 
             // label82
             // 
-            this.label82.Location = new System.Drawing.Point(297, 2729);
+            this.label82.Location = new System.Drawing.Point(143, 53);
             this.label82.Name = "label82";
-            this.label82.Size = new System.Drawing.Size(140, 20);
+            this.label82.Size = new System.Drawing.Size(75, 17);
             this.label82.TabIndex = 411;
             this.label82.Text = "label82";
             // 
@@ -11013,9 +11337,9 @@ namespace ShineBus
             // 
             // label83
             // 
-            this.label83.Location = new System.Drawing.Point(735, 2729);
+            this.label83.Location = new System.Drawing.Point(66, 71);
             this.label83.Name = "label83";
-            this.label83.Size = new System.Drawing.Size(140, 20);
+            this.label83.Size = new System.Drawing.Size(75, 17);
             this.label83.TabIndex = 414;
             this.label83.Text = "label83";
             // 
@@ -11101,9 +11425,9 @@ namespace ShineBus
             // 
             // label84
             // 
-            this.label84.Location = new System.Drawing.Point(589, 2777);
+            this.label84.Location = new System.Drawing.Point(62, 35);
             this.label84.Name = "label84";
-            this.label84.Size = new System.Drawing.Size(140, 20);
+            this.label84.Size = new System.Drawing.Size(56, 17);
             this.label84.TabIndex = 425;
             this.label84.Text = "label84";
             // 
@@ -11333,25 +11657,25 @@ namespace ShineBus
             // 
             // label873
             // 
-            this.label873.Location = new System.Drawing.Point(443, 2897);
+            this.label873.Location = new System.Drawing.Point(66, 89);
             this.label873.Name = "label873";
-            this.label873.Size = new System.Drawing.Size(140, 20);
+            this.label873.Size = new System.Drawing.Size(75, 17);
             this.label873.TabIndex = 454;
             this.label873.Text = "label873";
             // 
             // label874
             // 
-            this.label874.Location = new System.Drawing.Point(589, 2897);
+            this.label874.Location = new System.Drawing.Point(143, 89);
             this.label874.Name = "label874";
-            this.label874.Size = new System.Drawing.Size(140, 20);
+            this.label874.Size = new System.Drawing.Size(75, 17);
             this.label874.TabIndex = 455;
             this.label874.Text = "label874";
             // 
             // label875
             // 
-            this.label875.Location = new System.Drawing.Point(735, 2897);
+            this.label875.Location = new System.Drawing.Point(220, 89);
             this.label875.Name = "label875";
-            this.label875.Size = new System.Drawing.Size(140, 20);
+            this.label875.Size = new System.Drawing.Size(75, 17);
             this.label875.TabIndex = 456;
             this.label875.Text = "label875";
             // 
@@ -11381,9 +11705,9 @@ namespace ShineBus
             // 
             // label88
             // 
-            this.label88.Location = new System.Drawing.Point(443, 2921);
+            this.label88.Location = new System.Drawing.Point(120, 55);
             this.label88.Name = "label88";
-            this.label88.Size = new System.Drawing.Size(140, 20);
+            this.label88.Size = new System.Drawing.Size(56, 17);
             this.label88.TabIndex = 460;
             this.label88.Text = "label88";
             // 
@@ -11565,9 +11889,9 @@ namespace ShineBus
             // 
             // label92
             // 
-            this.label92.Location = new System.Drawing.Point(297, 3017);
+            this.label92.Location = new System.Drawing.Point(120, 35);
             this.label92.Name = "label92";
-            this.label92.Size = new System.Drawing.Size(140, 20);
+            this.label92.Size = new System.Drawing.Size(56, 17);
             this.label92.TabIndex = 483;
             this.label92.Text = "label92";
             // 
@@ -11589,17 +11913,17 @@ namespace ShineBus
             // 
             // label93
             // 
-            this.label93.Location = new System.Drawing.Point(735, 3017);
+            this.label93.Location = new System.Drawing.Point(143, 71);
             this.label93.Name = "label93";
-            this.label93.Size = new System.Drawing.Size(140, 20);
+            this.label93.Size = new System.Drawing.Size(75, 17);
             this.label93.TabIndex = 486;
             this.label93.Text = "label93";
             // 
             // label94
             // 
-            this.label94.Location = new System.Drawing.Point(5, 3041);
+            this.label94.Location = new System.Drawing.Point(62, 55);
             this.label94.Name = "label94";
-            this.label94.Size = new System.Drawing.Size(140, 20);
+            this.label94.Size = new System.Drawing.Size(56, 17);
             this.label94.TabIndex = 487;
             this.label94.Text = "label94";
             // 
@@ -11629,25 +11953,25 @@ namespace ShineBus
             // 
             // label_AFCI
             // 
-            this.label_AFCI.Location = new System.Drawing.Point(589, 3041);
+            this.label_AFCI.Location = new System.Drawing.Point(118, 34);
             this.label_AFCI.Name = "label_AFCI";
-            this.label_AFCI.Size = new System.Drawing.Size(140, 20);
+            this.label_AFCI.Size = new System.Drawing.Size(175, 17);
             this.label_AFCI.TabIndex = 491;
             this.label_AFCI.Text = "label_AFCI";
             // 
             // label_M3Debug
             // 
-            this.label_M3Debug.Location = new System.Drawing.Point(735, 3041);
+            this.label_M3Debug.Location = new System.Drawing.Point(118, 70);
             this.label_M3Debug.Name = "label_M3Debug";
-            this.label_M3Debug.Size = new System.Drawing.Size(140, 20);
+            this.label_M3Debug.Size = new System.Drawing.Size(175, 17);
             this.label_M3Debug.TabIndex = 492;
             this.label_M3Debug.Text = "label_M3Debug";
             // 
             // label_dspSoftdebugVersion
             // 
-            this.label_dspSoftdebugVersion.Location = new System.Drawing.Point(5, 3065);
+            this.label_dspSoftdebugVersion.Location = new System.Drawing.Point(118, 52);
             this.label_dspSoftdebugVersion.Name = "label_dspSoftdebugVersion";
-            this.label_dspSoftdebugVersion.Size = new System.Drawing.Size(140, 20);
+            this.label_dspSoftdebugVersion.Size = new System.Drawing.Size(175, 17);
             this.label_dspSoftdebugVersion.TabIndex = 493;
             this.label_dspSoftdebugVersion.Text = "label_dspSoftdebugVersion";
             // 
@@ -14370,6 +14694,42 @@ namespace ShineBus
         private System.Windows.Forms.Label lb_MaxStrCurr1;
         private System.Windows.Forms.Label lb_MaxStrVolt2;
         private System.Windows.Forms.Label lb_MaxStrCurr2;
+        private System.Windows.Forms.Label lb_TlxPv1;
+        private System.Windows.Forms.Label lb_TlxPv2;
+        private System.Windows.Forms.Label lb_TlxPv3;
+        private System.Windows.Forms.Label lb_TlxPv4;
+        private System.Windows.Forms.Label lb_TlxPvV;
+        private System.Windows.Forms.Label lb_TlxPvI;
+        private System.Windows.Forms.Label lb_TlxPvP;
+        private System.Windows.Forms.Label lb_TlxAcV;
+        private System.Windows.Forms.Label lb_TlxAcI;
+        private System.Windows.Forms.Label lb_TlxAcP;
+        private System.Windows.Forms.Label lb_TlxAcR;
+        private System.Windows.Forms.Label lb_TlxAcS;
+        private System.Windows.Forms.Label lb_TlxAcT;
+        private System.Windows.Forms.Label lb_TlxAcLine;
+        private System.Windows.Forms.Label lb_TlxFac;
+        private System.Windows.Forms.Label lb_TlxPac;
+        private System.Windows.Forms.Label lb_TlxPapp;
+        private System.Windows.Forms.Label lb_TlxPF;
+        private System.Windows.Forms.Label lb_TlxWarn;
+        private System.Windows.Forms.Label lb_TlxError;
+        private System.Windows.Forms.Label lb_TlxCountdown;
+        private System.Windows.Forms.Label lb_TlxDerate;
+        private System.Windows.Forms.Label lb_TlxEToday;
+        private System.Windows.Forms.Label lb_TlxETotal;
+        private System.Windows.Forms.Label lb_TlxIso;
+        private System.Windows.Forms.Label lb_TlxTracker;
+        private System.Windows.Forms.Label lb_TlxPBus;
+        private System.Windows.Forms.Label lb_TlxNBus;
+        private System.Windows.Forms.Label lb_TlxBus;
+        private System.Windows.Forms.Label lb_TlxTInv;
+        private System.Windows.Forms.Label lb_TlxTBoost;
+        private System.Windows.Forms.Label lb_TlxTIpm;
+        private System.Windows.Forms.Label lb_TlxComVer;
+        private System.Windows.Forms.Label lb_TlxAfci;
+        private System.Windows.Forms.Label lb_TlxDspDebug;
+        private System.Windows.Forms.Label lb_TlxM3Debug;
         private System.Windows.Forms.Label lb_MaxStr1;
         private System.Windows.Forms.Label lb_MaxStr2;
         private System.Windows.Forms.Label lb_MaxStr3;
