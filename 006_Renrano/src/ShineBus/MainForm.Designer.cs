@@ -5498,19 +5498,19 @@ namespace ShineBus
             // 
             // label862
             // 
-            this.label862.Location = new System.Drawing.Point(735, 813);
+            this.label862.Location = new System.Drawing.Point(550, 6);
             this.label862.Name = "label862";
-            this.label862.Size = new System.Drawing.Size(140, 20);
+            this.label862.Size = new System.Drawing.Size(110, 20);
             this.label862.TabIndex = 113;
             this.label862.Text = "label862";
             // 
             // label863
             // 
-            this.label863.Location = new System.Drawing.Point(5, 837);
+            this.label863.Location = new System.Drawing.Point(662, 6);
             this.label863.Name = "label863";
-            this.label863.Size = new System.Drawing.Size(140, 20);
+            this.label863.Size = new System.Drawing.Size(160, 20);
             this.label863.TabIndex = 114;
-            this.label863.Text = "label863";
+            this.label863.Text = "";
             // 
             // label_ReActPowerTitle
             // 
@@ -5873,8 +5873,8 @@ namespace ShineBus
             this.panel17.Controls.Add(this.label626);
             this.panel11.Controls.Add(this.label663);
             this.panel11.Controls.Add(this.label664);
-            this.panel11.Controls.Add(this.label862);
-            this.panel11.Controls.Add(this.label863);
+            this.panel27.Controls.Add(this.label862);
+            this.panel27.Controls.Add(this.label863);
             this.panel11.Controls.Add(this.label_ReActPowerTitle);
             this.panel11.Controls.Add(this.lb_StatusInformatBlock);
             this.panel11.Controls.Add(this.panel1);
