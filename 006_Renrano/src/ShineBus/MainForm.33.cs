@@ -951,6 +951,7 @@ namespace ShineBus
             {
                 if (serialPort1.IsOpen)
                     serialPort1.Close();
+                this.BeginInvoke(new Action(() => button70.Enabled = true));
             });
         }
         /// <summary>
