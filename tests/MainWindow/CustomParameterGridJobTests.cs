@@ -28,7 +28,7 @@ namespace Tests.MainWindow
             var table = new DataTable();   // the imported sheet's columns, then 设置值
             foreach (var c in new[] { "Name", "Description", "Unit", "Address", "Type", "Scale", "Offset", "Range", "Value", "设置值" })
                 table.Columns.Add(c);
-            table.Rows.Add("Grid", "", "V", "20", "uint16", "0.1", "0", "", "", "");   // 2300
+            table.Rows.Add("Module", "", "", "28", "uint16", "1", "0", "", "", "");      // 0x1234
             table.Rows.Add("Neg", "", "", "21", "int16", "0.1", "0", "", "", "");      // 0xFF38
             main.Ui(() => grid.DataSource = table);
             try
@@ -37,7 +37,7 @@ namespace Tests.MainWindow
                 {
                     main.Ui(() => { grid.Rows[0].Cells[8].Value = ""; readAll.PerformClick(); });
                     main.Pump(30000, () => grid.Rows[0].Cells[8].Value.ToString() != "" && readAll.Enabled);
-                    Assert.Equal(("230", "-20", true), main.Ui(() => (grid.Rows[0].Cells[8].Value.ToString(), grid.Rows[1].Cells[8].Value.ToString(), readAll.Enabled)));
+                    Assert.Equal(("4660", "-20", true), main.Ui(() => (grid.Rows[0].Cells[8].Value.ToString(), grid.Rows[1].Cells[8].Value.ToString(), readAll.Enabled)));
                 }
             }
             finally { main.Ui(() => grid.DataSource = null); }

@@ -6334,7 +6334,7 @@ namespace ShineBus
             this.panel18.Controls.Add(this.textBox65);
             this.panel18.Controls.Add(this.textBox66);
             this.panel18.Controls.Add(this.textBox67);
-            this.panel13.Controls.Add(this.uC_MultiCbbTimeSetting);
+            this.panel18.Controls.Add(this.uC_MultiCbbTimeSetting);
             this.tableLayoutPanel28.Controls.Add(this.uc_DryContactFunction, 0, 2);
             this.panel13.Controls.Add(this.radioButton2);
             this.panel13.Controls.Add(this.radioButton3);
@@ -12382,7 +12382,7 @@ namespace ShineBus
             // 
             // uC_MultiCbbTimeSetting
             // 
-            this.uC_MultiCbbTimeSetting.Location = new System.Drawing.Point(5, 4115);
+            this.uC_MultiCbbTimeSetting.Location = new System.Drawing.Point(5, 314);
             this.uC_MultiCbbTimeSetting.Name = "uC_MultiCbbTimeSetting";
             this.uC_MultiCbbTimeSetting.Size = new System.Drawing.Size(140, 24);
             this.uC_MultiCbbTimeSetting.TabIndex = 549;
