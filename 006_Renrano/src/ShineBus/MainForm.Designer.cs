@@ -1082,6 +1082,78 @@ namespace ShineBus
             this.lb_MaxPv14 = new System.Windows.Forms.Label();
             this.lb_MaxPv15 = new System.Windows.Forms.Label();
             this.lb_MaxPv16 = new System.Windows.Forms.Label();
+            this.lb_MaxStrVolt1 = new System.Windows.Forms.Label();
+            this.lb_MaxStrCurr1 = new System.Windows.Forms.Label();
+            this.lb_MaxStrVolt2 = new System.Windows.Forms.Label();
+            this.lb_MaxStrCurr2 = new System.Windows.Forms.Label();
+            this.lb_TlxPv1 = new System.Windows.Forms.Label();
+            this.lb_TlxPv2 = new System.Windows.Forms.Label();
+            this.lb_TlxPv3 = new System.Windows.Forms.Label();
+            this.lb_TlxPv4 = new System.Windows.Forms.Label();
+            this.lb_TlxPvV = new System.Windows.Forms.Label();
+            this.lb_TlxPvI = new System.Windows.Forms.Label();
+            this.lb_TlxPvP = new System.Windows.Forms.Label();
+            this.lb_TlxAcV = new System.Windows.Forms.Label();
+            this.lb_TlxAcI = new System.Windows.Forms.Label();
+            this.lb_TlxAcP = new System.Windows.Forms.Label();
+            this.lb_TlxAcR = new System.Windows.Forms.Label();
+            this.lb_TlxAcS = new System.Windows.Forms.Label();
+            this.lb_TlxAcT = new System.Windows.Forms.Label();
+            this.lb_TlxAcLine = new System.Windows.Forms.Label();
+            this.lb_TlxFac = new System.Windows.Forms.Label();
+            this.lb_TlxPac = new System.Windows.Forms.Label();
+            this.lb_TlxPapp = new System.Windows.Forms.Label();
+            this.lb_TlxPF = new System.Windows.Forms.Label();
+            this.lb_TlxWarn = new System.Windows.Forms.Label();
+            this.lb_TlxError = new System.Windows.Forms.Label();
+            this.lb_TlxCountdown = new System.Windows.Forms.Label();
+            this.lb_TlxDerate = new System.Windows.Forms.Label();
+            this.lb_TlxEToday = new System.Windows.Forms.Label();
+            this.lb_TlxETotal = new System.Windows.Forms.Label();
+            this.lb_TlxIso = new System.Windows.Forms.Label();
+            this.lb_TlxTracker = new System.Windows.Forms.Label();
+            this.lb_TlxPBus = new System.Windows.Forms.Label();
+            this.lb_TlxNBus = new System.Windows.Forms.Label();
+            this.lb_TlxBus = new System.Windows.Forms.Label();
+            this.lb_TlxTInv = new System.Windows.Forms.Label();
+            this.lb_TlxTBoost = new System.Windows.Forms.Label();
+            this.lb_TlxTIpm = new System.Windows.Forms.Label();
+            this.lb_TlxComVer = new System.Windows.Forms.Label();
+            this.lb_TlxAfci = new System.Windows.Forms.Label();
+            this.lb_TlxDspDebug = new System.Windows.Forms.Label();
+            this.lb_TlxM3Debug = new System.Windows.Forms.Label();
+            this.lb_MaxStr1 = new System.Windows.Forms.Label();
+            this.lb_MaxStr2 = new System.Windows.Forms.Label();
+            this.lb_MaxStr3 = new System.Windows.Forms.Label();
+            this.lb_MaxStr4 = new System.Windows.Forms.Label();
+            this.lb_MaxStr5 = new System.Windows.Forms.Label();
+            this.lb_MaxStr6 = new System.Windows.Forms.Label();
+            this.lb_MaxStr7 = new System.Windows.Forms.Label();
+            this.lb_MaxStr8 = new System.Windows.Forms.Label();
+            this.lb_MaxStr9 = new System.Windows.Forms.Label();
+            this.lb_MaxStr10 = new System.Windows.Forms.Label();
+            this.lb_MaxStr11 = new System.Windows.Forms.Label();
+            this.lb_MaxStr12 = new System.Windows.Forms.Label();
+            this.lb_MaxStr13 = new System.Windows.Forms.Label();
+            this.lb_MaxStr14 = new System.Windows.Forms.Label();
+            this.lb_MaxStr15 = new System.Windows.Forms.Label();
+            this.lb_MaxStr16 = new System.Windows.Forms.Label();
+            this.lb_MaxStr17 = new System.Windows.Forms.Label();
+            this.lb_MaxStr18 = new System.Windows.Forms.Label();
+            this.lb_MaxStr19 = new System.Windows.Forms.Label();
+            this.lb_MaxStr20 = new System.Windows.Forms.Label();
+            this.lb_MaxStr21 = new System.Windows.Forms.Label();
+            this.lb_MaxStr22 = new System.Windows.Forms.Label();
+            this.lb_MaxStr23 = new System.Windows.Forms.Label();
+            this.lb_MaxStr24 = new System.Windows.Forms.Label();
+            this.lb_MaxStr25 = new System.Windows.Forms.Label();
+            this.lb_MaxStr26 = new System.Windows.Forms.Label();
+            this.lb_MaxStr27 = new System.Windows.Forms.Label();
+            this.lb_MaxStr28 = new System.Windows.Forms.Label();
+            this.lb_MaxStr29 = new System.Windows.Forms.Label();
+            this.lb_MaxStr30 = new System.Windows.Forms.Label();
+            this.lb_MaxStr31 = new System.Windows.Forms.Label();
+            this.lb_MaxStr32 = new System.Windows.Forms.Label();
             this.lb_MaxAcR = new System.Windows.Forms.Label();
             this.lb_MaxAcS = new System.Windows.Forms.Label();
             this.lb_MaxAcT = new System.Windows.Forms.Label();
@@ -1722,6 +1794,13 @@ namespace ShineBus
             // 
             // groupBox1
             // 
+            this.groupBox1.Controls.Add(this.lb_TlxPv1);
+            this.groupBox1.Controls.Add(this.lb_TlxPv2);
+            this.groupBox1.Controls.Add(this.lb_TlxPv3);
+            this.groupBox1.Controls.Add(this.lb_TlxPv4);
+            this.groupBox1.Controls.Add(this.lb_TlxPvV);
+            this.groupBox1.Controls.Add(this.lb_TlxPvI);
+            this.groupBox1.Controls.Add(this.lb_TlxPvP);
             this.groupBox1.Location = new System.Drawing.Point(311, 37);
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.Size = new System.Drawing.Size(300, 200);
@@ -1738,6 +1817,20 @@ namespace ShineBus
             // 
             // groupBox11
             // 
+            this.groupBox11.Controls.Add(this.lb_TlxWarn);
+            this.groupBox11.Controls.Add(this.lb_TlxError);
+            this.groupBox11.Controls.Add(this.lb_TlxCountdown);
+            this.groupBox11.Controls.Add(this.lb_TlxDerate);
+            this.groupBox11.Controls.Add(this.lb_TlxEToday);
+            this.groupBox11.Controls.Add(this.lb_TlxETotal);
+            this.groupBox11.Controls.Add(this.lb_TlxIso);
+            this.groupBox11.Controls.Add(this.lb_TlxTracker);
+            this.groupBox11.Controls.Add(this.lb_TlxPBus);
+            this.groupBox11.Controls.Add(this.lb_TlxNBus);
+            this.groupBox11.Controls.Add(this.lb_TlxBus);
+            this.groupBox11.Controls.Add(this.lb_TlxTInv);
+            this.groupBox11.Controls.Add(this.lb_TlxTBoost);
+            this.groupBox11.Controls.Add(this.lb_TlxTIpm);
             this.groupBox11.Location = new System.Drawing.Point(311, 241);
             this.groupBox11.Name = "groupBox11";
             this.groupBox11.Size = new System.Drawing.Size(300, 200);
@@ -1754,6 +1847,10 @@ namespace ShineBus
             // 
             // groupBox13
             // 
+            this.groupBox13.Controls.Add(this.lb_TlxComVer);
+            this.groupBox13.Controls.Add(this.lb_TlxAfci);
+            this.groupBox13.Controls.Add(this.lb_TlxDspDebug);
+            this.groupBox13.Controls.Add(this.lb_TlxM3Debug);
             this.groupBox13.Location = new System.Drawing.Point(311, 445);
             this.groupBox13.Name = "groupBox13";
             this.groupBox13.Size = new System.Drawing.Size(300, 200);
@@ -1762,6 +1859,17 @@ namespace ShineBus
             // 
             // groupBox14
             // 
+            this.groupBox14.Controls.Add(this.lb_TlxAcV);
+            this.groupBox14.Controls.Add(this.lb_TlxAcI);
+            this.groupBox14.Controls.Add(this.lb_TlxAcP);
+            this.groupBox14.Controls.Add(this.lb_TlxAcR);
+            this.groupBox14.Controls.Add(this.lb_TlxAcS);
+            this.groupBox14.Controls.Add(this.lb_TlxAcT);
+            this.groupBox14.Controls.Add(this.lb_TlxAcLine);
+            this.groupBox14.Controls.Add(this.lb_TlxFac);
+            this.groupBox14.Controls.Add(this.lb_TlxPac);
+            this.groupBox14.Controls.Add(this.lb_TlxPapp);
+            this.groupBox14.Controls.Add(this.lb_TlxPF);
             this.groupBox14.Location = new System.Drawing.Point(5, 649);
             this.groupBox14.Name = "groupBox14";
             this.groupBox14.Size = new System.Drawing.Size(300, 200);
@@ -2039,6 +2147,42 @@ namespace ShineBus
             // 
             // groupBox28
             // 
+            this.panel17.Controls.Add(this.lb_MaxStrVolt1);
+            this.panel17.Controls.Add(this.lb_MaxStrCurr1);
+            this.panel17.Controls.Add(this.lb_MaxStrVolt2);
+            this.panel17.Controls.Add(this.lb_MaxStrCurr2);
+            this.panel17.Controls.Add(this.lb_MaxStr1);
+            this.panel17.Controls.Add(this.lb_MaxStr2);
+            this.panel17.Controls.Add(this.lb_MaxStr3);
+            this.panel17.Controls.Add(this.lb_MaxStr4);
+            this.panel17.Controls.Add(this.lb_MaxStr5);
+            this.panel17.Controls.Add(this.lb_MaxStr6);
+            this.panel17.Controls.Add(this.lb_MaxStr7);
+            this.panel17.Controls.Add(this.lb_MaxStr8);
+            this.panel17.Controls.Add(this.lb_MaxStr9);
+            this.panel17.Controls.Add(this.lb_MaxStr10);
+            this.panel17.Controls.Add(this.lb_MaxStr11);
+            this.panel17.Controls.Add(this.lb_MaxStr12);
+            this.panel17.Controls.Add(this.lb_MaxStr13);
+            this.panel17.Controls.Add(this.lb_MaxStr14);
+            this.panel17.Controls.Add(this.lb_MaxStr15);
+            this.panel17.Controls.Add(this.lb_MaxStr16);
+            this.panel17.Controls.Add(this.lb_MaxStr17);
+            this.panel17.Controls.Add(this.lb_MaxStr18);
+            this.panel17.Controls.Add(this.lb_MaxStr19);
+            this.panel17.Controls.Add(this.lb_MaxStr20);
+            this.panel17.Controls.Add(this.lb_MaxStr21);
+            this.panel17.Controls.Add(this.lb_MaxStr22);
+            this.panel17.Controls.Add(this.lb_MaxStr23);
+            this.panel17.Controls.Add(this.lb_MaxStr24);
+            this.panel17.Controls.Add(this.lb_MaxStr25);
+            this.panel17.Controls.Add(this.lb_MaxStr26);
+            this.panel17.Controls.Add(this.lb_MaxStr27);
+            this.panel17.Controls.Add(this.lb_MaxStr28);
+            this.panel17.Controls.Add(this.lb_MaxStr29);
+            this.panel17.Controls.Add(this.lb_MaxStr30);
+            this.panel17.Controls.Add(this.lb_MaxStr31);
+            this.panel17.Controls.Add(this.lb_MaxStr32);
             this.groupBox28.Location = new System.Drawing.Point(8, 233);
             this.groupBox28.Name = "groupBox28";
             this.groupBox28.Size = new System.Drawing.Size(65, 19);
@@ -5010,9 +5154,9 @@ namespace ShineBus
             // 
             // label614
             // 
-            this.label614.Location = new System.Drawing.Point(589, 645);
+            this.label614.Location = new System.Drawing.Point(215, 1067);
             this.label614.Name = "label614";
-            this.label614.Size = new System.Drawing.Size(140, 20);
+            this.label614.Size = new System.Drawing.Size(140, 17);
             this.label614.TabIndex = 70;
             this.label614.Text = "label614";
             // 
@@ -5026,9 +5170,9 @@ namespace ShineBus
             // 
             // label616
             // 
-            this.label616.Location = new System.Drawing.Point(5, 669);
+            this.label616.Location = new System.Drawing.Point(70, 1067);
             this.label616.Name = "label616";
-            this.label616.Size = new System.Drawing.Size(140, 20);
+            this.label616.Size = new System.Drawing.Size(140, 17);
             this.label616.TabIndex = 72;
             this.label616.Text = "label616";
             // 
@@ -5050,65 +5194,65 @@ namespace ShineBus
             // 
             // label619
             // 
-            this.label619.Location = new System.Drawing.Point(443, 669);
+            this.label619.Location = new System.Drawing.Point(215, 1085);
             this.label619.Name = "label619";
-            this.label619.Size = new System.Drawing.Size(140, 20);
+            this.label619.Size = new System.Drawing.Size(140, 17);
             this.label619.TabIndex = 75;
             this.label619.Text = "label619";
             // 
             // label620
             // 
-            this.label620.Location = new System.Drawing.Point(589, 669);
+            this.label620.Location = new System.Drawing.Point(70, 1085);
             this.label620.Name = "label620";
-            this.label620.Size = new System.Drawing.Size(140, 20);
+            this.label620.Size = new System.Drawing.Size(140, 17);
             this.label620.TabIndex = 76;
             this.label620.Text = "label620";
             // 
             // label621
             // 
-            this.label621.Location = new System.Drawing.Point(735, 669);
+            this.label621.Location = new System.Drawing.Point(215, 1103);
             this.label621.Name = "label621";
-            this.label621.Size = new System.Drawing.Size(140, 20);
+            this.label621.Size = new System.Drawing.Size(140, 17);
             this.label621.TabIndex = 77;
             this.label621.Text = "label621";
             // 
             // label622
             // 
-            this.label622.Location = new System.Drawing.Point(5, 693);
+            this.label622.Location = new System.Drawing.Point(70, 1103);
             this.label622.Name = "label622";
-            this.label622.Size = new System.Drawing.Size(140, 20);
+            this.label622.Size = new System.Drawing.Size(140, 17);
             this.label622.TabIndex = 78;
             this.label622.Text = "label622";
             // 
             // label623
             // 
-            this.label623.Location = new System.Drawing.Point(151, 693);
+            this.label623.Location = new System.Drawing.Point(215, 1121);
             this.label623.Name = "label623";
-            this.label623.Size = new System.Drawing.Size(140, 20);
+            this.label623.Size = new System.Drawing.Size(140, 17);
             this.label623.TabIndex = 79;
             this.label623.Text = "label623";
             // 
             // label624
             // 
-            this.label624.Location = new System.Drawing.Point(297, 693);
+            this.label624.Location = new System.Drawing.Point(70, 1121);
             this.label624.Name = "label624";
-            this.label624.Size = new System.Drawing.Size(140, 20);
+            this.label624.Size = new System.Drawing.Size(140, 17);
             this.label624.TabIndex = 80;
             this.label624.Text = "label624";
             // 
             // label625
             // 
-            this.label625.Location = new System.Drawing.Point(443, 693);
+            this.label625.Location = new System.Drawing.Point(215, 1139);
             this.label625.Name = "label625";
-            this.label625.Size = new System.Drawing.Size(140, 20);
+            this.label625.Size = new System.Drawing.Size(140, 17);
             this.label625.TabIndex = 81;
             this.label625.Text = "label625";
             // 
             // label626
             // 
-            this.label626.Location = new System.Drawing.Point(589, 693);
+            this.label626.Location = new System.Drawing.Point(70, 1139);
             this.label626.Name = "label626";
-            this.label626.Size = new System.Drawing.Size(140, 20);
+            this.label626.Size = new System.Drawing.Size(140, 17);
             this.label626.TabIndex = 82;
             this.label626.Text = "label626";
             // 
@@ -5354,19 +5498,19 @@ namespace ShineBus
             // 
             // label862
             // 
-            this.label862.Location = new System.Drawing.Point(735, 813);
+            this.label862.Location = new System.Drawing.Point(550, 6);
             this.label862.Name = "label862";
-            this.label862.Size = new System.Drawing.Size(140, 20);
+            this.label862.Size = new System.Drawing.Size(110, 20);
             this.label862.TabIndex = 113;
             this.label862.Text = "label862";
             // 
             // label863
             // 
-            this.label863.Location = new System.Drawing.Point(5, 837);
+            this.label863.Location = new System.Drawing.Point(662, 6);
             this.label863.Name = "label863";
-            this.label863.Size = new System.Drawing.Size(140, 20);
+            this.label863.Size = new System.Drawing.Size(160, 20);
             this.label863.TabIndex = 114;
-            this.label863.Text = "label863";
+            this.label863.Text = "";
             // 
             // label_ReActPowerTitle
             // 
@@ -5714,23 +5858,23 @@ namespace ShineBus
             this.panel11.Controls.Add(this.label238);
             this.panel11.Controls.Add(this.label612);
             this.panel11.Controls.Add(this.label613);
-            this.panel11.Controls.Add(this.label614);
+            this.panel17.Controls.Add(this.label614);
             this.panel11.Controls.Add(this.label615);
-            this.panel11.Controls.Add(this.label616);
+            this.panel17.Controls.Add(this.label616);
             this.panel11.Controls.Add(this.label617);
             this.panel11.Controls.Add(this.label618);
-            this.panel11.Controls.Add(this.label619);
-            this.panel11.Controls.Add(this.label620);
-            this.panel11.Controls.Add(this.label621);
-            this.panel11.Controls.Add(this.label622);
-            this.panel11.Controls.Add(this.label623);
-            this.panel11.Controls.Add(this.label624);
-            this.panel11.Controls.Add(this.label625);
-            this.panel11.Controls.Add(this.label626);
+            this.panel17.Controls.Add(this.label619);
+            this.panel17.Controls.Add(this.label620);
+            this.panel17.Controls.Add(this.label621);
+            this.panel17.Controls.Add(this.label622);
+            this.panel17.Controls.Add(this.label623);
+            this.panel17.Controls.Add(this.label624);
+            this.panel17.Controls.Add(this.label625);
+            this.panel17.Controls.Add(this.label626);
             this.panel11.Controls.Add(this.label663);
             this.panel11.Controls.Add(this.label664);
-            this.panel11.Controls.Add(this.label862);
-            this.panel11.Controls.Add(this.label863);
+            this.panel27.Controls.Add(this.label862);
+            this.panel27.Controls.Add(this.label863);
             this.panel11.Controls.Add(this.label_ReActPowerTitle);
             this.panel11.Controls.Add(this.lb_StatusInformatBlock);
             this.panel11.Controls.Add(this.panel1);
@@ -5803,9 +5947,9 @@ namespace ShineBus
             this.panel18.Controls.Add(this.button66);
             this.panel18.Controls.Add(this.button67);
             this.panel18.Controls.Add(this.button68);
-            this.panel13.Controls.Add(this.button69);
-            this.panel13.Controls.Add(this.button70);
-            this.panel13.Controls.Add(this.button74);
+            this.panel31.Controls.Add(this.button69);
+            this.panel31.Controls.Add(this.button70);
+            this.panel31.Controls.Add(this.button74);
             this.panel13.Controls.Add(this.checkBox24);
             this.panel13.Controls.Add(this.checkBox25);
             this.panel13.Controls.Add(this.checkBox26);
@@ -5845,7 +5989,7 @@ namespace ShineBus
             this.panel18.Controls.Add(this.checkBox60);
             this.panel18.Controls.Add(this.checkBox61);
             this.panel18.Controls.Add(this.checkBox62);
-            this.panel13.Controls.Add(this.checkBox82);
+            this.panel25.Controls.Add(this.checkBox82);
             this.panel25.Controls.Add(this.checkBox83);
             this.panel13.Controls.Add(this.checkBox84);
             this.panel13.Controls.Add(this.checkBox85);
@@ -5858,15 +6002,15 @@ namespace ShineBus
             this.panel18.Controls.Add(this.comboBox3);
             this.panel13.Controls.Add(this.comboBox4);
             this.panel13.Controls.Add(this.comboBox5);
-            this.panel13.Controls.Add(this.dataGridView2);
+            this.panel31.Controls.Add(this.dataGridView2);
             this.panel25.Controls.Add(this.groupBox33);
             this.panel13.Controls.Add(this.groupBox34);
             this.panel13.Controls.Add(this.label100);
             this.panel13.Controls.Add(this.label101);
             this.panel13.Controls.Add(this.label102);
             this.panel13.Controls.Add(this.label103);
-            this.panel13.Controls.Add(this.label104);
-            this.panel13.Controls.Add(this.label105);
+            this.groupBox11.Controls.Add(this.label104);
+            this.groupBox11.Controls.Add(this.label105);
             this.panel13.Controls.Add(this.label106);
             this.panel13.Controls.Add(this.label110);
             this.panel13.Controls.Add(this.label114);
@@ -5908,29 +6052,29 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label151);
             this.panel13.Controls.Add(this.label1693);
             this.panel13.Controls.Add(this.label176);
-            this.panel13.Controls.Add(this.label177);
+            this.groupBox13.Controls.Add(this.label177);
             this.panel13.Controls.Add(this.label178);
             this.panel13.Controls.Add(this.label2);
             this.panel13.Controls.Add(this.label2006);
-            this.panel13.Controls.Add(this.label206);
-            this.panel13.Controls.Add(this.label207);
-            this.panel13.Controls.Add(this.label208);
-            this.panel13.Controls.Add(this.label209);
-            this.panel13.Controls.Add(this.label210);
-            this.panel13.Controls.Add(this.label211);
-            this.panel13.Controls.Add(this.label212);
-            this.panel13.Controls.Add(this.label213);
-            this.panel13.Controls.Add(this.label214);
-            this.panel13.Controls.Add(this.label215);
-            this.panel13.Controls.Add(this.label216);
-            this.panel13.Controls.Add(this.label217);
+            this.groupBox11.Controls.Add(this.label206);
+            this.groupBox11.Controls.Add(this.label207);
+            this.groupBox14.Controls.Add(this.label208);
+            this.groupBox14.Controls.Add(this.label209);
+            this.groupBox14.Controls.Add(this.label210);
+            this.groupBox14.Controls.Add(this.label211);
+            this.groupBox11.Controls.Add(this.label212);
+            this.groupBox11.Controls.Add(this.label213);
+            this.groupBox11.Controls.Add(this.label214);
+            this.groupBox11.Controls.Add(this.label215);
+            this.groupBox11.Controls.Add(this.label216);
+            this.groupBox11.Controls.Add(this.label217);
             this.panel13.Controls.Add(this.label218);
             this.panel13.Controls.Add(this.label219);
-            this.panel13.Controls.Add(this.label220);
-            this.panel13.Controls.Add(this.label221);
-            this.panel13.Controls.Add(this.label222);
-            this.panel13.Controls.Add(this.label223);
-            this.panel13.Controls.Add(this.label228);
+            this.groupBox11.Controls.Add(this.label220);
+            this.groupBox11.Controls.Add(this.label221);
+            this.groupBox14.Controls.Add(this.label222);
+            this.groupBox14.Controls.Add(this.label223);
+            this.groupBox11.Controls.Add(this.label228);
             this.panel13.Controls.Add(this.label243);
             this.panel13.Controls.Add(this.label246);
             this.panel13.Controls.Add(this.label247);
@@ -6010,45 +6154,45 @@ namespace ShineBus
             this.panel18.Controls.Add(this.label404);
             this.panel18.Controls.Add(this.label405);
             this.panel29.Controls.Add(this.label406);
-            this.panel13.Controls.Add(this.label5);
+            this.groupBox11.Controls.Add(this.label5);
             this.panel13.Controls.Add(this.label54);
-            this.panel13.Controls.Add(this.label55);
+            this.groupBox14.Controls.Add(this.label55);
             this.panel13.Controls.Add(this.label57);
-            this.panel13.Controls.Add(this.label576);
-            this.panel13.Controls.Add(this.label577);
+            this.panel17.Controls.Add(this.label576);
+            this.panel17.Controls.Add(this.label577);
             this.panel13.Controls.Add(this.label578);
-            this.panel13.Controls.Add(this.label579);
+            this.panel17.Controls.Add(this.label579);
             this.panel13.Controls.Add(this.label58);
-            this.panel13.Controls.Add(this.label580);
+            this.panel17.Controls.Add(this.label580);
             this.panel13.Controls.Add(this.label581);
             this.panel13.Controls.Add(this.label583);
-            this.panel13.Controls.Add(this.label584);
-            this.panel13.Controls.Add(this.label585);
+            this.panel17.Controls.Add(this.label584);
+            this.panel17.Controls.Add(this.label585);
             this.panel13.Controls.Add(this.label586);
             this.panel13.Controls.Add(this.label587);
-            this.panel13.Controls.Add(this.label588);
-            this.panel13.Controls.Add(this.label589);
+            this.panel17.Controls.Add(this.label588);
+            this.panel17.Controls.Add(this.label589);
             this.panel13.Controls.Add(this.label590);
-            this.panel13.Controls.Add(this.label591);
-            this.panel13.Controls.Add(this.label592);
+            this.panel17.Controls.Add(this.label591);
+            this.panel17.Controls.Add(this.label592);
             this.panel13.Controls.Add(this.label593);
-            this.panel13.Controls.Add(this.label594);
-            this.panel13.Controls.Add(this.label595);
+            this.panel17.Controls.Add(this.label594);
+            this.panel17.Controls.Add(this.label595);
             this.panel13.Controls.Add(this.label596);
             this.panel13.Controls.Add(this.label597);
-            this.panel13.Controls.Add(this.label598);
-            this.panel13.Controls.Add(this.label599);
+            this.panel17.Controls.Add(this.label598);
+            this.panel17.Controls.Add(this.label599);
             this.panel13.Controls.Add(this.label600);
             this.panel13.Controls.Add(this.label601);
-            this.panel13.Controls.Add(this.label602);
-            this.panel13.Controls.Add(this.label603);
-            this.panel13.Controls.Add(this.label604);
-            this.panel13.Controls.Add(this.label605);
+            this.panel17.Controls.Add(this.label602);
+            this.panel17.Controls.Add(this.label603);
+            this.panel17.Controls.Add(this.label604);
+            this.panel17.Controls.Add(this.label605);
             this.panel13.Controls.Add(this.label606);
-            this.panel13.Controls.Add(this.label608);
-            this.panel13.Controls.Add(this.label609);
-            this.panel13.Controls.Add(this.label610);
-            this.panel13.Controls.Add(this.label611);
+            this.panel17.Controls.Add(this.label608);
+            this.panel17.Controls.Add(this.label609);
+            this.panel17.Controls.Add(this.label610);
+            this.panel17.Controls.Add(this.label611);
             this.panel20.Controls.Add(this.label665);
             this.panel13.Controls.Add(this.label671);
             this.panel13.Controls.Add(this.label672);
@@ -6061,78 +6205,78 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label679);
             this.panel13.Controls.Add(this.label68);
             this.panel13.Controls.Add(this.label69);
-            this.panel13.Controls.Add(this.label7);
+            this.groupBox14.Controls.Add(this.label7);
             this.panel13.Controls.Add(this.label70);
             this.panel13.Controls.Add(this.label702);
             this.panel13.Controls.Add(this.label703);
-            this.panel13.Controls.Add(this.label704);
+            this.panel25.Controls.Add(this.label704);
             this.panel13.Controls.Add(this.label71);
             this.panel13.Controls.Add(this.label72);
             this.panel13.Controls.Add(this.label73);
             this.panel13.Controls.Add(this.label74);
             this.panel13.Controls.Add(this.label75);
-            this.panel13.Controls.Add(this.label755);
-            this.panel13.Controls.Add(this.label756);
-            this.panel13.Controls.Add(this.label757);
-            this.panel13.Controls.Add(this.label758);
-            this.panel13.Controls.Add(this.label759);
+            this.groupBox1.Controls.Add(this.label755);
+            this.groupBox1.Controls.Add(this.label756);
+            this.groupBox1.Controls.Add(this.label757);
+            this.groupBox1.Controls.Add(this.label758);
+            this.groupBox1.Controls.Add(this.label759);
             this.panel13.Controls.Add(this.label76);
-            this.panel13.Controls.Add(this.label760);
+            this.groupBox1.Controls.Add(this.label760);
             this.panel13.Controls.Add(this.label761);
-            this.panel13.Controls.Add(this.label762);
-            this.panel13.Controls.Add(this.label763);
+            this.groupBox1.Controls.Add(this.label762);
+            this.groupBox1.Controls.Add(this.label763);
             this.panel13.Controls.Add(this.label77);
             this.panel13.Controls.Add(this.label78);
-            this.panel13.Controls.Add(this.label786);
-            this.panel13.Controls.Add(this.label787);
-            this.panel13.Controls.Add(this.label788);
-            this.panel13.Controls.Add(this.label789);
-            this.panel13.Controls.Add(this.label79);
-            this.panel13.Controls.Add(this.label790);
-            this.panel13.Controls.Add(this.label791);
-            this.panel13.Controls.Add(this.label792);
-            this.panel13.Controls.Add(this.label793);
-            this.panel13.Controls.Add(this.label794);
-            this.panel13.Controls.Add(this.label795);
-            this.panel13.Controls.Add(this.label796);
-            this.panel13.Controls.Add(this.label797);
-            this.panel13.Controls.Add(this.label798);
-            this.panel13.Controls.Add(this.label799);
+            this.panel17.Controls.Add(this.label786);
+            this.panel17.Controls.Add(this.label787);
+            this.panel17.Controls.Add(this.label788);
+            this.panel17.Controls.Add(this.label789);
+            this.groupBox14.Controls.Add(this.label79);
+            this.panel17.Controls.Add(this.label790);
+            this.panel17.Controls.Add(this.label791);
+            this.panel17.Controls.Add(this.label792);
+            this.panel17.Controls.Add(this.label793);
+            this.panel17.Controls.Add(this.label794);
+            this.panel17.Controls.Add(this.label795);
+            this.panel17.Controls.Add(this.label796);
+            this.panel17.Controls.Add(this.label797);
+            this.panel17.Controls.Add(this.label798);
+            this.panel17.Controls.Add(this.label799);
             this.panel13.Controls.Add(this.label8);
-            this.panel13.Controls.Add(this.label800);
-            this.panel13.Controls.Add(this.label801);
-            this.panel13.Controls.Add(this.label802);
-            this.panel13.Controls.Add(this.label803);
-            this.panel13.Controls.Add(this.label804);
-            this.panel13.Controls.Add(this.label805);
-            this.panel13.Controls.Add(this.label806);
-            this.panel13.Controls.Add(this.label807);
-            this.panel13.Controls.Add(this.label808);
-            this.panel13.Controls.Add(this.label809);
-            this.panel13.Controls.Add(this.label81);
-            this.panel13.Controls.Add(this.label810);
-            this.panel13.Controls.Add(this.label811);
-            this.panel13.Controls.Add(this.label812);
-            this.panel13.Controls.Add(this.label813);
-            this.panel13.Controls.Add(this.label814);
-            this.panel13.Controls.Add(this.label815);
-            this.panel13.Controls.Add(this.label816);
-            this.panel13.Controls.Add(this.label817);
-            this.panel13.Controls.Add(this.label82);
-            this.panel13.Controls.Add(this.label83);
-            this.panel13.Controls.Add(this.label84);
+            this.panel17.Controls.Add(this.label800);
+            this.panel17.Controls.Add(this.label801);
+            this.panel17.Controls.Add(this.label802);
+            this.panel17.Controls.Add(this.label803);
+            this.panel17.Controls.Add(this.label804);
+            this.panel17.Controls.Add(this.label805);
+            this.panel17.Controls.Add(this.label806);
+            this.panel17.Controls.Add(this.label807);
+            this.panel17.Controls.Add(this.label808);
+            this.panel17.Controls.Add(this.label809);
+            this.groupBox14.Controls.Add(this.label81);
+            this.panel17.Controls.Add(this.label810);
+            this.panel17.Controls.Add(this.label811);
+            this.panel17.Controls.Add(this.label812);
+            this.panel17.Controls.Add(this.label813);
+            this.panel17.Controls.Add(this.label814);
+            this.panel17.Controls.Add(this.label815);
+            this.panel17.Controls.Add(this.label816);
+            this.panel17.Controls.Add(this.label817);
+            this.groupBox14.Controls.Add(this.label82);
+            this.groupBox14.Controls.Add(this.label83);
+            this.groupBox1.Controls.Add(this.label84);
             this.panel13.Controls.Add(this.label86);
             this.panel13.Controls.Add(this.label867);
             this.panel13.Controls.Add(this.label868);
             this.panel13.Controls.Add(this.label869);
             this.panel13.Controls.Add(this.label87);
-            this.panel13.Controls.Add(this.label873);
-            this.panel13.Controls.Add(this.label874);
-            this.panel13.Controls.Add(this.label875);
+            this.groupBox14.Controls.Add(this.label873);
+            this.groupBox14.Controls.Add(this.label874);
+            this.groupBox14.Controls.Add(this.label875);
             this.panel13.Controls.Add(this.label876);
             this.panel13.Controls.Add(this.label877);
             this.panel13.Controls.Add(this.label879);
-            this.panel13.Controls.Add(this.label88);
+            this.groupBox1.Controls.Add(this.label88);
             this.panel13.Controls.Add(this.label883);
             this.panel13.Controls.Add(this.label89);
             this.panel13.Controls.Add(this.label90);
@@ -6143,17 +6287,17 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label917);
             this.panel13.Controls.Add(this.label918);
             this.panel13.Controls.Add(this.label919);
-            this.panel13.Controls.Add(this.label92);
+            this.groupBox1.Controls.Add(this.label92);
             this.panel13.Controls.Add(this.label920);
             this.panel13.Controls.Add(this.label921);
-            this.panel13.Controls.Add(this.label93);
-            this.panel13.Controls.Add(this.label94);
+            this.groupBox14.Controls.Add(this.label93);
+            this.groupBox1.Controls.Add(this.label94);
             this.panel13.Controls.Add(this.label95);
             this.panel13.Controls.Add(this.label96);
             this.panel13.Controls.Add(this.label98);
-            this.panel13.Controls.Add(this.label_AFCI);
-            this.panel13.Controls.Add(this.label_M3Debug);
-            this.panel13.Controls.Add(this.label_dspSoftdebugVersion);
+            this.groupBox13.Controls.Add(this.label_AFCI);
+            this.groupBox13.Controls.Add(this.label_M3Debug);
+            this.groupBox13.Controls.Add(this.label_dspSoftdebugVersion);
             this.panel18.Controls.Add(this.panel20);
             this.panel18.Controls.Add(this.panel29);
             this.panel13.Controls.Add(this.panel89);
@@ -6161,7 +6305,7 @@ namespace ShineBus
             this.panel13.Controls.Add(this.panel94);
             this.panel13.Controls.Add(this.panel_TimeSettingTop);
             this.panel13.Controls.Add(this.pictureBox10);
-            this.panel13.Controls.Add(this.pictureBox11);
+            this.panel25.Controls.Add(this.pictureBox11);
             this.panel13.Controls.Add(this.pictureBox13);
             this.panel13.Controls.Add(this.pictureBox7);
             this.panel13.Controls.Add(this.pictureBox8);
@@ -6190,7 +6334,7 @@ namespace ShineBus
             this.panel18.Controls.Add(this.textBox65);
             this.panel18.Controls.Add(this.textBox66);
             this.panel18.Controls.Add(this.textBox67);
-            this.panel13.Controls.Add(this.uC_MultiCbbTimeSetting);
+            this.panel18.Controls.Add(this.uC_MultiCbbTimeSetting);
             this.tableLayoutPanel28.Controls.Add(this.uc_DryContactFunction, 0, 2);
             this.panel13.Controls.Add(this.radioButton2);
             this.panel13.Controls.Add(this.radioButton3);
@@ -6367,6 +6511,510 @@ namespace ShineBus
             this.lb_MaxPv16.Name = "lb_MaxPv16";
             this.lb_MaxPv16.Size = new System.Drawing.Size(54, 17);
             this.lb_MaxPv16.Text = "PV16";
+            // 
+            // lb_MaxStrVolt1
+            // 
+            this.lb_MaxStrVolt1.Location = new System.Drawing.Point(70, 850);
+            this.lb_MaxStrVolt1.Name = "lb_MaxStrVolt1";
+            this.lb_MaxStrVolt1.Size = new System.Drawing.Size(140, 17);
+            this.lb_MaxStrVolt1.Text = "Volt(V)";
+            // 
+            // lb_MaxStrCurr1
+            // 
+            this.lb_MaxStrCurr1.Location = new System.Drawing.Point(215, 850);
+            this.lb_MaxStrCurr1.Name = "lb_MaxStrCurr1";
+            this.lb_MaxStrCurr1.Size = new System.Drawing.Size(140, 17);
+            this.lb_MaxStrCurr1.Text = "Curr(A)";
+            // 
+            // lb_MaxStrVolt2
+            // 
+            this.lb_MaxStrVolt2.Location = new System.Drawing.Point(450, 850);
+            this.lb_MaxStrVolt2.Name = "lb_MaxStrVolt2";
+            this.lb_MaxStrVolt2.Size = new System.Drawing.Size(140, 17);
+            this.lb_MaxStrVolt2.Text = "Volt(V)";
+            // 
+            // lb_MaxStrCurr2
+            // 
+            this.lb_MaxStrCurr2.Location = new System.Drawing.Point(595, 850);
+            this.lb_MaxStrCurr2.Name = "lb_MaxStrCurr2";
+            this.lb_MaxStrCurr2.Size = new System.Drawing.Size(140, 17);
+            this.lb_MaxStrCurr2.Text = "Curr(A)";
+            // 
+            // lb_TlxPv1
+            // 
+            this.lb_TlxPv1.Location = new System.Drawing.Point(62, 16);
+            this.lb_TlxPv1.Name = "lb_TlxPv1";
+            this.lb_TlxPv1.Size = new System.Drawing.Size(56, 17);
+            this.lb_TlxPv1.Text = "PV1";
+            // 
+            // lb_TlxPv2
+            // 
+            this.lb_TlxPv2.Location = new System.Drawing.Point(120, 16);
+            this.lb_TlxPv2.Name = "lb_TlxPv2";
+            this.lb_TlxPv2.Size = new System.Drawing.Size(56, 17);
+            this.lb_TlxPv2.Text = "PV2";
+            // 
+            // lb_TlxPv3
+            // 
+            this.lb_TlxPv3.Location = new System.Drawing.Point(178, 16);
+            this.lb_TlxPv3.Name = "lb_TlxPv3";
+            this.lb_TlxPv3.Size = new System.Drawing.Size(56, 17);
+            this.lb_TlxPv3.Text = "PV3";
+            // 
+            // lb_TlxPv4
+            // 
+            this.lb_TlxPv4.Location = new System.Drawing.Point(236, 16);
+            this.lb_TlxPv4.Name = "lb_TlxPv4";
+            this.lb_TlxPv4.Size = new System.Drawing.Size(56, 17);
+            this.lb_TlxPv4.Text = "PV4";
+            // 
+            // lb_TlxPvV
+            // 
+            this.lb_TlxPvV.Location = new System.Drawing.Point(6, 35);
+            this.lb_TlxPvV.Name = "lb_TlxPvV";
+            this.lb_TlxPvV.Size = new System.Drawing.Size(56, 17);
+            this.lb_TlxPvV.Text = "Volt(V)";
+            // 
+            // lb_TlxPvI
+            // 
+            this.lb_TlxPvI.Location = new System.Drawing.Point(6, 55);
+            this.lb_TlxPvI.Name = "lb_TlxPvI";
+            this.lb_TlxPvI.Size = new System.Drawing.Size(56, 17);
+            this.lb_TlxPvI.Text = "Curr(A)";
+            // 
+            // lb_TlxPvP
+            // 
+            this.lb_TlxPvP.Location = new System.Drawing.Point(6, 75);
+            this.lb_TlxPvP.Name = "lb_TlxPvP";
+            this.lb_TlxPvP.Size = new System.Drawing.Size(56, 17);
+            this.lb_TlxPvP.Text = "Power(W)";
+            // 
+            // lb_TlxAcV
+            // 
+            this.lb_TlxAcV.Location = new System.Drawing.Point(66, 16);
+            this.lb_TlxAcV.Name = "lb_TlxAcV";
+            this.lb_TlxAcV.Size = new System.Drawing.Size(75, 17);
+            this.lb_TlxAcV.Text = "Volt(V)";
+            // 
+            // lb_TlxAcI
+            // 
+            this.lb_TlxAcI.Location = new System.Drawing.Point(143, 16);
+            this.lb_TlxAcI.Name = "lb_TlxAcI";
+            this.lb_TlxAcI.Size = new System.Drawing.Size(75, 17);
+            this.lb_TlxAcI.Text = "Curr(A)";
+            // 
+            // lb_TlxAcP
+            // 
+            this.lb_TlxAcP.Location = new System.Drawing.Point(220, 16);
+            this.lb_TlxAcP.Name = "lb_TlxAcP";
+            this.lb_TlxAcP.Size = new System.Drawing.Size(75, 17);
+            this.lb_TlxAcP.Text = "Power(W)";
+            // 
+            // lb_TlxAcR
+            // 
+            this.lb_TlxAcR.Location = new System.Drawing.Point(6, 35);
+            this.lb_TlxAcR.Name = "lb_TlxAcR";
+            this.lb_TlxAcR.Size = new System.Drawing.Size(60, 17);
+            this.lb_TlxAcR.Text = "R";
+            // 
+            // lb_TlxAcS
+            // 
+            this.lb_TlxAcS.Location = new System.Drawing.Point(6, 53);
+            this.lb_TlxAcS.Name = "lb_TlxAcS";
+            this.lb_TlxAcS.Size = new System.Drawing.Size(60, 17);
+            this.lb_TlxAcS.Text = "S";
+            // 
+            // lb_TlxAcT
+            // 
+            this.lb_TlxAcT.Location = new System.Drawing.Point(6, 71);
+            this.lb_TlxAcT.Name = "lb_TlxAcT";
+            this.lb_TlxAcT.Size = new System.Drawing.Size(60, 17);
+            this.lb_TlxAcT.Text = "T";
+            // 
+            // lb_TlxAcLine
+            // 
+            this.lb_TlxAcLine.Location = new System.Drawing.Point(6, 89);
+            this.lb_TlxAcLine.Name = "lb_TlxAcLine";
+            this.lb_TlxAcLine.Size = new System.Drawing.Size(60, 17);
+            this.lb_TlxAcLine.Text = "RS/ST/TR";
+            // 
+            // lb_TlxFac
+            // 
+            this.lb_TlxFac.Location = new System.Drawing.Point(6, 110);
+            this.lb_TlxFac.Name = "lb_TlxFac";
+            this.lb_TlxFac.Size = new System.Drawing.Size(120, 17);
+            this.lb_TlxFac.Text = "Freq(Hz):";
+            // 
+            // lb_TlxPac
+            // 
+            this.lb_TlxPac.Location = new System.Drawing.Point(6, 128);
+            this.lb_TlxPac.Name = "lb_TlxPac";
+            this.lb_TlxPac.Size = new System.Drawing.Size(120, 17);
+            this.lb_TlxPac.Text = "Pout Active(W):";
+            // 
+            // lb_TlxPapp
+            // 
+            this.lb_TlxPapp.Location = new System.Drawing.Point(6, 146);
+            this.lb_TlxPapp.Name = "lb_TlxPapp";
+            this.lb_TlxPapp.Size = new System.Drawing.Size(120, 17);
+            this.lb_TlxPapp.Text = "Pout Apparent(VA):";
+            // 
+            // lb_TlxPF
+            // 
+            this.lb_TlxPF.Location = new System.Drawing.Point(6, 164);
+            this.lb_TlxPF.Name = "lb_TlxPF";
+            this.lb_TlxPF.Size = new System.Drawing.Size(120, 17);
+            this.lb_TlxPF.Text = "PF:";
+            // 
+            // lb_TlxWarn
+            // 
+            this.lb_TlxWarn.Location = new System.Drawing.Point(6, 16);
+            this.lb_TlxWarn.Name = "lb_TlxWarn";
+            this.lb_TlxWarn.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxWarn.Text = "Warn:";
+            // 
+            // lb_TlxError
+            // 
+            this.lb_TlxError.Location = new System.Drawing.Point(6, 34);
+            this.lb_TlxError.Name = "lb_TlxError";
+            this.lb_TlxError.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxError.Text = "Error:";
+            // 
+            // lb_TlxCountdown
+            // 
+            this.lb_TlxCountdown.Location = new System.Drawing.Point(6, 52);
+            this.lb_TlxCountdown.Name = "lb_TlxCountdown";
+            this.lb_TlxCountdown.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxCountdown.Text = "Count down:";
+            // 
+            // lb_TlxDerate
+            // 
+            this.lb_TlxDerate.Location = new System.Drawing.Point(6, 70);
+            this.lb_TlxDerate.Name = "lb_TlxDerate";
+            this.lb_TlxDerate.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxDerate.Text = "Derate Mode:";
+            // 
+            // lb_TlxEToday
+            // 
+            this.lb_TlxEToday.Location = new System.Drawing.Point(6, 88);
+            this.lb_TlxEToday.Name = "lb_TlxEToday";
+            this.lb_TlxEToday.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxEToday.Text = "E Today:";
+            // 
+            // lb_TlxETotal
+            // 
+            this.lb_TlxETotal.Location = new System.Drawing.Point(6, 106);
+            this.lb_TlxETotal.Name = "lb_TlxETotal";
+            this.lb_TlxETotal.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxETotal.Text = "E Total:";
+            // 
+            // lb_TlxIso
+            // 
+            this.lb_TlxIso.Location = new System.Drawing.Point(6, 124);
+            this.lb_TlxIso.Name = "lb_TlxIso";
+            this.lb_TlxIso.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxIso.Text = "ISO:";
+            // 
+            // lb_TlxTracker
+            // 
+            this.lb_TlxTracker.Location = new System.Drawing.Point(6, 142);
+            this.lb_TlxTracker.Name = "lb_TlxTracker";
+            this.lb_TlxTracker.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxTracker.Text = "Tracker:";
+            // 
+            // lb_TlxPBus
+            // 
+            this.lb_TlxPBus.Location = new System.Drawing.Point(152, 16);
+            this.lb_TlxPBus.Name = "lb_TlxPBus";
+            this.lb_TlxPBus.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxPBus.Text = "PBus(V):";
+            // 
+            // lb_TlxNBus
+            // 
+            this.lb_TlxNBus.Location = new System.Drawing.Point(152, 34);
+            this.lb_TlxNBus.Name = "lb_TlxNBus";
+            this.lb_TlxNBus.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxNBus.Text = "NBus(V):";
+            // 
+            // lb_TlxBus
+            // 
+            this.lb_TlxBus.Location = new System.Drawing.Point(152, 52);
+            this.lb_TlxBus.Name = "lb_TlxBus";
+            this.lb_TlxBus.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxBus.Text = "Bus(V):";
+            // 
+            // lb_TlxTInv
+            // 
+            this.lb_TlxTInv.Location = new System.Drawing.Point(152, 70);
+            this.lb_TlxTInv.Name = "lb_TlxTInv";
+            this.lb_TlxTInv.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxTInv.Text = "Inv(℃):";
+            // 
+            // lb_TlxTBoost
+            // 
+            this.lb_TlxTBoost.Location = new System.Drawing.Point(152, 88);
+            this.lb_TlxTBoost.Name = "lb_TlxTBoost";
+            this.lb_TlxTBoost.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxTBoost.Text = "Boost(℃):";
+            // 
+            // lb_TlxTIpm
+            // 
+            this.lb_TlxTIpm.Location = new System.Drawing.Point(152, 106);
+            this.lb_TlxTIpm.Name = "lb_TlxTIpm";
+            this.lb_TlxTIpm.Size = new System.Drawing.Size(80, 17);
+            this.lb_TlxTIpm.Text = "IPM(℃):";
+            // 
+            // lb_TlxComVer
+            // 
+            this.lb_TlxComVer.Location = new System.Drawing.Point(6, 16);
+            this.lb_TlxComVer.Name = "lb_TlxComVer";
+            this.lb_TlxComVer.Size = new System.Drawing.Size(110, 17);
+            this.lb_TlxComVer.Text = "Com Ver:";
+            // 
+            // lb_TlxAfci
+            // 
+            this.lb_TlxAfci.Location = new System.Drawing.Point(6, 34);
+            this.lb_TlxAfci.Name = "lb_TlxAfci";
+            this.lb_TlxAfci.Size = new System.Drawing.Size(110, 17);
+            this.lb_TlxAfci.Text = "AFCI Ver:";
+            // 
+            // lb_TlxDspDebug
+            // 
+            this.lb_TlxDspDebug.Location = new System.Drawing.Point(6, 52);
+            this.lb_TlxDspDebug.Name = "lb_TlxDspDebug";
+            this.lb_TlxDspDebug.Size = new System.Drawing.Size(110, 17);
+            this.lb_TlxDspDebug.Text = "DSP Debug Ver:";
+            // 
+            // lb_TlxM3Debug
+            // 
+            this.lb_TlxM3Debug.Location = new System.Drawing.Point(6, 70);
+            this.lb_TlxM3Debug.Name = "lb_TlxM3Debug";
+            this.lb_TlxM3Debug.Size = new System.Drawing.Size(110, 17);
+            this.lb_TlxM3Debug.Text = "M3 Debug Ver:";
+            // 
+            // lb_MaxStr1
+            // 
+            this.lb_MaxStr1.Location = new System.Drawing.Point(8, 869);
+            this.lb_MaxStr1.Name = "lb_MaxStr1";
+            this.lb_MaxStr1.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr1.Text = "Str1";
+            // 
+            // lb_MaxStr2
+            // 
+            this.lb_MaxStr2.Location = new System.Drawing.Point(8, 887);
+            this.lb_MaxStr2.Name = "lb_MaxStr2";
+            this.lb_MaxStr2.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr2.Text = "Str2";
+            // 
+            // lb_MaxStr3
+            // 
+            this.lb_MaxStr3.Location = new System.Drawing.Point(8, 905);
+            this.lb_MaxStr3.Name = "lb_MaxStr3";
+            this.lb_MaxStr3.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr3.Text = "Str3";
+            // 
+            // lb_MaxStr4
+            // 
+            this.lb_MaxStr4.Location = new System.Drawing.Point(8, 923);
+            this.lb_MaxStr4.Name = "lb_MaxStr4";
+            this.lb_MaxStr4.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr4.Text = "Str4";
+            // 
+            // lb_MaxStr5
+            // 
+            this.lb_MaxStr5.Location = new System.Drawing.Point(8, 941);
+            this.lb_MaxStr5.Name = "lb_MaxStr5";
+            this.lb_MaxStr5.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr5.Text = "Str5";
+            // 
+            // lb_MaxStr6
+            // 
+            this.lb_MaxStr6.Location = new System.Drawing.Point(8, 959);
+            this.lb_MaxStr6.Name = "lb_MaxStr6";
+            this.lb_MaxStr6.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr6.Text = "Str6";
+            // 
+            // lb_MaxStr7
+            // 
+            this.lb_MaxStr7.Location = new System.Drawing.Point(8, 977);
+            this.lb_MaxStr7.Name = "lb_MaxStr7";
+            this.lb_MaxStr7.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr7.Text = "Str7";
+            // 
+            // lb_MaxStr8
+            // 
+            this.lb_MaxStr8.Location = new System.Drawing.Point(8, 995);
+            this.lb_MaxStr8.Name = "lb_MaxStr8";
+            this.lb_MaxStr8.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr8.Text = "Str8";
+            // 
+            // lb_MaxStr9
+            // 
+            this.lb_MaxStr9.Location = new System.Drawing.Point(8, 1013);
+            this.lb_MaxStr9.Name = "lb_MaxStr9";
+            this.lb_MaxStr9.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr9.Text = "Str9";
+            // 
+            // lb_MaxStr10
+            // 
+            this.lb_MaxStr10.Location = new System.Drawing.Point(8, 1031);
+            this.lb_MaxStr10.Name = "lb_MaxStr10";
+            this.lb_MaxStr10.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr10.Text = "Str10";
+            // 
+            // lb_MaxStr11
+            // 
+            this.lb_MaxStr11.Location = new System.Drawing.Point(8, 1049);
+            this.lb_MaxStr11.Name = "lb_MaxStr11";
+            this.lb_MaxStr11.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr11.Text = "Str11";
+            // 
+            // lb_MaxStr12
+            // 
+            this.lb_MaxStr12.Location = new System.Drawing.Point(8, 1067);
+            this.lb_MaxStr12.Name = "lb_MaxStr12";
+            this.lb_MaxStr12.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr12.Text = "Str12";
+            // 
+            // lb_MaxStr13
+            // 
+            this.lb_MaxStr13.Location = new System.Drawing.Point(8, 1085);
+            this.lb_MaxStr13.Name = "lb_MaxStr13";
+            this.lb_MaxStr13.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr13.Text = "Str13";
+            // 
+            // lb_MaxStr14
+            // 
+            this.lb_MaxStr14.Location = new System.Drawing.Point(8, 1103);
+            this.lb_MaxStr14.Name = "lb_MaxStr14";
+            this.lb_MaxStr14.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr14.Text = "Str14";
+            // 
+            // lb_MaxStr15
+            // 
+            this.lb_MaxStr15.Location = new System.Drawing.Point(8, 1121);
+            this.lb_MaxStr15.Name = "lb_MaxStr15";
+            this.lb_MaxStr15.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr15.Text = "Str15";
+            // 
+            // lb_MaxStr16
+            // 
+            this.lb_MaxStr16.Location = new System.Drawing.Point(8, 1139);
+            this.lb_MaxStr16.Name = "lb_MaxStr16";
+            this.lb_MaxStr16.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr16.Text = "Str16";
+            // 
+            // lb_MaxStr17
+            // 
+            this.lb_MaxStr17.Location = new System.Drawing.Point(388, 869);
+            this.lb_MaxStr17.Name = "lb_MaxStr17";
+            this.lb_MaxStr17.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr17.Text = "Str17";
+            // 
+            // lb_MaxStr18
+            // 
+            this.lb_MaxStr18.Location = new System.Drawing.Point(388, 887);
+            this.lb_MaxStr18.Name = "lb_MaxStr18";
+            this.lb_MaxStr18.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr18.Text = "Str18";
+            // 
+            // lb_MaxStr19
+            // 
+            this.lb_MaxStr19.Location = new System.Drawing.Point(388, 905);
+            this.lb_MaxStr19.Name = "lb_MaxStr19";
+            this.lb_MaxStr19.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr19.Text = "Str19";
+            // 
+            // lb_MaxStr20
+            // 
+            this.lb_MaxStr20.Location = new System.Drawing.Point(388, 923);
+            this.lb_MaxStr20.Name = "lb_MaxStr20";
+            this.lb_MaxStr20.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr20.Text = "Str20";
+            // 
+            // lb_MaxStr21
+            // 
+            this.lb_MaxStr21.Location = new System.Drawing.Point(388, 941);
+            this.lb_MaxStr21.Name = "lb_MaxStr21";
+            this.lb_MaxStr21.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr21.Text = "Str21";
+            // 
+            // lb_MaxStr22
+            // 
+            this.lb_MaxStr22.Location = new System.Drawing.Point(388, 959);
+            this.lb_MaxStr22.Name = "lb_MaxStr22";
+            this.lb_MaxStr22.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr22.Text = "Str22";
+            // 
+            // lb_MaxStr23
+            // 
+            this.lb_MaxStr23.Location = new System.Drawing.Point(388, 977);
+            this.lb_MaxStr23.Name = "lb_MaxStr23";
+            this.lb_MaxStr23.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr23.Text = "Str23";
+            // 
+            // lb_MaxStr24
+            // 
+            this.lb_MaxStr24.Location = new System.Drawing.Point(388, 995);
+            this.lb_MaxStr24.Name = "lb_MaxStr24";
+            this.lb_MaxStr24.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr24.Text = "Str24";
+            // 
+            // lb_MaxStr25
+            // 
+            this.lb_MaxStr25.Location = new System.Drawing.Point(388, 1013);
+            this.lb_MaxStr25.Name = "lb_MaxStr25";
+            this.lb_MaxStr25.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr25.Text = "Str25";
+            // 
+            // lb_MaxStr26
+            // 
+            this.lb_MaxStr26.Location = new System.Drawing.Point(388, 1031);
+            this.lb_MaxStr26.Name = "lb_MaxStr26";
+            this.lb_MaxStr26.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr26.Text = "Str26";
+            // 
+            // lb_MaxStr27
+            // 
+            this.lb_MaxStr27.Location = new System.Drawing.Point(388, 1049);
+            this.lb_MaxStr27.Name = "lb_MaxStr27";
+            this.lb_MaxStr27.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr27.Text = "Str27";
+            // 
+            // lb_MaxStr28
+            // 
+            this.lb_MaxStr28.Location = new System.Drawing.Point(388, 1067);
+            this.lb_MaxStr28.Name = "lb_MaxStr28";
+            this.lb_MaxStr28.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr28.Text = "Str28";
+            // 
+            // lb_MaxStr29
+            // 
+            this.lb_MaxStr29.Location = new System.Drawing.Point(388, 1085);
+            this.lb_MaxStr29.Name = "lb_MaxStr29";
+            this.lb_MaxStr29.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr29.Text = "Str29";
+            // 
+            // lb_MaxStr30
+            // 
+            this.lb_MaxStr30.Location = new System.Drawing.Point(388, 1103);
+            this.lb_MaxStr30.Name = "lb_MaxStr30";
+            this.lb_MaxStr30.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr30.Text = "Str30";
+            // 
+            // lb_MaxStr31
+            // 
+            this.lb_MaxStr31.Location = new System.Drawing.Point(388, 1121);
+            this.lb_MaxStr31.Name = "lb_MaxStr31";
+            this.lb_MaxStr31.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr31.Text = "Str31";
+            // 
+            // lb_MaxStr32
+            // 
+            this.lb_MaxStr32.Location = new System.Drawing.Point(388, 1139);
+            this.lb_MaxStr32.Name = "lb_MaxStr32";
+            this.lb_MaxStr32.Size = new System.Drawing.Size(54, 17);
+            this.lb_MaxStr32.Text = "Str32";
             // 
             // lb_MaxAcR
             // 
@@ -7346,7 +7994,7 @@ namespace ShineBus
             // 
             // button69
             // 
-            this.button69.Location = new System.Drawing.Point(535, 37);
+            this.button69.Location = new System.Drawing.Point(10, 56);
             this.button69.Name = "button69";
             this.button69.Size = new System.Drawing.Size(100, 28);
             this.button69.TabIndex = 13;
@@ -7366,7 +8014,7 @@ namespace ShineBus
             // 
             // button70
             // 
-            this.button70.Location = new System.Drawing.Point(747, 37);
+            this.button70.Location = new System.Drawing.Point(115, 56);
             this.button70.Name = "button70";
             this.button70.Size = new System.Drawing.Size(100, 28);
             this.button70.TabIndex = 15;
@@ -7376,7 +8024,7 @@ namespace ShineBus
             // 
             // button74
             // 
-            this.button74.Location = new System.Drawing.Point(5, 69);
+            this.button74.Location = new System.Drawing.Point(220, 56);
             this.button74.Name = "button74";
             this.button74.Size = new System.Drawing.Size(100, 28);
             this.button74.TabIndex = 16;
@@ -8075,7 +8723,7 @@ namespace ShineBus
             // 
             // checkBox82
             // 
-            this.checkBox82.Location = new System.Drawing.Point(151, 365);
+            this.checkBox82.Location = new System.Drawing.Point(297, 108);
             this.checkBox82.Name = "checkBox82";
             this.checkBox82.Size = new System.Drawing.Size(140, 20);
             this.checkBox82.TabIndex = 89;
@@ -8380,9 +9028,9 @@ namespace ShineBus
             // 
             // dataGridView2
             // 
-            this.dataGridView2.Location = new System.Drawing.Point(5, 813);
+            this.dataGridView2.Location = new System.Drawing.Point(10, 92);
             this.dataGridView2.Name = "dataGridView2";
-            this.dataGridView2.Size = new System.Drawing.Size(600, 300);
+            this.dataGridView2.Size = new System.Drawing.Size(800, 400);
             this.dataGridView2.TabIndex = 126;
             this.dataGridView2.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridView2_CellContentClick);
             this.dataGridView2.AllowUserToAddRows = false;
@@ -8481,17 +9129,17 @@ namespace ShineBus
             // 
             // label104
             // 
-            this.label104.Location = new System.Drawing.Point(735, 1625);
+            this.label104.Location = new System.Drawing.Point(88, 88);
             this.label104.Name = "label104";
-            this.label104.Size = new System.Drawing.Size(140, 20);
+            this.label104.Size = new System.Drawing.Size(62, 17);
             this.label104.TabIndex = 138;
             this.label104.Text = "label104";
             // 
             // label105
             // 
-            this.label105.Location = new System.Drawing.Point(5, 1649);
+            this.label105.Location = new System.Drawing.Point(88, 106);
             this.label105.Name = "label105";
-            this.label105.Size = new System.Drawing.Size(140, 20);
+            this.label105.Size = new System.Drawing.Size(62, 17);
             this.label105.TabIndex = 139;
             this.label105.Text = "label105";
             // 
@@ -8825,9 +9473,9 @@ namespace ShineBus
             // 
             // label177
             // 
-            this.label177.Location = new System.Drawing.Point(5, 1817);
+            this.label177.Location = new System.Drawing.Point(118, 16);
             this.label177.Name = "label177";
-            this.label177.Size = new System.Drawing.Size(140, 20);
+            this.label177.Size = new System.Drawing.Size(175, 17);
             this.label177.TabIndex = 181;
             this.label177.Text = "label177";
             // 
@@ -8857,97 +9505,97 @@ namespace ShineBus
             // 
             // label206
             // 
-            this.label206.Location = new System.Drawing.Point(589, 1817);
+            this.label206.Location = new System.Drawing.Point(88, 142);
             this.label206.Name = "label206";
-            this.label206.Size = new System.Drawing.Size(140, 20);
+            this.label206.Size = new System.Drawing.Size(210, 17);
             this.label206.TabIndex = 185;
             this.label206.Text = "label206";
             // 
             // label207
             // 
-            this.label207.Location = new System.Drawing.Point(735, 1817);
+            this.label207.Location = new System.Drawing.Point(88, 16);
             this.label207.Name = "label207";
-            this.label207.Size = new System.Drawing.Size(140, 20);
+            this.label207.Size = new System.Drawing.Size(62, 17);
             this.label207.TabIndex = 186;
             this.label207.Text = "label207";
             // 
             // label208
             // 
-            this.label208.Location = new System.Drawing.Point(5, 1841);
+            this.label208.Location = new System.Drawing.Point(130, 110);
             this.label208.Name = "label208";
-            this.label208.Size = new System.Drawing.Size(140, 20);
+            this.label208.Size = new System.Drawing.Size(165, 17);
             this.label208.TabIndex = 187;
             this.label208.Text = "label208";
             // 
             // label209
             // 
-            this.label209.Location = new System.Drawing.Point(151, 1841);
+            this.label209.Location = new System.Drawing.Point(220, 35);
             this.label209.Name = "label209";
-            this.label209.Size = new System.Drawing.Size(140, 20);
+            this.label209.Size = new System.Drawing.Size(75, 17);
             this.label209.TabIndex = 188;
             this.label209.Text = "label209";
             // 
             // label210
             // 
-            this.label210.Location = new System.Drawing.Point(297, 1841);
+            this.label210.Location = new System.Drawing.Point(220, 53);
             this.label210.Name = "label210";
-            this.label210.Size = new System.Drawing.Size(140, 20);
+            this.label210.Size = new System.Drawing.Size(75, 17);
             this.label210.TabIndex = 189;
             this.label210.Text = "label210";
             // 
             // label211
             // 
-            this.label211.Location = new System.Drawing.Point(443, 1841);
+            this.label211.Location = new System.Drawing.Point(220, 71);
             this.label211.Name = "label211";
-            this.label211.Size = new System.Drawing.Size(140, 20);
+            this.label211.Size = new System.Drawing.Size(75, 17);
             this.label211.TabIndex = 190;
             this.label211.Text = "label211";
             // 
             // label212
             // 
-            this.label212.Location = new System.Drawing.Point(589, 1841);
+            this.label212.Location = new System.Drawing.Point(88, 34);
             this.label212.Name = "label212";
-            this.label212.Size = new System.Drawing.Size(140, 20);
+            this.label212.Size = new System.Drawing.Size(62, 17);
             this.label212.TabIndex = 191;
             this.label212.Text = "label212";
             // 
             // label213
             // 
-            this.label213.Location = new System.Drawing.Point(735, 1841);
+            this.label213.Location = new System.Drawing.Point(234, 16);
             this.label213.Name = "label213";
-            this.label213.Size = new System.Drawing.Size(140, 20);
+            this.label213.Size = new System.Drawing.Size(62, 17);
             this.label213.TabIndex = 192;
             this.label213.Text = "label213";
             // 
             // label214
             // 
-            this.label214.Location = new System.Drawing.Point(5, 1865);
+            this.label214.Location = new System.Drawing.Point(234, 34);
             this.label214.Name = "label214";
-            this.label214.Size = new System.Drawing.Size(140, 20);
+            this.label214.Size = new System.Drawing.Size(62, 17);
             this.label214.TabIndex = 193;
             this.label214.Text = "label214";
             // 
             // label215
             // 
-            this.label215.Location = new System.Drawing.Point(151, 1865);
+            this.label215.Location = new System.Drawing.Point(234, 52);
             this.label215.Name = "label215";
-            this.label215.Size = new System.Drawing.Size(140, 20);
+            this.label215.Size = new System.Drawing.Size(62, 17);
             this.label215.TabIndex = 194;
             this.label215.Text = "label215";
             // 
             // label216
             // 
-            this.label216.Location = new System.Drawing.Point(297, 1865);
+            this.label216.Location = new System.Drawing.Point(234, 106);
             this.label216.Name = "label216";
-            this.label216.Size = new System.Drawing.Size(140, 20);
+            this.label216.Size = new System.Drawing.Size(62, 17);
             this.label216.TabIndex = 195;
             this.label216.Text = "label216";
             // 
             // label217
             // 
-            this.label217.Location = new System.Drawing.Point(443, 1865);
+            this.label217.Location = new System.Drawing.Point(234, 70);
             this.label217.Name = "label217";
-            this.label217.Size = new System.Drawing.Size(140, 20);
+            this.label217.Size = new System.Drawing.Size(62, 17);
             this.label217.TabIndex = 196;
             this.label217.Text = "label217";
             // 
@@ -8969,41 +9617,41 @@ namespace ShineBus
             // 
             // label220
             // 
-            this.label220.Location = new System.Drawing.Point(5, 1889);
+            this.label220.Location = new System.Drawing.Point(88, 70);
             this.label220.Name = "label220";
-            this.label220.Size = new System.Drawing.Size(140, 20);
+            this.label220.Size = new System.Drawing.Size(62, 17);
             this.label220.TabIndex = 199;
             this.label220.Text = "label220";
             // 
             // label221
             // 
-            this.label221.Location = new System.Drawing.Point(151, 1889);
+            this.label221.Location = new System.Drawing.Point(88, 52);
             this.label221.Name = "label221";
-            this.label221.Size = new System.Drawing.Size(140, 20);
+            this.label221.Size = new System.Drawing.Size(62, 17);
             this.label221.TabIndex = 200;
             this.label221.Text = "label221";
             // 
             // label222
             // 
-            this.label222.Location = new System.Drawing.Point(297, 1889);
+            this.label222.Location = new System.Drawing.Point(130, 164);
             this.label222.Name = "label222";
-            this.label222.Size = new System.Drawing.Size(140, 20);
+            this.label222.Size = new System.Drawing.Size(165, 17);
             this.label222.TabIndex = 201;
             this.label222.Text = "label222";
             // 
             // label223
             // 
-            this.label223.Location = new System.Drawing.Point(443, 1889);
+            this.label223.Location = new System.Drawing.Point(130, 146);
             this.label223.Name = "label223";
-            this.label223.Size = new System.Drawing.Size(140, 20);
+            this.label223.Size = new System.Drawing.Size(165, 17);
             this.label223.TabIndex = 202;
             this.label223.Text = "label223";
             // 
             // label228
             // 
-            this.label228.Location = new System.Drawing.Point(589, 1889);
+            this.label228.Location = new System.Drawing.Point(88, 124);
             this.label228.Name = "label228";
-            this.label228.Size = new System.Drawing.Size(140, 20);
+            this.label228.Size = new System.Drawing.Size(210, 17);
             this.label228.TabIndex = 203;
             this.label228.Text = "label228";
             // 
@@ -9713,9 +10361,9 @@ namespace ShineBus
             // 
             // label5
             // 
-            this.label5.Location = new System.Drawing.Point(443, 2249);
+            this.label5.Location = new System.Drawing.Point(234, 88);
             this.label5.Name = "label5";
-            this.label5.Size = new System.Drawing.Size(140, 20);
+            this.label5.Size = new System.Drawing.Size(62, 17);
             this.label5.TabIndex = 292;
             this.label5.Text = "label5";
             // 
@@ -9729,9 +10377,9 @@ namespace ShineBus
             // 
             // label55
             // 
-            this.label55.Location = new System.Drawing.Point(735, 2249);
+            this.label55.Location = new System.Drawing.Point(143, 35);
             this.label55.Name = "label55";
-            this.label55.Size = new System.Drawing.Size(140, 20);
+            this.label55.Size = new System.Drawing.Size(75, 17);
             this.label55.TabIndex = 294;
             this.label55.Text = "label55";
             // 
@@ -9761,17 +10409,17 @@ namespace ShineBus
             // 
             // label576
             // 
-            this.label576.Location = new System.Drawing.Point(443, 2273);
+            this.label576.Location = new System.Drawing.Point(215, 869);
             this.label576.Name = "label576";
-            this.label576.Size = new System.Drawing.Size(140, 20);
+            this.label576.Size = new System.Drawing.Size(140, 17);
             this.label576.TabIndex = 298;
             this.label576.Text = "label576";
             // 
             // label577
             // 
-            this.label577.Location = new System.Drawing.Point(589, 2273);
+            this.label577.Location = new System.Drawing.Point(70, 869);
             this.label577.Name = "label577";
-            this.label577.Size = new System.Drawing.Size(140, 20);
+            this.label577.Size = new System.Drawing.Size(140, 17);
             this.label577.TabIndex = 299;
             this.label577.Text = "label577";
             // 
@@ -9785,9 +10433,9 @@ namespace ShineBus
             // 
             // label579
             // 
-            this.label579.Location = new System.Drawing.Point(5, 2297);
+            this.label579.Location = new System.Drawing.Point(215, 887);
             this.label579.Name = "label579";
-            this.label579.Size = new System.Drawing.Size(140, 20);
+            this.label579.Size = new System.Drawing.Size(140, 17);
             this.label579.TabIndex = 301;
             this.label579.Text = "label579";
             // 
@@ -9801,9 +10449,9 @@ namespace ShineBus
             // 
             // label580
             // 
-            this.label580.Location = new System.Drawing.Point(297, 2297);
+            this.label580.Location = new System.Drawing.Point(70, 887);
             this.label580.Name = "label580";
-            this.label580.Size = new System.Drawing.Size(140, 20);
+            this.label580.Size = new System.Drawing.Size(140, 17);
             this.label580.TabIndex = 303;
             this.label580.Text = "label580";
             // 
@@ -9825,17 +10473,17 @@ namespace ShineBus
             // 
             // label584
             // 
-            this.label584.Location = new System.Drawing.Point(735, 2297);
+            this.label584.Location = new System.Drawing.Point(215, 905);
             this.label584.Name = "label584";
-            this.label584.Size = new System.Drawing.Size(140, 20);
+            this.label584.Size = new System.Drawing.Size(140, 17);
             this.label584.TabIndex = 306;
             this.label584.Text = "label584";
             // 
             // label585
             // 
-            this.label585.Location = new System.Drawing.Point(5, 2321);
+            this.label585.Location = new System.Drawing.Point(70, 905);
             this.label585.Name = "label585";
-            this.label585.Size = new System.Drawing.Size(140, 20);
+            this.label585.Size = new System.Drawing.Size(140, 17);
             this.label585.TabIndex = 307;
             this.label585.Text = "label585";
             // 
@@ -9857,17 +10505,17 @@ namespace ShineBus
             // 
             // label588
             // 
-            this.label588.Location = new System.Drawing.Point(443, 2321);
+            this.label588.Location = new System.Drawing.Point(215, 923);
             this.label588.Name = "label588";
-            this.label588.Size = new System.Drawing.Size(140, 20);
+            this.label588.Size = new System.Drawing.Size(140, 17);
             this.label588.TabIndex = 310;
             this.label588.Text = "label588";
             // 
             // label589
             // 
-            this.label589.Location = new System.Drawing.Point(589, 2321);
+            this.label589.Location = new System.Drawing.Point(70, 923);
             this.label589.Name = "label589";
-            this.label589.Size = new System.Drawing.Size(140, 20);
+            this.label589.Size = new System.Drawing.Size(140, 17);
             this.label589.TabIndex = 311;
             this.label589.Text = "label589";
             // 
@@ -9889,17 +10537,17 @@ namespace ShineBus
             // 
             // label591
             // 
-            this.label591.Location = new System.Drawing.Point(151, 2345);
+            this.label591.Location = new System.Drawing.Point(215, 941);
             this.label591.Name = "label591";
-            this.label591.Size = new System.Drawing.Size(140, 20);
+            this.label591.Size = new System.Drawing.Size(140, 17);
             this.label591.TabIndex = 314;
             this.label591.Text = "label591";
             // 
             // label592
             // 
-            this.label592.Location = new System.Drawing.Point(297, 2345);
+            this.label592.Location = new System.Drawing.Point(70, 941);
             this.label592.Name = "label592";
-            this.label592.Size = new System.Drawing.Size(140, 20);
+            this.label592.Size = new System.Drawing.Size(140, 17);
             this.label592.TabIndex = 315;
             this.label592.Text = "label592";
             // 
@@ -9913,17 +10561,17 @@ namespace ShineBus
             // 
             // label594
             // 
-            this.label594.Location = new System.Drawing.Point(589, 2345);
+            this.label594.Location = new System.Drawing.Point(215, 959);
             this.label594.Name = "label594";
-            this.label594.Size = new System.Drawing.Size(140, 20);
+            this.label594.Size = new System.Drawing.Size(140, 17);
             this.label594.TabIndex = 317;
             this.label594.Text = "label594";
             // 
             // label595
             // 
-            this.label595.Location = new System.Drawing.Point(735, 2345);
+            this.label595.Location = new System.Drawing.Point(70, 959);
             this.label595.Name = "label595";
-            this.label595.Size = new System.Drawing.Size(140, 20);
+            this.label595.Size = new System.Drawing.Size(140, 17);
             this.label595.TabIndex = 318;
             this.label595.Text = "label595";
             // 
@@ -9945,17 +10593,17 @@ namespace ShineBus
             // 
             // label598
             // 
-            this.label598.Location = new System.Drawing.Point(297, 2369);
+            this.label598.Location = new System.Drawing.Point(215, 977);
             this.label598.Name = "label598";
-            this.label598.Size = new System.Drawing.Size(140, 20);
+            this.label598.Size = new System.Drawing.Size(140, 17);
             this.label598.TabIndex = 321;
             this.label598.Text = "label598";
             // 
             // label599
             // 
-            this.label599.Location = new System.Drawing.Point(443, 2369);
+            this.label599.Location = new System.Drawing.Point(70, 977);
             this.label599.Name = "label599";
-            this.label599.Size = new System.Drawing.Size(140, 20);
+            this.label599.Size = new System.Drawing.Size(140, 17);
             this.label599.TabIndex = 322;
             this.label599.Text = "label599";
             // 
@@ -9985,33 +10633,33 @@ namespace ShineBus
             // 
             // label602
             // 
-            this.label602.Location = new System.Drawing.Point(151, 2393);
+            this.label602.Location = new System.Drawing.Point(215, 995);
             this.label602.Name = "label602";
-            this.label602.Size = new System.Drawing.Size(140, 20);
+            this.label602.Size = new System.Drawing.Size(140, 17);
             this.label602.TabIndex = 326;
             this.label602.Text = "label602";
             // 
             // label603
             // 
-            this.label603.Location = new System.Drawing.Point(297, 2393);
+            this.label603.Location = new System.Drawing.Point(70, 995);
             this.label603.Name = "label603";
-            this.label603.Size = new System.Drawing.Size(140, 20);
+            this.label603.Size = new System.Drawing.Size(140, 17);
             this.label603.TabIndex = 327;
             this.label603.Text = "label603";
             // 
             // label604
             // 
-            this.label604.Location = new System.Drawing.Point(443, 2393);
+            this.label604.Location = new System.Drawing.Point(215, 1013);
             this.label604.Name = "label604";
-            this.label604.Size = new System.Drawing.Size(140, 20);
+            this.label604.Size = new System.Drawing.Size(140, 17);
             this.label604.TabIndex = 328;
             this.label604.Text = "label604";
             // 
             // label605
             // 
-            this.label605.Location = new System.Drawing.Point(589, 2393);
+            this.label605.Location = new System.Drawing.Point(70, 1013);
             this.label605.Name = "label605";
-            this.label605.Size = new System.Drawing.Size(140, 20);
+            this.label605.Size = new System.Drawing.Size(140, 17);
             this.label605.TabIndex = 329;
             this.label605.Text = "label605";
             // 
@@ -10025,17 +10673,17 @@ namespace ShineBus
             // 
             // label608
             // 
-            this.label608.Location = new System.Drawing.Point(5, 2417);
+            this.label608.Location = new System.Drawing.Point(215, 1031);
             this.label608.Name = "label608";
-            this.label608.Size = new System.Drawing.Size(140, 20);
+            this.label608.Size = new System.Drawing.Size(140, 17);
             this.label608.TabIndex = 331;
             this.label608.Text = "label608";
             // 
             // label609
             // 
-            this.label609.Location = new System.Drawing.Point(151, 2417);
+            this.label609.Location = new System.Drawing.Point(70, 1031);
             this.label609.Name = "label609";
-            this.label609.Size = new System.Drawing.Size(140, 20);
+            this.label609.Size = new System.Drawing.Size(140, 17);
             this.label609.TabIndex = 332;
             this.label609.Text = "label609";
             // 
@@ -10049,17 +10697,17 @@ namespace ShineBus
             // 
             // label610
             // 
-            this.label610.Location = new System.Drawing.Point(443, 2417);
+            this.label610.Location = new System.Drawing.Point(215, 1049);
             this.label610.Name = "label610";
-            this.label610.Size = new System.Drawing.Size(140, 20);
+            this.label610.Size = new System.Drawing.Size(140, 17);
             this.label610.TabIndex = 334;
             this.label610.Text = "label610";
             // 
             // label611
             // 
-            this.label611.Location = new System.Drawing.Point(589, 2417);
+            this.label611.Location = new System.Drawing.Point(70, 1049);
             this.label611.Name = "label611";
-            this.label611.Size = new System.Drawing.Size(140, 20);
+            this.label611.Size = new System.Drawing.Size(140, 17);
             this.label611.TabIndex = 335;
             this.label611.Text = "label611";
             // 
@@ -10193,9 +10841,9 @@ namespace ShineBus
             // 
             // label7
             // 
-            this.label7.Location = new System.Drawing.Point(443, 2489);
+            this.label7.Location = new System.Drawing.Point(66, 35);
             this.label7.Name = "label7";
-            this.label7.Size = new System.Drawing.Size(140, 20);
+            this.label7.Size = new System.Drawing.Size(75, 17);
             this.label7.TabIndex = 352;
             this.label7.Text = "label7";
             // 
@@ -10225,11 +10873,11 @@ namespace ShineBus
             // 
             // label704
             // 
-            this.label704.Location = new System.Drawing.Point(151, 2513);
+            this.label704.Location = new System.Drawing.Point(151, 108);
             this.label704.Name = "label704";
             this.label704.Size = new System.Drawing.Size(140, 20);
             this.label704.TabIndex = 356;
-            this.label704.Text = "label704";
+            this.label704.Text = "";
             // 
             // label71
             // 
@@ -10273,41 +10921,41 @@ namespace ShineBus
             // 
             // label755
             // 
-            this.label755.Location = new System.Drawing.Point(151, 2537);
+            this.label755.Location = new System.Drawing.Point(178, 35);
             this.label755.Name = "label755";
-            this.label755.Size = new System.Drawing.Size(140, 20);
+            this.label755.Size = new System.Drawing.Size(56, 17);
             this.label755.TabIndex = 362;
             this.label755.Text = "label755";
             // 
             // label756
             // 
-            this.label756.Location = new System.Drawing.Point(297, 2537);
+            this.label756.Location = new System.Drawing.Point(178, 55);
             this.label756.Name = "label756";
-            this.label756.Size = new System.Drawing.Size(140, 20);
+            this.label756.Size = new System.Drawing.Size(56, 17);
             this.label756.TabIndex = 363;
             this.label756.Text = "label756";
             // 
             // label757
             // 
-            this.label757.Location = new System.Drawing.Point(443, 2537);
+            this.label757.Location = new System.Drawing.Point(236, 35);
             this.label757.Name = "label757";
-            this.label757.Size = new System.Drawing.Size(140, 20);
+            this.label757.Size = new System.Drawing.Size(56, 17);
             this.label757.TabIndex = 364;
             this.label757.Text = "label757";
             // 
             // label758
             // 
-            this.label758.Location = new System.Drawing.Point(589, 2537);
+            this.label758.Location = new System.Drawing.Point(236, 55);
             this.label758.Name = "label758";
-            this.label758.Size = new System.Drawing.Size(140, 20);
+            this.label758.Size = new System.Drawing.Size(56, 17);
             this.label758.TabIndex = 365;
             this.label758.Text = "label758";
             // 
             // label759
             // 
-            this.label759.Location = new System.Drawing.Point(735, 2537);
+            this.label759.Location = new System.Drawing.Point(236, 75);
             this.label759.Name = "label759";
-            this.label759.Size = new System.Drawing.Size(140, 20);
+            this.label759.Size = new System.Drawing.Size(56, 17);
             this.label759.TabIndex = 366;
             this.label759.Text = "label759";
             // 
@@ -10321,9 +10969,9 @@ namespace ShineBus
             // 
             // label760
             // 
-            this.label760.Location = new System.Drawing.Point(151, 2561);
+            this.label760.Location = new System.Drawing.Point(178, 75);
             this.label760.Name = "label760";
-            this.label760.Size = new System.Drawing.Size(140, 20);
+            this.label760.Size = new System.Drawing.Size(56, 17);
             this.label760.TabIndex = 368;
             this.label760.Text = "label760";
             // 
@@ -10337,17 +10985,17 @@ namespace ShineBus
             // 
             // label762
             // 
-            this.label762.Location = new System.Drawing.Point(443, 2561);
+            this.label762.Location = new System.Drawing.Point(120, 75);
             this.label762.Name = "label762";
-            this.label762.Size = new System.Drawing.Size(140, 20);
+            this.label762.Size = new System.Drawing.Size(56, 17);
             this.label762.TabIndex = 370;
             this.label762.Text = "label762";
             // 
             // label763
             // 
-            this.label763.Location = new System.Drawing.Point(589, 2561);
+            this.label763.Location = new System.Drawing.Point(62, 75);
             this.label763.Name = "label763";
-            this.label763.Size = new System.Drawing.Size(140, 20);
+            this.label763.Size = new System.Drawing.Size(56, 17);
             this.label763.TabIndex = 371;
             this.label763.Text = "label763";
             // 
@@ -10369,121 +11017,121 @@ namespace ShineBus
             // 
             // label786
             // 
-            this.label786.Location = new System.Drawing.Point(151, 2585);
+            this.label786.Location = new System.Drawing.Point(450, 869);
             this.label786.Name = "label786";
-            this.label786.Size = new System.Drawing.Size(140, 20);
+            this.label786.Size = new System.Drawing.Size(140, 17);
             this.label786.TabIndex = 374;
             this.label786.Text = "label786";
             // 
             // label787
             // 
-            this.label787.Location = new System.Drawing.Point(297, 2585);
+            this.label787.Location = new System.Drawing.Point(450, 887);
             this.label787.Name = "label787";
-            this.label787.Size = new System.Drawing.Size(140, 20);
+            this.label787.Size = new System.Drawing.Size(140, 17);
             this.label787.TabIndex = 375;
             this.label787.Text = "label787";
             // 
             // label788
             // 
-            this.label788.Location = new System.Drawing.Point(443, 2585);
+            this.label788.Location = new System.Drawing.Point(450, 905);
             this.label788.Name = "label788";
-            this.label788.Size = new System.Drawing.Size(140, 20);
+            this.label788.Size = new System.Drawing.Size(140, 17);
             this.label788.TabIndex = 376;
             this.label788.Text = "label788";
             // 
             // label789
             // 
-            this.label789.Location = new System.Drawing.Point(589, 2585);
+            this.label789.Location = new System.Drawing.Point(450, 923);
             this.label789.Name = "label789";
-            this.label789.Size = new System.Drawing.Size(140, 20);
+            this.label789.Size = new System.Drawing.Size(140, 17);
             this.label789.TabIndex = 377;
             this.label789.Text = "label789";
             // 
             // label79
             // 
-            this.label79.Location = new System.Drawing.Point(735, 2585);
+            this.label79.Location = new System.Drawing.Point(130, 128);
             this.label79.Name = "label79";
-            this.label79.Size = new System.Drawing.Size(140, 20);
+            this.label79.Size = new System.Drawing.Size(165, 17);
             this.label79.TabIndex = 378;
             this.label79.Text = "label79";
             // 
             // label790
             // 
-            this.label790.Location = new System.Drawing.Point(5, 2609);
+            this.label790.Location = new System.Drawing.Point(450, 941);
             this.label790.Name = "label790";
-            this.label790.Size = new System.Drawing.Size(140, 20);
+            this.label790.Size = new System.Drawing.Size(140, 17);
             this.label790.TabIndex = 379;
             this.label790.Text = "label790";
             // 
             // label791
             // 
-            this.label791.Location = new System.Drawing.Point(151, 2609);
+            this.label791.Location = new System.Drawing.Point(450, 959);
             this.label791.Name = "label791";
-            this.label791.Size = new System.Drawing.Size(140, 20);
+            this.label791.Size = new System.Drawing.Size(140, 17);
             this.label791.TabIndex = 380;
             this.label791.Text = "label791";
             // 
             // label792
             // 
-            this.label792.Location = new System.Drawing.Point(297, 2609);
+            this.label792.Location = new System.Drawing.Point(450, 977);
             this.label792.Name = "label792";
-            this.label792.Size = new System.Drawing.Size(140, 20);
+            this.label792.Size = new System.Drawing.Size(140, 17);
             this.label792.TabIndex = 381;
             this.label792.Text = "label792";
             // 
             // label793
             // 
-            this.label793.Location = new System.Drawing.Point(443, 2609);
+            this.label793.Location = new System.Drawing.Point(450, 995);
             this.label793.Name = "label793";
-            this.label793.Size = new System.Drawing.Size(140, 20);
+            this.label793.Size = new System.Drawing.Size(140, 17);
             this.label793.TabIndex = 382;
             this.label793.Text = "label793";
             // 
             // label794
             // 
-            this.label794.Location = new System.Drawing.Point(589, 2609);
+            this.label794.Location = new System.Drawing.Point(450, 1013);
             this.label794.Name = "label794";
-            this.label794.Size = new System.Drawing.Size(140, 20);
+            this.label794.Size = new System.Drawing.Size(140, 17);
             this.label794.TabIndex = 383;
             this.label794.Text = "label794";
             // 
             // label795
             // 
-            this.label795.Location = new System.Drawing.Point(735, 2609);
+            this.label795.Location = new System.Drawing.Point(450, 1031);
             this.label795.Name = "label795";
-            this.label795.Size = new System.Drawing.Size(140, 20);
+            this.label795.Size = new System.Drawing.Size(140, 17);
             this.label795.TabIndex = 384;
             this.label795.Text = "label795";
             // 
             // label796
             // 
-            this.label796.Location = new System.Drawing.Point(5, 2633);
+            this.label796.Location = new System.Drawing.Point(450, 1049);
             this.label796.Name = "label796";
-            this.label796.Size = new System.Drawing.Size(140, 20);
+            this.label796.Size = new System.Drawing.Size(140, 17);
             this.label796.TabIndex = 385;
             this.label796.Text = "label796";
             // 
             // label797
             // 
-            this.label797.Location = new System.Drawing.Point(151, 2633);
+            this.label797.Location = new System.Drawing.Point(450, 1067);
             this.label797.Name = "label797";
-            this.label797.Size = new System.Drawing.Size(140, 20);
+            this.label797.Size = new System.Drawing.Size(140, 17);
             this.label797.TabIndex = 386;
             this.label797.Text = "label797";
             // 
             // label798
             // 
-            this.label798.Location = new System.Drawing.Point(297, 2633);
+            this.label798.Location = new System.Drawing.Point(450, 1085);
             this.label798.Name = "label798";
-            this.label798.Size = new System.Drawing.Size(140, 20);
+            this.label798.Size = new System.Drawing.Size(140, 17);
             this.label798.TabIndex = 387;
             this.label798.Text = "label798";
             // 
             // label799
             // 
-            this.label799.Location = new System.Drawing.Point(443, 2633);
+            this.label799.Location = new System.Drawing.Point(450, 1103);
             this.label799.Name = "label799";
-            this.label799.Size = new System.Drawing.Size(140, 20);
+            this.label799.Size = new System.Drawing.Size(140, 17);
             this.label799.TabIndex = 388;
             this.label799.Text = "label799";
             // 
@@ -10497,153 +11145,153 @@ namespace ShineBus
             // 
             // label800
             // 
-            this.label800.Location = new System.Drawing.Point(735, 2633);
+            this.label800.Location = new System.Drawing.Point(450, 1121);
             this.label800.Name = "label800";
-            this.label800.Size = new System.Drawing.Size(140, 20);
+            this.label800.Size = new System.Drawing.Size(140, 17);
             this.label800.TabIndex = 390;
             this.label800.Text = "label800";
             // 
             // label801
             // 
-            this.label801.Location = new System.Drawing.Point(5, 2657);
+            this.label801.Location = new System.Drawing.Point(450, 1139);
             this.label801.Name = "label801";
-            this.label801.Size = new System.Drawing.Size(140, 20);
+            this.label801.Size = new System.Drawing.Size(140, 17);
             this.label801.TabIndex = 391;
             this.label801.Text = "label801";
             // 
             // label802
             // 
-            this.label802.Location = new System.Drawing.Point(151, 2657);
+            this.label802.Location = new System.Drawing.Point(595, 869);
             this.label802.Name = "label802";
-            this.label802.Size = new System.Drawing.Size(140, 20);
+            this.label802.Size = new System.Drawing.Size(140, 17);
             this.label802.TabIndex = 392;
             this.label802.Text = "label802";
             // 
             // label803
             // 
-            this.label803.Location = new System.Drawing.Point(297, 2657);
+            this.label803.Location = new System.Drawing.Point(595, 887);
             this.label803.Name = "label803";
-            this.label803.Size = new System.Drawing.Size(140, 20);
+            this.label803.Size = new System.Drawing.Size(140, 17);
             this.label803.TabIndex = 393;
             this.label803.Text = "label803";
             // 
             // label804
             // 
-            this.label804.Location = new System.Drawing.Point(443, 2657);
+            this.label804.Location = new System.Drawing.Point(595, 905);
             this.label804.Name = "label804";
-            this.label804.Size = new System.Drawing.Size(140, 20);
+            this.label804.Size = new System.Drawing.Size(140, 17);
             this.label804.TabIndex = 394;
             this.label804.Text = "label804";
             // 
             // label805
             // 
-            this.label805.Location = new System.Drawing.Point(589, 2657);
+            this.label805.Location = new System.Drawing.Point(595, 923);
             this.label805.Name = "label805";
-            this.label805.Size = new System.Drawing.Size(140, 20);
+            this.label805.Size = new System.Drawing.Size(140, 17);
             this.label805.TabIndex = 395;
             this.label805.Text = "label805";
             // 
             // label806
             // 
-            this.label806.Location = new System.Drawing.Point(735, 2657);
+            this.label806.Location = new System.Drawing.Point(595, 941);
             this.label806.Name = "label806";
-            this.label806.Size = new System.Drawing.Size(140, 20);
+            this.label806.Size = new System.Drawing.Size(140, 17);
             this.label806.TabIndex = 396;
             this.label806.Text = "label806";
             // 
             // label807
             // 
-            this.label807.Location = new System.Drawing.Point(5, 2681);
+            this.label807.Location = new System.Drawing.Point(595, 959);
             this.label807.Name = "label807";
-            this.label807.Size = new System.Drawing.Size(140, 20);
+            this.label807.Size = new System.Drawing.Size(140, 17);
             this.label807.TabIndex = 397;
             this.label807.Text = "label807";
             // 
             // label808
             // 
-            this.label808.Location = new System.Drawing.Point(151, 2681);
+            this.label808.Location = new System.Drawing.Point(595, 977);
             this.label808.Name = "label808";
-            this.label808.Size = new System.Drawing.Size(140, 20);
+            this.label808.Size = new System.Drawing.Size(140, 17);
             this.label808.TabIndex = 398;
             this.label808.Text = "label808";
             // 
             // label809
             // 
-            this.label809.Location = new System.Drawing.Point(297, 2681);
+            this.label809.Location = new System.Drawing.Point(595, 995);
             this.label809.Name = "label809";
-            this.label809.Size = new System.Drawing.Size(140, 20);
+            this.label809.Size = new System.Drawing.Size(140, 17);
             this.label809.TabIndex = 399;
             this.label809.Text = "label809";
             // 
             // label81
             // 
-            this.label81.Location = new System.Drawing.Point(443, 2681);
+            this.label81.Location = new System.Drawing.Point(66, 53);
             this.label81.Name = "label81";
-            this.label81.Size = new System.Drawing.Size(140, 20);
+            this.label81.Size = new System.Drawing.Size(75, 17);
             this.label81.TabIndex = 400;
             this.label81.Text = "label81";
             // 
             // label810
             // 
-            this.label810.Location = new System.Drawing.Point(589, 2681);
+            this.label810.Location = new System.Drawing.Point(595, 1013);
             this.label810.Name = "label810";
-            this.label810.Size = new System.Drawing.Size(140, 20);
+            this.label810.Size = new System.Drawing.Size(140, 17);
             this.label810.TabIndex = 401;
             this.label810.Text = "label810";
             // 
             // label811
             // 
-            this.label811.Location = new System.Drawing.Point(735, 2681);
+            this.label811.Location = new System.Drawing.Point(595, 1031);
             this.label811.Name = "label811";
-            this.label811.Size = new System.Drawing.Size(140, 20);
+            this.label811.Size = new System.Drawing.Size(140, 17);
             this.label811.TabIndex = 402;
             this.label811.Text = "label811";
             // 
             // label812
             // 
-            this.label812.Location = new System.Drawing.Point(5, 2705);
+            this.label812.Location = new System.Drawing.Point(595, 1049);
             this.label812.Name = "label812";
-            this.label812.Size = new System.Drawing.Size(140, 20);
+            this.label812.Size = new System.Drawing.Size(140, 17);
             this.label812.TabIndex = 403;
             this.label812.Text = "label812";
             // 
             // label813
             // 
-            this.label813.Location = new System.Drawing.Point(151, 2705);
+            this.label813.Location = new System.Drawing.Point(595, 1067);
             this.label813.Name = "label813";
-            this.label813.Size = new System.Drawing.Size(140, 20);
+            this.label813.Size = new System.Drawing.Size(140, 17);
             this.label813.TabIndex = 404;
             this.label813.Text = "label813";
             // 
             // label814
             // 
-            this.label814.Location = new System.Drawing.Point(297, 2705);
+            this.label814.Location = new System.Drawing.Point(595, 1085);
             this.label814.Name = "label814";
-            this.label814.Size = new System.Drawing.Size(140, 20);
+            this.label814.Size = new System.Drawing.Size(140, 17);
             this.label814.TabIndex = 405;
             this.label814.Text = "label814";
             // 
             // label815
             // 
-            this.label815.Location = new System.Drawing.Point(443, 2705);
+            this.label815.Location = new System.Drawing.Point(595, 1103);
             this.label815.Name = "label815";
-            this.label815.Size = new System.Drawing.Size(140, 20);
+            this.label815.Size = new System.Drawing.Size(140, 17);
             this.label815.TabIndex = 406;
             this.label815.Text = "label815";
             // 
             // label816
             // 
-            this.label816.Location = new System.Drawing.Point(589, 2705);
+            this.label816.Location = new System.Drawing.Point(595, 1121);
             this.label816.Name = "label816";
-            this.label816.Size = new System.Drawing.Size(140, 20);
+            this.label816.Size = new System.Drawing.Size(140, 17);
             this.label816.TabIndex = 407;
             this.label816.Text = "label816";
             // 
             // label817
             // 
-            this.label817.Location = new System.Drawing.Point(735, 2705);
+            this.label817.Location = new System.Drawing.Point(595, 1139);
             this.label817.Name = "label817";
-            this.label817.Size = new System.Drawing.Size(140, 20);
+            this.label817.Size = new System.Drawing.Size(140, 17);
             this.label817.TabIndex = 408;
             this.label817.Text = "label817";
             // 
@@ -10665,9 +11313,9 @@ namespace ShineBus
             // 
             // label82
             // 
-            this.label82.Location = new System.Drawing.Point(297, 2729);
+            this.label82.Location = new System.Drawing.Point(143, 53);
             this.label82.Name = "label82";
-            this.label82.Size = new System.Drawing.Size(140, 20);
+            this.label82.Size = new System.Drawing.Size(75, 17);
             this.label82.TabIndex = 411;
             this.label82.Text = "label82";
             // 
@@ -10689,9 +11337,9 @@ namespace ShineBus
             // 
             // label83
             // 
-            this.label83.Location = new System.Drawing.Point(735, 2729);
+            this.label83.Location = new System.Drawing.Point(66, 71);
             this.label83.Name = "label83";
-            this.label83.Size = new System.Drawing.Size(140, 20);
+            this.label83.Size = new System.Drawing.Size(75, 17);
             this.label83.TabIndex = 414;
             this.label83.Text = "label83";
             // 
@@ -10777,9 +11425,9 @@ namespace ShineBus
             // 
             // label84
             // 
-            this.label84.Location = new System.Drawing.Point(589, 2777);
+            this.label84.Location = new System.Drawing.Point(62, 35);
             this.label84.Name = "label84";
-            this.label84.Size = new System.Drawing.Size(140, 20);
+            this.label84.Size = new System.Drawing.Size(56, 17);
             this.label84.TabIndex = 425;
             this.label84.Text = "label84";
             // 
@@ -11009,25 +11657,25 @@ namespace ShineBus
             // 
             // label873
             // 
-            this.label873.Location = new System.Drawing.Point(443, 2897);
+            this.label873.Location = new System.Drawing.Point(66, 89);
             this.label873.Name = "label873";
-            this.label873.Size = new System.Drawing.Size(140, 20);
+            this.label873.Size = new System.Drawing.Size(75, 17);
             this.label873.TabIndex = 454;
             this.label873.Text = "label873";
             // 
             // label874
             // 
-            this.label874.Location = new System.Drawing.Point(589, 2897);
+            this.label874.Location = new System.Drawing.Point(143, 89);
             this.label874.Name = "label874";
-            this.label874.Size = new System.Drawing.Size(140, 20);
+            this.label874.Size = new System.Drawing.Size(75, 17);
             this.label874.TabIndex = 455;
             this.label874.Text = "label874";
             // 
             // label875
             // 
-            this.label875.Location = new System.Drawing.Point(735, 2897);
+            this.label875.Location = new System.Drawing.Point(220, 89);
             this.label875.Name = "label875";
-            this.label875.Size = new System.Drawing.Size(140, 20);
+            this.label875.Size = new System.Drawing.Size(75, 17);
             this.label875.TabIndex = 456;
             this.label875.Text = "label875";
             // 
@@ -11057,9 +11705,9 @@ namespace ShineBus
             // 
             // label88
             // 
-            this.label88.Location = new System.Drawing.Point(443, 2921);
+            this.label88.Location = new System.Drawing.Point(120, 55);
             this.label88.Name = "label88";
-            this.label88.Size = new System.Drawing.Size(140, 20);
+            this.label88.Size = new System.Drawing.Size(56, 17);
             this.label88.TabIndex = 460;
             this.label88.Text = "label88";
             // 
@@ -11241,9 +11889,9 @@ namespace ShineBus
             // 
             // label92
             // 
-            this.label92.Location = new System.Drawing.Point(297, 3017);
+            this.label92.Location = new System.Drawing.Point(120, 35);
             this.label92.Name = "label92";
-            this.label92.Size = new System.Drawing.Size(140, 20);
+            this.label92.Size = new System.Drawing.Size(56, 17);
             this.label92.TabIndex = 483;
             this.label92.Text = "label92";
             // 
@@ -11265,17 +11913,17 @@ namespace ShineBus
             // 
             // label93
             // 
-            this.label93.Location = new System.Drawing.Point(735, 3017);
+            this.label93.Location = new System.Drawing.Point(143, 71);
             this.label93.Name = "label93";
-            this.label93.Size = new System.Drawing.Size(140, 20);
+            this.label93.Size = new System.Drawing.Size(75, 17);
             this.label93.TabIndex = 486;
             this.label93.Text = "label93";
             // 
             // label94
             // 
-            this.label94.Location = new System.Drawing.Point(5, 3041);
+            this.label94.Location = new System.Drawing.Point(62, 55);
             this.label94.Name = "label94";
-            this.label94.Size = new System.Drawing.Size(140, 20);
+            this.label94.Size = new System.Drawing.Size(56, 17);
             this.label94.TabIndex = 487;
             this.label94.Text = "label94";
             // 
@@ -11305,25 +11953,25 @@ namespace ShineBus
             // 
             // label_AFCI
             // 
-            this.label_AFCI.Location = new System.Drawing.Point(589, 3041);
+            this.label_AFCI.Location = new System.Drawing.Point(118, 34);
             this.label_AFCI.Name = "label_AFCI";
-            this.label_AFCI.Size = new System.Drawing.Size(140, 20);
+            this.label_AFCI.Size = new System.Drawing.Size(175, 17);
             this.label_AFCI.TabIndex = 491;
             this.label_AFCI.Text = "label_AFCI";
             // 
             // label_M3Debug
             // 
-            this.label_M3Debug.Location = new System.Drawing.Point(735, 3041);
+            this.label_M3Debug.Location = new System.Drawing.Point(118, 70);
             this.label_M3Debug.Name = "label_M3Debug";
-            this.label_M3Debug.Size = new System.Drawing.Size(140, 20);
+            this.label_M3Debug.Size = new System.Drawing.Size(175, 17);
             this.label_M3Debug.TabIndex = 492;
             this.label_M3Debug.Text = "label_M3Debug";
             // 
             // label_dspSoftdebugVersion
             // 
-            this.label_dspSoftdebugVersion.Location = new System.Drawing.Point(5, 3065);
+            this.label_dspSoftdebugVersion.Location = new System.Drawing.Point(118, 52);
             this.label_dspSoftdebugVersion.Name = "label_dspSoftdebugVersion";
-            this.label_dspSoftdebugVersion.Size = new System.Drawing.Size(140, 20);
+            this.label_dspSoftdebugVersion.Size = new System.Drawing.Size(175, 17);
             this.label_dspSoftdebugVersion.TabIndex = 493;
             this.label_dspSoftdebugVersion.Text = "label_dspSoftdebugVersion";
             // 
@@ -11378,7 +12026,7 @@ namespace ShineBus
             // 
             // pictureBox11
             // 
-            this.pictureBox11.Location = new System.Drawing.Point(703, 3473);
+            this.pictureBox11.Location = new System.Drawing.Point(472, 130);
             this.pictureBox11.Name = "pictureBox11";
             this.pictureBox11.Size = new System.Drawing.Size(80, 80);
             this.pictureBox11.TabIndex = 501;
@@ -11734,7 +12382,7 @@ namespace ShineBus
             // 
             // uC_MultiCbbTimeSetting
             // 
-            this.uC_MultiCbbTimeSetting.Location = new System.Drawing.Point(5, 4115);
+            this.uC_MultiCbbTimeSetting.Location = new System.Drawing.Point(5, 314);
             this.uC_MultiCbbTimeSetting.Name = "uC_MultiCbbTimeSetting";
             this.uC_MultiCbbTimeSetting.Size = new System.Drawing.Size(140, 24);
             this.uC_MultiCbbTimeSetting.TabIndex = 549;
@@ -14042,6 +14690,78 @@ namespace ShineBus
         private System.Windows.Forms.Label lb_MaxPv14;
         private System.Windows.Forms.Label lb_MaxPv15;
         private System.Windows.Forms.Label lb_MaxPv16;
+        private System.Windows.Forms.Label lb_MaxStrVolt1;
+        private System.Windows.Forms.Label lb_MaxStrCurr1;
+        private System.Windows.Forms.Label lb_MaxStrVolt2;
+        private System.Windows.Forms.Label lb_MaxStrCurr2;
+        private System.Windows.Forms.Label lb_TlxPv1;
+        private System.Windows.Forms.Label lb_TlxPv2;
+        private System.Windows.Forms.Label lb_TlxPv3;
+        private System.Windows.Forms.Label lb_TlxPv4;
+        private System.Windows.Forms.Label lb_TlxPvV;
+        private System.Windows.Forms.Label lb_TlxPvI;
+        private System.Windows.Forms.Label lb_TlxPvP;
+        private System.Windows.Forms.Label lb_TlxAcV;
+        private System.Windows.Forms.Label lb_TlxAcI;
+        private System.Windows.Forms.Label lb_TlxAcP;
+        private System.Windows.Forms.Label lb_TlxAcR;
+        private System.Windows.Forms.Label lb_TlxAcS;
+        private System.Windows.Forms.Label lb_TlxAcT;
+        private System.Windows.Forms.Label lb_TlxAcLine;
+        private System.Windows.Forms.Label lb_TlxFac;
+        private System.Windows.Forms.Label lb_TlxPac;
+        private System.Windows.Forms.Label lb_TlxPapp;
+        private System.Windows.Forms.Label lb_TlxPF;
+        private System.Windows.Forms.Label lb_TlxWarn;
+        private System.Windows.Forms.Label lb_TlxError;
+        private System.Windows.Forms.Label lb_TlxCountdown;
+        private System.Windows.Forms.Label lb_TlxDerate;
+        private System.Windows.Forms.Label lb_TlxEToday;
+        private System.Windows.Forms.Label lb_TlxETotal;
+        private System.Windows.Forms.Label lb_TlxIso;
+        private System.Windows.Forms.Label lb_TlxTracker;
+        private System.Windows.Forms.Label lb_TlxPBus;
+        private System.Windows.Forms.Label lb_TlxNBus;
+        private System.Windows.Forms.Label lb_TlxBus;
+        private System.Windows.Forms.Label lb_TlxTInv;
+        private System.Windows.Forms.Label lb_TlxTBoost;
+        private System.Windows.Forms.Label lb_TlxTIpm;
+        private System.Windows.Forms.Label lb_TlxComVer;
+        private System.Windows.Forms.Label lb_TlxAfci;
+        private System.Windows.Forms.Label lb_TlxDspDebug;
+        private System.Windows.Forms.Label lb_TlxM3Debug;
+        private System.Windows.Forms.Label lb_MaxStr1;
+        private System.Windows.Forms.Label lb_MaxStr2;
+        private System.Windows.Forms.Label lb_MaxStr3;
+        private System.Windows.Forms.Label lb_MaxStr4;
+        private System.Windows.Forms.Label lb_MaxStr5;
+        private System.Windows.Forms.Label lb_MaxStr6;
+        private System.Windows.Forms.Label lb_MaxStr7;
+        private System.Windows.Forms.Label lb_MaxStr8;
+        private System.Windows.Forms.Label lb_MaxStr9;
+        private System.Windows.Forms.Label lb_MaxStr10;
+        private System.Windows.Forms.Label lb_MaxStr11;
+        private System.Windows.Forms.Label lb_MaxStr12;
+        private System.Windows.Forms.Label lb_MaxStr13;
+        private System.Windows.Forms.Label lb_MaxStr14;
+        private System.Windows.Forms.Label lb_MaxStr15;
+        private System.Windows.Forms.Label lb_MaxStr16;
+        private System.Windows.Forms.Label lb_MaxStr17;
+        private System.Windows.Forms.Label lb_MaxStr18;
+        private System.Windows.Forms.Label lb_MaxStr19;
+        private System.Windows.Forms.Label lb_MaxStr20;
+        private System.Windows.Forms.Label lb_MaxStr21;
+        private System.Windows.Forms.Label lb_MaxStr22;
+        private System.Windows.Forms.Label lb_MaxStr23;
+        private System.Windows.Forms.Label lb_MaxStr24;
+        private System.Windows.Forms.Label lb_MaxStr25;
+        private System.Windows.Forms.Label lb_MaxStr26;
+        private System.Windows.Forms.Label lb_MaxStr27;
+        private System.Windows.Forms.Label lb_MaxStr28;
+        private System.Windows.Forms.Label lb_MaxStr29;
+        private System.Windows.Forms.Label lb_MaxStr30;
+        private System.Windows.Forms.Label lb_MaxStr31;
+        private System.Windows.Forms.Label lb_MaxStr32;
         private System.Windows.Forms.Label lb_MaxAcR;
         private System.Windows.Forms.Label lb_MaxAcS;
         private System.Windows.Forms.Label lb_MaxAcT;
