@@ -1204,6 +1204,7 @@ namespace ShineBus
             this.panel89 = new System.Windows.Forms.Panel();
             this.panel9 = new System.Windows.Forms.Panel();
             this.groupBox_SPHDebug = new System.Windows.Forms.GroupBox();
+            this.groupBox_SPHElectric = new System.Windows.Forms.GroupBox();
             this.panel93 = new System.Windows.Forms.Panel();
             this.panel94 = new System.Windows.Forms.Panel();
             this.panelSwitchINV = new System.Windows.Forms.TableLayoutPanel();
@@ -5579,16 +5580,16 @@ namespace ShineBus
             // 
             // pl_Electric
             // 
-            this.pl_Electric.Location = new System.Drawing.Point(5, 1653);
+            this.pl_Electric.Location = new System.Drawing.Point(3, 5);
             this.pl_Electric.Name = "pl_Electric";
-            this.pl_Electric.Size = new System.Drawing.Size(300, 200);
+            this.pl_Electric.Size = new System.Drawing.Size(755, 300);
             this.pl_Electric.TabIndex = 124;
             // 
             // pl_SPH_Electric
             // 
-            this.pl_SPH_Electric.Location = new System.Drawing.Point(311, 1653);
+            this.pl_SPH_Electric.Location = new System.Drawing.Point(3, 16);
             this.pl_SPH_Electric.Name = "pl_SPH_Electric";
-            this.pl_SPH_Electric.Size = new System.Drawing.Size(300, 200);
+            this.pl_SPH_Electric.Size = new System.Drawing.Size(759, 810);
             this.pl_SPH_Electric.TabIndex = 125;
             // 
             // pl_sphdebugmodel
@@ -5620,9 +5621,9 @@ namespace ShineBus
             // 
             // tableLayoutPanel9
             // 
-            this.tableLayoutPanel9.Location = new System.Drawing.Point(311, 2265);
+            this.tableLayoutPanel9.Location = new System.Drawing.Point(5, 1165);
             this.tableLayoutPanel9.Name = "tableLayoutPanel9";
-            this.tableLayoutPanel9.Size = new System.Drawing.Size(300, 200);
+            this.tableLayoutPanel9.Size = new System.Drawing.Size(765, 560);
             // the rows the device switch shows and hides (SwitchDevice, MainForm.22)
             this.tableLayoutPanel9.RowCount = 5;
             this.tableLayoutPanel9.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.AutoSize));
@@ -5631,6 +5632,7 @@ namespace ShineBus
             this.tableLayoutPanel9.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.AutoSize));
             this.tableLayoutPanel9.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 2F));
             this.tableLayoutPanel9.TabIndex = 129;
+            this.tableLayoutPanel9.Controls.Add(this.pl_Electric, 0, 1);
             // 
             // tableLayoutPanel_interval
             // 
@@ -5884,10 +5886,7 @@ namespace ShineBus
             this.panel3Data.Name = "panel3Data";
             this.panel3.Controls.Add(this.panel3Data);
             this.panel11.Controls.Add(this.panel_WITGenPort);
-            this.panel11.Controls.Add(this.pl_Electric);
-            this.panel11.Controls.Add(this.pl_SPH_Electric);
             this.panel11.Controls.Add(this.tableLayoutPanel14);
-            this.panel11.Controls.Add(this.tableLayoutPanel9);
             this.panel11.Controls.Add(this.tableLayoutPanel_interval);
             this.panel11.Controls.Add(this.textBox3);
             this.panel11.Controls.Add(this.uC_BinFileCombine1);
@@ -7197,6 +7196,7 @@ namespace ShineBus
             this.panel14.Controls.Add(this.groupBox21);
             this.panel14.Controls.Add(this.groupBox31);
             this.panel14.Controls.Add(this.groupBox18);
+            this.panel14.Controls.Add(this.groupBox_SPHElectric);
             this.panel14.AutoScroll = true;
             this.panel14.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel14.Visible = false;
@@ -7211,6 +7211,7 @@ namespace ShineBus
             this.panel17.Controls.Add(this.groupBox25);
             this.panel17.Controls.Add(this.groupBox27);
             this.panel17.Controls.Add(this.groupBox23);
+            this.panel17.Controls.Add(this.tableLayoutPanel9);
             this.panel17.AutoScroll = true;
             this.panel17.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel17.Visible = false;
@@ -7546,6 +7547,13 @@ namespace ShineBus
             this.panel8.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel8.Visible = false;
             this.panel8.Name = "panel8";
+            // 
+            // groupBox_SPHElectric: a fixed box for pl_SPH_Electric, which IniPanel docks to fill its parent
+            // 
+            this.groupBox_SPHElectric.Controls.Add(this.pl_SPH_Electric);
+            this.groupBox_SPHElectric.Location = new System.Drawing.Point(5, 600);
+            this.groupBox_SPHElectric.Name = "groupBox_SPHElectric";
+            this.groupBox_SPHElectric.Size = new System.Drawing.Size(765, 830);
             // 
             // groupBox_SPHDebug
             // 
@@ -14812,6 +14820,7 @@ namespace ShineBus
         private System.Windows.Forms.Panel panel89;
         private System.Windows.Forms.Panel panel9;
         private System.Windows.Forms.GroupBox groupBox_SPHDebug;
+        private System.Windows.Forms.GroupBox groupBox_SPHElectric;
         private System.Windows.Forms.Panel panel93;
         private System.Windows.Forms.Panel panel94;
         private System.Windows.Forms.TableLayoutPanel panelSwitchINV;
