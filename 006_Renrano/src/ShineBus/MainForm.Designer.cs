@@ -5623,7 +5623,7 @@ namespace ShineBus
             // 
             this.tableLayoutPanel9.Location = new System.Drawing.Point(5, 1165);
             this.tableLayoutPanel9.Name = "tableLayoutPanel9";
-            this.tableLayoutPanel9.Size = new System.Drawing.Size(765, 560);
+            this.tableLayoutPanel9.Size = new System.Drawing.Size(765, 310);
             // the rows the device switch shows and hides (SwitchDevice, MainForm.22)
             this.tableLayoutPanel9.RowCount = 5;
             this.tableLayoutPanel9.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.AutoSize));
