@@ -5589,7 +5589,7 @@ namespace ShineBus
             // 
             this.pl_SPH_Electric.Location = new System.Drawing.Point(3, 16);
             this.pl_SPH_Electric.Name = "pl_SPH_Electric";
-            this.pl_SPH_Electric.Size = new System.Drawing.Size(759, 810);
+            this.pl_SPH_Electric.Size = new System.Drawing.Size(759, 880);
             this.pl_SPH_Electric.TabIndex = 125;
             // 
             // pl_sphdebugmodel
@@ -7553,7 +7553,7 @@ namespace ShineBus
             this.groupBox_SPHElectric.Controls.Add(this.pl_SPH_Electric);
             this.groupBox_SPHElectric.Location = new System.Drawing.Point(5, 600);
             this.groupBox_SPHElectric.Name = "groupBox_SPHElectric";
-            this.groupBox_SPHElectric.Size = new System.Drawing.Size(765, 830);
+            this.groupBox_SPHElectric.Size = new System.Drawing.Size(765, 900);
             // 
             // groupBox_SPHDebug
             // 
