@@ -4843,7 +4843,7 @@ namespace ShineBus
             // 
             // groupBox36
             // 
-            this.groupBox36.Location = new System.Drawing.Point(5, 321);
+            this.groupBox36.Location = new System.Drawing.Point(5, 1480);
             this.groupBox36.Name = "groupBox36";
             this.groupBox36.Size = new System.Drawing.Size(300, 200);
             this.groupBox36.TabIndex = 31;
@@ -5573,7 +5573,7 @@ namespace ShineBus
             // 
             // panel_WITGenPort
             // 
-            this.panel_WITGenPort.Location = new System.Drawing.Point(311, 1449);
+            this.panel_WITGenPort.Location = new System.Drawing.Point(5, 1685);
             this.panel_WITGenPort.Name = "panel_WITGenPort";
             this.panel_WITGenPort.Size = new System.Drawing.Size(300, 200);
             this.panel_WITGenPort.TabIndex = 123;
@@ -5608,7 +5608,7 @@ namespace ShineBus
             // 
             // tableLayoutPanel14
             // 
-            this.tableLayoutPanel14.Location = new System.Drawing.Point(5, 2265);
+            this.tableLayoutPanel14.Location = new System.Drawing.Point(5, 619);
             this.tableLayoutPanel14.Name = "tableLayoutPanel14";
             this.tableLayoutPanel14.Size = new System.Drawing.Size(300, 200);
             // the rows the device switch shows and hides (SwitchDevice, MainForm.22)
@@ -5683,7 +5683,7 @@ namespace ShineBus
             // 
             // uC_BinFileCombine1
             // 
-            this.uC_BinFileCombine1.Location = new System.Drawing.Point(151, 2673);
+            this.uC_BinFileCombine1.Location = new System.Drawing.Point(5, 590);
             this.uC_BinFileCombine1.Name = "uC_BinFileCombine1";
             this.uC_BinFileCombine1.Size = new System.Drawing.Size(140, 24);
             this.uC_BinFileCombine1.TabIndex = 136;
@@ -5822,7 +5822,7 @@ namespace ShineBus
             this.panel11.Controls.Add(this.checkBox4);
             this.panel18.Controls.Add(this.checkBox99);
             this.panel11.Controls.Add(this.groupBox35);
-            this.panel11.Controls.Add(this.groupBox36);
+            this.panel17.Controls.Add(this.groupBox36);
             this.panel11.Controls.Add(this.label164);
             this.panel11.Controls.Add(this.label180);
             this.panel11.Controls.Add(this.label181);
@@ -5885,11 +5885,11 @@ namespace ShineBus
             this.panel3Data.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel3Data.Name = "panel3Data";
             this.panel3.Controls.Add(this.panel3Data);
-            this.panel11.Controls.Add(this.panel_WITGenPort);
-            this.panel11.Controls.Add(this.tableLayoutPanel14);
+            this.panel17.Controls.Add(this.panel_WITGenPort);
+            this.panel8.Controls.Add(this.tableLayoutPanel14);
             this.panel11.Controls.Add(this.tableLayoutPanel_interval);
             this.panel11.Controls.Add(this.textBox3);
-            this.panel11.Controls.Add(this.uC_BinFileCombine1);
+            this.panel8.Controls.Add(this.uC_BinFileCombine1);
             this.panel11.AutoScroll = true;
             this.panel11.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel11.Visible = false;
