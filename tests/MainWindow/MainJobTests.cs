@@ -75,6 +75,14 @@ namespace Tests.MainWindow
             main.Call("button70_Click", null, EventArgs.Empty);
             main.Pump(20000, () => grid.Rows[1].Cells[8].Value?.ToString() == "-20");
             Assert.Equal(("230", "-20"), main.Ui(() => (grid.Rows[0].Cells[8].Value?.ToString(), grid.Rows[1].Cells[8].Value?.ToString())));
+            // Read all, on the correction page, is enabled again once its read has ended, and reads again
+            main.Call("setPanelVisible", main.Control("panel31"));
+            var readAll = C<Button>("button70");
+            Assert.Same(main.Control("panel31"), main.Ui(() => readAll.Parent));
+            Set(() => grid.Rows[1].Cells[8].Value = "");
+            main.Ui(() => readAll.PerformClick());
+            main.Pump(20000, () => grid.Rows[1].Cells[8].Value?.ToString() == "-20" && readAll.Enabled);
+            Assert.Equal(("-20", true), main.Ui(() => (grid.Rows[1].Cells[8].Value?.ToString(), readAll.Enabled)));
 
             Set(() => grid.Rows[0].Cells[9].Value = "231");
             main.Call("dataGridView2_CellEndEdit", grid, new DataGridViewCellEventArgs(9, 0));
