@@ -46,6 +46,15 @@ namespace Tests.AutoCal
             return rows;
         }
 
+        /// <summary>The scripts' RS485 link over the register table; the Windows Forms context that the control installs on this thread, which nothing pumps here, is taken off again.</summary>
+        private static UC_SerialportControl Link()
+        {
+            var link = new UC_SerialportControl("PM1:INV到PM1(485)", new Device(), RegisterTable());
+            SynchronizationContext.SetSynchronizationContext(null);
+            link.SetTitle("逆变器485口");
+            return link;
+        }
+
         /// <summary>Closes the link's port when the test ends, so the next test's link is the only reader of the pty.</summary>
         private static IDisposable Closing(UC_SerialportControl link)
         {
@@ -74,12 +83,9 @@ namespace Tests.AutoCal
         public async Task AWrittenRegisterReadsBackAndComparesAgainstTheDevice()
         {
             UCAutoUpdateVerSec.cancellationTokenSourceMainRead = new CancellationTokenSource();
-            using (var link = new UC_SerialportControl("PM1:INV到PM1(485)", new Device(), RegisterTable()))
+            using (var link = Link())
             using (Closing(link))
             {
-                // the control installed a Windows Forms context on this thread that nothing pumps here
-                SynchronizationContext.SetSynchronizationContext(null);
-                link.SetTitle("逆变器485口");
                 Assert.True(await link.Reconnected(device.Link));
                 CommandProcesser processer = link.commandProcesser;
 
@@ -98,11 +104,9 @@ namespace Tests.AutoCal
         public async Task A0x10StepPassesOnTheAcknowledgementAndFailsOnAnExceptionReply()
         {
             UCAutoUpdateVerSec.cancellationTokenSourceMainRead = new CancellationTokenSource();
-            using (var link = new UC_SerialportControl("PM1:INV到PM1(485)", new Device(), RegisterTable()))
+            using (var link = Link())
             using (Closing(link))
             {
-                SynchronizationContext.SetSynchronizationContext(null);
-                link.SetTitle("逆变器485口");
                 Assert.True(await link.Reconnected(device.Link));
                 CommandProcesser processer = link.commandProcesser;
                 // registers 3 and 4 get the values they hold; the 8-byte acknowledgement passes
@@ -118,11 +122,9 @@ namespace Tests.AutoCal
         public async Task AReadCompareChecksTheRegisterItsStepNames()
         {
             UCAutoUpdateVerSec.cancellationTokenSourceMainRead = new CancellationTokenSource();
-            using (var link = new UC_SerialportControl("PM1:INV到PM1(485)", new Device(), RegisterTable()))
+            using (var link = Link())
             using (Closing(link))
             {
-                SynchronizationContext.SetSynchronizationContext(null);
-                link.SetTitle("逆变器485口");
                 Assert.True(await link.Reconnected(device.Link));
                 // register 2 holds 12; the later rows of the table hold other values
                 var named = Row("0x03&&equal", compare: "12");
@@ -184,11 +186,9 @@ namespace Tests.AutoCal
             UCAutoUpdateVerSec.definitelTuples = new List<DefinitelTuple> { new DefinitelTuple { Name = "HttpServerName", Value = "http://127.0.0.1:43310" } };
             try
             {
-                using (var link = new UC_SerialportControl("PM1:INV到PM1(485)", new Device(), RegisterTable()))
+                using (var link = Link())
                 using (Closing(link))
                 {
-                    SynchronizationContext.SetSynchronizationContext(null);
-                    link.SetTitle("逆变器485口");
                     Assert.True(await link.Reconnected(device.Link));
                     var readSN = Row("ReadInverterSN", start: "6");
                     readSN.number_of_registers = "5";
@@ -213,11 +213,9 @@ namespace Tests.AutoCal
         public async Task AReadOfADeviceThatDoesNotAnswerFailsAfterItsInterval()
         {
             UCAutoUpdateVerSec.cancellationTokenSourceMainRead = new CancellationTokenSource();
-            using (var link = new UC_SerialportControl("PM1:INV到PM1(485)", new Device(), RegisterTable()))
+            using (var link = Link())
             using (Closing(link))
             {
-                SynchronizationContext.SetSynchronizationContext(null);
-                link.SetTitle("逆变器485口");
                 Assert.True(await link.Reconnected(device.Link));
                 // the stand-in is slave 1: slave 2 gets no reply
                 var row = Row("0x03&&equal", compare: "15");

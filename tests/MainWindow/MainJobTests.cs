@@ -2,10 +2,12 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Renrano.Core;
 using Renrano.DuiHelpers;
+using Renrano.Shinebus.Helper;
 using ShineBus;
 using ShineBus.UI;
 using Xunit;
@@ -401,6 +403,45 @@ namespace Tests.MainWindow
             Assert.Contains("TJAA1", log);
             Assert.Contains(file.Contains("自动测试") ? "全部步骤通过" : "all tests pass", log);
             Assert.Contains("<- 01 06 11 13 00 01", main.Frames);
+        }
+
+        /// <summary>Start reads the device's energy history (code 0x30); Day, Month and Year draw it in the page's chart3.</summary>
+        [Fact]
+        public void StartReadsTheEnergyAndDayMonthYearDrawIt()
+        {
+            main.FreePort();
+            main.Call("setPanelVisible", main.Control("panel26"));
+            var chart = (System.Windows.Forms.DataVisualization.Charting.Chart)main.Control("chart3");
+            Assert.Same(main.Control("panel26"), main.Ui(() => chart.Parent));
+            main.Ui(() => { main.Control("label714").Text = ""; ((Button)main.Control("button56")).PerformClick(); });   // Start
+            main.Pump(30000, () => main.Control("label714").Text != "" && main.Control("button56").Text == "Start");
+            int Points(string view) => main.Ui(() => { ((Button)main.Control(view)).PerformClick(); return chart.Series[0].Points.Count; });
+            // Year, Month, then Day: the page ends in the day view that a read leaves
+            Assert.Equal(("2024-05-07", "1234.5", 25, 293, 366),
+                (main.Text("label714"), main.Text("label715"), Points("button59"), Points("button60"), Points("button61")));
+            Assert.Contains("<- 01 30 03 E8 00 7D", main.Frames);   // the ninth block, registers 1000-1124
+            Assert.Equal(12.3, ((double[])main.Field("energyDay"))[0]);
+        }
+
+        /// <summary>The left menu after the Modbus test page (UC_ModbusSend): it still opens other pages.</summary>
+        [Fact]
+        public void MenuOpensOtherPagesAfterTheModbusSendPage()
+        {
+            var menu = (TreeView)typeof(ShinebusHelperMainUI).GetField("MainMenu", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            TreeNode Node(string name) => menu.Nodes.Find(name, true).First();
+            Control Shown() => main.Ui(() => ((SplitContainer)main.Control("splitContainer2")).Panel2.Controls.Cast<Control>().FirstOrDefault());
+            Control before = Shown();
+            try
+            {
+                main.Ui(() => ShinebusHelperMainUI.ButtoClick(Node("UC_ModbusSend")));
+                Assert.Equal("UC_ModbusSend", Shown().Name);
+                main.Ui(() => ShinebusHelperMainUI.ButtoClick(Node("UC_ModbusModualGeneral")));
+                Assert.Equal("UC_ModbusModualGeneral", Shown().Name);
+            }
+            finally
+            {
+                if (before != null) main.Call("setPanelVisible", before);
+            }
         }
     }
 }
