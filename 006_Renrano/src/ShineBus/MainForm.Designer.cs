@@ -1038,7 +1038,7 @@ namespace ShineBus
             this.lb_ATSVersion = new System.Windows.Forms.Label();
             this.lb_PF = new System.Windows.Forms.Label();
             this.lb_SPHDebugResult = new System.Windows.Forms.Label();
-            this.lb_StatusInformatBlock = new System.Windows.Forms.Label();
+            this.lb_StatusInformatBlock = new System.Windows.Forms.ToolStripLabel();
             this.lb_hz = new System.Windows.Forms.Label();
             this.lb_load = new System.Windows.Forms.Label();
             this.lb_output = new System.Windows.Forms.Label();
@@ -1711,7 +1711,8 @@ namespace ShineBus
             this.toolStripLabel_UserManual,
             this.toolStripLabel_UserName,
             this.toolStripLabel_sysTime,
-            this.toolStrip_lb_NoticeVer});
+            this.toolStrip_lb_NoticeVer,
+            this.lb_StatusInformatBlock});
             this.menuStrip2.Name = "menuStrip2";
             this.menuStrip2.Size = new System.Drawing.Size(1100, 25);
             this.menuStrip2.TabIndex = 1;
@@ -4279,6 +4280,7 @@ namespace ShineBus
             this.panel21.Controls.Add(this.label63);
             this.panel21.Controls.Add(this.panelSwitchINV);
             this.panel21.Controls.Add(this.panel_SetAddr);
+            this.panel21.Controls.Add(this.tableLayoutPanel_interval);
             this.panel21.Location = new System.Drawing.Point(5, 4237);
             this.panel21.Name = "panel21";
             this.panel21.Size = new System.Drawing.Size(300, 200);
@@ -5179,17 +5181,17 @@ namespace ShineBus
             // 
             // label617
             // 
-            this.label617.Location = new System.Drawing.Point(151, 669);
+            this.label617.Anchor = System.Windows.Forms.AnchorStyles.Left;
             this.label617.Name = "label617";
-            this.label617.Size = new System.Drawing.Size(140, 20);
+            this.label617.Size = new System.Drawing.Size(60, 20);
             this.label617.TabIndex = 73;
             this.label617.Text = "label617";
             // 
             // label618
             // 
-            this.label618.Location = new System.Drawing.Point(297, 669);
+            this.label618.Anchor = System.Windows.Forms.AnchorStyles.Left;
             this.label618.Name = "label618";
-            this.label618.Size = new System.Drawing.Size(140, 20);
+            this.label618.Size = new System.Drawing.Size(60, 20);
             this.label618.TabIndex = 74;
             this.label618.Text = "label618";
             // 
@@ -5523,10 +5525,10 @@ namespace ShineBus
             // 
             // lb_StatusInformatBlock
             // 
-            this.lb_StatusInformatBlock.Location = new System.Drawing.Point(297, 837);
+            // the status bar's message (MainWinStatusBar), at the right of the bottom strip
+            this.lb_StatusInformatBlock.Alignment = System.Windows.Forms.ToolStripItemAlignment.Right;
             this.lb_StatusInformatBlock.Name = "lb_StatusInformatBlock";
-            this.lb_StatusInformatBlock.Size = new System.Drawing.Size(140, 20);
-            this.lb_StatusInformatBlock.TabIndex = 116;
+            this.lb_StatusInformatBlock.Size = new System.Drawing.Size(140, 24);
             this.lb_StatusInformatBlock.Text = "lb_StatusInformatBlock";
             // 
             // panel1
@@ -5566,9 +5568,15 @@ namespace ShineBus
             // 
             // panel_SetAddr
             // 
-            this.panel_SetAddr.Location = new System.Drawing.Point(5, 160);
+            this.panel_SetAddr.Location = new System.Drawing.Point(5, 138);
             this.panel_SetAddr.Name = "panel_SetAddr";
-            this.panel_SetAddr.Size = new System.Drawing.Size(300, 30);
+            this.panel_SetAddr.Size = new System.Drawing.Size(154, 26);
+            // caption in column 0, the slave box that SerialportSetSlave adds in column 1
+            this.panel_SetAddr.ColumnCount = 2;
+            this.panel_SetAddr.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 60F));
+            this.panel_SetAddr.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.panel_SetAddr.RowCount = 1;
+            this.panel_SetAddr.Controls.Add(this.label617, 0, 0);
             this.panel_SetAddr.TabIndex = 122;
             // 
             // panel_WITGenPort
@@ -5636,9 +5644,15 @@ namespace ShineBus
             // 
             // tableLayoutPanel_interval
             // 
-            this.tableLayoutPanel_interval.Location = new System.Drawing.Point(5, 2469);
+            this.tableLayoutPanel_interval.Location = new System.Drawing.Point(160, 138);
             this.tableLayoutPanel_interval.Name = "tableLayoutPanel_interval";
-            this.tableLayoutPanel_interval.Size = new System.Drawing.Size(300, 200);
+            this.tableLayoutPanel_interval.Size = new System.Drawing.Size(154, 26);
+            // caption in column 0, the interval box that SerialportSetInterval adds in column 1
+            this.tableLayoutPanel_interval.ColumnCount = 2;
+            this.tableLayoutPanel_interval.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 60F));
+            this.tableLayoutPanel_interval.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.tableLayoutPanel_interval.RowCount = 1;
+            this.tableLayoutPanel_interval.Controls.Add(this.label618, 0, 0);
             this.tableLayoutPanel_interval.TabIndex = 130;
             // 
             // textBox16
@@ -5863,8 +5877,6 @@ namespace ShineBus
             this.panel17.Controls.Add(this.label614);
             this.panel11.Controls.Add(this.label615);
             this.panel17.Controls.Add(this.label616);
-            this.panel11.Controls.Add(this.label617);
-            this.panel11.Controls.Add(this.label618);
             this.panel17.Controls.Add(this.label619);
             this.panel17.Controls.Add(this.label620);
             this.panel17.Controls.Add(this.label621);
@@ -5878,7 +5890,6 @@ namespace ShineBus
             this.panel27.Controls.Add(this.label862);
             this.panel27.Controls.Add(this.label863);
             this.panel11.Controls.Add(this.label_ReActPowerTitle);
-            this.panel11.Controls.Add(this.lb_StatusInformatBlock);
             this.panel11.Controls.Add(this.panel1);
             this.panel18.Controls.Add(this.panel19);
             // panel3Data
@@ -5887,7 +5898,6 @@ namespace ShineBus
             this.panel3.Controls.Add(this.panel3Data);
             this.panel17.Controls.Add(this.panel_WITGenPort);
             this.panel8.Controls.Add(this.tableLayoutPanel14);
-            this.panel11.Controls.Add(this.tableLayoutPanel_interval);
             this.panel11.Controls.Add(this.textBox3);
             this.panel8.Controls.Add(this.uC_BinFileCombine1);
             this.panel11.AutoScroll = true;
@@ -10529,7 +10539,7 @@ namespace ShineBus
             // 
             // label59
             // 
-            this.label59.Location = new System.Drawing.Point(84, 40);
+            this.label59.Location = new System.Drawing.Point(84, 36);
             this.label59.Name = "label59";
             this.label59.Size = new System.Drawing.Size(220, 20);
             this.label59.TabIndex = 312;
@@ -10617,7 +10627,7 @@ namespace ShineBus
             // 
             // label60
             // 
-            this.label60.Location = new System.Drawing.Point(84, 64);
+            this.label60.Location = new System.Drawing.Point(84, 56);
             this.label60.Name = "label60";
             this.label60.Size = new System.Drawing.Size(250, 20);
             this.label60.TabIndex = 323;
@@ -10697,7 +10707,7 @@ namespace ShineBus
             // 
             // label61
             // 
-            this.label61.Location = new System.Drawing.Point(84, 88);
+            this.label61.Location = new System.Drawing.Point(84, 76);
             this.label61.Name = "label61";
             this.label61.Size = new System.Drawing.Size(250, 20);
             this.label61.TabIndex = 333;
@@ -10721,7 +10731,7 @@ namespace ShineBus
             // 
             // label62
             // 
-            this.label62.Location = new System.Drawing.Point(84, 112);
+            this.label62.Location = new System.Drawing.Point(84, 96);
             this.label62.Name = "label62";
             this.label62.Size = new System.Drawing.Size(250, 20);
             this.label62.TabIndex = 336;
@@ -10729,7 +10739,7 @@ namespace ShineBus
             // 
             // label63
             // 
-            this.label63.Location = new System.Drawing.Point(84, 136);
+            this.label63.Location = new System.Drawing.Point(84, 116);
             this.label63.Name = "label63";
             this.label63.Size = new System.Drawing.Size(250, 20);
             this.label63.TabIndex = 337;
@@ -11825,7 +11835,7 @@ namespace ShineBus
             // 
             // label9
             // 
-            this.label9.Location = new System.Drawing.Point(5, 40);
+            this.label9.Location = new System.Drawing.Point(5, 36);
             this.label9.Name = "label9";
             this.label9.Size = new System.Drawing.Size(80, 20);
             this.label9.TabIndex = 474;
@@ -12865,7 +12875,7 @@ namespace ShineBus
             // 
             // label10
             // 
-            this.label10.Location = new System.Drawing.Point(5, 112);
+            this.label10.Location = new System.Drawing.Point(5, 96);
             this.label10.Name = "label10";
             this.label10.Size = new System.Drawing.Size(80, 20);
             this.label10.TabIndex = 3;
@@ -12873,7 +12883,7 @@ namespace ShineBus
             // 
             // label11
             // 
-            this.label11.Location = new System.Drawing.Point(5, 64);
+            this.label11.Location = new System.Drawing.Point(5, 56);
             this.label11.Name = "label11";
             this.label11.Size = new System.Drawing.Size(80, 20);
             this.label11.TabIndex = 4;
@@ -12881,7 +12891,7 @@ namespace ShineBus
             // 
             // label12
             // 
-            this.label12.Location = new System.Drawing.Point(5, 88);
+            this.label12.Location = new System.Drawing.Point(5, 76);
             this.label12.Name = "label12";
             this.label12.Size = new System.Drawing.Size(80, 20);
             this.label12.TabIndex = 5;
@@ -12889,7 +12899,7 @@ namespace ShineBus
             // 
             // label13
             // 
-            this.label13.Location = new System.Drawing.Point(5, 136);
+            this.label13.Location = new System.Drawing.Point(5, 116);
             this.label13.Name = "label13";
             this.label13.Size = new System.Drawing.Size(80, 20);
             this.label13.TabIndex = 6;
@@ -14654,7 +14664,7 @@ namespace ShineBus
         private System.Windows.Forms.Label lb_ATSVersion;
         private System.Windows.Forms.Label lb_PF;
         private System.Windows.Forms.Label lb_SPHDebugResult;
-        private System.Windows.Forms.Label lb_StatusInformatBlock;
+        private System.Windows.Forms.ToolStripLabel lb_StatusInformatBlock;
         private System.Windows.Forms.Label lb_hz;
         private System.Windows.Forms.Label lb_load;
         private System.Windows.Forms.Label lb_output;
