@@ -1093,21 +1093,13 @@ namespace ShineBus
             this.lb_TlxPvV = new System.Windows.Forms.Label();
             this.lb_TlxPvI = new System.Windows.Forms.Label();
             this.lb_TlxPvP = new System.Windows.Forms.Label();
-            this.lb_TlxAcV = new System.Windows.Forms.Label();
-            this.lb_TlxAcI = new System.Windows.Forms.Label();
-            this.lb_TlxAcP = new System.Windows.Forms.Label();
             this.lb_TlxAcR = new System.Windows.Forms.Label();
             this.lb_TlxAcS = new System.Windows.Forms.Label();
             this.lb_TlxAcT = new System.Windows.Forms.Label();
             this.lb_TlxAcLine = new System.Windows.Forms.Label();
-            this.lb_TlxFac = new System.Windows.Forms.Label();
             this.lb_TlxPac = new System.Windows.Forms.Label();
             this.lb_TlxPapp = new System.Windows.Forms.Label();
             this.lb_TlxPF = new System.Windows.Forms.Label();
-            this.lb_TlxWarn = new System.Windows.Forms.Label();
-            this.lb_TlxError = new System.Windows.Forms.Label();
-            this.lb_TlxCountdown = new System.Windows.Forms.Label();
-            this.lb_TlxDerate = new System.Windows.Forms.Label();
             this.lb_TlxEToday = new System.Windows.Forms.Label();
             this.lb_TlxETotal = new System.Windows.Forms.Label();
             this.lb_TlxIso = new System.Windows.Forms.Label();
@@ -1115,7 +1107,6 @@ namespace ShineBus
             this.lb_TlxPBus = new System.Windows.Forms.Label();
             this.lb_TlxNBus = new System.Windows.Forms.Label();
             this.lb_TlxBus = new System.Windows.Forms.Label();
-            this.lb_TlxTInv = new System.Windows.Forms.Label();
             this.lb_TlxTBoost = new System.Windows.Forms.Label();
             this.lb_TlxTIpm = new System.Windows.Forms.Label();
             this.lb_TlxComVer = new System.Windows.Forms.Label();
@@ -1819,10 +1810,10 @@ namespace ShineBus
             // 
             // groupBox11
             // 
-            this.groupBox11.Controls.Add(this.lb_TlxWarn);
-            this.groupBox11.Controls.Add(this.lb_TlxError);
-            this.groupBox11.Controls.Add(this.lb_TlxCountdown);
-            this.groupBox11.Controls.Add(this.lb_TlxDerate);
+            this.groupBox11.Controls.Add(this.label195);
+            this.groupBox11.Controls.Add(this.label194);
+            this.groupBox11.Controls.Add(this.label196);
+            this.groupBox11.Controls.Add(this.label198);
             this.groupBox11.Controls.Add(this.lb_TlxEToday);
             this.groupBox11.Controls.Add(this.lb_TlxETotal);
             this.groupBox11.Controls.Add(this.lb_TlxIso);
@@ -1830,7 +1821,7 @@ namespace ShineBus
             this.groupBox11.Controls.Add(this.lb_TlxPBus);
             this.groupBox11.Controls.Add(this.lb_TlxNBus);
             this.groupBox11.Controls.Add(this.lb_TlxBus);
-            this.groupBox11.Controls.Add(this.lb_TlxTInv);
+            this.groupBox11.Controls.Add(this.label197);
             this.groupBox11.Controls.Add(this.lb_TlxTBoost);
             this.groupBox11.Controls.Add(this.lb_TlxTIpm);
             this.groupBox11.Location = new System.Drawing.Point(311, 241);
@@ -1861,14 +1852,14 @@ namespace ShineBus
             // 
             // groupBox14
             // 
-            this.groupBox14.Controls.Add(this.lb_TlxAcV);
-            this.groupBox14.Controls.Add(this.lb_TlxAcI);
-            this.groupBox14.Controls.Add(this.lb_TlxAcP);
+            this.groupBox14.Controls.Add(this.label189);
+            this.groupBox14.Controls.Add(this.label226);
+            this.groupBox14.Controls.Add(this.label191);
             this.groupBox14.Controls.Add(this.lb_TlxAcR);
             this.groupBox14.Controls.Add(this.lb_TlxAcS);
             this.groupBox14.Controls.Add(this.lb_TlxAcT);
             this.groupBox14.Controls.Add(this.lb_TlxAcLine);
-            this.groupBox14.Controls.Add(this.lb_TlxFac);
+            this.groupBox14.Controls.Add(this.label190);
             this.groupBox14.Controls.Add(this.lb_TlxPac);
             this.groupBox14.Controls.Add(this.lb_TlxPapp);
             this.groupBox14.Controls.Add(this.lb_TlxPF);
@@ -4941,25 +4932,25 @@ namespace ShineBus
             // 
             // label189
             // 
-            this.label189.Location = new System.Drawing.Point(151, 549);
+            this.label189.Location = new System.Drawing.Point(66, 16);
             this.label189.Name = "label189";
-            this.label189.Size = new System.Drawing.Size(140, 20);
+            this.label189.Size = new System.Drawing.Size(75, 17);
             this.label189.TabIndex = 43;
             this.label189.Text = "label189";
             // 
             // label190
             // 
-            this.label190.Location = new System.Drawing.Point(297, 549);
+            this.label190.Location = new System.Drawing.Point(6, 110);
             this.label190.Name = "label190";
-            this.label190.Size = new System.Drawing.Size(140, 20);
+            this.label190.Size = new System.Drawing.Size(120, 17);
             this.label190.TabIndex = 44;
             this.label190.Text = "label190";
             // 
             // label191
             // 
-            this.label191.Location = new System.Drawing.Point(443, 549);
+            this.label191.Location = new System.Drawing.Point(220, 16);
             this.label191.Name = "label191";
-            this.label191.Size = new System.Drawing.Size(140, 20);
+            this.label191.Size = new System.Drawing.Size(75, 17);
             this.label191.TabIndex = 45;
             this.label191.Text = "label191";
             // 
@@ -4973,41 +4964,41 @@ namespace ShineBus
             // 
             // label194
             // 
-            this.label194.Location = new System.Drawing.Point(735, 549);
+            this.label194.Location = new System.Drawing.Point(6, 34);
             this.label194.Name = "label194";
-            this.label194.Size = new System.Drawing.Size(140, 20);
+            this.label194.Size = new System.Drawing.Size(80, 17);
             this.label194.TabIndex = 47;
             this.label194.Text = "label194";
             // 
             // label195
             // 
-            this.label195.Location = new System.Drawing.Point(5, 573);
+            this.label195.Location = new System.Drawing.Point(6, 16);
             this.label195.Name = "label195";
-            this.label195.Size = new System.Drawing.Size(140, 20);
+            this.label195.Size = new System.Drawing.Size(80, 17);
             this.label195.TabIndex = 48;
             this.label195.Text = "label195";
             // 
             // label196
             // 
-            this.label196.Location = new System.Drawing.Point(151, 573);
+            this.label196.Location = new System.Drawing.Point(6, 52);
             this.label196.Name = "label196";
-            this.label196.Size = new System.Drawing.Size(140, 20);
+            this.label196.Size = new System.Drawing.Size(80, 17);
             this.label196.TabIndex = 49;
             this.label196.Text = "label196";
             // 
             // label197
             // 
-            this.label197.Location = new System.Drawing.Point(297, 573);
+            this.label197.Location = new System.Drawing.Point(152, 70);
             this.label197.Name = "label197";
-            this.label197.Size = new System.Drawing.Size(140, 20);
+            this.label197.Size = new System.Drawing.Size(80, 17);
             this.label197.TabIndex = 50;
             this.label197.Text = "label197";
             // 
             // label198
             // 
-            this.label198.Location = new System.Drawing.Point(443, 573);
+            this.label198.Location = new System.Drawing.Point(6, 70);
             this.label198.Name = "label198";
-            this.label198.Size = new System.Drawing.Size(140, 20);
+            this.label198.Size = new System.Drawing.Size(80, 17);
             this.label198.TabIndex = 51;
             this.label198.Text = "label198";
             // 
@@ -5053,9 +5044,9 @@ namespace ShineBus
             // 
             // label226
             // 
-            this.label226.Location = new System.Drawing.Point(443, 597);
+            this.label226.Location = new System.Drawing.Point(143, 16);
             this.label226.Name = "label226";
-            this.label226.Size = new System.Drawing.Size(140, 20);
+            this.label226.Size = new System.Drawing.Size(75, 17);
             this.label226.TabIndex = 57;
             this.label226.Text = "label226";
             // 
@@ -5847,21 +5838,12 @@ namespace ShineBus
             this.panel11.Controls.Add(this.label186);
             this.panel11.Controls.Add(this.label187);
             this.panel11.Controls.Add(this.label188);
-            this.panel11.Controls.Add(this.label189);
-            this.panel11.Controls.Add(this.label190);
-            this.panel11.Controls.Add(this.label191);
             this.panel11.Controls.Add(this.label193);
-            this.panel11.Controls.Add(this.label194);
-            this.panel11.Controls.Add(this.label195);
-            this.panel11.Controls.Add(this.label196);
-            this.panel11.Controls.Add(this.label197);
-            this.panel11.Controls.Add(this.label198);
             this.panel11.Controls.Add(this.label202);
             this.panel11.Controls.Add(this.label204);
             this.panel11.Controls.Add(this.label205);
             this.panel11.Controls.Add(this.label224);
             this.panel11.Controls.Add(this.label225);
-            this.panel11.Controls.Add(this.label226);
             this.panel11.Controls.Add(this.label229);
             this.panel11.Controls.Add(this.label230);
             this.panel11.Controls.Add(this.label231);
@@ -6598,27 +6580,6 @@ namespace ShineBus
             this.lb_TlxPvP.Size = new System.Drawing.Size(56, 17);
             this.lb_TlxPvP.Text = "Power(W)";
             // 
-            // lb_TlxAcV
-            // 
-            this.lb_TlxAcV.Location = new System.Drawing.Point(66, 16);
-            this.lb_TlxAcV.Name = "lb_TlxAcV";
-            this.lb_TlxAcV.Size = new System.Drawing.Size(75, 17);
-            this.lb_TlxAcV.Text = "Volt(V)";
-            // 
-            // lb_TlxAcI
-            // 
-            this.lb_TlxAcI.Location = new System.Drawing.Point(143, 16);
-            this.lb_TlxAcI.Name = "lb_TlxAcI";
-            this.lb_TlxAcI.Size = new System.Drawing.Size(75, 17);
-            this.lb_TlxAcI.Text = "Curr(A)";
-            // 
-            // lb_TlxAcP
-            // 
-            this.lb_TlxAcP.Location = new System.Drawing.Point(220, 16);
-            this.lb_TlxAcP.Name = "lb_TlxAcP";
-            this.lb_TlxAcP.Size = new System.Drawing.Size(75, 17);
-            this.lb_TlxAcP.Text = "Power(W)";
-            // 
             // lb_TlxAcR
             // 
             this.lb_TlxAcR.Location = new System.Drawing.Point(6, 35);
@@ -6647,13 +6608,6 @@ namespace ShineBus
             this.lb_TlxAcLine.Size = new System.Drawing.Size(60, 17);
             this.lb_TlxAcLine.Text = "RS/ST/TR";
             // 
-            // lb_TlxFac
-            // 
-            this.lb_TlxFac.Location = new System.Drawing.Point(6, 110);
-            this.lb_TlxFac.Name = "lb_TlxFac";
-            this.lb_TlxFac.Size = new System.Drawing.Size(120, 17);
-            this.lb_TlxFac.Text = "Freq(Hz):";
-            // 
             // lb_TlxPac
             // 
             this.lb_TlxPac.Location = new System.Drawing.Point(6, 128);
@@ -6674,34 +6628,6 @@ namespace ShineBus
             this.lb_TlxPF.Name = "lb_TlxPF";
             this.lb_TlxPF.Size = new System.Drawing.Size(120, 17);
             this.lb_TlxPF.Text = "PF:";
-            // 
-            // lb_TlxWarn
-            // 
-            this.lb_TlxWarn.Location = new System.Drawing.Point(6, 16);
-            this.lb_TlxWarn.Name = "lb_TlxWarn";
-            this.lb_TlxWarn.Size = new System.Drawing.Size(80, 17);
-            this.lb_TlxWarn.Text = "Warn:";
-            // 
-            // lb_TlxError
-            // 
-            this.lb_TlxError.Location = new System.Drawing.Point(6, 34);
-            this.lb_TlxError.Name = "lb_TlxError";
-            this.lb_TlxError.Size = new System.Drawing.Size(80, 17);
-            this.lb_TlxError.Text = "Error:";
-            // 
-            // lb_TlxCountdown
-            // 
-            this.lb_TlxCountdown.Location = new System.Drawing.Point(6, 52);
-            this.lb_TlxCountdown.Name = "lb_TlxCountdown";
-            this.lb_TlxCountdown.Size = new System.Drawing.Size(80, 17);
-            this.lb_TlxCountdown.Text = "Count down:";
-            // 
-            // lb_TlxDerate
-            // 
-            this.lb_TlxDerate.Location = new System.Drawing.Point(6, 70);
-            this.lb_TlxDerate.Name = "lb_TlxDerate";
-            this.lb_TlxDerate.Size = new System.Drawing.Size(80, 17);
-            this.lb_TlxDerate.Text = "Derate Mode:";
             // 
             // lb_TlxEToday
             // 
@@ -6751,13 +6677,6 @@ namespace ShineBus
             this.lb_TlxBus.Name = "lb_TlxBus";
             this.lb_TlxBus.Size = new System.Drawing.Size(80, 17);
             this.lb_TlxBus.Text = "Bus(V):";
-            // 
-            // lb_TlxTInv
-            // 
-            this.lb_TlxTInv.Location = new System.Drawing.Point(152, 70);
-            this.lb_TlxTInv.Name = "lb_TlxTInv";
-            this.lb_TlxTInv.Size = new System.Drawing.Size(80, 17);
-            this.lb_TlxTInv.Text = "Inv(℃):";
             // 
             // lb_TlxTBoost
             // 
@@ -14719,21 +14638,13 @@ namespace ShineBus
         private System.Windows.Forms.Label lb_TlxPvV;
         private System.Windows.Forms.Label lb_TlxPvI;
         private System.Windows.Forms.Label lb_TlxPvP;
-        private System.Windows.Forms.Label lb_TlxAcV;
-        private System.Windows.Forms.Label lb_TlxAcI;
-        private System.Windows.Forms.Label lb_TlxAcP;
         private System.Windows.Forms.Label lb_TlxAcR;
         private System.Windows.Forms.Label lb_TlxAcS;
         private System.Windows.Forms.Label lb_TlxAcT;
         private System.Windows.Forms.Label lb_TlxAcLine;
-        private System.Windows.Forms.Label lb_TlxFac;
         private System.Windows.Forms.Label lb_TlxPac;
         private System.Windows.Forms.Label lb_TlxPapp;
         private System.Windows.Forms.Label lb_TlxPF;
-        private System.Windows.Forms.Label lb_TlxWarn;
-        private System.Windows.Forms.Label lb_TlxError;
-        private System.Windows.Forms.Label lb_TlxCountdown;
-        private System.Windows.Forms.Label lb_TlxDerate;
         private System.Windows.Forms.Label lb_TlxEToday;
         private System.Windows.Forms.Label lb_TlxETotal;
         private System.Windows.Forms.Label lb_TlxIso;
@@ -14741,7 +14652,6 @@ namespace ShineBus
         private System.Windows.Forms.Label lb_TlxPBus;
         private System.Windows.Forms.Label lb_TlxNBus;
         private System.Windows.Forms.Label lb_TlxBus;
-        private System.Windows.Forms.Label lb_TlxTInv;
         private System.Windows.Forms.Label lb_TlxTBoost;
         private System.Windows.Forms.Label lb_TlxTIpm;
         private System.Windows.Forms.Label lb_TlxComVer;
