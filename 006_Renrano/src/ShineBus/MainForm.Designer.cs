@@ -1802,6 +1802,7 @@ namespace ShineBus
             // 
             // groupBox10
             // 
+            this.groupBox10.Controls.Add(this.panel1);
             this.groupBox10.Location = new System.Drawing.Point(5, 241);
             this.groupBox10.Name = "groupBox10";
             this.groupBox10.Size = new System.Drawing.Size(300, 200);
@@ -4270,6 +4271,7 @@ namespace ShineBus
             this.panel21.Controls.Add(this.label13);
             this.panel21.Controls.Add(this.label63);
             this.panel21.Controls.Add(this.panelSwitchINV);
+            this.panel21.Controls.Add(this.Label_outPutDeviceFrm);
             this.panel21.Controls.Add(this.panel_SetAddr);
             this.panel21.Controls.Add(this.tableLayoutPanel_interval);
             this.panel21.Location = new System.Drawing.Point(5, 4237);
@@ -4565,9 +4567,9 @@ namespace ShineBus
             // 
             // Label_outPutDeviceFrm
             // 
-            this.Label_outPutDeviceFrm.Location = new System.Drawing.Point(217, 5);
+            this.Label_outPutDeviceFrm.Location = new System.Drawing.Point(245, 10);
             this.Label_outPutDeviceFrm.Name = "Label_outPutDeviceFrm";
-            this.Label_outPutDeviceFrm.Size = new System.Drawing.Size(140, 20);
+            this.Label_outPutDeviceFrm.Size = new System.Drawing.Size(69, 20);
             this.Label_outPutDeviceFrm.TabIndex = 2;
             this.Label_outPutDeviceFrm.Text = "Label_outPutDeviceFrm";
             // 
@@ -4904,7 +4906,7 @@ namespace ShineBus
             this.label185.Name = "label185";
             this.label185.Size = new System.Drawing.Size(140, 20);
             this.label185.TabIndex = 39;
-            this.label185.Text = "label185";
+            this.label185.Text = "";
             // 
             // label186
             // 
@@ -4920,7 +4922,7 @@ namespace ShineBus
             this.label187.Name = "label187";
             this.label187.Size = new System.Drawing.Size(140, 20);
             this.label187.TabIndex = 41;
-            this.label187.Text = "label187";
+            this.label187.Text = "";
             // 
             // label188
             // 
@@ -5064,7 +5066,7 @@ namespace ShineBus
             this.label230.Name = "label230";
             this.label230.Size = new System.Drawing.Size(140, 20);
             this.label230.TabIndex = 59;
-            this.label230.Text = "label230";
+            this.label230.Text = "";
             // 
             // label231
             // 
@@ -5132,7 +5134,7 @@ namespace ShineBus
             // 
             // label612
             // 
-            this.label612.Location = new System.Drawing.Point(297, 645);
+            this.label612.Location = new System.Drawing.Point(297, 4093);
             this.label612.Name = "label612";
             this.label612.Size = new System.Drawing.Size(140, 20);
             this.label612.TabIndex = 68;
@@ -5508,7 +5510,7 @@ namespace ShineBus
             // 
             // label_ReActPowerTitle
             // 
-            this.label_ReActPowerTitle.Location = new System.Drawing.Point(151, 837);
+            this.label_ReActPowerTitle.Location = new System.Drawing.Point(297, 4165);
             this.label_ReActPowerTitle.Name = "label_ReActPowerTitle";
             this.label_ReActPowerTitle.Size = new System.Drawing.Size(140, 20);
             this.label_ReActPowerTitle.TabIndex = 115;
@@ -5524,6 +5526,7 @@ namespace ShineBus
             // 
             // panel1
             // 
+            this.panel1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel1.Location = new System.Drawing.Point(443, 837);
             this.panel1.Name = "panel1";
             this.panel1.Size = new System.Drawing.Size(300, 200);
@@ -5810,7 +5813,6 @@ namespace ShineBus
             // panel11
             // 
             this.panel27.Controls.Add(this.BtnGetFFT);
-            this.panel11.Controls.Add(this.Label_outPutDeviceFrm);
             this.panel11.Controls.Add(this.button16);
             this.panel11.Controls.Add(this.button19);
             this.panel11.Controls.Add(this.button_AutoTestLog);
@@ -5854,7 +5856,6 @@ namespace ShineBus
             this.panel11.Controls.Add(this.label236);
             this.panel11.Controls.Add(this.label237);
             this.panel11.Controls.Add(this.label238);
-            this.panel11.Controls.Add(this.label612);
             this.panel11.Controls.Add(this.label613);
             this.panel17.Controls.Add(this.label614);
             this.panel11.Controls.Add(this.label615);
@@ -5871,8 +5872,6 @@ namespace ShineBus
             this.panel11.Controls.Add(this.label664);
             this.panel27.Controls.Add(this.label862);
             this.panel27.Controls.Add(this.label863);
-            this.panel11.Controls.Add(this.label_ReActPowerTitle);
-            this.panel11.Controls.Add(this.panel1);
             this.panel18.Controls.Add(this.panel19);
             // panel3Data
             this.panel3Data.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -7392,6 +7391,7 @@ namespace ShineBus
             this.panel4.Controls.Add(this.label548);
             this.panel4.Controls.Add(this.label549);
             this.panel4.Controls.Add(this.label550);
+            this.panel4.Controls.Add(this.label612);
             this.panel4.Controls.Add(this.label681);
             this.panel4.Controls.Add(this.label682);
             this.panel4.Controls.Add(this.label683);
@@ -7409,6 +7409,7 @@ namespace ShineBus
             this.panel4.Controls.Add(this.labelSTSCurr);
             this.panel4.Controls.Add(this.labelTop);
             this.panel4.Controls.Add(this.label_ACChargeEnable);
+            this.panel4.Controls.Add(this.label_ReActPowerTitle);
             this.panel4.Controls.Add(this.label_ReActPower);
             this.panel4.Controls.Add(this.label_STSVolt);
             this.panel4.Controls.Add(this.label_dspSoftDebugVersionTitle);
