@@ -4695,7 +4695,7 @@ namespace ShineBus
             // 
             // checkBox100
             // 
-            this.checkBox100.Location = new System.Drawing.Point(260, 224);
+            this.checkBox100.Location = new System.Drawing.Point(260, 246);
             this.checkBox100.Name = "checkBox100";
             this.checkBox100.Size = new System.Drawing.Size(100, 20);
             this.checkBox100.TabIndex = 15;
@@ -4704,7 +4704,7 @@ namespace ShineBus
             // 
             // checkBox101
             // 
-            this.checkBox101.Location = new System.Drawing.Point(260, 254);
+            this.checkBox101.Location = new System.Drawing.Point(260, 276);
             this.checkBox101.Name = "checkBox101";
             this.checkBox101.Size = new System.Drawing.Size(100, 20);
             this.checkBox101.TabIndex = 16;
@@ -4713,7 +4713,7 @@ namespace ShineBus
             // 
             // checkBox102
             // 
-            this.checkBox102.Location = new System.Drawing.Point(260, 284);
+            this.checkBox102.Location = new System.Drawing.Point(260, 306);
             this.checkBox102.Name = "checkBox102";
             this.checkBox102.Size = new System.Drawing.Size(100, 20);
             this.checkBox102.TabIndex = 17;
@@ -4767,7 +4767,7 @@ namespace ShineBus
             // 
             // checkBox99
             // 
-            this.checkBox99.Location = new System.Drawing.Point(5, 284);
+            this.checkBox99.Location = new System.Drawing.Point(5, 306);
             this.checkBox99.Name = "checkBox99";
             this.checkBox99.Size = new System.Drawing.Size(80, 20);
             this.checkBox99.TabIndex = 23;
@@ -5478,17 +5478,17 @@ namespace ShineBus
             // 
             // label663
             // 
-            this.label663.Location = new System.Drawing.Point(443, 813);
+            this.label663.Location = new System.Drawing.Point(175, 130);
             this.label663.Name = "label663";
-            this.label663.Size = new System.Drawing.Size(140, 20);
+            this.label663.Size = new System.Drawing.Size(80, 20);
             this.label663.TabIndex = 111;
             this.label663.Text = "label663";
             // 
             // label664
             // 
-            this.label664.Location = new System.Drawing.Point(589, 813);
+            this.label664.Location = new System.Drawing.Point(90, 130);
             this.label664.Name = "label664";
-            this.label664.Size = new System.Drawing.Size(140, 20);
+            this.label664.Size = new System.Drawing.Size(80, 20);
             this.label664.TabIndex = 112;
             this.label664.Text = "label664";
             // 
@@ -5868,8 +5868,8 @@ namespace ShineBus
             this.panel17.Controls.Add(this.label624);
             this.panel17.Controls.Add(this.label625);
             this.panel17.Controls.Add(this.label626);
-            this.panel11.Controls.Add(this.label663);
-            this.panel11.Controls.Add(this.label664);
+            this.panel18.Controls.Add(this.label663);
+            this.panel18.Controls.Add(this.label664);
             this.panel27.Controls.Add(this.label862);
             this.panel27.Controls.Add(this.label863);
             this.panel18.Controls.Add(this.panel19);
@@ -7842,7 +7842,7 @@ namespace ShineBus
             // 
             // button38
             // 
-            this.button38.Location = new System.Drawing.Point(365, 190);
+            this.button38.Location = new System.Drawing.Point(365, 212);
             this.button38.Name = "button38";
             this.button38.Size = new System.Drawing.Size(160, 28);
             this.button38.TabIndex = 4;
@@ -7852,7 +7852,7 @@ namespace ShineBus
             // 
             // button39
             // 
-            this.button39.Location = new System.Drawing.Point(365, 160);
+            this.button39.Location = new System.Drawing.Point(365, 182);
             this.button39.Name = "button39";
             this.button39.Size = new System.Drawing.Size(160, 28);
             this.button39.TabIndex = 5;
@@ -7862,7 +7862,7 @@ namespace ShineBus
             // 
             // button40
             // 
-            this.button40.Location = new System.Drawing.Point(365, 130);
+            this.button40.Location = new System.Drawing.Point(365, 152);
             this.button40.Name = "button40";
             this.button40.Size = new System.Drawing.Size(160, 28);
             this.button40.TabIndex = 6;
@@ -7902,7 +7902,7 @@ namespace ShineBus
             // 
             // button66
             // 
-            this.button66.Location = new System.Drawing.Point(365, 220);
+            this.button66.Location = new System.Drawing.Point(365, 242);
             this.button66.Name = "button66";
             this.button66.Size = new System.Drawing.Size(160, 28);
             this.button66.TabIndex = 10;
@@ -7912,7 +7912,7 @@ namespace ShineBus
             // 
             // button67
             // 
-            this.button67.Location = new System.Drawing.Point(365, 250);
+            this.button67.Location = new System.Drawing.Point(365, 272);
             this.button67.Name = "button67";
             this.button67.Size = new System.Drawing.Size(160, 28);
             this.button67.TabIndex = 11;
@@ -7922,7 +7922,7 @@ namespace ShineBus
             // 
             // button68
             // 
-            this.button68.Location = new System.Drawing.Point(365, 280);
+            this.button68.Location = new System.Drawing.Point(365, 302);
             this.button68.Name = "button68";
             this.button68.Size = new System.Drawing.Size(160, 28);
             this.button68.TabIndex = 12;
@@ -8529,7 +8529,7 @@ namespace ShineBus
             // 
             // checkBox57
             // 
-            this.checkBox57.Location = new System.Drawing.Point(5, 194);
+            this.checkBox57.Location = new System.Drawing.Point(5, 216);
             this.checkBox57.Name = "checkBox57";
             this.checkBox57.Size = new System.Drawing.Size(80, 20);
             this.checkBox57.TabIndex = 75;
@@ -8538,7 +8538,7 @@ namespace ShineBus
             // 
             // checkBox58
             // 
-            this.checkBox58.Location = new System.Drawing.Point(5, 164);
+            this.checkBox58.Location = new System.Drawing.Point(5, 186);
             this.checkBox58.Name = "checkBox58";
             this.checkBox58.Size = new System.Drawing.Size(80, 20);
             this.checkBox58.TabIndex = 76;
@@ -8547,7 +8547,7 @@ namespace ShineBus
             // 
             // checkBox59
             // 
-            this.checkBox59.Location = new System.Drawing.Point(5, 134);
+            this.checkBox59.Location = new System.Drawing.Point(5, 156);
             this.checkBox59.Name = "checkBox59";
             this.checkBox59.Size = new System.Drawing.Size(80, 20);
             this.checkBox59.TabIndex = 77;
@@ -8556,7 +8556,7 @@ namespace ShineBus
             // 
             // checkBox60
             // 
-            this.checkBox60.Location = new System.Drawing.Point(260, 164);
+            this.checkBox60.Location = new System.Drawing.Point(260, 186);
             this.checkBox60.Name = "checkBox60";
             this.checkBox60.Size = new System.Drawing.Size(100, 20);
             this.checkBox60.TabIndex = 78;
@@ -8565,7 +8565,7 @@ namespace ShineBus
             // 
             // checkBox61
             // 
-            this.checkBox61.Location = new System.Drawing.Point(260, 194);
+            this.checkBox61.Location = new System.Drawing.Point(260, 216);
             this.checkBox61.Name = "checkBox61";
             this.checkBox61.Size = new System.Drawing.Size(100, 20);
             this.checkBox61.TabIndex = 79;
@@ -8574,7 +8574,7 @@ namespace ShineBus
             // 
             // checkBox62
             // 
-            this.checkBox62.Location = new System.Drawing.Point(260, 134);
+            this.checkBox62.Location = new System.Drawing.Point(260, 156);
             this.checkBox62.Name = "checkBox62";
             this.checkBox62.Size = new System.Drawing.Size(100, 20);
             this.checkBox62.TabIndex = 80;
@@ -8807,7 +8807,7 @@ namespace ShineBus
             // 
             // checkBox97
             // 
-            this.checkBox97.Location = new System.Drawing.Point(5, 224);
+            this.checkBox97.Location = new System.Drawing.Point(5, 246);
             this.checkBox97.Name = "checkBox97";
             this.checkBox97.Size = new System.Drawing.Size(80, 20);
             this.checkBox97.TabIndex = 105;
@@ -8816,7 +8816,7 @@ namespace ShineBus
             // 
             // checkBox98
             // 
-            this.checkBox98.Location = new System.Drawing.Point(5, 254);
+            this.checkBox98.Location = new System.Drawing.Point(5, 276);
             this.checkBox98.Name = "checkBox98";
             this.checkBox98.Size = new System.Drawing.Size(80, 20);
             this.checkBox98.TabIndex = 106;
@@ -12215,42 +12215,42 @@ namespace ShineBus
             // 
             // textBox39
             // 
-            this.textBox39.Location = new System.Drawing.Point(90, 192);
+            this.textBox39.Location = new System.Drawing.Point(90, 214);
             this.textBox39.Name = "textBox39";
             this.textBox39.Size = new System.Drawing.Size(80, 21);
             this.textBox39.TabIndex = 534;
             // 
             // textBox40
             // 
-            this.textBox40.Location = new System.Drawing.Point(90, 162);
+            this.textBox40.Location = new System.Drawing.Point(90, 184);
             this.textBox40.Name = "textBox40";
             this.textBox40.Size = new System.Drawing.Size(80, 21);
             this.textBox40.TabIndex = 535;
             // 
             // textBox41
             // 
-            this.textBox41.Location = new System.Drawing.Point(175, 192);
+            this.textBox41.Location = new System.Drawing.Point(175, 214);
             this.textBox41.Name = "textBox41";
             this.textBox41.Size = new System.Drawing.Size(80, 21);
             this.textBox41.TabIndex = 536;
             // 
             // textBox42
             // 
-            this.textBox42.Location = new System.Drawing.Point(175, 162);
+            this.textBox42.Location = new System.Drawing.Point(175, 184);
             this.textBox42.Name = "textBox42";
             this.textBox42.Size = new System.Drawing.Size(80, 21);
             this.textBox42.TabIndex = 537;
             // 
             // textBox43
             // 
-            this.textBox43.Location = new System.Drawing.Point(175, 132);
+            this.textBox43.Location = new System.Drawing.Point(175, 154);
             this.textBox43.Name = "textBox43";
             this.textBox43.Size = new System.Drawing.Size(80, 21);
             this.textBox43.TabIndex = 538;
             // 
             // textBox44
             // 
-            this.textBox44.Location = new System.Drawing.Point(90, 132);
+            this.textBox44.Location = new System.Drawing.Point(90, 154);
             this.textBox44.Name = "textBox44";
             this.textBox44.Size = new System.Drawing.Size(80, 21);
             this.textBox44.TabIndex = 539;
@@ -12278,49 +12278,49 @@ namespace ShineBus
             // 
             // textBox62
             // 
-            this.textBox62.Location = new System.Drawing.Point(90, 222);
+            this.textBox62.Location = new System.Drawing.Point(90, 244);
             this.textBox62.Name = "textBox62";
             this.textBox62.Size = new System.Drawing.Size(80, 21);
             this.textBox62.TabIndex = 543;
             // 
             // textBox63
             // 
-            this.textBox63.Location = new System.Drawing.Point(90, 252);
+            this.textBox63.Location = new System.Drawing.Point(90, 274);
             this.textBox63.Name = "textBox63";
             this.textBox63.Size = new System.Drawing.Size(80, 21);
             this.textBox63.TabIndex = 544;
             // 
             // textBox64
             // 
-            this.textBox64.Location = new System.Drawing.Point(90, 282);
+            this.textBox64.Location = new System.Drawing.Point(90, 304);
             this.textBox64.Name = "textBox64";
             this.textBox64.Size = new System.Drawing.Size(80, 21);
             this.textBox64.TabIndex = 545;
             // 
             // textBox65
             // 
-            this.textBox65.Location = new System.Drawing.Point(175, 222);
+            this.textBox65.Location = new System.Drawing.Point(175, 244);
             this.textBox65.Name = "textBox65";
             this.textBox65.Size = new System.Drawing.Size(80, 21);
             this.textBox65.TabIndex = 546;
             // 
             // textBox66
             // 
-            this.textBox66.Location = new System.Drawing.Point(175, 252);
+            this.textBox66.Location = new System.Drawing.Point(175, 274);
             this.textBox66.Name = "textBox66";
             this.textBox66.Size = new System.Drawing.Size(80, 21);
             this.textBox66.TabIndex = 547;
             // 
             // textBox67
             // 
-            this.textBox67.Location = new System.Drawing.Point(175, 282);
+            this.textBox67.Location = new System.Drawing.Point(175, 304);
             this.textBox67.Name = "textBox67";
             this.textBox67.Size = new System.Drawing.Size(80, 21);
             this.textBox67.TabIndex = 548;
             // 
             // uC_MultiCbbTimeSetting
             // 
-            this.uC_MultiCbbTimeSetting.Location = new System.Drawing.Point(5, 314);
+            this.uC_MultiCbbTimeSetting.Location = new System.Drawing.Point(5, 336);
             this.uC_MultiCbbTimeSetting.Name = "uC_MultiCbbTimeSetting";
             this.uC_MultiCbbTimeSetting.Size = new System.Drawing.Size(140, 24);
             this.uC_MultiCbbTimeSetting.TabIndex = 549;
