@@ -50,6 +50,21 @@ namespace Tests.MainWindow
             Assert.StartsWith("TJAA10", shown.Item2);
         }
 
+        /// <summary>The status bar (MainWinStatusBar, at the right of the bottom strip) shows the port's messages: a reply read is MsgSendOk.</summary>
+        [Fact]
+        public void StatusBarShowsTheReadsMessage()
+        {
+            var status = (ToolStripLabel)main.Field("lb_StatusInformatBlock");
+            var start = main.Control<Button>("BtnReadDeviceInfo");
+            main.Ui(() => status.Text = "");
+            main.Call("BtnReadDeviceInfo_Click", start, EventArgs.Empty);
+            main.Pump(60000, () => status.Text == PubLangSer.Lang(Langs.MsgSendOk) + "!");
+            string shown = main.Ui(() => status.Text);
+            main.Call("BtnReadDeviceInfo_Click", start, EventArgs.Empty);   // 停止
+            main.Pump(30000, () => start.Text == "开始");
+            Assert.Equal(PubLangSer.Lang(Langs.MsgSendOk) + "!", shown);
+        }
+
         [Fact]
         public void FirmwareIsSentTo100AndAWrongFileIsRefused()
         {
