@@ -4571,7 +4571,7 @@ namespace ShineBus
             this.Label_outPutDeviceFrm.Name = "Label_outPutDeviceFrm";
             this.Label_outPutDeviceFrm.Size = new System.Drawing.Size(69, 20);
             this.Label_outPutDeviceFrm.TabIndex = 2;
-            this.Label_outPutDeviceFrm.Text = "Label_outPutDeviceFrm";
+            this.Label_outPutDeviceFrm.Text = "";
             // 
             // button11
             // 
@@ -5562,7 +5562,7 @@ namespace ShineBus
             // 
             // panel_SetAddr
             // 
-            this.panel_SetAddr.Location = new System.Drawing.Point(5, 138);
+            this.panel_SetAddr.Location = new System.Drawing.Point(5, 142);
             this.panel_SetAddr.Name = "panel_SetAddr";
             this.panel_SetAddr.Size = new System.Drawing.Size(154, 26);
             // caption in column 0, the slave box that SerialportSetSlave adds in column 1
@@ -5638,7 +5638,7 @@ namespace ShineBus
             // 
             // tableLayoutPanel_interval
             // 
-            this.tableLayoutPanel_interval.Location = new System.Drawing.Point(160, 138);
+            this.tableLayoutPanel_interval.Location = new System.Drawing.Point(160, 142);
             this.tableLayoutPanel_interval.Name = "tableLayoutPanel_interval";
             this.tableLayoutPanel_interval.Size = new System.Drawing.Size(154, 26);
             // caption in column 0, the interval box that SerialportSetInterval adds in column 1
@@ -10459,7 +10459,7 @@ namespace ShineBus
             // 
             // label59
             // 
-            this.label59.Location = new System.Drawing.Point(84, 36);
+            this.label59.Location = new System.Drawing.Point(84, 40);
             this.label59.Name = "label59";
             this.label59.Size = new System.Drawing.Size(220, 20);
             this.label59.TabIndex = 312;
@@ -10547,7 +10547,7 @@ namespace ShineBus
             // 
             // label60
             // 
-            this.label60.Location = new System.Drawing.Point(84, 56);
+            this.label60.Location = new System.Drawing.Point(84, 60);
             this.label60.Name = "label60";
             this.label60.Size = new System.Drawing.Size(250, 20);
             this.label60.TabIndex = 323;
@@ -10627,7 +10627,7 @@ namespace ShineBus
             // 
             // label61
             // 
-            this.label61.Location = new System.Drawing.Point(84, 76);
+            this.label61.Location = new System.Drawing.Point(84, 80);
             this.label61.Name = "label61";
             this.label61.Size = new System.Drawing.Size(250, 20);
             this.label61.TabIndex = 333;
@@ -10651,7 +10651,7 @@ namespace ShineBus
             // 
             // label62
             // 
-            this.label62.Location = new System.Drawing.Point(84, 96);
+            this.label62.Location = new System.Drawing.Point(84, 100);
             this.label62.Name = "label62";
             this.label62.Size = new System.Drawing.Size(250, 20);
             this.label62.TabIndex = 336;
@@ -10659,7 +10659,7 @@ namespace ShineBus
             // 
             // label63
             // 
-            this.label63.Location = new System.Drawing.Point(84, 116);
+            this.label63.Location = new System.Drawing.Point(84, 120);
             this.label63.Name = "label63";
             this.label63.Size = new System.Drawing.Size(250, 20);
             this.label63.TabIndex = 337;
@@ -11755,7 +11755,7 @@ namespace ShineBus
             // 
             // label9
             // 
-            this.label9.Location = new System.Drawing.Point(5, 36);
+            this.label9.Location = new System.Drawing.Point(5, 40);
             this.label9.Name = "label9";
             this.label9.Size = new System.Drawing.Size(80, 20);
             this.label9.TabIndex = 474;
@@ -12795,7 +12795,7 @@ namespace ShineBus
             // 
             // label10
             // 
-            this.label10.Location = new System.Drawing.Point(5, 96);
+            this.label10.Location = new System.Drawing.Point(5, 100);
             this.label10.Name = "label10";
             this.label10.Size = new System.Drawing.Size(80, 20);
             this.label10.TabIndex = 3;
@@ -12803,7 +12803,7 @@ namespace ShineBus
             // 
             // label11
             // 
-            this.label11.Location = new System.Drawing.Point(5, 56);
+            this.label11.Location = new System.Drawing.Point(5, 60);
             this.label11.Name = "label11";
             this.label11.Size = new System.Drawing.Size(80, 20);
             this.label11.TabIndex = 4;
@@ -12811,7 +12811,7 @@ namespace ShineBus
             // 
             // label12
             // 
-            this.label12.Location = new System.Drawing.Point(5, 76);
+            this.label12.Location = new System.Drawing.Point(5, 80);
             this.label12.Name = "label12";
             this.label12.Size = new System.Drawing.Size(80, 20);
             this.label12.TabIndex = 5;
@@ -12819,7 +12819,7 @@ namespace ShineBus
             // 
             // label13
             // 
-            this.label13.Location = new System.Drawing.Point(5, 116);
+            this.label13.Location = new System.Drawing.Point(5, 120);
             this.label13.Name = "label13";
             this.label13.Size = new System.Drawing.Size(80, 20);
             this.label13.TabIndex = 6;
