@@ -1108,7 +1108,6 @@ namespace ShineBus
             this.lb_TlxNBus = new System.Windows.Forms.Label();
             this.lb_TlxBus = new System.Windows.Forms.Label();
             this.lb_TlxTBoost = new System.Windows.Forms.Label();
-            this.lb_TlxTIpm = new System.Windows.Forms.Label();
             this.lb_TlxComVer = new System.Windows.Forms.Label();
             this.lb_TlxAfci = new System.Windows.Forms.Label();
             this.lb_TlxDspDebug = new System.Windows.Forms.Label();
@@ -1824,7 +1823,7 @@ namespace ShineBus
             this.groupBox11.Controls.Add(this.lb_TlxBus);
             this.groupBox11.Controls.Add(this.label197);
             this.groupBox11.Controls.Add(this.lb_TlxTBoost);
-            this.groupBox11.Controls.Add(this.lb_TlxTIpm);
+            this.groupBox11.Controls.Add(this.label202);
             this.groupBox11.Location = new System.Drawing.Point(311, 241);
             this.groupBox11.Name = "groupBox11";
             this.groupBox11.Size = new System.Drawing.Size(300, 200);
@@ -5006,9 +5005,9 @@ namespace ShineBus
             // 
             // label202
             // 
-            this.label202.Location = new System.Drawing.Point(589, 573);
+            this.label202.Location = new System.Drawing.Point(152, 106);
             this.label202.Name = "label202";
-            this.label202.Size = new System.Drawing.Size(140, 20);
+            this.label202.Size = new System.Drawing.Size(80, 17);
             this.label202.TabIndex = 52;
             this.label202.Text = "label202";
             // 
@@ -5841,7 +5840,6 @@ namespace ShineBus
             this.panel11.Controls.Add(this.label187);
             this.panel11.Controls.Add(this.label188);
             this.panel11.Controls.Add(this.label193);
-            this.panel11.Controls.Add(this.label202);
             this.panel11.Controls.Add(this.label204);
             this.panel11.Controls.Add(this.label205);
             this.panel11.Controls.Add(this.label224);
@@ -6683,13 +6681,6 @@ namespace ShineBus
             this.lb_TlxTBoost.Name = "lb_TlxTBoost";
             this.lb_TlxTBoost.Size = new System.Drawing.Size(80, 17);
             this.lb_TlxTBoost.Text = "Boost(℃):";
-            // 
-            // lb_TlxTIpm
-            // 
-            this.lb_TlxTIpm.Location = new System.Drawing.Point(152, 106);
-            this.lb_TlxTIpm.Name = "lb_TlxTIpm";
-            this.lb_TlxTIpm.Size = new System.Drawing.Size(80, 17);
-            this.lb_TlxTIpm.Text = "IPM(℃):";
             // 
             // lb_TlxComVer
             // 
@@ -14654,7 +14645,6 @@ namespace ShineBus
         private System.Windows.Forms.Label lb_TlxNBus;
         private System.Windows.Forms.Label lb_TlxBus;
         private System.Windows.Forms.Label lb_TlxTBoost;
-        private System.Windows.Forms.Label lb_TlxTIpm;
         private System.Windows.Forms.Label lb_TlxComVer;
         private System.Windows.Forms.Label lb_TlxAfci;
         private System.Windows.Forms.Label lb_TlxDspDebug;
