@@ -1038,7 +1038,7 @@ namespace ShineBus
             this.lb_ATSVersion = new System.Windows.Forms.Label();
             this.lb_PF = new System.Windows.Forms.Label();
             this.lb_SPHDebugResult = new System.Windows.Forms.Label();
-            this.lb_StatusInformatBlock = new System.Windows.Forms.Label();
+            this.lb_StatusInformatBlock = new System.Windows.Forms.ToolStripLabel();
             this.lb_hz = new System.Windows.Forms.Label();
             this.lb_load = new System.Windows.Forms.Label();
             this.lb_output = new System.Windows.Forms.Label();
@@ -1093,21 +1093,13 @@ namespace ShineBus
             this.lb_TlxPvV = new System.Windows.Forms.Label();
             this.lb_TlxPvI = new System.Windows.Forms.Label();
             this.lb_TlxPvP = new System.Windows.Forms.Label();
-            this.lb_TlxAcV = new System.Windows.Forms.Label();
-            this.lb_TlxAcI = new System.Windows.Forms.Label();
-            this.lb_TlxAcP = new System.Windows.Forms.Label();
             this.lb_TlxAcR = new System.Windows.Forms.Label();
             this.lb_TlxAcS = new System.Windows.Forms.Label();
             this.lb_TlxAcT = new System.Windows.Forms.Label();
             this.lb_TlxAcLine = new System.Windows.Forms.Label();
-            this.lb_TlxFac = new System.Windows.Forms.Label();
             this.lb_TlxPac = new System.Windows.Forms.Label();
             this.lb_TlxPapp = new System.Windows.Forms.Label();
             this.lb_TlxPF = new System.Windows.Forms.Label();
-            this.lb_TlxWarn = new System.Windows.Forms.Label();
-            this.lb_TlxError = new System.Windows.Forms.Label();
-            this.lb_TlxCountdown = new System.Windows.Forms.Label();
-            this.lb_TlxDerate = new System.Windows.Forms.Label();
             this.lb_TlxEToday = new System.Windows.Forms.Label();
             this.lb_TlxETotal = new System.Windows.Forms.Label();
             this.lb_TlxIso = new System.Windows.Forms.Label();
@@ -1115,9 +1107,7 @@ namespace ShineBus
             this.lb_TlxPBus = new System.Windows.Forms.Label();
             this.lb_TlxNBus = new System.Windows.Forms.Label();
             this.lb_TlxBus = new System.Windows.Forms.Label();
-            this.lb_TlxTInv = new System.Windows.Forms.Label();
             this.lb_TlxTBoost = new System.Windows.Forms.Label();
-            this.lb_TlxTIpm = new System.Windows.Forms.Label();
             this.lb_TlxComVer = new System.Windows.Forms.Label();
             this.lb_TlxAfci = new System.Windows.Forms.Label();
             this.lb_TlxDspDebug = new System.Windows.Forms.Label();
@@ -1711,7 +1701,8 @@ namespace ShineBus
             this.toolStripLabel_UserManual,
             this.toolStripLabel_UserName,
             this.toolStripLabel_sysTime,
-            this.toolStrip_lb_NoticeVer});
+            this.toolStrip_lb_NoticeVer,
+            this.lb_StatusInformatBlock});
             this.menuStrip2.Name = "menuStrip2";
             this.menuStrip2.Size = new System.Drawing.Size(1100, 25);
             this.menuStrip2.TabIndex = 1;
@@ -1810,6 +1801,7 @@ namespace ShineBus
             // 
             // groupBox10
             // 
+            this.groupBox10.Controls.Add(this.panel1);
             this.groupBox10.Location = new System.Drawing.Point(5, 241);
             this.groupBox10.Name = "groupBox10";
             this.groupBox10.Size = new System.Drawing.Size(300, 200);
@@ -1818,10 +1810,10 @@ namespace ShineBus
             // 
             // groupBox11
             // 
-            this.groupBox11.Controls.Add(this.lb_TlxWarn);
-            this.groupBox11.Controls.Add(this.lb_TlxError);
-            this.groupBox11.Controls.Add(this.lb_TlxCountdown);
-            this.groupBox11.Controls.Add(this.lb_TlxDerate);
+            this.groupBox11.Controls.Add(this.label195);
+            this.groupBox11.Controls.Add(this.label194);
+            this.groupBox11.Controls.Add(this.label196);
+            this.groupBox11.Controls.Add(this.label198);
             this.groupBox11.Controls.Add(this.lb_TlxEToday);
             this.groupBox11.Controls.Add(this.lb_TlxETotal);
             this.groupBox11.Controls.Add(this.lb_TlxIso);
@@ -1829,9 +1821,9 @@ namespace ShineBus
             this.groupBox11.Controls.Add(this.lb_TlxPBus);
             this.groupBox11.Controls.Add(this.lb_TlxNBus);
             this.groupBox11.Controls.Add(this.lb_TlxBus);
-            this.groupBox11.Controls.Add(this.lb_TlxTInv);
+            this.groupBox11.Controls.Add(this.label197);
             this.groupBox11.Controls.Add(this.lb_TlxTBoost);
-            this.groupBox11.Controls.Add(this.lb_TlxTIpm);
+            this.groupBox11.Controls.Add(this.label202);
             this.groupBox11.Location = new System.Drawing.Point(311, 241);
             this.groupBox11.Name = "groupBox11";
             this.groupBox11.Size = new System.Drawing.Size(300, 200);
@@ -1860,14 +1852,14 @@ namespace ShineBus
             // 
             // groupBox14
             // 
-            this.groupBox14.Controls.Add(this.lb_TlxAcV);
-            this.groupBox14.Controls.Add(this.lb_TlxAcI);
-            this.groupBox14.Controls.Add(this.lb_TlxAcP);
+            this.groupBox14.Controls.Add(this.label189);
+            this.groupBox14.Controls.Add(this.label226);
+            this.groupBox14.Controls.Add(this.label191);
             this.groupBox14.Controls.Add(this.lb_TlxAcR);
             this.groupBox14.Controls.Add(this.lb_TlxAcS);
             this.groupBox14.Controls.Add(this.lb_TlxAcT);
             this.groupBox14.Controls.Add(this.lb_TlxAcLine);
-            this.groupBox14.Controls.Add(this.lb_TlxFac);
+            this.groupBox14.Controls.Add(this.label190);
             this.groupBox14.Controls.Add(this.lb_TlxPac);
             this.groupBox14.Controls.Add(this.lb_TlxPapp);
             this.groupBox14.Controls.Add(this.lb_TlxPF);
@@ -4278,7 +4270,9 @@ namespace ShineBus
             this.panel21.Controls.Add(this.label13);
             this.panel21.Controls.Add(this.label63);
             this.panel21.Controls.Add(this.panelSwitchINV);
+            this.panel21.Controls.Add(this.Label_outPutDeviceFrm);
             this.panel21.Controls.Add(this.panel_SetAddr);
+            this.panel21.Controls.Add(this.tableLayoutPanel_interval);
             this.panel21.Location = new System.Drawing.Point(5, 4237);
             this.panel21.Name = "panel21";
             this.panel21.Size = new System.Drawing.Size(300, 200);
@@ -4572,11 +4566,11 @@ namespace ShineBus
             // 
             // Label_outPutDeviceFrm
             // 
-            this.Label_outPutDeviceFrm.Location = new System.Drawing.Point(217, 5);
+            this.Label_outPutDeviceFrm.Location = new System.Drawing.Point(245, 10);
             this.Label_outPutDeviceFrm.Name = "Label_outPutDeviceFrm";
-            this.Label_outPutDeviceFrm.Size = new System.Drawing.Size(140, 20);
+            this.Label_outPutDeviceFrm.Size = new System.Drawing.Size(69, 20);
             this.Label_outPutDeviceFrm.TabIndex = 2;
-            this.Label_outPutDeviceFrm.Text = "Label_outPutDeviceFrm";
+            this.Label_outPutDeviceFrm.Text = "";
             // 
             // button11
             // 
@@ -4700,7 +4694,7 @@ namespace ShineBus
             // 
             // checkBox100
             // 
-            this.checkBox100.Location = new System.Drawing.Point(260, 224);
+            this.checkBox100.Location = new System.Drawing.Point(260, 246);
             this.checkBox100.Name = "checkBox100";
             this.checkBox100.Size = new System.Drawing.Size(100, 20);
             this.checkBox100.TabIndex = 15;
@@ -4709,7 +4703,7 @@ namespace ShineBus
             // 
             // checkBox101
             // 
-            this.checkBox101.Location = new System.Drawing.Point(260, 254);
+            this.checkBox101.Location = new System.Drawing.Point(260, 276);
             this.checkBox101.Name = "checkBox101";
             this.checkBox101.Size = new System.Drawing.Size(100, 20);
             this.checkBox101.TabIndex = 16;
@@ -4718,7 +4712,7 @@ namespace ShineBus
             // 
             // checkBox102
             // 
-            this.checkBox102.Location = new System.Drawing.Point(260, 284);
+            this.checkBox102.Location = new System.Drawing.Point(260, 306);
             this.checkBox102.Name = "checkBox102";
             this.checkBox102.Size = new System.Drawing.Size(100, 20);
             this.checkBox102.TabIndex = 17;
@@ -4772,7 +4766,7 @@ namespace ShineBus
             // 
             // checkBox99
             // 
-            this.checkBox99.Location = new System.Drawing.Point(5, 284);
+            this.checkBox99.Location = new System.Drawing.Point(5, 306);
             this.checkBox99.Name = "checkBox99";
             this.checkBox99.Size = new System.Drawing.Size(80, 20);
             this.checkBox99.TabIndex = 23;
@@ -4911,7 +4905,7 @@ namespace ShineBus
             this.label185.Name = "label185";
             this.label185.Size = new System.Drawing.Size(140, 20);
             this.label185.TabIndex = 39;
-            this.label185.Text = "label185";
+            this.label185.Text = "";
             // 
             // label186
             // 
@@ -4927,7 +4921,7 @@ namespace ShineBus
             this.label187.Name = "label187";
             this.label187.Size = new System.Drawing.Size(140, 20);
             this.label187.TabIndex = 41;
-            this.label187.Text = "label187";
+            this.label187.Text = "";
             // 
             // label188
             // 
@@ -4939,25 +4933,25 @@ namespace ShineBus
             // 
             // label189
             // 
-            this.label189.Location = new System.Drawing.Point(151, 549);
+            this.label189.Location = new System.Drawing.Point(66, 16);
             this.label189.Name = "label189";
-            this.label189.Size = new System.Drawing.Size(140, 20);
+            this.label189.Size = new System.Drawing.Size(75, 17);
             this.label189.TabIndex = 43;
             this.label189.Text = "label189";
             // 
             // label190
             // 
-            this.label190.Location = new System.Drawing.Point(297, 549);
+            this.label190.Location = new System.Drawing.Point(6, 110);
             this.label190.Name = "label190";
-            this.label190.Size = new System.Drawing.Size(140, 20);
+            this.label190.Size = new System.Drawing.Size(120, 17);
             this.label190.TabIndex = 44;
             this.label190.Text = "label190";
             // 
             // label191
             // 
-            this.label191.Location = new System.Drawing.Point(443, 549);
+            this.label191.Location = new System.Drawing.Point(220, 16);
             this.label191.Name = "label191";
-            this.label191.Size = new System.Drawing.Size(140, 20);
+            this.label191.Size = new System.Drawing.Size(75, 17);
             this.label191.TabIndex = 45;
             this.label191.Text = "label191";
             // 
@@ -4971,49 +4965,49 @@ namespace ShineBus
             // 
             // label194
             // 
-            this.label194.Location = new System.Drawing.Point(735, 549);
+            this.label194.Location = new System.Drawing.Point(6, 34);
             this.label194.Name = "label194";
-            this.label194.Size = new System.Drawing.Size(140, 20);
+            this.label194.Size = new System.Drawing.Size(80, 17);
             this.label194.TabIndex = 47;
             this.label194.Text = "label194";
             // 
             // label195
             // 
-            this.label195.Location = new System.Drawing.Point(5, 573);
+            this.label195.Location = new System.Drawing.Point(6, 16);
             this.label195.Name = "label195";
-            this.label195.Size = new System.Drawing.Size(140, 20);
+            this.label195.Size = new System.Drawing.Size(80, 17);
             this.label195.TabIndex = 48;
             this.label195.Text = "label195";
             // 
             // label196
             // 
-            this.label196.Location = new System.Drawing.Point(151, 573);
+            this.label196.Location = new System.Drawing.Point(6, 52);
             this.label196.Name = "label196";
-            this.label196.Size = new System.Drawing.Size(140, 20);
+            this.label196.Size = new System.Drawing.Size(80, 17);
             this.label196.TabIndex = 49;
             this.label196.Text = "label196";
             // 
             // label197
             // 
-            this.label197.Location = new System.Drawing.Point(297, 573);
+            this.label197.Location = new System.Drawing.Point(152, 70);
             this.label197.Name = "label197";
-            this.label197.Size = new System.Drawing.Size(140, 20);
+            this.label197.Size = new System.Drawing.Size(80, 17);
             this.label197.TabIndex = 50;
             this.label197.Text = "label197";
             // 
             // label198
             // 
-            this.label198.Location = new System.Drawing.Point(443, 573);
+            this.label198.Location = new System.Drawing.Point(6, 70);
             this.label198.Name = "label198";
-            this.label198.Size = new System.Drawing.Size(140, 20);
+            this.label198.Size = new System.Drawing.Size(80, 17);
             this.label198.TabIndex = 51;
             this.label198.Text = "label198";
             // 
             // label202
             // 
-            this.label202.Location = new System.Drawing.Point(589, 573);
+            this.label202.Location = new System.Drawing.Point(152, 106);
             this.label202.Name = "label202";
-            this.label202.Size = new System.Drawing.Size(140, 20);
+            this.label202.Size = new System.Drawing.Size(80, 17);
             this.label202.TabIndex = 52;
             this.label202.Text = "label202";
             // 
@@ -5051,9 +5045,9 @@ namespace ShineBus
             // 
             // label226
             // 
-            this.label226.Location = new System.Drawing.Point(443, 597);
+            this.label226.Location = new System.Drawing.Point(143, 16);
             this.label226.Name = "label226";
-            this.label226.Size = new System.Drawing.Size(140, 20);
+            this.label226.Size = new System.Drawing.Size(75, 17);
             this.label226.TabIndex = 57;
             this.label226.Text = "label226";
             // 
@@ -5071,7 +5065,7 @@ namespace ShineBus
             this.label230.Name = "label230";
             this.label230.Size = new System.Drawing.Size(140, 20);
             this.label230.TabIndex = 59;
-            this.label230.Text = "label230";
+            this.label230.Text = "";
             // 
             // label231
             // 
@@ -5139,7 +5133,7 @@ namespace ShineBus
             // 
             // label612
             // 
-            this.label612.Location = new System.Drawing.Point(297, 645);
+            this.label612.Location = new System.Drawing.Point(297, 4093);
             this.label612.Name = "label612";
             this.label612.Size = new System.Drawing.Size(140, 20);
             this.label612.TabIndex = 68;
@@ -5179,17 +5173,17 @@ namespace ShineBus
             // 
             // label617
             // 
-            this.label617.Location = new System.Drawing.Point(151, 669);
+            this.label617.Anchor = System.Windows.Forms.AnchorStyles.Left;
             this.label617.Name = "label617";
-            this.label617.Size = new System.Drawing.Size(140, 20);
+            this.label617.Size = new System.Drawing.Size(60, 20);
             this.label617.TabIndex = 73;
             this.label617.Text = "label617";
             // 
             // label618
             // 
-            this.label618.Location = new System.Drawing.Point(297, 669);
+            this.label618.Anchor = System.Windows.Forms.AnchorStyles.Left;
             this.label618.Name = "label618";
-            this.label618.Size = new System.Drawing.Size(140, 20);
+            this.label618.Size = new System.Drawing.Size(60, 20);
             this.label618.TabIndex = 74;
             this.label618.Text = "label618";
             // 
@@ -5483,17 +5477,17 @@ namespace ShineBus
             // 
             // label663
             // 
-            this.label663.Location = new System.Drawing.Point(443, 813);
+            this.label663.Location = new System.Drawing.Point(175, 130);
             this.label663.Name = "label663";
-            this.label663.Size = new System.Drawing.Size(140, 20);
+            this.label663.Size = new System.Drawing.Size(80, 20);
             this.label663.TabIndex = 111;
             this.label663.Text = "label663";
             // 
             // label664
             // 
-            this.label664.Location = new System.Drawing.Point(589, 813);
+            this.label664.Location = new System.Drawing.Point(90, 130);
             this.label664.Name = "label664";
-            this.label664.Size = new System.Drawing.Size(140, 20);
+            this.label664.Size = new System.Drawing.Size(80, 20);
             this.label664.TabIndex = 112;
             this.label664.Text = "label664";
             // 
@@ -5515,7 +5509,7 @@ namespace ShineBus
             // 
             // label_ReActPowerTitle
             // 
-            this.label_ReActPowerTitle.Location = new System.Drawing.Point(151, 837);
+            this.label_ReActPowerTitle.Location = new System.Drawing.Point(297, 4165);
             this.label_ReActPowerTitle.Name = "label_ReActPowerTitle";
             this.label_ReActPowerTitle.Size = new System.Drawing.Size(140, 20);
             this.label_ReActPowerTitle.TabIndex = 115;
@@ -5523,14 +5517,15 @@ namespace ShineBus
             // 
             // lb_StatusInformatBlock
             // 
-            this.lb_StatusInformatBlock.Location = new System.Drawing.Point(297, 837);
+            // the status bar's message (MainWinStatusBar), at the right of the bottom strip
+            this.lb_StatusInformatBlock.Alignment = System.Windows.Forms.ToolStripItemAlignment.Right;
             this.lb_StatusInformatBlock.Name = "lb_StatusInformatBlock";
-            this.lb_StatusInformatBlock.Size = new System.Drawing.Size(140, 20);
-            this.lb_StatusInformatBlock.TabIndex = 116;
+            this.lb_StatusInformatBlock.Size = new System.Drawing.Size(140, 24);
             this.lb_StatusInformatBlock.Text = "lb_StatusInformatBlock";
             // 
             // panel1
             // 
+            this.panel1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel1.Location = new System.Drawing.Point(443, 837);
             this.panel1.Name = "panel1";
             this.panel1.Size = new System.Drawing.Size(300, 200);
@@ -5566,9 +5561,15 @@ namespace ShineBus
             // 
             // panel_SetAddr
             // 
-            this.panel_SetAddr.Location = new System.Drawing.Point(5, 160);
+            this.panel_SetAddr.Location = new System.Drawing.Point(5, 142);
             this.panel_SetAddr.Name = "panel_SetAddr";
-            this.panel_SetAddr.Size = new System.Drawing.Size(300, 30);
+            this.panel_SetAddr.Size = new System.Drawing.Size(154, 26);
+            // caption in column 0, the slave box that SerialportSetSlave adds in column 1
+            this.panel_SetAddr.ColumnCount = 2;
+            this.panel_SetAddr.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 60F));
+            this.panel_SetAddr.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.panel_SetAddr.RowCount = 1;
+            this.panel_SetAddr.Controls.Add(this.label617, 0, 0);
             this.panel_SetAddr.TabIndex = 122;
             // 
             // panel_WITGenPort
@@ -5636,9 +5637,15 @@ namespace ShineBus
             // 
             // tableLayoutPanel_interval
             // 
-            this.tableLayoutPanel_interval.Location = new System.Drawing.Point(5, 2469);
+            this.tableLayoutPanel_interval.Location = new System.Drawing.Point(160, 142);
             this.tableLayoutPanel_interval.Name = "tableLayoutPanel_interval";
-            this.tableLayoutPanel_interval.Size = new System.Drawing.Size(300, 200);
+            this.tableLayoutPanel_interval.Size = new System.Drawing.Size(154, 26);
+            // caption in column 0, the interval box that SerialportSetInterval adds in column 1
+            this.tableLayoutPanel_interval.ColumnCount = 2;
+            this.tableLayoutPanel_interval.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 60F));
+            this.tableLayoutPanel_interval.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.tableLayoutPanel_interval.RowCount = 1;
+            this.tableLayoutPanel_interval.Controls.Add(this.label618, 0, 0);
             this.tableLayoutPanel_interval.TabIndex = 130;
             // 
             // textBox16
@@ -5805,7 +5812,6 @@ namespace ShineBus
             // panel11
             // 
             this.panel27.Controls.Add(this.BtnGetFFT);
-            this.panel11.Controls.Add(this.Label_outPutDeviceFrm);
             this.panel11.Controls.Add(this.button16);
             this.panel11.Controls.Add(this.button19);
             this.panel11.Controls.Add(this.button_AutoTestLog);
@@ -5833,21 +5839,11 @@ namespace ShineBus
             this.panel11.Controls.Add(this.label186);
             this.panel11.Controls.Add(this.label187);
             this.panel11.Controls.Add(this.label188);
-            this.panel11.Controls.Add(this.label189);
-            this.panel11.Controls.Add(this.label190);
-            this.panel11.Controls.Add(this.label191);
             this.panel11.Controls.Add(this.label193);
-            this.panel11.Controls.Add(this.label194);
-            this.panel11.Controls.Add(this.label195);
-            this.panel11.Controls.Add(this.label196);
-            this.panel11.Controls.Add(this.label197);
-            this.panel11.Controls.Add(this.label198);
-            this.panel11.Controls.Add(this.label202);
             this.panel11.Controls.Add(this.label204);
             this.panel11.Controls.Add(this.label205);
             this.panel11.Controls.Add(this.label224);
             this.panel11.Controls.Add(this.label225);
-            this.panel11.Controls.Add(this.label226);
             this.panel11.Controls.Add(this.label229);
             this.panel11.Controls.Add(this.label230);
             this.panel11.Controls.Add(this.label231);
@@ -5858,13 +5854,10 @@ namespace ShineBus
             this.panel11.Controls.Add(this.label236);
             this.panel11.Controls.Add(this.label237);
             this.panel11.Controls.Add(this.label238);
-            this.panel11.Controls.Add(this.label612);
             this.panel11.Controls.Add(this.label613);
             this.panel17.Controls.Add(this.label614);
             this.panel11.Controls.Add(this.label615);
             this.panel17.Controls.Add(this.label616);
-            this.panel11.Controls.Add(this.label617);
-            this.panel11.Controls.Add(this.label618);
             this.panel17.Controls.Add(this.label619);
             this.panel17.Controls.Add(this.label620);
             this.panel17.Controls.Add(this.label621);
@@ -5873,13 +5866,10 @@ namespace ShineBus
             this.panel17.Controls.Add(this.label624);
             this.panel17.Controls.Add(this.label625);
             this.panel17.Controls.Add(this.label626);
-            this.panel11.Controls.Add(this.label663);
-            this.panel11.Controls.Add(this.label664);
+            this.panel18.Controls.Add(this.label663);
+            this.panel18.Controls.Add(this.label664);
             this.panel27.Controls.Add(this.label862);
             this.panel27.Controls.Add(this.label863);
-            this.panel11.Controls.Add(this.label_ReActPowerTitle);
-            this.panel11.Controls.Add(this.lb_StatusInformatBlock);
-            this.panel11.Controls.Add(this.panel1);
             this.panel18.Controls.Add(this.panel19);
             // panel3Data
             this.panel3Data.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -5887,7 +5877,6 @@ namespace ShineBus
             this.panel3.Controls.Add(this.panel3Data);
             this.panel17.Controls.Add(this.panel_WITGenPort);
             this.panel8.Controls.Add(this.tableLayoutPanel14);
-            this.panel11.Controls.Add(this.tableLayoutPanel_interval);
             this.panel11.Controls.Add(this.textBox3);
             this.panel8.Controls.Add(this.uC_BinFileCombine1);
             this.panel11.AutoScroll = true;
@@ -6588,27 +6577,6 @@ namespace ShineBus
             this.lb_TlxPvP.Size = new System.Drawing.Size(56, 17);
             this.lb_TlxPvP.Text = "Power(W)";
             // 
-            // lb_TlxAcV
-            // 
-            this.lb_TlxAcV.Location = new System.Drawing.Point(66, 16);
-            this.lb_TlxAcV.Name = "lb_TlxAcV";
-            this.lb_TlxAcV.Size = new System.Drawing.Size(75, 17);
-            this.lb_TlxAcV.Text = "Volt(V)";
-            // 
-            // lb_TlxAcI
-            // 
-            this.lb_TlxAcI.Location = new System.Drawing.Point(143, 16);
-            this.lb_TlxAcI.Name = "lb_TlxAcI";
-            this.lb_TlxAcI.Size = new System.Drawing.Size(75, 17);
-            this.lb_TlxAcI.Text = "Curr(A)";
-            // 
-            // lb_TlxAcP
-            // 
-            this.lb_TlxAcP.Location = new System.Drawing.Point(220, 16);
-            this.lb_TlxAcP.Name = "lb_TlxAcP";
-            this.lb_TlxAcP.Size = new System.Drawing.Size(75, 17);
-            this.lb_TlxAcP.Text = "Power(W)";
-            // 
             // lb_TlxAcR
             // 
             this.lb_TlxAcR.Location = new System.Drawing.Point(6, 35);
@@ -6637,13 +6605,6 @@ namespace ShineBus
             this.lb_TlxAcLine.Size = new System.Drawing.Size(60, 17);
             this.lb_TlxAcLine.Text = "RS/ST/TR";
             // 
-            // lb_TlxFac
-            // 
-            this.lb_TlxFac.Location = new System.Drawing.Point(6, 110);
-            this.lb_TlxFac.Name = "lb_TlxFac";
-            this.lb_TlxFac.Size = new System.Drawing.Size(120, 17);
-            this.lb_TlxFac.Text = "Freq(Hz):";
-            // 
             // lb_TlxPac
             // 
             this.lb_TlxPac.Location = new System.Drawing.Point(6, 128);
@@ -6664,34 +6625,6 @@ namespace ShineBus
             this.lb_TlxPF.Name = "lb_TlxPF";
             this.lb_TlxPF.Size = new System.Drawing.Size(120, 17);
             this.lb_TlxPF.Text = "PF:";
-            // 
-            // lb_TlxWarn
-            // 
-            this.lb_TlxWarn.Location = new System.Drawing.Point(6, 16);
-            this.lb_TlxWarn.Name = "lb_TlxWarn";
-            this.lb_TlxWarn.Size = new System.Drawing.Size(80, 17);
-            this.lb_TlxWarn.Text = "Warn:";
-            // 
-            // lb_TlxError
-            // 
-            this.lb_TlxError.Location = new System.Drawing.Point(6, 34);
-            this.lb_TlxError.Name = "lb_TlxError";
-            this.lb_TlxError.Size = new System.Drawing.Size(80, 17);
-            this.lb_TlxError.Text = "Error:";
-            // 
-            // lb_TlxCountdown
-            // 
-            this.lb_TlxCountdown.Location = new System.Drawing.Point(6, 52);
-            this.lb_TlxCountdown.Name = "lb_TlxCountdown";
-            this.lb_TlxCountdown.Size = new System.Drawing.Size(80, 17);
-            this.lb_TlxCountdown.Text = "Count down:";
-            // 
-            // lb_TlxDerate
-            // 
-            this.lb_TlxDerate.Location = new System.Drawing.Point(6, 70);
-            this.lb_TlxDerate.Name = "lb_TlxDerate";
-            this.lb_TlxDerate.Size = new System.Drawing.Size(80, 17);
-            this.lb_TlxDerate.Text = "Derate Mode:";
             // 
             // lb_TlxEToday
             // 
@@ -6742,26 +6675,12 @@ namespace ShineBus
             this.lb_TlxBus.Size = new System.Drawing.Size(80, 17);
             this.lb_TlxBus.Text = "Bus(V):";
             // 
-            // lb_TlxTInv
-            // 
-            this.lb_TlxTInv.Location = new System.Drawing.Point(152, 70);
-            this.lb_TlxTInv.Name = "lb_TlxTInv";
-            this.lb_TlxTInv.Size = new System.Drawing.Size(80, 17);
-            this.lb_TlxTInv.Text = "Inv(℃):";
-            // 
             // lb_TlxTBoost
             // 
             this.lb_TlxTBoost.Location = new System.Drawing.Point(152, 88);
             this.lb_TlxTBoost.Name = "lb_TlxTBoost";
             this.lb_TlxTBoost.Size = new System.Drawing.Size(80, 17);
             this.lb_TlxTBoost.Text = "Boost(℃):";
-            // 
-            // lb_TlxTIpm
-            // 
-            this.lb_TlxTIpm.Location = new System.Drawing.Point(152, 106);
-            this.lb_TlxTIpm.Name = "lb_TlxTIpm";
-            this.lb_TlxTIpm.Size = new System.Drawing.Size(80, 17);
-            this.lb_TlxTIpm.Text = "IPM(℃):";
             // 
             // lb_TlxComVer
             // 
@@ -7463,6 +7382,7 @@ namespace ShineBus
             this.panel4.Controls.Add(this.label548);
             this.panel4.Controls.Add(this.label549);
             this.panel4.Controls.Add(this.label550);
+            this.panel4.Controls.Add(this.label612);
             this.panel4.Controls.Add(this.label681);
             this.panel4.Controls.Add(this.label682);
             this.panel4.Controls.Add(this.label683);
@@ -7480,6 +7400,7 @@ namespace ShineBus
             this.panel4.Controls.Add(this.labelSTSCurr);
             this.panel4.Controls.Add(this.labelTop);
             this.panel4.Controls.Add(this.label_ACChargeEnable);
+            this.panel4.Controls.Add(this.label_ReActPowerTitle);
             this.panel4.Controls.Add(this.label_ReActPower);
             this.panel4.Controls.Add(this.label_STSVolt);
             this.panel4.Controls.Add(this.label_dspSoftDebugVersionTitle);
@@ -7912,7 +7833,7 @@ namespace ShineBus
             // 
             // button38
             // 
-            this.button38.Location = new System.Drawing.Point(365, 190);
+            this.button38.Location = new System.Drawing.Point(365, 212);
             this.button38.Name = "button38";
             this.button38.Size = new System.Drawing.Size(160, 28);
             this.button38.TabIndex = 4;
@@ -7922,7 +7843,7 @@ namespace ShineBus
             // 
             // button39
             // 
-            this.button39.Location = new System.Drawing.Point(365, 160);
+            this.button39.Location = new System.Drawing.Point(365, 182);
             this.button39.Name = "button39";
             this.button39.Size = new System.Drawing.Size(160, 28);
             this.button39.TabIndex = 5;
@@ -7932,7 +7853,7 @@ namespace ShineBus
             // 
             // button40
             // 
-            this.button40.Location = new System.Drawing.Point(365, 130);
+            this.button40.Location = new System.Drawing.Point(365, 152);
             this.button40.Name = "button40";
             this.button40.Size = new System.Drawing.Size(160, 28);
             this.button40.TabIndex = 6;
@@ -7972,7 +7893,7 @@ namespace ShineBus
             // 
             // button66
             // 
-            this.button66.Location = new System.Drawing.Point(365, 220);
+            this.button66.Location = new System.Drawing.Point(365, 242);
             this.button66.Name = "button66";
             this.button66.Size = new System.Drawing.Size(160, 28);
             this.button66.TabIndex = 10;
@@ -7982,7 +7903,7 @@ namespace ShineBus
             // 
             // button67
             // 
-            this.button67.Location = new System.Drawing.Point(365, 250);
+            this.button67.Location = new System.Drawing.Point(365, 272);
             this.button67.Name = "button67";
             this.button67.Size = new System.Drawing.Size(160, 28);
             this.button67.TabIndex = 11;
@@ -7992,7 +7913,7 @@ namespace ShineBus
             // 
             // button68
             // 
-            this.button68.Location = new System.Drawing.Point(365, 280);
+            this.button68.Location = new System.Drawing.Point(365, 302);
             this.button68.Name = "button68";
             this.button68.Size = new System.Drawing.Size(160, 28);
             this.button68.TabIndex = 12;
@@ -8599,7 +8520,7 @@ namespace ShineBus
             // 
             // checkBox57
             // 
-            this.checkBox57.Location = new System.Drawing.Point(5, 194);
+            this.checkBox57.Location = new System.Drawing.Point(5, 216);
             this.checkBox57.Name = "checkBox57";
             this.checkBox57.Size = new System.Drawing.Size(80, 20);
             this.checkBox57.TabIndex = 75;
@@ -8608,7 +8529,7 @@ namespace ShineBus
             // 
             // checkBox58
             // 
-            this.checkBox58.Location = new System.Drawing.Point(5, 164);
+            this.checkBox58.Location = new System.Drawing.Point(5, 186);
             this.checkBox58.Name = "checkBox58";
             this.checkBox58.Size = new System.Drawing.Size(80, 20);
             this.checkBox58.TabIndex = 76;
@@ -8617,7 +8538,7 @@ namespace ShineBus
             // 
             // checkBox59
             // 
-            this.checkBox59.Location = new System.Drawing.Point(5, 134);
+            this.checkBox59.Location = new System.Drawing.Point(5, 156);
             this.checkBox59.Name = "checkBox59";
             this.checkBox59.Size = new System.Drawing.Size(80, 20);
             this.checkBox59.TabIndex = 77;
@@ -8626,7 +8547,7 @@ namespace ShineBus
             // 
             // checkBox60
             // 
-            this.checkBox60.Location = new System.Drawing.Point(260, 164);
+            this.checkBox60.Location = new System.Drawing.Point(260, 186);
             this.checkBox60.Name = "checkBox60";
             this.checkBox60.Size = new System.Drawing.Size(100, 20);
             this.checkBox60.TabIndex = 78;
@@ -8635,7 +8556,7 @@ namespace ShineBus
             // 
             // checkBox61
             // 
-            this.checkBox61.Location = new System.Drawing.Point(260, 194);
+            this.checkBox61.Location = new System.Drawing.Point(260, 216);
             this.checkBox61.Name = "checkBox61";
             this.checkBox61.Size = new System.Drawing.Size(100, 20);
             this.checkBox61.TabIndex = 79;
@@ -8644,7 +8565,7 @@ namespace ShineBus
             // 
             // checkBox62
             // 
-            this.checkBox62.Location = new System.Drawing.Point(260, 134);
+            this.checkBox62.Location = new System.Drawing.Point(260, 156);
             this.checkBox62.Name = "checkBox62";
             this.checkBox62.Size = new System.Drawing.Size(100, 20);
             this.checkBox62.TabIndex = 80;
@@ -8877,7 +8798,7 @@ namespace ShineBus
             // 
             // checkBox97
             // 
-            this.checkBox97.Location = new System.Drawing.Point(5, 224);
+            this.checkBox97.Location = new System.Drawing.Point(5, 246);
             this.checkBox97.Name = "checkBox97";
             this.checkBox97.Size = new System.Drawing.Size(80, 20);
             this.checkBox97.TabIndex = 105;
@@ -8886,7 +8807,7 @@ namespace ShineBus
             // 
             // checkBox98
             // 
-            this.checkBox98.Location = new System.Drawing.Point(5, 254);
+            this.checkBox98.Location = new System.Drawing.Point(5, 276);
             this.checkBox98.Name = "checkBox98";
             this.checkBox98.Size = new System.Drawing.Size(80, 20);
             this.checkBox98.TabIndex = 106;
@@ -10617,7 +10538,7 @@ namespace ShineBus
             // 
             // label60
             // 
-            this.label60.Location = new System.Drawing.Point(84, 64);
+            this.label60.Location = new System.Drawing.Point(84, 60);
             this.label60.Name = "label60";
             this.label60.Size = new System.Drawing.Size(250, 20);
             this.label60.TabIndex = 323;
@@ -10697,7 +10618,7 @@ namespace ShineBus
             // 
             // label61
             // 
-            this.label61.Location = new System.Drawing.Point(84, 88);
+            this.label61.Location = new System.Drawing.Point(84, 80);
             this.label61.Name = "label61";
             this.label61.Size = new System.Drawing.Size(250, 20);
             this.label61.TabIndex = 333;
@@ -10721,7 +10642,7 @@ namespace ShineBus
             // 
             // label62
             // 
-            this.label62.Location = new System.Drawing.Point(84, 112);
+            this.label62.Location = new System.Drawing.Point(84, 100);
             this.label62.Name = "label62";
             this.label62.Size = new System.Drawing.Size(250, 20);
             this.label62.TabIndex = 336;
@@ -10729,7 +10650,7 @@ namespace ShineBus
             // 
             // label63
             // 
-            this.label63.Location = new System.Drawing.Point(84, 136);
+            this.label63.Location = new System.Drawing.Point(84, 120);
             this.label63.Name = "label63";
             this.label63.Size = new System.Drawing.Size(250, 20);
             this.label63.TabIndex = 337;
@@ -12285,42 +12206,42 @@ namespace ShineBus
             // 
             // textBox39
             // 
-            this.textBox39.Location = new System.Drawing.Point(90, 192);
+            this.textBox39.Location = new System.Drawing.Point(90, 214);
             this.textBox39.Name = "textBox39";
             this.textBox39.Size = new System.Drawing.Size(80, 21);
             this.textBox39.TabIndex = 534;
             // 
             // textBox40
             // 
-            this.textBox40.Location = new System.Drawing.Point(90, 162);
+            this.textBox40.Location = new System.Drawing.Point(90, 184);
             this.textBox40.Name = "textBox40";
             this.textBox40.Size = new System.Drawing.Size(80, 21);
             this.textBox40.TabIndex = 535;
             // 
             // textBox41
             // 
-            this.textBox41.Location = new System.Drawing.Point(175, 192);
+            this.textBox41.Location = new System.Drawing.Point(175, 214);
             this.textBox41.Name = "textBox41";
             this.textBox41.Size = new System.Drawing.Size(80, 21);
             this.textBox41.TabIndex = 536;
             // 
             // textBox42
             // 
-            this.textBox42.Location = new System.Drawing.Point(175, 162);
+            this.textBox42.Location = new System.Drawing.Point(175, 184);
             this.textBox42.Name = "textBox42";
             this.textBox42.Size = new System.Drawing.Size(80, 21);
             this.textBox42.TabIndex = 537;
             // 
             // textBox43
             // 
-            this.textBox43.Location = new System.Drawing.Point(175, 132);
+            this.textBox43.Location = new System.Drawing.Point(175, 154);
             this.textBox43.Name = "textBox43";
             this.textBox43.Size = new System.Drawing.Size(80, 21);
             this.textBox43.TabIndex = 538;
             // 
             // textBox44
             // 
-            this.textBox44.Location = new System.Drawing.Point(90, 132);
+            this.textBox44.Location = new System.Drawing.Point(90, 154);
             this.textBox44.Name = "textBox44";
             this.textBox44.Size = new System.Drawing.Size(80, 21);
             this.textBox44.TabIndex = 539;
@@ -12348,49 +12269,49 @@ namespace ShineBus
             // 
             // textBox62
             // 
-            this.textBox62.Location = new System.Drawing.Point(90, 222);
+            this.textBox62.Location = new System.Drawing.Point(90, 244);
             this.textBox62.Name = "textBox62";
             this.textBox62.Size = new System.Drawing.Size(80, 21);
             this.textBox62.TabIndex = 543;
             // 
             // textBox63
             // 
-            this.textBox63.Location = new System.Drawing.Point(90, 252);
+            this.textBox63.Location = new System.Drawing.Point(90, 274);
             this.textBox63.Name = "textBox63";
             this.textBox63.Size = new System.Drawing.Size(80, 21);
             this.textBox63.TabIndex = 544;
             // 
             // textBox64
             // 
-            this.textBox64.Location = new System.Drawing.Point(90, 282);
+            this.textBox64.Location = new System.Drawing.Point(90, 304);
             this.textBox64.Name = "textBox64";
             this.textBox64.Size = new System.Drawing.Size(80, 21);
             this.textBox64.TabIndex = 545;
             // 
             // textBox65
             // 
-            this.textBox65.Location = new System.Drawing.Point(175, 222);
+            this.textBox65.Location = new System.Drawing.Point(175, 244);
             this.textBox65.Name = "textBox65";
             this.textBox65.Size = new System.Drawing.Size(80, 21);
             this.textBox65.TabIndex = 546;
             // 
             // textBox66
             // 
-            this.textBox66.Location = new System.Drawing.Point(175, 252);
+            this.textBox66.Location = new System.Drawing.Point(175, 274);
             this.textBox66.Name = "textBox66";
             this.textBox66.Size = new System.Drawing.Size(80, 21);
             this.textBox66.TabIndex = 547;
             // 
             // textBox67
             // 
-            this.textBox67.Location = new System.Drawing.Point(175, 282);
+            this.textBox67.Location = new System.Drawing.Point(175, 304);
             this.textBox67.Name = "textBox67";
             this.textBox67.Size = new System.Drawing.Size(80, 21);
             this.textBox67.TabIndex = 548;
             // 
             // uC_MultiCbbTimeSetting
             // 
-            this.uC_MultiCbbTimeSetting.Location = new System.Drawing.Point(5, 314);
+            this.uC_MultiCbbTimeSetting.Location = new System.Drawing.Point(5, 336);
             this.uC_MultiCbbTimeSetting.Name = "uC_MultiCbbTimeSetting";
             this.uC_MultiCbbTimeSetting.Size = new System.Drawing.Size(140, 24);
             this.uC_MultiCbbTimeSetting.TabIndex = 549;
@@ -12865,7 +12786,7 @@ namespace ShineBus
             // 
             // label10
             // 
-            this.label10.Location = new System.Drawing.Point(5, 112);
+            this.label10.Location = new System.Drawing.Point(5, 100);
             this.label10.Name = "label10";
             this.label10.Size = new System.Drawing.Size(80, 20);
             this.label10.TabIndex = 3;
@@ -12873,7 +12794,7 @@ namespace ShineBus
             // 
             // label11
             // 
-            this.label11.Location = new System.Drawing.Point(5, 64);
+            this.label11.Location = new System.Drawing.Point(5, 60);
             this.label11.Name = "label11";
             this.label11.Size = new System.Drawing.Size(80, 20);
             this.label11.TabIndex = 4;
@@ -12881,7 +12802,7 @@ namespace ShineBus
             // 
             // label12
             // 
-            this.label12.Location = new System.Drawing.Point(5, 88);
+            this.label12.Location = new System.Drawing.Point(5, 80);
             this.label12.Name = "label12";
             this.label12.Size = new System.Drawing.Size(80, 20);
             this.label12.TabIndex = 5;
@@ -12889,7 +12810,7 @@ namespace ShineBus
             // 
             // label13
             // 
-            this.label13.Location = new System.Drawing.Point(5, 136);
+            this.label13.Location = new System.Drawing.Point(5, 120);
             this.label13.Name = "label13";
             this.label13.Size = new System.Drawing.Size(80, 20);
             this.label13.TabIndex = 6;
@@ -14654,7 +14575,7 @@ namespace ShineBus
         private System.Windows.Forms.Label lb_ATSVersion;
         private System.Windows.Forms.Label lb_PF;
         private System.Windows.Forms.Label lb_SPHDebugResult;
-        private System.Windows.Forms.Label lb_StatusInformatBlock;
+        private System.Windows.Forms.ToolStripLabel lb_StatusInformatBlock;
         private System.Windows.Forms.Label lb_hz;
         private System.Windows.Forms.Label lb_load;
         private System.Windows.Forms.Label lb_output;
@@ -14709,21 +14630,13 @@ namespace ShineBus
         private System.Windows.Forms.Label lb_TlxPvV;
         private System.Windows.Forms.Label lb_TlxPvI;
         private System.Windows.Forms.Label lb_TlxPvP;
-        private System.Windows.Forms.Label lb_TlxAcV;
-        private System.Windows.Forms.Label lb_TlxAcI;
-        private System.Windows.Forms.Label lb_TlxAcP;
         private System.Windows.Forms.Label lb_TlxAcR;
         private System.Windows.Forms.Label lb_TlxAcS;
         private System.Windows.Forms.Label lb_TlxAcT;
         private System.Windows.Forms.Label lb_TlxAcLine;
-        private System.Windows.Forms.Label lb_TlxFac;
         private System.Windows.Forms.Label lb_TlxPac;
         private System.Windows.Forms.Label lb_TlxPapp;
         private System.Windows.Forms.Label lb_TlxPF;
-        private System.Windows.Forms.Label lb_TlxWarn;
-        private System.Windows.Forms.Label lb_TlxError;
-        private System.Windows.Forms.Label lb_TlxCountdown;
-        private System.Windows.Forms.Label lb_TlxDerate;
         private System.Windows.Forms.Label lb_TlxEToday;
         private System.Windows.Forms.Label lb_TlxETotal;
         private System.Windows.Forms.Label lb_TlxIso;
@@ -14731,9 +14644,7 @@ namespace ShineBus
         private System.Windows.Forms.Label lb_TlxPBus;
         private System.Windows.Forms.Label lb_TlxNBus;
         private System.Windows.Forms.Label lb_TlxBus;
-        private System.Windows.Forms.Label lb_TlxTInv;
         private System.Windows.Forms.Label lb_TlxTBoost;
-        private System.Windows.Forms.Label lb_TlxTIpm;
         private System.Windows.Forms.Label lb_TlxComVer;
         private System.Windows.Forms.Label lb_TlxAfci;
         private System.Windows.Forms.Label lb_TlxDspDebug;
