@@ -1667,7 +1667,7 @@ namespace ShineBus
             // 
             this.toolStripLabel_UserName.Name = "toolStripLabel_UserName";
             this.toolStripLabel_UserName.Size = new System.Drawing.Size(120, 24);
-            this.toolStripLabel_UserName.Text = "toolStripLabel_UserName";
+            this.toolStripLabel_UserName.Text = "";
             // 
             // toolStripLabel_sysTime
             // 
@@ -1679,7 +1679,7 @@ namespace ShineBus
             // 
             this.toolStrip_lb_NoticeVer.Name = "toolStrip_lb_NoticeVer";
             this.toolStrip_lb_NoticeVer.Size = new System.Drawing.Size(120, 24);
-            this.toolStrip_lb_NoticeVer.Text = "toolStrip_lb_NoticeVer";
+            this.toolStrip_lb_NoticeVer.Text = "";
             // 
             // menuStrip1
             // 
@@ -12359,7 +12359,7 @@ namespace ShineBus
             this.button43.Name = "button43";
             this.button43.Size = new System.Drawing.Size(100, 28);
             this.button43.TabIndex = 0;
-            this.button43.Text = "button43";
+            this.button43.Text = "Min";
             this.button43.UseVisualStyleBackColor = true;
             this.button43.Click += new System.EventHandler(this.button43_Click);
             // 
@@ -12369,7 +12369,7 @@ namespace ShineBus
             this.button44.Name = "button44";
             this.button44.Size = new System.Drawing.Size(100, 28);
             this.button44.TabIndex = 1;
-            this.button44.Text = "button44";
+            this.button44.Text = "Max";
             this.button44.UseVisualStyleBackColor = true;
             this.button44.Click += new System.EventHandler(this.button44_Click);
             // 
@@ -12379,7 +12379,7 @@ namespace ShineBus
             this.button45.Name = "button45";
             this.button45.Size = new System.Drawing.Size(100, 28);
             this.button45.TabIndex = 2;
-            this.button45.Text = "button45";
+            this.button45.Text = "Close";
             this.button45.UseVisualStyleBackColor = true;
             this.button45.Click += new System.EventHandler(this.button45_Click);
             // 
@@ -12389,7 +12389,7 @@ namespace ShineBus
             this.button46.Name = "button46";
             this.button46.Size = new System.Drawing.Size(100, 28);
             this.button46.TabIndex = 3;
-            this.button46.Text = "button46";
+            this.button46.Text = "Skin";
             this.button46.UseVisualStyleBackColor = true;
             this.button46.Click += new System.EventHandler(this.button46_Click);
             // 
@@ -12399,7 +12399,7 @@ namespace ShineBus
             this.button51.Name = "button51";
             this.button51.Size = new System.Drawing.Size(100, 28);
             this.button51.TabIndex = 4;
-            this.button51.Text = "button51";
+            this.button51.Text = "Print";
             this.button51.UseVisualStyleBackColor = true;
             this.button51.Click += new System.EventHandler(this.button51_Click);
             // 
