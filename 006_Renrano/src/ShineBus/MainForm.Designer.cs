@@ -4613,7 +4613,7 @@ namespace ShineBus
             // 
             // button_AutoTestLog
             // 
-            this.button_AutoTestLog.Location = new System.Drawing.Point(787, 5);
+            this.button_AutoTestLog.Location = new System.Drawing.Point(681, 5);
             this.button_AutoTestLog.Name = "button_AutoTestLog";
             this.button_AutoTestLog.Size = new System.Drawing.Size(100, 28);
             this.button_AutoTestLog.TabIndex = 7;
@@ -4861,15 +4861,15 @@ namespace ShineBus
             // 
             // label180
             // 
-            this.label180.Location = new System.Drawing.Point(603, 321);
+            this.label180.Location = new System.Drawing.Point(151, 221);
             this.label180.Name = "label180";
-            this.label180.Size = new System.Drawing.Size(140, 20);
+            this.label180.Size = new System.Drawing.Size(300, 20);
             this.label180.TabIndex = 34;
             this.label180.Text = "label180";
             // 
             // label181
             // 
-            this.label181.Location = new System.Drawing.Point(749, 321);
+            this.label181.Location = new System.Drawing.Point(297, 317);
             this.label181.Name = "label181";
             this.label181.Size = new System.Drawing.Size(140, 20);
             this.label181.TabIndex = 35;
@@ -4877,7 +4877,7 @@ namespace ShineBus
             // 
             // label182
             // 
-            this.label182.Location = new System.Drawing.Point(5, 525);
+            this.label182.Location = new System.Drawing.Point(297, 293);
             this.label182.Name = "label182";
             this.label182.Size = new System.Drawing.Size(140, 20);
             this.label182.TabIndex = 36;
@@ -4885,7 +4885,7 @@ namespace ShineBus
             // 
             // label183
             // 
-            this.label183.Location = new System.Drawing.Point(151, 525);
+            this.label183.Location = new System.Drawing.Point(297, 269);
             this.label183.Name = "label183";
             this.label183.Size = new System.Drawing.Size(140, 20);
             this.label183.TabIndex = 37;
@@ -4893,7 +4893,7 @@ namespace ShineBus
             // 
             // label184
             // 
-            this.label184.Location = new System.Drawing.Point(297, 525);
+            this.label184.Location = new System.Drawing.Point(151, 269);
             this.label184.Name = "label184";
             this.label184.Size = new System.Drawing.Size(140, 20);
             this.label184.TabIndex = 38;
@@ -4901,15 +4901,15 @@ namespace ShineBus
             // 
             // label185
             // 
-            this.label185.Location = new System.Drawing.Point(443, 525);
+            this.label185.Location = new System.Drawing.Point(151, 149);
             this.label185.Name = "label185";
-            this.label185.Size = new System.Drawing.Size(140, 20);
+            this.label185.Size = new System.Drawing.Size(300, 20);
             this.label185.TabIndex = 39;
             this.label185.Text = "";
             // 
             // label186
             // 
-            this.label186.Location = new System.Drawing.Point(589, 525);
+            this.label186.Location = new System.Drawing.Point(151, 293);
             this.label186.Name = "label186";
             this.label186.Size = new System.Drawing.Size(140, 20);
             this.label186.TabIndex = 40;
@@ -4917,15 +4917,15 @@ namespace ShineBus
             // 
             // label187
             // 
-            this.label187.Location = new System.Drawing.Point(735, 525);
+            this.label187.Location = new System.Drawing.Point(151, 173);
             this.label187.Name = "label187";
-            this.label187.Size = new System.Drawing.Size(140, 20);
+            this.label187.Size = new System.Drawing.Size(300, 20);
             this.label187.TabIndex = 41;
             this.label187.Text = "";
             // 
             // label188
             // 
-            this.label188.Location = new System.Drawing.Point(5, 549);
+            this.label188.Location = new System.Drawing.Point(151, 317);
             this.label188.Name = "label188";
             this.label188.Size = new System.Drawing.Size(140, 20);
             this.label188.TabIndex = 42;
@@ -5029,9 +5029,9 @@ namespace ShineBus
             // 
             // label224
             // 
-            this.label224.Location = new System.Drawing.Point(151, 597);
+            this.label224.Location = new System.Drawing.Point(151, 245);
             this.label224.Name = "label224";
-            this.label224.Size = new System.Drawing.Size(140, 20);
+            this.label224.Size = new System.Drawing.Size(300, 20);
             this.label224.TabIndex = 55;
             this.label224.Text = "label224";
             // 
@@ -5053,23 +5053,23 @@ namespace ShineBus
             // 
             // label229
             // 
-            this.label229.Location = new System.Drawing.Point(589, 597);
+            this.label229.Location = new System.Drawing.Point(151, 197);
             this.label229.Name = "label229";
-            this.label229.Size = new System.Drawing.Size(140, 20);
+            this.label229.Size = new System.Drawing.Size(300, 20);
             this.label229.TabIndex = 58;
             this.label229.Text = "label229";
             // 
             // label230
             // 
-            this.label230.Location = new System.Drawing.Point(735, 597);
+            this.label230.Location = new System.Drawing.Point(151, 125);
             this.label230.Name = "label230";
-            this.label230.Size = new System.Drawing.Size(140, 20);
+            this.label230.Size = new System.Drawing.Size(300, 20);
             this.label230.TabIndex = 59;
             this.label230.Text = "";
             // 
             // label231
             // 
-            this.label231.Location = new System.Drawing.Point(5, 621);
+            this.label231.Location = new System.Drawing.Point(5, 293);
             this.label231.Name = "label231";
             this.label231.Size = new System.Drawing.Size(140, 20);
             this.label231.TabIndex = 60;
@@ -5077,7 +5077,7 @@ namespace ShineBus
             // 
             // label232
             // 
-            this.label232.Location = new System.Drawing.Point(151, 621);
+            this.label232.Location = new System.Drawing.Point(5, 269);
             this.label232.Name = "label232";
             this.label232.Size = new System.Drawing.Size(140, 20);
             this.label232.TabIndex = 61;
@@ -5085,7 +5085,7 @@ namespace ShineBus
             // 
             // label233
             // 
-            this.label233.Location = new System.Drawing.Point(297, 621);
+            this.label233.Location = new System.Drawing.Point(5, 197);
             this.label233.Name = "label233";
             this.label233.Size = new System.Drawing.Size(140, 20);
             this.label233.TabIndex = 62;
@@ -5093,7 +5093,7 @@ namespace ShineBus
             // 
             // label234
             // 
-            this.label234.Location = new System.Drawing.Point(443, 621);
+            this.label234.Location = new System.Drawing.Point(5, 245);
             this.label234.Name = "label234";
             this.label234.Size = new System.Drawing.Size(140, 20);
             this.label234.TabIndex = 63;
@@ -5101,7 +5101,7 @@ namespace ShineBus
             // 
             // label235
             // 
-            this.label235.Location = new System.Drawing.Point(589, 621);
+            this.label235.Location = new System.Drawing.Point(5, 173);
             this.label235.Name = "label235";
             this.label235.Size = new System.Drawing.Size(140, 20);
             this.label235.TabIndex = 64;
@@ -5109,7 +5109,7 @@ namespace ShineBus
             // 
             // label236
             // 
-            this.label236.Location = new System.Drawing.Point(735, 621);
+            this.label236.Location = new System.Drawing.Point(5, 221);
             this.label236.Name = "label236";
             this.label236.Size = new System.Drawing.Size(140, 20);
             this.label236.TabIndex = 65;
@@ -5117,7 +5117,7 @@ namespace ShineBus
             // 
             // label237
             // 
-            this.label237.Location = new System.Drawing.Point(5, 645);
+            this.label237.Location = new System.Drawing.Point(5, 149);
             this.label237.Name = "label237";
             this.label237.Size = new System.Drawing.Size(140, 20);
             this.label237.TabIndex = 66;
@@ -5125,7 +5125,7 @@ namespace ShineBus
             // 
             // label238
             // 
-            this.label238.Location = new System.Drawing.Point(151, 645);
+            this.label238.Location = new System.Drawing.Point(5, 125);
             this.label238.Name = "label238";
             this.label238.Size = new System.Drawing.Size(140, 20);
             this.label238.TabIndex = 67;
