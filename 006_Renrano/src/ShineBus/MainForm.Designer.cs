@@ -1090,25 +1090,16 @@ namespace ShineBus
             this.lb_TlxPv2 = new System.Windows.Forms.Label();
             this.lb_TlxPv3 = new System.Windows.Forms.Label();
             this.lb_TlxPv4 = new System.Windows.Forms.Label();
-            this.lb_TlxPvV = new System.Windows.Forms.Label();
-            this.lb_TlxPvI = new System.Windows.Forms.Label();
-            this.lb_TlxPvP = new System.Windows.Forms.Label();
             this.lb_TlxAcR = new System.Windows.Forms.Label();
             this.lb_TlxAcS = new System.Windows.Forms.Label();
             this.lb_TlxAcT = new System.Windows.Forms.Label();
             this.lb_TlxAcLine = new System.Windows.Forms.Label();
-            this.lb_TlxPac = new System.Windows.Forms.Label();
-            this.lb_TlxPapp = new System.Windows.Forms.Label();
             this.lb_TlxPF = new System.Windows.Forms.Label();
-            this.lb_TlxEToday = new System.Windows.Forms.Label();
-            this.lb_TlxETotal = new System.Windows.Forms.Label();
             this.lb_TlxIso = new System.Windows.Forms.Label();
             this.lb_TlxTracker = new System.Windows.Forms.Label();
             this.lb_TlxPBus = new System.Windows.Forms.Label();
             this.lb_TlxNBus = new System.Windows.Forms.Label();
             this.lb_TlxBus = new System.Windows.Forms.Label();
-            this.lb_TlxTBoost = new System.Windows.Forms.Label();
-            this.lb_TlxComVer = new System.Windows.Forms.Label();
             this.lb_TlxAfci = new System.Windows.Forms.Label();
             this.lb_TlxDspDebug = new System.Windows.Forms.Label();
             this.lb_TlxM3Debug = new System.Windows.Forms.Label();
@@ -1790,9 +1781,9 @@ namespace ShineBus
             this.groupBox1.Controls.Add(this.lb_TlxPv2);
             this.groupBox1.Controls.Add(this.lb_TlxPv3);
             this.groupBox1.Controls.Add(this.lb_TlxPv4);
-            this.groupBox1.Controls.Add(this.lb_TlxPvV);
-            this.groupBox1.Controls.Add(this.lb_TlxPvI);
-            this.groupBox1.Controls.Add(this.lb_TlxPvP);
+            this.groupBox1.Controls.Add(this.label15);
+            this.groupBox1.Controls.Add(this.label16);
+            this.groupBox1.Controls.Add(this.label761);
             this.groupBox1.Location = new System.Drawing.Point(311, 37);
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.Size = new System.Drawing.Size(300, 200);
@@ -1814,15 +1805,15 @@ namespace ShineBus
             this.groupBox11.Controls.Add(this.label194);
             this.groupBox11.Controls.Add(this.label196);
             this.groupBox11.Controls.Add(this.label198);
-            this.groupBox11.Controls.Add(this.lb_TlxEToday);
-            this.groupBox11.Controls.Add(this.lb_TlxETotal);
+            this.groupBox11.Controls.Add(this.label17);
+            this.groupBox11.Controls.Add(this.label18);
             this.groupBox11.Controls.Add(this.lb_TlxIso);
             this.groupBox11.Controls.Add(this.lb_TlxTracker);
             this.groupBox11.Controls.Add(this.lb_TlxPBus);
             this.groupBox11.Controls.Add(this.lb_TlxNBus);
             this.groupBox11.Controls.Add(this.lb_TlxBus);
             this.groupBox11.Controls.Add(this.label197);
-            this.groupBox11.Controls.Add(this.lb_TlxTBoost);
+            this.groupBox11.Controls.Add(this.label3);
             this.groupBox11.Controls.Add(this.label202);
             this.groupBox11.Location = new System.Drawing.Point(311, 241);
             this.groupBox11.Name = "groupBox11";
@@ -1840,7 +1831,7 @@ namespace ShineBus
             // 
             // groupBox13
             // 
-            this.groupBox13.Controls.Add(this.lb_TlxComVer);
+            this.groupBox13.Controls.Add(this.label176);
             this.groupBox13.Controls.Add(this.lb_TlxAfci);
             this.groupBox13.Controls.Add(this.lb_TlxDspDebug);
             this.groupBox13.Controls.Add(this.lb_TlxM3Debug);
@@ -1860,8 +1851,8 @@ namespace ShineBus
             this.groupBox14.Controls.Add(this.lb_TlxAcT);
             this.groupBox14.Controls.Add(this.lb_TlxAcLine);
             this.groupBox14.Controls.Add(this.label190);
-            this.groupBox14.Controls.Add(this.lb_TlxPac);
-            this.groupBox14.Controls.Add(this.lb_TlxPapp);
+            this.groupBox14.Controls.Add(this.label14);
+            this.groupBox14.Controls.Add(this.label95);
             this.groupBox14.Controls.Add(this.lb_TlxPF);
             this.groupBox14.Location = new System.Drawing.Point(5, 649);
             this.groupBox14.Name = "groupBox14";
@@ -6039,7 +6030,6 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label150);
             this.panel13.Controls.Add(this.label151);
             this.panel13.Controls.Add(this.label1693);
-            this.panel13.Controls.Add(this.label176);
             this.groupBox13.Controls.Add(this.label177);
             this.panel13.Controls.Add(this.label178);
             this.panel13.Controls.Add(this.label2);
@@ -6114,7 +6104,6 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label297);
             this.panel13.Controls.Add(this.label298);
             this.panel13.Controls.Add(this.label299);
-            this.panel13.Controls.Add(this.label3);
             this.panel13.Controls.Add(this.label300);
             this.panel13.Controls.Add(this.label301);
             this.panel13.Controls.Add(this.label302);
@@ -6210,7 +6199,6 @@ namespace ShineBus
             this.groupBox1.Controls.Add(this.label759);
             this.panel13.Controls.Add(this.label76);
             this.groupBox1.Controls.Add(this.label760);
-            this.panel13.Controls.Add(this.label761);
             this.groupBox1.Controls.Add(this.label762);
             this.groupBox1.Controls.Add(this.label763);
             this.panel13.Controls.Add(this.label77);
@@ -6280,7 +6268,6 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label921);
             this.groupBox14.Controls.Add(this.label93);
             this.groupBox1.Controls.Add(this.label94);
-            this.panel13.Controls.Add(this.label95);
             this.panel13.Controls.Add(this.label96);
             this.panel13.Controls.Add(this.label98);
             this.groupBox13.Controls.Add(this.label_AFCI);
@@ -6556,27 +6543,6 @@ namespace ShineBus
             this.lb_TlxPv4.Size = new System.Drawing.Size(56, 17);
             this.lb_TlxPv4.Text = "PV4";
             // 
-            // lb_TlxPvV
-            // 
-            this.lb_TlxPvV.Location = new System.Drawing.Point(6, 35);
-            this.lb_TlxPvV.Name = "lb_TlxPvV";
-            this.lb_TlxPvV.Size = new System.Drawing.Size(56, 17);
-            this.lb_TlxPvV.Text = "Volt(V)";
-            // 
-            // lb_TlxPvI
-            // 
-            this.lb_TlxPvI.Location = new System.Drawing.Point(6, 55);
-            this.lb_TlxPvI.Name = "lb_TlxPvI";
-            this.lb_TlxPvI.Size = new System.Drawing.Size(56, 17);
-            this.lb_TlxPvI.Text = "Curr(A)";
-            // 
-            // lb_TlxPvP
-            // 
-            this.lb_TlxPvP.Location = new System.Drawing.Point(6, 75);
-            this.lb_TlxPvP.Name = "lb_TlxPvP";
-            this.lb_TlxPvP.Size = new System.Drawing.Size(56, 17);
-            this.lb_TlxPvP.Text = "Power(W)";
-            // 
             // lb_TlxAcR
             // 
             this.lb_TlxAcR.Location = new System.Drawing.Point(6, 35);
@@ -6605,40 +6571,12 @@ namespace ShineBus
             this.lb_TlxAcLine.Size = new System.Drawing.Size(60, 17);
             this.lb_TlxAcLine.Text = "RS/ST/TR";
             // 
-            // lb_TlxPac
-            // 
-            this.lb_TlxPac.Location = new System.Drawing.Point(6, 128);
-            this.lb_TlxPac.Name = "lb_TlxPac";
-            this.lb_TlxPac.Size = new System.Drawing.Size(120, 17);
-            this.lb_TlxPac.Text = "Pout Active(W):";
-            // 
-            // lb_TlxPapp
-            // 
-            this.lb_TlxPapp.Location = new System.Drawing.Point(6, 146);
-            this.lb_TlxPapp.Name = "lb_TlxPapp";
-            this.lb_TlxPapp.Size = new System.Drawing.Size(120, 17);
-            this.lb_TlxPapp.Text = "Pout Apparent(VA):";
-            // 
             // lb_TlxPF
             // 
             this.lb_TlxPF.Location = new System.Drawing.Point(6, 164);
             this.lb_TlxPF.Name = "lb_TlxPF";
             this.lb_TlxPF.Size = new System.Drawing.Size(120, 17);
             this.lb_TlxPF.Text = "PF:";
-            // 
-            // lb_TlxEToday
-            // 
-            this.lb_TlxEToday.Location = new System.Drawing.Point(6, 88);
-            this.lb_TlxEToday.Name = "lb_TlxEToday";
-            this.lb_TlxEToday.Size = new System.Drawing.Size(80, 17);
-            this.lb_TlxEToday.Text = "E Today:";
-            // 
-            // lb_TlxETotal
-            // 
-            this.lb_TlxETotal.Location = new System.Drawing.Point(6, 106);
-            this.lb_TlxETotal.Name = "lb_TlxETotal";
-            this.lb_TlxETotal.Size = new System.Drawing.Size(80, 17);
-            this.lb_TlxETotal.Text = "E Total:";
             // 
             // lb_TlxIso
             // 
@@ -6674,20 +6612,6 @@ namespace ShineBus
             this.lb_TlxBus.Name = "lb_TlxBus";
             this.lb_TlxBus.Size = new System.Drawing.Size(80, 17);
             this.lb_TlxBus.Text = "Bus(V):";
-            // 
-            // lb_TlxTBoost
-            // 
-            this.lb_TlxTBoost.Location = new System.Drawing.Point(152, 88);
-            this.lb_TlxTBoost.Name = "lb_TlxTBoost";
-            this.lb_TlxTBoost.Size = new System.Drawing.Size(80, 17);
-            this.lb_TlxTBoost.Text = "Boost(℃):";
-            // 
-            // lb_TlxComVer
-            // 
-            this.lb_TlxComVer.Location = new System.Drawing.Point(6, 16);
-            this.lb_TlxComVer.Name = "lb_TlxComVer";
-            this.lb_TlxComVer.Size = new System.Drawing.Size(110, 17);
-            this.lb_TlxComVer.Text = "Com Ver:";
             // 
             // lb_TlxAfci
             // 
@@ -7542,12 +7466,7 @@ namespace ShineBus
             // 
             // pl_autoTest
             // 
-            this.pl_autoTest.Controls.Add(this.label14);
-            this.pl_autoTest.Controls.Add(this.label15);
-            this.pl_autoTest.Controls.Add(this.label16);
             this.pl_autoTest.Controls.Add(this.label160);
-            this.pl_autoTest.Controls.Add(this.label17);
-            this.pl_autoTest.Controls.Add(this.label18);
             this.pl_autoTest.Controls.Add(this.label20);
             this.pl_autoTest.Controls.Add(this.label21);
             this.pl_autoTest.Controls.Add(this.label22);
@@ -9394,9 +9313,9 @@ namespace ShineBus
             // 
             // label176
             // 
-            this.label176.Location = new System.Drawing.Point(735, 1793);
+            this.label176.Location = new System.Drawing.Point(6, 16);
             this.label176.Name = "label176";
-            this.label176.Size = new System.Drawing.Size(140, 20);
+            this.label176.Size = new System.Drawing.Size(110, 17);
             this.label176.TabIndex = 180;
             this.label176.Text = "label176";
             // 
@@ -10002,9 +9921,9 @@ namespace ShineBus
             // 
             // label3
             // 
-            this.label3.Location = new System.Drawing.Point(443, 2105);
+            this.label3.Location = new System.Drawing.Point(152, 88);
             this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(140, 20);
+            this.label3.Size = new System.Drawing.Size(80, 17);
             this.label3.TabIndex = 256;
             this.label3.Text = "label3";
             // 
@@ -10906,9 +10825,9 @@ namespace ShineBus
             // 
             // label761
             // 
-            this.label761.Location = new System.Drawing.Point(297, 2561);
+            this.label761.Location = new System.Drawing.Point(6, 75);
             this.label761.Name = "label761";
-            this.label761.Size = new System.Drawing.Size(140, 20);
+            this.label761.Size = new System.Drawing.Size(56, 17);
             this.label761.TabIndex = 369;
             this.label761.Text = "label761";
             // 
@@ -11858,9 +11777,9 @@ namespace ShineBus
             // 
             // label95
             // 
-            this.label95.Location = new System.Drawing.Point(151, 3041);
+            this.label95.Location = new System.Drawing.Point(6, 146);
             this.label95.Name = "label95";
-            this.label95.Size = new System.Drawing.Size(140, 20);
+            this.label95.Size = new System.Drawing.Size(120, 17);
             this.label95.TabIndex = 488;
             this.label95.Text = "label95";
             // 
@@ -12818,17 +12737,17 @@ namespace ShineBus
             // 
             // label14
             // 
-            this.label14.Location = new System.Drawing.Point(151, 29);
+            this.label14.Location = new System.Drawing.Point(6, 128);
             this.label14.Name = "label14";
-            this.label14.Size = new System.Drawing.Size(140, 20);
+            this.label14.Size = new System.Drawing.Size(120, 17);
             this.label14.TabIndex = 7;
             this.label14.Text = "label14";
             // 
             // label15
             // 
-            this.label15.Location = new System.Drawing.Point(297, 29);
+            this.label15.Location = new System.Drawing.Point(6, 35);
             this.label15.Name = "label15";
-            this.label15.Size = new System.Drawing.Size(140, 20);
+            this.label15.Size = new System.Drawing.Size(56, 17);
             this.label15.TabIndex = 8;
             this.label15.Text = "label15";
             // 
@@ -12858,9 +12777,9 @@ namespace ShineBus
             // 
             // label16
             // 
-            this.label16.Location = new System.Drawing.Point(5, 53);
+            this.label16.Location = new System.Drawing.Point(6, 55);
             this.label16.Name = "label16";
-            this.label16.Size = new System.Drawing.Size(140, 20);
+            this.label16.Size = new System.Drawing.Size(56, 17);
             this.label16.TabIndex = 12;
             this.label16.Text = "label16";
             // 
@@ -12882,17 +12801,17 @@ namespace ShineBus
             // 
             // label17
             // 
-            this.label17.Location = new System.Drawing.Point(443, 53);
+            this.label17.Location = new System.Drawing.Point(6, 88);
             this.label17.Name = "label17";
-            this.label17.Size = new System.Drawing.Size(140, 20);
+            this.label17.Size = new System.Drawing.Size(80, 17);
             this.label17.TabIndex = 15;
             this.label17.Text = "label17";
             // 
             // label18
             // 
-            this.label18.Location = new System.Drawing.Point(589, 53);
+            this.label18.Location = new System.Drawing.Point(6, 106);
             this.label18.Name = "label18";
-            this.label18.Size = new System.Drawing.Size(140, 20);
+            this.label18.Size = new System.Drawing.Size(80, 17);
             this.label18.TabIndex = 16;
             this.label18.Text = "label18";
             // 
@@ -14627,25 +14546,16 @@ namespace ShineBus
         private System.Windows.Forms.Label lb_TlxPv2;
         private System.Windows.Forms.Label lb_TlxPv3;
         private System.Windows.Forms.Label lb_TlxPv4;
-        private System.Windows.Forms.Label lb_TlxPvV;
-        private System.Windows.Forms.Label lb_TlxPvI;
-        private System.Windows.Forms.Label lb_TlxPvP;
         private System.Windows.Forms.Label lb_TlxAcR;
         private System.Windows.Forms.Label lb_TlxAcS;
         private System.Windows.Forms.Label lb_TlxAcT;
         private System.Windows.Forms.Label lb_TlxAcLine;
-        private System.Windows.Forms.Label lb_TlxPac;
-        private System.Windows.Forms.Label lb_TlxPapp;
         private System.Windows.Forms.Label lb_TlxPF;
-        private System.Windows.Forms.Label lb_TlxEToday;
-        private System.Windows.Forms.Label lb_TlxETotal;
         private System.Windows.Forms.Label lb_TlxIso;
         private System.Windows.Forms.Label lb_TlxTracker;
         private System.Windows.Forms.Label lb_TlxPBus;
         private System.Windows.Forms.Label lb_TlxNBus;
         private System.Windows.Forms.Label lb_TlxBus;
-        private System.Windows.Forms.Label lb_TlxTBoost;
-        private System.Windows.Forms.Label lb_TlxComVer;
         private System.Windows.Forms.Label lb_TlxAfci;
         private System.Windows.Forms.Label lb_TlxDspDebug;
         private System.Windows.Forms.Label lb_TlxM3Debug;
