@@ -1844,7 +1844,7 @@ namespace ShineBus
             // groupBox14
             // 
             this.groupBox14.Controls.Add(this.label189);
-            this.groupBox14.Controls.Add(this.label226);
+            this.panel10.Controls.Add(this.label226);
             this.groupBox14.Controls.Add(this.label191);
             this.groupBox14.Controls.Add(this.lb_TlxAcR);
             this.groupBox14.Controls.Add(this.lb_TlxAcS);
@@ -5004,17 +5004,17 @@ namespace ShineBus
             // 
             // label204
             // 
-            this.label204.Location = new System.Drawing.Point(735, 573);
+            this.label204.Location = new System.Drawing.Point(360, 65);
             this.label204.Name = "label204";
-            this.label204.Size = new System.Drawing.Size(140, 20);
+            this.label204.Size = new System.Drawing.Size(75, 20);
             this.label204.TabIndex = 53;
             this.label204.Text = "label204";
             // 
             // label205
             // 
-            this.label205.Location = new System.Drawing.Point(5, 597);
+            this.label205.Location = new System.Drawing.Point(600, 5);
             this.label205.Name = "label205";
-            this.label205.Size = new System.Drawing.Size(140, 20);
+            this.label205.Size = new System.Drawing.Size(75, 20);
             this.label205.TabIndex = 54;
             this.label205.Text = "label205";
             // 
@@ -5028,17 +5028,17 @@ namespace ShineBus
             // 
             // label225
             // 
-            this.label225.Location = new System.Drawing.Point(297, 597);
+            this.label225.Location = new System.Drawing.Point(440, 65);
             this.label225.Name = "label225";
-            this.label225.Size = new System.Drawing.Size(140, 20);
+            this.label225.Size = new System.Drawing.Size(75, 20);
             this.label225.TabIndex = 56;
             this.label225.Text = "label225";
             // 
             // label226
             // 
-            this.label226.Location = new System.Drawing.Point(143, 16);
+            this.label226.Location = new System.Drawing.Point(520, 5);
             this.label226.Name = "label226";
-            this.label226.Size = new System.Drawing.Size(75, 17);
+            this.label226.Size = new System.Drawing.Size(75, 20);
             this.label226.TabIndex = 57;
             this.label226.Text = "label226";
             // 
@@ -5831,10 +5831,10 @@ namespace ShineBus
             this.panel11.Controls.Add(this.label187);
             this.panel11.Controls.Add(this.label188);
             this.panel11.Controls.Add(this.label193);
-            this.panel11.Controls.Add(this.label204);
-            this.panel11.Controls.Add(this.label205);
+            this.panel10.Controls.Add(this.label204);
+            this.panel10.Controls.Add(this.label205);
             this.panel11.Controls.Add(this.label224);
-            this.panel11.Controls.Add(this.label225);
+            this.panel10.Controls.Add(this.label225);
             this.panel11.Controls.Add(this.label229);
             this.panel11.Controls.Add(this.label230);
             this.panel11.Controls.Add(this.label231);
@@ -6024,7 +6024,7 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label144);
             this.panel13.Controls.Add(this.label145);
             this.panel13.Controls.Add(this.label146);
-            this.panel13.Controls.Add(this.label147);
+            this.groupBox14.Controls.Add(this.label147);
             this.panel13.Controls.Add(this.label148);
             this.panel13.Controls.Add(this.label149);
             this.panel13.Controls.Add(this.label150);
@@ -6046,85 +6046,85 @@ namespace ShineBus
             this.groupBox11.Controls.Add(this.label215);
             this.groupBox11.Controls.Add(this.label216);
             this.groupBox11.Controls.Add(this.label217);
-            this.panel13.Controls.Add(this.label218);
-            this.panel13.Controls.Add(this.label219);
+            this.panel10.Controls.Add(this.label218);
+            this.panel10.Controls.Add(this.label219);
             this.groupBox11.Controls.Add(this.label220);
             this.groupBox11.Controls.Add(this.label221);
             this.groupBox14.Controls.Add(this.label222);
             this.groupBox14.Controls.Add(this.label223);
             this.groupBox11.Controls.Add(this.label228);
-            this.panel13.Controls.Add(this.label243);
-            this.panel13.Controls.Add(this.label246);
-            this.panel13.Controls.Add(this.label247);
-            this.panel13.Controls.Add(this.label248);
-            this.panel13.Controls.Add(this.label249);
-            this.panel13.Controls.Add(this.label250);
-            this.panel13.Controls.Add(this.label251);
-            this.panel13.Controls.Add(this.label252);
-            this.panel13.Controls.Add(this.label253);
-            this.panel13.Controls.Add(this.label254);
-            this.panel13.Controls.Add(this.label255);
-            this.panel13.Controls.Add(this.label256);
+            this.panel10.Controls.Add(this.label243);
+            this.panel10.Controls.Add(this.label246);
+            this.panel10.Controls.Add(this.label247);
+            this.panel10.Controls.Add(this.label248);
+            this.panel10.Controls.Add(this.label249);
+            this.panel10.Controls.Add(this.label250);
+            this.panel10.Controls.Add(this.label251);
+            this.panel10.Controls.Add(this.label252);
+            this.panel10.Controls.Add(this.label253);
+            this.panel10.Controls.Add(this.label254);
+            this.panel10.Controls.Add(this.label255);
+            this.panel10.Controls.Add(this.label256);
             this.panel13.Controls.Add(this.label257);
-            this.panel13.Controls.Add(this.label258);
+            this.panel10.Controls.Add(this.label258);
             this.panel13.Controls.Add(this.label259);
-            this.panel13.Controls.Add(this.label260);
-            this.panel13.Controls.Add(this.label261);
-            this.panel13.Controls.Add(this.label262);
-            this.panel13.Controls.Add(this.label263);
-            this.panel13.Controls.Add(this.label264);
-            this.panel13.Controls.Add(this.label265);
-            this.panel13.Controls.Add(this.label266);
-            this.panel13.Controls.Add(this.label267);
-            this.panel13.Controls.Add(this.label268);
-            this.panel13.Controls.Add(this.label269);
-            this.panel13.Controls.Add(this.label270);
-            this.panel13.Controls.Add(this.label271);
-            this.panel13.Controls.Add(this.label272);
-            this.panel13.Controls.Add(this.label273);
-            this.panel13.Controls.Add(this.label277);
-            this.panel13.Controls.Add(this.label278);
-            this.panel13.Controls.Add(this.label279);
-            this.panel13.Controls.Add(this.label280);
-            this.panel13.Controls.Add(this.label281);
-            this.panel13.Controls.Add(this.label282);
-            this.panel13.Controls.Add(this.label283);
-            this.panel13.Controls.Add(this.label284);
-            this.panel13.Controls.Add(this.label285);
-            this.panel13.Controls.Add(this.label286);
-            this.panel13.Controls.Add(this.label287);
-            this.panel13.Controls.Add(this.label288);
-            this.panel13.Controls.Add(this.label289);
-            this.panel13.Controls.Add(this.label290);
-            this.panel13.Controls.Add(this.label291);
-            this.panel13.Controls.Add(this.label292);
-            this.panel13.Controls.Add(this.label294);
-            this.panel13.Controls.Add(this.label295);
-            this.panel13.Controls.Add(this.label296);
-            this.panel13.Controls.Add(this.label297);
-            this.panel13.Controls.Add(this.label298);
-            this.panel13.Controls.Add(this.label299);
-            this.panel13.Controls.Add(this.label300);
-            this.panel13.Controls.Add(this.label301);
-            this.panel13.Controls.Add(this.label302);
-            this.panel13.Controls.Add(this.label303);
-            this.panel13.Controls.Add(this.label304);
-            this.panel13.Controls.Add(this.label305);
-            this.panel13.Controls.Add(this.label306);
-            this.panel13.Controls.Add(this.label307);
-            this.panel13.Controls.Add(this.label308);
-            this.panel13.Controls.Add(this.label309);
-            this.panel13.Controls.Add(this.label310);
-            this.panel13.Controls.Add(this.label311);
-            this.panel13.Controls.Add(this.label312);
-            this.panel13.Controls.Add(this.label313);
-            this.panel13.Controls.Add(this.label314);
-            this.panel13.Controls.Add(this.label315);
-            this.panel13.Controls.Add(this.label316);
-            this.panel13.Controls.Add(this.label317);
-            this.panel13.Controls.Add(this.label318);
-            this.panel13.Controls.Add(this.label319);
-            this.panel13.Controls.Add(this.label320);
+            this.panel10.Controls.Add(this.label260);
+            this.panel10.Controls.Add(this.label261);
+            this.panel10.Controls.Add(this.label262);
+            this.panel10.Controls.Add(this.label263);
+            this.panel10.Controls.Add(this.label264);
+            this.panel10.Controls.Add(this.label265);
+            this.panel10.Controls.Add(this.label266);
+            this.panel10.Controls.Add(this.label267);
+            this.panel10.Controls.Add(this.label268);
+            this.panel10.Controls.Add(this.label269);
+            this.panel10.Controls.Add(this.label270);
+            this.panel10.Controls.Add(this.label271);
+            this.panel10.Controls.Add(this.label272);
+            this.panel10.Controls.Add(this.label273);
+            this.panel10.Controls.Add(this.label277);
+            this.panel10.Controls.Add(this.label278);
+            this.panel10.Controls.Add(this.label279);
+            this.panel10.Controls.Add(this.label280);
+            this.panel10.Controls.Add(this.label281);
+            this.panel10.Controls.Add(this.label282);
+            this.panel10.Controls.Add(this.label283);
+            this.panel10.Controls.Add(this.label284);
+            this.panel10.Controls.Add(this.label285);
+            this.panel10.Controls.Add(this.label286);
+            this.panel10.Controls.Add(this.label287);
+            this.panel10.Controls.Add(this.label288);
+            this.panel10.Controls.Add(this.label289);
+            this.panel10.Controls.Add(this.label290);
+            this.panel10.Controls.Add(this.label291);
+            this.panel10.Controls.Add(this.label292);
+            this.panel10.Controls.Add(this.label294);
+            this.panel10.Controls.Add(this.label295);
+            this.panel10.Controls.Add(this.label296);
+            this.panel10.Controls.Add(this.label297);
+            this.panel10.Controls.Add(this.label298);
+            this.panel10.Controls.Add(this.label299);
+            this.panel10.Controls.Add(this.label300);
+            this.panel10.Controls.Add(this.label301);
+            this.panel10.Controls.Add(this.label302);
+            this.panel10.Controls.Add(this.label303);
+            this.panel10.Controls.Add(this.label304);
+            this.panel10.Controls.Add(this.label305);
+            this.panel10.Controls.Add(this.label306);
+            this.panel10.Controls.Add(this.label307);
+            this.panel10.Controls.Add(this.label308);
+            this.panel10.Controls.Add(this.label309);
+            this.panel10.Controls.Add(this.label310);
+            this.panel10.Controls.Add(this.label311);
+            this.panel10.Controls.Add(this.label312);
+            this.panel10.Controls.Add(this.label313);
+            this.panel10.Controls.Add(this.label314);
+            this.panel10.Controls.Add(this.label315);
+            this.panel10.Controls.Add(this.label316);
+            this.panel10.Controls.Add(this.label317);
+            this.panel10.Controls.Add(this.label318);
+            this.panel10.Controls.Add(this.label319);
+            this.panel10.Controls.Add(this.label320);
             this.panel29.Controls.Add(this.label401);
             this.panel20.Controls.Add(this.label402);
             this.panel19.Controls.Add(this.label403);
@@ -9265,9 +9265,9 @@ namespace ShineBus
             // 
             // label147
             // 
-            this.label147.Location = new System.Drawing.Point(735, 1769);
+            this.label147.Location = new System.Drawing.Point(143, 16);
             this.label147.Name = "label147";
-            this.label147.Size = new System.Drawing.Size(140, 20);
+            this.label147.Size = new System.Drawing.Size(75, 17);
             this.label147.TabIndex = 174;
             this.label147.Text = "label147";
             // 
@@ -9449,17 +9449,17 @@ namespace ShineBus
             // 
             // label218
             // 
-            this.label218.Location = new System.Drawing.Point(589, 1865);
+            this.label218.Location = new System.Drawing.Point(600, 45);
             this.label218.Name = "label218";
-            this.label218.Size = new System.Drawing.Size(140, 20);
+            this.label218.Size = new System.Drawing.Size(75, 20);
             this.label218.TabIndex = 197;
             this.label218.Text = "label218";
             // 
             // label219
             // 
-            this.label219.Location = new System.Drawing.Point(735, 1865);
+            this.label219.Location = new System.Drawing.Point(600, 25);
             this.label219.Name = "label219";
-            this.label219.Size = new System.Drawing.Size(140, 20);
+            this.label219.Size = new System.Drawing.Size(75, 20);
             this.label219.TabIndex = 198;
             this.label219.Text = "label219";
             // 
@@ -9513,97 +9513,97 @@ namespace ShineBus
             // 
             // label243
             // 
-            this.label243.Location = new System.Drawing.Point(5, 1913);
+            this.label243.Location = new System.Drawing.Point(440, 5);
             this.label243.Name = "label243";
-            this.label243.Size = new System.Drawing.Size(140, 20);
+            this.label243.Size = new System.Drawing.Size(75, 20);
             this.label243.TabIndex = 205;
             this.label243.Text = "label243";
             // 
             // label246
             // 
-            this.label246.Location = new System.Drawing.Point(151, 1913);
+            this.label246.Location = new System.Drawing.Point(440, 45);
             this.label246.Name = "label246";
-            this.label246.Size = new System.Drawing.Size(140, 20);
+            this.label246.Size = new System.Drawing.Size(75, 20);
             this.label246.TabIndex = 206;
             this.label246.Text = "label246";
             // 
             // label247
             // 
-            this.label247.Location = new System.Drawing.Point(297, 1913);
+            this.label247.Location = new System.Drawing.Point(440, 25);
             this.label247.Name = "label247";
-            this.label247.Size = new System.Drawing.Size(140, 20);
+            this.label247.Size = new System.Drawing.Size(75, 20);
             this.label247.TabIndex = 207;
             this.label247.Text = "label247";
             // 
             // label248
             // 
-            this.label248.Location = new System.Drawing.Point(443, 1913);
+            this.label248.Location = new System.Drawing.Point(520, 45);
             this.label248.Name = "label248";
-            this.label248.Size = new System.Drawing.Size(140, 20);
+            this.label248.Size = new System.Drawing.Size(75, 20);
             this.label248.TabIndex = 208;
             this.label248.Text = "label248";
             // 
             // label249
             // 
-            this.label249.Location = new System.Drawing.Point(589, 1913);
+            this.label249.Location = new System.Drawing.Point(520, 25);
             this.label249.Name = "label249";
-            this.label249.Size = new System.Drawing.Size(140, 20);
+            this.label249.Size = new System.Drawing.Size(75, 20);
             this.label249.TabIndex = 209;
             this.label249.Text = "label249";
             // 
             // label250
             // 
-            this.label250.Location = new System.Drawing.Point(735, 1913);
+            this.label250.Location = new System.Drawing.Point(5, 65);
             this.label250.Name = "label250";
-            this.label250.Size = new System.Drawing.Size(140, 20);
+            this.label250.Size = new System.Drawing.Size(120, 20);
             this.label250.TabIndex = 210;
             this.label250.Text = "label250";
             // 
             // label251
             // 
-            this.label251.Location = new System.Drawing.Point(5, 1937);
+            this.label251.Location = new System.Drawing.Point(130, 45);
             this.label251.Name = "label251";
-            this.label251.Size = new System.Drawing.Size(140, 20);
+            this.label251.Size = new System.Drawing.Size(200, 20);
             this.label251.TabIndex = 211;
             this.label251.Text = "label251";
             // 
             // label252
             // 
-            this.label252.Location = new System.Drawing.Point(151, 1937);
+            this.label252.Location = new System.Drawing.Point(5, 45);
             this.label252.Name = "label252";
-            this.label252.Size = new System.Drawing.Size(140, 20);
+            this.label252.Size = new System.Drawing.Size(120, 20);
             this.label252.TabIndex = 212;
             this.label252.Text = "label252";
             // 
             // label253
             // 
-            this.label253.Location = new System.Drawing.Point(297, 1937);
+            this.label253.Location = new System.Drawing.Point(130, 5);
             this.label253.Name = "label253";
-            this.label253.Size = new System.Drawing.Size(140, 20);
+            this.label253.Size = new System.Drawing.Size(200, 20);
             this.label253.TabIndex = 213;
             this.label253.Text = "label253";
             // 
             // label254
             // 
-            this.label254.Location = new System.Drawing.Point(443, 1937);
+            this.label254.Location = new System.Drawing.Point(5, 5);
             this.label254.Name = "label254";
-            this.label254.Size = new System.Drawing.Size(140, 20);
+            this.label254.Size = new System.Drawing.Size(120, 20);
             this.label254.TabIndex = 214;
             this.label254.Text = "label254";
             // 
             // label255
             // 
-            this.label255.Location = new System.Drawing.Point(589, 1937);
+            this.label255.Location = new System.Drawing.Point(5, 25);
             this.label255.Name = "label255";
-            this.label255.Size = new System.Drawing.Size(140, 20);
+            this.label255.Size = new System.Drawing.Size(120, 20);
             this.label255.TabIndex = 215;
             this.label255.Text = "label255";
             // 
             // label256
             // 
-            this.label256.Location = new System.Drawing.Point(735, 1937);
+            this.label256.Location = new System.Drawing.Point(5, 85);
             this.label256.Name = "label256";
-            this.label256.Size = new System.Drawing.Size(140, 20);
+            this.label256.Size = new System.Drawing.Size(120, 20);
             this.label256.TabIndex = 216;
             this.label256.Text = "label256";
             // 
@@ -9617,9 +9617,9 @@ namespace ShineBus
             // 
             // label258
             // 
-            this.label258.Location = new System.Drawing.Point(151, 1961);
+            this.label258.Location = new System.Drawing.Point(130, 65);
             this.label258.Name = "label258";
-            this.label258.Size = new System.Drawing.Size(140, 20);
+            this.label258.Size = new System.Drawing.Size(200, 20);
             this.label258.TabIndex = 218;
             this.label258.Text = "label258";
             // 
@@ -9633,289 +9633,289 @@ namespace ShineBus
             // 
             // label260
             // 
-            this.label260.Location = new System.Drawing.Point(443, 1961);
+            this.label260.Location = new System.Drawing.Point(130, 25);
             this.label260.Name = "label260";
-            this.label260.Size = new System.Drawing.Size(140, 20);
+            this.label260.Size = new System.Drawing.Size(200, 20);
             this.label260.TabIndex = 220;
             this.label260.Text = "label260";
             // 
             // label261
             // 
-            this.label261.Location = new System.Drawing.Point(589, 1961);
+            this.label261.Location = new System.Drawing.Point(130, 85);
             this.label261.Name = "label261";
-            this.label261.Size = new System.Drawing.Size(140, 20);
+            this.label261.Size = new System.Drawing.Size(200, 20);
             this.label261.TabIndex = 221;
             this.label261.Text = "label261";
             // 
             // label262
             // 
-            this.label262.Location = new System.Drawing.Point(735, 1961);
+            this.label262.Location = new System.Drawing.Point(440, 195);
             this.label262.Name = "label262";
-            this.label262.Size = new System.Drawing.Size(140, 20);
+            this.label262.Size = new System.Drawing.Size(75, 20);
             this.label262.TabIndex = 222;
             this.label262.Text = "label262";
             // 
             // label263
             // 
-            this.label263.Location = new System.Drawing.Point(5, 1985);
+            this.label263.Location = new System.Drawing.Point(360, 195);
             this.label263.Name = "label263";
-            this.label263.Size = new System.Drawing.Size(140, 20);
+            this.label263.Size = new System.Drawing.Size(75, 20);
             this.label263.TabIndex = 223;
             this.label263.Text = "label263";
             // 
             // label264
             // 
-            this.label264.Location = new System.Drawing.Point(151, 1985);
+            this.label264.Location = new System.Drawing.Point(600, 155);
             this.label264.Name = "label264";
-            this.label264.Size = new System.Drawing.Size(140, 20);
+            this.label264.Size = new System.Drawing.Size(75, 20);
             this.label264.TabIndex = 224;
             this.label264.Text = "label264";
             // 
             // label265
             // 
-            this.label265.Location = new System.Drawing.Point(297, 1985);
+            this.label265.Location = new System.Drawing.Point(600, 135);
             this.label265.Name = "label265";
-            this.label265.Size = new System.Drawing.Size(140, 20);
+            this.label265.Size = new System.Drawing.Size(75, 20);
             this.label265.TabIndex = 225;
             this.label265.Text = "label265";
             // 
             // label266
             // 
-            this.label266.Location = new System.Drawing.Point(443, 1985);
+            this.label266.Location = new System.Drawing.Point(600, 115);
             this.label266.Name = "label266";
-            this.label266.Size = new System.Drawing.Size(140, 20);
+            this.label266.Size = new System.Drawing.Size(75, 20);
             this.label266.TabIndex = 226;
             this.label266.Text = "label266";
             // 
             // label267
             // 
-            this.label267.Location = new System.Drawing.Point(589, 1985);
+            this.label267.Location = new System.Drawing.Point(440, 175);
             this.label267.Name = "label267";
-            this.label267.Size = new System.Drawing.Size(140, 20);
+            this.label267.Size = new System.Drawing.Size(75, 20);
             this.label267.TabIndex = 227;
             this.label267.Text = "label267";
             // 
             // label268
             // 
-            this.label268.Location = new System.Drawing.Point(735, 1985);
+            this.label268.Location = new System.Drawing.Point(600, 95);
             this.label268.Name = "label268";
-            this.label268.Size = new System.Drawing.Size(140, 20);
+            this.label268.Size = new System.Drawing.Size(75, 20);
             this.label268.TabIndex = 228;
             this.label268.Text = "label268";
             // 
             // label269
             // 
-            this.label269.Location = new System.Drawing.Point(5, 2009);
+            this.label269.Location = new System.Drawing.Point(360, 175);
             this.label269.Name = "label269";
-            this.label269.Size = new System.Drawing.Size(140, 20);
+            this.label269.Size = new System.Drawing.Size(75, 20);
             this.label269.TabIndex = 229;
             this.label269.Text = "label269";
             // 
             // label270
             // 
-            this.label270.Location = new System.Drawing.Point(151, 2009);
+            this.label270.Location = new System.Drawing.Point(520, 155);
             this.label270.Name = "label270";
-            this.label270.Size = new System.Drawing.Size(140, 20);
+            this.label270.Size = new System.Drawing.Size(75, 20);
             this.label270.TabIndex = 230;
             this.label270.Text = "label270";
             // 
             // label271
             // 
-            this.label271.Location = new System.Drawing.Point(297, 2009);
+            this.label271.Location = new System.Drawing.Point(440, 155);
             this.label271.Name = "label271";
-            this.label271.Size = new System.Drawing.Size(140, 20);
+            this.label271.Size = new System.Drawing.Size(75, 20);
             this.label271.TabIndex = 231;
             this.label271.Text = "label271";
             // 
             // label272
             // 
-            this.label272.Location = new System.Drawing.Point(443, 2009);
+            this.label272.Location = new System.Drawing.Point(520, 135);
             this.label272.Name = "label272";
-            this.label272.Size = new System.Drawing.Size(140, 20);
+            this.label272.Size = new System.Drawing.Size(75, 20);
             this.label272.TabIndex = 232;
             this.label272.Text = "label272";
             // 
             // label273
             // 
-            this.label273.Location = new System.Drawing.Point(589, 2009);
+            this.label273.Location = new System.Drawing.Point(440, 135);
             this.label273.Name = "label273";
-            this.label273.Size = new System.Drawing.Size(140, 20);
+            this.label273.Size = new System.Drawing.Size(75, 20);
             this.label273.TabIndex = 233;
             this.label273.Text = "label273";
             // 
             // label277
             // 
-            this.label277.Location = new System.Drawing.Point(735, 2009);
+            this.label277.Location = new System.Drawing.Point(440, 95);
             this.label277.Name = "label277";
-            this.label277.Size = new System.Drawing.Size(140, 20);
+            this.label277.Size = new System.Drawing.Size(75, 20);
             this.label277.TabIndex = 234;
             this.label277.Text = "label277";
             // 
             // label278
             // 
-            this.label278.Location = new System.Drawing.Point(5, 2033);
+            this.label278.Location = new System.Drawing.Point(520, 95);
             this.label278.Name = "label278";
-            this.label278.Size = new System.Drawing.Size(140, 20);
+            this.label278.Size = new System.Drawing.Size(75, 20);
             this.label278.TabIndex = 235;
             this.label278.Text = "label278";
             // 
             // label279
             // 
-            this.label279.Location = new System.Drawing.Point(151, 2033);
+            this.label279.Location = new System.Drawing.Point(440, 115);
             this.label279.Name = "label279";
-            this.label279.Size = new System.Drawing.Size(140, 20);
+            this.label279.Size = new System.Drawing.Size(75, 20);
             this.label279.TabIndex = 236;
             this.label279.Text = "label279";
             // 
             // label280
             // 
-            this.label280.Location = new System.Drawing.Point(297, 2033);
+            this.label280.Location = new System.Drawing.Point(520, 115);
             this.label280.Name = "label280";
-            this.label280.Size = new System.Drawing.Size(140, 20);
+            this.label280.Size = new System.Drawing.Size(75, 20);
             this.label280.TabIndex = 237;
             this.label280.Text = "label280";
             // 
             // label281
             // 
-            this.label281.Location = new System.Drawing.Point(443, 2033);
+            this.label281.Location = new System.Drawing.Point(130, 185);
             this.label281.Name = "label281";
-            this.label281.Size = new System.Drawing.Size(140, 20);
+            this.label281.Size = new System.Drawing.Size(200, 20);
             this.label281.TabIndex = 238;
             this.label281.Text = "label281";
             // 
             // label282
             // 
-            this.label282.Location = new System.Drawing.Point(589, 2033);
+            this.label282.Location = new System.Drawing.Point(5, 185);
             this.label282.Name = "label282";
-            this.label282.Size = new System.Drawing.Size(140, 20);
+            this.label282.Size = new System.Drawing.Size(120, 20);
             this.label282.TabIndex = 239;
             this.label282.Text = "label282";
             // 
             // label283
             // 
-            this.label283.Location = new System.Drawing.Point(735, 2033);
+            this.label283.Location = new System.Drawing.Point(130, 165);
             this.label283.Name = "label283";
-            this.label283.Size = new System.Drawing.Size(140, 20);
+            this.label283.Size = new System.Drawing.Size(200, 20);
             this.label283.TabIndex = 240;
             this.label283.Text = "label283";
             // 
             // label284
             // 
-            this.label284.Location = new System.Drawing.Point(5, 2057);
+            this.label284.Location = new System.Drawing.Point(5, 165);
             this.label284.Name = "label284";
-            this.label284.Size = new System.Drawing.Size(140, 20);
+            this.label284.Size = new System.Drawing.Size(120, 20);
             this.label284.TabIndex = 241;
             this.label284.Text = "label284";
             // 
             // label285
             // 
-            this.label285.Location = new System.Drawing.Point(151, 2057);
+            this.label285.Location = new System.Drawing.Point(5, 245);
             this.label285.Name = "label285";
-            this.label285.Size = new System.Drawing.Size(140, 20);
+            this.label285.Size = new System.Drawing.Size(120, 20);
             this.label285.TabIndex = 242;
             this.label285.Text = "label285";
             // 
             // label286
             // 
-            this.label286.Location = new System.Drawing.Point(297, 2057);
+            this.label286.Location = new System.Drawing.Point(130, 245);
             this.label286.Name = "label286";
-            this.label286.Size = new System.Drawing.Size(140, 20);
+            this.label286.Size = new System.Drawing.Size(200, 20);
             this.label286.TabIndex = 243;
             this.label286.Text = "label286";
             // 
             // label287
             // 
-            this.label287.Location = new System.Drawing.Point(443, 2057);
+            this.label287.Location = new System.Drawing.Point(480, 235);
             this.label287.Name = "label287";
-            this.label287.Size = new System.Drawing.Size(140, 20);
+            this.label287.Size = new System.Drawing.Size(100, 20);
             this.label287.TabIndex = 244;
             this.label287.Text = "label287";
             // 
             // label288
             // 
-            this.label288.Location = new System.Drawing.Point(589, 2057);
+            this.label288.Location = new System.Drawing.Point(480, 255);
             this.label288.Name = "label288";
-            this.label288.Size = new System.Drawing.Size(140, 20);
+            this.label288.Size = new System.Drawing.Size(100, 20);
             this.label288.TabIndex = 245;
             this.label288.Text = "label288";
             // 
             // label289
             // 
-            this.label289.Location = new System.Drawing.Point(735, 2057);
+            this.label289.Location = new System.Drawing.Point(130, 145);
             this.label289.Name = "label289";
-            this.label289.Size = new System.Drawing.Size(140, 20);
+            this.label289.Size = new System.Drawing.Size(200, 20);
             this.label289.TabIndex = 246;
             this.label289.Text = "label289";
             // 
             // label290
             // 
-            this.label290.Location = new System.Drawing.Point(5, 2081);
+            this.label290.Location = new System.Drawing.Point(130, 125);
             this.label290.Name = "label290";
-            this.label290.Size = new System.Drawing.Size(140, 20);
+            this.label290.Size = new System.Drawing.Size(200, 20);
             this.label290.TabIndex = 247;
             this.label290.Text = "label290";
             // 
             // label291
             // 
-            this.label291.Location = new System.Drawing.Point(151, 2081);
+            this.label291.Location = new System.Drawing.Point(5, 125);
             this.label291.Name = "label291";
-            this.label291.Size = new System.Drawing.Size(140, 20);
+            this.label291.Size = new System.Drawing.Size(120, 20);
             this.label291.TabIndex = 248;
             this.label291.Text = "label291";
             // 
             // label292
             // 
-            this.label292.Location = new System.Drawing.Point(297, 2081);
+            this.label292.Location = new System.Drawing.Point(5, 145);
             this.label292.Name = "label292";
-            this.label292.Size = new System.Drawing.Size(140, 20);
+            this.label292.Size = new System.Drawing.Size(120, 20);
             this.label292.TabIndex = 249;
             this.label292.Text = "label292";
             // 
             // label294
             // 
-            this.label294.Location = new System.Drawing.Point(443, 2081);
+            this.label294.Location = new System.Drawing.Point(360, 235);
             this.label294.Name = "label294";
-            this.label294.Size = new System.Drawing.Size(140, 20);
+            this.label294.Size = new System.Drawing.Size(120, 20);
             this.label294.TabIndex = 250;
             this.label294.Text = "label294";
             // 
             // label295
             // 
-            this.label295.Location = new System.Drawing.Point(589, 2081);
+            this.label295.Location = new System.Drawing.Point(5, 105);
             this.label295.Name = "label295";
-            this.label295.Size = new System.Drawing.Size(140, 20);
+            this.label295.Size = new System.Drawing.Size(120, 20);
             this.label295.TabIndex = 251;
             this.label295.Text = "label295";
             // 
             // label296
             // 
-            this.label296.Location = new System.Drawing.Point(735, 2081);
+            this.label296.Location = new System.Drawing.Point(130, 105);
             this.label296.Name = "label296";
-            this.label296.Size = new System.Drawing.Size(140, 20);
+            this.label296.Size = new System.Drawing.Size(200, 20);
             this.label296.TabIndex = 252;
             this.label296.Text = "label296";
             // 
             // label297
             // 
-            this.label297.Location = new System.Drawing.Point(5, 2105);
+            this.label297.Location = new System.Drawing.Point(5, 205);
             this.label297.Name = "label297";
-            this.label297.Size = new System.Drawing.Size(140, 20);
+            this.label297.Size = new System.Drawing.Size(120, 20);
             this.label297.TabIndex = 253;
             this.label297.Text = "label297";
             // 
             // label298
             // 
-            this.label298.Location = new System.Drawing.Point(151, 2105);
+            this.label298.Location = new System.Drawing.Point(5, 225);
             this.label298.Name = "label298";
-            this.label298.Size = new System.Drawing.Size(140, 20);
+            this.label298.Size = new System.Drawing.Size(120, 20);
             this.label298.TabIndex = 254;
             this.label298.Text = "label298";
             // 
             // label299
             // 
-            this.label299.Location = new System.Drawing.Point(297, 2105);
+            this.label299.Location = new System.Drawing.Point(130, 205);
             this.label299.Name = "label299";
-            this.label299.Size = new System.Drawing.Size(140, 20);
+            this.label299.Size = new System.Drawing.Size(200, 20);
             this.label299.TabIndex = 255;
             this.label299.Text = "label299";
             // 
@@ -9929,169 +9929,169 @@ namespace ShineBus
             // 
             // label300
             // 
-            this.label300.Location = new System.Drawing.Point(589, 2105);
+            this.label300.Location = new System.Drawing.Point(130, 225);
             this.label300.Name = "label300";
-            this.label300.Size = new System.Drawing.Size(140, 20);
+            this.label300.Size = new System.Drawing.Size(200, 20);
             this.label300.TabIndex = 257;
             this.label300.Text = "label300";
             // 
             // label301
             // 
-            this.label301.Location = new System.Drawing.Point(735, 2105);
+            this.label301.Location = new System.Drawing.Point(360, 215);
             this.label301.Name = "label301";
-            this.label301.Size = new System.Drawing.Size(140, 20);
+            this.label301.Size = new System.Drawing.Size(120, 20);
             this.label301.TabIndex = 258;
             this.label301.Text = "label301";
             // 
             // label302
             // 
-            this.label302.Location = new System.Drawing.Point(5, 2129);
+            this.label302.Location = new System.Drawing.Point(480, 215);
             this.label302.Name = "label302";
-            this.label302.Size = new System.Drawing.Size(140, 20);
+            this.label302.Size = new System.Drawing.Size(100, 20);
             this.label302.TabIndex = 259;
             this.label302.Text = "label302";
             // 
             // label303
             // 
-            this.label303.Location = new System.Drawing.Point(151, 2129);
+            this.label303.Location = new System.Drawing.Point(160, 445);
             this.label303.Name = "label303";
-            this.label303.Size = new System.Drawing.Size(140, 20);
+            this.label303.Size = new System.Drawing.Size(75, 20);
             this.label303.TabIndex = 260;
             this.label303.Text = "label303";
             // 
             // label304
             // 
-            this.label304.Location = new System.Drawing.Point(297, 2129);
+            this.label304.Location = new System.Drawing.Point(80, 445);
             this.label304.Name = "label304";
-            this.label304.Size = new System.Drawing.Size(140, 20);
+            this.label304.Size = new System.Drawing.Size(75, 20);
             this.label304.TabIndex = 261;
             this.label304.Text = "label304";
             // 
             // label305
             // 
-            this.label305.Location = new System.Drawing.Point(443, 2129);
+            this.label305.Location = new System.Drawing.Point(160, 425);
             this.label305.Name = "label305";
-            this.label305.Size = new System.Drawing.Size(140, 20);
+            this.label305.Size = new System.Drawing.Size(75, 20);
             this.label305.TabIndex = 262;
             this.label305.Text = "label305";
             // 
             // label306
             // 
-            this.label306.Location = new System.Drawing.Point(589, 2129);
+            this.label306.Location = new System.Drawing.Point(80, 425);
             this.label306.Name = "label306";
-            this.label306.Size = new System.Drawing.Size(140, 20);
+            this.label306.Size = new System.Drawing.Size(75, 20);
             this.label306.TabIndex = 263;
             this.label306.Text = "label306";
             // 
             // label307
             // 
-            this.label307.Location = new System.Drawing.Point(735, 2129);
+            this.label307.Location = new System.Drawing.Point(160, 405);
             this.label307.Name = "label307";
-            this.label307.Size = new System.Drawing.Size(140, 20);
+            this.label307.Size = new System.Drawing.Size(75, 20);
             this.label307.TabIndex = 264;
             this.label307.Text = "label307";
             // 
             // label308
             // 
-            this.label308.Location = new System.Drawing.Point(5, 2153);
+            this.label308.Location = new System.Drawing.Point(80, 405);
             this.label308.Name = "label308";
-            this.label308.Size = new System.Drawing.Size(140, 20);
+            this.label308.Size = new System.Drawing.Size(75, 20);
             this.label308.TabIndex = 265;
             this.label308.Text = "label308";
             // 
             // label309
             // 
-            this.label309.Location = new System.Drawing.Point(151, 2153);
+            this.label309.Location = new System.Drawing.Point(160, 385);
             this.label309.Name = "label309";
-            this.label309.Size = new System.Drawing.Size(140, 20);
+            this.label309.Size = new System.Drawing.Size(75, 20);
             this.label309.TabIndex = 266;
             this.label309.Text = "label309";
             // 
             // label310
             // 
-            this.label310.Location = new System.Drawing.Point(297, 2153);
+            this.label310.Location = new System.Drawing.Point(80, 385);
             this.label310.Name = "label310";
-            this.label310.Size = new System.Drawing.Size(140, 20);
+            this.label310.Size = new System.Drawing.Size(75, 20);
             this.label310.TabIndex = 267;
             this.label310.Text = "label310";
             // 
             // label311
             // 
-            this.label311.Location = new System.Drawing.Point(443, 2153);
+            this.label311.Location = new System.Drawing.Point(160, 365);
             this.label311.Name = "label311";
-            this.label311.Size = new System.Drawing.Size(140, 20);
+            this.label311.Size = new System.Drawing.Size(75, 20);
             this.label311.TabIndex = 268;
             this.label311.Text = "label311";
             // 
             // label312
             // 
-            this.label312.Location = new System.Drawing.Point(589, 2153);
+            this.label312.Location = new System.Drawing.Point(80, 365);
             this.label312.Name = "label312";
-            this.label312.Size = new System.Drawing.Size(140, 20);
+            this.label312.Size = new System.Drawing.Size(75, 20);
             this.label312.TabIndex = 269;
             this.label312.Text = "label312";
             // 
             // label313
             // 
-            this.label313.Location = new System.Drawing.Point(735, 2153);
+            this.label313.Location = new System.Drawing.Point(160, 345);
             this.label313.Name = "label313";
-            this.label313.Size = new System.Drawing.Size(140, 20);
+            this.label313.Size = new System.Drawing.Size(75, 20);
             this.label313.TabIndex = 270;
             this.label313.Text = "label313";
             // 
             // label314
             // 
-            this.label314.Location = new System.Drawing.Point(5, 2177);
+            this.label314.Location = new System.Drawing.Point(80, 345);
             this.label314.Name = "label314";
-            this.label314.Size = new System.Drawing.Size(140, 20);
+            this.label314.Size = new System.Drawing.Size(75, 20);
             this.label314.TabIndex = 271;
             this.label314.Text = "label314";
             // 
             // label315
             // 
-            this.label315.Location = new System.Drawing.Point(151, 2177);
+            this.label315.Location = new System.Drawing.Point(160, 325);
             this.label315.Name = "label315";
-            this.label315.Size = new System.Drawing.Size(140, 20);
+            this.label315.Size = new System.Drawing.Size(75, 20);
             this.label315.TabIndex = 272;
             this.label315.Text = "label315";
             // 
             // label316
             // 
-            this.label316.Location = new System.Drawing.Point(297, 2177);
+            this.label316.Location = new System.Drawing.Point(80, 325);
             this.label316.Name = "label316";
-            this.label316.Size = new System.Drawing.Size(140, 20);
+            this.label316.Size = new System.Drawing.Size(75, 20);
             this.label316.TabIndex = 273;
             this.label316.Text = "label316";
             // 
             // label317
             // 
-            this.label317.Location = new System.Drawing.Point(443, 2177);
+            this.label317.Location = new System.Drawing.Point(160, 305);
             this.label317.Name = "label317";
-            this.label317.Size = new System.Drawing.Size(140, 20);
+            this.label317.Size = new System.Drawing.Size(75, 20);
             this.label317.TabIndex = 274;
             this.label317.Text = "label317";
             // 
             // label318
             // 
-            this.label318.Location = new System.Drawing.Point(589, 2177);
+            this.label318.Location = new System.Drawing.Point(80, 305);
             this.label318.Name = "label318";
-            this.label318.Size = new System.Drawing.Size(140, 20);
+            this.label318.Size = new System.Drawing.Size(75, 20);
             this.label318.TabIndex = 275;
             this.label318.Text = "label318";
             // 
             // label319
             // 
-            this.label319.Location = new System.Drawing.Point(735, 2177);
+            this.label319.Location = new System.Drawing.Point(160, 285);
             this.label319.Name = "label319";
-            this.label319.Size = new System.Drawing.Size(140, 20);
+            this.label319.Size = new System.Drawing.Size(75, 20);
             this.label319.TabIndex = 276;
             this.label319.Text = "label319";
             // 
             // label320
             // 
-            this.label320.Location = new System.Drawing.Point(5, 2201);
+            this.label320.Location = new System.Drawing.Point(80, 285);
             this.label320.Name = "label320";
-            this.label320.Size = new System.Drawing.Size(140, 20);
+            this.label320.Size = new System.Drawing.Size(75, 20);
             this.label320.TabIndex = 277;
             this.label320.Text = "label320";
             // 
