@@ -117,11 +117,12 @@ namespace Renrano.Component
                     input.DataBindings.Add(binding);
                     // Mono leaves an input bound off the form unbound once its page is shown: it is bound again then
                     input.HandleCreated += (s, e) => { if (!binding.IsBinding) { input.DataBindings.Remove(binding); input.DataBindings.Add(binding); } };
-                    // the model's change notice refreshes the input, as Windows Forms does and Mono's Binding doesn't
+                    // any change notice of the model refreshes every input bound to it, as Windows Forms' PropertyManager
+                    // does and Mono's Binding doesn't (SPH_EletricModel names only ParaName1 once a read filled them all)
                     if (bindObj is System.ComponentModel.INotifyPropertyChanged notify)
                         notify.PropertyChanged += (s, e) =>
                         {
-                            if (!string.IsNullOrEmpty(e.PropertyName) && e.PropertyName != x.p.Name || !input.IsHandleCreated || input.IsDisposed) return;
+                            if (!input.IsHandleCreated || input.IsDisposed) return;
                             if (input.InvokeRequired) input.BeginInvoke(new Action(binding.ReadValue)); else binding.ReadValue();
                         };
                 }
