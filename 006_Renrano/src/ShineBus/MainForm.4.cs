@@ -412,6 +412,8 @@ namespace ShineBus
                         // The first 6 hex characters (address, function code, byte count) are
                         // dropped, so register 0 starts at character 0 of the stored string.
                         a = Rcvd.Remove(0, 6);
+                        // the block goes to the shared resolver too (SPH_EletricModel, SPH_DebugModel, the DSP and AFCI versions), as ReadDataAsync hands it
+                        Renrano.Shinebus.Helper.ShinebusHelperMainUI.ResolveData?.Invoke(code, addr, a);
                         string receivedStr = a;
                         for (int i = 0; i < 45; i++)
                         {
