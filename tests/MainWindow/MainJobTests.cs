@@ -426,6 +426,22 @@ namespace Tests.MainWindow
             Assert.Equal(12.3, ((double[])main.Field("energyDay"))[0]);
         }
 
+        /// <summary>SPA Device Info's 开始 reads input registers 1044.. into the Electric box (pl_SPH_Electric): 1044/1045 and 1046/1047.</summary>
+        [Fact]
+        public void DeviceInfoFillsTheSpaElectricBox()
+        {
+            var start = C<Button>("BtnReadDeviceInfo");
+            var box = main.Control("pl_SPH_Electric");
+            string Shown(string member) => main.Ui(() => box.Controls.Find(member, true).OfType<TextBox>().Single().Text);
+            main.FreePort();
+            main.Call("setPanelVisible", main.Control("panel14"));
+            main.Call("BtnReadDeviceInfo_Click", start, EventArgs.Empty);
+            main.Pump(60000, () => box.Controls.Find("ParaName2", true).OfType<TextBox>().Single().Text != "");
+            main.Call("BtnReadDeviceInfo_Click", start, EventArgs.Empty);   // 停止
+            main.Pump(30000, () => start.Text == "开始");
+            Assert.Equal(("1234.0", "65541.0"), (Shown("ParaName1"), Shown("ParaName2")));
+        }
+
         /// <summary>The left menu after the Modbus test page (UC_ModbusSend): it still opens other pages.</summary>
         [Fact]
         public void MenuOpensOtherPagesAfterTheModbusSendPage()

@@ -41,7 +41,7 @@ namespace Tests.MainWindow
                 + "holding 20001 0\n"
                 + "input 0 " + string.Join(" ", new[] { 1, 3000 }.Concat(new int[268])) + "\n"
                 + "input 275 " + string.Join(" ", testState) + "\n"
-                + "input 1000 " + string.Join(" ", new int[180]) + "\n"
+                + "input 1000 " + string.Join(" ", new int[44].Concat(new[] { 0, 1234, 1, 5 }).Concat(new int[132])) + "\n"   // 1044/1045 1234, 1046/1047 65541 (SPA Electric box)
                 + "0x1E 0 " + string.Join(" ", Enumerable.Range(0, 250).Select(i => i * 3)) + "\n"   // AFCI curve (read code 0x1E): 0, 3, 6, ...
                 + "holding 32768 " + string.Join(" ", events) + "\n"
                 + "0x30 0 " + string.Join(" ", energy) + "\n";
