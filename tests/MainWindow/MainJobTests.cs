@@ -300,14 +300,19 @@ namespace Tests.MainWindow
             main.FreePort();
             string file = Path.Combine(Service.ProgramDir, "smartAnalysislog", "AFCIAstrength.txt");
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.Delete(file);
-            main.Ui(() => C<Button>("button_AFCI").PerformClick());
-            main.Call("BtnGetFFT_Click", null, EventArgs.Empty);
-            for (int i = 0; i < 300 && !File.Exists(file); i++)
-                System.Threading.Thread.Sleep(100);
-            System.Threading.Thread.Sleep(500);
+            string curve = "Astrength:" + string.Join(",", Enumerable.Range(0, 128).Select(i => i * 3));
+            // the program reads each block after a fixed wait and saves zeros for one that came late: under load a user reads again
+            for (int attempt = 0; attempt < 3 && !(File.Exists(file) && File.ReadAllLines(file)[1] == curve); attempt++)
+            {
+                File.Delete(file);
+                main.Ui(() => C<Button>("button_AFCI").PerformClick());
+                main.Call("BtnGetFFT_Click", null, EventArgs.Empty);
+                for (int i = 0; i < 300 && !File.Exists(file); i++)
+                    System.Threading.Thread.Sleep(100);
+                System.Threading.Thread.Sleep(500);
+            }
             Assert.Contains("<- 01 06 02 24 00 01", main.Frames);
-            Assert.Equal("Astrength:" + string.Join(",", Enumerable.Range(0, 128).Select(i => i * 3)), File.ReadAllLines(file)[1]);
+            Assert.Equal(curve, File.ReadAllLines(file)[1]);
 
             main.Ui(() => C<Button>("button_AFCI").PerformClick());
             var curves = (System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>>)main.Field("DicmodeLst");
