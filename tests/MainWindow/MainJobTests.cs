@@ -300,6 +300,7 @@ namespace Tests.MainWindow
             main.FreePort();
             string file = Path.Combine(Service.ProgramDir, "smartAnalysislog", "AFCIAstrength.txt");
             Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.Delete(file);
             string curve = "Astrength:" + string.Join(",", Enumerable.Range(0, 128).Select(i => i * 3));
             // the program reads each block after a fixed wait and saves zeros for one that came late: under load a user reads again
             for (int attempt = 0; attempt < 3 && !(File.Exists(file) && File.ReadAllLines(file)[1] == curve); attempt++)
