@@ -5993,26 +5993,26 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label106);
             this.panel13.Controls.Add(this.label110);
             this.panel13.Controls.Add(this.label114);
-            this.panel13.Controls.Add(this.label115);
-            this.panel13.Controls.Add(this.label116);
-            this.panel13.Controls.Add(this.label117);
-            this.panel13.Controls.Add(this.label118);
-            this.panel13.Controls.Add(this.label119);
-            this.panel13.Controls.Add(this.label120);
-            this.panel13.Controls.Add(this.label121);
-            this.panel13.Controls.Add(this.label122);
-            this.panel13.Controls.Add(this.label123);
-            this.panel13.Controls.Add(this.label124);
-            this.panel13.Controls.Add(this.label125);
-            this.panel13.Controls.Add(this.label126);
-            this.panel13.Controls.Add(this.label127);
-            this.panel13.Controls.Add(this.label128);
-            this.panel13.Controls.Add(this.label129);
-            this.panel13.Controls.Add(this.label130);
-            this.panel13.Controls.Add(this.label131);
-            this.panel13.Controls.Add(this.label132);
-            this.panel13.Controls.Add(this.label133);
-            this.panel13.Controls.Add(this.label134);
+            this.groupBox12.Controls.Add(this.label115);
+            this.groupBox12.Controls.Add(this.label116);
+            this.groupBox12.Controls.Add(this.label117);
+            this.groupBox12.Controls.Add(this.label118);
+            this.groupBox12.Controls.Add(this.label119);
+            this.groupBox12.Controls.Add(this.label120);
+            this.groupBox12.Controls.Add(this.label121);
+            this.groupBox12.Controls.Add(this.label122);
+            this.groupBox12.Controls.Add(this.label123);
+            this.groupBox12.Controls.Add(this.label124);
+            this.groupBox12.Controls.Add(this.label125);
+            this.groupBox12.Controls.Add(this.label126);
+            this.groupBox12.Controls.Add(this.label127);
+            this.groupBox12.Controls.Add(this.label128);
+            this.groupBox12.Controls.Add(this.label129);
+            this.groupBox12.Controls.Add(this.label130);
+            this.groupBox12.Controls.Add(this.label131);
+            this.groupBox12.Controls.Add(this.label132);
+            this.groupBox12.Controls.Add(this.label133);
+            this.groupBox12.Controls.Add(this.label134);
             this.panel13.Controls.Add(this.label136);
             this.panel13.Controls.Add(this.label137);
             this.panel13.Controls.Add(this.label138);
@@ -6132,14 +6132,14 @@ namespace ShineBus
             this.panel18.Controls.Add(this.label405);
             this.panel29.Controls.Add(this.label406);
             this.groupBox11.Controls.Add(this.label5);
-            this.panel13.Controls.Add(this.label54);
+            this.groupBox7.Controls.Add(this.label54);
             this.groupBox14.Controls.Add(this.label55);
             this.panel13.Controls.Add(this.label57);
             this.panel17.Controls.Add(this.label576);
             this.panel17.Controls.Add(this.label577);
             this.panel13.Controls.Add(this.label578);
             this.panel17.Controls.Add(this.label579);
-            this.panel13.Controls.Add(this.label58);
+            this.groupBox7.Controls.Add(this.label58);
             this.panel17.Controls.Add(this.label580);
             this.panel13.Controls.Add(this.label581);
             this.panel13.Controls.Add(this.label583);
@@ -6180,29 +6180,29 @@ namespace ShineBus
             this.panel13.Controls.Add(this.label677);
             this.panel13.Controls.Add(this.label678);
             this.panel13.Controls.Add(this.label679);
-            this.panel13.Controls.Add(this.label68);
-            this.panel13.Controls.Add(this.label69);
+            this.groupBox7.Controls.Add(this.label68);
+            this.groupBox7.Controls.Add(this.label69);
             this.groupBox14.Controls.Add(this.label7);
-            this.panel13.Controls.Add(this.label70);
+            this.groupBox7.Controls.Add(this.label70);
             this.panel13.Controls.Add(this.label702);
             this.panel13.Controls.Add(this.label703);
             this.panel25.Controls.Add(this.label704);
-            this.panel13.Controls.Add(this.label71);
-            this.panel13.Controls.Add(this.label72);
+            this.groupBox7.Controls.Add(this.label71);
+            this.groupBox7.Controls.Add(this.label72);
             this.panel13.Controls.Add(this.label73);
-            this.panel13.Controls.Add(this.label74);
-            this.panel13.Controls.Add(this.label75);
+            this.groupBox12.Controls.Add(this.label74);
+            this.groupBox12.Controls.Add(this.label75);
             this.groupBox1.Controls.Add(this.label755);
             this.groupBox1.Controls.Add(this.label756);
             this.groupBox1.Controls.Add(this.label757);
             this.groupBox1.Controls.Add(this.label758);
             this.groupBox1.Controls.Add(this.label759);
-            this.panel13.Controls.Add(this.label76);
+            this.groupBox12.Controls.Add(this.label76);
             this.groupBox1.Controls.Add(this.label760);
             this.groupBox1.Controls.Add(this.label762);
             this.groupBox1.Controls.Add(this.label763);
-            this.panel13.Controls.Add(this.label77);
-            this.panel13.Controls.Add(this.label78);
+            this.groupBox12.Controls.Add(this.label77);
+            this.groupBox12.Controls.Add(this.label78);
             this.panel17.Controls.Add(this.label786);
             this.panel17.Controls.Add(this.label787);
             this.panel17.Controls.Add(this.label788);
@@ -6241,7 +6241,7 @@ namespace ShineBus
             this.groupBox14.Controls.Add(this.label82);
             this.groupBox14.Controls.Add(this.label83);
             this.groupBox1.Controls.Add(this.label84);
-            this.panel13.Controls.Add(this.label86);
+            this.groupBox12.Controls.Add(this.label86);
             this.panel13.Controls.Add(this.label867);
             this.panel13.Controls.Add(this.label868);
             this.panel13.Controls.Add(this.label869);
@@ -6249,14 +6249,14 @@ namespace ShineBus
             this.groupBox14.Controls.Add(this.label873);
             this.groupBox14.Controls.Add(this.label874);
             this.groupBox14.Controls.Add(this.label875);
-            this.panel13.Controls.Add(this.label876);
-            this.panel13.Controls.Add(this.label877);
+            this.groupBox7.Controls.Add(this.label876);
+            this.groupBox12.Controls.Add(this.label877);
             this.panel13.Controls.Add(this.label879);
             this.groupBox1.Controls.Add(this.label88);
             this.panel13.Controls.Add(this.label883);
-            this.panel13.Controls.Add(this.label89);
-            this.panel13.Controls.Add(this.label90);
-            this.panel13.Controls.Add(this.label900);
+            this.groupBox12.Controls.Add(this.label89);
+            this.groupBox12.Controls.Add(this.label90);
+            this.groupBox12.Controls.Add(this.label900);
             this.panel13.Controls.Add(this.label91);
             this.panel13.Controls.Add(this.label915);
             this.panel13.Controls.Add(this.label916);
@@ -7469,9 +7469,9 @@ namespace ShineBus
             this.pl_autoTest.Controls.Add(this.label160);
             this.pl_autoTest.Controls.Add(this.label20);
             this.pl_autoTest.Controls.Add(this.label21);
-            this.pl_autoTest.Controls.Add(this.label22);
-            this.pl_autoTest.Controls.Add(this.label23);
-            this.pl_autoTest.Controls.Add(this.label24);
+            this.groupBox7.Controls.Add(this.label22);
+            this.groupBox7.Controls.Add(this.label23);
+            this.groupBox7.Controls.Add(this.label24);
             this.pl_autoTest.Controls.Add(this.label25);
             this.pl_autoTest.Controls.Add(this.label26);
             this.pl_autoTest.Controls.Add(this.label27);
@@ -7491,13 +7491,13 @@ namespace ShineBus
             this.pl_autoTest.Controls.Add(this.label43);
             this.pl_autoTest.Controls.Add(this.label44);
             this.pl_autoTest.Controls.Add(this.label46);
-            this.pl_autoTest.Controls.Add(this.label47);
-            this.pl_autoTest.Controls.Add(this.label48);
-            this.pl_autoTest.Controls.Add(this.label49);
-            this.pl_autoTest.Controls.Add(this.label50);
-            this.pl_autoTest.Controls.Add(this.label51);
-            this.pl_autoTest.Controls.Add(this.label52);
-            this.pl_autoTest.Controls.Add(this.label53);
+            this.groupBox7.Controls.Add(this.label47);
+            this.groupBox7.Controls.Add(this.label48);
+            this.groupBox7.Controls.Add(this.label49);
+            this.groupBox7.Controls.Add(this.label50);
+            this.groupBox7.Controls.Add(this.label51);
+            this.groupBox7.Controls.Add(this.label52);
+            this.groupBox7.Controls.Add(this.label53);
             this.pl_autoTest.AutoScroll = true;
             this.pl_autoTest.Dock = System.Windows.Forms.DockStyle.Fill;
             this.pl_autoTest.Visible = false;
@@ -9017,161 +9017,161 @@ namespace ShineBus
             // 
             // label115
             // 
-            this.label115.Location = new System.Drawing.Point(589, 1649);
+            this.label115.Location = new System.Drawing.Point(246, 142);
             this.label115.Name = "label115";
-            this.label115.Size = new System.Drawing.Size(140, 20);
+            this.label115.Size = new System.Drawing.Size(50, 17);
             this.label115.TabIndex = 143;
             this.label115.Text = "label115";
             // 
             // label116
             // 
-            this.label116.Location = new System.Drawing.Point(735, 1649);
+            this.label116.Location = new System.Drawing.Point(96, 160);
             this.label116.Name = "label116";
-            this.label116.Size = new System.Drawing.Size(140, 20);
+            this.label116.Size = new System.Drawing.Size(52, 17);
             this.label116.TabIndex = 144;
             this.label116.Text = "label116";
             // 
             // label117
             // 
-            this.label117.Location = new System.Drawing.Point(5, 1673);
+            this.label117.Location = new System.Drawing.Point(246, 106);
             this.label117.Name = "label117";
-            this.label117.Size = new System.Drawing.Size(140, 20);
+            this.label117.Size = new System.Drawing.Size(50, 17);
             this.label117.TabIndex = 145;
             this.label117.Text = "label117";
             // 
             // label118
             // 
-            this.label118.Location = new System.Drawing.Point(151, 1673);
+            this.label118.Location = new System.Drawing.Point(96, 178);
             this.label118.Name = "label118";
-            this.label118.Size = new System.Drawing.Size(140, 20);
+            this.label118.Size = new System.Drawing.Size(52, 17);
             this.label118.TabIndex = 146;
             this.label118.Text = "label118";
             // 
             // label119
             // 
-            this.label119.Location = new System.Drawing.Point(297, 1673);
+            this.label119.Location = new System.Drawing.Point(246, 178);
             this.label119.Name = "label119";
-            this.label119.Size = new System.Drawing.Size(140, 20);
+            this.label119.Size = new System.Drawing.Size(50, 17);
             this.label119.TabIndex = 147;
             this.label119.Text = "label119";
             // 
             // label120
             // 
-            this.label120.Location = new System.Drawing.Point(443, 1673);
+            this.label120.Location = new System.Drawing.Point(246, 160);
             this.label120.Name = "label120";
-            this.label120.Size = new System.Drawing.Size(140, 20);
+            this.label120.Size = new System.Drawing.Size(50, 17);
             this.label120.TabIndex = 148;
             this.label120.Text = "label120";
             // 
             // label121
             // 
-            this.label121.Location = new System.Drawing.Point(589, 1673);
+            this.label121.Location = new System.Drawing.Point(150, 106);
             this.label121.Name = "label121";
-            this.label121.Size = new System.Drawing.Size(140, 20);
+            this.label121.Size = new System.Drawing.Size(96, 17);
             this.label121.TabIndex = 149;
             this.label121.Text = "label121";
             // 
             // label122
             // 
-            this.label122.Location = new System.Drawing.Point(735, 1673);
+            this.label122.Location = new System.Drawing.Point(150, 178);
             this.label122.Name = "label122";
-            this.label122.Size = new System.Drawing.Size(140, 20);
+            this.label122.Size = new System.Drawing.Size(96, 17);
             this.label122.TabIndex = 150;
             this.label122.Text = "label122";
             // 
             // label123
             // 
-            this.label123.Location = new System.Drawing.Point(5, 1697);
+            this.label123.Location = new System.Drawing.Point(6, 178);
             this.label123.Name = "label123";
-            this.label123.Size = new System.Drawing.Size(140, 20);
+            this.label123.Size = new System.Drawing.Size(90, 17);
             this.label123.TabIndex = 151;
             this.label123.Text = "label123";
             // 
             // label124
             // 
-            this.label124.Location = new System.Drawing.Point(151, 1697);
+            this.label124.Location = new System.Drawing.Point(150, 160);
             this.label124.Name = "label124";
-            this.label124.Size = new System.Drawing.Size(140, 20);
+            this.label124.Size = new System.Drawing.Size(96, 17);
             this.label124.TabIndex = 152;
             this.label124.Text = "label124";
             // 
             // label125
             // 
-            this.label125.Location = new System.Drawing.Point(297, 1697);
+            this.label125.Location = new System.Drawing.Point(6, 160);
             this.label125.Name = "label125";
-            this.label125.Size = new System.Drawing.Size(140, 20);
+            this.label125.Size = new System.Drawing.Size(90, 17);
             this.label125.TabIndex = 153;
             this.label125.Text = "label125";
             // 
             // label126
             // 
-            this.label126.Location = new System.Drawing.Point(443, 1697);
+            this.label126.Location = new System.Drawing.Point(150, 142);
             this.label126.Name = "label126";
-            this.label126.Size = new System.Drawing.Size(140, 20);
+            this.label126.Size = new System.Drawing.Size(96, 17);
             this.label126.TabIndex = 154;
             this.label126.Text = "label126";
             // 
             // label127
             // 
-            this.label127.Location = new System.Drawing.Point(589, 1697);
+            this.label127.Location = new System.Drawing.Point(6, 106);
             this.label127.Name = "label127";
-            this.label127.Size = new System.Drawing.Size(140, 20);
+            this.label127.Size = new System.Drawing.Size(90, 17);
             this.label127.TabIndex = 155;
             this.label127.Text = "label127";
             // 
             // label128
             // 
-            this.label128.Location = new System.Drawing.Point(735, 1697);
+            this.label128.Location = new System.Drawing.Point(96, 106);
             this.label128.Name = "label128";
-            this.label128.Size = new System.Drawing.Size(140, 20);
+            this.label128.Size = new System.Drawing.Size(52, 17);
             this.label128.TabIndex = 156;
             this.label128.Text = "label128";
             // 
             // label129
             // 
-            this.label129.Location = new System.Drawing.Point(5, 1721);
+            this.label129.Location = new System.Drawing.Point(6, 124);
             this.label129.Name = "label129";
-            this.label129.Size = new System.Drawing.Size(140, 20);
+            this.label129.Size = new System.Drawing.Size(90, 17);
             this.label129.TabIndex = 157;
             this.label129.Text = "label129";
             // 
             // label130
             // 
-            this.label130.Location = new System.Drawing.Point(151, 1721);
+            this.label130.Location = new System.Drawing.Point(150, 124);
             this.label130.Name = "label130";
-            this.label130.Size = new System.Drawing.Size(140, 20);
+            this.label130.Size = new System.Drawing.Size(96, 17);
             this.label130.TabIndex = 158;
             this.label130.Text = "label130";
             // 
             // label131
             // 
-            this.label131.Location = new System.Drawing.Point(297, 1721);
+            this.label131.Location = new System.Drawing.Point(96, 124);
             this.label131.Name = "label131";
-            this.label131.Size = new System.Drawing.Size(140, 20);
+            this.label131.Size = new System.Drawing.Size(52, 17);
             this.label131.TabIndex = 159;
             this.label131.Text = "label131";
             // 
             // label132
             // 
-            this.label132.Location = new System.Drawing.Point(443, 1721);
+            this.label132.Location = new System.Drawing.Point(246, 124);
             this.label132.Name = "label132";
-            this.label132.Size = new System.Drawing.Size(140, 20);
+            this.label132.Size = new System.Drawing.Size(50, 17);
             this.label132.TabIndex = 160;
             this.label132.Text = "label132";
             // 
             // label133
             // 
-            this.label133.Location = new System.Drawing.Point(589, 1721);
+            this.label133.Location = new System.Drawing.Point(6, 142);
             this.label133.Name = "label133";
-            this.label133.Size = new System.Drawing.Size(140, 20);
+            this.label133.Size = new System.Drawing.Size(90, 17);
             this.label133.TabIndex = 161;
             this.label133.Text = "label133";
             // 
             // label134
             // 
-            this.label134.Location = new System.Drawing.Point(735, 1721);
+            this.label134.Location = new System.Drawing.Point(96, 142);
             this.label134.Name = "label134";
-            this.label134.Size = new System.Drawing.Size(140, 20);
+            this.label134.Size = new System.Drawing.Size(52, 17);
             this.label134.TabIndex = 162;
             this.label134.Text = "label134";
             // 
@@ -10217,9 +10217,9 @@ namespace ShineBus
             // 
             // label54
             // 
-            this.label54.Location = new System.Drawing.Point(589, 2249);
+            this.label54.Location = new System.Drawing.Point(120, 160);
             this.label54.Name = "label54";
-            this.label54.Size = new System.Drawing.Size(140, 20);
+            this.label54.Size = new System.Drawing.Size(100, 17);
             this.label54.TabIndex = 293;
             this.label54.Text = "label54";
             // 
@@ -10289,9 +10289,9 @@ namespace ShineBus
             // 
             // label58
             // 
-            this.label58.Location = new System.Drawing.Point(151, 2297);
+            this.label58.Location = new System.Drawing.Point(6, 52);
             this.label58.Name = "label58";
-            this.label58.Size = new System.Drawing.Size(140, 20);
+            this.label58.Size = new System.Drawing.Size(110, 17);
             this.label58.TabIndex = 302;
             this.label58.Text = "label58";
             // 
@@ -10673,17 +10673,17 @@ namespace ShineBus
             // 
             // label68
             // 
-            this.label68.Location = new System.Drawing.Point(151, 2489);
+            this.label68.Location = new System.Drawing.Point(6, 70);
             this.label68.Name = "label68";
-            this.label68.Size = new System.Drawing.Size(140, 20);
+            this.label68.Size = new System.Drawing.Size(110, 17);
             this.label68.TabIndex = 350;
             this.label68.Text = "label68";
             // 
             // label69
             // 
-            this.label69.Location = new System.Drawing.Point(297, 2489);
+            this.label69.Location = new System.Drawing.Point(6, 88);
             this.label69.Name = "label69";
-            this.label69.Size = new System.Drawing.Size(140, 20);
+            this.label69.Size = new System.Drawing.Size(110, 17);
             this.label69.TabIndex = 351;
             this.label69.Text = "label69";
             // 
@@ -10697,9 +10697,9 @@ namespace ShineBus
             // 
             // label70
             // 
-            this.label70.Location = new System.Drawing.Point(589, 2489);
+            this.label70.Location = new System.Drawing.Point(6, 106);
             this.label70.Name = "label70";
-            this.label70.Size = new System.Drawing.Size(140, 20);
+            this.label70.Size = new System.Drawing.Size(110, 17);
             this.label70.TabIndex = 353;
             this.label70.Text = "label70";
             // 
@@ -10729,17 +10729,17 @@ namespace ShineBus
             // 
             // label71
             // 
-            this.label71.Location = new System.Drawing.Point(297, 2513);
+            this.label71.Location = new System.Drawing.Point(6, 124);
             this.label71.Name = "label71";
-            this.label71.Size = new System.Drawing.Size(140, 20);
+            this.label71.Size = new System.Drawing.Size(110, 17);
             this.label71.TabIndex = 357;
             this.label71.Text = "label71";
             // 
             // label72
             // 
-            this.label72.Location = new System.Drawing.Point(443, 2513);
+            this.label72.Location = new System.Drawing.Point(6, 142);
             this.label72.Name = "label72";
-            this.label72.Size = new System.Drawing.Size(140, 20);
+            this.label72.Size = new System.Drawing.Size(110, 17);
             this.label72.TabIndex = 358;
             this.label72.Text = "label72";
             // 
@@ -10753,17 +10753,17 @@ namespace ShineBus
             // 
             // label74
             // 
-            this.label74.Location = new System.Drawing.Point(735, 2513);
+            this.label74.Location = new System.Drawing.Point(6, 88);
             this.label74.Name = "label74";
-            this.label74.Size = new System.Drawing.Size(140, 20);
+            this.label74.Size = new System.Drawing.Size(70, 17);
             this.label74.TabIndex = 360;
             this.label74.Text = "label74";
             // 
             // label75
             // 
-            this.label75.Location = new System.Drawing.Point(5, 2537);
+            this.label75.Location = new System.Drawing.Point(76, 70);
             this.label75.Name = "label75";
-            this.label75.Size = new System.Drawing.Size(140, 20);
+            this.label75.Size = new System.Drawing.Size(220, 17);
             this.label75.TabIndex = 361;
             this.label75.Text = "label75";
             // 
@@ -10809,9 +10809,9 @@ namespace ShineBus
             // 
             // label76
             // 
-            this.label76.Location = new System.Drawing.Point(5, 2561);
+            this.label76.Location = new System.Drawing.Point(6, 16);
             this.label76.Name = "label76";
-            this.label76.Size = new System.Drawing.Size(140, 20);
+            this.label76.Size = new System.Drawing.Size(70, 17);
             this.label76.TabIndex = 367;
             this.label76.Text = "label76";
             // 
@@ -10849,17 +10849,17 @@ namespace ShineBus
             // 
             // label77
             // 
-            this.label77.Location = new System.Drawing.Point(735, 2561);
+            this.label77.Location = new System.Drawing.Point(76, 16);
             this.label77.Name = "label77";
-            this.label77.Size = new System.Drawing.Size(140, 20);
+            this.label77.Size = new System.Drawing.Size(220, 17);
             this.label77.TabIndex = 372;
             this.label77.Text = "label77";
             // 
             // label78
             // 
-            this.label78.Location = new System.Drawing.Point(5, 2585);
+            this.label78.Location = new System.Drawing.Point(6, 34);
             this.label78.Name = "label78";
-            this.label78.Size = new System.Drawing.Size(140, 20);
+            this.label78.Size = new System.Drawing.Size(70, 17);
             this.label78.TabIndex = 373;
             this.label78.Text = "label78";
             // 
@@ -11441,9 +11441,9 @@ namespace ShineBus
             // 
             // label86
             // 
-            this.label86.Location = new System.Drawing.Point(151, 2873);
+            this.label86.Location = new System.Drawing.Point(6, 52);
             this.label86.Name = "label86";
-            this.label86.Size = new System.Drawing.Size(140, 20);
+            this.label86.Size = new System.Drawing.Size(70, 17);
             this.label86.TabIndex = 446;
             this.label86.Text = "label86";
             // 
@@ -11529,17 +11529,17 @@ namespace ShineBus
             // 
             // label876
             // 
-            this.label876.Location = new System.Drawing.Point(5, 2921);
+            this.label876.Location = new System.Drawing.Point(6, 160);
             this.label876.Name = "label876";
-            this.label876.Size = new System.Drawing.Size(140, 20);
+            this.label876.Size = new System.Drawing.Size(110, 17);
             this.label876.TabIndex = 457;
             this.label876.Text = "label876";
             // 
             // label877
             // 
-            this.label877.Location = new System.Drawing.Point(151, 2921);
+            this.label877.Location = new System.Drawing.Point(76, 88);
             this.label877.Name = "label877";
-            this.label877.Size = new System.Drawing.Size(140, 20);
+            this.label877.Size = new System.Drawing.Size(220, 17);
             this.label877.TabIndex = 458;
             this.label877.Text = "label877";
             // 
@@ -11601,9 +11601,9 @@ namespace ShineBus
             // 
             // label89
             // 
-            this.label89.Location = new System.Drawing.Point(443, 2945);
+            this.label89.Location = new System.Drawing.Point(76, 34);
             this.label89.Name = "label89";
-            this.label89.Size = new System.Drawing.Size(140, 20);
+            this.label89.Size = new System.Drawing.Size(220, 17);
             this.label89.TabIndex = 466;
             this.label89.Text = "label89";
             // 
@@ -11673,17 +11673,17 @@ namespace ShineBus
             // 
             // label90
             // 
-            this.label90.Location = new System.Drawing.Point(5, 2993);
+            this.label90.Location = new System.Drawing.Point(76, 52);
             this.label90.Name = "label90";
-            this.label90.Size = new System.Drawing.Size(140, 20);
+            this.label90.Size = new System.Drawing.Size(220, 17);
             this.label90.TabIndex = 475;
             this.label90.Text = "label90";
             // 
             // label900
             // 
-            this.label900.Location = new System.Drawing.Point(151, 2993);
+            this.label900.Location = new System.Drawing.Point(6, 70);
             this.label900.Name = "label900";
-            this.label900.Size = new System.Drawing.Size(140, 20);
+            this.label900.Size = new System.Drawing.Size(70, 17);
             this.label900.TabIndex = 476;
             this.label900.Text = "label900";
             // 
@@ -12833,25 +12833,25 @@ namespace ShineBus
             // 
             // label22
             // 
-            this.label22.Location = new System.Drawing.Point(151, 77);
+            this.label22.Location = new System.Drawing.Point(120, 16);
             this.label22.Name = "label22";
-            this.label22.Size = new System.Drawing.Size(140, 20);
+            this.label22.Size = new System.Drawing.Size(100, 17);
             this.label22.TabIndex = 19;
             this.label22.Text = "label22";
             // 
             // label23
             // 
-            this.label23.Location = new System.Drawing.Point(297, 77);
+            this.label23.Location = new System.Drawing.Point(6, 16);
             this.label23.Name = "label23";
-            this.label23.Size = new System.Drawing.Size(140, 20);
+            this.label23.Size = new System.Drawing.Size(110, 17);
             this.label23.TabIndex = 20;
             this.label23.Text = "label23";
             // 
             // label24
             // 
-            this.label24.Location = new System.Drawing.Point(443, 77);
+            this.label24.Location = new System.Drawing.Point(6, 34);
             this.label24.Name = "label24";
-            this.label24.Size = new System.Drawing.Size(140, 20);
+            this.label24.Size = new System.Drawing.Size(110, 17);
             this.label24.TabIndex = 21;
             this.label24.Text = "label24";
             // 
@@ -13009,57 +13009,57 @@ namespace ShineBus
             // 
             // label47
             // 
-            this.label47.Location = new System.Drawing.Point(735, 149);
+            this.label47.Location = new System.Drawing.Point(120, 34);
             this.label47.Name = "label47";
-            this.label47.Size = new System.Drawing.Size(140, 20);
+            this.label47.Size = new System.Drawing.Size(100, 17);
             this.label47.TabIndex = 41;
             this.label47.Text = "label47";
             // 
             // label48
             // 
-            this.label48.Location = new System.Drawing.Point(5, 173);
+            this.label48.Location = new System.Drawing.Point(120, 52);
             this.label48.Name = "label48";
-            this.label48.Size = new System.Drawing.Size(140, 20);
+            this.label48.Size = new System.Drawing.Size(100, 17);
             this.label48.TabIndex = 42;
             this.label48.Text = "label48";
             // 
             // label49
             // 
-            this.label49.Location = new System.Drawing.Point(151, 173);
+            this.label49.Location = new System.Drawing.Point(120, 70);
             this.label49.Name = "label49";
-            this.label49.Size = new System.Drawing.Size(140, 20);
+            this.label49.Size = new System.Drawing.Size(100, 17);
             this.label49.TabIndex = 43;
             this.label49.Text = "label49";
             // 
             // label50
             // 
-            this.label50.Location = new System.Drawing.Point(297, 173);
+            this.label50.Location = new System.Drawing.Point(120, 88);
             this.label50.Name = "label50";
-            this.label50.Size = new System.Drawing.Size(140, 20);
+            this.label50.Size = new System.Drawing.Size(100, 17);
             this.label50.TabIndex = 44;
             this.label50.Text = "label50";
             // 
             // label51
             // 
-            this.label51.Location = new System.Drawing.Point(443, 173);
+            this.label51.Location = new System.Drawing.Point(120, 106);
             this.label51.Name = "label51";
-            this.label51.Size = new System.Drawing.Size(140, 20);
+            this.label51.Size = new System.Drawing.Size(100, 17);
             this.label51.TabIndex = 45;
             this.label51.Text = "label51";
             // 
             // label52
             // 
-            this.label52.Location = new System.Drawing.Point(589, 173);
+            this.label52.Location = new System.Drawing.Point(120, 124);
             this.label52.Name = "label52";
-            this.label52.Size = new System.Drawing.Size(140, 20);
+            this.label52.Size = new System.Drawing.Size(100, 17);
             this.label52.TabIndex = 46;
             this.label52.Text = "label52";
             // 
             // label53
             // 
-            this.label53.Location = new System.Drawing.Point(735, 173);
+            this.label53.Location = new System.Drawing.Point(120, 142);
             this.label53.Name = "label53";
-            this.label53.Size = new System.Drawing.Size(140, 20);
+            this.label53.Size = new System.Drawing.Size(100, 17);
             this.label53.TabIndex = 47;
             this.label53.Text = "label53";
             // 
