@@ -6287,7 +6287,7 @@ namespace ShineBus
             this.panel13.Controls.Add(this.pictureBox9);
             this.panel13.Controls.Add(this.radioButton1);
             this.panel13.Controls.Add(this.radioButton4);
-            this.panel13.Controls.Add(this.radioButton7);
+            this.panel_TimePeriods.Controls.Add(this.radioButton7);
             this.pl_timeSetting.Controls.Add(this.tableLayoutPanel28);
             this.pl_timeSetting.Controls.Add(this.panel_TimePeriods);
             this.panel13.Controls.Add(this.tableLayoutPanel29);
@@ -11949,9 +11949,9 @@ namespace ShineBus
             // 
             // radioButton7
             // 
-            this.radioButton7.Location = new System.Drawing.Point(5, 3761);
+            this.radioButton7.Location = new System.Drawing.Point(700, 6);
             this.radioButton7.Name = "radioButton7";
-            this.radioButton7.Size = new System.Drawing.Size(140, 20);
+            this.radioButton7.Size = new System.Drawing.Size(100, 20);
             this.radioButton7.TabIndex = 510;
             this.radioButton7.Text = "radioButton7";
             this.radioButton7.UseVisualStyleBackColor = true;
