@@ -2865,9 +2865,9 @@ namespace ShineBus
             // 
             // label379
             // 
-            this.label379.Location = new System.Drawing.Point(5, 3541);
+            this.label379.Location = new System.Drawing.Point(737, 261);
             this.label379.Name = "label379";
-            this.label379.Size = new System.Drawing.Size(140, 20);
+            this.label379.Size = new System.Drawing.Size(60, 17);
             this.label379.TabIndex = 103;
             this.label379.Text = "label379";
             // 
@@ -4001,17 +4001,17 @@ namespace ShineBus
             // 
             // label682
             // 
-            this.label682.Location = new System.Drawing.Point(589, 4093);
+            this.label682.Location = new System.Drawing.Point(617, 118);
             this.label682.Name = "label682";
-            this.label682.Size = new System.Drawing.Size(140, 20);
+            this.label682.Size = new System.Drawing.Size(60, 17);
             this.label682.TabIndex = 245;
             this.label682.Text = "label682";
             // 
             // label683
             // 
-            this.label683.Location = new System.Drawing.Point(735, 4093);
+            this.label683.Location = new System.Drawing.Point(677, 261);
             this.label683.Name = "label683";
-            this.label683.Size = new System.Drawing.Size(140, 20);
+            this.label683.Size = new System.Drawing.Size(60, 17);
             this.label683.TabIndex = 246;
             this.label683.Text = "label683";
             // 
@@ -4113,9 +4113,9 @@ namespace ShineBus
             // 
             // labelTop
             // 
-            this.labelTop.Location = new System.Drawing.Point(5, 4165);
+            this.labelTop.Location = new System.Drawing.Point(677, 37);
             this.labelTop.Name = "labelTop";
-            this.labelTop.Size = new System.Drawing.Size(140, 20);
+            this.labelTop.Size = new System.Drawing.Size(60, 17);
             this.labelTop.TabIndex = 259;
             this.labelTop.Text = "labelTop";
             // 
@@ -4161,9 +4161,9 @@ namespace ShineBus
             // 
             // labelright
             // 
-            this.labelright.Location = new System.Drawing.Point(5, 4189);
+            this.labelright.Location = new System.Drawing.Point(737, 118);
             this.labelright.Name = "labelright";
-            this.labelright.Size = new System.Drawing.Size(140, 20);
+            this.labelright.Size = new System.Drawing.Size(60, 17);
             this.labelright.TabIndex = 265;
             this.labelright.Text = "labelright";
             // 
@@ -6171,7 +6171,7 @@ namespace ShineBus
             this.panel17.Controls.Add(this.label610);
             this.panel17.Controls.Add(this.label611);
             this.panel20.Controls.Add(this.label665);
-            this.panel13.Controls.Add(this.label671);
+            this.panel4.Controls.Add(this.label671);
             this.panel13.Controls.Add(this.label672);
             this.panel13.Controls.Add(this.label673);
             this.panel13.Controls.Add(this.label674);
@@ -6279,12 +6279,12 @@ namespace ShineBus
             this.panel13.Controls.Add(this.panel93);
             this.panel13.Controls.Add(this.panel94);
             this.panel13.Controls.Add(this.panel_TimeSettingTop);
-            this.panel13.Controls.Add(this.pictureBox10);
+            this.panel4.Controls.Add(this.pictureBox10);
             this.panel25.Controls.Add(this.pictureBox11);
-            this.panel13.Controls.Add(this.pictureBox13);
-            this.panel13.Controls.Add(this.pictureBox7);
-            this.panel13.Controls.Add(this.pictureBox8);
-            this.panel13.Controls.Add(this.pictureBox9);
+            this.panel4.Controls.Add(this.pictureBox13);
+            this.panel4.Controls.Add(this.pictureBox7);
+            this.panel4.Controls.Add(this.pictureBox8);
+            this.panel4.Controls.Add(this.pictureBox9);
             this.panel13.Controls.Add(this.radioButton1);
             this.panel13.Controls.Add(this.radioButton4);
             this.panel_TimePeriods.Controls.Add(this.radioButton7);
@@ -10601,9 +10601,9 @@ namespace ShineBus
             // 
             // label671
             // 
-            this.label671.Location = new System.Drawing.Point(589, 2441);
+            this.label671.Location = new System.Drawing.Point(677, 157);
             this.label671.Name = "label671";
-            this.label671.Size = new System.Drawing.Size(140, 20);
+            this.label671.Size = new System.Drawing.Size(60, 20);
             this.label671.TabIndex = 341;
             this.label671.Text = "label671";
             // 
@@ -11867,9 +11867,9 @@ namespace ShineBus
             // 
             // pictureBox10
             // 
-            this.pictureBox10.Location = new System.Drawing.Point(617, 3473);
+            this.pictureBox10.Location = new System.Drawing.Point(737, 137);
             this.pictureBox10.Name = "pictureBox10";
-            this.pictureBox10.Size = new System.Drawing.Size(80, 80);
+            this.pictureBox10.Size = new System.Drawing.Size(60, 60);
             this.pictureBox10.TabIndex = 500;
             // 
             // pictureBox11
@@ -11881,30 +11881,30 @@ namespace ShineBus
             // 
             // pictureBox13
             // 
-            this.pictureBox13.Location = new System.Drawing.Point(789, 3473);
+            this.pictureBox13.Location = new System.Drawing.Point(737, 199);
             this.pictureBox13.Name = "pictureBox13";
-            this.pictureBox13.Size = new System.Drawing.Size(80, 80);
+            this.pictureBox13.Size = new System.Drawing.Size(60, 60);
             this.pictureBox13.TabIndex = 502;
             // 
             // pictureBox7
             // 
-            this.pictureBox7.Location = new System.Drawing.Point(5, 3677);
+            this.pictureBox7.Location = new System.Drawing.Point(617, 137);
             this.pictureBox7.Name = "pictureBox7";
-            this.pictureBox7.Size = new System.Drawing.Size(80, 80);
+            this.pictureBox7.Size = new System.Drawing.Size(60, 60);
             this.pictureBox7.TabIndex = 503;
             // 
             // pictureBox8
             // 
-            this.pictureBox8.Location = new System.Drawing.Point(91, 3677);
+            this.pictureBox8.Location = new System.Drawing.Point(677, 56);
             this.pictureBox8.Name = "pictureBox8";
-            this.pictureBox8.Size = new System.Drawing.Size(80, 80);
+            this.pictureBox8.Size = new System.Drawing.Size(60, 60);
             this.pictureBox8.TabIndex = 504;
             // 
             // pictureBox9
             // 
-            this.pictureBox9.Location = new System.Drawing.Point(177, 3677);
+            this.pictureBox9.Location = new System.Drawing.Point(677, 199);
             this.pictureBox9.Name = "pictureBox9";
-            this.pictureBox9.Size = new System.Drawing.Size(80, 80);
+            this.pictureBox9.Size = new System.Drawing.Size(60, 60);
             this.pictureBox9.TabIndex = 505;
             // 
             // radioButton1
