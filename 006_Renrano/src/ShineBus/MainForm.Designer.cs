@@ -5983,7 +5983,7 @@ namespace ShineBus
             this.panel13.Controls.Add(this.comboBox5);
             this.panel31.Controls.Add(this.dataGridView2);
             this.panel25.Controls.Add(this.groupBox33);
-            this.panel13.Controls.Add(this.groupBox34);
+            this.panel4.Controls.Add(this.groupBox34);
             this.panel13.Controls.Add(this.label100);
             this.panel13.Controls.Add(this.label101);
             this.panel13.Controls.Add(this.label102);
@@ -8929,7 +8929,7 @@ namespace ShineBus
             // 
             // groupBox34
             // 
-            this.groupBox34.Location = new System.Drawing.Point(457, 1421);
+            this.groupBox34.Location = new System.Drawing.Point(5, 4849);
             this.groupBox34.Name = "groupBox34";
             this.groupBox34.Size = new System.Drawing.Size(300, 200);
             this.groupBox34.TabIndex = 132;
