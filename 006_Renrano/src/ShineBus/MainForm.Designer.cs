@@ -1151,6 +1151,7 @@ namespace ShineBus
             this.lb_MaxCtS = new System.Windows.Forms.Label();
             this.lb_MaxCtT = new System.Windows.Forms.Label();
             this.lb_MaxCtI = new System.Windows.Forms.Label();
+            this.lb_MaxPidV = new System.Windows.Forms.Label();
             this.lb_MaxCtQ = new System.Windows.Forms.Label();
             this.lb_MaxCtHarI = new System.Windows.Forms.Label();
             this.lb_MaxCompQ = new System.Windows.Forms.Label();
@@ -2016,6 +2017,7 @@ namespace ShineBus
             this.groupBox23.Controls.Add(this.lb_MaxCtS);
             this.groupBox23.Controls.Add(this.lb_MaxCtT);
             this.groupBox23.Controls.Add(this.lb_MaxCtI);
+            this.groupBox23.Controls.Add(this.lb_MaxPidV);
             this.groupBox23.Controls.Add(this.label466);
             this.groupBox23.Controls.Add(this.label461);
             this.groupBox23.Controls.Add(this.label454);
@@ -3605,7 +3607,7 @@ namespace ShineBus
             this.label522.Name = "label522";
             this.label522.Size = new System.Drawing.Size(140, 20);
             this.label522.TabIndex = 195;
-            this.label522.Text = "label522";
+            this.label522.Text = "";
             // 
             // label523
             // 
@@ -3613,7 +3615,7 @@ namespace ShineBus
             this.label523.Name = "label523";
             this.label523.Size = new System.Drawing.Size(140, 20);
             this.label523.TabIndex = 196;
-            this.label523.Text = "label523";
+            this.label523.Text = "";
             // 
             // label524
             // 
@@ -3681,67 +3683,67 @@ namespace ShineBus
             // 
             // label532
             // 
-            this.label532.Location = new System.Drawing.Point(5, 3949);
+            this.label532.Location = new System.Drawing.Point(420, 166);
             this.label532.Name = "label532";
-            this.label532.Size = new System.Drawing.Size(140, 20);
+            this.label532.Size = new System.Drawing.Size(66, 20);
             this.label532.TabIndex = 205;
-            this.label532.Text = "label532";
+            this.label532.Text = "";
             // 
             // label533
             // 
-            this.label533.Location = new System.Drawing.Point(151, 3949);
+            this.label533.Location = new System.Drawing.Point(488, 166);
             this.label533.Name = "label533";
-            this.label533.Size = new System.Drawing.Size(140, 20);
+            this.label533.Size = new System.Drawing.Size(66, 20);
             this.label533.TabIndex = 206;
-            this.label533.Text = "label533";
+            this.label533.Text = "";
             // 
             // label534
             // 
-            this.label534.Location = new System.Drawing.Point(297, 3949);
+            this.label534.Location = new System.Drawing.Point(556, 166);
             this.label534.Name = "label534";
-            this.label534.Size = new System.Drawing.Size(140, 20);
+            this.label534.Size = new System.Drawing.Size(66, 20);
             this.label534.TabIndex = 207;
-            this.label534.Text = "label534";
+            this.label534.Text = "";
             // 
             // label535
             // 
-            this.label535.Location = new System.Drawing.Point(443, 3949);
+            this.label535.Location = new System.Drawing.Point(624, 166);
             this.label535.Name = "label535";
-            this.label535.Size = new System.Drawing.Size(140, 20);
+            this.label535.Size = new System.Drawing.Size(66, 20);
             this.label535.TabIndex = 208;
-            this.label535.Text = "label535";
+            this.label535.Text = "";
             // 
             // label536
             // 
-            this.label536.Location = new System.Drawing.Point(589, 3949);
+            this.label536.Location = new System.Drawing.Point(692, 166);
             this.label536.Name = "label536";
-            this.label536.Size = new System.Drawing.Size(140, 20);
+            this.label536.Size = new System.Drawing.Size(66, 20);
             this.label536.TabIndex = 209;
-            this.label536.Text = "label536";
+            this.label536.Text = "";
             // 
             // label537
             // 
-            this.label537.Location = new System.Drawing.Point(735, 3949);
+            this.label537.Location = new System.Drawing.Point(420, 186);
             this.label537.Name = "label537";
-            this.label537.Size = new System.Drawing.Size(140, 20);
+            this.label537.Size = new System.Drawing.Size(66, 20);
             this.label537.TabIndex = 210;
-            this.label537.Text = "label537";
+            this.label537.Text = "";
             // 
             // label538
             // 
-            this.label538.Location = new System.Drawing.Point(5, 3973);
+            this.label538.Location = new System.Drawing.Point(488, 186);
             this.label538.Name = "label538";
-            this.label538.Size = new System.Drawing.Size(140, 20);
+            this.label538.Size = new System.Drawing.Size(66, 20);
             this.label538.TabIndex = 211;
-            this.label538.Text = "label538";
+            this.label538.Text = "";
             // 
             // label539
             // 
-            this.label539.Location = new System.Drawing.Point(151, 3973);
+            this.label539.Location = new System.Drawing.Point(556, 186);
             this.label539.Name = "label539";
-            this.label539.Size = new System.Drawing.Size(140, 20);
+            this.label539.Size = new System.Drawing.Size(66, 20);
             this.label539.TabIndex = 212;
-            this.label539.Text = "label539";
+            this.label539.Text = "";
             // 
             // label540
             // 
@@ -6258,14 +6260,14 @@ namespace ShineBus
             this.groupBox12.Controls.Add(this.label90);
             this.groupBox12.Controls.Add(this.label900);
             this.panel13.Controls.Add(this.label91);
-            this.panel13.Controls.Add(this.label915);
-            this.panel13.Controls.Add(this.label916);
-            this.panel13.Controls.Add(this.label917);
-            this.panel13.Controls.Add(this.label918);
-            this.panel13.Controls.Add(this.label919);
+            this.groupBox23.Controls.Add(this.label915);
+            this.groupBox23.Controls.Add(this.label916);
+            this.groupBox23.Controls.Add(this.label917);
+            this.groupBox23.Controls.Add(this.label918);
+            this.groupBox23.Controls.Add(this.label919);
             this.groupBox1.Controls.Add(this.label92);
-            this.panel13.Controls.Add(this.label920);
-            this.panel13.Controls.Add(this.label921);
+            this.groupBox23.Controls.Add(this.label920);
+            this.groupBox23.Controls.Add(this.label921);
             this.groupBox14.Controls.Add(this.label93);
             this.groupBox1.Controls.Add(this.label94);
             this.panel13.Controls.Add(this.label96);
@@ -6963,6 +6965,13 @@ namespace ShineBus
             this.lb_MaxCtT.Size = new System.Drawing.Size(96, 20);
             this.lb_MaxCtT.Text = "T";
             // 
+            // lb_MaxPidV
+            // 
+            this.lb_MaxPidV.Location = new System.Drawing.Point(420, 146);
+            this.lb_MaxPidV.Name = "lb_MaxPidV";
+            this.lb_MaxPidV.Size = new System.Drawing.Size(340, 20);
+            this.lb_MaxPidV.Text = "PID1-15 Volt(V):";
+            // 
             // lb_MaxCtI
             // 
             this.lb_MaxCtI.Location = new System.Drawing.Point(8, 126);
@@ -7291,14 +7300,14 @@ namespace ShineBus
             this.panel4.Controls.Add(this.label529);
             this.panel4.Controls.Add(this.label530);
             this.panel4.Controls.Add(this.label531);
-            this.panel4.Controls.Add(this.label532);
-            this.panel4.Controls.Add(this.label533);
-            this.panel4.Controls.Add(this.label534);
-            this.panel4.Controls.Add(this.label535);
-            this.panel4.Controls.Add(this.label536);
-            this.panel4.Controls.Add(this.label537);
-            this.panel4.Controls.Add(this.label538);
-            this.panel4.Controls.Add(this.label539);
+            this.groupBox23.Controls.Add(this.label532);
+            this.groupBox23.Controls.Add(this.label533);
+            this.groupBox23.Controls.Add(this.label534);
+            this.groupBox23.Controls.Add(this.label535);
+            this.groupBox23.Controls.Add(this.label536);
+            this.groupBox23.Controls.Add(this.label537);
+            this.groupBox23.Controls.Add(this.label538);
+            this.groupBox23.Controls.Add(this.label539);
             this.panel4.Controls.Add(this.label544);
             this.panel4.Controls.Add(this.label545);
             this.panel4.Controls.Add(this.label546);
@@ -11697,43 +11706,43 @@ namespace ShineBus
             // 
             // label915
             // 
-            this.label915.Location = new System.Drawing.Point(443, 2993);
+            this.label915.Location = new System.Drawing.Point(624, 186);
             this.label915.Name = "label915";
-            this.label915.Size = new System.Drawing.Size(140, 20);
+            this.label915.Size = new System.Drawing.Size(66, 20);
             this.label915.TabIndex = 478;
-            this.label915.Text = "label915";
+            this.label915.Text = "";
             // 
             // label916
             // 
-            this.label916.Location = new System.Drawing.Point(589, 2993);
+            this.label916.Location = new System.Drawing.Point(692, 186);
             this.label916.Name = "label916";
-            this.label916.Size = new System.Drawing.Size(140, 20);
+            this.label916.Size = new System.Drawing.Size(66, 20);
             this.label916.TabIndex = 479;
-            this.label916.Text = "label916";
+            this.label916.Text = "";
             // 
             // label917
             // 
-            this.label917.Location = new System.Drawing.Point(735, 2993);
+            this.label917.Location = new System.Drawing.Point(420, 206);
             this.label917.Name = "label917";
-            this.label917.Size = new System.Drawing.Size(140, 20);
+            this.label917.Size = new System.Drawing.Size(66, 20);
             this.label917.TabIndex = 480;
-            this.label917.Text = "label917";
+            this.label917.Text = "";
             // 
             // label918
             // 
-            this.label918.Location = new System.Drawing.Point(5, 3017);
+            this.label918.Location = new System.Drawing.Point(488, 206);
             this.label918.Name = "label918";
-            this.label918.Size = new System.Drawing.Size(140, 20);
+            this.label918.Size = new System.Drawing.Size(66, 20);
             this.label918.TabIndex = 481;
-            this.label918.Text = "label918";
+            this.label918.Text = "";
             // 
             // label919
             // 
-            this.label919.Location = new System.Drawing.Point(151, 3017);
+            this.label919.Location = new System.Drawing.Point(556, 206);
             this.label919.Name = "label919";
-            this.label919.Size = new System.Drawing.Size(140, 20);
+            this.label919.Size = new System.Drawing.Size(66, 20);
             this.label919.TabIndex = 482;
-            this.label919.Text = "label919";
+            this.label919.Text = "";
             // 
             // label92
             // 
@@ -11745,19 +11754,19 @@ namespace ShineBus
             // 
             // label920
             // 
-            this.label920.Location = new System.Drawing.Point(443, 3017);
+            this.label920.Location = new System.Drawing.Point(624, 206);
             this.label920.Name = "label920";
-            this.label920.Size = new System.Drawing.Size(140, 20);
+            this.label920.Size = new System.Drawing.Size(66, 20);
             this.label920.TabIndex = 484;
-            this.label920.Text = "label920";
+            this.label920.Text = "";
             // 
             // label921
             // 
-            this.label921.Location = new System.Drawing.Point(589, 3017);
+            this.label921.Location = new System.Drawing.Point(692, 206);
             this.label921.Name = "label921";
-            this.label921.Size = new System.Drawing.Size(140, 20);
+            this.label921.Size = new System.Drawing.Size(66, 20);
             this.label921.TabIndex = 485;
-            this.label921.Text = "label921";
+            this.label921.Text = "";
             // 
             // label93
             // 
@@ -14607,6 +14616,7 @@ namespace ShineBus
         private System.Windows.Forms.Label lb_MaxCtS;
         private System.Windows.Forms.Label lb_MaxCtT;
         private System.Windows.Forms.Label lb_MaxCtI;
+        private System.Windows.Forms.Label lb_MaxPidV;
         private System.Windows.Forms.Label lb_MaxCtQ;
         private System.Windows.Forms.Label lb_MaxCtHarI;
         private System.Windows.Forms.Label lb_MaxCompQ;
