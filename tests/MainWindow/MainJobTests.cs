@@ -253,20 +253,20 @@ namespace Tests.MainWindow
             main.Call("label708_Click", null, EventArgs.Empty);
             Set(() => { C<ComboBox>("comboBox19").SelectedIndex = 0; C<TextBox>("textBox53").Text = "50"; C<CheckBox>("checkBox83").Checked = false; });
             // the program reads the reply after a fixed wait and its thread ends on a part of one: under load a user presses again
-            for (int attempt = 0; attempt < 3 && main.Ui(() => C<Label>("label684").Text) == ""; attempt++)
+            void PressUntilShown(Func<string> shown)
             {
-                main.Call("button57_Click", null, EventArgs.Empty);
-                main.Pump(5000, () => C<Label>("label684").Text != "");
+                for (int attempt = 0; attempt < 3 && main.Ui(shown) == ""; attempt++)
+                {
+                    main.Call("button57_Click", null, EventArgs.Empty);
+                    main.Pump(5000, () => shown() != "");
+                }
             }
+            PressUntilShown(() => C<Label>("label684").Text);
             Assert.Contains("<- 01 06 00 A3 13 88", main.Frames);
             Assert.Contains(main.Ui(() => C<Label>("label684").Text), new[] { "设置成功！", "Set successfully" });
 
             Set(() => { C<TextBox>("textBox53").Text = ""; C<CheckBox>("checkBox83").Checked = true; });
-            for (int attempt = 0; attempt < 3 && main.Ui(() => C<TextBox>("textBox53").Text) == ""; attempt++)
-            {
-                main.Call("button57_Click", null, EventArgs.Empty);
-                main.Pump(5000, () => C<TextBox>("textBox53").Text != "");
-            }
+            PressUntilShown(() => C<TextBox>("textBox53").Text);
             Assert.Equal("50", main.Ui(() => C<TextBox>("textBox53").Text));
         }
 
