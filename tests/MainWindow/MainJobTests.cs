@@ -73,12 +73,12 @@ namespace Tests.MainWindow
                 table.Columns.Add(name, typeof(string));
             table.Rows.Add("Vac", "Grid", "V", "20", "uint16", "0.1", "0", "", "", "");
             table.Rows.Add("Temp", "Inv", "C", "21", "int16", "0.1", "0", "", "", "");
+            main.Call("setPanelVisible", main.Control("panel31"));   // the correction page: a page not yet shown has no handles, and its reads then touch the grid from their thread
             Set(() => grid.DataSource = table);
             main.Call("button70_Click", null, EventArgs.Empty);
             main.Pump(20000, () => grid.Rows[1].Cells[8].Value?.ToString() == "-20");
             Assert.Equal(("230", "-20"), main.Ui(() => (grid.Rows[0].Cells[8].Value?.ToString(), grid.Rows[1].Cells[8].Value?.ToString())));
             // Read all, on the correction page, is enabled again once its read has ended, and reads again
-            main.Call("setPanelVisible", main.Control("panel31"));
             var readAll = C<Button>("button70");
             Assert.Same(main.Control("panel31"), main.Ui(() => readAll.Parent));
             Set(() => grid.Rows[1].Cells[8].Value = "");
@@ -145,6 +145,7 @@ namespace Tests.MainWindow
         public void EventLogIsReadIntoTheGrid()
         {
             main.FreePort();
+            main.Call("setPanelVisible", main.Control("panel28"));   // the event log page (BtnEventlog)
             Set(() => C<Button>("button7").Text = "Read");
             main.Call("button7_Click", null, EventArgs.Empty);
             main.Pump(90000, () => C<DataGridView>("dataGridView3").DataSource != null);
