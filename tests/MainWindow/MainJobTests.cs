@@ -443,11 +443,14 @@ namespace Tests.MainWindow
         {
             var start = C<Button>("BtnReadDeviceInfo");
             var box = main.Control("pl_SPH_Electric");
-            string Shown(string member) => main.Ui(() => box.Controls.Find(member, true).OfType<TextBox>().Single().Text);
+            TextBox Box(string member) => box.Controls.Find(member, true).OfType<TextBox>().Single();
+            string Shown(string member) => main.Ui(() => Box(member).Text);
             main.FreePort();
             main.Call("setPanelVisible", main.Control("panel14"));
+            // no values of an earlier reading: 停止 comes once this reading has shown its own, as a user presses it
+            main.Ui(() => { Box("ParaName1").Text = ""; Box("ParaName2").Text = ""; });
             main.Call("BtnReadDeviceInfo_Click", start, EventArgs.Empty);
-            main.Pump(60000, () => box.Controls.Find("ParaName2", true).OfType<TextBox>().Single().Text != "");
+            main.Pump(60000, () => Box("ParaName2").Text != "");
             main.Call("BtnReadDeviceInfo_Click", start, EventArgs.Empty);   // 停止
             main.Pump(30000, () => start.Text == "开始");
             Assert.Equal(("1234.0", "65541.0"), (Shown("ParaName1"), Shown("ParaName2")));
