@@ -76,7 +76,7 @@ namespace DeviceStandIns
                     case "signal":
                         {
                             uint id = (uint)Number(t[1]);
-                            Slot entry = state.SlotFor(id, id > 0x7FF, period);
+                            Slot entry = state.SlotFor(id, id > 0x7FF, state.entries.TryGetValue(id, out Slot held) ? held.PeriodMs : period);
                             SetSignal(entry.Frame.Data, (int)Number(t[2]), (int)Number(t[3]), t[4].ToLowerInvariant() == "intel", (ulong)Number(t[5]));
                             break;
                         }
