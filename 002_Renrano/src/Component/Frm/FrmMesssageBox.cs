@@ -1,5 +1,5 @@
 // Added: the message dialog the views call (FrmMesssageBox.ShowMsgBox); with showCancel it asks
-// OK/Cancel and returns true on OK.
+// OK/Cancel and returns true on OK. The buttons size to their captions (a Chinese caption needs more than 23 px).
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -21,12 +21,12 @@ namespace Renrano.Component.Frm
             lbl_Msg.Padding = new Padding(10);
 
             FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 40, FlowDirection = FlowDirection.RightToLeft };
-            Button btn_OK = new Button { Name = "btn_OK", Text = "OK", DialogResult = DialogResult.OK };
+            Button btn_OK = new Button { Name = "btn_OK", Text = "OK", DialogResult = DialogResult.OK, AutoSize = true };
             buttons.Controls.Add(btn_OK);
             AcceptButton = btn_OK;
             if (showCancel)
             {
-                Button btn_Cancel = new Button { Name = "btn_Cancel", Text = "Cancel", DialogResult = DialogResult.Cancel };
+                Button btn_Cancel = new Button { Name = "btn_Cancel", Text = "Cancel", DialogResult = DialogResult.Cancel, AutoSize = true };
                 buttons.Controls.Add(btn_Cancel);
                 CancelButton = btn_Cancel;
             }
