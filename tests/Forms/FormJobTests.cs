@@ -128,7 +128,8 @@ namespace Tests.Forms
 
         /// <summary>
         /// Smart detection's One click diagnosis tab, THDV ticked, then Read: the harmonic measurement is started
-        /// (0x10 to 265) and its results read (0x14, 125 from 6000) onto chart2 and label7.
+        /// (0x10 to 265) and its results read (0x14, 125 from 6000) onto chart2 and label7; Export data reads them
+        /// back from the file with their decimals.
         /// </summary>
         [Fact]
         public void OneClickDiagnosisReadsTheTickedHarmonics()
@@ -150,6 +151,8 @@ namespace Tests.Forms
                 var chart2 = (System.Windows.Forms.DataVisualization.Charting.Chart)page.GetType().GetField("chart2", Any).GetValue(page);
                 Assert.Equal(new[] { 0.1, 0.2, 0.3, 0.4, 0.5, 0.6, 0.7, 0.8, 0.9 }, chart2.Series["R"].Points.Select(p => p.YValues[0]));
                 Assert.Equal("3.25%", ((Label)page.GetType().GetField("label7", Any).GetValue(page)).Text);
+                Call(page, "getInfo4Thdv");     // Export data's read-back of the OneclickTHDV.txt the read wrote
+                Assert.Equal(new[] { 0.1, 0.2, 0.3, 0.4, 0.5, 0.6, 0.7, 0.8, 0.9 }, (double[])page.GetType().GetField("R", Any).GetValue(page));
             }
         }
 

@@ -740,6 +740,7 @@ namespace ShineBus
             this.radioButton1.Text = "radioButton1";
             this.radioButton1.Location = new System.Drawing.Point(324, 284);
             this.radioButton1.Size = new System.Drawing.Size(150, 24);
+            this.radioButton1.Checked = true;
             this.splitContainer2.Panel1.Controls.Add(this.radioButton1);
             this.radioButton2.Name = "radioButton2";
             this.radioButton2.Text = "radioButton2";
@@ -805,6 +806,7 @@ namespace ShineBus
             this.ClientSize = new System.Drawing.Size(1200, 760);
             this.splitContainer2.Orientation = System.Windows.Forms.Orientation.Horizontal;
             this.splitContainer2.SplitterDistance = 340;
+            this.splitContainer2.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
         }
     }
 }

@@ -28,11 +28,11 @@ namespace ShineBus.Common
             return double.TryParse(s, NumberStyles.Any, CultureInfo.InvariantCulture, out d) ? d : 0;
         }
 
-        /// <summary>The whole-number part of the number in s, as the curve arrays (double[]) take it;
+        /// <summary>The number in s as written, as the curve arrays (double[]) take it;
         /// text that is not a number gives 0.</summary>
         public static double StrToInt123(string s)
         {
-            return Math.Truncate(StrToDouble(s));
+            return StrToDouble(s);
         }
 
         /// <summary>The spelling FrmSmartDetection uses for StrToDouble.</summary>
