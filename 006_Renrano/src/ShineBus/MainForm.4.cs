@@ -1357,7 +1357,7 @@ namespace ShineBus
             string CrcData = "";
             string CrcRcvd = "";
             string add = ShineBus.Model.CommonHelper.DeviceAdd;
-            modbusSend(add, code, addr, 45);
+            modbusSend(add, code, addr, 125);
             string Recvdata = "";
             int count = 0;
             while (true)
@@ -1368,7 +1368,7 @@ namespace ShineBus
                 if (Recvdata != null)
                 {
                     Rcvd += Recvdata;
-                    if (Rcvd.Trim().Length == 190)
+                    if (Rcvd.Trim().Length == 510)
                     {
                         break;
                     }
@@ -1380,10 +1380,10 @@ namespace ShineBus
 
             }
 
-            if (Rcvd != null && Rcvd.Length == 190)
+            if (Rcvd != null && Rcvd.Length == 510)
             {
-                CrcData = Rcvd.Substring(0, 186);
-                CrcRcvd = Rcvd.Substring(186, 4);
+                CrcData = Rcvd.Substring(0, 506);
+                CrcRcvd = Rcvd.Substring(506, 4);
 
                 byte[] bCrcData = CRCHelper.strToHexByte(CrcData);
                 string[] CrcRst = crcHL(bCrcData);
@@ -1397,20 +1397,20 @@ namespace ShineBus
                         // address like an input read.
                         if (addr >= 3000 && addr <= 4000)
                         {
-                            sDinputIII += a.Substring(0, 180);
+                            sDinputIII += a.Substring(0, 500);
                         }
 
                         else if (addr >= 2000 && addr <= 3000)
                         {
-                            sDinputII += a.Substring(0, 180);
+                            sDinputII += a.Substring(0, 500);
                         }
                         else if (addr >= 1000 && addr <= 2000)
                         {
-                            sDinputI += a.Substring(0, 180);
+                            sDinputI += a.Substring(0, 500);
                         }
                         else if (addr <= 1000)
                         {
-                            sDinput += a.Substring(0, 180);
+                            sDinput += a.Substring(0, 500);
                         }
 
                     }

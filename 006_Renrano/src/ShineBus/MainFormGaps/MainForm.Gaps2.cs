@@ -38,10 +38,11 @@ namespace ShineBus
             UniqueValue,
         }
 
-        /// <summary>TL-X reads the same blocks as TL3-X (ReadTL3XDeviceData tells the two apart).</summary>
+        /// <summary>TL-X reads the same blocks as TL3-X (ReadTL3XDeviceData tells the two apart), then its run data (getdataGridView: the 3000 block).</summary>
         private async Task HandleTLXDeviceAsync()
         {
             await ReadTL3XDeviceData();
+            await getdataGridView();
         }
 
         /// <summary>The holding registers of the short read (90 registers) decode as Data03 does.</summary>
