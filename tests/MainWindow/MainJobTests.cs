@@ -456,6 +456,23 @@ namespace Tests.MainWindow
             Assert.Equal(("1234.0", "65541.0"), (Shown("ParaName1"), Shown("ParaName2")));
         }
 
+        /// <summary>TL-X Device Info's 开始 reads the run data (input 3000 and 3125, 125 registers each) beside its captions: PV1 voltage and E Today.</summary>
+        [Fact]
+        public void DeviceInfoShowsTheTlxRunData()
+        {
+            var start = C<Button>("BtnReadDeviceInfo");
+            var pv = (string[])main.Field("sVpv");
+            main.FreePort();
+            main.Call("setPanelVisible", main.Control("panel4"));
+            // no values of an earlier reading: 停止 comes once this reading has shown its own, as a user presses it
+            main.Ui(() => { pv[0] = null; C<Label>("label84").Text = ""; });
+            main.Call("BtnReadDeviceInfo_Click", start, EventArgs.Empty);
+            main.Pump(120000, () => C<Label>("label84").Text != "");
+            main.Call("BtnReadDeviceInfo_Click", start, EventArgs.Empty);   // 停止
+            main.Pump(30000, () => start.Text == "开始");
+            Assert.Equal(("350.1", "12.3kWh"), main.Ui(() => (C<Label>("label84").Text, C<Label>("label104").Text)));
+        }
+
         /// <summary>The left menu after the Modbus test page (UC_ModbusSend): it still opens other pages.</summary>
         [Fact]
         public void MenuOpensOtherPagesAfterTheModbusSendPage()

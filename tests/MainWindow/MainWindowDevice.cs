@@ -31,6 +31,9 @@ namespace Tests.MainWindow
             var energy = new int[1125];
             energy[0] = 24; energy[1] = 5; energy[2] = 7; energy[4] = 12345;
             energy[5] = 123;
+            // TL-X run data (input 3000-3249): status OnGrid, PV1 350.1 V (3003), E Today 12.3 kWh (3049/3050)
+            var run = new int[250];
+            run[0] = 1; run[3] = 3501; run[50] = 123;
             return "slave 1\n"
                 + "holding 0 " + string.Join(" ", holding) + "\n"
                 + "holding 355 " + string.Join(" ", new int[45]) + "\n"
@@ -41,6 +44,7 @@ namespace Tests.MainWindow
                 + "holding 20001 0\n"
                 + "input 0 " + string.Join(" ", new[] { 1, 3000 }.Concat(new int[268])) + "\n"
                 + "input 275 " + string.Join(" ", testState) + "\n"
+                + "input 3000 " + string.Join(" ", run) + "\n"
                 + "input 1000 " + string.Join(" ", new int[44].Concat(new[] { 0, 1234, 1, 5 }).Concat(new int[132])) + "\n"   // 1044/1045 1234, 1046/1047 65541 (SPA Electric box)
                 + "0x1E 0 " + string.Join(" ", Enumerable.Range(0, 250).Select(i => i * 3)) + "\n"   // AFCI curve (read code 0x1E): 0, 3, 6, ...
                 + "holding 32768 " + string.Join(" ", events) + "\n"
