@@ -292,8 +292,8 @@ namespace Tests.MainWindow
         }
 
         /// <summary>
-        /// The AFCI page's FFT read selects the curve (06 to 548), reads its 250 points (0x1E) and saves 128 of them,
-        /// which the page reads back when opened; the smart detection button embeds FrmSmartDetection.
+        /// The AFCI page, opened by the AFCI button of TL-X Device Info, selects the curve (06 to 548) for its FFT read, reads its
+        /// 250 points (0x1E) and saves 128 of them, which the page reads back when opened; the smart detection button embeds FrmSmartDetection.
         /// </summary>
         [Fact]
         public void AfciCurveIsReadSavedAndShown()
@@ -303,11 +303,16 @@ namespace Tests.MainWindow
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             File.Delete(file);
             string curve = "Astrength:" + string.Join(",", Enumerable.Range(0, 128).Select(i => i * 3));
+            void OpenAfci()
+            {
+                main.Call("setPanelVisible", main.Control("panel4"));   // TL-X Device Info
+                main.Ui(() => C<Button>("button63").PerformClick());
+            }
             // the program reads each block after a fixed wait and saves zeros for one that came late: under load a user reads again
             for (int attempt = 0; attempt < 3 && !(File.Exists(file) && File.ReadAllLines(file)[1] == curve); attempt++)
             {
                 File.Delete(file);
-                main.Ui(() => C<Button>("button_AFCI").PerformClick());
+                OpenAfci();
                 main.Call("BtnGetFFT_Click", null, EventArgs.Empty);
                 for (int i = 0; i < 300 && !File.Exists(file); i++)
                     System.Threading.Thread.Sleep(100);
@@ -316,7 +321,8 @@ namespace Tests.MainWindow
             Assert.Contains("<- 01 06 02 24 00 01", main.Frames);
             Assert.Equal(curve, File.ReadAllLines(file)[1]);
 
-            main.Ui(() => C<Button>("button_AFCI").PerformClick());
+            OpenAfci();
+            Assert.True(main.Ui(() => main.Control("panel27").Visible));
             var curves = (System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>>)main.Field("DicmodeLst");
             Assert.Equal(128, main.Ui(() => curves["Astrength"].Count));
 

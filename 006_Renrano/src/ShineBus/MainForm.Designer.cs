@@ -6315,7 +6315,7 @@ namespace ShineBus
             this.tableLayoutPanel28.Controls.Add(this.uc_DryContactFunction, 0, 2);
             this.panel13.Controls.Add(this.radioButton2);
             this.panel13.Controls.Add(this.radioButton3);
-            this.panel13.Controls.Add(this.button63);
+            this.groupBox13.Controls.Add(this.button63);
             this.panel13.AutoScroll = true;
             this.panel13.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel13.Visible = false;
@@ -11812,7 +11812,7 @@ namespace ShineBus
             // 
             this.label_AFCI.Location = new System.Drawing.Point(118, 34);
             this.label_AFCI.Name = "label_AFCI";
-            this.label_AFCI.Size = new System.Drawing.Size(175, 17);
+            this.label_AFCI.Size = new System.Drawing.Size(80, 17);
             this.label_AFCI.TabIndex = 491;
             this.label_AFCI.Text = "label_AFCI";
             // 
@@ -12273,11 +12273,11 @@ namespace ShineBus
             // 
             // button63
             // 
-            this.button63.Location = new System.Drawing.Point(589, 4115);
+            this.button63.Location = new System.Drawing.Point(204, 31);
             this.button63.Name = "button63";
-            this.button63.Size = new System.Drawing.Size(100, 28);
+            this.button63.Size = new System.Drawing.Size(90, 21);
             this.button63.TabIndex = 553;
-            this.button63.Text = "button63";
+            this.button63.Text = "AFCI";
             this.button63.UseVisualStyleBackColor = true;
             this.button63.Click += new System.EventHandler(this.button63_Click);
             // 
