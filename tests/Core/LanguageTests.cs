@@ -25,7 +25,7 @@ namespace Tests.Core
             PubLangSer.Init("EN");
             Assert.Equal("PipeCleanTime", PubLangSer.Lang(Langs.PipeCleanTime));
             Assert.Equal("读取", PubLangSer.Lang(Langs.Lang_P528_读取));
-            Assert.Equal("GroPldMsg_98", PubLangSer.Lang("GroPldMsg_98"));
+            Assert.Equal("Renrano_5298", PubLangSer.Lang("Renrano_5298"));
         }
     }
 }
