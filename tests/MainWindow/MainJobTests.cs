@@ -292,39 +292,39 @@ namespace Tests.MainWindow
         }
 
         /// <summary>
-        /// The AFCI page, opened by the AFCI button of TL-X Device Info, selects the curve (06 to 548) for its FFT read, reads its
-        /// 250 points (0x1E) and saves 128 of them, which the page reads back when opened; the smart detection button embeds FrmSmartDetection.
+        /// The AFCI page, opened by the AFCI button of TL-X Device Info, selects the curve (FFT Real-time value B: 06 4 to 548) for its FFT
+        /// read, reads its 250 points (0x1E) and saves 128 of them, which the page reads back and draws when opened; the smart detection
+        /// button embeds FrmSmartDetection.
         /// </summary>
         [Fact]
         public void AfciCurveIsReadSavedAndShown()
         {
             main.FreePort();
-            string file = Path.Combine(Service.ProgramDir, "smartAnalysislog", "AFCIAstrength.txt");
+            string file = Path.Combine(Service.ProgramDir, "smartAnalysislog", "AFCIBfft.txt");
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.Delete(file);
-            string curve = "Astrength:" + string.Join(",", Enumerable.Range(0, 128).Select(i => i * 3));
+            string curve = "Bfft:" + string.Join(",", Enumerable.Range(0, 128).Select(i => i * 3));
             void OpenAfci()
             {
                 main.Call("setPanelVisible", main.Control("panel4"));   // TL-X Device Info
                 main.Ui(() => C<Button>("button63").PerformClick());
             }
             // the program reads each block after a fixed wait and saves zeros for one that came late: under load a user reads again
-            for (int attempt = 0; attempt < 3 && !(File.Exists(file) && File.ReadAllLines(file)[1] == curve); attempt++)
+            for (int attempt = 0; attempt < 3 && (attempt == 0 || File.ReadAllLines(file).ElementAtOrDefault(1) != curve); attempt++)
             {
-                File.Delete(file);
+                File.WriteAllText(file, "");   // as shipped: the page opens it before the read saves to it
                 OpenAfci();
+                main.Ui(() => C<RadioButton>("radioButton4").Checked = true);
                 main.Call("BtnGetFFT_Click", null, EventArgs.Empty);
-                for (int i = 0; i < 300 && !File.Exists(file); i++)
+                for (int i = 0; i < 300 && new FileInfo(file).Length == 0; i++)
                     System.Threading.Thread.Sleep(100);
                 System.Threading.Thread.Sleep(500);
             }
-            Assert.Contains("<- 01 06 02 24 00 01", main.Frames);
+            Assert.Contains("<- 01 06 02 24 00 04", main.Frames);
             Assert.Equal(curve, File.ReadAllLines(file)[1]);
 
             OpenAfci();
             Assert.True(main.Ui(() => main.Control("panel27").Visible));
-            var curves = (System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>>)main.Field("DicmodeLst");
-            Assert.Equal(128, main.Ui(() => curves["Astrength"].Count));
+            Assert.Equal(128, main.Ui(() => C<System.Windows.Forms.DataVisualization.Charting.Chart>("chart5").Series["B"].Points.Count));
 
             main.Ui(() => C<Button>("button_smartTest").PerformClick());
             Assert.True(main.Ui(() => main.Control("pl_autoTest").Visible && main.Control("pl_autoTest").Controls.OfType<FrmSmartDetection>().Single().Visible));
@@ -462,7 +462,7 @@ namespace Tests.MainWindow
             Assert.Equal(("1234.0", "65541.0"), (Shown("ParaName1"), Shown("ParaName2")));
         }
 
-        /// <summary>TL-X Device Info's 开始 reads the run data (input 3000 and 3125, 125 registers each) beside its captions: PV1 voltage and E Today.</summary>
+        /// <summary>TL-X Device Info's 开始 reads the run data (input 3000 and 3125, 125 registers each) beside its captions: PV1 voltage, E Today, BDC detection and import less export.</summary>
         [Fact]
         public void DeviceInfoShowsTheTlxRunData()
         {
@@ -477,6 +477,7 @@ namespace Tests.MainWindow
             main.Call("BtnReadDeviceInfo_Click", start, EventArgs.Empty);   // 停止
             main.Pump(30000, () => start.Text == "开始");
             Assert.Equal(("350.1", "12.3kWh"), main.Ui(() => (C<Label>("label84").Text, C<Label>("label104").Text)));
+            Assert.Equal(("BDC1 detected", "130.0"), main.Ui(() => (main.Control("panel4").Controls.Find("label8", true).Single().Text, main.Control("panel4").Controls.Find("label2006", true).Single().Text)));
         }
 
         /// <summary>The left menu after the Modbus test page (UC_ModbusSend): it still opens other pages.</summary>

@@ -31,9 +31,10 @@ namespace Tests.MainWindow
             var energy = new int[1125];
             energy[0] = 24; energy[1] = 5; energy[2] = 7; energy[4] = 12345;
             energy[5] = 123;
-            // TL-X run data (input 3000-3249): status OnGrid, PV1 350.1 V (3003), E Today 12.3 kWh (3049/3050)
+            // TL-X run data (input 3000-3249): status OnGrid, PV1 350.1 V (3003), E Today 12.3 kWh (3049/3050),
+            // from grid 1500 and to grid 200 (3041/3042, 3043/3044; 0.1 W), BDC1 detected (3118)
             var run = new int[250];
-            run[0] = 1; run[3] = 3501; run[50] = 123;
+            run[0] = 1; run[3] = 3501; run[50] = 123; run[42] = 1500; run[44] = 200; run[118] = 1;
             return "slave 1\n"
                 + "holding 0 " + string.Join(" ", holding) + "\n"
                 + "holding 355 " + string.Join(" ", new int[45]) + "\n"

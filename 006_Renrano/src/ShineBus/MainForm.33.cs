@@ -358,6 +358,7 @@ namespace ShineBus
                         DicmodeLst["Bfft"].AddRange(Array.ConvertAll<string, int>(valueTmp2[1].Split(','), str => int.Parse(str)));
                     }
                 }
+                file.Close();
             }
             catch(Exception e)
             {

@@ -1103,6 +1103,8 @@ namespace ShineBus
             this.lb_TlxAfci = new System.Windows.Forms.Label();
             this.lb_TlxDspDebug = new System.Windows.Forms.Label();
             this.lb_TlxM3Debug = new System.Windows.Forms.Label();
+            this.lb_TlxBdc = new System.Windows.Forms.Label();
+            this.lb_TlxGrid = new System.Windows.Forms.Label();
             this.lb_MaxStr1 = new System.Windows.Forms.Label();
             this.lb_MaxStr2 = new System.Windows.Forms.Label();
             this.lb_MaxStr3 = new System.Windows.Forms.Label();
@@ -1333,8 +1335,6 @@ namespace ShineBus
             this.toolStripMenuItemTW = new System.Windows.Forms.ToolStripMenuItem();
             this.Btn_openRecordFileLog = new System.Windows.Forms.Button();
             this.btn_sphDebugSet = new System.Windows.Forms.Button();
-            this.radioButton2 = new System.Windows.Forms.RadioButton();
-            this.radioButton3 = new System.Windows.Forms.RadioButton();
             this.button23 = new System.Windows.Forms.Button();
             this.button24 = new System.Windows.Forms.Button();
             this.button25 = new System.Windows.Forms.Button();
@@ -1813,6 +1813,8 @@ namespace ShineBus
             this.groupBox11.Controls.Add(this.lb_TlxPBus);
             this.groupBox11.Controls.Add(this.lb_TlxNBus);
             this.groupBox11.Controls.Add(this.lb_TlxBus);
+            this.groupBox11.Controls.Add(this.lb_TlxGrid);
+            this.groupBox11.Controls.Add(this.label2006);
             this.groupBox11.Controls.Add(this.label197);
             this.groupBox11.Controls.Add(this.label3);
             this.groupBox11.Controls.Add(this.label202);
@@ -1836,6 +1838,8 @@ namespace ShineBus
             this.groupBox13.Controls.Add(this.lb_TlxAfci);
             this.groupBox13.Controls.Add(this.lb_TlxDspDebug);
             this.groupBox13.Controls.Add(this.lb_TlxM3Debug);
+            this.groupBox13.Controls.Add(this.lb_TlxBdc);
+            this.groupBox13.Controls.Add(this.label8);
             this.groupBox13.Location = new System.Drawing.Point(311, 445);
             this.groupBox13.Name = "groupBox13";
             this.groupBox13.Size = new System.Drawing.Size(300, 200);
@@ -4539,7 +4543,7 @@ namespace ShineBus
             // 
             // BtnGetFFT
             // 
-            this.BtnGetFFT.Location = new System.Drawing.Point(443, 1);
+            this.BtnGetFFT.Location = new System.Drawing.Point(589, 1);
             this.BtnGetFFT.Name = "BtnGetFFT";
             this.BtnGetFFT.Size = new System.Drawing.Size(100, 28);
             this.BtnGetFFT.TabIndex = 0;
@@ -4660,7 +4664,7 @@ namespace ShineBus
             this.chart4.ChartAreas.Add(chartArea4);
             legend4.Name = "Legend1";
             this.chart4.Legends.Add(legend4);
-            this.chart4.Location = new System.Drawing.Point(5, 33);
+            this.chart4.Location = new System.Drawing.Point(5, 57);
             this.chart4.Name = "chart4";
             this.chart4.Size = new System.Drawing.Size(810, 260);
             this.chart4.TabIndex = 12;
@@ -4671,7 +4675,7 @@ namespace ShineBus
             this.chart5.ChartAreas.Add(chartArea5);
             legend5.Name = "Legend1";
             this.chart5.Legends.Add(legend5);
-            this.chart5.Location = new System.Drawing.Point(5, 299);
+            this.chart5.Location = new System.Drawing.Point(5, 323);
             this.chart5.Name = "chart5";
             this.chart5.Size = new System.Drawing.Size(810, 260);
             this.chart5.TabIndex = 13;
@@ -5486,7 +5490,7 @@ namespace ShineBus
             // 
             // label862
             // 
-            this.label862.Location = new System.Drawing.Point(550, 6);
+            this.label862.Location = new System.Drawing.Point(5, 33);
             this.label862.Name = "label862";
             this.label862.Size = new System.Drawing.Size(110, 20);
             this.label862.TabIndex = 113;
@@ -5494,7 +5498,7 @@ namespace ShineBus
             // 
             // label863
             // 
-            this.label863.Location = new System.Drawing.Point(662, 6);
+            this.label863.Location = new System.Drawing.Point(117, 33);
             this.label863.Name = "label863";
             this.label863.Size = new System.Drawing.Size(160, 20);
             this.label863.TabIndex = 114;
@@ -6035,7 +6039,6 @@ namespace ShineBus
             this.groupBox13.Controls.Add(this.label177);
             this.panel13.Controls.Add(this.label178);
             this.panel13.Controls.Add(this.label2);
-            this.panel13.Controls.Add(this.label2006);
             this.groupBox11.Controls.Add(this.label206);
             this.groupBox11.Controls.Add(this.label207);
             this.groupBox14.Controls.Add(this.label208);
@@ -6220,7 +6223,6 @@ namespace ShineBus
             this.panel17.Controls.Add(this.label797);
             this.panel17.Controls.Add(this.label798);
             this.panel17.Controls.Add(this.label799);
-            this.panel13.Controls.Add(this.label8);
             this.panel17.Controls.Add(this.label800);
             this.panel17.Controls.Add(this.label801);
             this.panel17.Controls.Add(this.label802);
@@ -6288,7 +6290,6 @@ namespace ShineBus
             this.panel4.Controls.Add(this.pictureBox8);
             this.panel4.Controls.Add(this.pictureBox9);
             this.panel13.Controls.Add(this.radioButton1);
-            this.panel13.Controls.Add(this.radioButton4);
             this.panel_TimePeriods.Controls.Add(this.radioButton7);
             this.pl_timeSetting.Controls.Add(this.tableLayoutPanel28);
             this.pl_timeSetting.Controls.Add(this.panel_TimePeriods);
@@ -6313,8 +6314,6 @@ namespace ShineBus
             this.panel18.Controls.Add(this.textBox67);
             this.panel18.Controls.Add(this.uC_MultiCbbTimeSetting);
             this.tableLayoutPanel28.Controls.Add(this.uc_DryContactFunction, 0, 2);
-            this.panel13.Controls.Add(this.radioButton2);
-            this.panel13.Controls.Add(this.radioButton3);
             this.groupBox13.Controls.Add(this.button63);
             this.panel13.AutoScroll = true;
             this.panel13.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -6635,6 +6634,20 @@ namespace ShineBus
             this.lb_TlxM3Debug.Name = "lb_TlxM3Debug";
             this.lb_TlxM3Debug.Size = new System.Drawing.Size(110, 17);
             this.lb_TlxM3Debug.Text = "M3 Debug Ver:";
+            // 
+            // lb_TlxBdc
+            // 
+            this.lb_TlxBdc.Location = new System.Drawing.Point(6, 88);
+            this.lb_TlxBdc.Name = "lb_TlxBdc";
+            this.lb_TlxBdc.Size = new System.Drawing.Size(110, 17);
+            this.lb_TlxBdc.Text = "BDC Detect:";
+            // 
+            // lb_TlxGrid
+            // 
+            this.lb_TlxGrid.Location = new System.Drawing.Point(6, 160);
+            this.lb_TlxGrid.Name = "lb_TlxGrid";
+            this.lb_TlxGrid.Size = new System.Drawing.Size(120, 17);
+            this.lb_TlxGrid.Text = "Import-Export(W):";
             // 
             // lb_MaxStr1
             // 
@@ -7221,6 +7234,7 @@ namespace ShineBus
             this.panel27.Controls.Add(this.radioButtonAFFT);
             this.panel27.Controls.Add(this.radioButtonAStrength);
             this.panel27.Controls.Add(this.radioButtonBStrength);
+            this.panel27.Controls.Add(this.radioButton4);
             this.panel27.AutoScroll = true;
             this.panel27.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel27.Visible = false;
@@ -9354,7 +9368,7 @@ namespace ShineBus
             // 
             // label2006
             // 
-            this.label2006.Location = new System.Drawing.Point(443, 1817);
+            this.label2006.Location = new System.Drawing.Point(128, 160);
             this.label2006.Name = "label2006";
             this.label2006.Size = new System.Drawing.Size(140, 20);
             this.label2006.TabIndex = 184;
@@ -10994,7 +11008,7 @@ namespace ShineBus
             // 
             // label8
             // 
-            this.label8.Location = new System.Drawing.Point(589, 2633);
+            this.label8.Location = new System.Drawing.Point(118, 88);
             this.label8.Name = "label8";
             this.label8.Size = new System.Drawing.Size(140, 20);
             this.label8.TabIndex = 389;
@@ -11924,14 +11938,13 @@ namespace ShineBus
             this.radioButton1.TabIndex = 506;
             this.radioButton1.Text = "radioButton1";
             this.radioButton1.UseVisualStyleBackColor = true;
-            this.radioButton1.CheckedChanged += new System.EventHandler(this.radioButton1_CheckedChanged);
             // 
             // radioButton4
             // 
-            this.radioButton4.Location = new System.Drawing.Point(409, 3677);
+            this.radioButton4.Location = new System.Drawing.Point(443, 5);
             this.radioButton4.Name = "radioButton4";
             this.radioButton4.Size = new System.Drawing.Size(140, 20);
-            this.radioButton4.TabIndex = 507;
+            this.radioButton4.TabIndex = 3;
             this.radioButton4.Text = "radioButton4";
             this.radioButton4.UseVisualStyleBackColor = true;
             this.radioButton4.CheckedChanged += new System.EventHandler(this.radioButton4_CheckedChanged);
@@ -12250,26 +12263,6 @@ namespace ShineBus
             this.uc_DryContactFunction.Name = "uc_DryContactFunction";
             this.uc_DryContactFunction.Size = new System.Drawing.Size(140, 24);
             this.uc_DryContactFunction.TabIndex = 550;
-            // 
-            // radioButton2
-            // 
-            this.radioButton2.Location = new System.Drawing.Point(297, 4115);
-            this.radioButton2.Name = "radioButton2";
-            this.radioButton2.Size = new System.Drawing.Size(140, 20);
-            this.radioButton2.TabIndex = 551;
-            this.radioButton2.Text = "radioButton2";
-            this.radioButton2.UseVisualStyleBackColor = true;
-            this.radioButton2.CheckedChanged += new System.EventHandler(this.radioButton2_CheckedChanged);
-            // 
-            // radioButton3
-            // 
-            this.radioButton3.Location = new System.Drawing.Point(443, 4115);
-            this.radioButton3.Name = "radioButton3";
-            this.radioButton3.Size = new System.Drawing.Size(140, 20);
-            this.radioButton3.TabIndex = 552;
-            this.radioButton3.Text = "radioButton3";
-            this.radioButton3.UseVisualStyleBackColor = true;
-            this.radioButton3.CheckedChanged += new System.EventHandler(this.radioButton3_CheckedChanged);
             // 
             // button63
             // 
@@ -13243,6 +13236,7 @@ namespace ShineBus
             this.radioButtonAFFT.TabIndex = 0;
             this.radioButtonAFFT.Text = "radioButtonAFFT";
             this.radioButtonAFFT.UseVisualStyleBackColor = true;
+            this.radioButtonAFFT.CheckedChanged += new System.EventHandler(this.radioButton3_CheckedChanged);
             // 
             // radioButtonAStrength
             // 
@@ -13252,6 +13246,7 @@ namespace ShineBus
             this.radioButtonAStrength.TabIndex = 1;
             this.radioButtonAStrength.Text = "radioButtonAStrength";
             this.radioButtonAStrength.UseVisualStyleBackColor = true;
+            this.radioButtonAStrength.CheckedChanged += new System.EventHandler(this.radioButton1_CheckedChanged);
             // 
             // radioButtonBStrength
             // 
@@ -13261,6 +13256,7 @@ namespace ShineBus
             this.radioButtonBStrength.TabIndex = 2;
             this.radioButtonBStrength.Text = "radioButtonBStrength";
             this.radioButtonBStrength.UseVisualStyleBackColor = true;
+            this.radioButtonBStrength.CheckedChanged += new System.EventHandler(this.radioButton2_CheckedChanged);
             // 
             // tabControl1
             // 
@@ -14568,6 +14564,8 @@ namespace ShineBus
         private System.Windows.Forms.Label lb_TlxAfci;
         private System.Windows.Forms.Label lb_TlxDspDebug;
         private System.Windows.Forms.Label lb_TlxM3Debug;
+        private System.Windows.Forms.Label lb_TlxBdc;
+        private System.Windows.Forms.Label lb_TlxGrid;
         private System.Windows.Forms.Label lb_MaxStr1;
         private System.Windows.Forms.Label lb_MaxStr2;
         private System.Windows.Forms.Label lb_MaxStr3;
@@ -14798,8 +14796,6 @@ namespace ShineBus
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemTW;
         private System.Windows.Forms.Button Btn_openRecordFileLog;
         private System.Windows.Forms.Button btn_sphDebugSet;
-        private System.Windows.Forms.RadioButton radioButton2;
-        private System.Windows.Forms.RadioButton radioButton3;
         private System.Windows.Forms.Button button23;
         private System.Windows.Forms.Button button24;
         private System.Windows.Forms.Button button25;
