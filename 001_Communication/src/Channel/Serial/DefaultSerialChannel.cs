@@ -201,6 +201,22 @@ namespace Communication.Channel.Serial
 
             lock (StateLock)
             {
+                if (ChannelState == CHANNEL_STATE_CLOSED)
+                {
+                    if (serialPort != null)
+                    {
+                        try
+                        {
+                            serialPort.Close();
+                        }
+                        catch { }
+                        serialPort.Dispose();
+                        serialPort = null;
+                    }
+                    sendBuffer = null;
+                    receiveBuffer = null;
+                    return;
+                }
                 ChannelState = CHANNEL_STATE_CONNECTED;
             }
            
@@ -583,10 +599,7 @@ namespace Communication.Channel.Serial
                             catch { }
                         }
                     }
-                    // Only one waiting message is taken off the queue, and it is not failed; the
-                    // queue is then dropped.
-                    currentMessage = messageQueue.Dequeue();
-                    messageQueue = null;
+
                 }
                 catch (Exception e)
                 {
@@ -606,6 +619,23 @@ namespace Communication.Channel.Serial
                     return;
                 }
                 ChannelState = CHANNEL_STATE_CLOSED;
+            }
+            // Messages still waiting in the queue are failed as closed.
+            ChannelMessage pending;
+            while ((pending = messageQueue.Dequeue()) != null)
+            {
+                try
+                {
+                    pending.SetFailure(new ChannelClosedException());
+                }
+                catch (Exception e1)
+                {
+                    try
+                    {
+                        NotifyChannelErrorEvent(this, e1);
+                    }
+                    catch { }
+                }
             }
             try
             {
