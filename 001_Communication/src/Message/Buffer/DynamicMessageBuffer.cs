@@ -159,8 +159,7 @@ namespace Communication.Message.Buffer
         }
 
         /// <summary>
-        /// Each write override grows the buffer first. WriteInt and WriteUint are not overridden,
-        /// so they rely on room that already exists.
+        /// Each write override grows the buffer first.
         /// </summary>
         public override void WriteByte(byte b)
         {
@@ -178,6 +177,18 @@ namespace Communication.Message.Buffer
         {
             EnsureWritableBytes(2);
             base.WriteUshort(us);
+        }
+
+        public override void WriteInt(int i)
+        {
+            EnsureWritableBytes(4);
+            base.WriteInt(i);
+        }
+
+        public override void WriteUint(uint ui)
+        {
+            EnsureWritableBytes(4);
+            base.WriteUint(ui);
         }
 
         public override void WriteBytes(byte[] src, int srcIndex, int length)
