@@ -21,6 +21,7 @@ namespace Blazor_PDF.PDF
 
             // 添加註釋到文檔
             writer.AddAnnotation(attachment);
+            document.Close();
         }
         public static void CreatePdfWithFileLink(string outputPath, string linkText, string filePath, string fontPath)
         {
@@ -68,7 +69,7 @@ namespace Blazor_PDF.PDF
             }
 
             // 加载中文字体
-            BaseFont baseFont = BaseFont.CreateFont("C:\\Windows\\Fonts\\SIMYOU.ttf", BaseFont.IDENTITY_H, BaseFont.NOT_EMBEDDED);
+            BaseFont baseFont = BaseFont.CreateFont(fontPath, BaseFont.IDENTITY_H, BaseFont.NOT_EMBEDDED);
             Font font = new Font(baseFont, 10, Font.UNDERLINE, new BaseColor(0, 0, 255));
 
             // 创建超链接
@@ -98,7 +99,7 @@ namespace Blazor_PDF.PDF
             }
 
             // 加载中文字体
-            BaseFont baseFont = BaseFont.CreateFont("C:\\Windows\\Fonts\\SIMYOU.ttf", BaseFont.IDENTITY_H, BaseFont.NOT_EMBEDDED);
+            BaseFont baseFont = BaseFont.CreateFont(fontPath, BaseFont.IDENTITY_H, BaseFont.NOT_EMBEDDED);
             Font font = new Font(baseFont, 12, Font.UNDERLINE, new BaseColor(0, 0, 255));
 
             // 创建超链接
