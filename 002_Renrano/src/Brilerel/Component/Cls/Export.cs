@@ -314,7 +314,7 @@ namespace Brilerel.Component.Cls
                             var temp = dgv.Rows[i].Cells[DgvList[j]].Value;
 
                             //把筛选条件当Keu替换传出来的值
-                            if (temp != null) strtype = temp.ToString();
+                            strtype = temp != null ? temp.ToString() : "";
 
                             DataGridViewColumn tempDgv = dgv.Columns[DgvList[j]];
                             DataGridViewComboBoxColumn comboDgv = tempDgv as DataGridViewComboBoxColumn;
