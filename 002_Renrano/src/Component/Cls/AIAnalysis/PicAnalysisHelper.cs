@@ -58,16 +58,15 @@ namespace Renrano.Component.Cls.AIAnalysis
                 httpClient.DefaultRequestHeaders.Authorization
                       = new AuthenticationHeaderValue("Bearer", accessToken);
 
-                // The query must contain at least one '$'. Without one, Split returns a single
-                // element and reading quer1[1] throws IndexOutOfRangeException before any request
-                // is sent.
+                // The query is split on '$'. Without one, Split returns a single
+                // element and the second part is left empty.
                 string[] quer1 = query.Split('$');
                 string querName1 = quer1[0];
-                string querName2 = quer1[1];
+                string querName2 = quer1.Length > 1 ? quer1[1] : string.Empty;
                 string filePath = "基于示波器数据的LVRT事件深度评估报告.txt";
-                // The report file is read relative to the process working directory, so a missing
-                // file throws here and no record is inserted.
-                string content_filePath = System.IO.File.ReadAllText(filePath);
+                // The report file is read relative to the process working directory; a missing
+                // file yields empty content.
+                string content_filePath = System.IO.File.Exists(filePath) ? System.IO.File.ReadAllText(filePath) : string.Empty;
 
                 RecordBody recordBody = new RecordBody
                 {
