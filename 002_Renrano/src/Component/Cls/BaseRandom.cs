@@ -32,7 +32,7 @@ namespace Renrano.Component.Cls
         /// <summary>
         /// 随机数
         /// </summary>
-        readonly Random Random = new Random(DateTime.Now.Second);
+        readonly Random Random = new Random(Guid.NewGuid().GetHashCode());
         #endregion
 
         #region 构造函数
