@@ -15,10 +15,16 @@ namespace Renrano.Component.Cls
             // 创建发送数据的任务
             Task sendTask = Task.Run(async () =>
             {
-                await sendDataAction();
-                // Completing the writer makes WaitToReadAsync return false, which ends the receive
-                // loop.
-                channel.Writer.Complete();
+                try
+                {
+                    await sendDataAction();
+                }
+                finally
+                {
+                    // Completing the writer makes WaitToReadAsync return false, which ends the receive
+                    // loop.
+                    channel.Writer.Complete();
+                }
             });
 
             // 创建接收数据的任务
