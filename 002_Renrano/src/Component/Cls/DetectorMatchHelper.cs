@@ -61,10 +61,9 @@ namespace Renrano.Component.Cls
 
             if (_VideoCaptureHelper.imageOriginal != null && _VideoCaptureHelper.IsOpenVideo)
             {
-                // The out argument writes straight into the capture helper's imageOriginal, so
-                // after this call the shared frame is replaced by an empty Mat; the result is
+                // The out argument is discarded, so the shared frame is left as it is; the result is
                 // always returned without a bitmap.
-                var isShow = MatchPicBySiftWithGray(GetMat(), imageTrain, out _VideoCaptureHelper.imageOriginal);
+                var isShow = MatchPicBySiftWithGray(GetMat(), imageTrain, out _);
 
                 return (isShow, null);
             }
@@ -220,8 +219,8 @@ namespace Renrano.Component.Cls
                 bitmap = MatToBitmap(resultValue.Item2);
                 return (resultValue.Item1, bitmap);
             }
-            // With no frame or a closed camera this reports detected with a null bitmap.
-            return (true, bitmap);
+            // With no frame or a closed camera this reports not detected with a null bitmap.
+            return (false, bitmap);
         }
 
         public Bitmap GetBitmap()
