@@ -161,11 +161,11 @@ namespace Renrano.Component.Cls
             {
                 // The choice goes by the data source's runtime type name. Only a DataTable is
                 // refilled here, and any other source is left to the ClearAll callback.
-                switch (GridView.DataSource.GetType().Name)
+                switch (GridView.DataSource?.GetType().Name)
                 {
                     case "DataTable":
                         DataTable dtSource = GridView.DataSource as DataTable;
-                        foreach (var item in FilterData[info.ColumnIndex + 1])
+                        foreach (var item in FilterData[info.ColumnIndex])
                         {
                             DataRow dr = dtSource.NewRow();
                             // Values are copied by position, from grid column i to table column i.
@@ -269,18 +269,17 @@ namespace Renrano.Component.Cls
                         // 2.1 去掉筛选的值
                         object item2 = list_filter.CheckedItems[j];
                         var item = item2.ToString();
-                        //获取鼠标相对GridView位置
-                        Point p = GridView.PointToClient(Control.MousePosition);
-                        DataGridView.HitTestInfo info = GridView.HitTest(p.X, p.Y);
+                        //面板所在的列(确定按钮可能在右边一列上)
+                        DataGridView.HitTestInfo info = GridView.HitTest(this.Location.X, this.Location.Y);
                         if (info.ColumnIndex > -1)
                         {
                             for (int i = 0; i < GridView.Rows.Count; i++)
                             {
-                                var cellVal = GridView.Rows[i].Cells[info.ColumnIndex - 1].Value;
+                                var cellVal = GridView.Rows[i].Cells[info.ColumnIndex].Value;
                                 string value = Convert.ToString(cellVal == null ? "" : cellVal);
                                 if (GridView.Rows[i].IsNewRow)
                                     continue;
-                                if (item != value)
+                                if (!list_filter.CheckedItems.Cast<object>().Any(o => o.ToString() == value))
                                 {
                                     // 1.1 保存去除的原始数据项
                                     FilterData[info.ColumnIndex].Add(DeepCopy(GridView.Rows[i]));
