@@ -133,7 +133,8 @@ namespace Renrano.Component.Cls
                 table.AddCell(headerCell);
 
                 // 设置每一列表格宽度
-                float[] widths = new float[] { 2.5f, 2.5f , 2.5f, 2.5f };
+                float[] widths = new float[columnCount];
+                for (int w = 0; w < columnCount; w++) widths[w] = 2.5f;
                 table.SetWidths(widths);
                 // 数据行部分
                 foreach (var rowData in data)
@@ -435,6 +436,9 @@ namespace Renrano.Component.Cls
             HeaderAndFooterEvent.PAGE_NUMBER = true;
             HeaderAndFooterEvent.tpl = outputPath.DirectContent.CreateTemplate(500, 500);//设置总页码模块的长度和高度
             HeaderAndFooterEvent.SetFont(BaseColor.BLACK, "宋体", 50f, Font.BOLD);
+
+            HeaderAndFooterEvent.HeaderFooterFontColor = BaseColor.BLUE;
+            HeaderAndFooterEvent.FooterRight = Shinebus_version;
 
             HeaderAndFooterEvent.SetFont(BaseColor.BLACK, "宋体", 20, Font.BOLD);
 
