@@ -201,7 +201,7 @@ namespace Renrano.Component
                     if (firstRender)
                     {
                         // Render the track on the user image copy window
-                        Cv2.Rectangle(imageOriginal, selection, new Scalar(0, 255, 0), 2, LineTypes.AntiAlias, 0);
+                        Cv2.Rectangle(imageOriginal, trackBox.BoundingRect(), new Scalar(0, 255, 0), 2, LineTypes.AntiAlias, 0);
                     }
                 }
 
@@ -225,6 +225,9 @@ namespace Renrano.Component
                 }
             }
 
+            Cap.Release();
+            Cv2.DestroyWindow("CamShift Demo");
+            IsOpenVideo = false;
             return true;
         }
 

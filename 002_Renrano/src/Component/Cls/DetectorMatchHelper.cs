@@ -43,8 +43,9 @@ namespace Renrano.Component.Cls
         public bool OPenVideoCap()
         {
             // Opens the camera only once; repeated calls return the current state.
+            // MainGetPic runs until the window closes, and answers whether the camera opened.
             if(!_VideoCaptureHelper.IsOpenVideo)
-                _VideoCaptureHelper.openVideo();
+                return _VideoCaptureHelper.MainGetPic();
 
             return _VideoCaptureHelper.IsOpenVideo;
         }

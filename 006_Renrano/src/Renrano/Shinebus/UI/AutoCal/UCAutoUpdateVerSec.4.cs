@@ -345,8 +345,7 @@ public partial class UCAutoUpdateVerSec : BaseUI
                     Task.Run(() => {
                         try
                         {
-                            DetectorMatchHelper.instanceDetector.OPenVideoCap();
-                            if (!DetectorMatchHelper.instanceDetector.IsOpen()) RichboxOutputStrings("摄像头打开失败");
+                            if (!DetectorMatchHelper.instanceDetector.OPenVideoCap()) RichboxOutputStrings("摄像头打开失败");
                         }
                         catch (Exception)
                         {
