@@ -60,6 +60,7 @@ namespace Renrano.Component
                     {
                         lviList.RemoveAt(0);
                     }
+                    listView.VirtualListSize = lviList.Count;
                     return;
                 }
                 catch (Exception e)
