@@ -91,8 +91,7 @@ namespace Renrano.Component.Oscilloscope
             string saveFilePath = Path.Combine(SaveFilePath);
             // 判断是否存在文件夹
             if (!Directory.Exists(saveFilePath)) return;
-            // Only files directly inside the folder are deleted, because GetFiles is not
-            // recursive. The per-object subfolders stay.
+            // Files inside the per-object subfolders are deleted as well. The subfolders stay.
             File.SetAttributes(saveFilePath, FileAttributes.Normal);    //取消txt的只读属性
             DeleteOldLog(SaveFilePath);
             return;
@@ -256,7 +255,7 @@ namespace Renrano.Component.Oscilloscope
             {
                 var dir = new DirectoryInfo(RootLogPath);
 
-                FileInfo[] files = dir.GetFiles("*.*");
+                FileInfo[] files = dir.GetFiles("*.*", SearchOption.AllDirectories);
                 if (files.Any())
                 {
                     foreach (var file in files)
