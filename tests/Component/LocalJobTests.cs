@@ -62,7 +62,7 @@ namespace Tests.Component
             }
             Assert.Equal(new List<string> { "A" }, select.ComboBoxItems);
             Assert.Equal(new List<string> { file }, added);
-            Assert.Equal(new List<string> { "steps.xlsx" }, deleted);
+            Assert.Equal(new List<string> { file }, deleted);
             Assert.Empty(files.ComboBoxItems);
         }
 

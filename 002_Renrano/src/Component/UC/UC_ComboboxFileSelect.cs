@@ -30,6 +30,7 @@ namespace Renrano.Component.UC
         private Button button2;
         private Button button1;
         private ComboBox comboBoxItems;
+        private Dictionary<string, string> fullPaths = new Dictionary<string, string>();
         private System.ComponentModel.IContainer components = null;
         public UC_ComboboxFileSelect()
         {
@@ -90,6 +91,7 @@ namespace Renrano.Component.UC
                     // receives the full path.
                     comboBoxItems.Items.Add(selectedFile);
                     comboBoxItems.Text = selectedFile;
+                    fullPaths[selectedFile] = dialog.FileName.Trim();
                     AddAction?.Invoke(dialog.FileName.Trim());
                     MessageBox.Show("添加成功！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
@@ -117,7 +119,13 @@ namespace Renrano.Component.UC
                     MessageBox.Show("删除成功！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     // Runs after the message box is closed and before the selection moves to the
                     // first remaining entry. When no entries remain, the deleted text stays shown.
-                    DelAction?.Invoke(selectedValue);
+                    string fullPath;
+                    if (!fullPaths.TryGetValue(selectedValue, out fullPath))
+                    {
+                        fullPath = selectedValue;
+                    }
+                    fullPaths.Remove(selectedValue);
+                    DelAction?.Invoke(fullPath);
                     if (comboBoxItems.Items.Count > 0)
                     {
                         comboBoxItems.Text = comboBoxItems.Items[0].ToString();
