@@ -106,7 +106,7 @@ namespace Renrano.Component.UploadData
         /// <summary>
         /// 分钟数据的终止时间点
         /// </summary>
-        internal const string EndTime = "ExeRtn=";
+        internal const string EndTime = "EndTime=";
         /// <summary>
         /// 单次数据的时间戳
         /// </summary>
