@@ -213,6 +213,7 @@ namespace Renrano.Component.UploadData
                                 UpdateState("发送异常");
                                 DuiHelperLog.WriteLog(" 发送异常:" + ex.Message);
                                 DuiHelperLog.WriteErrorLog(ex);
+                                state = 3;
                             }
                         }
                         else if (state >= 2)
@@ -276,6 +277,7 @@ namespace Renrano.Component.UploadData
                                         UpdateState("发送异常");
                                         DuiHelperLog.WriteLog(" 发送异常:" + ex.Message);
                                         DuiHelperLog.WriteErrorLog(ex);
+                                        state = 3;
                                     }
                                 }
                                 else if (state >= 2)
@@ -331,6 +333,10 @@ namespace Renrano.Component.UploadData
                         state = 3;
                         Analysis(Receivebyte, this.CurrentSendByteModle, updata);
                     }
+                    else
+                    {
+                        state = 3;
+                    }
                 }
                 catch (Exception)
                 {
@@ -339,6 +345,10 @@ namespace Renrano.Component.UploadData
                     AddData("R", null, 0, "样品名称:" + updata.SampleName + "超时未收到回复", updata);
                     DuiHelperLog.WriteLog("超时未收到回复");
                 }
+            }
+            else
+            {
+                state = 3;
             }
         }
         string Logstr = string.Empty;
