@@ -81,7 +81,7 @@ namespace Tests.Core
             string code = capture.Text.ToString();
             Assert.Contains("public class VM_CommandNLog : ViewModelBase", code);
             Assert.Contains("/// 消息内容", code);
-            Assert.Contains("public String Msg {get { return  _DataModel.Msg;} set { Set(ref _DataModel.Msg, value); } }", code);
+            Assert.Contains("public String Msg {get { return  _DataModel.Msg;} set { _DataModel.Msg = value; RaisePropertyChanged(\"Msg\"); } }", code);
         }
     }
 }

@@ -310,7 +310,7 @@ namespace Renrano.Core.Base
 
 
             string firstUIHelp = "";
-            // firstUIHelp stays null unless isShowUIHelp is set. The concatenation below then
+            // firstUIHelp stays null unless isShowUIHelp is set. The DataModel setter below
             // emits RaisePropertyChanged(""), which WPF treats as "all properties changed".
             string srcModel = 模型转换(type, PropertyOrField, index, lines, isShowUIHelp, out firstUIHelp);
 
@@ -337,7 +337,7 @@ namespace Renrano.Core.Base
             // never null after the setter runs.
             model.AppendLine(" if (value == null) { value = new " + type.Name + "(); }");
             model.AppendLine("Set<" + type.Name + ">(ref _DataModel, (" + type.Name + ")value);");
-            model.AppendLine(" RaisePropertyChanged(\"" + firstUIHelp + "\");");
+            model.AppendLine(" RaisePropertyChanged(\"\");");
             model.AppendLine("}");
             model.AppendLine("}");
             model.AppendLine("public VM_" + type.Name + "()");
@@ -416,7 +416,7 @@ namespace Renrano.Core.Base
                         }
                     }
                     src2dst.AppendLine("public " + prop.PropertyType.Name + " " + prop.Name + " {get { return  _DataModel." + prop.Name + ";} " +
-                        "set { Set(ref _DataModel." + prop.Name + ", value); } }");
+                        "set { _DataModel." + prop.Name + " = value; RaisePropertyChanged(\"" + prop.Name + "\"); } }");
                     src2dst.AppendLine();
                 }
             }
@@ -472,12 +472,12 @@ namespace Renrano.Core.Base
         }
 
         /// <summary>
-        /// Value types return a boxed default, which string.Format renders through ToString (int
-        /// gives "0"). Reference types return the literal text "null" for the generated source.
+        /// Value types return the text default(TypeName) (int gives "default(Int32)"). Reference
+        /// types return the literal text "null" for the generated source.
         /// </summary>
         public static object DefaultForType(Type targetType)
         {
-            return targetType.IsValueType ? Activator.CreateInstance(targetType) : "null";
+            return targetType.IsValueType ? "default(" + targetType.Name + ")" : "null";
         }
 
         /// <summary>
