@@ -89,8 +89,10 @@ namespace Renrano.DuiHelpers
                             case "Single":
                                 prop.SetValue(result, Convert.ToSingle(item.Value));
                                 break;
-                            case "Int":
                             case "Int16":
+                                prop.SetValue(result, Convert.ToInt16(item.Value));
+                                break;
+                            case "Int":
                             case "Int32":
                                 prop.SetValue(result, Convert.ToInt32(item.Value));
                                 break;
@@ -137,8 +139,10 @@ namespace Renrano.DuiHelpers
                         case "Single":
                             prop.SetValue(result, Convert.ToSingle(item.Value));
                             break;
-                        case "Int":
                         case "Int16":
+                            prop.SetValue(result, Convert.ToInt16(item.Value));
+                            break;
+                        case "Int":
                         case "Int32":
                             prop.SetValue(result, Convert.ToInt32(item.Value));
                             break;
@@ -172,8 +176,10 @@ namespace Renrano.DuiHelpers
                 case "Single":
                     prop.SetValue(obj, Convert.ToSingle(val));
                     break;
-                case "Int":
                 case "Int16":
+                    prop.SetValue(obj, Convert.ToInt16(val));
+                    break;
+                case "Int":
                 case "Int32":
                     prop.SetValue(obj, Convert.ToInt32(val));
                     break;
@@ -241,9 +247,8 @@ namespace Renrano.DuiHelpers
             var o1 = GetDataType(typename);
             if (o1 != null)
             {
-                // A match on Value alone also counts, so an entry that only shares the value gets
-                // overwritten, Key included. Nothing is saved until SaveSetting.
-                var item = o1.Find(m => m.Key == modelSetting.Key || m.Value == modelSetting.Value);
+                // The entry is matched by Key only. Nothing is saved until SaveSetting.
+                var item = o1.Find(m => m.Key == modelSetting.Key);
                 if (item == null)
                 {
                     o1.Add(modelSetting);
@@ -436,9 +441,9 @@ namespace Renrano.DuiHelpers
         {
             if (!string.IsNullOrEmpty(key))
             {
-                // DicSetting caches the SystemSetting group. An empty cache counts as not loaded,
-                // so a file with no system settings is re-read on every call.
-                if (DicSetting.Count == 0 || IsHasNewSetting)//如果为Null说明还没有加载
+                // DicSetting caches the SystemSetting group. An empty cache with no store loaded
+                // counts as not loaded.
+                if ((DicSetting.Count == 0 && SettingDs == null) || IsHasNewSetting)//如果为Null说明还没有加载
                 {
                     LoadSetting();
                     IsHasNewSetting = false;
@@ -460,7 +465,7 @@ namespace Renrano.DuiHelpers
         /// </summary>
         public static void SetSystemSetting(string key, string value)
         {
-            if (DicSetting.Count == 0)//如果为Null说明还没有加载
+            if (DicSetting.Count == 0 && SettingDs == null)//如果为Null说明还没有加载
             {
                 LoadSetting();
             }
