@@ -43,9 +43,9 @@ namespace Renrano.ForWinform
             {
                 try
                 {
-                    // Cancelling the token ends this loop with OperationCanceledException, so
-                    // items still queued at Dispose may never be written.
-                    foreach (var data in _queue.GetConsumingEnumerable(_cts.Token))
+                    // CompleteAdding ends this loop once the queue is empty, so items still
+                    // queued at Dispose are written first.
+                    foreach (var data in _queue.GetConsumingEnumerable())
                     {
                         var str = ConvertBytesToString(data.ToList());
                         writer.WriteLine("{0} Data: {1}", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss:ffff"), str);
