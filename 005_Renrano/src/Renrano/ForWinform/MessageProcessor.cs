@@ -29,8 +29,8 @@ namespace Renrano.ForWinform
         {
             for (int i = 0; i < numberOfThreads; i++)
             {
-                // Each worker polls the same queue. The list is not locked, so two workers can
-                // update it concurrently.
+                // Each worker polls the same queue. List updates run on the grid's thread, so
+                // they happen one at a time.
                 Task.Run(() => ProcessMessagesAsync(_cancellationTokenSource.Token), _cancellationTokenSource.Token);
             }
         }
@@ -61,6 +61,10 @@ namespace Renrano.ForWinform
 
                             bool updated = false;
 
+                            // The lookup and add run on the grid's thread (or under the list's lock while the
+                            // grid has no handle), one at a time with the grid and other workers.
+                            Action apply = () =>
+                            {
                             // Matching is an exact, case-sensitive name comparison. The first
                             // match is updated and later duplicates stay untouched.
                             foreach (People person in _peopleList)
@@ -79,6 +83,11 @@ namespace Renrano.ForWinform
                                 // 如果没有更新，则添加新的People对象
                                 People newPerson = new People { Name = name, Age = age, Message = message };
                                 _peopleList.Add(newPerson);
+                            }
+                            };
+                            lock (_peopleList)
+                            {
+                                if (_dataGridView.InvokeRequired) _dataGridView.Invoke(apply); else apply();
                             }
 
                             // 使用Invoke方法确保在主线程中更新UI
