@@ -51,7 +51,14 @@ namespace Renrano.ForWinform
                             strDir = "←";
                         string logMessage = $"{DateTime.Now:yyyy-MM-dd HH:mm:ss:ffff} Data:{strDir} {message}\n";
 
-                        File.AppendAllText(_filePath, logMessage);
+                        try
+                        {
+                            File.AppendAllText(_filePath, logMessage);
+                        }
+                        catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+                        {
+                            // 文件暂时不可写时丢弃该帧，继续处理后续帧
+                        }
                         _syncContext?.Post(_ => richTextBoxMessages.AppendText(logMessage), null);
                     }
 
