@@ -146,7 +146,10 @@ namespace Renrano.ForWinform
                 // speed.
                 for (int i = 0; i < 6; i++)
                 {
-                    await ExecuteStepAsync(steps[i], updater, cancellationToken);
+                    if (!await ExecuteStepAsync(steps[i], updater, cancellationToken))
+                    {
+                        return;
+                    }
                     if (i == 1)
                     {
                         serialPort.BaudRate = 38400;
@@ -172,9 +175,13 @@ namespace Renrano.ForWinform
                     steps[7].Success = false;
                     steps[7].RetryCount = 0;
                     steps[7].MessageToSend = list[i];
-                    // A frame that fails all of its retries is only logged, and the loop continues
-                    // with the next frame.
+                    // A frame that fails all of its retries stops the update before the
+                    // end-of-file command is sent.
                     steps[7].Success = await ExecuteStepAsync(steps[7], updater, cancellationToken);
+                    if (!steps[7].Success)
+                    {
+                        return;
+                    }
 
                     int currentFrameIndex = i + 1;
                     double percentage = (double)currentFrameIndex / totalFrames * 100;
