@@ -39,7 +39,7 @@ public class AsyncFileWriter : IDisposable
         {
             try
             {
-                foreach (var item in _queue.GetConsumingEnumerable(_cts.Token))
+                foreach (var item in _queue.GetConsumingEnumerable())
                 {
                     // The first 4 bytes are the ID and the rest are data. For example, 00 00 01 23
                     // AA gives ID "00 00 01 23" and Data "AA".
@@ -70,8 +70,8 @@ public class AsyncFileWriter : IDisposable
 
     public void Dispose()
     {
-        // Cancelling before CompleteAdding ends the loop at once, so frames still queued are not
-        // written.
+        // Cancelling stops new frames from being accepted; the loop still writes frames already
+        // queued before it ends.
         _cts.Cancel(); // 取消后台任务
         _queue.CompleteAdding(); // 停止接受新的数据写入请求
         _writingTask.Wait(); // 等待写入任务完成
