@@ -72,7 +72,7 @@ namespace BraroVan.N3000SamplingTubeText
         private void OnError(string Received, byte[] ReceivedByte, AutoResetEvent senderResetEvent, SenderModel sender)
         {
             string str;
-            if (Received != null)
+            if (Received != null && Received.Length >= 10)
             {
                 // Sender is always null here. The first 3 bytes (6 hex characters) are checked
                 // against the CRC in the next 2 bytes (characters 6 to 9).
