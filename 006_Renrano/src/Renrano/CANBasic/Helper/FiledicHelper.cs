@@ -144,7 +144,9 @@ namespace Renrano.CANBasic.Helper
                             uint maxID = 0;
                             bool isMultiCanIDType = false;
 
-                            while ((line = sr.ReadLine()) != null)
+                            // At end of file a bare "[" is supplied once so that a ranged last
+                            // message is still expanded.
+                            while ((line = sr.ReadLine() ?? (isMultiCanIDType ? "[" : null)) != null)
                             {
                                 if (!string.IsNullOrEmpty(line.Trim()))
                                 {
@@ -172,15 +174,16 @@ namespace Renrano.CANBasic.Helper
                                             //先判断什么类型，如果是多ID类型的特殊处理
                                             if (isMultiCanIDType)
                                             {
+                                                isMultiCanIDType = false;
                                                 // The previous message had a ranged ID, and its
                                                 // copies are only created now that the next '['
                                                 // header has arrived. For ID=100h-104h the original
-                                                // keeps 0x100 and copies get 0x101, 0x102 and 0x103;
-                                                // maxID gets none, and 100h-101h yields no copies.
+                                                // keeps 0x100 and copies get 0x101, 0x102, 0x103
+                                                // and 0x104, up to and including maxID.
                                                 tempBO.MultiCanID = true;
                                                 tempBO.FirstMultiCanID = true;
                                                 uint index = maxID - baseID;
-                                                for (uint i = 1u; i < index; i++)
+                                                for (uint i = 1u; i <= index; i++)
                                                 {
                                                     TypedefBO tempItem = new TypedefBO();
                                                     tempItem.Name = tempBO.Name;
@@ -219,9 +222,10 @@ namespace Renrano.CANBasic.Helper
                                                         tempItem.SG.Add(tempSGItem);
                                                     }
                                                 }
-
-                                                isMultiCanIDType = false;
                                             }
+
+                                            if (line == "[" && sr.EndOfStream)
+                                                continue;
 
                                             // "[Motor]" gives "Motor"; the first and last
                                             // characters are dropped whatever they are.

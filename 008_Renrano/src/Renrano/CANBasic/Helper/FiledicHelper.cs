@@ -202,14 +202,18 @@ namespace Renrano.CANBasic.Helper
                                         // Expansion happens only at this point.
                                         if (isMultiCanID)
                                         {
+                                            // Reset first, so that the next section is expanded
+                                            // only if it has its own range, and a failed expansion
+                                            // is not fed again at the end of the file.
+                                            isMultiCanID = false;
                                             // Only the original gets FirstMultiCanID, so it can be
                                             // told apart from its copies.
                                             tempBO.MultiCanID= true;
                                             tempBO.FirstMultiCanID = true;
                                             // For ID=100h-104h, the original stays at 100h and
-                                            // copies are added at 101h, 102h and 103h. The loop
-                                            // variable i runs from 1 to MaxID-MinID-1.
-                                            for (uint i = 1; i < (MaxID-MinID); i++)
+                                            // copies are added at 101h, 102h, 103h and 104h. The
+                                            // loop variable i runs from 1 to MaxID-MinID.
+                                            for (uint i = 1; i <= (MaxID-MinID); i++)
                                             {
                                                 TypedefBO newtempBO = new TypedefBO();
                                                 newtempBO.Name = tempBO.Name;
@@ -251,9 +255,6 @@ namespace Renrano.CANBasic.Helper
                                                     newtempBO.SG.Add(newSG);
                                                 }
                                             }
-                                            // Reset so that the next section is expanded only if
-                                            // it has its own range.
-                                            isMultiCanID =false;
                                         }
                                         // The name is the text between the brackets:
                                         // "[BMSMsgPf1A03]" gives BMSMsgPf1A03. The header must end
