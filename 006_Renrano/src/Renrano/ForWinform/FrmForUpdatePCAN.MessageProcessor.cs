@@ -127,7 +127,10 @@ namespace Renrano.ForWinform
             }
             else
             {
-                _bindingSource.ResetBindings(false);
+                lock (_lock)
+                {
+                    _bindingSource.ResetBindings(false);
+                }
             }
         }
         private MessageStatus InsertMsgEntry(TPCANMsgFD newMsg, ulong timeStamp)
