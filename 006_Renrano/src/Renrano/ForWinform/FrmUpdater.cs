@@ -156,7 +156,7 @@ namespace Renrano.ForWinform
                     return;
                 }
                 // 检查波特率
-                if (!int.TryParse(this.comboBoxBaudRate.SelectedItem.ToString(), out int baudRate))
+                if (!int.TryParse(this.comboBoxBaudRate.Text, out int baudRate))
                 {
                     MessageBox.Show("请选择有效的波特率。", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
