@@ -191,18 +191,18 @@ uint fileLength, uint fileCRC, ushort IndexFrame)
         }
 
         /// <summary>
-        /// Only addr 0x86 and 0x96 produce an exception reply. Every caller passes 0x06, 0x17 or
-        /// 0x03, so callers receive an empty string.
+        /// Function codes 0x06, 0x03 and 0x86 give the code with the high bit set; 0x17 and 0x96
+        /// give 0x97. Any other addr returns an empty string.
         /// </summary>
         private static string GetFailureResponse(ModbusCommand command, byte slaveid, byte addr)
         {
-            if (addr == 0x86)
+            if (addr == 0x86 || addr == 0x06 || addr == 0x03)
             {
                 // Exception reply layout: address, exception function code, code 0x01, then two
                 // bytes for the CRC.
                 var messageBytesWithCRC1 = new byte[5]
                 {
-                slaveid, 0x86, 0x01, 0x00, 0x00
+                slaveid, (byte)(addr | 0x80), 0x01, 0x00, 0x00
                 };
 
                 // 计算CRC并附加到消息上
@@ -215,7 +215,7 @@ uint fileLength, uint fileCRC, ushort IndexFrame)
                 Array.Copy(crcBytes1, 0, messageBytesWithCRC1, (messageBytesWithCRC1.Length - 2), 2);
                 return string.Join(" ", messageBytesWithCRC1.Select(b => b.ToString("X2")));
             }
-            else if (addr == 0x96)
+            else if (addr == 0x96 || addr == 0x17)
             {
                 return GetFailureResponse2(command, slaveid, addr);
             }
@@ -227,7 +227,7 @@ uint fileLength, uint fileCRC, ushort IndexFrame)
 
         private static string GetFailureResponse2(ModbusCommand command, byte slaveid, byte addr)
         {
-            // The function byte is 0x97 even though the addr parameter is 0x96, and the command
+            // The function byte is 0x97 for addr 0x96 as for 0x17, and the command
             // and addr arguments are not read.
             var messageBytesWithCRC1 = new byte[5]
             {

@@ -224,18 +224,18 @@ namespace Renrano.ForWinform
             return string.Join(" ", response.Select(O => O.ToString("X2")));
         }
         /// <summary>
-        /// Builds the expected exception reply. Only addr 0x86 or 150 (0x96) produce a frame. Any
-        /// other addr, including the 6, 23 and 3 that callers pass, returns an empty string.
+        /// Builds the expected exception reply. Function codes 6, 3 and 0x86 give the code with the
+        /// high bit set; 23 and 150 (0x96) give 0x97. Any other addr returns an empty string.
         /// </summary>
         private static string GetFailureResponse(ModbusCommand command, byte slaveid, byte addr)
         {
-            if (addr == 0x86)
+            if (addr == 0x86 || addr == 6 || addr == 3)
             {
                 // An exception reply is 5 bytes: id, error function code, exception code 1, and a
                 // 2-byte CRC.
                 byte[] response = new byte[5];
                 response[0] = (slaveid);
-                response[1] = (0x86);
+                response[1] = (byte)(addr | 0x80);
                 response[2] = (0x01);
                 byte[] crcResponse = new byte[2];
                 int length = response.Length - 2;
@@ -247,7 +247,7 @@ namespace Renrano.ForWinform
 
                 return string.Join(" ", response.Select(O => O.ToString("X2")));
             }
-            else if (addr == 150)
+            else if (addr == 150 || addr == 23)
             {
                 // A request for 0x96 gets its reply built with function code 0x97.
                 return GetFailureResponse2(command, slaveid, addr);
@@ -324,8 +324,8 @@ namespace Renrano.ForWinform
                     break;
                 case ModbusCommand.恢复波特率:
                     successResponse = GetSuccessResponse(command, slaveid, 22, OriginalBuad, 0, 0, 0, 0, 0);
-                    // For this step the failure code is 3 here but 6 in GetModbusSend. The result
-                    // is an empty string either way.
+                    // For this step the failure code is 3 here but 6 in GetModbusSend, so the two
+                    // expected exception replies differ.
                     failureResponse = GetFailureResponse(command, slaveid, 3);
                     break;
                 default:
