@@ -318,10 +318,6 @@ namespace Renrano.Shinebus.Common
 			try
 			{
 				int number = ReceivedListData.Count;
-				// When more than one register was received, the last value is never walked as a
-				// start address. A count of 1 is kept so a single-register reply is still decoded.
-				if (number != 1)
-					number--;
 				for (int i = 0; i < number; i++)
 				{
 					int add = firstAdd + i;

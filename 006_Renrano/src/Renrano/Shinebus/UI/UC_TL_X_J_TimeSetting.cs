@@ -415,9 +415,6 @@ namespace Renrano.Shinebus.UI
                 {
                     if (str == ReadRegisterType.BM.ToString() || str == ReadRegisterType.PM.ToString()) {
                         var num0 = ReceivedListData.Count;
-                        if (num0 == 1)
-                        { }
-                        else num0 = ReceivedListData.Count - 1;
                         for (int i1 = 0; i1 < num0; i1++)
                         {
                             ushort addregister = (ushort)(firstAdd + i1);
@@ -438,7 +435,7 @@ namespace Renrano.Shinebus.UI
 
                     }
                     
-                    for (int i = 0; i < ReceivedListData.Count - 1; i++)
+                    for (int i = 0; i < ReceivedListData.Count; i++)
                     {
                         int add = (firstAdd + i);
                         UInt16 sRecvCodeNum = Convert.ToUInt16(sRecvCode, 16);
