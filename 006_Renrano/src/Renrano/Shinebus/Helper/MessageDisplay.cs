@@ -58,9 +58,15 @@ namespace Renrano.Shinebus.Helper
 
 
                         string logMessage = $"{DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss:ffff")} Data:{strDir} {message}\n";
-                        // Opens and appends per message; the file must be writable or the write
-                        // throws and the loop ends.
-                        File.AppendAllText(this._filePath, logMessage);
+                        // Opens and appends per message; if the file is not writable the message
+                        // is dropped and the loop goes on.
+                        try
+                        {
+                            File.AppendAllText(this._filePath, logMessage);
+                        }
+                        catch (Exception)
+                        {
+                        }
                     }
 
                     await Task.Delay(100); // Check for new messages every 100ms
