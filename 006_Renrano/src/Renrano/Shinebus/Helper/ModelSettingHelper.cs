@@ -22,9 +22,10 @@ namespace Renrano.Shinebus.Helper
             byte[] bytes = System.Text.Encoding.ASCII.GetBytes(input);
             if (BitConverter.IsLittleEndian)
             {
-                // Reversing makes BitConverter read big-endian, but it also swaps the pair order,
-                // so bytes 0-1 hold the last two characters.
-                Array.Reverse(bytes);
+                // Reversing each pair makes BitConverter read big-endian while keeping the pair order,
+                // so bytes 0-1 hold the first two characters.
+                Array.Reverse(bytes, 0, 2);
+                Array.Reverse(bytes, 2, 2);
             }
 
             ushort high = BitConverter.ToUInt16(bytes, 0);
