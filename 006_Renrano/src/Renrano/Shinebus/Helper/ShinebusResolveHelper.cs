@@ -239,7 +239,7 @@ namespace Renrano.Shinebus.Helper
             int data;
             // Reads register i from hex text starting at char 4*i; with too little text it returns
             // 0.
-            if (RecvDataText.Length > 4 * i + 4)
+            if (RecvDataText.Length >= 4 * i + 4)
             {
 
                 int h = Convert.ToInt32(RecvDataText.Substring(4 * i, 2), 16);
@@ -268,7 +268,7 @@ namespace Renrano.Shinebus.Helper
         public static int getUInt16Data(byte i, string RecvDataText)
         {
             int data;
-            if (RecvDataText.Length > 4 * i + 4)
+            if (RecvDataText.Length >= 4 * i + 4)
             {
 
                 int h = Convert.ToInt32(RecvDataText.Substring(4 * i, 2), 16);
@@ -285,7 +285,7 @@ namespace Renrano.Shinebus.Helper
         public static uint ReUInt16Data(byte i, string RecvDataText)
         {
             uint data;
-            if (RecvDataText.Length > 4 * i + 4)
+            if (RecvDataText.Length >= 4 * i + 4)
             {
                 uint  h= Convert.ToUInt32(RecvDataText.Substring(4 * i, 2), 16);
                 uint  l = Convert.ToUInt32(RecvDataText.Substring(4 * i + 2, 2), 16);
