@@ -369,9 +369,8 @@ namespace Renrano.Shinebus.Model
                                 {
                                     string RecvDataText = sendModel.ReceivedBytesStringBuilder.ToString();
                                     string funcodestr = RecvDataText.Substring(2, 2);
-                                    // The CRC check is given only the latest fragment, not the
-                                    // accumulated text.
-                                    bool bResult = Device.CheckSumCRCData(downloader, receiveBytes, sendModel, "R", funcodestr, port);
+                                    // The CRC check is given the whole accumulated frame.
+                                    bool bResult = Device.CheckSumCRCData(downloader, DuiHelperConvert.StrToHexByte(RecvDataText), sendModel, "R", funcodestr, port);
                                     if (bResult)
                                     {
                                         // Drops 6 hex chars (address, function code, byte count)

@@ -285,7 +285,7 @@ namespace Renrano.Shinebus.Model
                                 {
                                     string ReceiveBytesTotal = sendModel.ReceivedBytesStringBuilder.ToString();
                                     string ReceiveByte = ReceiveBytesTotal.Substring(2, 2);
-                                    bool resultCrc = Device.CheckSumCRCData(Downloader, receiveBytes, sendModel, "R", ReceiveByte, serial);
+                                    bool resultCrc = Device.CheckSumCRCData(Downloader, DuiHelperConvert.StrToHexByte(ReceiveBytesTotal), sendModel, "R", ReceiveByte, serial);
                                     if (resultCrc)
                                     {
                                         // Drops the first 3 bytes (address, function code, byte
