@@ -66,7 +66,7 @@ namespace Renrano.Shinebus.Model
 
                     // Incomplete body: keep the packet from its header onward and wait for more
                     // data.
-                    if (skip + headSize + bodySize > count)
+                    if (bodySize < 0 || bodySize > count - skip - headSize)
                     {
                         // 需要继续等待接收包体数据包
                         byte[] tempBuffer = new byte[count - skip];
@@ -81,9 +81,9 @@ namespace Renrano.Shinebus.Model
 
                     skip += headSize + bodySize;
 
-                    // Compares against this call's input length, not the buffered length: the
-                    // cache entry is dropped only when one whole packet arrived in a single call.
-                    if (headSize + bodySize == len)
+                    // Compares against the buffered length: the cache entry is dropped only when
+                    // every buffered byte has been consumed.
+                    if (skip == count)
                     {
                         byte[] temp = null;
                         dic.TryRemove(connId, out temp);
