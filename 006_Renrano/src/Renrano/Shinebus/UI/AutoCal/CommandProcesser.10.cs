@@ -70,8 +70,9 @@ namespace Renrano.Shinebus.UI.AutoCal
                     return;
                 }
                 await Task.Delay(1000);
-                // This checks the token field stored by StartUpdatePV, not the parameter of this
-                // method.
+                // This checks both the parameter of this method and the token field stored by
+                // StartUpdatePV.
+                cancellationToken.ThrowIfCancellationRequested();
                 this.cancellationToken.ThrowIfCancellationRequested();
                 UCAutoUpdateVerSec.cancellationTokenSourceMainRead.Token.ThrowIfCancellationRequested();
             }
