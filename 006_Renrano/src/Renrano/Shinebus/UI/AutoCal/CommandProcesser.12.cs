@@ -95,6 +95,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                             else
                             {
                                 UCAutoUpdateVerSec.cancellationTokenSourceMainRead.Token.ThrowIfCancellationRequested();
+                                return TaskUtils.StatusTask.Failure;
                             }
                             var DataModels = VM_AutoUConfigueModelParas.DataModel as AutoUConfigueModel;
                             try
@@ -143,6 +144,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                             else
                             {
                                 UCAutoUpdateVerSec.cancellationTokenSourceMainRead.Token.ThrowIfCancellationRequested();
+                                return TaskUtils.StatusTask.Failure;
                             }
                             var DataModels = VM_AutoUConfigueModelParas.DataModel as AutoUConfigueModel;
                             try
@@ -167,8 +169,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     {
                         // The read branch needs an inverter "PM" entry in
                         // lstElectricInformationModel. If none exists, vM_UniformModelMVVMModel
-                        // stays null and the assignment after this block throws
-                        // NullReferenceException.
+                        // stays null and the step fails after this block.
                         var cmm = lstElectricInformationModel.FirstOrDefault(vm => vm.VariableName.Contains("PM") && vm.NameOfCode.Contains("逆变器"));
                         if (cmm != null)
                         {
@@ -200,6 +201,7 @@ namespace Renrano.Shinebus.UI.AutoCal
 
                             }
                         }
+                        if (vM_UniformModelMVVMModel == null) return TaskUtils.StatusTask.Failure;
                         vM_UniformModelMVVMModel.ColCount = VM_AutoUConfigueModelParas.slave_address;
                         vM_UniformModelMVVMModel.ReturnReadValue = string.Empty;
                         // Waits up to interval_time milliseconds for ReturnReadValue to change. It
