@@ -70,7 +70,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     // empty reading is grouped with a listed value.
                     if (list_compare_value.Contains(itemValue) || string.IsNullOrEmpty(itemValue))
                     {
-                        result = false;
+                        hasMatched = false;
                     }
                 }
                 return hasMatched;
@@ -432,8 +432,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                             dynamic var = msg_Read_Model;
                             VM_AutoUConfigueModelSerialPortParas.read_value = var.CodeTPByteArrayValue;
 
-                            var value = var.CodeTPUshortArrayValue;
-                            var valueStr = value.ByteArrayToHexString();
+                            var value = msg_Read_Model.CodeTPUshortArrayValue;
+                            var valueStr = string.Concat(value.Select(u => u.ToString("X4")));
                             timer.Stop();
                             return (true, new string[] { valueStr });
                         }
@@ -725,7 +725,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 {
                     if (list_compare_value.Contains(itemValue) || string.IsNullOrEmpty(itemValue))
                     {
-                        result = false;
+                        hasMatched = false;
                     }
                 }
                 return hasMatched;
