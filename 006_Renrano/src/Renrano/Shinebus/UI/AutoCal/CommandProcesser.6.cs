@@ -243,9 +243,10 @@ namespace Renrano.Shinebus.UI.AutoCal
                     }
                     catch (Exception err)
                     {
-                        // Mapping errors are swallowed here, so the export goes on with whatever
-                        // values were filled before the failure.
+                        // Mapping errors are passed on here, so the export stops instead of
+                        // going on with partly filled values.
                         Exception ex = err;
+                        throw;
 
                     }
 
