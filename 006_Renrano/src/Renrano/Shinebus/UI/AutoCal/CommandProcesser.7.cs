@@ -232,7 +232,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                         var CurrenttypeList = Form.LoadingTemplateAndPatchBySymbol(path1, path2);
                         // A non-empty message from DownloadPatch means the patch was not produced.
                         // The flag passed is true for .bin and false for .hex.
-                        string msg = DownloadPatch.Invoke(Application.StartupPath + "Form\\Shinebus升级文件\\MIC3002T\\覆盖Bootloader\\测试P102.zip", CurrenttypeFile == ".hex" ? false : true);
+                        string msg = DownloadPatch.Invoke(Application.StartupPath + "\\Form\\Shinebus升级文件\\MIC3002T\\覆盖Bootloader\\测试P102.zip", CurrenttypeFile == ".hex" ? false : true);
                         if (!string.IsNullOrEmpty(msg))
                         {
                             UCAutoUpdateVerSec.ActionShowMessage?.Invoke("操作步骤:异常,未生成补丁包失败");
@@ -385,7 +385,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 {
                     ShinebusHelpWin.ActionShowMessage?.Invoke("操作步骤:生成补丁中...");
                     var CurrenttypeList = Form.LoadingTemplateAndPatchBySymbol(path1, path2);
-                    string msg = DownloadPatch.Invoke(Application.StartupPath + "Form\\Shinebus升级文件\\MIC3002T\\覆盖Bootloader\\测试P102.zip", CurrenttypeFile == ".hex" ? false : true);
+                    string msg = DownloadPatch.Invoke(Application.StartupPath + "\\Form\\Shinebus升级文件\\MIC3002T\\覆盖Bootloader\\测试P102.zip", CurrenttypeFile == ".hex" ? false : true);
                     if (!string.IsNullOrEmpty(msg))
                     {
                         UCAutoUpdateVerSec.ActionShowMessage?.Invoke("操作步骤:异常,未生成补丁包失败");
@@ -711,7 +711,14 @@ namespace Renrano.Shinebus.UI.AutoCal
             // set it, not necessarily VM_AutoUConfigueModelParas.
             if (Current_Updatding_Item_vM_AutoUConfigueModel != null && Current_Updatding_Item_vM_AutoUConfigueModel.ToCancellationToken != null && !Current_Updatding_Item_vM_AutoUConfigueModel.ToCancellationToken.IsCancellationRequested)
             {
-                Current_Updatding_Item_vM_AutoUConfigueModel.ToCancellationToken.Cancel();
+                try
+                {
+                    Current_Updatding_Item_vM_AutoUConfigueModel.ToCancellationToken.Cancel();
+                }
+                catch (ObjectDisposedException)
+                {
+                    // The item has already finished and released its token source.
+                }
             }
         }
     }

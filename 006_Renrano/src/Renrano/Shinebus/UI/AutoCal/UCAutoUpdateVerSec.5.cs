@@ -107,7 +107,14 @@ namespace Renrano.Shinebus.UI.AutoCal
                                     // same stop can run twice without repeating the cancel.
                                     if (itemLoop.ToCancellationToken != null && !itemLoop.ToCancellationToken.IsCancellationRequested)
                                     {
-                                        itemLoop.ToCancellationToken.Cancel();
+                                        try
+                                        {
+                                            itemLoop.ToCancellationToken.Cancel();
+                                        }
+                                        catch (ObjectDisposedException)
+                                        {
+                                            // The item has already finished and released its token source.
+                                        }
                                     }
                                 }
                             }
