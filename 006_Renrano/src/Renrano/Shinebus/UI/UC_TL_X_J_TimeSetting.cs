@@ -537,14 +537,14 @@ namespace Renrano.Shinebus.UI
                                                         }
                                                         break;
                                                     case ReadRegisterType.ReadUTF8:
+                                                        List<byte> utf8Bytes = new List<byte>();
                                                         for (int l = 0; l < num; l++)
                                                         {
 
                                                             //读是高位在前低位在后，所以此处需要转换。
-                                                            var group2 = BitConverter.GetBytes((UInt16)ReceivedListData[i + l]).Reverse().Select(O => Encoding.UTF8.GetString(new[] { O })).ToList();
-                                                            var sss3 = string.Join("", group2);
-                                                            finaldata += sss3;
+                                                            utf8Bytes.AddRange(BitConverter.GetBytes((UInt16)ReceivedListData[i + l]).Reverse());
                                                         }
+                                                        finaldata += Encoding.UTF8.GetString(utf8Bytes.ToArray());
                                                         break;
 
                                                     case ReadRegisterType.Read_stmp:

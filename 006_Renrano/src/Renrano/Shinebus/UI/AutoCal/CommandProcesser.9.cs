@@ -263,10 +263,9 @@ namespace Renrano.Shinebus.UI.AutoCal
                                         chat_id = o.data.chat_id;
                                     });
                                 var dateTime2 = DateTime.Now;
-                                // DateTime.Now is local time but is subtracted from a UTC epoch,
-                                // and the Kind is ignored, so the seconds are offset by the local
-                                // UTC offset (UTC+8 gives 28800 seconds ahead).
-                                var unixTimestamp = (long)(dateTime2 - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+                                // DateTime.Now is local time, so it is converted to UTC before
+                                // the UTC epoch is subtracted.
+                                var unixTimestamp = (long)(dateTime2.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
                                 // Blocks up to about one minute polling for a read reply; false
                                 // lets the outer loop send the message again after interval_time.
                                 var re_CheckMessageStatus = await CheckMessageStatusAsync(isSendMessage_id, chat_id, unixTimestamp.ToString(), dataModel, cancellationToken);
@@ -368,7 +367,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                                 // 获取当前时间
                                 var dateTime2 = DateTime.Now;
                                 // 将时间转换为 Unix 时间戳
-                                var unixTimestamp = (long)(dateTime2 - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+                                var unixTimestamp = (long)(dateTime2.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
                                 var re_CheckMessageStatus = await CheckMessageStatusAsync(isSendMessage_id, chat_id, unixTimestamp.ToString(), dataModel, cancellationToken);
                                 if (re_CheckMessageStatus)
                                 {
@@ -434,7 +433,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                                 // 获取当前时间
                                 var dateTime2 = DateTime.Now;
                                 // 将时间转换为 Unix 时间戳
-                                var unixTimestamp = (long)(dateTime2 - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+                                var unixTimestamp = (long)(dateTime2.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
                                 var re_CheckMessageStatus = await CheckMessageStatusAsync(isSendMessage_id, chat_id, unixTimestamp.ToString(), dataModel, cancellationToken);
                                 if (re_CheckMessageStatus)
                                 {
@@ -592,15 +591,12 @@ namespace Renrano.Shinebus.UI.AutoCal
                         }
                         return result;
                     case ReadRegisterType.UTF8:
+                        List<byte> utf8Bytes = new List<byte>();
                         for (int i = 0; i < count; i++)
                         {
-                            List<string> registerList = BitConverter.GetBytes(ReceivedListData[j + i])
-                                                    .Reverse()
-                                                    .Select(O => Encoding.UTF8.GetString(new byte[] { O }))
-                                                    .ToList();
-                            string val = string.Join("", registerList);
-                            result += val.Replace("\0", "");
+                            utf8Bytes.AddRange(BitConverter.GetBytes(ReceivedListData[j + i]).Reverse());
                         }
+                        result += Encoding.UTF8.GetString(utf8Bytes.ToArray()).Replace("\0", "");
                         return result;
                     case ReadRegisterType.Asc:
                         for (int i = 0; i < count; i++)
