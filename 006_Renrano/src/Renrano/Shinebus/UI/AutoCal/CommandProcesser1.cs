@@ -96,11 +96,10 @@ namespace Renrano.Shinebus.UI.AutoCal
                     var vM_UniformModelMVVMModels = lstElectricInformationModel.FindAll(o =>
                          o.StartAddress == add.ToString() && dataCode == Convert.ToUInt16(o.FuncCode.Trim(), 16)
                 && o.ColCount.ToString().Equals(SalveCode.ToString())).ToList();
-                    // When no model matches the current address, the method returns at once: later
-                    // registers in the reply are not decoded and the collected items are not
-                    // posted to the message channel.
+                    // When no model matches the current address, decoding moves on to the next
+                    // register in the reply.
                     if (vM_UniformModelMVVMModels == null || vM_UniformModelMVVMModels.Count == 0)
-                        return;
+                        continue;
                     for (int j = 0; j < vM_UniformModelMVVMModels.Count; j++)
                     {
                         VM_UniformModelMVVMModel model = vM_UniformModelMVVMModels[j];
