@@ -150,6 +150,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                 HelperWin.UpdateUI(this, () =>
                 {
                     groupBox1.Text = "输出信息:";
+                    startToLog = false;
+                    BtnStartProcess.Text = "开始";
                 });
                 RichboxOutputStrings("已停止,流程失败");
                 cancellationTokenSourceMain?.Cancel();
