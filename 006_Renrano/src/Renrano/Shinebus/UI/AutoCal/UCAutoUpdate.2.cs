@@ -114,11 +114,11 @@ namespace Renrano.Shinebus.UI.AutoCal
                                 if (FForeignKey.Funtion.Contains("PM系统信息"))
                                 {
                                     ushort interAddress = 0;
-                                    // Only module 2 gets the 40-register shift for registers 916
-                                    // and 918; every other module uses 0.
-                                    if (i == 2)
+                                    // Each module after the first gets a 40-register shift per
+                                    // module for registers 916 and 918; module 1 uses 0.
+                                    if (i >= 2)
                                     {
-                                        interAddress = 40;
+                                        interAddress = (ushort)((i - 1) * 40);
                                     }
                                     if (CommonHelper.IsConnectINV)
                                     {
