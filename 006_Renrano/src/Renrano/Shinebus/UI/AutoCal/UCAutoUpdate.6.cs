@@ -214,9 +214,9 @@ namespace Renrano.Shinebus.UI.AutoCal
                                 getPatchResult = true;
                             });
                         var updateTimeout = TimeSpan.FromSeconds(300);
-                        // The upgrade is limited to 300 s. A false result is logged but does not
-                        // stop the item.
-                        bool updateResult = await TaskUtils.ExecuteWithTimeout(this.LongRunningBSUpdateAsync, updateTimeout);
+                        // The upgrade is limited to 300 s and runs only with a patch. A false
+                        // result is logged but does not stop the item.
+                        bool updateResult = getPatchResult && await TaskUtils.ExecuteWithTimeout(this.LongRunningBSUpdateAsync, updateTimeout);
                         if (!updateResult)
                         {
                             this.RichboxOutputStrings("操作步骤:异常," + dataUpdateModel.Filename + "升级失败");
@@ -225,13 +225,6 @@ namespace Renrano.Shinebus.UI.AutoCal
                         if (File.Exists(patchTempSecond)) File.Delete(patchTempSecond);
                         this.RichboxOutputStrings($"升级时长:{updateStopWatch.ElapsedMilliseconds}ms");
                         updateStopWatch.Stop();
-                        // When no patch was built, the item ends here, after the upgrade attempt
-                        // and the cleanup. It gets no wait, no second read, no CSV line and no
-                        // listResult entry.
-                        if (!getPatchResult)
-                        {
-                            continue;
-                        }
                     }
                     catch (Exception ex)
                     {

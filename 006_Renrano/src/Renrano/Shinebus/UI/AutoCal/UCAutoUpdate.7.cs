@@ -203,7 +203,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                         var timeout = TimeSpan.FromSeconds(300);
                         // The COM upgrade gets at most 300 seconds; a false result only logs a
                         // failure message, and the entry still proceeds to the checks and summary.
-                        bool result = await TaskUtils.ExecuteWithTimeout(uiview.LongRunningBSUpdateUseCOMAsync, timeout);
+                        bool result = GetPatchresult && await TaskUtils.ExecuteWithTimeout(uiview.LongRunningBSUpdateUseCOMAsync, timeout);
 
                         bool BsUpdateSuccess = result;
                         if (!BsUpdateSuccess)
@@ -219,10 +219,9 @@ namespace Renrano.Shinebus.UI.AutoCal
                         watchLocal.Stop();
                         if (!GetPatchresult)//补丁文件
                         {
-                            // Skipped when patch generation did not report success, so that entry
-                            // adds no summary row and nothing to listResult, and the post-upgrade
-                            // wait and read never run for it.
-                            continue;
+                            // When patch generation did not report success the COM upgrade is not
+                            // run; the entry still goes on to the checks and summary below.
+                            uiview.RichboxOutputStrings("操作步骤:生成补丁文件失败," + dataUpdateModel.Filename + "升级失败");
                         }
                     }
                     catch (Exception ex)
