@@ -96,7 +96,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 }
                 else if (uC_485_PM2.ShowConnect())
                 {
-                    string stringOutputEnd = dataUpdateModel.Filename + "PM1_INV到PM_" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
+                    string stringOutputEnd = dataUpdateModel.Filename + "PM2_INV到PM_" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
                     this.uC_485_PM2.StartLog_title(stringOutputEnd, "Logs");
                     dataUpdateModel.MeaasgeSubCanPM2 = stringOutputEnd;
                     listFile.Add(stringOutputEnd);
@@ -353,13 +353,14 @@ namespace Renrano.Shinebus.UI.AutoCal
                                 // column, in slot order.
                                 for (int CC = 0; CC < dataitem.allFileName.Split('$').Length; CC++)
                                 {
-                                    var data1 = dataitem.allFileName.Split('$')[CC] + ".csv";
+                                    var slot = dataitem.allFileName.Split('$')[CC];
+                                    var data1 = slot + ".csv";
                                     var count = (typeof(AutoUpdateModel)).GetAllProperties().Select(o => o.Name ?? "").Count();
                                     // The column is the model's property count minus 7, plus the
                                     // slot number, plus 4. For example, with 20 properties, slot 0
                                     // goes to column 17 and slot 2 goes to column 19.
                                     int index = count - 7 + CC;
-                                    if (data1.Length > 0 && data1 != "空")
+                                    if (slot.Length > 0 && slot != "无")
                                     {
                                         // The row is i + 1 because the template keeps one row
                                         // above the data.
