@@ -332,7 +332,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                                            {
                                                if (status == (int)TaskStatus.Faulted || status == (int)TaskStatus.Canceled)
                                                {
-                                                   await StartTask(BtnStartProcess);
+                                                   await RestartTaskOnUI(BtnStartProcess);
                                                    break;
                                                }
 
@@ -507,7 +507,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                                         {
                                             if (status == (int)TaskStatus.Faulted || status == (int)TaskStatus.Canceled)
                                             {
-                                                await StartTask(control);
+                                                await RestartTaskOnUI(control);
                                                 break;
                                             }
 
@@ -545,7 +545,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                                     {
                                         if (status == (int)TaskStatus.Faulted || status == (int)TaskStatus.Canceled)
                                         {
-                                            await StartTask(control);
+                                            await RestartTaskOnUI(control);
                                             break;
                                         }
 
@@ -646,6 +646,21 @@ namespace Renrano.Shinebus.UI.AutoCal
                 // in the output box.
                 DuiHelperLog.WriteErrorLog(ex, LogType.RunCmdError);
             }
+        }
+
+        /// <summary>
+        /// Puts the caption back to the start text and runs StartTask on the UI thread, so the
+        /// watchdog takes the start branch.
+        /// </summary>
+        private Task RestartTaskOnUI(Control control)
+        {
+            Task restart = Task.CompletedTask;
+            HelperWin.UpdateUI(this, () =>
+            {
+                BtnStartProcess.Text = PubLangSer.Lang(143);
+                restart = StartTask(control);
+            });
+            return restart;
         }
 
         /// <summary>
@@ -753,7 +768,6 @@ namespace Renrano.Shinebus.UI.AutoCal
                 {
                     if (arg1.Contains("操作步骤") || arg1.Contains("故障码"))
                     {
-                        EEPROMAnalysis.UC_EepromAnalysis.StartAndStopActionStrings?.Invoke(arg1);
                         RichboxOutputStrings(arg1);
 
                     }
@@ -773,7 +787,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                         if (arg1.Contains("进度查询"))
                             groupBox1.Text = "输出信息:" + memStr + arg1;
 
-                        if (arg1.Contains("MCU烧录成功"))
+                        if (arg1.Contains("MCU烧录成功") && EEPROMAnalysis.UC_EepromAnalysis.StartAndStopActionStrings == null)
                         {
                             IsRecordSuccessfulAction?.Invoke(true);
                         }
