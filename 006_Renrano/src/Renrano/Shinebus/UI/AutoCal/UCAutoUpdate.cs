@@ -337,9 +337,9 @@ namespace Renrano.Shinebus.UI.AutoCal
 
             UC_RecordCommunicationLog.IsRecordFile = true;
 
-            // The template is loaded only if it exists at this fixed desktop path. Otherwise the
+            // The template is loaded only if it exists at this desktop path. Otherwise the
             // table starts from modelSettingSource alone.
-            string s = "C:\\Users\\Administrator\\Desktop\\电池自动升级\\Shinebus电池升级模板.xlsx";
+            string s = Path.Combine(Service.ProgramDesktop, "电池自动升级", "Shinebus电池升级模板.xlsx");
             if (File.Exists(s))
             {
                 IsInputXlsxFileSuccessful(s);

@@ -165,7 +165,7 @@ public partial class UCAutoUpdateVerSec : BaseUI
         }
         try
         {
-            var dts = ExcelHelper.ReadFromExcelSanmeColumnName(@"C:\Users\Administrator\Desktop\Shinebus电池升级模板temp.xlsx", new List<int> { 0 });
+            var dts = ExcelHelper.ReadFromExcelSanmeColumnName(Path.Combine(Service.ProgramDesktop, "Shinebus电池升级模板temp.xlsx"), new List<int> { 0 });
             if (dts.Item1.Count == 0)
             {
                 ShinebusHelpWin.ShowMessage("打开.xlsx文件有误,请先关闭/检查.xlsx文件!");
