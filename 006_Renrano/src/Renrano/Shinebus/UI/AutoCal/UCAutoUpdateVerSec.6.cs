@@ -47,8 +47,12 @@ namespace Renrano.Shinebus.UI.AutoCal
         public static async Task<StringBuilder> GetTextAndImage(string imagePath)
         {
             StringBuilder stringBuilder = new StringBuilder();
-            imageSender.AddImagePath(imagePath);
             string output;
+            // 丢弃上一次超时后迟到的结果
+            while (imageSender.TryGetOutput(out output))
+            {
+            }
+            imageSender.AddImagePath(imagePath);
             int timeout = 1000;  // 超时时间 1000 毫秒
             int checkInterval = 10;   // 间隔时间 10 毫秒
 
@@ -63,7 +67,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 if (imageSender.TryGetOutput(out output))
                 {
                     // Only the first available output is taken. A result arriving after the loop
-                    // ends is left in imageSender and may be read by the next call as its own.
+                    // ends is left in imageSender and is discarded at the start of the next call.
                     stringBuilder.AppendLine(output);
                     break;
                 }
