@@ -380,6 +380,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                     // AutoUpdateModelHasDatatype; the file is read again below to build the
                     // panels.
                     var results = UploadConfigDatatable(TranslatePath, funcActionGetSheet);
+                    if (results == null)
+                        return;
                     if (results != null)
                     {
                         if (results.Count > 0)
