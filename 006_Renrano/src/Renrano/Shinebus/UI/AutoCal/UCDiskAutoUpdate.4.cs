@@ -424,8 +424,8 @@ namespace Renrano.Shinebus.UI.AutoCal
         /// This method can only downgrade MeaasgeResultActual to "false"; it never sets success.
         /// Whatever value came in survives when all checks match. Each check compares listDic
         /// against the current reading, and a registered name missing from listDic throws
-        /// KeyNotFoundException, which is logged, ending the remaining checks without a failure
-        /// mark.
+        /// KeyNotFoundException, which is logged, ends the remaining checks and marks the
+        /// result as "false".
         /// </summary>
         private void IsInUpgradeSuccessful(DiskAutoUpdateModel dataUpdateModel, Dictionary<string, string> listDic)
         {
@@ -580,6 +580,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             catch (Exception ex)
             {
                 DuiHelperLog.WriteErrorLog(ex);
+                dataUpdateModel.MeaasgeResultActual = "false";
             }
 
 
