@@ -132,6 +132,8 @@ namespace Renrano.Shinebus.UI.AutoCal
             }
             catch (Exception ep)
             {
+                UCAutoUpdate.startToLog = false;
+                button1.Text = "开始";
                 ShinebusHelperMainUI.CloseCommunication();
                 DuiHelperLog.WriteErrorLog(ep);
                 RichboxOutputStrings("已停止,流程失败");
