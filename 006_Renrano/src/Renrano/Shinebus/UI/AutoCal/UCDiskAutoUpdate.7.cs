@@ -225,6 +225,10 @@ namespace Renrano.Shinebus.UI.AutoCal
                         // finished units if a later unit throws.
                         await ExportFile(true);
                         RichboxOutputStrings(dataUpdateModel.RegisterAddress + "升级流程结束!");
+                        if (finishedTask == taskNomal)
+                        {
+                            listResult.Add(dataUpdateModel.MeaasgeResultActual);
+                        }
 
 
 
@@ -234,6 +238,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     {
                         Stopwatch watchPM = new Stopwatch();
                         watchPM.Start();
+                        bool isTimeOutPM = false;
                         List<string> listErrorMSGStrings = RichBoxGetAllPMBMINVInformation("升级前", dataUpdateModel);
 
                         RichboxOutputStrings("工装板的寄存器" + string.Join(",", listRelayArray) + "置1");
@@ -279,6 +284,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                                 FailedsetZeroAddress();
                                 listResult.Add(dataUpdateModel.MeaasgeResultActual);
                                 cancellationTokenSource0.Cancel();
+                                isTimeOutPM = true;
 
                             }
                             cancellationTokenSource0.Dispose();
@@ -313,7 +319,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                             // of attempts.
                             while (!isSendOpen)
                             {
-                                cancellation = new CancellationTokenSource();
+                                cancellationTokenSourceMain.Token.ThrowIfCancellationRequested();
+                                cancellation = CancellationTokenSource.CreateLinkedTokenSource(cancellationTokenSourceMain.Token);
                                 cancellation.CancelAfter(30000);
                                 Enumerable.Range(0, 100).Select(i => i.ToString("X8")).ToList();
                                 
@@ -467,6 +474,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                                             FailedsetZeroAddress();
                                             listResult.Add(dataUpdateModel.MeaasgeResultActual);
                                             cancellationTokenSource.Cancel();
+                                            isTimeOutPM = true;
 
                                         }
 
@@ -520,9 +528,12 @@ namespace Renrano.Shinebus.UI.AutoCal
                         await ExportFile(true);
                         RichboxOutputStrings(dataUpdateModel.RegisterAddress + "升级流程结束!");
 
-                        // On the PM path the result is added here. On the INV path no result is
-                        // added after a completed run, only on failure.
-                        listResult.Add(dataUpdateModel.MeaasgeResultActual);
+                        // On the PM path the result is added here unless a timeout branch already
+                        // added it.
+                        if (!isTimeOutPM)
+                        {
+                            listResult.Add(dataUpdateModel.MeaasgeResultActual);
+                        }
 
                     }
 
@@ -534,8 +545,10 @@ namespace Renrano.Shinebus.UI.AutoCal
             }
             catch (Exception dd)
             {
+                SendWriteRelayAddressMessage(GetAllRelayAddress(), "0");
                 HelperWin.UpdateUI(this, () =>
                 {
+                    RichboxOutputStrings(dd.Message);
 
                 });
                 
