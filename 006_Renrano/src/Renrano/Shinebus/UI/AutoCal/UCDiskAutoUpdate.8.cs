@@ -154,7 +154,7 @@ namespace Renrano.Shinebus.UI.AutoCal
 				}
 				else if (uC_485_PM2.ShowConnect())
 				{
-					var saveName = dataUpdateModel.RegisterAddress + "PM1_INV到PM_" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
+					var saveName = dataUpdateModel.RegisterAddress + "PM2_INV到PM_" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
 					uC_485_PM2.StartLog_title(saveName, "Logs");
 					dataUpdateModel.MeaasgeSubCanPM2 = saveName;
 					listFile.Add(saveName);
@@ -212,6 +212,7 @@ namespace Renrano.Shinebus.UI.AutoCal
 					}
 					return "";
 				}
+				sendString(int.Parse(dataUpdateModel.PMCout));
 
 			}
 			catch (Exception ex)
