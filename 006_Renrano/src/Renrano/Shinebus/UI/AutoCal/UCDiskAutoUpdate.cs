@@ -464,7 +464,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                                 {
                                     //第二个Pm组从40组开始
                                     ushort SecondPM = 0;
-                                    if (i == 2) SecondPM = 40;
+                                    if (i >= 2) SecondPM = (ushort)((i - 1) * 40);
                                     if (CommonHelper.IsConnectINV) ///查看是否连接电池箱
                                     {
                                         // Template register 0x394 (916) is the first PM system
