@@ -213,10 +213,10 @@ namespace Renrano.Shinebus.UI.AutoCal
                         nameof(VM_UniformModelMVVMModel.Remark),
                         nameof(VM_UniformModelMVVMModel.IsExecute),
                     };
-                    for (int i = 0; i < strings.Count; i++)
+                    for (int i = 0; i < strings.Count && i < dt.Columns.Count; i++)
                     {
                         // Columns are renamed by position, so the sheet's first ten columns must
-                        // follow the grid order. A sheet with fewer than ten columns throws here.
+                        // follow the grid order. A sheet with fewer than ten columns renames only the columns it has.
                         dt.Columns[i].ColumnName = strings[i];
                     }
                     var listModel = dt.DataTableToList<VM_UniformModelMVVMModel>();
