@@ -755,19 +755,19 @@ namespace Renrano.Shinebus.UI.AutoCal
                                             var vm = true;
                                             for (int i = 0; i < list.Count; i++)
                                             {
-                                                var res = int.TryParse(list[i].Split('_')[1], out var value);
+                                                var res = int.TryParse(list[i].Split('_').Last(), out var value);
                                                 if (res)
                                                 {
                                                     if (value >= UCAutoUpdateVerSec.VariableJumpPointAddressMin)
                                                     {
                                                         int val;
-                                                        if (!int.TryParse(list[i].Split('_')[0], out val))
+                                                        int.TryParse(list[i].Split('_')[0], out val);
                                                         {
-                                                            if (!defaulthellper.Contains(list[i]))
+                                                            if (!defaulthellper.Contains(list[i].Split('_').Last()))
                                                             {
                                                                 UCAutoUpdateVerSec.ActionShowMessage?.Invoke(
                                                                     $"表:{dt.TableName}," +
-                                                                    $"{str}跳点{value}失败,所填写的点[{Convert.ToInt32(list[i].Split('_')[0])},{val}]" +
+                                                                    $"{str}跳点{value}失败,所填写的点[{list[i].Split('_')[0]},{val}]" +
                                                                     "不存在工作点里,请检查");
                                                                 vm = false;
                                                             }
@@ -862,7 +862,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                                 // registered on the ports and no tasks are built.
                                 if(!Ischeck)
                                 {
-                                    return;
+                                    continue;
                                 }
 
 
@@ -1347,6 +1347,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                                     if (g == modelSettingSource.Count - 1)
                                     {
                                         tables++;
+                                        while (ListDictionaryTask.ContainsKey(tables)) tables++;
                                         var datalist = new List<IndexTask.IndexedTask<bool>>();
                                         datalist.AddRange(indexTasks);
                                         ListDictionaryTask.Add(tables, datalist);
