@@ -247,9 +247,14 @@ namespace Renrano.Shinebus.UI.AutoCal
             if (item.NameTable.Contains("实时"))
             {
 
-                // This match is used without a null check. If no address row matches both table
-                // and name, the access at the call below throws.
+                // If no address row matches both table and name, the step fails without
+                // calling the reply.
                 DataGridViewOriginalModel dataGridViewOriginalModel = this.vm_originaldatamodel.Where(o => o.BasieAddressModel.SecGroupName.Trim().Equals(item.variable_mapping_table) && o.BasieAddressModel.Name.Equals(item.variable_name)).FirstOrDefault();
+                if (dataGridViewOriginalModel == null)
+                {
+                    item.result = false.ToString();
+                    return false;
+                }
 
                 this.OutPutMessage?.Invoke(PubLangSer.Lang(Langs.工步) + ":" + item.step_index + "--" + item.step_name + "-" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + PubLangSer.Lang(Langs.开始));
 
