@@ -125,8 +125,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                 Dictionary<int, List<int>> HashValue1 = new Dictionary<int, List<int>>();
                 Dictionary<int, List<int>> HashValue2 = new Dictionary<int, List<int>>();
 
-                // Each IF is paired with the ENDIF of the same ordinal position in row order, not
-                // by nesting depth. Steps are also compared by their step_index text.
+                // Each IF is later paired with its ENDIF by nesting depth. Steps are also compared
+                // by their step_index text.
                 List<string> lst_LastBegin = listtempTask.Where(o => o.instruction.Equals("IF")).Select(o => o.step_index).ToList();
                 List<string> lst_LastCondition = listtempTask.Where(o => o.instruction.Equals("ENDIF")).Select(o => o.step_index).ToList();
                 // When the counts differ, the method returns before DicGetDefine0 is touched, so
@@ -182,11 +182,21 @@ namespace Renrano.Shinebus.UI.AutoCal
                 }
 
                 int timesiftosend = 0;
-                List<string> lst_lastBeginNodes = listtempTask.Where(o => o.instruction.Equals("ENDIF")).Select(o => o.step_index).ToList();
+                string[] endIfByIf = new string[lst_LastBegin.Count];
+                Stack<int> openIfs = new Stack<int>();
+                int ifOrdinal = 0;
+                foreach (var row in listtempTask)
+                {
+                    if (row.instruction.Equals("IF"))
+                        openIfs.Push(ifOrdinal++);
+                    else if (row.instruction.Equals("ENDIF") && openIfs.Count > 0)
+                        endIfByIf[openIfs.Pop()] = row.step_index;
+                }
+                List<string> lst_lastBeginNodes = endIfByIf.ToList();
                 foreach (KeyValuePair<int, List<int>> Kv in HashValue1)
                 {
                     List<int> listint = Kv.Value;
-                    // Each list is cut just after the ENDIF with the same ordinal. Example: rows 1
+                    // Each list is cut just after the IF's matching ENDIF. Example: rows 1
                     // IF, 2 X, 3 ENDIF, 4 Y give list [2,3,4]. The ENDIF sits at position 1, so
                     // Take(2) leaves [2,3]. If the ENDIF is absent, IndexOf returns -1 and the
                     // list becomes empty.
