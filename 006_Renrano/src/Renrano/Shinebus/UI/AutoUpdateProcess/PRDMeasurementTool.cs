@@ -42,7 +42,7 @@ namespace Renrano.Shinebus.UI.AutoUpdateProcess
             }
             catch (Exception ex)
             {
-
+                throw new InvalidOperationException("Sending command to " + _deviceIp + ":" + _devicePort + " failed.", ex);
             }
             finally
             {
