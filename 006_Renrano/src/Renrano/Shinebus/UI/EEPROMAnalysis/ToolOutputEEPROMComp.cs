@@ -140,6 +140,8 @@ namespace Renrano.Shinebus.UI.EEPROMAnalysis
                 // every "0x".
                 byteArrStr = byteArrStr.Trim();
                 byteArrStr = byteArrStr.Replace(" ", "");
+                if (!byteArrStr.Contains("0x"))
+                    byteArrStr = "0x" + byteArrStr;
                 int num = StrTOS32(byteArrStr);
                 val = num;
                 
@@ -193,12 +195,14 @@ namespace Renrano.Shinebus.UI.EEPROMAnalysis
             StringBuilder sb2 = new StringBuilder();
             for (int j = 0; j < str.Length; j++)
             {
-                // Only the text after the first U or S is parsed; "_U16(16bits)" leaves
-                // "16(16bits)", which does not parse, so the result is 0.
-                if (str[j] == 'U' || str[j] == 'S')
+                // Only the digits right after the first U, S or I are parsed; "_U16(16bits)"
+                // gives "16".
+                if (str[j] == 'U' || str[j] == 'S' || str[j] == 'I')
                 {
                     for (int k = j + 1; k < str.Length; k++)
                     {
+                        if (!char.IsDigit(str[k]))
+                            break;
                         sb2.Append(str[k]);
                     }
                     break;
@@ -266,9 +270,9 @@ namespace Renrano.Shinebus.UI.EEPROMAnalysis
             str = str.Trim();
             bool flag = false;
             bool flag2 = false;
-            // Only the first '2' after index 0 is used: any '=' before it sets the first flag, any
-            // '=' after it sets the second, so "EE1!=EE2==EE3" gives (true,true), because the '='
-            // in "!=" also counts.
+            // Only the first '2' after index 0 is used: any '=' before it that is not part of "!="
+            // sets the first flag, any such '=' after it sets the second, so "EE1!=EE2==EE3" gives
+            // (false,true).
             for (int i = 0; i < str.Length; i++)
             {
                 if (str[i] == '2' && i - 1 >= 0)
@@ -277,12 +281,12 @@ namespace Renrano.Shinebus.UI.EEPROMAnalysis
                     // seen.
                     for (int j = i - 1; j > 0; j--)
                     {
-                        if (str[j] == '=')
+                        if (str[j] == '=' && str[j - 1] != '!')
                             flag = true;
                     }
                     for (int k = i + 1; k < str.Length; k++)
                     {
-                        if (str[k] == '=')
+                        if (str[k] == '=' && str[k - 1] != '!')
                             flag2 = true;
                     }
                     break;
@@ -334,11 +338,12 @@ namespace Renrano.Shinebus.UI.EEPROMAnalysis
                     str = str.Replace("},", "");
                 }
                 text = str.Trim();
+                bool isHex = text.Contains("0x");
                 text = text.Replace("0x", "");
-                // A value is read as hex first, so decimal text made only of digits such as "100"
-                // is taken as 0x100=256; only text with non-hex characters reaches the decimal
-                // parse, which throws on failure.
-                bool flag = uint.TryParse(text, NumberStyles.HexNumber, null, out val);
+                // A value without "0x" is read as decimal first, then as hex; a value with "0x" is
+                // read as hex. Text that fails both reaches the decimal parse, which throws on
+                // failure.
+                bool flag = (!isHex && uint.TryParse(text, out val)) || uint.TryParse(text, NumberStyles.HexNumber, null, out val);
                 if (!flag)
                 {
                     val = Convert.ToUInt32(text, 10);
@@ -955,7 +960,7 @@ namespace Renrano.Shinebus.UI.EEPROMAnalysis
                     {
                         Predictable_changesCol = dataColumn.ColumnName;
                     }
-                    if (dataColumn.ColumnName.Trim().Contains("默认"))
+                    if (dataColumn.ColumnName.Trim().Contains("默认") && !dataColumn.ColumnName.Trim().Contains("=默认值"))
                     {
                         eeq3DefaultValueStrCol = dataColumn.ColumnName;
                     }
