@@ -63,7 +63,14 @@ namespace Renrano.Shinebus.UI
                         // an exception, and that exception leaves the loop.
                         T receivedData = await _messageChannel.Reader.ReadAsync(_cancellationTokenSource.Token);
                         // 将接收到的数据广播给所有订阅者
-                        DataReceivedSubject.OnNext(receivedData);
+                        try
+                        {
+                            DataReceivedSubject.OnNext(receivedData);
+                        }
+                        catch (Exception ex)
+                        {
+                            Console.WriteLine($"接收消息时发生错误: {ex.Message}");
+                        }
                     }
                 }
                 catch (TaskCanceledException)
