@@ -186,7 +186,7 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
 
                 foreach (var model in query)
                 {
-                    var tt = tempModels.FirstOrDefault(o => o.StartAddress.ToString().Equals(model.StartAddress));
+                    var tt = tempModels.FirstOrDefault(o => o.StartAddress.ToString().Equals(model.StartAddress.Trim()));
                     tt.Value = model.Value.ToString();
                     var targget = defaultFileModelMVVMs.FirstOrDefault(o => o.StartAddress.Equals(tt.RatioAddr));
                     if (targget is not null)
