@@ -409,8 +409,10 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
         /// <param name="e"></param>
         private void buttonSave_Click(object sender, EventArgs e)
         {
-            SaveSetting();
-            ShinebusHelpWin.ShowMessage("保存成功!", null);
+            if (SaveSetting())
+                ShinebusHelpWin.ShowMessage("保存成功!", null);
+            else
+                ShinebusHelpWin.ShowMessage("保存失败!", null);
         }
 
         /// <summary>
