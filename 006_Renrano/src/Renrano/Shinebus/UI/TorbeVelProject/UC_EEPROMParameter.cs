@@ -444,6 +444,7 @@ namespace Renrano.Shinebus.UI.TorbeVelProject
                 }
 
 
+                cb_country_SelectedValueChanged(cb_country, EventArgs.Empty);
                 #region 显示德国小储能页面
                 // The live dictionaries are only switched to the custom country when its name also
                 // appears in CountryNameList. They then hold the same list objects as that
@@ -494,8 +495,9 @@ namespace Renrano.Shinebus.UI.TorbeVelProject
                         DuiHelpers.DuiHelperLog.WriteErrorLog(ex);
                     }
 
-                    // If the safety group was not loaded, for example because the custom name is
-                    // not in CountryNameList, this throws and the grid stays empty.
+                    // If the safety group is missing from the live dictionaries, this throws and
+                    // the grid stays empty.
+                    paraDetails.Clear();
                     paraDetails.AddRange(dicParaDetailInfo["安规参数"]);
                     uC_ParameterDgv.Bl_SequenceRunStates.ResetBindings();
                 }
@@ -957,11 +959,12 @@ namespace Renrano.Shinebus.UI.TorbeVelProject
 
         private void checkBox_allSelectPrint_CheckedChanged(object sender, EventArgs e)
         {
+            string currentDicname = strDicname;
             foreach (var item in dicParaDetailInfo)
             {
                 string str = item.Key;
-                // After the loop strDicname names the last group enumerated, and search, reads and
-                // refresh then work on that group.
+                // strDicname is restored after the loop, so search, reads and refresh keep
+                // working on the current group.
                 strDicname = str;
                 // Addr must parse as an integer for every row, and this handler has no try.
                 List<ShineBus.Model.ParaDetailInfo> ListRecord = item.Value.OrderBy(o => int.Parse(o.Addr)).ToList();
@@ -978,6 +981,7 @@ namespace Renrano.Shinebus.UI.TorbeVelProject
                 }
                 uC_ParameterDgv.Bl_SequenceRunStates.ResetBindings();
             }
+            strDicname = currentDicname;
         }
 
         private void 导出文档PDFToolStripMenuItem_Click(object sender, EventArgs e)
@@ -1096,9 +1100,9 @@ namespace Renrano.Shinebus.UI.TorbeVelProject
                 RadioButton radioButton = listRadiobtn.FirstOrDefault(o => o.Checked);
                 if (radioButton != null)
                 {
-                    string countryName = radioButton.Text;
-                    // The checked radio button's display text is the key into dicPraAll, so it has
-                    // to equal one of the group keys. Otherwise the lookup throws and is logged.
+                    string countryName = strDicname;
+                    // The current group name is the key into dicPraAll, so it has to equal one of
+                    // the group keys. Otherwise the lookup throws and is logged.
                     // Addr must parse as an integer for every entry.
                     List<ShineBus.Model.ParameterInfoModel> paraAlls = dicPraAll[countryName].FindAll(o => o.FirstLevelMenu == paraInfo.ParaPropertyName).OrderBy(o => int.Parse(o.Addr)).ToList();
 
@@ -1139,16 +1143,25 @@ namespace Renrano.Shinebus.UI.TorbeVelProject
                             if (lstAddressCode.Count > 0) firstCode = lstAddressCode[lstAddressCode.Count - 1];
                         }
                     }
-                    if (lstAddressCode != null && lstAddressCode.Count > 0)
+                    ushort readCode;
+                    if (lstAddressCode != null && lstAddressCode.Count > 0 && ushort.TryParse(paraInfo.Max, out readCode))
                     {
                         // The task reads the lstAddressCode field when it runs, not the list as it
                         // was at this click. A later click or the print checkbox can replace or
                         // clear it first.
                         Task.Factory.StartNew(() =>
                         {
-
-                            readParaFunction(lstAddressCode);
-
+                            try
+                            {
+                                if (!uC_ParameterDgv.Downloader.deviceShinebus.DicServerSerialPort[downloader.SerialHelpeName].serialPortHelper.IsConnected)
+                                    uC_ParameterDgv.Downloader.deviceShinebus.DicServerSerialPort[downloader.SerialHelpeName].serialPortHelper.openSerial();
+                                for (int k = 0; k < lstAddressCode.Count; k++)
+                                    uC_ParameterDgv.Downloader.ReadArrayRegisterData((Byte)readCode, ShineBus.Model.CommonHelper.Address, lstAddressCode[k], strDicname, 125);
+                            }
+                            catch (Exception ex)
+                            {
+                                DuiHelpers.DuiHelperLog.WriteErrorLog(ex);
+                            }
                         });
                     }
 
