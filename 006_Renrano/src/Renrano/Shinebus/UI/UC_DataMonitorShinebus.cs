@@ -56,13 +56,14 @@ namespace Renrano.Shinebus.UI
             InitializeComponent();
             Task.Factory.StartNew(new Func<Task>(async () =>
             {
-                try
+                while (Stop)
                 {
-                    while (Stop)
+                    try
                     {
                         // Blocks while monitoring is stopped. Action_StartMonitor resets and sets
                         // this event.
                         manual.WaitOne();
+                        if (!Stop) break;
 
                         List<MonitorDataModel> monitorData = new List<MonitorDataModel>();
 
@@ -84,13 +85,14 @@ namespace Renrano.Shinebus.UI
                             readParaFunction(lstAddressCode);
                         }
 
-                        // A 200 ms pause between polling cycles.
-                        await Task.Delay(200);
                     }
-                }
-                catch (Exception ex)
-                {
-                    DuiHelperLog.WriteErrorLog(ex, LogType.Monitor);
+                    catch (Exception ex)
+                    {
+                        DuiHelperLog.WriteErrorLog(ex, LogType.Monitor);
+                    }
+
+                    // A 200 ms pause between polling cycles.
+                    await Task.Delay(200);
                 }
 
             }));
@@ -383,7 +385,7 @@ namespace Renrano.Shinebus.UI
                                                 // Count is the number of registers the value spans.
                                                 // With 2, the following register is taken as the
                                                 // second word.
-                                                if (count == 2)
+                                                if (count == 2 && i + 1 < redata.Count)
                                                 {
                                                     ushort twodata = 0;
                                                     if (itemPara.TagString != null && !string.IsNullOrEmpty(itemPara.TagString)) twodata = (ushort)(short)redata[i + 1];
@@ -563,6 +565,16 @@ namespace Renrano.Shinebus.UI
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && Stop)
+            {
+                Stop = false;
+                manual.Set();
+                downloader.OnReceivedListDataHandler -= ResolveParaData;
+                downloader.OnReceivedErrorHandler -= Downloader_OnReceivedError;
+                if (ShinebusDevice.DicServerSerialPort[downloader.SerialHelpeName].serialPortHelper.IsConnected)
+                    ShinebusDevice.DicServerSerialPort[downloader.SerialHelpeName].serialPortHelper.closeSerial();
+                manual.Dispose();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
