@@ -282,9 +282,8 @@ namespace Renrano.Shinebus.UI
                                     case ReadRegisterType.ReadStringNum:
                                         // Two registers become four characters, then "-" and the
                                         // third register in decimal. 0x4142, 0x4344, 0x0005 gives
-                                        // "ABCD-5". The length test is on the whole frame, not on
-                                        // i.
-                                        if (ReceivedListData.Count > 3)
+                                        // "ABCD-5". The length test counts from i.
+                                        if (ReceivedListData.Count > i + 2)
                                         {
                                             for (int bb = 0; bb < 2; bb++)
                                             {
@@ -299,7 +298,7 @@ namespace Renrano.Shinebus.UI
                                     case ReadRegisterType.ReadByteByte:
                                         // One register gives its two bytes in decimal, high first:
                                         // 0x0102 gives "1-2".
-                                        if (ReceivedListData.Count > 2)
+                                        if (ReceivedListData.Count > i)
                                         {
                                             for (int bb = 0; bb < 1; bb++)
                                             {
