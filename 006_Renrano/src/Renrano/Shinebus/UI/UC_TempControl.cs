@@ -286,7 +286,7 @@ namespace Renrano.Shinebus.UI
         /// <summary>
         /// The first click creates the token source and awaits the run. A click during the run
         /// cancels and resets the UI. When the awaited run returns, the first click's handler
-        /// resets state a second time.
+        /// resets state only if its token source is still the current one.
         /// </summary>
         private async void ToggleButton_Click(object sender, EventArgs e)
         {
@@ -307,10 +307,14 @@ namespace Renrano.Shinebus.UI
             // Skipped on the stopping click, because isRunning was just set to false.
             if (isRunning)
             {
+                var runSource = cancellationTokenSource;
                 await ExecuteTasks();
-                isRunning = false;
-                cancellationTokenSource = null;
-                UpdateUI(false);
+                if (cancellationTokenSource == runSource)
+                {
+                    isRunning = false;
+                    cancellationTokenSource = null;
+                    UpdateUI(false);
+                }
             }
         }
 
@@ -331,13 +335,14 @@ namespace Renrano.Shinebus.UI
 
         private async Task ExecuteTasks()
         {
+            var token = cancellationTokenSource?.Token ?? new CancellationToken(true);
             try
             {
                 foreach (var item in this.dicShowStrings)
                 {
-                    // Checked once per module. A null source, as after a stop click, also skips
-                    // every remaining module.
-                    if (cancellationTokenSource != null && !cancellationTokenSource.Token.IsCancellationRequested)
+                    // Checked once per module. A stop click cancels this run's token, which also
+                    // skips every remaining module.
+                    if (!token.IsCancellationRequested)
                     {
                         var baseUI = ShinebusHelperMainUI.dicSubInstance[item.Key];
                         if (baseUI != null)
@@ -374,7 +379,7 @@ namespace Renrano.Shinebus.UI
                                 // Checked before every run. A stop throws here, and the
                                 // OperationCanceledException catch ends all remaining runs and
                                 // modules.
-                                cancellationTokenSource?.Token.ThrowIfCancellationRequested();
+                                token.ThrowIfCancellationRequested();
                                 HelperWin.UpdateUI(this, () =>
                                 {
                                     LabelCurrent.Text = $"{baseUI.BlongButton.Text.Replace("自动化测试", "")},运行次数索引:{alreadyProcessCount + 1} ";
