@@ -111,7 +111,7 @@ namespace ShineBus
                                             Threadingtips();
                                             //设备地址，功能码，地址高位，地址低位
                                             //数据
-                                            string stringValue = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0010");
+                                            string stringValue = string.Format(Convert.ToInt32(sAddress).ToString("x2") + "06001f0010");
                                             byte[] byteValueht = crc.strToHexByte(stringValue);
                                             string[] crcSendData = crcHL(byteValueht);
                                             // After the data is added before the CRC

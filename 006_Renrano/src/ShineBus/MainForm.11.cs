@@ -147,7 +147,7 @@ namespace ShineBus
                                         // hex text. For example, device address 1 gives
                                         // "0106001f0010", followed by its CRC. This first string
                                         // is only used to compute `array3`.
-                                        string text1 = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0010", Array.Empty<object>());
+                                        string text1 = string.Format(Convert.ToInt32(DeviceModbus1).ToString("x2") + "06001f0010", Array.Empty<object>());
                                         byte[] array2 = crc.strToHexByte(text1);
                                         string[] array3 = crcHL(array2);
                                         // This readiness command writes 0x0010 to register 0x001F.

@@ -161,7 +161,7 @@ namespace ShineBus
                                             cancellation.ThrowIfCancellationRequested();
                                             lab21 = "等待系统就绪";
                                             Threadingtips();
-                                            string str = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0010", 0);
+                                            string str = string.Format(Convert.ToInt32(DevAdd).ToString("x2") + "06001f0010", 0);
                                             byte[] data = crc.strToHexByte(str);
                                             string[] crc1 = crcHL(data);
                                             // Frames are built as hex text: address as two hex

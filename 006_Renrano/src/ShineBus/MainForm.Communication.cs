@@ -176,13 +176,10 @@ namespace ShineBus
                                         // strings, which are appended last. With address 1 the
                                         // body is "0106001f0010" followed by the two CRC hex
                                         // pairs.
-                                        string sendStr1 = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0010");
+                                        string sendStr1 = string.Format(Convert.ToInt32(deviceAdd).ToString("x2") + "06001f0010");
 
                                         byte[] newHexData1 = cr.strToHexByte(sendStr1);
                                         string[] readData = crcHL(newHexData1);
-                                        // The CRC above is worked out over CommonHelper.Address,
-                                        // while this frame starts with deviceAdd. The two frames
-                                        // agree only when both hold the same value.
                                         string key = string.Format(Convert.ToInt32(deviceAdd).ToString("x2") + "06001f0010{0}{1}", readData[0], readData[1]);
 
 
