@@ -163,8 +163,7 @@ namespace ShineBus
 
         /// <summary>
         /// Reads four pages of 45 holding registers, starting at 0, 45, 90 and 180, then closes the
-        /// port and aborts its own thread. The while(true) loop only ends through that abort, so a
-        /// port that is already closed leaves the loop with nothing to stop it.
+        /// port if it is still open and leaves the while(true) loop after one pass.
         /// </summary>
         private void getUlData()
         {
@@ -356,10 +355,9 @@ namespace ShineBus
                     if (serialPort1.IsOpen)
                     {
                         serialPort1.Close();
-                        // Abort is called from the worker itself, so ThreadAbortException ends the
-                        // method at this point.
-                        workThread.Abort();
                     }
+                    // The loop ends here after one pass, whether or not the port was still open.
+                    break;
                 }
             }
         }
@@ -499,11 +497,10 @@ namespace ShineBus
                 string flag1 = sRecvDataText();
                 if (flag1 != null)
                 {
-                    if (flag1.ToUpper() != (Convert.ToInt32(adds).ToString("x2") + "830180f0").ToUpper())
+                    if (flag1.Length >= 66 && flag1.ToUpper() != (Convert.ToInt32(adds).ToString("x2") + "830180f0").ToUpper())
                     {
-                        // There is no length or CRC check here. The Substring calls throw on a
-                        // reply shorter than 66 characters, and the Chr calls throw on non-hex
-                        // text. Either exception escapes to the worker thread.
+                        // There is no CRC check here. A reply shorter than 66 characters is
+                        // skipped and the request is tried again.
                         string aa1 = flag1.Remove(0, 6);//解析出数据内容
                         string sns1 = aa1.Substring(0, 2); string sns2 = aa1.Substring(2, 2);
                         string sn1 = Chr(Convert.ToInt32(sns1, 16)) + Chr(Convert.ToInt32(sns2, 16));
@@ -549,8 +546,8 @@ namespace ShineBus
 
         /// <summary>
         /// Writes each changed value as one register, in a fixed order; each field is paired with
-        /// the register address and the scale used on the wire. When done it closes the port and
-        /// aborts its own thread. sSetVdeResult is cleared first so that "send no data" is shown
+        /// the register address and the scale used on the wire. When done it closes the port.
+        /// sSetVdeResult is cleared first so that "send no data" is shown
         /// when nothing is written.
         /// </summary>
         private void setVdeData()
@@ -591,7 +588,6 @@ namespace ShineBus
                 setSingleData(PFLineP4_PF, PFLineP4_PF_now, 0x61, 1);
                 setSingleData(PFModel, PFModel_now, 0x63, 1);//PF-V
                 serialPort1.Close();
-                workThread.Abort();//
             }
         }
 

@@ -273,9 +273,6 @@ namespace ShineBus
                 // PFModel is written after the values it depends on.
                 setSingleData(PFModel, PFModel_now, 99, 1);              
                 serialPort1.Close();
-                // Aborting the current thread raises ThreadAbortException here, so nothing after
-                // this line runs on this thread.
-                workThread.Abort();
             }
         }
 
@@ -920,8 +917,6 @@ namespace ShineBus
                 // PFModel is written last, after the PF curve points.
                 setSingleData(PFModel, PFModel_now, 99, 1);
                 serialPort1.Close();
-                // Aborting ends this worker thread here.
-                workThread.Abort();
             }
         }
 

@@ -54,7 +54,6 @@ namespace ShineBus
                 setSingleData(FacRate, FacRate_now, 92, 100.0 / 1000.0);
                 // The port is closed only after the last value has been sent.
                 serialPort1.Close();
-                workThread.Abort();
             }
         }
         public void setspaCeiThreading()

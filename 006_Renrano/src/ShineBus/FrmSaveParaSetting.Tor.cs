@@ -301,7 +301,6 @@ namespace ShineBus
             if (have[0] || have[45] || have[90])
                 showCeiThreading();
             serialPort1.Close();
-            workThread.Abort();
         }
     }
 }
