@@ -312,11 +312,14 @@ namespace ShineBus
         }
 
         /// <summary>
-        /// The port is closed before the page is disposed, so it is released even though a worker
-        /// may still hold it.
+        /// The running worker is stopped and the port is closed before the page is disposed.
         /// </summary>
         private void button17_Click(object sender, EventArgs e)
         {
+            if (workThread != null && workThread.IsAlive)
+            {
+                workThread.Abort();
+            }
             if (serialPort1.IsOpen)
             {
                 serialPort1.Close();
@@ -558,13 +561,13 @@ namespace ShineBus
                     }
                     #endregion
                     StreamWriterCEIspa();
-                    // Closing the port and aborting this worker thread is what ends the while
-                    // loop, so the three reads and the report run once per button press.
-                    if (serialPort1.IsOpen)
+                    // The loop ends after one pass, so the three reads and the report run once per
+                    // button press. Only the newest worker closes the port.
+                    if (workThread == Thread.CurrentThread && serialPort1.IsOpen)
                     {
                         serialPort1.Close();
-                        workThread.Abort();
                     }
+                    break;
 
 
                 }
