@@ -151,7 +151,13 @@ namespace ShineBus
                     {
                         // The cast truncates toward zero, so "99.9" becomes 99 and is rejected,
                         // while "500.9" becomes 500 and passes.
-                        int tem = (int)Convert.ToDouble(tmTile[i].Text);
+                        double temValue;
+                        if (!double.TryParse(tmTile[i].Text, out temValue))
+                        {
+                            kick = true;
+                            continue;
+                        }
+                        int tem = (int)temValue;
                         // The first five fields must be 100..500 inclusive. The remaining seven
                         // must be 100..2000 inclusive. An empty field also rejects the whole set.
                         if (i < 5)
