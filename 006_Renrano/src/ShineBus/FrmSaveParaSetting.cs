@@ -50,6 +50,7 @@ namespace ShineBus
                     this.tb_Saplimit.DataBindings.Add(new Binding("Text", Tor.Default, "OALrate", true, DataSourceUpdateMode.OnPropertyChanged));
                 }
                 List<string> list = new List<string> { "1. Power Factor", "2. Standard PF Characteristic Curve", "3. Q(U) Mode", "4. Fix Q" };
+                this.initial = false;
                 this.CbReativePowerMode.DataSource = list;
                 this.pl_TorTest.HorizontalScroll.Maximum = 0;
                 this.pl_TorTest.AutoScroll = false;
