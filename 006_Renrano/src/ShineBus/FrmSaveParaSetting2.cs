@@ -475,14 +475,12 @@ namespace ShineBus
                     // The report is written once all three reads are done, even if some of them
                     // failed. Fields from a failed read keep whatever values they had before.
                     StreamWriterVDE();
-                    // Closing the port and aborting this thread is the only exit from the
-                    // while(true) loop. If the port was already closed, the loop starts another
-                    // round of requests.
+                    // The port is closed and the loop ends after one round of requests.
                     if (serialPort1.IsOpen)
                     {
                         serialPort1.Close();
-                        workThread.Abort();
                     }
+                    break;
                 }
             }
         }
@@ -537,9 +535,9 @@ namespace ShineBus
                     sWriter2.WriteLine("PF - P/Pmax(%) curve:");
                     sWriter2.WriteLine("Standard VDE AR-N 4105 charcteristic curve");
                     sWriter2.WriteLine("User define charcteristic curve:");
-                    // LOGridV is printed under the first "lock in" label and LIGridV under the
-                    // second. The screen labels these values as lock in and lock out.
-                    sWriter2.WriteLine("Curve lock in Vac(V)\t" + LOGridV + "\tCurve lock in Vac(V)\t" + LIGridV);
+                    // LOGridV comes first and LIGridV second, where the import reads them, each
+                    // under its own label.
+                    sWriter2.WriteLine("Curve lock out Vac(V)\t" + LOGridV + "\tCurve lock in Vac(V)\t" + LIGridV);
                     sWriter2.WriteLine("\tP1: P/Pmax =\t" + PFLineP1_LP + "%\t PF =\t" + PFLineP1_PF + ";NULL");
                     sWriter2.WriteLine("\tP2: P/Pmax =\t" + PFLineP2_LP + "%\t PF =\t" + PFLineP2_PF + ";NULL");
                     sWriter2.WriteLine("\tP3: P/Pmax =\t" + PFLineP3_LP + "%\t PF =\t" + PFLineP3_PF + ";NULL");
@@ -645,7 +643,7 @@ namespace ShineBus
 
         /// <summary>
         /// Starts the VDE read loop (getVdeData) on a new worker thread. The handle goes in
-        /// workThread so the loop can abort itself.
+        /// workThread.
         /// </summary>
         private void button8_Click(object sender, EventArgs e)
         {
