@@ -565,10 +565,10 @@ namespace ShineBus
                     getOut = getPoint(20, 6000, 125);
                     // Registers 36 to 38 are divided by 10 and register 39 by 100. For example,
                     // 2305 becomes 230.5 and 5002 becomes 50.02. Register 37 is assigned to
-                    // TAC_Total and register 38 to SAC_Total.
+                    // SAC_Total and register 38 to TAC_Total.
                     this.RAC_Total = (Convert.ToDouble(getOut[36]) / 10).ToString("0.0");
-                    this.TAC_Total = (Convert.ToDouble(getOut[37]) / 10).ToString("0.0");
-                    this.SAC_Total = (Convert.ToDouble(getOut[38]) / 10).ToString("0.0");
+                    this.SAC_Total = (Convert.ToDouble(getOut[37]) / 10).ToString("0.0");
+                    this.TAC_Total = (Convert.ToDouble(getOut[38]) / 10).ToString("0.0");
                     this.Frequency = (Convert.ToDouble(getOut[39]) / 100).ToString("0.00");
 
                     // These locals hide the R, S and T fields, so the harmonic chart data is left
