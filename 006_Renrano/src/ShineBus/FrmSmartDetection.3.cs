@@ -103,11 +103,11 @@ namespace ShineBus
 
                 strCSV.Append("\r\n");
 
-                strCSV.AppendLine($"R(V),{TAC_Total}");
+                strCSV.AppendLine($"R(V),{RAC_Total}");
 
                 strCSV.AppendLine($"S(V),{SAC_Total}");
 
-                strCSV.AppendLine($"T(V),{RAC_Total}");
+                strCSV.AppendLine($"T(V),{TAC_Total}");
 
                 strCSV.AppendLine($"Frequency(Hz),{Frequency.ToString()}");
 
@@ -319,9 +319,9 @@ namespace ShineBus
 
                 strCSV.Append("\r\n");
 
-                strCSV.AppendLine($"R(V),{TAC_Total}");
+                strCSV.AppendLine($"R(V),{RAC_Total}");
                 strCSV.AppendLine($"S(V),{SAC_Total}");
-                strCSV.AppendLine($"T(V),{RAC_Total}");
+                strCSV.AppendLine($"T(V),{TAC_Total}");
                 strCSV.AppendLine($"Frequency(Hz),{Frequency.ToString()}");
 
 
@@ -1126,7 +1126,7 @@ namespace ShineBus
             string text;
                 while ((text = sr.ReadLine()) != null)
                 {
-                    if (text.ToString().Substring(0, 9) == "datetime:")
+                    if (text.StartsWith("datetime:", StringComparison.Ordinal))
                     {
                         dateTime = text.ToString().Remove(0, 9);
                     }
@@ -1187,7 +1187,7 @@ namespace ShineBus
             string text;
                 while ((text = sr.ReadLine()) != null)
                 {
-                    if (text.ToString().Substring(0, 9) == "datetime:")
+                    if (text.StartsWith("datetime:", StringComparison.Ordinal))
                     {
                         dateTime = text.ToString().Remove(0, 9);
                     }
@@ -1217,7 +1217,7 @@ namespace ShineBus
                 string text;
                 while ((text = sr.ReadLine()) != null)
                 {
-                    if (text.ToString().Substring(0, 9) == "datetime:")
+                    if (text.StartsWith("datetime:", StringComparison.Ordinal))
                     {
                         dateTime = text.ToString().Remove(0, 9);
                     }
