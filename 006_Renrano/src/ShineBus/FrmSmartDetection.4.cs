@@ -866,10 +866,12 @@ namespace ShineBus
                         serialPort1.Close();
                     }
                 }
-                // The worker aborts itself here, so the code after this line does not run
-                // normally; the exception lands in the catch below.
-                workThread.Abort();
-                showchart();
+                else
+                {
+                    // Without an open port nothing is read, so only the chart and caption are
+                    // refreshed; the worker ends when this method returns.
+                    showchart();
+                }
             }
             catch (Exception ex)
             {     
