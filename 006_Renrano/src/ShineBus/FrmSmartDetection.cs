@@ -284,7 +284,7 @@ namespace ShineBus
                 Thread.Sleep(60000);
 
                 string temp = rcv();
-                if (temp != null)
+                if (temp != null && temp.Length > 3)
                 {
                     // Characters 2-3 are the function code. 0x83, 0x84 and 0x86 are Modbus
                     // exception replies (the request code with the high bit set).
@@ -398,7 +398,6 @@ namespace ShineBus
                         int ss2 = Convert.ToInt32(rcvd.Substring(8, 2), 16);
                         int ss = ss1 * 256 + ss2;
                         this.is32 = (ss == 0 ? 0 : 1) != 0;
-                        this.is32 = true;
 
                         // The panels must be shown or hidden before the scan so they match the
                         // mode whose data is about to be drawn.
@@ -756,6 +755,8 @@ namespace ShineBus
                     }
                   else  if (this.radioButton2.Checked)
                     {
+                        double maxPvX = 0;
+                        double maxPvY = 0;
                         for (int i = 0; i < 32; i++)
                         {
                             if (checkBoxes[i].Checked)
@@ -773,9 +774,11 @@ namespace ShineBus
                                 this.curve1.Line.IsSmooth = true;
                                 this.curve1.Line.SmoothTension = 0.5f;
                                 list2.Add(ss, aa);
+                                if (maxPvX < ss.Max()) maxPvX = ss.Max();
+                                if (maxPvY < aa.Max()) maxPvY = aa.Max();
                                 this.zedGraphControl1.GraphPane.XAxis.Scale.Min = 0;
-                                this.zedGraphControl1.GraphPane.XAxis.Scale.Max = this.setMaxAxisPvX();
-                                this.zedGraphControl1.GraphPane.YAxis.Scale.Max = this.setMaxAxisPvY();
+                                this.zedGraphControl1.GraphPane.XAxis.Scale.Max = maxPvX;
+                                this.zedGraphControl1.GraphPane.YAxis.Scale.Max = maxPvY + (maxPvY / 4);
                             }
                         }
                     }
