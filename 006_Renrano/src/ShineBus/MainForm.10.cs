@@ -356,6 +356,10 @@ namespace ShineBus
             catch (Exception e2)
             {
             }
+            finally
+            {
+                if (sr != null) sr.Close();
+            }
             // The whole log is drawn as one string on this one page. HasMorePages is never set, so
             // text past the page bottom is cut off.
             e.Graphics.DrawString(s, new Font("微软雅黑", 11), Brushes.Black, 50, 70);
