@@ -63,7 +63,7 @@ namespace ShineBus
                                                 modbusSend(sAddress, 0x06, 0x0002, 1);
                                                 Thread.Sleep(150);
                                                 string strRec = sRecvDataText();
-                                                if (strRec != null)
+                                                if (!string.IsNullOrEmpty(strRec) && strRec.Length == 16)
                                                 {
                                                     if (string.IsNullOrEmpty(strRec) || strRec.Length != 16)
                                                     {
@@ -76,7 +76,7 @@ namespace ShineBus
                                                         modbusSend(sAddress, 0x06, 0x0016, 1);
                                                         Thread.Sleep(150);
                                                         string strRec1 = sRecvDataText();
-                                                        if (strRec1 != null)
+                                                        if (strRec1 != null && strRec1.Length == 16)
                                                         {
                                                             string data1 = strRec1.Substring(2, 2);
                                                             if (data1 != "86" && data1 != "83" && data1 != "84")

@@ -77,7 +77,7 @@ namespace ShineBus
                                             modbusSend(DeviceModbus1, 6, 2, 1, serialPort1);
                                             Thread.Sleep(150);
                                             string a = sRecvDataText();
-                                            if (a != null)
+                                            if (!string.IsNullOrEmpty(a) && a.Length == 16)
                                             {
                                                 if (string.IsNullOrEmpty(a) || a.Length != 16)
                                                 {
@@ -97,7 +97,7 @@ namespace ShineBus
                                                     modbusSend(DeviceModbus1, 6, 22, 1, serialPort1);
                                                     Thread.Sleep(150);
                                                     string answer = sRecvDataText();
-                                                    if (answer != null)
+                                                    if (answer != null && answer.Length == 16)
                                                     {
                                                         string answerCode = answer.Substring(2, 2);
                                                         if (answerCode != "86" && answerCode != "83" && answerCode != "84")

@@ -90,9 +90,9 @@ namespace ShineBus
                                                 Thread.Sleep(150);
                                                 string recstring = sRecvDataText();
 
-                                                if (recstring != null)
+                                                if (!string.IsNullOrEmpty(recstring) && recstring.Length == 16)
                                                 {
-                                                    if (string.IsNullOrEmpty(recstring) && recstring.Length != 16)
+                                                    if (string.IsNullOrEmpty(recstring) || recstring.Length != 16)
                                                     {
                                                         continue;
                                                     }
@@ -107,7 +107,7 @@ namespace ShineBus
                                                         modbusSend(DevAdd, 6, 22, 1);
                                                         Thread.Sleep(150);
                                                         string recdata = sRecvDataText();
-                                                        if (recdata != null)
+                                                        if (recdata != null && recdata.Length == 16)
                                                         {
                                                             string _codecrccode = recdata.Substring(2, 2);
                                                             if (_codecrccode != "86" && _codecrccode != "83" && _codecrccode != "84")
@@ -275,8 +275,16 @@ namespace ShineBus
                                                         break;
                                                     }
                                                 }
-                                                catch (Exception)
+                                                catch (Exception ex)
                                                 {
+                                                    DuiHelperLog.WriteErrorLog(ex, LogType.OnShowComm);
+                                                    if (j >= 6)
+                                                    {
+                                                        large = true;
+                                                        lab21 = "系统未就绪";
+                                                        Threadingtips();
+                                                        lab10 = (schedule + 1) + "步骤没收到应答";
+                                                    }
                                                 }
                                             }
                                         }
@@ -390,9 +398,16 @@ namespace ShineBus
                                                         lab10 = (schedule + 1) + "步骤没收到应答";
                                                     }
                                                 }
-                                                catch (Exception)
+                                                catch (Exception ex)
                                                 {
-
+                                                    DuiHelperLog.WriteErrorLog(ex, LogType.OnShowComm);
+                                                    if (j >= 6)
+                                                    {
+                                                        large = true;
+                                                        lab21 = "发送文件长度失败";
+                                                        Threadingtips();
+                                                        lab10 = (schedule + 1) + "步骤没收到应答";
+                                                    }
                                                 }
                                             }
                                         }

@@ -103,12 +103,8 @@ namespace ShineBus
                                                     modbusSend(address, 6, 0x16, 1);
                                                     Thread.Sleep(150);
                                                     string sRevMsg2 = sRecvDataText();
-                                                    if (sRevMsg2 != null)
+                                                    if (sRevMsg2 != null && sRevMsg2.Length == 16)
                                                     {
-                                                        // Unlike the first reply, this one is not
-                                                        // length-checked before Substring. A reply shorter
-                                                        // than 4 characters throws here, and the outer catch
-                                                        // ends the run.
                                                         string serialPortAck2 = sRevMsg2.Substring(2, 2);
                                                         if (serialPortAck2 != "86" && serialPortAck2 != "83" && serialPortAck2 != "84")
                                                         {

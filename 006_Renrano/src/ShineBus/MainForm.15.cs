@@ -105,7 +105,7 @@ namespace ShineBus
 														modbusSend(sCom, 0x06, 22, 1);
 														Thread.Sleep(150);
 														string rec = sRecvDataText();
-														if (rec != null)
+														if (rec != null && rec.Length == 16)
 														{
 															string bootstr = rec.Substring(2, 2);
 															if (bootstr != "86" && bootstr != "83" && bootstr != "84")

@@ -95,7 +95,7 @@ namespace ShineBus
 
 
                                             string rtnStr = sRecvDataText();
-                                            if (rtnStr != null)
+                                            if (!string.IsNullOrEmpty(rtnStr) && rtnStr.Length == 16)
                                             {
                                                 // Only a reply of exactly 16 hex characters (8
                                                 // bytes) is considered. Any other length counts as
@@ -121,7 +121,7 @@ namespace ShineBus
                                                     Thread.Sleep(150);
 
                                                     string rtnStr1 = sRecvDataText();
-                                                    if (rtnStr1 != null)
+                                                    if (rtnStr1 != null && rtnStr1.Length == 16)
                                                     {
                                                         string commandID = rtnStr1.Substring(2, 2);
                                                         if (!(commandID == "86" || commandID == "83" || commandID == "84"))
