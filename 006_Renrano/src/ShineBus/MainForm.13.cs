@@ -148,10 +148,7 @@ namespace ShineBus
                                     case 1:
                                         lab21 = "等待系统就绪";
                                         Threadingtips();
-                                        // This frame and its CRC are computed but never sent. Only
-                                        // modelUpdateString, built from `address`, is used for
-                                        // .hex files.
-                                        string sChangeStateText = string.Format(Convert.ToInt32(ShineBus.Model.CommonHelper.Address).ToString("x2") + "06001f0010", new object[] { });//准备
+                                        string sChangeStateText = string.Format(Convert.ToInt32(address).ToString("x2") + "06001f0010", new object[] { });//准备
                                         byte[] b_SdPacket = Crc.strToHexByte(sChangeStateText);
                                         string[] sbPacket = crcHL(b_SdPacket);
                                         // Frame layout is address, 06, register 001F, value 0010,
