@@ -209,6 +209,14 @@ namespace ShineBus
                                                 }
                                                 catch (Exception ex)
                                                 {
+                                                    if (i1 >= 6)
+                                                    {
+                                                        bException = true;
+                                                        lab21 = "系统未就绪";
+                                                        Threadingtips();
+                                                        lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                        break;
+                                                    }
                                                 }
                                             }
                                             break;
@@ -301,6 +309,13 @@ namespace ShineBus
                                                 }
                                                 catch (Exception ex)
                                                 {
+                                                    if (i2 >= 6)
+                                                    {
+                                                        bException = true;
+                                                        lab21 = "发送文件长度失败";
+                                                        Threadingtips();
+                                                        lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                    }
                                                 }
                                             }
                                             break;
@@ -398,6 +413,13 @@ namespace ShineBus
                                                 }
                                                 catch (Exception ex)
                                                 {
+                                                    if (i2 >= 6)
+                                                    {
+                                                        bException = true;
+                                                        lab21 = "发送CRC校验失败";
+                                                        Threadingtips();
+                                                        lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                    }
                                                 }
                                             }
                                             break;

@@ -174,8 +174,8 @@ namespace ShineBus
                                                 if (!CommonHelper.SendDiff)
                                                 {
                                                     // `LastIndexOf` returns -1 when the name has no dot.
-                                                    // `Substring(-1)` then throws, and the catch below
-                                                    // swallows that attempt.
+                                                    // `Substring(-1)` then throws; the catch below drops
+                                                    // that attempt, or fails the step on the last one.
                                                     string extension = cn.filename.Substring(cn.filename.LastIndexOf("."));
                                                     if (extension == ".bin")
                                                     {
@@ -243,8 +243,8 @@ namespace ShineBus
                                                 }
                                                 // The seventh attempt without any reply ends the
                                                 // step as failed. An exception thrown inside an
-                                                // attempt is swallowed, and the loop moves on to the
-                                                // next attempt.
+                                                // attempt moves the loop on to the next attempt, and
+                                                // fails the step on the seventh.
                                                 if (readyAttempt >= 6)
                                                 {
                                                     fg = true;
@@ -256,6 +256,14 @@ namespace ShineBus
                                             }
                                             catch (Exception e)
                                             {
+                                                if (readyAttempt >= 6)
+                                                {
+                                                    fg = true;
+                                                    lab21 = "系统未就绪";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                    break;
+                                                }
                                             }
                                         }
                                         break;
@@ -359,6 +367,13 @@ namespace ShineBus
                                             }
                                             catch (Exception e)
                                             {
+                                                if (lengthAttempt >= 6)
+                                                {
+                                                    fg = true;
+                                                    lab21 = "发送文件长度失败";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                }
                                             }
                                         }
                                         break;
@@ -464,6 +479,13 @@ namespace ShineBus
                                             }
                                             catch (Exception e)
                                             {
+                                                if (crcAttempt >= 6)
+                                                {
+                                                    fg = true;
+                                                    lab21 = "发送CRC校验失败";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                }
                                             }
                                         }
                                         break;

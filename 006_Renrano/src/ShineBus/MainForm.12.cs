@@ -457,8 +457,8 @@ namespace ShineBus
                                                 {
                                                     // This is written straight to the port without the
                                                     // IsOpen check the text-based sends use. A closed
-                                                    // port throws, and the per-attempt catch swallows
-                                                    // it.
+                                                    // port throws; the per-attempt catch fails the
+                                                    // step on the last attempt.
                                                     serialPort1.Write(strs, 0, strs.Length);
                                                     // The log records the outgoing bytes in
                                                     // BitConverter's dash-separated form, such as
@@ -524,7 +524,13 @@ namespace ShineBus
                                                 }
                                                 catch (Exception)
                                                 {
-
+                                                    if (j >= 6)
+                                                    {
+                                                        large = true;
+                                                        lab21 = "发送CRC校验失败";
+                                                        Threadingtips();
+                                                        lab10 = (schedule + 1) + "步骤没收到应答";
+                                                    }
                                                 }
                                             }
                                         }

@@ -175,7 +175,8 @@ namespace ShineBus
                                                 {
                                                     // LastIndexOf returns -1 for a name without a dot,
                                                     // and Substring(-1) then throws. The surrounding
-                                                    // catch swallows that and the attempt is retried.
+                                                    // catch retries the attempt, or fails the step on
+                                                    // the seventh.
                                                     string fileST = cn.filename.Substring(cn.filename.LastIndexOf("."));
                                                     // The comparison is case-sensitive, so ".BIN" or
                                                     // ".HEX" leave SendUpdateString as it was before.
@@ -259,7 +260,14 @@ namespace ShineBus
                                             }
                                             catch (Exception ex)
                                             {
-
+                                                if (ii == 6)
+                                                {
+                                                    b = true;
+                                                    lab21 = "系统未就绪";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                    break;
+                                                }
                                             }
                                         }
                                         break;
@@ -368,7 +376,13 @@ namespace ShineBus
                                             }
                                             catch (Exception ex)
                                             {
-
+                                                if (i == 6)
+                                                {
+                                                    b = true;
+                                                    lab21 = "发送文件长度失败";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                }
                                             }
 
                                         }
@@ -477,7 +491,13 @@ namespace ShineBus
                                             }
                                             catch (Exception ex)
                                             {
-
+                                                if (i == 6)
+                                                {
+                                                    b = true;
+                                                    lab21 = "发送CRC校验失败";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                }
                                             }
                                         }
                                         break;

@@ -149,10 +149,10 @@ namespace ShineBus
 										lab21 = "等待系统就绪";
 										Threadingtips();
 										// str is only used for .hex files. Its address byte comes
-										// from CommonHelper.Address, while the CRC is computed
+										// from sCom, and the CRC is computed
 										// over a frame built from the same prefix. The frame that
 										// is actually sent uses sCom as its address.
-										string str1 = string.Format($"{(Convert.ToInt32(CommonHelper.Address).ToString("x2"))}{"06001f0010"}");
+										string str1 = string.Format($"{(Convert.ToInt32(sCom).ToString("x2"))}{"06001f0010"}");
 										byte[] bytes = crc.strToHexByte(str1);
 										string[] hex1 = crcHL(bytes);
 										string str = string.Format($"{(Convert.ToInt32(sCom).ToString("x2"))}{"06001f0010"}{hex1[0]}{hex1[1]}");
@@ -171,8 +171,8 @@ namespace ShineBus
 												// CommonHelper.SendUpdateString is sent unchanged.
 												// Otherwise it is chosen by file extension. A name
 												// with no '.' makes LastIndexOf return -1, Substring
-												// throws, and the empty catch below swallows the
-												// error, so this attempt is lost.
+												// throws, and the catch below logs the error; this
+												// attempt is lost, and the last one fails the step.
 												if (!CommonHelper.SendDiff)
 												{
 													string str_type = cn.filename.Substring(cn.filename.LastIndexOf("."));
@@ -243,8 +243,16 @@ namespace ShineBus
 													break;
 												}
 											}
-											catch (Exception)
+											catch (Exception e)
 											{
+												DuiHelperLog.WriteErrorLog(e, LogType.SerialPortLog);
+												if (yj >= 6)
+												{
+													bo = true;
+													lab21 = "系统未就绪";
+													Threadingtips();
+													lab10 = schedule + 1 + "步骤失败";
+												}
 											}
 										}
 										break;
@@ -338,6 +346,13 @@ namespace ShineBus
 											}
 											catch (Exception)
 											{
+												if (tm >= 6)
+												{
+													bo = true;
+													lab21 = "发送文件长度失败";
+													Threadingtips();
+													lab10 = schedule + 1 + "步骤没收到应答";
+												}
 											}
 										}
 										break;
@@ -431,8 +446,16 @@ namespace ShineBus
 													lab10 = schedule + 1 + "步骤没收到应答";
 												}
 											}
-											catch (Exception)
+											catch (Exception e)
 											{
+												DuiHelperLog.WriteErrorLog(e, LogType.SerialPortLog);
+												if (dz >= 6)
+												{
+													bo = true;
+													lab21 = "发送CRC校验失败";
+													Threadingtips();
+													lab10 = schedule + 1 + "步骤失败";
+												}
 											}
 										}
 										break;

@@ -200,8 +200,8 @@ namespace ShineBus
                                                 if (!CommonHelper.SendDiff)
                                                 {
                                                     // A file name with no dot makes Substring throw. The
-                                                    // empty catch below then turns that into another
-                                                    // attempt.
+                                                    // catch below then turns that into another
+                                                    // attempt, or fails the step on the seventh.
                                                     string s = cn.filename.Substring(cn.filename.LastIndexOf("."));
                                                     if (s == ".bin")
                                                     {
@@ -296,6 +296,14 @@ namespace ShineBus
                                             }
                                             catch (Exception ex)
                                             {
+                                                if (i >= 6)
+                                                {
+                                                    isBreak = true;
+                                                    lab21 = "系统未就绪";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1) + "步骤没收到应答";
+                                                    break;
+                                                }
                                             }
 
                                         }
@@ -407,6 +415,13 @@ namespace ShineBus
                                             }
                                             catch (Exception ex)
                                             {
+                                                if (i >= 6)
+                                                {
+                                                    isBreak = true;
+                                                    lab21 = "发送文件长度失败";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1) + "步骤没收到应答";
+                                                }
                                             }
                                         }
                                         break;
@@ -518,6 +533,13 @@ namespace ShineBus
                                             }
                                             catch (Exception ex)
                                             {
+                                                if (i >= 6)
+                                                {
+                                                    isBreak = true;
+                                                    lab21 = "发送CRC校验失败";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1) + "步骤没收到应答";
+                                                }
                                             }
                                         }
                                         break;
