@@ -895,6 +895,7 @@ namespace ShineBus
                             {
                                 sendBuff[kk] = 255;//先填满255，再变成数据
                             }
+                            dwAddrsoft += 128;
                             Array.Copy(bFileBuf, dwAddrsoft, sendBuff, 5, remNum);
 
                             sendBuff[remnum] = ((byte)((CheckSumx(sendBuff, (short)remnum) >> 8) & 0xFF)); //错误校验
@@ -912,9 +913,9 @@ namespace ShineBus
                                     if (s == "0a004f0059" || s == "0A004F0059")
                                     {
                                         wRetry = 0;
-                                        // A successful tail sets bBreak as well as moving schedule
-                                        // forward, so the outer loop exits before case 5 can run.
-                                        bBreak = true;
+                                        // A successful tail moves schedule forward, so the outer
+                                        // loop goes on to case 5.
+                                        bBreak = false;
                                         lab21 = "发送烧录数据成功";
                                         Threadingtips();
                                         lab10 = (schedule + 1) + "步骤成功";
