@@ -492,12 +492,12 @@ namespace ShineBus
                             {
                                 // Same upgrade-mode command as in programWay3, but if the device
                                 // never answers, the sequence moves on to the next step instead of
-                                // failing. There is no try/catch in this method, so a reply
-                                // shorter than four characters throws out of it.
+                                // failing. A reply shorter than four characters counts as no
+                                // answer.
                                 modbusSend(stradd, 0x06, 0x1F, 0x01);
                                 Thread.Sleep(150);
                                 string ss = sRecvDataText();
-                                if (ss != null)
+                                if (ss != null && ss.Length >= 4)
                                 {
                                     if (ss.Substring(2, 2) != "86" && ss.Substring(2, 2) != "83" && ss.Substring(2, 2) != "84")
                                     {
