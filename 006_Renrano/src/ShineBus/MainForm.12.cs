@@ -1593,7 +1593,7 @@ namespace ShineBus
                                     modbusSend(DevAdd, 6, 2, 1);
                                     Thread.Sleep(150);
                                     string recstring = sRecvDataText();
-                                    if (recstring != null)
+                                    if (recstring != null && recstring.Length >= 4)
                                     {
                                         string codecrccode = recstring.Substring(2, 2);
                                         if (codecrccode != "86" && codecrccode != "83" && codecrccode != "84")
@@ -1606,7 +1606,7 @@ namespace ShineBus
                                             modbusSend(DevAdd, 6, 22, (short)v);
                                             Thread.Sleep(150);
                                             string recdata = sRecvDataText();
-                                            if (recdata != null)
+                                            if (recdata != null && recdata.Length >= 4)
                                             {
                                                 string _codecrccode = recdata.Substring(2, 2);
                                                 if (_codecrccode != "86" && _codecrccode != "83" && _codecrccode != "84")

@@ -1573,7 +1573,7 @@ namespace ShineBus
                                             }
                                             Thread.Sleep(150);
                                             string sRevMsg1 = sRecvDataText();
-                                            if (sRevMsg1 != null)
+                                            if (sRevMsg1 != null && sRevMsg1.Length >= 4)
                                             {
                                                 string serialPortAck1 = sRevMsg1.Substring(2, 2);
                                                 if (serialPortAck1 != "86" && serialPortAck1 != "83" && serialPortAck1 != "84")

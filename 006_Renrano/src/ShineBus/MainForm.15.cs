@@ -1453,7 +1453,7 @@ namespace ShineBus
 									modbusSend(sCom, 0x06, 02, 1);
 									Thread.Sleep(150);
 									string reb1 = sRecvDataText();
-									if (reb1 != null)
+									if (reb1 != null && reb1.Length >= 4)
 									{
 										string bootstr_temp = reb1.Substring(2, 2);
 										if (bootstr_temp != "86" && bootstr_temp != "83" && bootstr_temp != "84")
@@ -1470,7 +1470,7 @@ namespace ShineBus
 											modbusSend(sCom, 0x06, 22, (short)baud);
 											Thread.Sleep(150);
 											string rec = sRecvDataText();
-											if (rec != null)
+											if (rec != null && rec.Length >= 4)
 											{
 												string bootstr = rec.Substring(2, 2);
 												if (bootstr != "86" && bootstr != "83" && bootstr != "84")

@@ -156,7 +156,7 @@ namespace ShineBus
                                             modbusSend(strDeviceAddr, 0x06, 0x4E21, (short)pemType);
                                             System.Threading.Thread.Sleep(150);
                                             string str = sRecvDataText();
-                                            if (str != null)
+                                            if (str != null && str.Length >= 4)
                                             {
                                                 string strCommand = str.Substring(2, 2);
                                                 if (strCommand != "86" && strCommand != "83" && strCommand != "84")
@@ -930,7 +930,7 @@ namespace ShineBus
                                     modbusSend(strDeviceAddr, 0x06, 0x0002, 1);
                                     Thread.Sleep(150);
                                     string str = sRecvDataText();
-                                    if (str != null)
+                                    if (str != null && str.Length >= 4)
                                     {
                                         string strCommand = str.Substring(2, 2);
                                         if (strCommand != "86" && strCommand != "83" && strCommand != "84")
@@ -949,7 +949,7 @@ namespace ShineBus
                                             modbusSend(strDeviceAddr, 0x06, 0x16, (short)i);
                                             Thread.Sleep(150);
                                             string str1 = sRecvDataText();
-                                            if (str1 != null)
+                                            if (str1 != null && str1.Length >= 4)
                                             {
                                                 string strCommand1 = str1.Substring(2, 2);
                                                 if (strCommand1 != "86" && strCommand1 != "83" && strCommand1 != "84")
@@ -1017,7 +1017,7 @@ namespace ShineBus
                 modbusSend(strDeviceAddr, 0x06, 0x02, 1);
                 Thread.Sleep(150);
                 string str = sRecvDataText();
-                // Unlike the restore inside `programPem`, empty replies are skipped here before
+                // As in the restore inside `programPem`, empty replies are skipped here before
                 // `Substring` is called.
                 if (str != null && str.Length > 0)
                 {
