@@ -829,10 +829,9 @@ namespace ShineBus
                                     else if (BufLen == 1)
                                     {
                                         dwAddrExtern += bSFV;
-                                        // Types 02 and 04 are treated the same way here: the
-                                        // 16-bit value is shifted left by 16. So a segment address
-                                        // is not scaled by 16, as the standard would have it.
-                                        dwAddrExtern = dwAddrExtern * 0x10000;
+                                        // A segment address is scaled by 16, as the standard
+                                        // has it.
+                                        dwAddrExtern = dwAddrExtern * 0x10;
                                     }
                                 }
                                 else if (HexType == 4)
