@@ -80,8 +80,10 @@ namespace ShineBus
                     if (strMessage.Contains("复原波特率成功"))
                     {
                         // The null-conditional invoke yields a null task when no handler is set,
-                        // and awaiting that null task throws.
-                        await ShinebusHelperMainUI.ActionGetSysTemAfter?.Invoke(cn.filename);
+                        // so the task is awaited only when it is not null.
+                        var afterTask = ShinebusHelperMainUI.ActionGetSysTemAfter?.Invoke(cn.filename);
+                        if (afterTask != null)
+                            await afterTask;
                     }
                 }
             }
@@ -566,13 +568,13 @@ namespace ShineBus
                 //ModbusTest界面
                 case "buttonModbusTest":
                     SetBtnStyleX(buttonModbusTest);
-                    initializeButton();
                     checkBox5.Checked = false;
                     textBox17.Text = "0";
                     textBox16.Text = "0";
                     button20.Text = "Start";
                     if (ifNeedAsk && MessageBox.Show(sTipsJump, sTipsTitle, MessageBoxButtons.YesNo) == DialogResult.Yes || !ifNeedAsk)
                     {
+                        initializeButton();
                         // The password is asked again only when the Modbus panel is not already
                         // visible.
                         if (!this.panel12.Visible)
