@@ -54,6 +54,7 @@ namespace ShineBus
                 for (int i = 0; i < deviceAddrList.Count; i++)
                 {
                     sDeviceAddr = deviceAddrList[i];
+                    sSetsnmodeResult = "";
 
                     // The port is closed once after all addresses. If it is already closed, every
                     // address is skipped without any message.
@@ -122,8 +123,7 @@ namespace ShineBus
                                     }
                                 }
                                 if (sSetsnmodeResult != "设置序列号成功！")
-                                    if (!string.IsNullOrEmpty(sSetsnmodeResult))
-                                        sSetsnmodeResult = "设置序列号失败！";
+                                    sSetsnmodeResult = "设置序列号失败！";
 
                                 snSetThreading();
                             }
@@ -338,7 +338,7 @@ namespace ShineBus
                                                         // 18 hex characters is 9 bytes. That is a read reply
                                                         // for two registers: address, function, byte count,
                                                         // four data bytes and a two-byte CRC.
-                                                        if (sRecv03.Length == 18)
+                                                        if (sRecv03 != null && sRecv03.Length == 18)
                                                         {
                                                             // Data starts at character 6. Characters 6-7 hold
                                                             // the zero byte written for the 12-character form,
@@ -567,6 +567,7 @@ namespace ShineBus
             for (int i = 0; i < deviceAddrList.Count; i++)
             {
                 sDeviceAddr = deviceAddrList[i];
+                sSetsnmodeResult = "";
 
                 if (serialPort1.IsOpen)
                 {
@@ -621,8 +622,7 @@ namespace ShineBus
                             }
                         }
                         if (sSetsnmodeResult != "设置序列号成功！")
-                            if (!string.IsNullOrEmpty(sSetsnmodeResult))
-                                sSetsnmodeResult = "设置序列号失败！";
+                            sSetsnmodeResult = "设置序列号失败！";
 
                         snSetThreading();
                     }
@@ -662,8 +662,7 @@ namespace ShineBus
                         }
 
                         if (sSetsnmodeResult != "设置序列号成功！")
-                            if (!string.IsNullOrEmpty(sSetsnmodeResult))
-                                sSetsnmodeResult = "设置序列号失败！";
+                            sSetsnmodeResult = "设置序列号失败！";
 
                         snSetThreading();
                     }
@@ -676,8 +675,16 @@ namespace ShineBus
                     if (sModelSet.Length == 16)
                     {
                         byte[] datas = new byte[4];
+                        bool isHex = true;
                         for (int index = 0; index < 4; index++)
                         {
+                            if (!DuiHelperCheck.IsHex(sModelSet.Substring(4 * index + 1, 1) + sModelSet.Substring(4 * index + 3, 1)))
+                            {
+                                isHex = false;
+                                sSetsnmodeResult = "设置模式失败！";
+                                HelperWin.ShowMessage("输入字符串有误!");
+                                break;
+                            }
                             datas[index] = Convert.ToByte(sModelSet.Substring(4 * index + 1, 1) + sModelSet.Substring(4 * index + 3, 1), 16);
                         }
                         cmd4 = 0;
@@ -691,7 +698,7 @@ namespace ShineBus
                             cmd4 = 3112;
                             sDeviceAddr = "2";
                         }
-                        for (int i2 = 0; i2 < 2; i2++)
+                        for (int i2 = 0; isHex && i2 < 2; i2++)
                         {
                             modbusSend10(sDeviceAddr, cmd4, 2, datas);
                             System.Threading.Thread.Sleep(500);
@@ -734,11 +741,19 @@ namespace ShineBus
                     else if (sModelSet.Length == 23)
                     {
                         byte[] datas = new byte[8];
+                        bool isHex = true;
                         for (int index = 0; index < 7; index++)
                         {
+                            if (!DuiHelperCheck.IsHex(sModelSet.Substring(3 * index + 1, 2)) || !DuiHelperCheck.IsHex(sModelSet.Substring(21, 2)))
+                            {
+                                isHex = false;
+                                sSetsnmodeResult = "设置模式失败！";
+                                HelperWin.ShowMessage("输入字符串有误!");
+                                break;
+                            }
                             datas[index] = Convert.ToByte(sModelSet.Substring(3 * index + 1, 2), 16);
                         }
-                        datas[7] = Convert.ToByte(sModelSet.Substring(21, 2), 16);
+                        if (isHex) datas[7] = Convert.ToByte(sModelSet.Substring(21, 2), 16);
                         if (iDevice == 1)
                         {
                             cmd4 = 3108;
@@ -749,7 +764,7 @@ namespace ShineBus
                             cmd4 = 3108;
                             sDeviceAddr = "2";
                         }
-                        for (int i2 = 0; i2 < 2; i2++)
+                        for (int i2 = 0; isHex && i2 < 2; i2++)
                         {
                             modbusSend10(sDeviceAddr, cmd4, 4, datas);
                             System.Threading.Thread.Sleep(500);

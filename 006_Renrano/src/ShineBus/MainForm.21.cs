@@ -441,7 +441,7 @@ namespace ShineBus
                     }
                 }
             }
-            if (sSetsnmodeResult != "设置序列号成功！" && !String.IsNullOrEmpty(sSetsnmodeResult))
+            if (sSetsnmodeResult != "设置序列号成功！")
             {
                 sSetsnmodeResult = "设置序列号失败！";
             }
