@@ -49,6 +49,7 @@ namespace ShineBus
             for (int j = 0; j < lstAddStr.Count; j++)
             {
                 _add = lstAddStr[j];
+                sSetsnmodeResult = "";
                 if (serialPort1.IsOpen)
                 {
                     ///设置序列号规则
@@ -600,8 +601,8 @@ namespace ShineBus
                 {
                     cnt_mode--;
                     // The stop check is -1 rather than 0. So after index 0 is written, one more
-                    // read-back can still report success with cnt_mode at -1. A further recursive
-                    // call with -1 would index the address array out of range.
+                    // read-back can still report success with cnt_mode at -1; no further call is
+                    // made then.
                     if (cnt_mode < -1) return;
                     if (num == 12)
                     {
@@ -615,7 +616,7 @@ namespace ShineBus
                             {
                                 sSetsnmodeResult = "设置模式成功！";
                             }
-                            else
+                            else if (cnt_mode >= 0)
                             {
                                 setMode12(num, cnt_mode, addStr);
                             }
@@ -642,7 +643,7 @@ namespace ShineBus
                                 sRecvMode = sRecvModeS;
                                 sSetsnmodeResult = "设置模式成功！";
                             }
-                            else
+                            else if (cnt_mode >= 0)
                             {
                                 setMode12(num, cnt_mode, addStr);
                             }
@@ -665,7 +666,7 @@ namespace ShineBus
                                 {
                                     sSetsnmodeResult = "设置模式成功！";
                                 }
-                                else
+                                else if (cnt_mode >= 0)
                                 {
                                     setMode12(num, cnt_mode, addStr);
                                 }
