@@ -202,14 +202,14 @@ namespace ShineBus
                                     else
                                     {
                                         resultText = "!!--Response OK--!!   Error:0  All:1\n\n"; 
-                                        int j = 0;
-                                        // sAddr itself is advanced once per register. After a read
-                                        // it holds the address just past the last register shown.
+                                        int j = 0; int it = Convert.ToInt32(sAddr);
+                                        // A local copy of the address is advanced once per register,
+                                        // so sAddr keeps the start address for every device.
                                         for (int p = 0; p < Convert.ToInt32(sLength); p++)
                                         {
-                                            resultData += sAddr.ToString().PadLeft(5, '0') + ":" + Convert.ToInt32(data.Substring(j, 4), 16).ToString().PadLeft(5, '0') + "    ";
+                                            resultData += it.ToString().PadLeft(5, '0') + ":" + Convert.ToInt32(data.Substring(j, 4), 16).ToString().PadLeft(5, '0') + "    ";
                                             j += 4;
-                                            sAddr = (Convert.ToInt32(sAddr) + 1).ToString();
+                                            it++;
                                         }
                                         modbusWriteShow(DuiHelperConvert.StrToHexByte(originalData), false);
                                     }
