@@ -88,6 +88,7 @@ namespace ShineBus
             worksheet.Cells.Style.HorizontalAlignment = Microsoft.Office.Interop.Excel.XlHAlign.xlHAlignLeft;
 
 
+            bool saved = false;
             if (path != "")
             {
                 try
@@ -97,6 +98,7 @@ namespace ShineBus
                     // path.
                     workbook.Saved = true;
                     workbook.SaveCopyAs(path);
+                    saved = true;
                 }
                 catch (Exception ex)
                 {
@@ -109,7 +111,7 @@ namespace ShineBus
             GC.Collect();
             // label1 carries the UI language: "端口：" means Simplified Chinese, "埠：" Traditional
             // Chinese, and anything else English.
-            MessageBox.Show(label1.Text == "端口：" ? "保存成功" : "Saved successfully!");
+            if (saved) MessageBox.Show(label1.Text == "端口：" ? "保存成功" : "Saved successfully!");
         }
         private void AddCBtype()
         {
@@ -599,7 +601,9 @@ namespace ShineBus
                 }
                 else
                 {
-                    if (textBox60.Text != null && textBox60.Text != "" && textBox61.Text != null && textBox61.Text != "")
+                    short hourVal, minuteVal;
+                    if (textBox60.Text != null && textBox60.Text != "" && textBox61.Text != null && textBox61.Text != ""
+                        && short.TryParse(textBox60.Text, out hourVal) && short.TryParse(textBox61.Text, out minuteVal))
                     {
                         for (int i = 0; i <= 4; i++)
                         {
