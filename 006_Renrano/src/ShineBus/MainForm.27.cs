@@ -82,16 +82,14 @@ namespace ShineBus
             }
             else
             {
-                // Only null and empty text are caught here. Text that is only spaces, or has no
-                // colon, still reaches Convert and Substring, which throw.
+                // Null, empty and malformed time text are skipped here, so nothing is sent for it.
                 if ((!string.IsNullOrEmpty(textBox18.Text)) // 请用户输入不为空的字符，防止程序报错  
-                    && (!string.IsNullOrEmpty(textBox19.Text)))  // 检查输入框是否为空，防止程序报错
+                    && (!string.IsNullOrEmpty(textBox19.Text)) && IsTimeText(textBox18.Text) && IsTimeText(textBox19.Text))  // 检查输入框是否为空，防止程序报错
                 {
                     int data;
                     int data1 = 0;
                     string startTime = textBox18.Text;
-                    // The hour is the text before the first colon. With no colon, IndexOf returns
-                    // -1 and Substring throws ArgumentOutOfRangeException.
+                    // The hour is the text before the first colon, which IsTimeText checked.
                     int startHour = Convert.ToInt32(startTime.Substring(0, startTime.IndexOf(":")));
                     // The minute is the text after the last colon. For "08:30:15" that would be
                     // 15, not 30.
@@ -152,6 +150,19 @@ namespace ShineBus
             if (serialPort1.IsOpen)
                 serialPort1.Close();
 
+        }
+
+        /// <summary>
+        /// True when the text has a colon with a whole number before the first one and after the
+        /// last one, as the parsing in the set handlers expects.
+        /// </summary>
+        private static bool IsTimeText(string text)
+        {
+            int value;
+            int colon = text.IndexOf(":");
+            return colon >= 0
+                && int.TryParse(text.Substring(0, colon), out value)
+                && int.TryParse(text.Substring(text.LastIndexOf(":") + 1), out value);
         }
 
         #region 第二组 设置时间段 按钮
@@ -218,8 +229,8 @@ namespace ShineBus
             }
             else
             {
-                // Text that is only spaces or has no colon still makes the parsing below throw.
-                if (!string.IsNullOrEmpty(textBox20.Text) && !string.IsNullOrEmpty(textBox21.Text))
+                // Null, empty and malformed time text are skipped, so nothing is sent for it.
+                if (!string.IsNullOrEmpty(textBox20.Text) && !string.IsNullOrEmpty(textBox21.Text) && IsTimeText(textBox20.Text) && IsTimeText(textBox21.Text))
                 {
                     int waveType;
                     int data;
@@ -338,8 +349,8 @@ namespace ShineBus
             }
             else
             {
-                // Only null and empty text are rejected; malformed time text throws below.
-                if ((textBox22.Text != null) && (textBox22.Text != "") && (textBox23.Text != null) && (textBox23.Text != "")) //请用户输入不为空的字符，防止程序报错
+                // Null, empty and malformed time text are rejected before parsing.
+                if ((textBox22.Text != null) && (textBox22.Text != "") && (textBox23.Text != null) && (textBox23.Text != "") && IsTimeText(textBox22.Text) && IsTimeText(textBox23.Text)) //请用户输入不为空的字符，防止程序报错
                 {
                     int data; int data1 = 0;
                     string startTime = textBox22.Text;
@@ -444,7 +455,7 @@ namespace ShineBus
             }
             else
             {
-                if ((textBox24.Text != null) && (textBox24.Text != "") && (textBox25.Text != null) && (textBox25.Text != ""))//请用户输入不为空的字符，防止程序报错
+                if ((textBox24.Text != null) && (textBox24.Text != "") && (textBox25.Text != null) && (textBox25.Text != "") && IsTimeText(textBox24.Text) && IsTimeText(textBox25.Text))//请用户输入不为空的字符，防止程序报错
                 {
                     int data; int data1 = 0;
                     string startTime = textBox24.Text;
@@ -547,7 +558,7 @@ namespace ShineBus
             }
             else
             {
-                if ((textBox26.Text != null) && (textBox26.Text != "") && (textBox27.Text != null) && (textBox27.Text != ""))//请用户输入不为空的字符，防止程序报错
+                if ((textBox26.Text != null) && (textBox26.Text != "") && (textBox27.Text != null) && (textBox27.Text != "") && IsTimeText(textBox26.Text) && IsTimeText(textBox27.Text))//请用户输入不为空的字符，防止程序报错
                 {
                     int data; int data1 = 0;
                     string startTime = textBox26.Text;
@@ -651,7 +662,7 @@ namespace ShineBus
             }
             else
             {
-                if ((textBox28.Text != null) && (textBox28.Text != "") && (textBox29.Text != null) && (textBox29.Text != ""))//请用户输入不为空的字符，防止程序报错
+                if ((textBox28.Text != null) && (textBox28.Text != "") && (textBox29.Text != null) && (textBox29.Text != "") && IsTimeText(textBox28.Text) && IsTimeText(textBox29.Text))//请用户输入不为空的字符，防止程序报错
                 {
                     int data; int data1 = 0;
                     string startTime = textBox28.Text;
@@ -757,7 +768,7 @@ namespace ShineBus
             }
             else
             {
-                if ((textBox30.Text != null) && (textBox30.Text != "") && (textBox31.Text != null) && (textBox31.Text != ""))//请用户输入不为空的字符，防止程序报错
+                if ((textBox30.Text != null) && (textBox30.Text != "") && (textBox31.Text != null) && (textBox31.Text != "") && IsTimeText(textBox30.Text) && IsTimeText(textBox31.Text))//请用户输入不为空的字符，防止程序报错
                 {
                     int data; int data1 = 0;
                     string startTime = textBox30.Text;
@@ -863,7 +874,7 @@ namespace ShineBus
             }
             else
             {
-                if ((textBox32.Text != null) && (textBox32.Text != "") && (textBox33.Text != null) && (textBox33.Text != ""))//请用户输入不为空的字符，防止程序报错
+                if ((textBox32.Text != null) && (textBox32.Text != "") && (textBox33.Text != null) && (textBox33.Text != "") && IsTimeText(textBox32.Text) && IsTimeText(textBox33.Text))//请用户输入不为空的字符，防止程序报错
                 {
                     int data; int data1 = 0;
                     string startTime = textBox32.Text;
@@ -973,7 +984,7 @@ namespace ShineBus
             }
             else
             {
-                if ((textBox36.Text != null) && (textBox36.Text != "") && (textBox37.Text != null) && (textBox37.Text != ""))//请用户输入不为空的字符，防止程序报错
+                if ((textBox36.Text != null) && (textBox36.Text != "") && (textBox37.Text != null) && (textBox37.Text != "") && IsTimeText(textBox36.Text) && IsTimeText(textBox37.Text))//请用户输入不为空的字符，防止程序报错
                 {
                     int data; int data1 = 0;
                     string startTime = textBox36.Text;
