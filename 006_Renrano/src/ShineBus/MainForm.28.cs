@@ -459,8 +459,8 @@ namespace ShineBus
         /// <summary>
         /// Decodes one slot in the older byte layout: hour in the low 5 bits of the high byte,
         /// minute as the whole low byte. Example: start bytes 0xA8 0x0F give hour 0xA8 &amp; 0x1F =
-        /// 8 and minute 15, "08:15", with enabled = bit 7 = 1 and mode = (0xA8 &gt;&gt; 4) &amp;
-        /// 0x7 = 2.
+        /// 8 and minute 15, "08:15", with enabled = bit 7 = 1 and mode = (0xA8 &gt;&gt; 5) &amp;
+        /// 0x3 = 1.
         /// </summary>
         private void getTimeTLXsgl(string hexData, int index)
         {
@@ -476,7 +476,7 @@ namespace ShineBus
             Tstart[index] = Hou0 + ":" + Minu0;
             Tend[index] = Hou1 + ":" + Minu1;
 
-            int m = (ValD0 >> 4) & 0x7;
+            int m = (ValD0 >> 5) & 0x3;
             if (m < 4)
                 Tboxindex[index] = m;
             else
