@@ -49,13 +49,15 @@ namespace ShineBus
 
             // Holds whether the last period operation went through; a period read refused for a
             // multi-unit selection leaves it false and ends the loop below.
-            var last = false;
+            var last = true;
             foreach (var it in lstAddStr)
             {
                 addID = it;
                 // Each case resets the shared result, opens the port, runs one read or write,
                 // shows the result and closes the port again, so the port is reopened for every
                 // unit.
+                try
+                {
                 switch (pBtn.Name)
                 {
                     case "button34":
@@ -413,6 +415,14 @@ namespace ShineBus
 
                             break;
                         }
+                }
+                }
+                finally
+                {
+                    if (serialPort1.IsOpen)
+                    {
+                        serialPort1.Close();
+                    }
                 }
 
                 // A false result means a read was refused for a multi-unit selection, so the
