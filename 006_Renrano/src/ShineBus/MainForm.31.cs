@@ -396,7 +396,7 @@ namespace ShineBus
                         if (strdata[i] != null && strdata[i] != "")
                         {
                             xt[i] = Convert.ToDateTime(strdata[i], dIF);
-                            xt[i] = xt[i].ToLocalTime();
+                            xt[i] = DateTime.SpecifyKind(xt[i], DateTimeKind.Local).ToLocalTime();
                             // Year view plots by month number.
                             x[i] = xt[i].Date.Month;
                         }
@@ -412,7 +412,7 @@ namespace ShineBus
                         if (strdata[i] != null && strdata[i] != "")
                         {
                             xt[i] = Convert.ToDateTime(strdata[i], dIF);
-                            xt[i] = xt[i].ToLocalTime();
+                            xt[i] = DateTime.SpecifyKind(xt[i], DateTimeKind.Local).ToLocalTime();
                             // Total view plots by year.
                             x[i] = xt[i].Date.Year;
                         }
