@@ -123,7 +123,7 @@ public partial class MainForm : Form,IApplication
                             // Two 16-bit registers form a 32-bit value, high word first, scaled by
                             // 0.1. For example, 0x0001 and 0x86A0 give 65536 + 34464 = 100000,
                             // shown as "10000.0".
-                            sPpv = (Convert.ToDouble((list3[1] * 256 * 256) + list3[2]) / 10.0).ToString("#0.0");
+                            sPpv = (Convert.ToDouble((list3[1] * 256 * 256) + (list3[2] & 0xFFFF)) / 10.0).ToString("#0.0");
 
                         }
                         if (addr == 1000)
@@ -208,7 +208,7 @@ public partial class MainForm : Form,IApplication
                                 list4.Add(getInt16Data(byte.Parse(num3.ToString()), aset));
                                 num3++;
                             }
-                            sPpvs[0] = (Convert.ToDouble(list4[2] * 256 * 256 + list4[3]) / 10.0).ToString("#0.0");
+                            sPpvs[0] = (Convert.ToDouble(list4[2] * 256 * 256 + (list4[3] & 0xFFFF)) / 10.0).ToString("#0.0");
                         }
 
                         // Every valid block is also handed to the shared resolver before the
@@ -317,13 +317,13 @@ public partial class MainForm : Form,IApplication
                             }
                             if (addr == 53)
                             {
-                                sEdaypv1 = (Convert.ToDouble((list9[6] * 256 * 256) + list9[7]) / 10.0).ToString("#0.0");
-                                sEpv1 = (Convert.ToDouble((list9[8] * 256 * 256) + list9[9]) / 10.0).ToString("#0.0");
+                                sEdaypv1 = (Convert.ToDouble((list9[6] * 256 * 256) + (list9[7] & 0xFFFF)) / 10.0).ToString("#0.0");
+                                sEpv1 = (Convert.ToDouble((list9[8] * 256 * 256) + (list9[9] & 0xFFFF)) / 10.0).ToString("#0.0");
                             }
                             else if (addr == 1044)
                             {
                                 sIoffR = (Convert.ToDouble(list9[25]) / 10.0).ToString("#0.0");
-                                sPoffR = (Convert.ToDouble(list9[26] * 256 * 256 + list9[27]) / 10.0).ToString("#0.0");
+                                sPoffR = (Convert.ToDouble(list9[26] * 256 * 256 + (list9[27] & 0xFFFF)) / 10.0).ToString("#0.0");
                             }
                         }
                     }
