@@ -1017,12 +1017,12 @@ eTotal
                             if (index_current_num >= 0 && index_current_num <= 8)
                             {
                                 // The first code in the range that is not Error (3) stops the
-                                // search. The name shown is then taken from the device with key 1,
-                                // not from the device that matched. If no device gives such a
+                                // search. The name shown is then taken from the device that
+                                // matched. If no device gives such a
                                 // code, the status becomes "Error".
                                 if (index_current_num != 3)//判断是否是Error,是的话序列号2没有就从上到下找到为止
                                 {
-                                    int index_second_num = Convert.ToInt32(dicSetFlowchart["sStatus"][1], 16);
+                                    int index_second_num = index_current_num;
                                     if (index_second_num >= 0 && index_second_num <= 8)
                                         sStatus = temparray[index_second_num];
                                     flag = true;
