@@ -682,7 +682,7 @@ namespace ShineBus
 			if ((this.sEpvTime != "") && (this.sEpvTime != null) )
 			{
 				TimeSpan ts = System.TimeSpan.FromSeconds(Convert.ToDouble(this.sEpvTime));
-				value = Convert.ToInt32(ts.TotalHours) + "H" + ts.Minutes + "Min";
+				value = (int)ts.TotalHours + "H" + ts.Minutes + "Min";
 			}
 			this.label329.Text = value;//MAXPanel，600E    变流机至光伏阵列时长  3223
 			this.label892.Text = this.sEsystem_today;
