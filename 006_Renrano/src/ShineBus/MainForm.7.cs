@@ -607,7 +607,7 @@ namespace ShineBus
 
             string str = a;
 
-            if (a.Length >= ((4 * i) + 4))
+            if (a.Length >= ((4 * i) + 8))
             {
                 int ans1 = Convert.ToInt32(str.Substring(4 * i, 2), 16);
                 int ans2 = Convert.ToInt32(str.Substring((4 * i) + 2, 2), 16);
@@ -651,7 +651,7 @@ namespace ShineBus
                 str = sDinputI;
             }
 
-            if (str.Length >= ((4 * i) + 4))
+            if (str.Length >= ((4 * i) + 8))
             {
                 int ans1 = Convert.ToInt32(str.Substring(4 * i, 2), 16);
                 int ans2 = Convert.ToInt32(str.Substring((4 * i) + 2, 2), 16);
@@ -750,7 +750,7 @@ namespace ShineBus
                 str = sDinputI;
             }
 
-            if (str.Length >= ((4 * i) + 4))
+            if (str.Length >= ((4 * i) + 8))
             {
                 int ans1 = Convert.ToInt32(str.Substring(4 * i, 2), 16);
                 int ans2 = Convert.ToInt32(str.Substring((4 * i) + 2, 2), 16);
@@ -872,9 +872,9 @@ namespace ShineBus
                 {
                     for (int i = 0; i <= 4; i++)
                     {
-                        // The scaled value is cast to short. For example, 23.5 with ratio 10 sends
+                        // The scaled value is rounded and cast to short. For example, 23.5 with ratio 10 sends
                         // 235.
-                        modbusSend(id, 0x06, addr, (short)(Convert.ToDouble(sSetData) * ratio));
+                        modbusSend(id, 0x06, addr, (short)(int)Math.Round(Convert.ToDouble(sSetData) * ratio));
                         System.Threading.Thread.Sleep(150);
 
                         string str = sRecvDataText();
