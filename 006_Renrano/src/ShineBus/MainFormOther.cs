@@ -128,7 +128,7 @@ namespace ShineBus
                                 }
                                 // High word [1] and low word [2] form a 32-bit value at 0.1 scale.
                                 // For example, 0 and 1234 give "123.4".
-                                sPpv = (Convert.ToDouble(lstData[1] * 256 * 256 + (lstData[2]))
+                                sPpv = (Convert.ToDouble(lstData[1] * 256 * 256 + (lstData[2] & 0xFFFF))
                                   / 10).ToString("#0.0");
 
                                 lstData = null;
@@ -252,7 +252,7 @@ namespace ShineBus
                                 }
                                 // Offsets (2,3) form a 32-bit value at 0.1 scale, stored in the
                                 // first PV slot.
-                                sPpvs[0] = (Convert.ToDouble(lstData[2] * 256 * 256 + (lstData[3]))
+                                sPpvs[0] = (Convert.ToDouble(lstData[2] * 256 * 256 + (lstData[3] & 0xFFFF))
                                     / 10).ToString("#0.0");
 
                                 lstData = null;
@@ -411,9 +411,9 @@ namespace ShineBus
                                     }
                                     if (addr == 53)
                                     {
-                                        sEdaypv1 = (Convert.ToDouble(lst4[6] * 256 * 256 + (lst4[7]))
+                                        sEdaypv1 = (Convert.ToDouble(lst4[6] * 256 * 256 + (lst4[7] & 0xFFFF))
                                             / 10).ToString("#0.0");
-                                        sEpv1 = (Convert.ToDouble(lst4[8] * 256 * 256 + (lst4[9]))
+                                        sEpv1 = (Convert.ToDouble(lst4[8] * 256 * 256 + (lst4[9] & 0xFFFF))
                                        / 10).ToString("#0.0");
 
                                         // The day value also goes into txtYear1, if that control
@@ -432,7 +432,7 @@ namespace ShineBus
 
                                         sIoffR = (Convert.ToDouble(lst4[25])
                                         / 10).ToString("#0.0");
-                                        sPoffR = (Convert.ToDouble(lst4[26] * 256 * 256 + (lst4[27]))
+                                        sPoffR = (Convert.ToDouble(lst4[26] * 256 * 256 + (lst4[27] & 0xFFFF))
                                         / 10).ToString("#0.0");
 
                                         // If the radio button is checked and the current is
