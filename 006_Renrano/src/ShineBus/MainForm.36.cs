@@ -63,7 +63,7 @@ public partial class MainForm : Form,IApplication
                 // exception, not by running out of polls.
                 ctsReadDeviceInformation?.Token.ThrowIfCancellationRequested();
                 strTemp = sRecvDataText();
-                await Task.Delay(5, ctsReadDeviceInformation.Token);
+                await Task.Delay(5, ctsReadDeviceInformation?.Token ?? System.Threading.CancellationToken.None);
                 num2++;
                 if (strTemp != null)
                 {
@@ -391,7 +391,7 @@ public partial class MainForm : Form,IApplication
                 {
                     ctsReadDeviceInformation?.Token.ThrowIfCancellationRequested();
                     strTemp = sRecvDataText();
-                    await Task.Delay(5, ctsReadDeviceInformation.Token);
+                    await Task.Delay(5, ctsReadDeviceInformation?.Token ?? System.Threading.CancellationToken.None);
                     num2++;
                     if (strTemp != null)
                     {
@@ -497,7 +497,7 @@ public partial class MainForm : Form,IApplication
             {
                 ctsReadDeviceInformation?.Token.ThrowIfCancellationRequested();
                 strTemp = sRecvDataText();
-                await Task.Delay(5, ctsReadDeviceInformation.Token);
+                await Task.Delay(5, ctsReadDeviceInformation?.Token ?? System.Threading.CancellationToken.None);
                 num2++;
                 if (strTemp != null)
                 {
@@ -600,7 +600,7 @@ public partial class MainForm : Form,IApplication
                     ctsReadDeviceInformation?.Token.ThrowIfCancellationRequested();
                     // The delay comes before the first receive here, so the device always gets at
                     // least 5 ms before the first poll.
-                    await Task.Delay(5, ctsReadDeviceInformation.Token);
+                    await Task.Delay(5, ctsReadDeviceInformation?.Token ?? System.Threading.CancellationToken.None);
                     strTemp = sRecvDataText();
                     num2++;
                     if (strTemp != null)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
+using System.Threading;
 using System.Threading.Tasks;
 using Renrano.Component;
 using Renrano.Shinebus.Helper;
@@ -49,7 +50,7 @@ namespace ShineBus
                 this.modbusSend(strAdd, code, addr, (short)45);
 
                 // A 10 ms wait before the first poll gives the device time to start replying.
-                await Task.Delay(10, ctsReadDeviceInformation.Token);
+                await Task.Delay(10, ctsReadDeviceInformation != null ? ctsReadDeviceInformation.Token : CancellationToken.None);
 
 
                 string sRecvTemp = "";
@@ -64,7 +65,7 @@ namespace ShineBus
 
                     sRecvTemp = this.sRecvDataText();
 
-                    await Task.Delay(5, ctsReadDeviceInformation.Token);
+                    await Task.Delay(5, ctsReadDeviceInformation != null ? ctsReadDeviceInformation.Token : CancellationToken.None);
                     iTimeCount++;
                     if (sRecvTemp != "" && sRecvTemp != null) sReceive += sRecvTemp;
                     ///接收到数据 或者 接收时间大于5s才跳出
@@ -561,7 +562,7 @@ namespace ShineBus
             {
                 sRecvTemp = this.sRecvDataText();
 
-                await Task.Delay(5, ctsReadDeviceInformation.Token);
+                await Task.Delay(5, ctsReadDeviceInformation != null ? ctsReadDeviceInformation.Token : CancellationToken.None);
                 iTimeCount++;
                 if (sRecvTemp != null) sReceive += sRecvTemp;
                 // The limit of 200 polls of at least 5 ms each is separate from WaitTime.

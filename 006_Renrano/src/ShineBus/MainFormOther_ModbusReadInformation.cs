@@ -6,6 +6,7 @@ using ShineBus.Model;
 using ShineBus.SerialPortHelper;
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace ShineBus
@@ -55,7 +56,7 @@ namespace ShineBus
                 {
                     if (ctsReadDeviceInformation != null) ctsReadDeviceInformation.Token.ThrowIfCancellationRequested();
 
-                    await Task.Delay(5, ctsReadDeviceInformation.Token);
+                    await Task.Delay(5, ctsReadDeviceInformation != null ? ctsReadDeviceInformation.Token : CancellationToken.None);
 
                     sRecvTemp = this.sRecvDataText();
                     iTimeCount++;
@@ -124,7 +125,7 @@ namespace ShineBus
                                 }
                                 // A 32-bit value from high word [1] and low word [2], scaled by
                                 // 0.1. For example, 1 and 500 give 66036, shown as "6603.6".
-                                sPpv = (Convert.ToDouble(lstData[1] * 256 * 256 + (lstData[2]))
+                                sPpv = (Convert.ToDouble(lstData[1] * 256 * 256 + (lstData[2] & 0xFFFF))
                                   / 10).ToString("#0.0");
 
                                 lstData = null;
@@ -245,7 +246,7 @@ namespace ShineBus
                                 }
                                 // Registers 5 and 6 (offsets 2 and 3) form one 32-bit value at 0.1
                                 // scale, stored in the first PV slot.
-                                sPpvs[0] = (Convert.ToDouble(lstData[2] * 256 * 256 + (lstData[3]))
+                                sPpvs[0] = (Convert.ToDouble(lstData[2] * 256 * 256 + (lstData[3] & 0xFFFF))
                                     / 10).ToString("#0.0");
 
                                 lstData = null;
@@ -418,9 +419,9 @@ namespace ShineBus
                                         // In block 53, offsets (6,7) and (8,9) are 32-bit energy
                                         // counters at 0.1 scale. Block 53 also feeds
                                         // dicElectriData above.
-                                        sEdaypv1 = (Convert.ToDouble(lst4[6] * 256 * 256 + (lst4[7]))
+                                        sEdaypv1 = (Convert.ToDouble(lst4[6] * 256 * 256 + (lst4[7] & 0xFFFF))
                                             / 10).ToString("#0.0");
-                                        sEpv1 = (Convert.ToDouble(lst4[8] * 256 * 256 + (lst4[9]))
+                                        sEpv1 = (Convert.ToDouble(lst4[8] * 256 * 256 + (lst4[9] & 0xFFFF))
                                        / 10).ToString("#0.0");
                                     }
                                     else if (addr == 1044)
@@ -430,7 +431,7 @@ namespace ShineBus
                                         // while (26,27) is a 32-bit pair.
                                         sIoffR = (Convert.ToDouble(lst4[25])
                                         / 10).ToString("#0.0");
-                                        sPoffR = (Convert.ToDouble(lst4[26] * 256 * 256 + (lst4[27]))
+                                        sPoffR = (Convert.ToDouble(lst4[26] * 256 * 256 + (lst4[27] & 0xFFFF))
                                         / 10).ToString("#0.0");
                                     
                                     }
@@ -536,7 +537,7 @@ namespace ShineBus
                 // ReadInformationOnceAsync.
                 sRecvData = this.sRecvDataText();
 
-                await Task.Delay(5, ctsReadDeviceInformation.Token);
+                await Task.Delay(5, ctsReadDeviceInformation != null ? ctsReadDeviceInformation.Token : CancellationToken.None);
                 iTimeCount++;
                 if (sRecvData != "" && sRecvData != null) sReceive += sRecvData;
                 ///接收到数据 或者 接收时间大于5s才跳出
