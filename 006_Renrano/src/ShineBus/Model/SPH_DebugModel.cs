@@ -151,15 +151,15 @@ namespace ShineBus.Model
                                     // warnByte* come from 0x04.
                                     if (helpDesignModel.Ratio == 3.0)
                                     {
-                                        // First throws InvalidOperationException when StartAdd has
+                                        // FirstOrDefault yields a null value when StartAdd has
                                         // no key yet. For example, a warnByte address is missing
                                         // until the 1001 block has been read with that function
                                         // code.
-                                        ss = SPHdicDebug03Data.First(o => o.Key == (int.Parse(helpDesignModel.StartAdd.ToString().Trim()))).Value;
+                                        ss = SPHdicDebug03Data.FirstOrDefault(o => o.Key == (int.Parse(helpDesignModel.StartAdd.ToString().Trim()))).Value;
                                     }
                                     else
                                     {
-                                        ss = SPHdicDebug04Data.First(o => o.Key == (int.Parse(helpDesignModel.StartAdd.ToString().Trim()))).Value;
+                                        ss = SPHdicDebug04Data.FirstOrDefault(o => o.Key == (int.Parse(helpDesignModel.StartAdd.ToString().Trim()))).Value;
                                     }
                                     if (int.TryParse(ss, out int value))
                                     {
