@@ -170,13 +170,13 @@ namespace ShineBus.Model
             get => _DataModel.uwGridRVol;
             set => Set(ref _DataModel.uwGridRVol, value);
         }
-        [UIHelp("离网盒子电网信息", "离网盒子电网S相电压", 1000F, Tips = "2", EnString = "GridEletricS", EnTitleString = "SystemInfo")]
+        [UIHelp("离网盒子电网信息", "离网盒子电网S相电压", 1000F, Tips = "2", EnString = "GridVoltageS", EnTitleString = "SystemInfo")]
         public string uwGridVoltS
         {
             get => _DataModel.uwGridVoltS;
             set => Set(ref _DataModel.uwGridVoltS, value);
         }
-        [UIHelp("离网盒子电网信息", "离网盒子电网T相电压", 1000F, Tips = "3", EnString = "GridEletricT", EnTitleString = "SystemInfo")]
+        [UIHelp("离网盒子电网信息", "离网盒子电网T相电压", 1000F, Tips = "3", EnString = "GridVoltageT", EnTitleString = "SystemInfo")]
         public string uwGridVoltT
         {
             get => _DataModel.uwGridVoltT;
@@ -494,7 +494,7 @@ namespace ShineBus.Model
             get => _DataModel.dForwardActiveElectricH;
             set => Set(ref _DataModel.dForwardActiveElectricH, value);
         }
-        [UIHelp("反馈及控制状态", "电表电流", 1000F, EnString = "Voltage", EnTitleString = "SystemInfo")]
+        [UIHelp("反馈及控制状态", "电表电流", 1000F, EnString = "Current", EnTitleString = "SystemInfo")]
         public string uwMasterSetMeterCurr
         {
             get => _DataModel.uwMasterSetMeterCurr;
