@@ -843,7 +843,7 @@ namespace ShineBus.SerialPortHelper
                 // when positive, 5 otherwise. Every other address sends 1.
                 if (addr == 4 || addr == 920)
                 {
-                    if (Convert.ToDouble(SetData) > 0)
+                    if ((addr == 4 ? SetData : Convert.ToDouble(sSetData)) > 0)
                     {
                         iSetData89 = 4;
                     }
@@ -925,12 +925,12 @@ namespace ShineBus.SerialPortHelper
             var bin1 = Convert.ToInt32(rcvd.Substring(8, 2), 16);
             var allData1 = bin * 256 + bin1;
 
-            var bin2 = Convert.ToInt32(rcvd.Substring(14, 2), 16);
-            var bin3 = Convert.ToInt32(rcvd.Substring(18, 2), 16);
+            var bin2 = Convert.ToInt32(rcvd.Substring(10, 2), 16);
+            var bin3 = Convert.ToInt32(rcvd.Substring(12, 2), 16);
             var allData2 = bin2 * 256 + bin3;
 
             // Combines two 16-bit words as high*65536 + low. The low word takes its bytes from hex
-            // characters 14-15 and 18-19 of the reply. The int product overflows for high words of
+            // characters 10-11 and 12-13 of the reply. The int product overflows for high words of
             // 0x8000 and above.
             DataOut = allData1 * 65536 + allData2;
             yg = (Convert.ToDouble(DataOut) / ratio).ToString();
@@ -1126,16 +1126,18 @@ namespace ShineBus.SerialPortHelper
                         // Up to five attempts. Each attempt writes two registers, each packing two
                         // date fields as high*256+low. Only a non-exception reply to both writes
                         // reports success; after the fifth failed pass a failure is reported.
+                        ushort startAddr = iAddr;
                         for (int i = 0; i <= 4; i++)
                         {
+                            iAddr = startAddr;
                             var bin = Convert.ToInt32(stArray[0]);
                             var bin1 = Convert.ToInt32(stArray[1]);
                             var alldata = bin * 256 + bin1;
 
                             ModbusSend(SerialHelpeName, add, (byte)ModbusFunctionType.Set06, iAddr, (short)Convert.ToDouble(alldata));
-                            // RecvDataText is read straight after the first write with no wait,
-                            // but after a 150 ms pause for the second. The check uses whatever
-                            // reply text the port holds at that moment.
+                            Thread.Sleep(150);
+                            // RecvDataText is read after a 150 ms pause following each write.
+                            // The check uses whatever reply text the port holds at that moment.
                             string sd = deviceShinebus.DicServerSerialPort[SerialHelpeName].serialPortHelper.RecvDataText;
                             if (sd != null)
                             {

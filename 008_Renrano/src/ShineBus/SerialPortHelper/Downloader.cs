@@ -771,7 +771,7 @@ namespace ShineBus.SerialPortHelper
 
                 if (addr == 0x04 || addr == 920)
                 {
-                    if (Convert.ToDouble(SetData) > 0)
+                    if ((addr == 0x04 ? SetData : Convert.ToDouble(sSetData)) > 0)
                     {
                         iSetData89 = 0x04;
                     }
@@ -847,8 +847,8 @@ namespace ShineBus.SerialPortHelper
             int iData4 = Convert.ToInt32(rcvd.Substring(8, 2), 16);
 
             int iData5 = iData3 * 256 + iData4;
-            int iData6 = Convert.ToInt32(rcvd.Substring(14, 2), 16);
-            int iData7 = Convert.ToInt32(rcvd.Substring(18, 2), 16);
+            int iData6 = Convert.ToInt32(rcvd.Substring(10, 2), 16);
+            int iData7 = Convert.ToInt32(rcvd.Substring(12, 2), 16);
 
             int iData8 = iData6 * 256 + iData7;
             iResult = iData5 * 65536 + iData8;
@@ -1057,17 +1057,20 @@ namespace ShineBus.SerialPortHelper
 
                     if (iAddr == 181 || iAddr == 195)
                     {
-                        // Up to five attempts. Each check reads RecvDataText right after sending,
+                        // Up to five attempts. Each check reads RecvDataText 150 ms after sending,
                         // and a function byte of 0x83, 0x84 or 0x86 is a Modbus exception reply.
                         // Success needs both writes accepted. iAddr moves by two after the second
                         // write, so the reported Name is the start register plus two. A fifth
                         // attempt without success reports Fail.
+                        ushort startAddr = iAddr;
                         for (int i = 0; i <= 4; i++)
                         {
+                            iAddr = startAddr;
                             int iSetData = Convert.ToInt32(sResult[0]);
                             int iSetData2 = Convert.ToInt32(sResult[1]);
                             int iSetData3 = iSetData * 256 + iSetData2;
                             ModbusSend(SerialHelpeName, add, 6, iAddr, (short)Convert.ToDouble(iSetData3));
+                            Thread.Sleep(150);
                             string Rcved = this.deviceShinebus.DicServerSerialPort[SerialHelpeName].serialPortHelper.RecvDataText;
                             if (Rcved != null)
                             {
