@@ -297,6 +297,10 @@ namespace ShineBus.SerialPortHelper
         /// <param name="stopBit">停止位</param>
         public ServerSerialPort(string port, int boudRate, int dataBit, StopBits stopBit)
         {
+            this.port = port;
+            this.boudRate = boudRate;
+            this.dataBit = dataBit;
+            this.stopBit = stopBit;
             //初始化队列
             InitQueue();
             //初始化串口类
@@ -800,9 +804,9 @@ namespace ShineBus.SerialPortHelper
                         // The checksum covers everything after the first 6 bytes up to the
                         // checksum byte; a string shorter than 16 hex digits throws.
                         string strTemp = Str_Source.Substring(12, Str_Source.Length - 12 - 4);
-                        // The single-digit result of FunctionGetSum never matches a two-digit
-                        // checksum such as "0A", so such commands fail.
-                        if (FunctionGetSum(strTemp).ToUpper() == Str_Source.Substring(Str_Source.Length - 4, 2).ToUpper())
+                        // The result of FunctionGetSum is padded to two digits so it matches a
+                        // checksum such as "0A".
+                        if (FunctionGetSum(strTemp).PadLeft(2, '0').ToUpper() == Str_Source.Substring(Str_Source.Length - 4, 2).ToUpper())
                         {
                             IsCmdCorrect = true;
                         }
@@ -859,6 +863,9 @@ namespace ShineBus.SerialPortHelper
                     {
                         //Before open serial port first close it 
                         this.CloseCom();
+                        JoinThread(threadSerialCacheReceived);
+                        JoinThread(threadSerialDataReceived);
+                        JoinThread(threadSerialDataWrite);
                         //打开串口
                         try
                         {
@@ -883,6 +890,12 @@ namespace ShineBus.SerialPortHelper
             {
                 return false;
             }
+        }
+        // Bounded: a worker held in a handler that invokes onto the calling UI thread never ends.
+        private void JoinThread(Thread thread)
+        {
+            if (thread != null && thread.IsAlive && thread != Thread.CurrentThread)
+                thread.Join(1000);
         }
         /// <summary>
         /// 停止
