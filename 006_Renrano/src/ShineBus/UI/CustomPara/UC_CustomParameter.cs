@@ -571,7 +571,7 @@ namespace ShineBus.UI.CustomPara
                                             int TemInt32 = datavalueTem_High * 65536 + datavalueTem_low;
                                             realvalue = (Convert.ToDouble(TemInt32) * _scalenum + _offsetnum).ToString();
                                         }
-                                        else if (SelfType == "uint32")
+                                        else if (SelfType == "uint32" && i + 1 < redata.Count)
                                         {
                                             int datavalueTem_High = (Int32)datavalue;
                                             int datavalueTem_low = redata[i + 1];
@@ -672,7 +672,7 @@ namespace ShineBus.UI.CustomPara
                             // The value is taken from EditedFormattedValue because Enter was
                             // intercepted before the edit was committed to the bound item.
                             DataGridViewCell celSetValue = dfv_Setting.CurrentCell;
-                            if (celSetValue.IsInEditMode && celSetValue.EditedFormattedValue != null)
+                            if (celSetValue.IsInEditMode && celSetValue.OwningColumn.Name == "Col_SetValue" && celSetValue.EditedFormattedValue != null)
                             {
                                 agt.SetValue = celSetValue.EditedFormattedValue.ToString();
                                 _currentRowIndex = row.Index;
@@ -846,9 +846,9 @@ namespace ShineBus.UI.CustomPara
                         ushort addcur = ushort.Parse(_sourceArr[i].Address);
 
                         #region int32类型
-                        // An int32 row gets its own start address, so the block read from it
+                        // An int32 or uint32 row gets its own start address, so the block read from it
                         // contains both of its words. oldadd then follows this extra start.
-                        if (_sourceArr[i].DataType == "int32")
+                        if (_sourceArr[i].DataType == "int32" || _sourceArr[i].DataType == "uint32")
                         {
                             lstCode.Add(addcur);
                         }
@@ -1187,14 +1187,22 @@ namespace ShineBus.UI.CustomPara
                         }))
                         {
                             // A rename copies the items out, removes the old type and adds them
-                            // under the new name. UpdateSelectName below then rebuilds the list
+                            // under the new name. A name already in use is refused, as AddDataType
+                            // would overwrite it. UpdateSelectName below then rebuilds the list
                             // from storage.
                             var models = DuiHelperParaSetting.GetDataType(oldString);
-                            DuiHelperParaSetting.RemoveDataType(oldString);
-                            LisCatalogStr.Remove(oldString);
-                            DuiHelperParaSetting.AddDataType(textString, models);
-                            LisCatalogStr.Add(oldString);
-                            blistCatalogStr.ResetBindings();
+                            if (textString != oldString && DuiHelperParaSetting.GetDataType(textString) != null)
+                            {//存在相同名称
+                                HelperWin.ShowMessage("已存在");
+                            }
+                            else
+                            {
+                                DuiHelperParaSetting.RemoveDataType(oldString);
+                                LisCatalogStr.Remove(oldString);
+                                DuiHelperParaSetting.AddDataType(textString, models);
+                                LisCatalogStr.Add(textString);
+                                blistCatalogStr.ResetBindings();
+                            }
                         }
                         UpdateSelectName();
                         break;

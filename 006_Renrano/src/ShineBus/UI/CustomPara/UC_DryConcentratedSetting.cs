@@ -1362,11 +1362,17 @@ namespace ShineBus.UI.CustomPara
                         }))
                         {
                             var newModel = duiHelperParaSettingExtension.GetDataType(oldValue);
-                            duiHelperParaSettingExtension.RemoveDataType(oldValue);
-                            LisCatalogStr.Remove(oldValue);
-                            duiHelperParaSettingExtension.AddDataType(result, newModel);
-                            LisCatalogStr.Add(oldValue);
-                            blistCatalogStr.ResetBindings();
+                            // A name already in use is refused, as AddDataType would overwrite it.
+                            if (result != oldValue && duiHelperParaSettingExtension.GetDataType(result) != null)
+                                HelperWin.ShowMessage("已存在");
+                            else
+                            {
+                                duiHelperParaSettingExtension.RemoveDataType(oldValue);
+                                LisCatalogStr.Remove(oldValue);
+                                duiHelperParaSettingExtension.AddDataType(result, newModel);
+                                LisCatalogStr.Add(oldValue);
+                                blistCatalogStr.ResetBindings();
+                            }
                         }
                         // UpdateSelectName rebuilds the list from the stored types, replacing the
                         // entries changed above.
