@@ -278,13 +278,14 @@ namespace ShineBus.UI.CustomPara
             dfv_Setting.KeyPress += dfv_Setting_KeyPress;
             UpdateSelectName();
 
-            // InsertData appends and does not clear. If both the default type and the saved type
-            // load, the grid holds the rows of both.
+            // InsertData replaces the rows. If both the default type and the saved type load,
+            // the grid holds the rows of the saved type.
             var InsertData = new Action<string>((SelTypeName) =>
             {
                 var data = this.duiHelperParaSettingExtension.GetDataType(SelTypeName);
                 if (data != null)
                 {
+                    modelSettingSource.Clear();
                     modelSettingSource.AddRange(data);
                     AddrsssList.Clear();
                     AddrsssList = InitialRegisterAddressCode(modelSettingSource, 100);
@@ -831,13 +832,13 @@ namespace ShineBus.UI.CustomPara
                                 // yields 190, (190 - 100) * 0.01 = 0.9; a low byte of 150 gives
                                 // 0.5. So each byte stores its value plus 100 in hundredths, which
                                 // covers -1.00 to 1.55.
-                                var setResult1 = (double.Parse(DuiHelperModbusProtocol.GetHighByte(ushort.Parse(ArrayData), 1)) - 100) * 0.01;
+                                var setResult1 = (double.Parse(DuiHelperModbusProtocol.GetHighByte(unchecked((ushort)long.Parse(ArrayData)), 1)) - 100) * 0.01;
 
-                                // ArrayData must parse as a ushort here. If it is empty or too
-                                // large, for example an unhandled DataType or an int32 above
-                                // 65535, the exception goes to the catch below and the rest of
+                                // ArrayData must parse as a whole number here; only its low 16
+                                // bits are used. If it is empty, for example an unhandled
+                                // DataType, the exception goes to the catch below and the rest of
                                 // this response is not processed.
-                                var setResult2 = (double.Parse(DuiHelperModbusProtocol.GetLowByte(ushort.Parse(ArrayData), 1)) - 100) * 0.01;
+                                var setResult2 = (double.Parse(DuiHelperModbusProtocol.GetLowByte(unchecked((ushort)long.Parse(ArrayData)), 1)) - 100) * 0.01;
 
                                 if (selectParaInfo != null && item.Address == selectParaInfo.Address)
                                 {
@@ -975,7 +976,7 @@ namespace ShineBus.UI.CustomPara
                                             // 150) then gives the register value 50070.
                                             var data = double.Parse(set) * 100 + 100;
                                             var data_SetValue2 = double.Parse(selectParaInfo.SetValue2) * 100 + 100;
-                                            finalSet = Set((int)Math.Round(data), int.Parse(data_SetValue2.ToString()));
+                                            finalSet = Set((int)Math.Round(data), (int)Math.Round(data_SetValue2));
                                             res = true;
                                         }
                                         else ShinebusHelpWin.ShowMessage("设置失败");
@@ -992,7 +993,7 @@ namespace ShineBus.UI.CustomPara
                                             // Here the typed value goes into the low byte and the
                                             // value read back goes into the high byte, the reverse
                                             // of the column 1 case.
-                                            finalSet = Set(int.Parse(data_SetValue2.ToString()), (int)Math.Round(data));
+                                            finalSet = Set((int)Math.Round(data_SetValue2), (int)Math.Round(data));
                                             res = true;
                                         }
                                         else ShinebusHelpWin.ShowMessage("设置失败");
