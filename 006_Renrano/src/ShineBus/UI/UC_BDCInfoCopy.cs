@@ -1160,6 +1160,7 @@ namespace ShineBus.UI
                             });
                         });
                     }
+                    var loopToken = cancellationTokenSource.Token;
                     var task1 = Task.Factory.StartNew(() =>
                     {
                         try
@@ -1174,8 +1175,8 @@ namespace ShineBus.UI
                                 }
                                 // The throw leaves the loop, and the empty outer catch ends the
                                 // task.
-                                if (cancellationTokenSource.Token.IsCancellationRequested)
-                                    cancellationTokenSource.Token.ThrowIfCancellationRequested();
+                                if (loopToken.IsCancellationRequested)
+                                    loopToken.ThrowIfCancellationRequested();
                                 DateTime nowTime = DateTime.Now;
                                 string commicationaddress = CommonHelper.DeviceAdd;
                                 // The loop waits here while manual is reset. It is reset on Load
