@@ -376,11 +376,15 @@ namespace ShineBus.UI
                 else
                 {
                     // When not connected to the inverter, the panel list and count come from
-                    // slaveCode. The count is only read when PMcountdic holds a Fourth entry.
+                    // slaveCode. The count is zero when no battery count is held for slaveCode.
                     lstBMUC = CommonHelper.dicBdc[slaveCode.ToString()].lstBmUC; ;
-                    if (CommonHelper.PMcountdic.ContainsKey((int)CommonHelper.ParallelCount.Fourth))
+                    if (CommonHelper.PMConnectBatcountdic.ContainsKey(slaveCode))
                     {
                         PMLstBM = int.Parse(CommonHelper.PMConnectBatcountdic[slaveCode]);
+                    }
+                    else
+                    {
+                        PMLstBM = 0;
                     }
                 }
                 int accID = 0;
@@ -459,7 +463,9 @@ namespace ShineBus.UI
                                         // This overwrites the instance field, so from here on this
                                         // view's index equals slaveCode.
                                         if (!CommonHelper.IsConnectINV) index = slaveCode;
-                                        string adress = $"{cSVFileFormatModel.StartAddress}_{cSVFileFormatModel.Count}_{cSVFileFormatModel.PraName}_{index}";
+                                        // When connected, the key ends with the PM that owns the panels, whichever
+                                        // view handles the event, so each panel is linked once.
+                                        string adress = $"{cSVFileFormatModel.StartAddress}_{cSVFileFormatModel.Count}_{cSVFileFormatModel.PraName}_{(CommonHelper.IsConnectINV ? CommonHelper.dicBdc.First(o => o.Value.lstBmUC == lstBMUC).Key : index.ToString())}";
                                         // The first registration wins, and panels already linked
                                         // keep their earlier key.
                                         if (!CommonHelper.DicBMlst.ContainsKey(adress))

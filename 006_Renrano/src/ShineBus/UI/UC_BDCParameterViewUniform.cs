@@ -407,7 +407,9 @@ namespace ShineBus.UI
                                         {
                                             p1.StartAddress = p1.StartAddress + "_04";
                                         }
-                                        string address = $"{p1.StartAddress}_{p1.Count}_{p1.PraName}_{index}";
+                                        // The key ends with the unit that owns the panels, whichever view
+                                        // handles the event, so each panel is linked once.
+                                        string address = $"{p1.StartAddress}_{p1.Count}_{p1.PraName}_{UC_BDCInformationUniform.dicBdc.First(o => o.Value.lstBmUC == List_BMPara).Key}";
 
 
                                         if (!UC_BDCInformationUniform.DicBMlst.Keys.Contains(p1.StartAddress ?? ""))
