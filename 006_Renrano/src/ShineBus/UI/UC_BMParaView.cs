@@ -34,9 +34,8 @@ namespace ShineBus.UI
                 hub_state.CtrlMaxCols = 1;
                 hub_state.UIWidth = 200;
 
-                // This replaces the model passed in, so the UI binds to a fresh instance. Callers
-                // must read BMModel back instead of keeping their own reference.
-                BMModel = new VM_BMModel();
+                // The UI binds to the model passed in, or to a fresh instance when none is given.
+                BMModel = bMModel ?? new VM_BMModel();
                 pl_BM.Dock = DockStyle.Fill;
                 // Only non-public instance properties of the model are bound.
                 hub_state.CreateInputTypeCustomUIBind(pl_BM, false, BMModel, ContentAlignment.MiddleLeft, 1, BindingFlags.Instance | BindingFlags.NonPublic);
