@@ -14,6 +14,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.Data.SQLite;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -386,12 +387,13 @@ namespace ShineBus.UI
         private void textBox1_TextChanged(object sender, EventArgs e)
         {
             var thisbox = (sender as TextBox);
-            if (!String.IsNullOrEmpty(thisbox.Text))
+            int interval;
+            if (!String.IsNullOrEmpty(thisbox.Text) && int.TryParse(thisbox.Text, out interval))
             {
-                // Empty text is skipped and keeps the old interval. Text that is not an integer
-                // makes int.Parse throw. A new value resets IntervalCount to 0 and is stored in
+                // Empty text is skipped and keeps the old interval, and so is text that is not an
+                // integer. A new value resets IntervalCount to 0 and is stored in
                 // CommonHelper.
-                this.counter = int.Parse(thisbox.Text);
+                this.counter = interval;
                 this.IntervalCount = 0;
                 ShineBus.Model.CommonHelper.IntervalTimes = this.counter;
             }
@@ -421,6 +423,7 @@ namespace ShineBus.UI
                 case SelecteDateMode.Three_Months:
                 case SelecteDateMode.One_Moth:
                 case SelecteDateMode.One_Year:
+                case SelecteDateMode.Chart_By_DateRanagage:
                     int totalCount = 0;
                     // When no range has been picked, the count stays 0.
                     if (!string.IsNullOrEmpty(this.StartTime) && !string.IsNullOrEmpty(this.EndTime))
@@ -446,10 +449,11 @@ namespace ShineBus.UI
                                     string date = dateend.AddDays(-(i + 1)).ToString("yyyyMMdd");
                                     if (TabNameList.Contains("NL" + date))
                                     {
+                                        string daywhere = wheresql;
                                         if (whereSNFlag)
                                         {
                                             if (!string.IsNullOrEmpty(whereSN) && DuiHelperCheck.IsLetterAndNum(whereSN))
-                                            wheresql = wheresql + "Sn=" + whereSN;
+                                            daywhere = (string.IsNullOrEmpty(wheresql) ? "" : "(" + wheresql + ") and ") + "Sn=@sn";
                                             else
                                             {
                                                 totalCount = 0;
@@ -463,11 +467,11 @@ namespace ShineBus.UI
                                             }
                                         }
                                         string sql1 = "select Count(1) from " + "NL" + date;
-                                        if (!string.IsNullOrEmpty(wheresql))
+                                        if (!string.IsNullOrEmpty(daywhere))
                                         {
-                                            sql1 = sql1 + " where " + wheresql;
+                                            sql1 = sql1 + " where " + daywhere;
                                         }
-                                        object obj1 = this.helperSQLite.ExecuteScalar(sql1);
+                                        object obj1 = this.helperSQLite.ExecuteScalar(sql1, new[] { new SQLiteParameter("@sn", whereSN) });
                                         if (obj1 != null)
                                             totalCount += DuiHelperConvert.ConvertToInt(obj1);
                                     }
@@ -571,10 +575,11 @@ namespace ShineBus.UI
                                         string date = dateend.AddDays(-(i + 1)).ToString("yyyyMMdd");
                                         if (TabNameList.Contains("NL" + date))
                                         {
+                                            string daywhere = wheresql;
                                             if (whereSNFlag)
                                             {
                                                 if (!string.IsNullOrEmpty(whereSN) && DuiHelperCheck.IsLetterAndNum(whereSN))
-                                                wheresql = wheresql + "Sn=" + whereSN;
+                                                daywhere = (string.IsNullOrEmpty(wheresql) ? "" : "(" + wheresql + ") and ") + "Sn=@sn";
                                                 else
                                                 {
                                                     dt = null;
@@ -583,9 +588,9 @@ namespace ShineBus.UI
                                             }
 
                                             //每日增加点，从中可以回去到选中的字段
-                                            sql = "select  InTime, " + GetFieldsAllString() + "  from NL" + date + " where " + wheresql;
+                                            sql = "select  InTime, " + GetFieldsAllString() + "  from NL" + date + " where " + daywhere;
 
-                                            var dt_day = this.helperSQLite.ExecuteTable(sql);
+                                            var dt_day = this.helperSQLite.ExecuteTable(sql, new[] { new SQLiteParameter("@sn", whereSN) });
 
                                             // The first day that has rows is copied and becomes
                                             // the schema that later days are imported into. A day

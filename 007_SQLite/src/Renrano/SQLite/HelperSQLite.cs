@@ -77,13 +77,13 @@ namespace Renrano.SQLite
             }
         }
 
-        public object ExecuteScalar(string sql)
+        public object ExecuteScalar(string sql, SQLiteParameter[] parameters = null)
         {
             lock (sync)
             {
                 try
                 {
-                    using (var cmd = Command(sql))
+                    using (var cmd = Command(sql, parameters))
                         return cmd.ExecuteScalar();
                 }
                 catch (Exception ex)
@@ -147,20 +147,20 @@ namespace Renrano.SQLite
             return list;
         }
 
-        public DataTable ExecuteTable(string sql)
+        public DataTable ExecuteTable(string sql, SQLiteParameter[] parameters = null)
         {
-            DataSet ds = Query(sql);
+            DataSet ds = Query(sql, parameters);
             return ds.Tables.Count > 0 ? ds.Tables[0] : new DataTable();
         }
 
-        public DataSet Query(string sql)
+        public DataSet Query(string sql, SQLiteParameter[] parameters = null)
         {
             var ds = new DataSet();
             lock (sync)
             {
                 try
                 {
-                    using (var cmd = Command(sql))
+                    using (var cmd = Command(sql, parameters))
                     using (var adapter = new SQLiteDataAdapter(cmd))
                         adapter.Fill(ds);
                 }
