@@ -643,11 +643,14 @@ namespace ShineBus.UI
                 for (int i = 0; i < paraDetailInfos.Count; i++)
                 {
                     ParaDetailInfo para = paraDetailInfos[i];
-                    // Function code 6 is the Modbus single-register write. The success text is
+                    // Function code 6 is the Modbus single-register write. The result text is
                     // shown once per matched parameter.
                     if (e.Sender.Function == 6)//write
                     {
-                        WriteReadResultString =  "         " + PubLangSer.Lang(Langs.写入成功) + "!";
+                        if (e.Sender.Flag?.Contains("Unsucceed") == true)
+                            WriteReadResultString = "         写入错误!";
+                        else
+                            WriteReadResultString =  "         " + PubLangSer.Lang(Langs.写入成功) + "!";
                     }
                     if (para != null)
                     {
@@ -832,11 +835,9 @@ namespace ShineBus.UI
                                         }
                                         if (lst[s].Addr == "1")
                                         {
-                                            // Formats the Value held before this decode as binary,
-                                            // padded to 8 digits; 5 gives 00000101. int.Parse
-                                            // throws if that Value is empty or not an integer, and
-                                            // that ends decoding of this block.
-                                            readAnalysis = Convert.ToString(int.Parse(lst[s].Value), 2).PadLeft(8, '0');
+                                            // Formats the raw register as binary, padded to 8
+                                            // digits; 5 gives 00000101.
+                                            readAnalysis = Convert.ToString((int)data, 2).PadLeft(8, '0');
                                         }
                                         if (lst[s].Ratio == 2000)
                                         {
@@ -987,11 +988,12 @@ namespace ShineBus.UI
 
         #region DGV相关事件操作
         /// <summary>
-        /// Sets IsRead on every parameter of every group. It also leaves strDicname set to the last
-        /// group enumerated and clears lstAddressCode. ushort.Parse throws on a bad address.
+        /// Sets IsRead on every parameter of every group. It restores strDicname afterwards and
+        /// clears lstAddressCode. ushort.Parse throws on a bad address.
         /// </summary>
         private void checkBox_allSelectPrint_CheckedChanged(object sender, EventArgs e)
         {
+            string curDicname = strDicname;
             foreach (KeyValuePair<string, List<ParaDetailInfo>> item in dicParaDetailInfo)
             {
                 string key = item.Key;
@@ -1011,6 +1013,7 @@ namespace ShineBus.UI
                 }
                 uC_ParameterDgv.Bl_SequenceRunStates.ResetBindings();
             }
+            strDicname = curDicname;
         }
         /// <summary>
         /// 导出安规文件
@@ -1069,6 +1072,7 @@ namespace ShineBus.UI
         /// </summary>
         private async void button_ReadSafetyParameter_Click(object sender, EventArgs e)
         {
+            string curDicname = strDicname;
             try
             {
                 while (ShinebusDevice.DicServerSerialPort[downloader.SerialHelpeName].getCount() > 0)
@@ -1123,6 +1127,10 @@ namespace ShineBus.UI
             {
                 WriteReadResultString = "         " + PubLangSer.Lang((Langs)Enum.Parse(typeof(Langs), strDicname)) + " 读取错误!";
                 DuiHelperLog.WriteErrorLog(ex, LogType.Error, 1);
+            }
+            finally
+            {
+                strDicname = curDicname;
             }
         }
 
@@ -1812,7 +1820,7 @@ namespace ShineBus.UI
                     {
                         // With flag false the country is removed from memory and from the saved
                         // settings.
-                        if (dicCountryParaInfo.ContainsKey(countryName))
+                        if (modelStting.Key == val && dicCountryParaInfo.ContainsKey(countryName))
                         {
                             dicCountryParaInfo.Remove(countryName);
                             dicCountryPara.Remove(countryName);
@@ -1994,7 +2002,7 @@ namespace ShineBus.UI
             cb_country.DataSource =  BindingCountryNameLst;
             if (!string.IsNullOrEmpty(name) && !DefaultCountry.Contains(name??""))
             {
-                SearchCountrySafety(false, name);
+                SearchCountrySafety(false, "countrysDatas_" + name);
                 strCountryNameLst.Remove(name);
                 BindingCountryNameLst.ResetBindings();
             }
