@@ -50,6 +50,7 @@ namespace ShineBus.UI
             });
 
             uC_History1.Init();
+            this.dataTable = dataTable;
             dt = dataTable;
             uC_History1.GetParentData(dataTable);
 
