@@ -416,6 +416,7 @@ namespace ShineBus.UI
                         var length = fileSteam.Length;
                         var data = new byte[length];
                         fileSteam.Read(data, 0, data.Length);
+                        fileSteam.Close();
                         bool isSuccesd = false;
                         if (data != null) isSuccesd = true;
                         if (isSuccesd)
@@ -879,7 +880,7 @@ namespace ShineBus.UI
                             openFileDialog.FileName = "pem文件";
                         }
                         openFileDialog.Title = "选择要发送的文件...";
-                        openFileDialog.ShowDialog();
+                        if (openFileDialog.ShowDialog() != DialogResult.OK) break;
                         //获取文本路径
                         CertificateFilePath = openFileDialog.FileName;
                         this.textBoxFilePath.Text = CertificateFilePath;
