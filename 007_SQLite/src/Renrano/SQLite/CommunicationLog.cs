@@ -456,7 +456,8 @@ namespace Renrano.SQLite
         public int Update(string tablename, object[] ArrayObj)
         {
             string updateString = "update " + tablename + " set username='{0}',userpass='{1}' where uid={2}";
-            string newUpdate = string.Format(updateString, ArrayObj);
+            object[] escapedObj = Array.ConvertAll(ArrayObj, o => (object)o?.ToString().Replace("'", "''"));
+            string newUpdate = string.Format(updateString, escapedObj);
             return helperSQLite.ExecuteNonQuery(newUpdate);
         }
         /// <summary>
@@ -464,10 +465,12 @@ namespace Renrano.SQLite
         /// </summary>
         public bool MigrateData(string tableName, string oldDataPath)
         {
-            // Reads rows from the table in the currently open database and inserts them back into
-            // the same table; oldDataPath is not used.
+            // Reads rows from the table in the database at oldDataPath and inserts them into the
+            // same table in the currently open database.
             var searchSql = "SELECT * FROM " + tableName + ";";
-            DataSet ds = helperSQLite.Query(searchSql);
+            var oldHelperSQLite = new HelperSQLite();
+            oldHelperSQLite.Connection(oldDataPath);
+            DataSet ds = oldHelperSQLite.Query(searchSql);
             for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
             {
                 StringBuilder strSql = new StringBuilder();
@@ -525,10 +528,12 @@ namespace Renrano.SQLite
         /// <returns></returns>
         public int SelectExistFiledName(string tableName, string filedcolumn)
         {
-            // ExecuteNonQuery on a SELECT does not report how many rows matched, so this result
-            // does not tell whether the column exists.
-            var sql = "select * from sqlite_master where name = '" + tableName?.Replace("'", "''") + "' and sql like '%" + filedcolumn?.Replace("'", "''") + "%';";
-            return helperSQLite.ExecuteNonQuery(sql);
+            // Counts the matching rows, so the result is 1 or more when the column exists.
+            var sql = "select count(*) from sqlite_master where name = '" + tableName?.Replace("'", "''") + "' and sql like '%" + filedcolumn?.Replace("'", "''") + "%';";
+            var result = helperSQLite.ExecuteScalar(sql);
+            if (result != null && int.TryParse(result.ToString(), out int matched))
+                return matched;
+            return 0;
         }
         #endregion
     }
