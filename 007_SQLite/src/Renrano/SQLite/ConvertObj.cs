@@ -33,7 +33,7 @@ namespace Renrano.SQLite
                     ///获取 asObject 对象中 名字为pToSet.Name的属性值，如果没有返回空
                     object asValue = ot.GetProperty(pToSet.Name)?.GetValue(asObject);
                     //如果获取到的属性 为null 那么就不进行任何操作 保持默认值
-                    if (asValue != null)
+                    if (asValue != null && pToSet.CanWrite)
                     {
                         //如果它 不是 泛型 
                         if (!pToSet.PropertyType.IsGenericType)
