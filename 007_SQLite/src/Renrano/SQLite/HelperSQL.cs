@@ -178,13 +178,26 @@ namespace Renrano.SQLite
                 {
                     String SQLKey = t.Name + "_U";
                     String strsql = DicSQL[SQLKey];
-                    strsql = String.Format(strsql, objs);
+                    object[] args = new object[objs.Length + 1];
+                    args[0] = newTableName ?? t.Name;
+                    Array.Copy(objs, 0, args, 1, objs.Length);
+                    EscapeValues(args);
+                    strsql = String.Format(strsql, args);
                     resp = SQLite.ExecuteNonQuery(strsql);
                 }
             }
             return resp;
         }
 
+
+        private static void EscapeValues(object[] objs)
+        {
+            for (int i = 1; i < objs.Length; i++)
+            {
+                String s = objs[i] as String;
+                if (s != null) objs[i] = s.Replace("'", "''");
+            }
+        }
 
         public Int32 Update<T>(Object o, String newTableName = null)
         {
@@ -199,6 +212,7 @@ namespace Renrano.SQLite
                     String strsql = DicSQL[SQLKey];
                     if (newTableName == null) newTableName = type.Name;
                     objs[0] = newTableName;
+                    EscapeValues(objs);
                     strsql = String.Format(strsql, objs);
                     resp = SQLite.ExecuteNonQuery(strsql);
                 }
@@ -222,7 +236,7 @@ namespace Renrano.SQLite
             if (String.IsNullOrEmpty(id))
                 return -1;
             Type type = typeof(T);
-            String strsql = " update " + type.Name + " set " + filed + "='" + val + "' where Id='" + id + "'";
+            String strsql = " update " + type.Name + " set " + filed + "='" + (val == null ? null : val.Replace("'", "''")) + "' where Id='" + id + "'";
             return SQLite.ExecuteNonQuery(strsql);
         }
         public Int32 UpdateFields<T>(String filedAndValPair, Int32 id)
@@ -241,7 +255,7 @@ namespace Renrano.SQLite
             String strfvp = "";
             foreach (var t in filedAndValPair)
             {
-                strfvp += " " + t[0] + "='" + t[1] + "',";
+                strfvp += " " + t[0] + "='" + (t[1] == null ? null : t[1].Replace("'", "''")) + "',";
             }
             strfvp = strfvp.TrimEnd(',');
             String strsql = " update " + type.Name + " set " + strfvp + "  where Id='" + id + "'";
@@ -268,6 +282,7 @@ namespace Renrano.SQLite
                     String SQLKey = type.Name + "_I";
                     String strsql = DicSQL[SQLKey];
                     if (newTableName != null) objs[0] = newTableName;
+                    EscapeValues(objs);
                     strsql = String.Format(strsql, objs);
                     resp = SQLite.ExecuteNonQuery(strsql);
                 }
@@ -286,6 +301,7 @@ namespace Renrano.SQLite
                     String SQLKey = type.Name + "_I";
                     String strsql = DicSQL[SQLKey];
                     if (newTableName != null) objs[0] = newTableName;
+                    EscapeValues(objs);
                     resp = String.Format(strsql, objs);
                 }
             }
@@ -312,6 +328,7 @@ namespace Renrano.SQLite
                     if (DicPro[type.Name].Item2.Length + 1 == objs.Length)
                     {
                         if (newTableName != null) objs[0] = newTableName;
+                        EscapeValues(objs);
                         String sqlstr = String.Format(strsql, objs);
                         sqllists.Add(sqlstr);
                     }
@@ -622,7 +639,7 @@ namespace Renrano.SQLite
                     {
                         try
                         {
-                            object v1 = Activator.CreateInstance(DicPro[classname].Item1);
+                            object v1 = Activator.CreateInstance(typeof(T));
                             System.Collections.Specialized.NameValueCollection tbSchema = reader.GetValues();
                             for (int i = 0; i < proLength; i++)
                             {
@@ -712,7 +729,7 @@ namespace Renrano.SQLite
                     {
                         try
                         {
-                            object v1 = Activator.CreateInstance(DicPro[classname].Item1);
+                            object v1 = Activator.CreateInstance(typeof(T));
                             System.Collections.Specialized.NameValueCollection tbSchema = reader.GetValues();
                             for (int i = 0; i < proLength; i++)
                             {
