@@ -40,10 +40,16 @@ public class VersionCheck
 
             string ftpUrl = VersionTracker.UrlFtp;
             string localDbPath = Path.Combine(Path.GetTempPath(), "UserUsageVerDatabase.db");
-            VersionTracker versionTracker = new VersionTracker(ftpUrl, localDbPath);
-            bool IsOk = await versionTracker.UpdateUserVersion(curVersion);
+            try
+            {
+                VersionTracker versionTracker = new VersionTracker(ftpUrl, localDbPath);
+                bool IsOk = await versionTracker.UpdateUserVersion(curVersion);
 
-            Debug.WriteLine(IsOk);
+                Debug.WriteLine(IsOk);
+            }
+            catch (Exception)
+            {
+            }
 
             if (serverVersioModel.NewVersion != null && GetVersionDifference(currentVersion, serverVersioModel.NewVersion) >= 1)
             {
@@ -66,8 +72,14 @@ public class VersionCheck
             string ftpUrl = VersionTracker.UrlFtp;
             string localDbPath = Path.Combine(Path.GetTempPath(), "UserUsageVerDatabase.db");
 
-            UpdateVersionTrackerLogger versionTracker = new UpdateVersionTrackerLogger(ftpUrl, localDbPath);
-            bool IsOk = await versionTracker.UpdateUserVersion(curVersion);
+            try
+            {
+                UpdateVersionTrackerLogger versionTracker = new UpdateVersionTrackerLogger(ftpUrl, localDbPath);
+                bool IsOk = await versionTracker.UpdateUserVersion(curVersion);
+            }
+            catch (Exception)
+            {
+            }
 
             if (serverVersioModel.NewVersion != null && GetVersionDifference(currentVersion, serverVersioModel.NewVersion) >= 1)
             {
@@ -120,7 +132,13 @@ public class VersionCheck
 
     private int GetVersionDifference(string current, string server)
     {
-        // 去掉点号后按数值比较（例如："1.0.0.98" 变为 "10098"）
+        if (Version.TryParse(current, out Version currentVersion) &&
+            Version.TryParse(server, out Version serverVersion))
+        {
+            return serverVersion.CompareTo(currentVersion);
+        }
+
+        // 无法按版本号解析时，去掉点号后按数值比较（例如："1.0.0.98" 变为 "10098"）
         string cleanCurrent = current.Replace(".", "");
         string cleanServer = server.Replace(".", "");
 
