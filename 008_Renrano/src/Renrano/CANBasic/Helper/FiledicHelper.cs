@@ -173,7 +173,9 @@ namespace Renrano.CANBasic.Helper
                         uint MaxID = 0;
                         uint MinID = 0;
                         bool isMultiCanID=false;
-                        while ((SGLine = reader.ReadLine()) != null)
+                        // At end of file a bare "[" is fed once while a range is pending, so the
+                        // last section is expanded too.
+                        while ((SGLine = reader.ReadLine() ?? (isMultiCanID ? "[" : null)) != null)
                         {
                             if (!string.IsNullOrEmpty(SGLine.Trim()))
                             {
@@ -256,6 +258,8 @@ namespace Renrano.CANBasic.Helper
                                                 }
                                             }
                                         }
+                                        if (filelength == 1)
+                                            continue;
                                         // The name is the text between the brackets:
                                         // "[BMSMsgPf1A03]" gives BMSMsgPf1A03. The header must end
                                         // with "]".
