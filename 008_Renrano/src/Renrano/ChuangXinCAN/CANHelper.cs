@@ -141,6 +141,11 @@ namespace Renrano.ChuangXinCAN
             // 获取目录及其所有子目录下的所有文件
             foreach (var file in Directory.GetFiles(path, "*", SearchOption.AllDirectories))
             {
+                if (extensions == null)
+                {
+                    yield return file;
+                    continue;
+                }
                 foreach (var extension in extensions)
                 {
                     // 检查文件是否是 .hex 文件或其他指定的扩展名
@@ -518,6 +523,13 @@ namespace Renrano.ChuangXinCAN
                     {
                         continue; // 跳过不在输出目录内的条目
                     }
+
+                    if (entry.IsDirectory)
+                    {
+                        Directory.CreateDirectory(fullPath);
+                        continue;
+                    }
+                    Directory.CreateDirectory(Path.GetDirectoryName(fullPath));
 
                     using (FileStream fs = File.Create(filePath))
                     {
