@@ -468,7 +468,11 @@ namespace Renrano.ChuangXinCAN
             if (!string.IsNullOrEmpty(fileUrl))
             {
                 // An existing file with the same name is overwritten.
-                System.IO.File.Copy(fileUrl, Path.Combine(path, Path.GetFileName(fileUrl)), true);
+                string destFile = Path.Combine(path, Path.GetFileName(fileUrl));
+                if (!string.Equals(Path.GetFullPath(fileUrl), Path.GetFullPath(destFile), StringComparison.OrdinalIgnoreCase))
+                {
+                    System.IO.File.Copy(fileUrl, destFile, true);
+                }
 
                 MessageBox.Show($"导入文件成功!");
                 // 查找 ComboBox
