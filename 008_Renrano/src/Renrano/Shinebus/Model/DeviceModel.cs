@@ -334,10 +334,10 @@ namespace Renrano.Shinebus.Model
             {
                 ServerSerialPort serial = (ServerSerialPort)sender;
 
-                string downloaderUIIDName = sendModel.NewCurrentModbusModel.downloaderUIIDName;
-                if (Downloader.DownloaderDic.ContainsKey(downloaderUIIDName)) //如果这个人（电脑User软件）不存在 return
+                string downloaderUIIDName = sendModel.NewCurrentModbusModel?.downloaderUIIDName;
+                if (downloaderUIIDName == null || Downloader.DownloaderDic.ContainsKey(downloaderUIIDName)) //如果这个人（电脑User软件）不存在 return
                 {
-                    Downloader Downloader = Downloader.DownloaderDic[downloaderUIIDName];
+                    Downloader Downloader = downloaderUIIDName == null ? null : Downloader.DownloaderDic[downloaderUIIDName];
                     string strErrorType = "";
                     switch (enumError)
                     {
@@ -354,7 +354,8 @@ namespace Renrano.Shinebus.Model
                             strErrorType = "Received Error：";
                             // The handler gets the raw error text here. It can be called again
                             // below with the prefixed text.
-                            Downloader.OnReceivedErrorHandler?.Invoke(sendModel, strError);
+                            if (Downloader != null)
+                                Downloader.OnReceivedErrorHandler?.Invoke(sendModel, strError);
                             break;
                     }
                     string strErrors = serial.SerialMark + strErrorType + strError;                                                                                    //显示在SHOW图
@@ -365,9 +366,10 @@ namespace Renrano.Shinebus.Model
                     // an entry for it.
                     if (serial != null && !string.IsNullOrEmpty(serial.CurrentCommunityUIName))
                     {
-                        Downloader.OnReceivedErrorHandler?.Invoke(sendModel, strErrors);//OnReceivedErrorHandler   接收错误处理
+                        if (Downloader != null)
+                            Downloader.OnReceivedErrorHandler?.Invoke(sendModel, strErrors);//OnReceivedErrorHandler   接收错误处理
                         DuiHelperMessage.DisplayMessage(serial.CurrentCommunityUIName + " Error:" + strErrors);
-                        if (Downloader.DicSerialPortUIName.ContainsKey(serial.CurrentCommunityUIName))
+                        if (Downloader != null && Downloader.DicSerialPortUIName.ContainsKey(serial.CurrentCommunityUIName))
                             DuiHelperMessage.DisplayMessage(Downloader.DicSerialPortUIName[serial.CurrentCommunityUIName] + " Error:" + strErrors);
                         DuiHelperMessage.DisplayMessage(serial.CurrentCommunityUIName + " Error:" + strErrors); //客户端异常提示
 
