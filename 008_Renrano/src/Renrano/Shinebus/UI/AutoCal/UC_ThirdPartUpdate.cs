@@ -859,9 +859,9 @@ namespace Renrano.Shinebus.UI.AutoCal
                                 int countPM;
                                 int count;
                                 cancellationTokenSource.Token.ThrowIfCancellationRequested();
-                                // Both counts must parse and be greater than 1 before the module
-                                // and cell tables are built.
-                                if (int.TryParse(temp.Value, out countPM) && countPM > 1 && int.TryParse(tempCount.Value, out count) && count > 1)
+                                // Both counts must parse, with at least one module and more than
+                                // one cell, before the module and cell tables are built.
+                                if (int.TryParse(temp.Value, out countPM) && countPM > 0 && int.TryParse(tempCount.Value, out count) && count > 1)
                                 {
                                     CurrentBMCount = countPM;
                                     CurrentChipsCount = count;
