@@ -12,16 +12,21 @@ namespace Tests.Communication
     /// </summary>
     public sealed class BoardFixture : IDisposable
     {
-        public readonly OscBoard Board = OscBoard.StartOnLink("/dev/ttyUSB28", 500);
+        public readonly OscBoard Board;
         public readonly global::Communication.Channel.Channel Channel;
 
-        public BoardFixture()
+        public BoardFixture() : this("/dev/ttyUSB28")
         {
+        }
+
+        internal BoardFixture(string link)
+        {
+            Board = OscBoard.StartOnLink(link, 500);
             ClientBootstrap bootstrap = new ClientBootstrap(new SerialChannelFactory());
             bootstrap.SetOptions(new Dictionary<string, object> {
                 { "baudRate", 115200 }, { "readTimeoutMillis", 100 }, { "writeTimeoutMillis", 100 },
                 { "readBufferSize", 16 * 1024 }, { "writeBufferSize", 1024 } });
-            Channel = bootstrap.connect(new SerialAddress("/dev/ttyUSB28"));
+            Channel = bootstrap.connect(new SerialAddress(link));
         }
 
         public void Dispose()

@@ -50,6 +50,33 @@ namespace Tests.Communication
         }
 
         [Fact]
+        public void ClosingFailsTheMessagesStillQueued()
+        {
+            // a channel of its own, since this one is closed
+            using (var board = new BoardFixture("/dev/ttyUSB29"))
+            {
+                AddrSetChannelMessage addr = new AddrSetChannelMessage(new short[] { 0x100, 0x101, 0, 0, 0, 0 });
+                board.Channel.WriteAsync(addr);
+                addr.AwaitUninterruptibly();
+                ControlChannelMessage ctl = new ControlChannelMessage(2);
+                ctl.SetTotalReceiveTimeoutMillis(int.MaxValue);
+                int frames = 0;
+                ctl.DataReceived += f => Interlocked.Add(ref frames, f.Count);
+                board.Channel.WriteAsync(ctl);
+                Assert.True(SpinWait.SpinUntil(() => frames > 0, 5000));
+                // two more wait behind the stream when the channel closes
+                var queued = new[] { new AddrSetChannelMessage(new short[6]), new AddrSetChannelMessage(new short[6]) };
+                foreach (var msg in queued) board.Channel.WriteAsync(msg);
+                board.Channel.Close();
+                foreach (var msg in queued)
+                {
+                    Assert.True(SpinWait.SpinUntil(msg.IsDone, 5000));
+                    Assert.IsType<global::Communication.Channel.ChannelClosedException>(msg.GetCause());
+                }
+            }
+        }
+
+        [Fact]
         public void FpgaBlockIsWrittenAfterItsSumChecks()
         {
             byte id = 2;
