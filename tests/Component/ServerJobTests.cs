@@ -69,6 +69,26 @@ namespace Tests.Component
             }
         }
 
+        [Fact]
+        public void Hj212UploadEndsWhenTheCentreHangsUpWithoutAnswer()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 42406);
+            listener.Start();
+            try
+            {
+                var client = new TCPClient();
+                var param = new HJ212Param { ID = 1, ConcDic = new Dictionary<string, double> { { "a01001", 12.5 } } };
+                client.SendData("127.0.0.1", 42406, new UpLoadData { SampleName = "S1" }, client.MakeSendDataPack("N7000Upload", param));
+                using (var centre = listener.AcceptTcpClient())
+                    Assert.True(centre.GetStream().Read(new byte[4096], 0, 4096) > 0);   // the packet, then the centre hangs up
+                WaitFor(() => client.state == 0);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
         /// <summary>DataTime is the QN's yyyyMMddHHmmss (the chromatograph data's, ID 2, yyyyMMddHH), as the centre keeps it.</summary>
         [Fact]
         public void Hj212DataTimeIsTheQnsTime()
