@@ -34,6 +34,18 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void UpdatingAnEntryLeavesOneWithTheSameValueAlone()
+        {
+            DuiHelperSetting.SettingFilePath = Path.Combine(Path.GetTempPath(), "core-setting-" + Path.GetRandomFileName() + ".dat");
+            DuiHelperSetting.SettingDs = null;
+            DuiHelperSetting.AddDataType("Langs", new List<ModelSetting> { new ModelSetting("Language", "EN"), new ModelSetting("defaultSelect", "A") });
+            Assert.True(DuiHelperSetting.UpdateDataTypeItem("Langs", new ModelSetting("defaultSelect", "EN")));
+            var langs = DuiHelperSetting.GetDataType("Langs");
+            Assert.Equal("EN", langs.Find(m => m.Key == "Language").Value);
+            Assert.Equal("EN", langs.Find(m => m.Key == "defaultSelect").Value);
+        }
+
+        [Fact]
         public void MissingKeyAndGroupGiveNull()
         {
             DuiHelperSetting.SettingFilePath = Path.Combine(Path.GetTempPath(), "core-none-" + Path.GetRandomFileName() + ".dat");
