@@ -89,6 +89,27 @@ namespace Tests.SerialLayer
             Assert.Equal(((ushort)3100, "5"), second);
         }
 
+        /// <summary>
+        /// A read of 100 registers whose 205-byte reply comes in two pieces, as at 9600 baud (over
+        /// 200 ms on the line): the pieces are joined, and the CRC of the whole frame passes.
+        /// </summary>
+        [Fact]
+        public void AReplyInPiecesIsCheckedWholeAndResolved()
+        {
+            var resolved = new System.Collections.Concurrent.BlockingCollection<(ushort, string)>();
+            downloader.OnReceivedListDataHandler += (model, values, address, dic, ok, code) => resolved.Add((address, string.Join(",", values)));
+            downloader.ReadArrayRegisterData(3, "1", 3000, "test", 100);
+            Assert.Equal(Downloader.ModbusSendPack("1", 3, 3000, 100), ReadFrame(8));
+            byte[] reply = DeviceStandIns.ModbusSlave.WithCrc(new byte[] { 1, 3, 200 }.Concat(Enumerable.Range(0, 100).SelectMany(i => new byte[] { 0, (byte)i })));
+            peer.Write(reply, 0, 100);
+            peer.Flush();
+            Thread.Sleep(200);
+            peer.Write(reply, 100, reply.Length - 100);
+            peer.Flush();
+            Assert.True(resolved.TryTake(out var got, 3000), error);
+            Assert.Equal(((ushort)3000, string.Join(",", Enumerable.Range(0, 100))), got);
+        }
+
         /// <summary>A reply whose CRC does not match is reported as a check error, not resolved.</summary>
         [Fact]
         public void ReplyWithBadCrcIsACheckError()
