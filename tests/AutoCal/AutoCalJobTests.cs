@@ -47,9 +47,9 @@ namespace Tests.AutoCal
         }
 
         /// <summary>The scripts' RS485 link over the register table; the Windows Forms context that the control installs on this thread, which nothing pumps here, is taken off again.</summary>
-        private static UC_SerialportControl Link()
+        private static UC_SerialportControl Link(List<VM_UniformModelMVVMModel> rows = null)
         {
-            var link = new UC_SerialportControl("PM1:INV到PM1(485)", new Device(), RegisterTable());
+            var link = new UC_SerialportControl("PM1:INV到PM1(485)", new Device(), rows ?? RegisterTable());
             SynchronizationContext.SetSynchronizationContext(null);
             link.SetTitle("逆变器485口");
             return link;
@@ -132,6 +132,22 @@ namespace Tests.AutoCal
                 Assert.Equal(StatusTask.Success, await link.commandProcesser.LongRunningIsSendReadMessage03_EqualAsync(CancellationToken.None, named));
                 named.compare_value = "14";
                 Assert.Equal(StatusTask.Failure, await link.commandProcesser.LongRunningIsSendReadMessage03_EqualAsync(CancellationToken.None, named));
+            }
+        }
+
+        /// <summary>A register of the reply that no table row names (3 here) is passed over: the registers after it are still read.</summary>
+        [Fact]
+        public async Task ARegisterNoRowNamesDoesNotStopTheRead()
+        {
+            UCAutoUpdateVerSec.cancellationTokenSourceMainRead = new CancellationTokenSource();
+            using (var link = Link(RegisterTable().Where(o => o.Name != "PM寄存器3").ToList()))
+            using (Closing(link))
+            {
+                Assert.True(await link.Reconnected(device.Link));
+                // register 4 holds 14
+                var named = Row("0x03&&equal", compare: "14");
+                named.variable_name = "PM寄存器4";
+                Assert.Equal(StatusTask.Success, await link.commandProcesser.LongRunningIsSendReadMessage03_EqualAsync(CancellationToken.None, named));
             }
         }
 
