@@ -172,6 +172,14 @@ namespace Tests.AutoCal
         }
 
         [Fact]
+        public async Task ANetCommandToAnInstrumentThatDoesNotAnswerFails()
+        {
+            // nothing listens on 44424
+            VM_AutoUConfigueModel command = Row("NetCommand&&equal", "127.0.0.1:44424", ":RUN", "发送成功");
+            await Assert.ThrowsAsync<TimeoutException>(() => Within(new CommandProcesser(null, null, null).LongRunningIsSendReadMessageNet_EqualAsync(CancellationToken.None, command)));
+        }
+
+        [Fact]
         public async Task AReadServerStepPollsTheUpgradeTheStartUpStepStartedUntilItsProgressCompares()
         {
             Process server = Start("StartupServer.exe", "--port 44423", new List<string>());
