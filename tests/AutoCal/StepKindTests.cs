@@ -265,5 +265,55 @@ namespace Tests.AutoCal
                 UITaskProcesser.vM_AutoUConfigueModel_ReadInverterSN = null;
             }
         }
+
+        [Fact]
+        public void AnIfBlockInsideAnotherEndsAtItsOwnEndif()
+        {
+            const string port = "逆变器485口";
+            Directory.CreateDirectory(UCAutoUpdateVerSec.MessageTempxlsxFileDirection);
+            File.Copy(Path.Combine("Config", "AutoUpdateVerSecDirectory", "固件升级自动化升级模板(2.0)升级模板.xlsx"), Path.Combine(UCAutoUpdateVerSec.MessageTempxlsxFileDirection, "translate.xlsx"), true);
+            string[] columns = { "step_index", "step_name", "com_port", "baud_rate", "slave_address", "instruction", "start_register", "number_of_registers", "data_type", "Communication_format", "variable_name", "variable_mapping_table", "startbit", "bit_length", "write_value", "compare_value", "success_step_index", "failed_jump_step_index", "interval_time", "timeout", "maximum_number_of_retries" };
+            var sheet = new DataTable("测试");
+            foreach (string column in columns)
+                sheet.Columns.Add(column);
+            sheet.Rows.Add("工步索引", "工步名称", "COM口", "波特率", "从机地址(ID)", "指令", "寄存器地址", "寄存器个数", "数据类型", "通讯格式", "变量名", "变量映射表",
+                "起始位", "位长度", "写入值", "比较值", "成功工步索引", "失败跳转工步索引", "工步间隔(ms)", "超时时间(min)", "最大重试次数(次)");
+            void Step(string index, string instruction, string write, string next, string start = "")
+                => sheet.Rows.Add(index, instruction, port, "9600", "1", instruction, start, start == "" ? "" : "5", "Read16", "Motorola", "", "", "", "", write, "", next, next, "100", "", "1");
+            Step("1", "IF", "1", "next");
+            Step("2", "print", "外", "next");
+            Step("3", "IF", "0", "next");
+            Step("4", "print", "IF0里", "next");
+            Step("5", "ENDIF", "", "next");
+            Step("6", "print", "IF0后", "next");
+            Step("7", "ENDIF", "", "next");
+            Step("8", "last", "", "-1");
+            Step("9", "ReadInverterSN", "", "-1", "6");
+
+            var messages = new List<string>();
+            UCAutoUpdateVerSec.ActionShowMessage += messages.Add;
+            bool added = CommonHelper.DicProcess.TryAdd(port, (port, null));
+            try
+            {
+                using (var link = new UC_SerialportControl(port, new Device(), new List<VM_UniformModelMVVMModel>()))
+                {
+                    SynchronizationContext.SetSynchronizationContext(null);
+                    if (added)
+                        CommonHelper.DicProcess[port] = (port, link.commandProcesser);
+                    var processer = new UITaskProcesser(port, new Dictionary<string, DataTable> { ["测试"] = sheet });
+                    SynchronizationContext.SetSynchronizationContext(null);
+                    Assert.Empty(messages);
+                    // the outer block keeps the step after the inner ENDIF
+                    Assert.Equal(new[] { "2", "6", "8", "9" }, processer.modelSettingSource.Select(o => o.step_index));
+                }
+            }
+            finally
+            {
+                UCAutoUpdateVerSec.ActionShowMessage -= messages.Add;
+                if (added)
+                    CommonHelper.DicProcess.TryRemove(port, out _);
+                UITaskProcesser.vM_AutoUConfigueModel_ReadInverterSN = null;
+            }
+        }
     }
 }
