@@ -257,6 +257,21 @@ namespace Tests.Forms
             File.WriteAllText(file, "");
         }
 
+        /// <summary>The IEEE1547 page's Set with a limit that is no number: refused like a limit out of range.</summary>
+        [Fact]
+        public void IeeeLimitThatIsNoNumberIsRefused()
+        {
+            using (var page = new FrmSaveParaSetting("1", device.Link, "9600", "IEEE1547", false, "MAX", null))
+            using (var dialogs = new Tests.Component.Dialogs())
+            {
+                var boxes = Enumerable.Range(164, 12).Select(n => (TextBox)page.GetType().GetField("textBox" + n, Any).GetValue(page)).ToList();
+                for (int i = 0; i < 12; i++) boxes[i].Text = (200 + 10 * i).ToString();
+                boxes[3].Text = "23O";
+                Call(page, "button22_Click", page, EventArgs.Empty);
+                Assert.Equal(("Set Failed!", "Please enter the appropriate value"), (((Label)page.GetType().GetField("label177", Any).GetValue(page)).Text, Assert.Single(dialogs.Messages)));
+            }
+        }
+
         /// <summary>
         /// TOR Erzeuger's Read as its button runs it: the boxes built from Tor show what was read,
         /// though Tor's members raise no change notice.
