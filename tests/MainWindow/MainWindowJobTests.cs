@@ -88,6 +88,17 @@ namespace Tests.MainWindow
             Assert.Equal(1, main.Frames.Split('\n').Count(l => l.Contains("file length")));
         }
 
+        /// <summary>A .hex firmware's extended segment address (type 02) is a paragraph number: segment 1's data lands 16 addresses (32 bytes) on.</summary>
+        [Fact]
+        public void HexSegmentRecordsPlaceTheirDataAtTheirParagraph()
+        {
+            string firmware = Path.GetTempFileName() + ".hex";
+            File.WriteAllText(firmware, ":020000020000FC\r\n:02000000AABB99\r\n:020000020001FB\r\n:02000000CCDD55\r\n:00000001FF\r\n");
+            main.Call("newupdateini", firmware);
+            main.Call("sUpSFile");
+            Assert.Equal(((byte)0xCC, 128u), (((byte[])main.Field("bFileBuf"))[0x20], (uint)main.Field("dSFLen")));
+        }
+
         /// <summary>Update without baud change (its caption from the language): length, CRC32, erase, data and end at the port's baud.</summary>
         [Fact]
         public void FirmwareIsSentWithoutBaudChange()
