@@ -48,6 +48,32 @@ namespace Tests.MainWindow
             Assert.Contains("<- 01 10 0B DE 00 02 04 84 8F 05 00", main.Frames);
         }
 
+        /// <summary>A TL-XH period (hour * 256 + minute, mode in bits 13-14) set for the afternoon reads back with the mode set.</summary>
+        [Fact]
+        public void TlxhAfternoonPeriodReadsBackItsMode()
+        {
+            main.FreePort();
+            bool us = main.Ui(() => C<RadioButton>("radioButton6").Checked);
+            Set(() => C<RadioButton>("radioButton5").Checked = true);
+            void Period(string start, string end, int mode, bool read)
+            {
+                Set(() => { C<CheckBox>("checkBox6").Checked = read; C<TextBox>("textBox18").Text = start; C<TextBox>("textBox19").Text = end; C<CheckBox>("checkBox7").Checked = true; C<ComboBox>("comboBox7").SelectedIndex = mode; });
+                main.Call("button23_Click", null, EventArgs.Empty);
+            }
+            try
+            {
+                Period("17:00", "18:00", 1, false);
+                Assert.Contains("<- 01 10 0B DE 00 02 04 B1 00 12 00", main.Frames);
+                Period("", "", 0, true);
+                Assert.Equal(("17:00", "18:00", 1), main.Ui(() => (C<TextBox>("textBox18").Text, C<TextBox>("textBox19").Text, C<ComboBox>("comboBox7").SelectedIndex)));
+            }
+            finally
+            {
+                Period("04:30", "05:00", 0, false);   // the register file's period 1 again (84 1E 05 00)
+                Set(() => { C<RadioButton>("radioButton5").Checked = false; if (us) C<RadioButton>("radioButton6").Checked = true; });
+            }
+        }
+
         /// <summary>The safety menu embeds the settings page of the standard chosen (UL) in the safety panel.</summary>
         [Fact]
         public void SafetyMenuEmbedsTheStandardsPage()
