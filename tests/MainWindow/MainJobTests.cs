@@ -74,6 +74,18 @@ namespace Tests.MainWindow
             }
         }
 
+        /// <summary>A period time typed without its colon is not sent, and the set button leaves the port closed.</summary>
+        [Fact]
+        public void PeriodTimeWithoutColonIsNotSent()
+        {
+            main.FreePort();
+            Set(() => { C<CheckBox>("checkBox6").Checked = false; C<TextBox>("textBox18").Text = "0915"; C<TextBox>("textBox19").Text = "10:00"; });
+            main.Call("button23_Click", null, EventArgs.Empty);
+            Assert.DoesNotContain("<- 01 10 0B DE", main.Frames);
+            var port = (System.IO.Ports.SerialPort)main.Field("serialPort1");
+            Assert.False(main.Ui(() => port.IsOpen));
+        }
+
         /// <summary>The safety menu embeds the settings page of the standard chosen (UL) in the safety panel.</summary>
         [Fact]
         public void SafetyMenuEmbedsTheStandardsPage()
