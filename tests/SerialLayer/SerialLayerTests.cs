@@ -137,6 +137,21 @@ namespace Tests.SerialLayer
             Assert.Equal("[Overtime]", error);
         }
 
+        /// <summary>
+        /// A positive value set at 920 through the 10000-offset type goes out as 10000 + value*10000,
+        /// then register 89 gets command 4 (5 is for a value that is not positive).
+        /// </summary>
+        [Fact]
+        public void PositiveValueAt920WritesCommand4To89()
+        {
+            downloader.SetSingleData("1", 920, 0, "0.5", false, 0, "十位1000");
+            byte[] value = ReadFrame(8);
+            Assert.Equal(Downloader.ModbusSendPack("1", 6, 920, 15000), value);
+            peer.Write(value, 0, value.Length);     // the device echoes a write it takes
+            peer.Flush();
+            Assert.Equal(Downloader.ModbusSendPack("1", 6, 89, 4), ReadFrame(8));
+        }
+
         public void Dispose()
         {
             device.DicServerSerialPort["SerialLayer"].serialPortHelper.closeSerial();
