@@ -462,6 +462,34 @@ namespace Tests.Forms
             }
         }
 
+        /// <summary>UC_CustomParameter's 重命名 to a type name already in use is refused: both types keep their rows.</summary>
+        [Fact]
+        public void CustomParameterRenameToAUsedNameKeepsBothTypes()
+        {
+            DuiHelperParaSetting.SettingFilePath = Path.GetTempFileName();
+            DuiHelperParaSetting.LoadSetting();
+            DuiHelperParaSetting.AddDataType("Grid", new System.Collections.Generic.List<CustomParaSetting> { new CustomParaSetting { Name = "Vac", Address = "52", Scale = "0.1" } });
+            DuiHelperParaSetting.AddDataType("Load", new System.Collections.Generic.List<CustomParaSetting> { new CustomParaSetting { Name = "Pac", Address = "60", Scale = "1" } });
+            Assert.True(DuiHelperParaSetting.SaveSetting());
+            var answer = new System.Windows.Forms.Timer { Interval = 100 };     // the user types the new name and presses OK
+            answer.Tick += (s, e) => Application.OpenForms.OfType<Renrano.Component.Frm.FrmInputBox>().ToList().ForEach(f => { f.Controls["txt_Input"].Text = "Load"; f.Confirm(); });
+            using (var dialogs = new Tests.Component.Dialogs())
+            using (var form = new Form())
+            using (var page = new ShineBus.UI.CustomPara.UC_CustomParameter(ShineBus.SerialPortHelper.Device.CreateInstance(device.Link, 9600, 8, StopBits.One)))
+            {
+                form.Controls.Add(page);
+                form.Show();
+                var types = (ListBox)page.GetType().GetField("lib_TypeName", Any).GetValue(page);
+                types.SelectedItem = "Grid";
+                Call(page, "lib_TypeName_DoubleClick", types, EventArgs.Empty);
+                answer.Start();
+                Call(page, "tlS_Tools_Button_Click", page.GetType().GetField("tlBtn_Rename", Any).GetValue(page), EventArgs.Empty);
+                answer.Dispose();
+            }
+            Assert.Equal("Vac", Assert.Single(DuiHelperParaSetting.GetDataType("Grid")).Name);
+            Assert.Equal("Pac", Assert.Single(DuiHelperParaSetting.GetDataType("Load")).Name);
+        }
+
         /// <summary>UC_CustomParameter's 模板文件下载 copies the template to the desktop; its import reads the columns back.</summary>
         [Fact]
         public void CustomParameterTemplateIsDownloadedAndImports()
