@@ -52,6 +52,18 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void QuoteInAModelTextIsKeptByInsertAndUpdate()
+        {
+            var sql = NewDb();
+            Assert.Equal(1, sql.Insert<CommandNLog>(new CommandNLog { Msg = "it's", InTime = DateTime.Now }));
+            var row = sql.GetSingleByID<CommandNLog>(1);
+            Assert.Equal("it's", row.Msg);
+            row.Msg = "can't";
+            Assert.Equal(1, sql.Update<CommandNLog>(row));
+            Assert.Equal("can't", sql.GetSingleByID<CommandNLog>(1).Msg);
+        }
+
+        [Fact]
         public void LoginAcceptsSeededUsersAndRefusesOthers()
         {
             var ok = HelperDB.LoginUser("Admin", "<ADMIN_PASSWORD>");
