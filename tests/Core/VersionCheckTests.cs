@@ -50,6 +50,13 @@ namespace Tests.Core
             Assert.Equal("1.1.0<1.0.10", ReportedBy("1.1.0", "1.0.10", true));
         }
 
+        /// <summary>A server without the usage database still gets its newer version reported.</summary>
+        [Fact]
+        public void NewerVersionIsReportedWithoutTheUsageDatabase()
+        {
+            Assert.Equal("1.0.2<1.0.1", ReportedBy("1.0.2", "1.0.1", false));
+        }
+
         private static string ReportedBy(string serverVersion, string current, bool usageDb)
         {
             string root = Path.Combine(Path.GetTempPath(), "core-ftp-" + Path.GetRandomFileName());
