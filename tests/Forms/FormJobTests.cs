@@ -257,6 +257,21 @@ namespace Tests.Forms
             File.WriteAllText(file, "");
         }
 
+        /// <summary>The IEEE1547 page's Set with a limit that is no number: refused like a limit out of range.</summary>
+        [Fact]
+        public void IeeeLimitThatIsNoNumberIsRefused()
+        {
+            using (var page = new FrmSaveParaSetting("1", device.Link, "9600", "IEEE1547", false, "MAX", null))
+            using (var dialogs = new Tests.Component.Dialogs())
+            {
+                var boxes = Enumerable.Range(164, 12).Select(n => (TextBox)page.GetType().GetField("textBox" + n, Any).GetValue(page)).ToList();
+                for (int i = 0; i < 12; i++) boxes[i].Text = (200 + 10 * i).ToString();
+                boxes[3].Text = "23O";
+                Call(page, "button22_Click", page, EventArgs.Empty);
+                Assert.Equal(("Set Failed!", "Please enter the appropriate value"), (((Label)page.GetType().GetField("label177", Any).GetValue(page)).Text, Assert.Single(dialogs.Messages)));
+            }
+        }
+
         /// <summary>
         /// TOR Erzeuger's Read as its button runs it: the boxes built from Tor show what was read,
         /// though Tor's members raise no change notice.
@@ -445,6 +460,34 @@ namespace Tests.Forms
                 WaitForFrame("<- 01 06 03 D2 00 01");
                 main.DicServerSerialPort["MainForm"].serialPortHelper.closeSerial();
             }
+        }
+
+        /// <summary>UC_CustomParameter's 重命名 to a type name already in use is refused: both types keep their rows.</summary>
+        [Fact]
+        public void CustomParameterRenameToAUsedNameKeepsBothTypes()
+        {
+            DuiHelperParaSetting.SettingFilePath = Path.GetTempFileName();
+            DuiHelperParaSetting.LoadSetting();
+            DuiHelperParaSetting.AddDataType("Grid", new System.Collections.Generic.List<CustomParaSetting> { new CustomParaSetting { Name = "Vac", Address = "52", Scale = "0.1" } });
+            DuiHelperParaSetting.AddDataType("Load", new System.Collections.Generic.List<CustomParaSetting> { new CustomParaSetting { Name = "Pac", Address = "60", Scale = "1" } });
+            Assert.True(DuiHelperParaSetting.SaveSetting());
+            var answer = new System.Windows.Forms.Timer { Interval = 100 };     // the user types the new name and presses OK
+            answer.Tick += (s, e) => Application.OpenForms.OfType<Renrano.Component.Frm.FrmInputBox>().ToList().ForEach(f => { f.Controls["txt_Input"].Text = "Load"; f.Confirm(); });
+            using (var dialogs = new Tests.Component.Dialogs())
+            using (var form = new Form())
+            using (var page = new ShineBus.UI.CustomPara.UC_CustomParameter(ShineBus.SerialPortHelper.Device.CreateInstance(device.Link, 9600, 8, StopBits.One)))
+            {
+                form.Controls.Add(page);
+                form.Show();
+                var types = (ListBox)page.GetType().GetField("lib_TypeName", Any).GetValue(page);
+                types.SelectedItem = "Grid";
+                Call(page, "lib_TypeName_DoubleClick", types, EventArgs.Empty);
+                answer.Start();
+                Call(page, "tlS_Tools_Button_Click", page.GetType().GetField("tlBtn_Rename", Any).GetValue(page), EventArgs.Empty);
+                answer.Dispose();
+            }
+            Assert.Equal("Vac", Assert.Single(DuiHelperParaSetting.GetDataType("Grid")).Name);
+            Assert.Equal("Pac", Assert.Single(DuiHelperParaSetting.GetDataType("Load")).Name);
         }
 
         /// <summary>UC_CustomParameter's 模板文件下载 copies the template to the desktop; its import reads the columns back.</summary>

@@ -63,7 +63,7 @@ namespace ShineBus
                                                 modbusSend(sAddress, 0x06, 0x0002, 1);
                                                 Thread.Sleep(150);
                                                 string strRec = sRecvDataText();
-                                                if (strRec != null)
+                                                if (!string.IsNullOrEmpty(strRec) && strRec.Length == 16)
                                                 {
                                                     if (string.IsNullOrEmpty(strRec) || strRec.Length != 16)
                                                     {
@@ -76,7 +76,7 @@ namespace ShineBus
                                                         modbusSend(sAddress, 0x06, 0x0016, 1);
                                                         Thread.Sleep(150);
                                                         string strRec1 = sRecvDataText();
-                                                        if (strRec1 != null)
+                                                        if (strRec1 != null && strRec1.Length == 16)
                                                         {
                                                             string data1 = strRec1.Substring(2, 2);
                                                             if (data1 != "86" && data1 != "83" && data1 != "84")
@@ -111,7 +111,7 @@ namespace ShineBus
                                             Threadingtips();
                                             //设备地址，功能码，地址高位，地址低位
                                             //数据
-                                            string stringValue = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0010");
+                                            string stringValue = string.Format(Convert.ToInt32(sAddress).ToString("x2") + "06001f0010");
                                             byte[] byteValueht = crc.strToHexByte(stringValue);
                                             string[] crcSendData = crcHL(byteValueht);
                                             // After the data is added before the CRC
@@ -209,6 +209,14 @@ namespace ShineBus
                                                 }
                                                 catch (Exception ex)
                                                 {
+                                                    if (i1 >= 6)
+                                                    {
+                                                        bException = true;
+                                                        lab21 = "系统未就绪";
+                                                        Threadingtips();
+                                                        lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                        break;
+                                                    }
                                                 }
                                             }
                                             break;
@@ -301,6 +309,13 @@ namespace ShineBus
                                                 }
                                                 catch (Exception ex)
                                                 {
+                                                    if (i2 >= 6)
+                                                    {
+                                                        bException = true;
+                                                        lab21 = "发送文件长度失败";
+                                                        Threadingtips();
+                                                        lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                    }
                                                 }
                                             }
                                             break;
@@ -398,6 +413,13 @@ namespace ShineBus
                                                 }
                                                 catch (Exception ex)
                                                 {
+                                                    if (i2 >= 6)
+                                                    {
+                                                        bException = true;
+                                                        lab21 = "发送CRC校验失败";
+                                                        Threadingtips();
+                                                        lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                    }
                                                 }
                                             }
                                             break;

@@ -77,7 +77,7 @@ namespace ShineBus
                                             modbusSend(DeviceModbus1, 6, 2, 1, serialPort1);
                                             Thread.Sleep(150);
                                             string a = sRecvDataText();
-                                            if (a != null)
+                                            if (!string.IsNullOrEmpty(a) && a.Length == 16)
                                             {
                                                 if (string.IsNullOrEmpty(a) || a.Length != 16)
                                                 {
@@ -97,7 +97,7 @@ namespace ShineBus
                                                     modbusSend(DeviceModbus1, 6, 22, 1, serialPort1);
                                                     Thread.Sleep(150);
                                                     string answer = sRecvDataText();
-                                                    if (answer != null)
+                                                    if (answer != null && answer.Length == 16)
                                                     {
                                                         string answerCode = answer.Substring(2, 2);
                                                         if (answerCode != "86" && answerCode != "83" && answerCode != "84")
@@ -147,7 +147,7 @@ namespace ShineBus
                                         // hex text. For example, device address 1 gives
                                         // "0106001f0010", followed by its CRC. This first string
                                         // is only used to compute `array3`.
-                                        string text1 = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0010", Array.Empty<object>());
+                                        string text1 = string.Format(Convert.ToInt32(DeviceModbus1).ToString("x2") + "06001f0010", Array.Empty<object>());
                                         byte[] array2 = crc.strToHexByte(text1);
                                         string[] array3 = crcHL(array2);
                                         // This readiness command writes 0x0010 to register 0x001F.
@@ -174,8 +174,8 @@ namespace ShineBus
                                                 if (!CommonHelper.SendDiff)
                                                 {
                                                     // `LastIndexOf` returns -1 when the name has no dot.
-                                                    // `Substring(-1)` then throws, and the catch below
-                                                    // swallows that attempt.
+                                                    // `Substring(-1)` then throws; the catch below drops
+                                                    // that attempt, or fails the step on the last one.
                                                     string extension = cn.filename.Substring(cn.filename.LastIndexOf("."));
                                                     if (extension == ".bin")
                                                     {
@@ -243,8 +243,8 @@ namespace ShineBus
                                                 }
                                                 // The seventh attempt without any reply ends the
                                                 // step as failed. An exception thrown inside an
-                                                // attempt is swallowed, and the loop moves on to the
-                                                // next attempt.
+                                                // attempt moves the loop on to the next attempt, and
+                                                // fails the step on the seventh.
                                                 if (readyAttempt >= 6)
                                                 {
                                                     fg = true;
@@ -256,6 +256,14 @@ namespace ShineBus
                                             }
                                             catch (Exception e)
                                             {
+                                                if (readyAttempt >= 6)
+                                                {
+                                                    fg = true;
+                                                    lab21 = "系统未就绪";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                    break;
+                                                }
                                             }
                                         }
                                         break;
@@ -359,6 +367,13 @@ namespace ShineBus
                                             }
                                             catch (Exception e)
                                             {
+                                                if (lengthAttempt >= 6)
+                                                {
+                                                    fg = true;
+                                                    lab21 = "发送文件长度失败";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                }
                                             }
                                         }
                                         break;
@@ -464,6 +479,13 @@ namespace ShineBus
                                             }
                                             catch (Exception e)
                                             {
+                                                if (crcAttempt >= 6)
+                                                {
+                                                    fg = true;
+                                                    lab21 = "发送CRC校验失败";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                }
                                             }
                                         }
                                         break;

@@ -90,9 +90,9 @@ namespace ShineBus
                                                 Thread.Sleep(150);
                                                 string recstring = sRecvDataText();
 
-                                                if (recstring != null)
+                                                if (!string.IsNullOrEmpty(recstring) && recstring.Length == 16)
                                                 {
-                                                    if (string.IsNullOrEmpty(recstring) && recstring.Length != 16)
+                                                    if (string.IsNullOrEmpty(recstring) || recstring.Length != 16)
                                                     {
                                                         continue;
                                                     }
@@ -107,7 +107,7 @@ namespace ShineBus
                                                         modbusSend(DevAdd, 6, 22, 1);
                                                         Thread.Sleep(150);
                                                         string recdata = sRecvDataText();
-                                                        if (recdata != null)
+                                                        if (recdata != null && recdata.Length == 16)
                                                         {
                                                             string _codecrccode = recdata.Substring(2, 2);
                                                             if (_codecrccode != "86" && _codecrccode != "83" && _codecrccode != "84")
@@ -161,7 +161,7 @@ namespace ShineBus
                                             cancellation.ThrowIfCancellationRequested();
                                             lab21 = "等待系统就绪";
                                             Threadingtips();
-                                            string str = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0010", 0);
+                                            string str = string.Format(Convert.ToInt32(DevAdd).ToString("x2") + "06001f0010", 0);
                                             byte[] data = crc.strToHexByte(str);
                                             string[] crc1 = crcHL(data);
                                             // Frames are built as hex text: address as two hex
@@ -275,8 +275,16 @@ namespace ShineBus
                                                         break;
                                                     }
                                                 }
-                                                catch (Exception)
+                                                catch (Exception ex)
                                                 {
+                                                    DuiHelperLog.WriteErrorLog(ex, LogType.OnShowComm);
+                                                    if (j >= 6)
+                                                    {
+                                                        large = true;
+                                                        lab21 = "系统未就绪";
+                                                        Threadingtips();
+                                                        lab10 = (schedule + 1) + "步骤没收到应答";
+                                                    }
                                                 }
                                             }
                                         }
@@ -390,9 +398,16 @@ namespace ShineBus
                                                         lab10 = (schedule + 1) + "步骤没收到应答";
                                                     }
                                                 }
-                                                catch (Exception)
+                                                catch (Exception ex)
                                                 {
-
+                                                    DuiHelperLog.WriteErrorLog(ex, LogType.OnShowComm);
+                                                    if (j >= 6)
+                                                    {
+                                                        large = true;
+                                                        lab21 = "发送文件长度失败";
+                                                        Threadingtips();
+                                                        lab10 = (schedule + 1) + "步骤没收到应答";
+                                                    }
                                                 }
                                             }
                                         }
@@ -442,8 +457,8 @@ namespace ShineBus
                                                 {
                                                     // This is written straight to the port without the
                                                     // IsOpen check the text-based sends use. A closed
-                                                    // port throws, and the per-attempt catch swallows
-                                                    // it.
+                                                    // port throws; the per-attempt catch fails the
+                                                    // step on the last attempt.
                                                     serialPort1.Write(strs, 0, strs.Length);
                                                     // The log records the outgoing bytes in
                                                     // BitConverter's dash-separated form, such as
@@ -509,7 +524,13 @@ namespace ShineBus
                                                 }
                                                 catch (Exception)
                                                 {
-
+                                                    if (j >= 6)
+                                                    {
+                                                        large = true;
+                                                        lab21 = "发送CRC校验失败";
+                                                        Threadingtips();
+                                                        lab10 = (schedule + 1) + "步骤没收到应答";
+                                                    }
                                                 }
                                             }
                                         }
@@ -1572,7 +1593,7 @@ namespace ShineBus
                                     modbusSend(DevAdd, 6, 2, 1);
                                     Thread.Sleep(150);
                                     string recstring = sRecvDataText();
-                                    if (recstring != null)
+                                    if (recstring != null && recstring.Length >= 4)
                                     {
                                         string codecrccode = recstring.Substring(2, 2);
                                         if (codecrccode != "86" && codecrccode != "83" && codecrccode != "84")
@@ -1585,7 +1606,7 @@ namespace ShineBus
                                             modbusSend(DevAdd, 6, 22, (short)v);
                                             Thread.Sleep(150);
                                             string recdata = sRecvDataText();
-                                            if (recdata != null)
+                                            if (recdata != null && recdata.Length >= 4)
                                             {
                                                 string _codecrccode = recdata.Substring(2, 2);
                                                 if (_codecrccode != "86" && _codecrccode != "83" && _codecrccode != "84")

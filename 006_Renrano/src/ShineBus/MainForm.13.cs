@@ -103,12 +103,8 @@ namespace ShineBus
                                                     modbusSend(address, 6, 0x16, 1);
                                                     Thread.Sleep(150);
                                                     string sRevMsg2 = sRecvDataText();
-                                                    if (sRevMsg2 != null)
+                                                    if (sRevMsg2 != null && sRevMsg2.Length == 16)
                                                     {
-                                                        // Unlike the first reply, this one is not
-                                                        // length-checked before Substring. A reply shorter
-                                                        // than 4 characters throws here, and the outer catch
-                                                        // ends the run.
                                                         string serialPortAck2 = sRevMsg2.Substring(2, 2);
                                                         if (serialPortAck2 != "86" && serialPortAck2 != "83" && serialPortAck2 != "84")
                                                         {
@@ -152,10 +148,7 @@ namespace ShineBus
                                     case 1:
                                         lab21 = "等待系统就绪";
                                         Threadingtips();
-                                        // This frame and its CRC are computed but never sent. Only
-                                        // modelUpdateString, built from `address`, is used for
-                                        // .hex files.
-                                        string sChangeStateText = string.Format(Convert.ToInt32(ShineBus.Model.CommonHelper.Address).ToString("x2") + "06001f0010", new object[] { });//准备
+                                        string sChangeStateText = string.Format(Convert.ToInt32(address).ToString("x2") + "06001f0010", new object[] { });//准备
                                         byte[] b_SdPacket = Crc.strToHexByte(sChangeStateText);
                                         string[] sbPacket = crcHL(b_SdPacket);
                                         // Frame layout is address, 06, register 001F, value 0010,
@@ -182,7 +175,8 @@ namespace ShineBus
                                                 {
                                                     // LastIndexOf returns -1 for a name without a dot,
                                                     // and Substring(-1) then throws. The surrounding
-                                                    // catch swallows that and the attempt is retried.
+                                                    // catch retries the attempt, or fails the step on
+                                                    // the seventh.
                                                     string fileST = cn.filename.Substring(cn.filename.LastIndexOf("."));
                                                     // The comparison is case-sensitive, so ".BIN" or
                                                     // ".HEX" leave SendUpdateString as it was before.
@@ -266,7 +260,14 @@ namespace ShineBus
                                             }
                                             catch (Exception ex)
                                             {
-
+                                                if (ii == 6)
+                                                {
+                                                    b = true;
+                                                    lab21 = "系统未就绪";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                    break;
+                                                }
                                             }
                                         }
                                         break;
@@ -375,7 +376,13 @@ namespace ShineBus
                                             }
                                             catch (Exception ex)
                                             {
-
+                                                if (i == 6)
+                                                {
+                                                    b = true;
+                                                    lab21 = "发送文件长度失败";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                }
                                             }
 
                                         }
@@ -484,7 +491,13 @@ namespace ShineBus
                                             }
                                             catch (Exception ex)
                                             {
-
+                                                if (i == 6)
+                                                {
+                                                    b = true;
+                                                    lab21 = "发送CRC校验失败";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1).ToString() + "步骤没收到应答";
+                                                }
                                             }
                                         }
                                         break;
@@ -1560,7 +1573,7 @@ namespace ShineBus
                                             }
                                             Thread.Sleep(150);
                                             string sRevMsg1 = sRecvDataText();
-                                            if (sRevMsg1 != null)
+                                            if (sRevMsg1 != null && sRevMsg1.Length >= 4)
                                             {
                                                 string serialPortAck1 = sRevMsg1.Substring(2, 2);
                                                 if (serialPortAck1 != "86" && serialPortAck1 != "83" && serialPortAck1 != "84")

@@ -95,7 +95,7 @@ namespace ShineBus
 
 
                                             string rtnStr = sRecvDataText();
-                                            if (rtnStr != null)
+                                            if (!string.IsNullOrEmpty(rtnStr) && rtnStr.Length == 16)
                                             {
                                                 // Only a reply of exactly 16 hex characters (8
                                                 // bytes) is considered. Any other length counts as
@@ -121,7 +121,7 @@ namespace ShineBus
                                                     Thread.Sleep(150);
 
                                                     string rtnStr1 = sRecvDataText();
-                                                    if (rtnStr1 != null)
+                                                    if (rtnStr1 != null && rtnStr1.Length == 16)
                                                     {
                                                         string commandID = rtnStr1.Substring(2, 2);
                                                         if (!(commandID == "86" || commandID == "83" || commandID == "84"))
@@ -176,13 +176,10 @@ namespace ShineBus
                                         // strings, which are appended last. With address 1 the
                                         // body is "0106001f0010" followed by the two CRC hex
                                         // pairs.
-                                        string sendStr1 = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0010");
+                                        string sendStr1 = string.Format(Convert.ToInt32(deviceAdd).ToString("x2") + "06001f0010");
 
                                         byte[] newHexData1 = cr.strToHexByte(sendStr1);
                                         string[] readData = crcHL(newHexData1);
-                                        // The CRC above is worked out over CommonHelper.Address,
-                                        // while this frame starts with deviceAdd. The two frames
-                                        // agree only when both hold the same value.
                                         string key = string.Format(Convert.ToInt32(deviceAdd).ToString("x2") + "06001f0010{0}{1}", readData[0], readData[1]);
 
 
@@ -203,8 +200,8 @@ namespace ShineBus
                                                 if (!CommonHelper.SendDiff)
                                                 {
                                                     // A file name with no dot makes Substring throw. The
-                                                    // empty catch below then turns that into another
-                                                    // attempt.
+                                                    // catch below then turns that into another
+                                                    // attempt, or fails the step on the seventh.
                                                     string s = cn.filename.Substring(cn.filename.LastIndexOf("."));
                                                     if (s == ".bin")
                                                     {
@@ -299,6 +296,14 @@ namespace ShineBus
                                             }
                                             catch (Exception ex)
                                             {
+                                                if (i >= 6)
+                                                {
+                                                    isBreak = true;
+                                                    lab21 = "系统未就绪";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1) + "步骤没收到应答";
+                                                    break;
+                                                }
                                             }
 
                                         }
@@ -410,6 +415,13 @@ namespace ShineBus
                                             }
                                             catch (Exception ex)
                                             {
+                                                if (i >= 6)
+                                                {
+                                                    isBreak = true;
+                                                    lab21 = "发送文件长度失败";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1) + "步骤没收到应答";
+                                                }
                                             }
                                         }
                                         break;
@@ -521,6 +533,13 @@ namespace ShineBus
                                             }
                                             catch (Exception ex)
                                             {
+                                                if (i >= 6)
+                                                {
+                                                    isBreak = true;
+                                                    lab21 = "发送CRC校验失败";
+                                                    Threadingtips();
+                                                    lab10 = (schedule + 1) + "步骤没收到应答";
+                                                }
                                             }
                                         }
                                         break;

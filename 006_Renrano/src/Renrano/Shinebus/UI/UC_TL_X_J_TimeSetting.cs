@@ -415,9 +415,6 @@ namespace Renrano.Shinebus.UI
                 {
                     if (str == ReadRegisterType.BM.ToString() || str == ReadRegisterType.PM.ToString()) {
                         var num0 = ReceivedListData.Count;
-                        if (num0 == 1)
-                        { }
-                        else num0 = ReceivedListData.Count - 1;
                         for (int i1 = 0; i1 < num0; i1++)
                         {
                             ushort addregister = (ushort)(firstAdd + i1);
@@ -438,7 +435,7 @@ namespace Renrano.Shinebus.UI
 
                     }
                     
-                    for (int i = 0; i < ReceivedListData.Count - 1; i++)
+                    for (int i = 0; i < ReceivedListData.Count; i++)
                     {
                         int add = (firstAdd + i);
                         UInt16 sRecvCodeNum = Convert.ToUInt16(sRecvCode, 16);
@@ -540,14 +537,14 @@ namespace Renrano.Shinebus.UI
                                                         }
                                                         break;
                                                     case ReadRegisterType.ReadUTF8:
+                                                        List<byte> utf8Bytes = new List<byte>();
                                                         for (int l = 0; l < num; l++)
                                                         {
 
                                                             //读是高位在前低位在后，所以此处需要转换。
-                                                            var group2 = BitConverter.GetBytes((UInt16)ReceivedListData[i + l]).Reverse().Select(O => Encoding.UTF8.GetString(new[] { O })).ToList();
-                                                            var sss3 = string.Join("", group2);
-                                                            finaldata += sss3;
+                                                            utf8Bytes.AddRange(BitConverter.GetBytes((UInt16)ReceivedListData[i + l]).Reverse());
                                                         }
+                                                        finaldata += Encoding.UTF8.GetString(utf8Bytes.ToArray());
                                                         break;
 
                                                     case ReadRegisterType.Read_stmp:

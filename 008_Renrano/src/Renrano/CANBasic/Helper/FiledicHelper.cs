@@ -173,7 +173,9 @@ namespace Renrano.CANBasic.Helper
                         uint MaxID = 0;
                         uint MinID = 0;
                         bool isMultiCanID=false;
-                        while ((SGLine = reader.ReadLine()) != null)
+                        // At end of file a bare "[" is fed once while a range is pending, so the
+                        // last section is expanded too.
+                        while ((SGLine = reader.ReadLine() ?? (isMultiCanID ? "[" : null)) != null)
                         {
                             if (!string.IsNullOrEmpty(SGLine.Trim()))
                             {
@@ -202,14 +204,18 @@ namespace Renrano.CANBasic.Helper
                                         // Expansion happens only at this point.
                                         if (isMultiCanID)
                                         {
+                                            // Reset first, so that the next section is expanded
+                                            // only if it has its own range, and a failed expansion
+                                            // is not fed again at the end of the file.
+                                            isMultiCanID = false;
                                             // Only the original gets FirstMultiCanID, so it can be
                                             // told apart from its copies.
                                             tempBO.MultiCanID= true;
                                             tempBO.FirstMultiCanID = true;
                                             // For ID=100h-104h, the original stays at 100h and
-                                            // copies are added at 101h, 102h and 103h. The loop
-                                            // variable i runs from 1 to MaxID-MinID-1.
-                                            for (uint i = 1; i < (MaxID-MinID); i++)
+                                            // copies are added at 101h, 102h, 103h and 104h. The
+                                            // loop variable i runs from 1 to MaxID-MinID.
+                                            for (uint i = 1; i <= (MaxID-MinID); i++)
                                             {
                                                 TypedefBO newtempBO = new TypedefBO();
                                                 newtempBO.Name = tempBO.Name;
@@ -251,10 +257,9 @@ namespace Renrano.CANBasic.Helper
                                                     newtempBO.SG.Add(newSG);
                                                 }
                                             }
-                                            // Reset so that the next section is expanded only if
-                                            // it has its own range.
-                                            isMultiCanID =false;
                                         }
+                                        if (filelength == 1)
+                                            continue;
                                         // The name is the text between the brackets:
                                         // "[BMSMsgPf1A03]" gives BMSMsgPf1A03. The header must end
                                         // with "]".
