@@ -38,6 +38,7 @@ namespace Tests.Assistant
         /// <summary>Intel: bit n is bit n%8 of byte n/8; Motorola: the most significant bit first from the top of byte 0. Values packed into a frame read back out of it.</summary>
         [Theory]
         [InlineData(1, 4, 12, 0xABCUL, "C0AB000000000000")]
+        [InlineData(1, 7, 2, 0x3UL, "8001000000000000")]
         [InlineData(0, 32, 16, 0x1400UL, "0000000014000000")]
         public void SignalsPackIntoTheFrameAndReadBack(byte order, int start, int length, ulong raw, string frame)
         {

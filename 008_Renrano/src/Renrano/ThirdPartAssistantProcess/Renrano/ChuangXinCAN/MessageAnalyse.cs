@@ -146,7 +146,7 @@ namespace Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN
             }
 
             ulong result = 0UL;
-            int byteIndex = 0; // 当前处理的字节索引
+            int byteIndex = startBit / 8; // 当前处理的字节索引
             int currentBit = startBit; // 当前处理的位索引（从高位到低位）
 
             while (bitLength > 0)
@@ -287,18 +287,18 @@ namespace Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN
             ulong rawValue = 0;
 
             // 从第一个字节开始构建结果
-            for (int byteIndex = 0; byteIndex < totalBytes; byteIndex++)
+            for (int byteIndex = startBit / 8; byteIndex < totalBytes; byteIndex++)
             {
                 if (byteIndex >= bytes.Length) break;
 
                 byte currentByte = bytes[byteIndex];
 
                 // 对于第一个字节，需要考虑起始位偏移
-                int bitsToTake = (byteIndex == 0) ? startBit % 8 : 0;
+                int bitsToTake = (byteIndex == startBit / 8) ? startBit % 8 : 0;
                 int bitsRemaining = Math.Min(8 - bitsToTake, signalSize);
 
                 // 提取有效的位并与结果结合
-                rawValue |= ((ulong)(currentByte >> bitsToTake) & ((1UL << bitsRemaining) - 1)) << (byteIndex * 8 + bitsToTake);
+                rawValue |= ((ulong)(currentByte >> bitsToTake) & ((1UL << bitsRemaining) - 1)) << (byteIndex * 8 + bitsToTake - startBit);
 
                 // 更新剩余需要处理的位数
                 signalSize -= bitsRemaining;
@@ -371,17 +371,16 @@ namespace Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN
             {
 
                 // not in this byte, skip it
-                if (startBit >= byteEndIndexArray[i]) { continue; }
+                if (startBit > byteEndIndexArray[i]) { continue; }
 
                 // ends before this byte
-                if (end_idx <= byteStartIndexArray[i]) {/*Nothing to do, just skip the next block.*/}
+                if (end_idx < byteStartIndexArray[i]) {/*Nothing to do, just skip the next block.*/}
                 else if (startBit >= byteStartIndexArray[i] && startBit <= byteEndIndexArray[i])
                 {
                     start_byte = startBit - byteStartIndexArray[i];
-                    // Keeps the bits below startBit in the first byte and adds the value shifted
-                    // into the top of that byte; the low mask assumes those upper bits were
-                    // already clear.
-                    data[i] = (byte)((data[i] & littleByteMarkArray[start_byte]) + (byte)(temp_raw << start_byte));
+                    // Keeps the bits below startBit in the first byte, and the bits above the
+                    // signal when it also ends in this byte, then adds the value shifted into place.
+                    data[i] = (byte)((data[i] & (littleByteMarkArray[start_byte] | (end_idx < byteEndIndexArray[i] ? bigByteMarkArray[byteEndIndexArray[i] - end_idx] : 0))) + (byte)(temp_raw << start_byte));
                     temp_raw = temp_raw >> (8 - start_byte);
 
                 }// ends in this byte
@@ -390,7 +389,7 @@ namespace Renrano.ThirdPartAssistantProcess.Renrano.ChuangXinCAN
                     start_byte = end_idx - byteStartIndexArray[i] + 1;
                     // In the last byte, the bits above the signal are kept and the remaining value
                     // bits are added at the bottom.
-                    data[i] = (byte)((data[i] & bigByteMarkArray[start_byte]) + (byte)temp_raw);
+                    data[i] = (byte)((data[i] & bigByteMarkArray[8 - start_byte]) + (byte)temp_raw);
                     temp_raw = temp_raw >> start_byte;
                 }// starts and ends beyond this byte
                 else
