@@ -28,6 +28,22 @@ namespace Tests.ThreadLock
         }
 
         [Fact]
+        public void CountdownLockMakesAnotherThreadWait()
+        {
+            using (var gate = new CountdownLock())
+            {
+                gate.Lock();
+                gate.Unlock();
+                gate.Lock();
+                var other = new Thread(() => { gate.Lock(); gate.Unlock(); });
+                other.Start();
+                Assert.False(other.Join(50), "another thread got in while the lock was held");
+                gate.Unlock();
+                Assert.True(other.Join(2000));
+            }
+        }
+
+        [Fact]
         public void RecursiveEventLockLetsItsOwnerLockAgain()
         {
             var gate = new RecursiveEventLock();

@@ -42,9 +42,9 @@ namespace App.CountdownLocking
             _stopwatch = new Stopwatch();
             _addSleepTime = true;
             _lockCount = 0;
-            // Starts at 1, so the first Lock sees a nonzero count and goes through without
+            // Starts at 0 (set), so the first Lock sees the event set and goes through without
             // waiting.
-            _countdownEvent = new CountdownEvent(1);
+            _countdownEvent = new CountdownEvent(0);
             _ownerThreadId = Thread.CurrentThread.ManagedThreadId;
             _disposed = false;
         }
@@ -58,20 +58,29 @@ namespace App.CountdownLocking
         {
             try
             {
-                _ownerThreadId = Thread.CurrentThread.ManagedThreadId;
+                int managedThreadId = Thread.CurrentThread.ManagedThreadId;
                 Interlocked.Increment(ref _lockCount);
 
-                // A waiter is added only once the count has fallen to 0; AddCount then throws on a
-                // set event, and the catch below swallows it.
-                bool thisIsFirstLock = _countdownEvent.CurrentCount >= 1;
-                if (!thisIsFirstLock)
+                // The event is set while the lock is free; a caller takes it by resetting the count
+                // to 1 under a monitor, the holding thread adds one, and others wait for Unlock.
+                while (true)
                 {
-                    bool isNotSet = !_countdownEvent.IsSet;
-                    if (isNotSet)
+                    lock (_countdownEvent)
                     {
-                        _countdownEvent.AddCount(1);
-                        _countdownEvent.Wait();
+                        bool isSet = _countdownEvent.IsSet;
+                        if (isSet)
+                        {
+                            _countdownEvent.Reset(1);
+                            _ownerThreadId = managedThreadId;
+                            break;
+                        }
+                        if (_ownerThreadId == managedThreadId)
+                        {
+                            _countdownEvent.AddCount(1);
+                            break;
+                        }
                     }
+                    _countdownEvent.Wait();
                 }
             }
             catch (Exception exp)
@@ -87,11 +96,14 @@ namespace App.CountdownLocking
                 // The last holder's Unlock brings the count to 0 and clears IsLocked.
                 Interlocked.Decrement(ref _lockCount);
                 // Signal is skipped at zero, because signalling past zero throws.
-                bool isDisposed = _countdownEvent.CurrentCount <= 0;
-                if (isDisposed) { }
-                else
+                lock (_countdownEvent)
                 {
-                    _countdownEvent.Signal();
+                    bool isDisposed = _countdownEvent.CurrentCount <= 0;
+                    if (isDisposed) { }
+                    else
+                    {
+                        _countdownEvent.Signal();
+                    }
                 }
             }
             catch (Exception exp)
