@@ -103,15 +103,15 @@ namespace LockPrimitives
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AcquireLock(bool writer)
 		{
-			// A woken thread tries again and may be queued once more if another thread changed the
+			// A woken writer tries again and may be queued once more if another thread changed the
 			// gate first.
 			if (writer)
 				// Loop till the writer gets the gate.
 				while (EnterOrQueueWriter(ref state))
 					writerSemaphore.WaitOne();
 			else
-				// Loop till the reader gets the gate.
-				while (EnterOrQueueReader(ref state))
+				// A woken reader was already counted active by the releasing writer.
+				if (EnterOrQueueReader(ref state))
 					readerSemaphore.WaitOne();
 			// ReleaseLock reads this to pick the writer or the reader exit path.
 			heldByWriter = writer;
@@ -207,13 +207,13 @@ namespace LockPrimitives
 				}
 				else
 				{
-					// All waiting readers are taken off the count and woken together. They are not
-					// counted as active here; each one adds itself on its next pass in
-					// EnterOrQueueReader.
+					// All waiting readers are taken off the count and woken together. They are
+					// counted as active here, so each one holds the gate as soon as it wakes.
 					wake = GetWaitingReaders(updated);
 					Debug.Assert(wake > 0);
 					SetGateState(ref updated, GateState.ReadersHeld);
 					AddWaitingReaders(ref updated, -wake);
+					AddActiveReaders(ref updated, wake);
 				}
 
 				observed = Interlocked.CompareExchange(ref gate, updated, expected);
