@@ -74,6 +74,14 @@ namespace Tests.ThreadLock
         }
 
         [Fact]
+        public void ThrowingProgressHandlerDoesNotStopTheRun()
+        {
+            var processor = new ParallelProcessor<int>(new[] { 1, 2, 3 }, i => true, 2);
+            processor.AddProgress((finish, count, success, failed) => { if (finish == 1) throw new InvalidOperationException(); });
+            Assert.Equal(new[] { 3, 3, 3, 0 }, Run(processor));
+        }
+
+        [Fact]
         public void ASecondRunStartsFromResetCounters()
         {
             int calls = 0;

@@ -420,11 +420,17 @@ namespace ParallelProcessing
                     {
                         // Handlers run while the lock is held, so every other worker waits at this
                         // point until they return.
-                        this.progress(this.finishedItems, this.items.Length, this.successfulItems, this.failedItems);
+                        try
+                        {
+                            this.progress(this.finishedItems, this.items.Length, this.successfulItems, this.failedItems);
+                        }
+                        catch (Exception)
+                        {
+                            // an exception from a progress handler does not end the worker
+                        }
                     }
 
-                    // Reached even when a handler throws only if the handler does not throw; a
-                    // throwing progress handler leaves the lock held.
+                    // Reached even when a progress handler throws, so the lock is always released.
                     this.syncLock.Unlock();
                 }
             }
