@@ -192,7 +192,7 @@ namespace Selvatec.Coff
 
 			// Bytes are stored as two little-endian words, high word first: bytes 12 34 56 78 give
 			// 0x34127856.
-			long result = ((this.bytArray[0] & 0xff) << 16 | (this.bytArray[1] & 0xff) << 24 | this.bytArray[2] & 0xff | (this.bytArray[3] & 0xff) << 8) & -1L;
+			long result = ((this.bytArray[0] & 0xff) << 16 | (this.bytArray[1] & 0xff) << 24 | this.bytArray[2] & 0xff | (this.bytArray[3] & 0xff) << 8) & 0xFFFFFFFFL;
 			return result;
 		}
 
