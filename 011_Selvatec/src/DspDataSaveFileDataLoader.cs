@@ -96,7 +96,7 @@ namespace Selvatec
                     return null;
                 }
             }
-            //对应通道数据文件名：通道数据文件存储在内部数据目录下，(通道编号)_(date)
+            //对应通道数据文件名：通道数据文件存储在内部数据目录下，(通道编号)_(date)_(guid)
             List<ChannelBufferFile> retFileList = new List<ChannelBufferFile>();
             try
             {
@@ -110,10 +110,10 @@ namespace Selvatec
                 {
                     ChannelBufferFile bufferFile = new ChannelBufferFile();
                     bufferFile.ChSN = dataSNs[i] + 1;
-                    // Files created in the same second with the same ChSN get the same name, and
-                    // File.Create overwrites the earlier one.
-                    bufferFile.Filepath = String.Format("{0}\\{1}_{2}", SystemSetting.INTERNAL_DATA_DIR,
-                        bufferFile.ChSN.ToString(), DateTime.Now.ToString("yyyyMMddHHmmss"));
+                    // A unique suffix keeps files created in the same second with the same ChSN
+                    // apart, so File.Create never overwrites an earlier one.
+                    bufferFile.Filepath = String.Format("{0}\\{1}_{2}_{3}", SystemSetting.INTERNAL_DATA_DIR,
+                        bufferFile.ChSN.ToString(), DateTime.Now.ToString("yyyyMMddHHmmss"), Guid.NewGuid().ToString("N"));
                     // The entry is added before the file is opened, so the finally block can close
                     // every stream opened before a failure.
                     retFileList.Add(bufferFile);

@@ -45,6 +45,18 @@ namespace Tests.Selvatec
         }
 
         [Fact]
+        public void SecondLoadInTheSameSecondKeepsTheFirstChannelFile()
+        {
+            string csv = Path.Combine(Path.GetTempPath(), "selvatec-twice-test.csv");
+            File.WriteAllLines(csv, new[] { "100,0100#SignedAnalog", "7,-5" });
+            string first = new DspDataSaveFileDataLoader(csv).Load(new[] { 0 })[0].Filepath;
+            File.WriteAllLines(csv, new[] { "100,0100#SignedAnalog", "7,6", "8,9" });
+            Assert.NotNull(new DspDataSaveFileDataLoader(csv).Load(new[] { 0 }));
+            // Header (rate 100, type SignedAnalog) and the one sample -5 of the first load.
+            Assert.Equal(new byte[] { 0, 100, 0, 0, 0, 2, 0xFF, 0xFB, 1 }, File.ReadAllBytes(first));
+        }
+
+        [Fact]
         public void RowOfWrongWidthFailsTheLoad()
         {
             string csv = Path.Combine(Path.GetTempPath(), "selvatec-bad-test.csv");
