@@ -170,7 +170,10 @@ namespace Selvatec.VirtualOscilloscope
 			} else {
 				// A width passed in from the model selects the matching combo item instead of
 				// notifying the owner.
-				CbxLineWidth.SelectedIndex = lineWidthComboIndexMap[lineWidth];
+				int index;
+				if (lineWidthComboIndexMap.TryGetValue(lineWidth, out index)) {
+					CbxLineWidth.SelectedIndex = index;
+				}
 			}
 		}
 
