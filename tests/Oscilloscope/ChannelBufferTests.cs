@@ -42,6 +42,23 @@ namespace Tests.Oscilloscope
             Assert.Equal(1, buffer.GetData(0, buffer.GetTotalTime(), data, 0, ref first));
             Assert.Equal(65535, data[0].Data);
         }
+
+        [Fact]
+        public void ABufferIsNotReplacedWhileAReaderHoldsTheManagersLock()
+        {
+            var manager = new ChannelBufferManager(1);
+            IChannelBuffer old = ChannelBufferFactory.MemoryChannelBuffer(10, 1.0, SignalType.AnalogSigned);
+            manager.SetChannelBuffer(1, old);
+            var setter = new System.Threading.Thread(() => manager.SetChannelBuffer(1, ChannelBufferFactory.EmptyChannelBuffer()));
+            lock (manager.GetReadWriteLocker())
+            {
+                setter.Start();
+                Assert.False(setter.Join(300));
+                old.AddSampleData(1);  // still alive: a disposed memory buffer throws here
+                Assert.Same(old, manager.GetChannelBuffer(1));
+            }
+            setter.Join();
+        }
     
         [Fact]
         public void CurveGeneratorDrawsTheSamplesOfAnAnalogChannel()

@@ -373,11 +373,11 @@ namespace Selvatec.VirtualOscilloscope
 
             foreach (int channelSN in channellist.Keys)
             {
-                // The replaced buffer is disposed before the new one takes its slot, so the
-                // control owns every buffer it holds.
+                // The replaced buffer is not disposed here: the screen's buffer manager disposes
+                // it under its lock when the new one takes its slot below, so the acquisition
+                // thread never adds into a disposed buffer.
                 if (managedChannelbuffer.ContainsKey(channelSN))
                 {
-                    ((IDisposable)managedChannelbuffer[channelSN]).Dispose();
                     managedChannelbuffer[channelSN] = channellist[channelSN];
                 }
             }

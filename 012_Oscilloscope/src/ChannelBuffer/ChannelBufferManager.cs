@@ -101,8 +101,11 @@ namespace Oscilloscope.ChannelBuffer
 
             // The old buffer is disposed before it is replaced, so the manager owns every buffer
             // it holds. The caller must not keep using a buffer after it has been replaced.
-            buffers[channelSN - 1].Dispose();
-            buffers[channelSN - 1] = channelBuffer;
+            lock (readwritelock)
+            {
+                buffers[channelSN - 1].Dispose();
+                buffers[channelSN - 1] = channelBuffer;
+            }
 
             // Setting a buffer re-enables adding data, undoing any earlier StopAddChannelData.
             RecoverAddChannelData();
@@ -117,12 +120,15 @@ namespace Oscilloscope.ChannelBuffer
         {
             // Keys outside 1..channelCount are skipped silently, not rejected. A null dictionary
             // value is stored as it is and will fail on the next add or dispose.
-            foreach (int key in channelBuffers.Keys)
+            lock (readwritelock)
             {
-                if (key >= 1 && key <= channelCount)
+                foreach (int key in channelBuffers.Keys)
                 {
-                    buffers[key - 1].Dispose();
-                    buffers[key - 1] = channelBuffers[key];
+                    if (key >= 1 && key <= channelCount)
+                    {
+                        buffers[key - 1].Dispose();
+                        buffers[key - 1] = channelBuffers[key];
+                    }
                 }
             }
 
