@@ -59,6 +59,18 @@ namespace Tests.Oscilloscope
             }
             setter.Join();
         }
+
+        [Fact]
+        public void AStartTimeOnASampleStartsTheDataAtThatSample()
+        {
+            IChannelBuffer buffer = ChannelBufferFactory.MemoryChannelBuffer(1000, 1.0, SignalType.AnalogSigned);
+            for (int i = 0; i <= 1000; i++)
+            {
+                buffer.AddSampleData(1);
+            }
+            // samples 563 to 600; 0.563 / 0.001 is 562.9999999999999
+            Assert.Equal(38, buffer.GetDataCount(0.563, 0.6));
+        }
     
         [Fact]
         public void CurveGeneratorDrawsTheSamplesOfAnAnalogChannel()

@@ -136,6 +136,14 @@ namespace Oscilloscope.Util {
             }
             double result;
             double times = value / step;
+            // An exact multiple can give a quotient a hair off the whole number (0.3 / 0.1 gives
+            // 2.9999999999999996), which is then taken as that number. The tolerance is relative,
+            // because a time over a sample interval gives quotients of many thousands.
+            double nearest = Math.Round(times);
+            if (IsEqual(times / nearest, 1))
+            {
+                times = nearest;
+            }
             if (isGreaterThanValue)
             {
                 result = Math.Ceiling(times) * step;
