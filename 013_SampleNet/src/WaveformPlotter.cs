@@ -94,13 +94,26 @@ public class WaveformPlotter
     }
 
     // RMS随时间变化的波形图
-    public void PlotRMSOverTime()
+    public void PlotRMSOverTime(double f0 = 50)
     {
-        // 计算RMS值随时间的变化
-        double[] rmsValues = _voltageData.Select(v => v / Math.Sqrt(2)).ToArray();
+        // 计算RMS值随时间的变化: as VoltageAnalysisToolUse.LowVoltageDipAnalysis does, the RMS over
+        // one mains cycle (f0, 电网频率), refreshed every half cycle.
+        int cycleSamples = (int)Math.Round(_samplingFrequency / f0);
+        int step = Math.Max(1, cycleSamples / 2);
+        var rmsList = new List<double>();
+        for (int start = 0; start + cycleSamples <= _voltageData.Length; start += step)
+        {
+            double sumSquares = 0;
+            for (int i = start; i < start + cycleSamples; i++)
+            {
+                sumSquares += _voltageData[i] * _voltageData[i];
+            }
+            rmsList.Add(Math.Sqrt(sumSquares / cycleSamples));
+        }
+        double[] rmsValues = rmsList.ToArray();
 
-        // 生成时间数组
-        double[] time = Enumerable.Range(0, rmsValues.Length).Select(i => i / _samplingFrequency).ToArray();
+        // 生成时间数组: each value stands at the start of its cycle, as the dip analysis reports it.
+        double[] time = Enumerable.Range(0, rmsValues.Length).Select(i => (double)i * step / _samplingFrequency).ToArray();
 
         // 初始化 FormsPlot 控件
         var formsPlot = new FormsPlot
@@ -108,8 +121,8 @@ public class WaveformPlotter
             Dock = DockStyle.Fill
         };
 
-        // Each point is the sample divided by √2, so 311 V becomes about 219.9 V and negative
-        // samples stay negative.
+        // Each point is the RMS of the mains cycle starting at that time, so it is never negative
+        // and a dip shows for as long as it lasts.
         var plt = formsPlot.Plot;
 
         // 使用时间和RMS值构建波形
