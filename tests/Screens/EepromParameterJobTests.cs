@@ -44,6 +44,8 @@ namespace Tests.Screens
             screen.CreateControl();
             // the screen shown, as the main window marks it
             CommonHelper.KeyUI = screen.thisKey;
+            // the desktop a Windows user has, where the exports go
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
         }
 
         public void Dispose()

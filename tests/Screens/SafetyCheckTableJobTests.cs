@@ -37,8 +37,9 @@ namespace Tests.Screens
                 Assert.Contains("安规参数检测表格已加载:2行", Member<RichTextBox>(screen, "richTextBox1").Text);
 
                 DateTime start = DateTime.Now.AddSeconds(-1);
-                Member<ToolStripMenuItem>(screen, "导出日志ToolStripMenuItem").PerformClick();
                 string desktop = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+                Directory.CreateDirectory(desktop);
+                Member<ToolStripMenuItem>(screen, "导出日志ToolStripMenuItem").PerformClick();
                 string log = Directory.GetFiles(desktop, "*安规参数日志.txt").Select(f => new FileInfo(f))
                     .Where(f => f.LastWriteTime >= start).OrderBy(f => f.LastWriteTime).Last().FullName;
                 Assert.Contains("安规参数检测表格已加载:2行", File.ReadAllText(log));
