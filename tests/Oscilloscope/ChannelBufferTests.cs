@@ -42,6 +42,35 @@ namespace Tests.Oscilloscope
             Assert.Equal(1, buffer.GetData(0, buffer.GetTotalTime(), data, 0, ref first));
             Assert.Equal(65535, data[0].Data);
         }
+
+        [Fact]
+        public void ABufferIsNotReplacedWhileAReaderHoldsTheManagersLock()
+        {
+            var manager = new ChannelBufferManager(1);
+            IChannelBuffer old = ChannelBufferFactory.MemoryChannelBuffer(10, 1.0, SignalType.AnalogSigned);
+            manager.SetChannelBuffer(1, old);
+            var setter = new System.Threading.Thread(() => manager.SetChannelBuffer(1, ChannelBufferFactory.EmptyChannelBuffer()));
+            lock (manager.GetReadWriteLocker())
+            {
+                setter.Start();
+                Assert.False(setter.Join(300));
+                old.AddSampleData(1);  // still alive: a disposed memory buffer throws here
+                Assert.Same(old, manager.GetChannelBuffer(1));
+            }
+            setter.Join();
+        }
+
+        [Fact]
+        public void AStartTimeOnASampleStartsTheDataAtThatSample()
+        {
+            IChannelBuffer buffer = ChannelBufferFactory.MemoryChannelBuffer(1000, 1.0, SignalType.AnalogSigned);
+            for (int i = 0; i <= 1000; i++)
+            {
+                buffer.AddSampleData(1);
+            }
+            // samples 563 to 600; 0.563 / 0.001 is 562.9999999999999
+            Assert.Equal(38, buffer.GetDataCount(0.563, 0.6));
+        }
     
         [Fact]
         public void CurveGeneratorDrawsTheSamplesOfAnAnalogChannel()
