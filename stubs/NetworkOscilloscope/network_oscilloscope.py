@@ -1,5 +1,5 @@
 #!/usr/bin/python3
-"""Stand-in for the network oscilloscope that the waveform viewer (013_SampleNet) captures from.
+"""Stand-in for the network oscilloscope that the waveform viewer (SampleNet) captures from.
 
 A device can't be had here, so this plays its part on this machine:
 - a command port (TCP, one command a line) that takes ":STOP" and

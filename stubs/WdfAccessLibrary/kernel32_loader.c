@@ -4,7 +4,7 @@
  * handed on to the C library's dynamic loader (dlopen, dlsym, dlclose), and the high-resolution
  * counter of the main assembly's EnsureMinimumExecutionTimeHelper (QueryPerformanceFrequency,
  * QueryPerformanceCounter), over the monotonic clock. SampleNet.exe.config and Renrano's config
- * (006_Renrano/App.config) map "kernel32" onto this library for those two assemblies;
+ * (Renrano/App.config) map "kernel32" onto this library for those two assemblies;
  * SampleNet.csproj builds it with the machine's C compiler, so it matches the CPU (x86-64 or Arm64).
  */
 #include <dlfcn.h>

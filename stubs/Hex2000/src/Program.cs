@@ -1,5 +1,5 @@
 // Stand-in for TI's hex conversion tool hex2000.exe, which can't be had here. It does only what
-// 011_Selvatec's Out2Hex asks of it and CoffParser reads back:
+// Selvatec's Out2Hex asks of it and CoffParser reads back:
 //
 //   hex2000.exe "firmware.out" -a -boot -sci8 -o "name.hex"
 //

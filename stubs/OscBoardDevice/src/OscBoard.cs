@@ -1,4 +1,4 @@
-// Stand-in for a device: the board side of the serial protocol of 001_Communication's
+// Stand-in for a device: the board side of the serial protocol of Communication's
 // oscilloscope (Message/Osc) and flash update (Message/FpgaUpdate) messages. Not the firmware.
 using System;
 using System.Collections.Generic;

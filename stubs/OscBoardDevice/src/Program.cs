@@ -1,4 +1,4 @@
-// Stand-in for a device: the DSP/FPGA board that the virtual oscilloscope (011_Selvatec) samples
+// Stand-in for a device: the DSP/FPGA board that the virtual oscilloscope (Selvatec) samples
 // and updates over one serial line. It is not the board's firmware. It makes a pseudo-terminal
 // pair with socat (the program opens the /dev/ttyUSB* link, this process serves the other end),
 // or serves an end it is given, and answers as OscBoard describes.
