@@ -20,7 +20,7 @@ namespace Tests.AutoCal
     }
 
     /// <summary>
-    /// AutoCal's serial steps (job 1 of issue 15) run as the runner joins them: a link
+    /// AutoCal's serial steps run as the runner joins them: a link
     /// (UC_SerialportControl) named after its port takes that port's rows of the PM register table,
     /// and its CommandProcesser runs the script rows against the device stand-in.
     /// </summary>

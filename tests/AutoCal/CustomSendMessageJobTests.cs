@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.AutoCal
 {
-    /// <summary>UC_CustomSendMessage's message table (job 3 of issue 15): exported to the desktop, then imported again.</summary>
+    /// <summary>UC_CustomSendMessage's message table: exported to the desktop, then imported again.</summary>
     public class CustomSendMessageJobTests
     {
         private static void Click(UC_CustomSendMessage control, string handler)

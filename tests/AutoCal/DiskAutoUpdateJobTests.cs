@@ -19,7 +19,7 @@ using Xunit;
 namespace Tests.AutoCal
 {
     /// <summary>
-    /// UCDiskAutoUpdate (issue 15 job 3; no menu opens it), made as its registration makes it (a BaseUI with a Device), its
+    /// UCDiskAutoUpdate (no menu opens it), made as its registration makes it (a BaseUI with a Device), its
     /// table (the UCAutoUpdate sheet of BDCInfo.xlsx) loaded as the program's start loads it. Its unit list is the template
     /// 下载模板 gives (one inverter unit: relays 0x10;0x11, INV_DSP to TJAA04). The run switches the fixture board's relays
     /// (the 连接工装板(485) link, a device stand-in on /dev/ttyUSB68), reads the inverter (/dev/ttyUSB69) until its state is

@@ -33,7 +33,7 @@ namespace Tests.Forms
         }
     }
 
-    /// <summary>The jobs of the main program's forms (issue 14) against the serial device stand-in.</summary>
+    /// <summary>The jobs of the main program's forms against the serial device stand-in.</summary>
     public class FormJobTests : IClassFixture<FormsDevice>
     {
         private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests.MainWindow
 {
-    /// <summary>Issue 15 job 3: UCAutoUpdate's update run (no menu opens it), made as its registration makes it, on the main window.</summary>
+    /// <summary>UCAutoUpdate's update run (no menu opens it), made as its registration makes it, on the main window.</summary>
     [Collection(MainWindowCollection.Name)]
     public class AutoUpdateScreenJobTests
     {

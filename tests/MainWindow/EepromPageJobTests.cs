@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests.MainWindow
 {
     /// <summary>
-    /// Issue 23 jobs 10 and 13: the shipped EEPROM script on AutoUpdate 2.0's runner (UCAutoUpdateVerSec), started
+    /// The shipped EEPROM script on AutoUpdate 2.0's runner (UCAutoUpdateVerSec), started
     /// from the EEPROM page (UC_AutoProcess) and from the runner's own button, as the README's steps join them.
     /// </summary>
     [Collection(MainWindowCollection.Name)]

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests.MainWindow
 {
-    /// <summary>The main window's jobs 7 (printed report), 20 (theme, help menu) and 21 (title-bar buttons) of issue 13, and the time page of issue 16.</summary>
+    /// <summary>The main window's printed report, theme, help menu and title-bar buttons, and the time page.</summary>
     [Collection(MainWindowCollection.Name)]
     public class HelpJobTests
     {

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Tests.MainWindow
 {
-    /// <summary>The main window's jobs 7-19 (issue 13) against the serial device stand-in.</summary>
+    /// <summary>The main window's jobs against the serial device stand-in.</summary>
     [Collection(MainWindowCollection.Name)]
     public class MainJobTests
     {

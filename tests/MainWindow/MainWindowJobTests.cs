@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests.MainWindow
 {
-    /// <summary>The main window's jobs 1-6 and 20-22 (issue 13) from its start, against the serial device stand-in.</summary>
+    /// <summary>The main window's jobs from its start, against the serial device stand-in.</summary>
     [Collection(MainWindowCollection.Name)]
     public class MainWindowJobTests
     {
@@ -130,7 +130,7 @@ namespace Tests.MainWindow
             Assert.True(main.Frames.Contains("<- 01 17 04") && main.Frames.Contains("firmware accepted: 3000 bytes"), main.Frames);
         }
 
-        /// <summary>Job 4: the certificate type to 0x4E21, then the file over function 0x21 (length, CRC32, erase, data, end).</summary>
+        /// <summary>Certificate/key burning: the certificate type to 0x4E21, then the file over function 0x21 (length, CRC32, erase, data, end).</summary>
         [Fact]
         public void CertificateIsBurnedOverFunction21()
         {
@@ -160,7 +160,7 @@ namespace Tests.MainWindow
             Assert.Equal("发送检查命令成功", main.Text("label161"));
         }
 
-        /// <summary>Job 21: once the device reading has read the on/off state (register 0), the switch writes it (1 on, 0 off).</summary>
+        /// <summary>The on/off switch: once the device reading has read the on/off state (register 0), the switch writes it (1 on, 0 off).</summary>
         [Fact]
         public void InverterSwitchWritesRegister0AfterItsStateIsRead()
         {

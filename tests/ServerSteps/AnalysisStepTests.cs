@@ -96,7 +96,7 @@ static class AnalysisRun
     }
 
     /// <summary>
-    /// AutoCal's steps that analyse captures (issue 15, job 2): the waveform check of an oscilloscope
+    /// AutoCal's steps that analyse captures: the waveform check of an oscilloscope
     /// screenshot row, the picture analysis, and the page capture Snipate rests on.
     /// </summary>
     public class AnalysisStepTests : IClassFixture<AnalysisRunner>

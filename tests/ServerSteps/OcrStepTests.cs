@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests.ServerSteps
 {
     /// <summary>
-    /// AutoCal's OCRRecognize step (issue 15, job 2): the camera frame (the camera stand-in,
+    /// AutoCal's OCRRecognize step: the camera frame (the camera stand-in,
     /// stubs/Camera, serving the image named by RENRANO_CAMERA_IMAGE) is saved and read by the
     /// OCR program stand-in, through the runner's CommandProcesser as UITaskProcesser calls it.
     /// </summary>

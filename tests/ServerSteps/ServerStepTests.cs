@@ -21,7 +21,7 @@ using StatusTask = Renrano.Component.Cls.TaskUtils.StatusTask;
 namespace Tests.ServerSteps
 {
     /// <summary>
-    /// AutoCal's steps that reach servers and programs (issue 15, job 2), each run through the
+    /// AutoCal's steps that reach servers and programs, each run through the
     /// runner's CommandProcesser as UITaskProcesser calls it, against its stand-in on 127.0.0.1.
     /// </summary>
     public class ServerStepTests : IDisposable
