@@ -12,13 +12,11 @@ namespace Renrano.ForWinform
 
         public static List<byte[]> Pack1(byte[] modbusData, string str = "发送")
         {
-            List<byte[]> frames = EncapsulateModbusData(modbusData);
-            return frames;
+            return EncapsulateModbusData(modbusData);
         }
         public static List<byte[]> Pack2(byte[] modbusData)
         {
-            List<byte[]> frames2 = GetFixDatas(modbusData.Length, modbusData);
-            return frames2;
+            return GetFixDatas(modbusData.Length, modbusData);
         }
         private void Pack()
         {

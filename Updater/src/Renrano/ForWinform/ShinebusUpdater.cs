@@ -165,8 +165,7 @@ namespace Renrano.ForWinform
                         break;
                     case "查询进度":
                         // 进度返回比对
-                        byte[] listBytes = responseBuffer;
-                        object analysisStrings = ModbusAnalysisHelper.ProcessModbusMessageWithObj(listBytes, SendType.Response);
+                        object analysisStrings = ModbusAnalysisHelper.ProcessModbusMessageWithObj(responseBuffer, SendType.Response);
 
                         if (analysisStrings is ModbusResponse modbusResponse && modbusResponse.Data.Count > 0)
                         {
@@ -187,8 +186,7 @@ namespace Renrano.ForWinform
                         break;
                     case "升级长度":
                         // 进度返回比对
-                        byte[] listBytesLen = responseBuffer;
-                        object analysisStringsLen = ModbusAnalysisHelper.ProcessModbusMessageWithObj(listBytesLen, SendType.Response);
+                        object analysisStringsLen = ModbusAnalysisHelper.ProcessModbusMessageWithObj(responseBuffer, SendType.Response);
 
                         if (analysisStringsLen is ModbusResponse modbusResponseLen && modbusResponseLen.Data.Count > 0)
                         {

@@ -64,10 +64,7 @@ namespace ShineBus.Common
             //v << BitStart 位移运算结果是1111 1000 然后给传进来的数据取反就是0000 0111 然后再与原始数据进行与运算，就是把原始数据的第3-7位的数据保留数值，但是第8,9位的值就被置零 然后其他的值没有进行计算，所以就保留数值
 
             ////然后再与要设置的数据进行或运算，原始数据的为的值保持不变，但是传进来的数据的值被赋值到了设置数据时传进来的位数
-            ushort test2 = (ushort)((originalData & ~(v << BitStart)) | (value << BitStart));//只有两个对应位都为 0 时，结果才为 0
-
-          
-            return test2;
+            return (ushort)((originalData & ~(v << BitStart)) | (value << BitStart));//只有两个对应位都为 0 时，结果才为 0
         }
 
         /// <summary>
@@ -134,9 +131,7 @@ namespace ShineBus.Common
             // Keeps only the field bits, then cuts exactly bitLength characters from the
             // zero-padded 16-bit string. For bitLength 3 and BitStart 2 on 0x001C the result is 7.
             // Convert.ToInt16 throws once bitLength exceeds 16.
-            ushort test2 = Convert.ToUInt16(Convert.ToString((ushort)((value) & (v << BitStart)), 2).PadLeft(16, '0').Substring(16 - (BitStart + bitLength), bitLength), 2);
-
-            return test2;
+            return Convert.ToUInt16(Convert.ToString((ushort)((value) & (v << BitStart)), 2).PadLeft(16, '0').Substring(16 - (BitStart + bitLength), bitLength), 2);
         }
         /// <summary>
         /// 单给的单个读取值设置
@@ -303,8 +298,7 @@ namespace ShineBus.Common
             byte[] abc = data.ToBytes();
             // num picks the byte, little-endian when the ToBytes extension follows BitConverter.
             // It must be 0 to 3 for an int, and 0 or 1 for the short overloads.
-            int b = ((abc[num] & 0xf0) >> 4);
-            return b;
+            return ((abc[num] & 0xf0) >> 4);
         }
         /// <summary>
         /// //提取寄存器的低四位
@@ -341,8 +335,7 @@ namespace ShineBus.Common
         public static int Gethigh4Bit(short data, int num)
         {
             byte[] abc = BitConverter.GetBytes(data);
-            int a = (abc[num] & 0xf0) >> 4;
-            return a;
+            return (abc[num] & 0xf0) >> 4;
         }
         /// <summary>
         /// //提取寄存器的低五位
@@ -365,8 +358,7 @@ namespace ShineBus.Common
         public static int GetLowBit4(int data, int num)
         {
             byte[] abc = data.ToBytes();
-            int a = abc[num] & 0x0f;
-            return a;
+            return abc[num] & 0x0f;
         }
 
         /// <summary>
@@ -377,8 +369,7 @@ namespace ShineBus.Common
         public static int GetSingleByteBit4(short data, int num)
         {
             byte[] abc = BitConverter.GetBytes(data);
-            int a = abc[num] & 0x0f;
-            return a;
+            return abc[num] & 0x0f;
         }
         /// <summary>
         /// //获取2byte中低位的byte(1位)
@@ -413,8 +404,7 @@ namespace ShineBus.Common
         public static byte Get3_12(short data)
         {
             // Bits 4 to 11. For example, 0x0AB0 gives 0xAB.
-            byte abc = (byte)((data & 0x0FF0) >> 4);
-            return abc;
+            return (byte)((data & 0x0FF0) >> 4);
         }
         /// <summary>
         /// 转换为16进制的ASCLL码
@@ -445,9 +435,7 @@ namespace ShineBus.Common
             int intValue = Convert.ToInt32(strBinary, 2);
 
             // 将整数转换为十六进制字符串
-            string hexString = Convert.ToString(intValue, 16);
-
-            return hexString;
+            return Convert.ToString(intValue, 16);
         }
 
         public static string HexStringToBinary(string strHex)
@@ -456,9 +444,7 @@ namespace ShineBus.Common
             int intValue = Convert.ToInt32(strHex, 16);
 
             // 将整数转换为二进制字符串
-            string binaryString = Convert.ToString(intValue, 2);
-
-            return binaryString;
+            return Convert.ToString(intValue, 2);
         }
 
 
@@ -495,8 +481,7 @@ namespace ShineBus.Common
             combinedBytes[2] = BitConverter.GetBytes(secondHalf)[0];
             combinedBytes[3] = BitConverter.GetBytes(secondHalf)[1];
 
-            int combinedInt = BitConverter.ToInt32(combinedBytes, 0);
-            return combinedInt;
+            return BitConverter.ToInt32(combinedBytes, 0);
         }
 
         /// <summary>
@@ -513,8 +498,7 @@ namespace ShineBus.Common
             combinedBytes[2] = BitConverter.GetBytes(secondHalf)[0];
             combinedBytes[3] = BitConverter.GetBytes(secondHalf)[1];
 
-            int combinedInt = BitConverter.ToInt32(combinedBytes, 0);
-            return combinedInt;
+            return BitConverter.ToInt32(combinedBytes, 0);
         }
         /// <summary>
         ///  两个ushort组合后返回的是一个Uint
@@ -530,8 +514,7 @@ namespace ShineBus.Common
             combinedBytes[2] = BitConverter.GetBytes(secondHalf)[0];
             combinedBytes[3] = BitConverter.GetBytes(secondHalf)[1];
 
-            uint combinedInt = BitConverter.ToUInt32(combinedBytes, 0);
-            return combinedInt;
+            return BitConverter.ToUInt32(combinedBytes, 0);
         }
         /// <summary>
         /// 两个short组合后返回的是一个Uint
@@ -547,8 +530,7 @@ namespace ShineBus.Common
             combinedBytes[2] = BitConverter.GetBytes(secondHalf)[0];
             combinedBytes[3] = BitConverter.GetBytes(secondHalf)[1];
 
-            uint combinedInt = BitConverter.ToUInt32(combinedBytes, 0);
-            return combinedInt;
+            return BitConverter.ToUInt32(combinedBytes, 0);
         }
         /// <summary>
         /// 一个int拆分为两个short
@@ -602,8 +584,7 @@ namespace ShineBus.Common
             combinedBytes[2] = BitConverter.GetBytes(secondHalf)[0];
             combinedBytes[3] = BitConverter.GetBytes(secondHalf)[1];
 
-            int combinedInt = BitConverter.ToInt32(combinedBytes, 0);
-            return combinedInt;
+            return BitConverter.ToInt32(combinedBytes, 0);
         }
 
         /// <summary>
@@ -617,8 +598,7 @@ namespace ShineBus.Common
             byte[] combinedBytes = new byte[2];
             combinedBytes[0] = BitConverter.GetBytes(Value)[0];
             combinedBytes[1] = BitConverter.GetBytes(Value)[1];
-            ushort combinedInt = BitConverter.ToUInt16(combinedBytes, 0);
-            return combinedInt;
+            return BitConverter.ToUInt16(combinedBytes, 0);
         }
         /// <summary>
         /// ushort转转换为short类型
@@ -630,8 +610,7 @@ namespace ShineBus.Common
             byte[] combinedBytes = new byte[2];
             combinedBytes[0] = BitConverter.GetBytes(Value)[0];
             combinedBytes[1] = BitConverter.GetBytes(Value)[1];
-            short combinedInt = BitConverter.ToInt16(combinedBytes, 0);
-            return combinedInt;
+            return BitConverter.ToInt16(combinedBytes, 0);
         }
         /// <summary>
         /// 两个寄存器第一个高位散字符串带符号
@@ -690,8 +669,7 @@ namespace ShineBus.Common
         {
             // Shift before mask: the result is bit iBit of data, as "0" or "1".
             int value = data >> iBit & 1;
-            string TxtBox = value.ToString();
-            return TxtBox;
+            return value.ToString();
         }
         /// <summary>
         /// int转1byte高bit
@@ -767,10 +745,8 @@ namespace ShineBus.Common
             string binaryString = new string(bits);
 
             // Groups into nibbles from the top bit: 0x00A5 gives "0000 0000 1010 0101".
-            string formattedString = string.Join(" ", Enumerable.Range(0, binaryString.Length / 4)
+            return string.Join(" ", Enumerable.Range(0, binaryString.Length / 4)
                 .Select(i => binaryString.Substring(i * 4, 4)));
-
-            return formattedString;
         }
 
         public enum UpdateInstructions_Outside

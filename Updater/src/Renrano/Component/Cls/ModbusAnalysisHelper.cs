@@ -36,8 +36,7 @@ namespace Renrano.Component.Cls
         /// <returns></returns>
         public static ModbusSetResponse SetResponse(byte[] responseMessage)
         {
-            ModbusSetResponse response = ModbusSetResponse.FromByteArray(responseMessage);
-            return response;
+            return ModbusSetResponse.FromByteArray(responseMessage);
         }
         /// <summary>
         /// 解析0x03,0x04,Json信息
@@ -45,8 +44,7 @@ namespace Renrano.Component.Cls
         /// <param name="responseMessage03"></param>
         public static ModbusResponse ReadRespond(byte[] responseMessage03)
         {
-            ModbusResponse response = ModbusResponse.FromByteArray(responseMessage03);
-            return response;
+            return ModbusResponse.FromByteArray(responseMessage03);
         }
 
         /// <summary>
@@ -69,8 +67,7 @@ namespace Renrano.Component.Cls
         public static ModbusRequest UniformRequestBytesWithObj(byte[] requestMessage)
         {
             // 解析请求
-            ModbusRequest request = ModbusRequest.FromByteArray(requestMessage);
-            return request;
+            return ModbusRequest.FromByteArray(requestMessage);
         }
 
         /// <summary>
@@ -194,8 +191,7 @@ namespace Renrano.Component.Cls
                 case FunctionCode.ReadFunctionCode20:
                 case FunctionCode.ReadFunctionCode03:
                 case FunctionCode.ReadFunctionCode04:
-                    var responseObj = ReadRespond(message);
-                    return responseObj;
+                    return ReadRespond(message);
                 default:
                     return "未知的回复功能码";
             }

@@ -874,8 +874,6 @@ namespace Renrano.Shinebus.UI.AutoCal
                 }
                 if (isInitial)
                 {
-                    Dictionary<string, List<ushort>> AddrsssList = new Dictionary<string, List<ushort>>();
-                    List<Dictionary<string, List<ushort>>> ddd = new List<Dictionary<string, List<ushort>>> { AddrsssList_PM, AddrsssList_BM, AddrsssList_Chips };
                     // Every pass rebuilds the address lists, then reads cluster, EM, module and
                     // cell registers in that order until the user stops.
                     while (!cancellationTokenSource.Token.IsCancellationRequested)
