@@ -414,7 +414,7 @@ namespace Renrano.ChuangXinCAN
                         DataType = (sig.startBit).ToString(),//暂时赋值Startbit，只是为了保证下面数据不变
                         Length = (int)sig.signalSize,
                         Startbit = (int)sig.startBit,
-                        DataFormat = (byte)sig.byteOrder,
+                        DataFormat = sig.byteOrder,
                         Offset = sig.offset,
                         Min = sig.minimum,
                         Max = sig.maximum,

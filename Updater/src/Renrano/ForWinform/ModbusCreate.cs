@@ -46,7 +46,7 @@ uint fileLength, uint fileCRC, ushort IndexFrame)
                     successMessageBytes = new byte[9];
                     successMessageBytes[0] = slaveid;
                     successMessageBytes[1] = (byte)0x17;
-                    successMessageBytes[2] = (byte)subCommand;
+                    successMessageBytes[2] = subCommand;
                     Array.Copy(BitConverter.GetBytes(dataLength).Reverse().ToArray(), 0, successMessageBytes, 3, 2);
                     // Only the first two bytes of the reversed uint are copied, which are its high
                     // half. Every current caller passes zero, so the bytes are 00 00.
@@ -57,7 +57,7 @@ uint fileLength, uint fileCRC, ushort IndexFrame)
                     successMessageBytes = new byte[9];
                     successMessageBytes[0] = slaveid;
                     successMessageBytes[1] = (byte)0x17;
-                    successMessageBytes[2] = (byte)subCommand;
+                    successMessageBytes[2] = subCommand;
                     Array.Copy(BitConverter.GetBytes(dataLength).Reverse().ToArray(), 0, successMessageBytes, 3, 2);
                     // The echoed reply must carry the same frame index that was sent, so a reply
                     // to an earlier frame will not match.
@@ -125,7 +125,7 @@ uint fileLength, uint fileCRC, ushort IndexFrame)
                     successMessageBytes = new byte[11];
                     successMessageBytes[0] = slaveid;
                     successMessageBytes[1] = (byte)0x17;
-                    successMessageBytes[2] = (byte)subCommand;
+                    successMessageBytes[2] = subCommand;
                     Array.Copy(BitConverter.GetBytes(dataLength).Reverse().ToArray(), 0, successMessageBytes, 3, 2);
                     // All four bytes of the uint are sent high byte first. For example a length of
                     // 70000 becomes 00 01 11 70.
@@ -135,7 +135,7 @@ uint fileLength, uint fileCRC, ushort IndexFrame)
                     successMessageBytes = new byte[11];
                     successMessageBytes[0] = slaveid;
                     successMessageBytes[1] = (byte)0x17;
-                    successMessageBytes[2] = (byte)subCommand;
+                    successMessageBytes[2] = subCommand;
                     Array.Copy(BitConverter.GetBytes(dataLength).Reverse().ToArray(), 0, successMessageBytes, 3, 2);
                     Array.Copy(BitConverter.GetBytes(fileCRC).Reverse().ToArray(), 0, successMessageBytes, 5, 4);
                     break;
@@ -144,19 +144,19 @@ uint fileLength, uint fileCRC, ushort IndexFrame)
                     successMessageBytes = new byte[9];
                     successMessageBytes[0] = slaveid;
                     successMessageBytes[1] = (byte)0x17;
-                    successMessageBytes[2] = (byte)subCommand;
+                    successMessageBytes[2] = subCommand;
                     Array.Copy(BitConverter.GetBytes(dataLength).Reverse().ToArray(), 0, successMessageBytes, 3, 2);
                     // This converts a 4-byte int but copies only two of its bytes. Because the
                     // value is zero, the bytes are 00 00 either way.
-                    Array.Copy(BitConverter.GetBytes((int)0).Reverse().ToArray(), 0, successMessageBytes, 5, 2);
+                    Array.Copy(BitConverter.GetBytes(0).Reverse().ToArray(), 0, successMessageBytes, 5, 2);
                     break;
 
                 case ModbusCommand.发送升级文件数据:
                     successMessageBytes = new byte[9];
                     successMessageBytes[0] = slaveid;
                     successMessageBytes[1] = (byte)0x17;
-                    successMessageBytes[2] = (byte)subCommand;
-                    Array.Copy(BitConverter.GetBytes((ushort)dataLength).Reverse().ToArray(), 0, successMessageBytes, 3, 2);
+                    successMessageBytes[2] = subCommand;
+                    Array.Copy(BitConverter.GetBytes(dataLength).Reverse().ToArray(), 0, successMessageBytes, 3, 2);
                     Array.Copy(BitConverter.GetBytes(IndexFrame).Reverse().ToArray(), 0, successMessageBytes, 5, 2);
                     break;
 
@@ -165,7 +165,7 @@ uint fileLength, uint fileCRC, ushort IndexFrame)
                     successMessageBytes[0] = slaveid;
                     successMessageBytes[1] = (byte)0x03;
                     Array.Copy(BitConverter.GetBytes(register).Reverse().ToArray(), 0, successMessageBytes, 2, 2);
-                    Array.Copy(BitConverter.GetBytes((ushort)data).Reverse().ToArray(), 0, successMessageBytes, 4, 2);
+                    Array.Copy(BitConverter.GetBytes(data).Reverse().ToArray(), 0, successMessageBytes, 4, 2);
                     break;
 
                 case ModbusCommand.升级长度:
@@ -173,7 +173,7 @@ uint fileLength, uint fileCRC, ushort IndexFrame)
                     successMessageBytes[0] = slaveid;
                     successMessageBytes[1] = (byte)0x03;
                     Array.Copy(BitConverter.GetBytes(register).Reverse().ToArray(), 0, successMessageBytes, 2, 2);
-                    Array.Copy(BitConverter.GetBytes((ushort)data).Reverse().ToArray(), 0, successMessageBytes, 4, 2);
+                    Array.Copy(BitConverter.GetBytes(data).Reverse().ToArray(), 0, successMessageBytes, 4, 2);
                     break;
                 default:
                     throw new ArgumentException("Invalid Modbus command");
@@ -261,7 +261,7 @@ uint fileLength, uint fileCRC, ushort IndexFrame)
                     failureResponse = GetFailureResponse(command, slaveid, 0x06);
                     break;
                 case ModbusCommand.设置波特率:
-                    successResponse = GetSuccessResponse(command, slaveid, 0x0016, (ushort)SetBuad, 0x00, 0x0000, 0x00000000, 0x00000000, 0x0000);
+                    successResponse = GetSuccessResponse(command, slaveid, 0x0016, SetBuad, 0x00, 0x0000, 0x00000000, 0x00000000, 0x0000);
                     failureResponse = GetFailureResponse(command, slaveid, 0x06);
 
                     break;
@@ -329,7 +329,7 @@ uint fileLength, uint fileCRC, ushort IndexFrame)
                     failureResponse = GetFailureResponse(command, slaveid, 0x06);
                     break;
                 case ModbusCommand.设置波特率:
-                    successResponse = GetSend(command, slaveid, 0x0016, (ushort)SetBuad, 0x00, 0x0000, 0x00000000, 0x00000000, 0x0000);
+                    successResponse = GetSend(command, slaveid, 0x0016, SetBuad, 0x00, 0x0000, 0x00000000, 0x00000000, 0x0000);
                     failureResponse = GetFailureResponse(command, slaveid, 0x06);
 
                     break;

@@ -148,9 +148,9 @@ namespace ShineBus.Common
 
             // Ratios other than 10, 100 or 1000 use the default format. Dividing by a ratio of 0
             // gives Infinity, which the next line replaces with the raw value.
-            string aaa = (Convert.ToDouble(((ushort)data))/ratio).ToString(ratioStr);
+            string aaa = (Convert.ToDouble(data)/ratio).ToString(ratioStr);
 
-            if (ratio == 0) aaa = Convert.ToDouble(((ushort)data)).ToString();
+            if (ratio == 0) aaa = Convert.ToDouble(data).ToString();
 
             return aaa;
         }
@@ -163,9 +163,9 @@ namespace ShineBus.Common
 
             // Same as the unsigned overload, but the register is read as signed, so 0xFFFF shows
             // as -1.
-            string aaa = (Convert.ToDouble(((short)data)) / ratio).ToString(ratioStr);
+            string aaa = (Convert.ToDouble(data) / ratio).ToString(ratioStr);
         
-            if (ratio == 0) aaa = Convert.ToDouble(((short)data)).ToString();
+            if (ratio == 0) aaa = Convert.ToDouble(data).ToString();
 
             return aaa;
         }
