@@ -363,27 +363,27 @@ namespace Renrano.ChuangXinCAN
         private void button3_Click(object sender, EventArgs e)
         {
             // 创建并显示输入对话框
-            var semd = new FrmSelectionAndInputDialog(new List<string> { "CXCAN", "PCAN" });
-            semd.Text = "选择CAN网卡";
-            var dialogResult = semd.ShowDialog();
+            var selectionDialog = new FrmSelectionAndInputDialog(new List<string> { "CXCAN", "PCAN" });
+            selectionDialog.Text = "选择CAN网卡";
+            var dialogResult = selectionDialog.ShowDialog();
 
             // 检查用户输入
             if (dialogResult == DialogResult.OK)
             {
                 // Both the adapter type and a network name are required before anything is
                 // created.
-                if (!string.IsNullOrEmpty(semd.SelectedItem) && !string.IsNullOrEmpty(semd.ItemName))
+                if (!string.IsNullOrEmpty(selectionDialog.SelectedItem) && !string.IsNullOrEmpty(selectionDialog.ItemName))
                 {
                     // Name uniqueness is checked before the adapter type is looked at, so a CXCAN
                     // and a PCAN network can never share a name. The comparison is exact and
                     // case-sensitive.
-                    var controlBase = Frm_MainForm.frmCANConfigs.FirstOrDefault(o => o.CANNetName == semd.ItemName);
-                    if (semd.SelectedItem.Equals("CXCAN"))
+                    var controlBase = Frm_MainForm.frmCANConfigs.FirstOrDefault(o => o.CANNetName == selectionDialog.ItemName);
+                    if (selectionDialog.SelectedItem.Equals("CXCAN"))
                     {
                         if (controlBase == null)
                         {
                             FrmCANConfig frmCAN = new FrmCANConfig();
-                            frmCAN.CANNetName = semd.ItemName;
+                            frmCAN.CANNetName = selectionDialog.ItemName;
                             frmCAN.SetName(frmCAN.CANNetName);
                             Frm_MainForm.frmCANConfigs.Add(frmCAN);
                             DialogResult result = MessageBox.Show(
@@ -409,12 +409,12 @@ namespace Renrano.ChuangXinCAN
                             MessageBox.Show("当前网络名称已存在,请重命名!");
                         }
                     }
-                    if (semd.SelectedItem.Equals("PCAN"))
+                    if (selectionDialog.SelectedItem.Equals("PCAN"))
                     {
                         if (controlBase == null)
                         {
                             UC_PCan frmCAN = new UC_PCan();
-                            frmCAN.CANNetName = semd.ItemName;
+                            frmCAN.CANNetName = selectionDialog.ItemName;
                             frmCAN.SetName(frmCAN.CANNetName);
                             Frm_MainForm.frmCANConfigs.Add(frmCAN);
                             DialogResult result = MessageBox.Show(

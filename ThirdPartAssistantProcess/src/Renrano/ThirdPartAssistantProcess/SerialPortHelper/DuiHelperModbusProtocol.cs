@@ -148,11 +148,11 @@ namespace ShineBus.Common
 
             // Ratios other than 10, 100 or 1000 use the default format. Dividing by a ratio of 0
             // gives Infinity, which the next line replaces with the raw value.
-            string aaa = (Convert.ToDouble(data)/ratio).ToString(ratioStr);
+            string text = (Convert.ToDouble(data)/ratio).ToString(ratioStr);
 
-            if (ratio == 0) aaa = Convert.ToDouble(data).ToString();
+            if (ratio == 0) text = Convert.ToDouble(data).ToString();
 
-            return aaa;
+            return text;
         }
         public static string GetSingleRegister(double ratio, short data)
         {
@@ -163,11 +163,11 @@ namespace ShineBus.Common
 
             // Same as the unsigned overload, but the register is read as signed, so 0xFFFF shows
             // as -1.
-            string aaa = (Convert.ToDouble(data) / ratio).ToString(ratioStr);
+            string text = (Convert.ToDouble(data) / ratio).ToString(ratioStr);
         
-            if (ratio == 0) aaa = Convert.ToDouble(data).ToString();
+            if (ratio == 0) text = Convert.ToDouble(data).ToString();
 
-            return aaa;
+            return text;
         }
 
         /// <summary>
@@ -295,10 +295,10 @@ namespace ShineBus.Common
         /// <returns></returns>
         public static int Gethigh4Bit(int data, int num)
         {
-            byte[] abc = data.ToBytes();
+            byte[] bytes = data.ToBytes();
             // num picks the byte, little-endian when the ToBytes extension follows BitConverter.
             // It must be 0 to 3 for an int, and 0 or 1 for the short overloads.
-            return ((abc[num] & 0xf0) >> 4);
+            return ((bytes[num] & 0xf0) >> 4);
         }
         /// <summary>
         /// //提取寄存器的低四位
@@ -334,8 +334,8 @@ namespace ShineBus.Common
         /// <returns></returns>
         public static int Gethigh4Bit(short data, int num)
         {
-            byte[] abc = BitConverter.GetBytes(data);
-            return (abc[num] & 0xf0) >> 4;
+            byte[] bytes = BitConverter.GetBytes(data);
+            return (bytes[num] & 0xf0) >> 4;
         }
         /// <summary>
         /// //提取寄存器的低五位
@@ -344,8 +344,8 @@ namespace ShineBus.Common
         /// <returns></returns>
         public static string GetLow5Bit(int data, int num)
         {
-            byte[] abc = data.ToBytes();
-            int a = abc[num] & 0x1F;
+            byte[] bytes = data.ToBytes();
+            int a = bytes[num] & 0x1F;
             string lowValue = a.ToString();
             return lowValue.Replace("\0", "");
 
@@ -357,8 +357,8 @@ namespace ShineBus.Common
         /// <returns></returns>
         public static int GetLowBit4(int data, int num)
         {
-            byte[] abc = data.ToBytes();
-            return abc[num] & 0x0f;
+            byte[] bytes = data.ToBytes();
+            return bytes[num] & 0x0f;
         }
 
         /// <summary>
@@ -368,8 +368,8 @@ namespace ShineBus.Common
         /// <returns></returns>
         public static int GetSingleByteBit4(short data, int num)
         {
-            byte[] abc = BitConverter.GetBytes(data);
-            return abc[num] & 0x0f;
+            byte[] bytes = BitConverter.GetBytes(data);
+            return bytes[num] & 0x0f;
         }
         /// <summary>
         /// //获取2byte中低位的byte(1位)
@@ -379,8 +379,8 @@ namespace ShineBus.Common
         /// <returns></returns>
         public static string GetLowByte(int data, double ratio)
         {
-            byte[] abc = BitConverter.GetBytes(data);
-            int a = Convert.ToInt32(abc[0]);
+            byte[] bytes = BitConverter.GetBytes(data);
+            int a = Convert.ToInt32(bytes[0]);
             return (Convert.ToDouble(a) / ratio).ToString();
         }
 
@@ -392,8 +392,8 @@ namespace ShineBus.Common
         /// <returns></returns>
         public static string GetHighByte(int data, double ratio)
         {
-            byte[] abc = BitConverter.GetBytes(data); 
-            int a = Convert.ToInt32(abc[1]);
+            byte[] bytes = BitConverter.GetBytes(data); 
+            int a = Convert.ToInt32(bytes[1]);
             return (Convert.ToDouble(a) / ratio).ToString();
         }
         /// <summary>
@@ -459,9 +459,9 @@ namespace ShineBus.Common
         {
             // High word first: 0x0001 and 0x0002 give 65538. A ratio of 0 means no scaling, and
             // the raw value is shown.
-            uint aaa = (uint)data * 256 * 256 + data2;
-            string r = (Convert.ToDouble(aaa) / ratio).ToString();
-            if (ratio == 0) r = Convert.ToDouble(aaa).ToString();
+            uint combined = (uint)data * 256 * 256 + data2;
+            string r = (Convert.ToDouble(combined) / ratio).ToString();
+            if (ratio == 0) r = Convert.ToDouble(combined).ToString();
             return r;
         }
         /// <summary>
@@ -623,9 +623,9 @@ namespace ShineBus.Common
         {
             // Computed in int, so a high word of 0x8000 or more overflows into a negative number.
             // This gives the two's complement reading of the 32-bit pair.
-            int aaa = (int)data * 256 * 256 + data2;
-            string r = (Convert.ToDouble(aaa) / ratio).ToString();
-            if (ratio == 0) r = Convert.ToDouble(aaa).ToString();
+            int combined = (int)data * 256 * 256 + data2;
+            string r = (Convert.ToDouble(combined) / ratio).ToString();
+            if (ratio == 0) r = Convert.ToDouble(combined).ToString();
             return r;
         }
         /// <summary>
@@ -639,9 +639,9 @@ namespace ShineBus.Common
         {
             // Only the low 16 bits survive the cast. The high word drops out, and data2 is read as
             // signed. For example, data2 0xFFFF becomes -1.
-            int aaa = (short)(data * 256 * 256 + data2);
-            string r = (Convert.ToDouble(aaa) / ratio).ToString();
-            if (ratio == 0) r = Convert.ToDouble(aaa).ToString();
+            int combined = (short)(data * 256 * 256 + data2);
+            string r = (Convert.ToDouble(combined) / ratio).ToString();
+            if (ratio == 0) r = Convert.ToDouble(combined).ToString();
             return r;
         }
         /// <summary>
@@ -654,9 +654,9 @@ namespace ShineBus.Common
         public static string GetTwoRegisterU16Value(double ratio, ushort data, ushort data2)
         {
             // Only the low 16 bits survive the cast, so the result always equals data2.
-            int aaa = (ushort)(data * 256 * 256 + data2);
-            string r = (Convert.ToDouble(aaa) / ratio).ToString();
-            if (ratio == 0) r = Convert.ToDouble(aaa).ToString();
+            int combined = (ushort)(data * 256 * 256 + data2);
+            string r = (Convert.ToDouble(combined) / ratio).ToString();
+            if (ratio == 0) r = Convert.ToDouble(combined).ToString();
             return r;
         }
         /// <summary>
@@ -678,8 +678,8 @@ namespace ShineBus.Common
         /// <param name="data"></param>
         public static string IntToHighBit8(double ratio, int data)
         {
-            byte[] abc = BitConverter.GetBytes(data);
-            int a = Convert.ToInt32(abc[1]);
+            byte[] bytes = BitConverter.GetBytes(data);
+            int a = Convert.ToInt32(bytes[1]);
             return (Convert.ToDouble(a) / ratio).ToString();
 
         }
@@ -690,8 +690,8 @@ namespace ShineBus.Common
         /// <param name="data"></param>
         public static string IntToLowBit8(double ratio, int data)
         {
-            byte[] abc = BitConverter.GetBytes(data);
-            int a = Convert.ToInt32(abc[0]);
+            byte[] bytes = BitConverter.GetBytes(data);
+            int a = Convert.ToInt32(bytes[0]);
             return (Convert.ToDouble(a) / ratio).ToString();
 
         }

@@ -78,7 +78,7 @@ namespace Renrano.Shinebus.UI.AutoCal
         List<long> listChipsStartRegisterTempEND = null;
         private List<DataGridView> dataGridViews = new List<DataGridView>();
         public Action<string> PropertityChangedAction = null;
-        private EnsureMinimumExecutionTimeHelper test = new EnsureMinimumExecutionTimeHelper();
+        private EnsureMinimumExecutionTimeHelper minimumExecutionTimeHelper = new EnsureMinimumExecutionTimeHelper();
         private Task CheckinitialisSendHoldingRegisterIntervalThreadAsync1 = null;
         private Task CheckinitialisSendHoldingRegisterIntervalThreadAsync2 = null;
         private IContainer components = null;
@@ -880,13 +880,13 @@ namespace Renrano.Shinebus.UI.AutoCal
                     {
                         // 初始dic循环读取地址
                         intialAddress();
-                        await NewMethod(
+                        await ReadRegisterGroupsAsync(
                             AddrsssList_PM, UC_SystemSettingSerialPort.SysteminfoModels.PMReadInputRegisterSingleCount, UC_SystemSettingSerialPort.SysteminfoModels.PMReadHoldingRegisterSingleCount);
-                        await NewMethod(
+                        await ReadRegisterGroupsAsync(
                             AddrsssList_EM, UC_SystemSettingSerialPort.SysteminfoModels.EMReadInputRegisterSingleCount, UC_SystemSettingSerialPort.SysteminfoModels.EMReadHoldingRegisterSingleCount);
-                        await NewMethod(
+                        await ReadRegisterGroupsAsync(
                             AddrsssList_BM, UC_SystemSettingSerialPort.SysteminfoModels.BMReadInputRegisterSingleCount, UC_SystemSettingSerialPort.SysteminfoModels.BMReadHoldingRegisterSingleCount);
-                        await NewMethod(
+                        await ReadRegisterGroupsAsync(
                              AddrsssList_Chips, UC_SystemSettingSerialPort.SysteminfoModels.ChipsReadInputRegisterSingleCount, UC_SystemSettingSerialPort.SysteminfoModels.ChipsReadHoldingRegisterSingleCount);
 
                     }
@@ -898,13 +898,13 @@ namespace Renrano.Shinebus.UI.AutoCal
             }
         }
         /// <summary>
-        /// NewMethod
+        /// ReadRegisterGroupsAsync
         /// </summary>
         /// <param name="AddrsssList"></param>
         /// <param name="InputRegister"></param>
         /// <param name="HoldingRegister"></param>
         /// <returns></returns>
-        private async Task NewMethod(Dictionary<string, List<ushort>> AddrsssList, int InputRegister, int HoldingRegister)
+        private async Task ReadRegisterGroupsAsync(Dictionary<string, List<ushort>> AddrsssList, int InputRegister, int HoldingRegister)
         {
             try
             {
@@ -974,7 +974,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 // The reply timeout comes from SendInputRegisterInterval for both function codes.
                 // The paced wait uses SendHoldingRegisterInterval.
                 Task<bool> task = HasPropertyChangeAsync(temp, "Value", TimeSpan.FromMilliseconds(UC_SystemSettingSerialPort.SysteminfoModels.SendInputRegisterInterval));
-                await test.EnsureMinimumExecutionTimeAsync(UC_SystemSettingSerialPort.SysteminfoModels.SendHoldingRegisterInterval, UC_SystemSettingSerialPort.SysteminfoModels.SendHoldingRegisterInterval, task);
+                await minimumExecutionTimeHelper.EnsureMinimumExecutionTimeAsync(UC_SystemSettingSerialPort.SysteminfoModels.SendHoldingRegisterInterval, UC_SystemSettingSerialPort.SysteminfoModels.SendHoldingRegisterInterval, task);
             }
         }
         /// <summary>
@@ -1030,16 +1030,16 @@ namespace Renrano.Shinebus.UI.AutoCal
             IObservable<string> propertyChanged = Observable.FromEvent<Action<string>, string>(
                 h => viewModel.PropertityChangedAction += h,
                 h => viewModel.PropertityChangedAction -= h);
-            IObservable<bool> test = propertyChanged
+            IObservable<bool> changed = propertyChanged
             .Select(_ => true); // 如果在时间窗口内属性改变了，这里会返回true
-            test = test.Take(1); // 只接受第一个改变事件
+            changed = changed.Take(1); // 只接受第一个改变事件
 
             // 构建超时定时器
             IObservable<bool> timeout = Observable.Timer(DelayTime)
                 .Select(_ => false); // 如果时间到了还没有属性被改变，这里返回false
 
             // 合并事件流和超时定时器，并返回第一个结果
-            return await (Observable.Merge(test, timeout)
+            return await (Observable.Merge(changed, timeout)
                 .FirstAsync()); // 取第一个事件
         }
 
