@@ -1,5 +1,5 @@
 // DBHelper: the local SQLite store of the main window's energy, power and run-data history and of the imported
-// parameter table. Missing from the first commit; written from its callers (MainForm.2/5/6/30/31/34). The
+// parameter table. Missing from the first commit; written from its callers (MainForm's LoadAndLeftMenu, RunDataRecord, RunDataShow, SPHTimer, Charts and IApplicationAndCorrection pieces). The
 // schema is the plainest one those callers imply: one row a reading (power, run data), one row a day, month
 // and year (energy), the parameter sheet's eight columns plus the value read.
 using System;
