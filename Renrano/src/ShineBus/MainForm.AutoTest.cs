@@ -73,23 +73,23 @@ namespace ShineBus
                         // Dropping the first 6 characters removes the address, the function code
                         // and the byte count. After that, offset 0 is the first data byte and each
                         // register takes 4 hex characters.
-                        string aaa = rcvd.Remove(0, 6);
+                        string registerData = rcvd.Remove(0, 6);
                         sSn30 = await getSn30Async(3001);
                         sSn = sSn30;
                         // Offsets 36-47 are registers 9-11, read as two ASCII characters per
                         // register. Characters 48-49 are decoded into bheno2, but that value is
                         // never added to the version string.
-                        string bno5 = aaa.Substring(36, 2);
-                        string bno51 = aaa.Substring(38, 2);
+                        string bno5 = registerData.Substring(36, 2);
+                        string bno51 = registerData.Substring(38, 2);
                         string bheno5 = HelperConvert.Chr(Convert.ToInt32(bno5, 16)) + HelperConvert.Chr(Convert.ToInt32(bno51, 16));
 
-                        string bno4 = aaa.Substring(40, 2);
-                        string bno41 = aaa.Substring(42, 2);
+                        string bno4 = registerData.Substring(40, 2);
+                        string bno41 = registerData.Substring(42, 2);
                         string bheno4 = HelperConvert.Chr(Convert.ToInt32(bno4, 16)) + HelperConvert.Chr(Convert.ToInt32(bno41, 16));
 
 
-                        string bno3 = aaa.Substring(44, 2);
-                        string bno31 = aaa.Substring(46, 2);
+                        string bno3 = registerData.Substring(44, 2);
+                        string bno31 = registerData.Substring(46, 2);
                         string bheno3 = "";
                         // A low byte of 00 in this register is treated as padding, so only one
                         // character is taken. This keeps a NUL out of sVersion.
@@ -103,7 +103,7 @@ namespace ShineBus
                         }
 
 
-                        string bno2 = aaa.Substring(48, 2);
+                        string bno2 = registerData.Substring(48, 2);
                         string bheno2 = HelperConvert.Chr(Convert.ToInt32(bno2, 16));
 
                         sVersion = bheno5 + bheno4 + bheno3;
@@ -111,37 +111,37 @@ namespace ShineBus
                         // format. If they are all zero, the single-character fields at offsets
                         // 112-119 are used. Otherwise the two-character fields are taken from the
                         // 472 block.
-                        if (aaa.Substring(472, 2).Trim() == "00" && aaa.Substring(474, 2).Trim() == "00" && aaa.Substring(476, 2).Trim() == "00" && aaa.Substring(478, 2).Trim() == "00" &&
-                            aaa.Substring(480, 2).Trim() == "00" && aaa.Substring(482, 2).Trim() == "00" && aaa.Substring(484, 2).Trim() == "00" && aaa.Substring(486, 2).Trim() == "00")
+                        if (registerData.Substring(472, 2).Trim() == "00" && registerData.Substring(474, 2).Trim() == "00" && registerData.Substring(476, 2).Trim() == "00" && registerData.Substring(478, 2).Trim() == "00" &&
+                            registerData.Substring(480, 2).Trim() == "00" && registerData.Substring(482, 2).Trim() == "00" && registerData.Substring(484, 2).Trim() == "00" && registerData.Substring(486, 2).Trim() == "00")
                         {
-                            sInvModule = "A" + aaa.Substring(112, 1) + "B" + aaa.Substring(113, 1) + "D" + aaa.Substring(114, 1) + "T" + aaa.Substring(115, 1) + "P" + aaa.Substring(116, 1) + "U" + aaa.Substring(117, 1) + "M" + aaa.Substring(118, 1) + "S" + aaa.Substring(119, 1);
+                            sInvModule = "A" + registerData.Substring(112, 1) + "B" + registerData.Substring(113, 1) + "D" + registerData.Substring(114, 1) + "T" + registerData.Substring(115, 1) + "P" + registerData.Substring(116, 1) + "U" + registerData.Substring(117, 1) + "M" + registerData.Substring(118, 1) + "S" + registerData.Substring(119, 1);
                         }
                         else
                         {
-                            sInvModule = "S" + aaa.Substring(472, 2) + "B" + aaa.Substring(474, 2) + "D" + aaa.Substring(476, 2) + "T" + aaa.Substring(478, 2) + "P" + aaa.Substring(480, 2) + "U" + aaa.Substring(482, 2) + "M" + aaa.Substring(484, 2) + aaa.Substring(486, 2);
+                            sInvModule = "S" + registerData.Substring(472, 2) + "B" + registerData.Substring(474, 2) + "D" + registerData.Substring(476, 2) + "T" + registerData.Substring(478, 2) + "P" + registerData.Substring(480, 2) + "U" + registerData.Substring(482, 2) + "M" + registerData.Substring(484, 2) + registerData.Substring(486, 2);
 
                         }
 
                         // Offsets 328-351 are registers 82-87, two ASCII characters each. They
                         // form the bracketed internal version. NULs are stripped only from the
                         // last pair.
-                        string zno5 = aaa.Substring(328, 2);
-                        string zno51 = aaa.Substring(330, 2);
+                        string zno5 = registerData.Substring(328, 2);
+                        string zno51 = registerData.Substring(330, 2);
                         string zheno5 = HelperConvert.Chr(Convert.ToInt32(zno5, 16)) + HelperConvert.Chr(Convert.ToInt32(zno51, 16));
-                        string zno4 = aaa.Substring(332, 2);
-                        string zno41 = aaa.Substring(334, 2);
+                        string zno4 = registerData.Substring(332, 2);
+                        string zno41 = registerData.Substring(334, 2);
                         string zheno4 = HelperConvert.Chr(Convert.ToInt32(zno4, 16)) + HelperConvert.Chr(Convert.ToInt32(zno41, 16));
-                        string zno3 = aaa.Substring(336, 2);
-                        string zno31 = aaa.Substring(338, 2);
+                        string zno3 = registerData.Substring(336, 2);
+                        string zno31 = registerData.Substring(338, 2);
                         string zheno3 = HelperConvert.Chr(Convert.ToInt32(zno3, 16)) + HelperConvert.Chr(Convert.ToInt32(zno31, 16));
-                        string zno355 = aaa.Substring(340, 2);
-                        string zno3155 = aaa.Substring(342, 2);
+                        string zno355 = registerData.Substring(340, 2);
+                        string zno3155 = registerData.Substring(342, 2);
                         string zheno355 = HelperConvert.Chr(Convert.ToInt32(zno355, 16)) + HelperConvert.Chr(Convert.ToInt32(zno3155, 16));
-                        string zno2 = aaa.Substring(344, 2);
-                        string zno21 = aaa.Substring(346, 2);
+                        string zno2 = registerData.Substring(344, 2);
+                        string zno21 = registerData.Substring(346, 2);
                         string zheno2 = HelperConvert.Chr(Convert.ToInt32(zno2, 16)) + HelperConvert.Chr(Convert.ToInt32(zno21, 16));
-                        string zno1 = aaa.Substring(348, 2);
-                        string zno11 = aaa.Substring(350, 2);
+                        string zno1 = registerData.Substring(348, 2);
+                        string zno11 = registerData.Substring(350, 2);
                         string zheno1 = HelperConvert.Chr(Convert.ToInt32(zno1, 16)) + HelperConvert.Chr(Convert.ToInt32(zno11, 16));
                         // Worked example: the pairs "AB", "CD", "EF", "GH", "IJ" and "K\0" give
                         // "(ABCD-EFGHIJK)".
@@ -250,22 +250,22 @@ namespace ShineBus
                         string sRecvCode = sjmoshi1.Substring(2, 2);
                         if (sRecvCode != "86" && sRecvCode != "83" && sRecvCode != "84")
                         {
-                            string aaa = sjmoshi1.Remove(0, 6);
-                            int input275H = Convert.ToInt32(aaa.Substring(0, 2), 16);
-                            int input275L = Convert.ToInt32(aaa.Substring(2, 2), 16);
+                            string registerData = sjmoshi1.Remove(0, 6);
+                            int input275H = Convert.ToInt32(registerData.Substring(0, 2), 16);
+                            int input275L = Convert.ToInt32(registerData.Substring(2, 2), 16);
                             // Each register is big-endian: value = high byte × 256 + low byte. For
                             // example, 0x09 and 0x60 give 2400.
                             int input275 = (input275H * 256) + (input275L);
 
                             heinput275 = Convert.ToInt32(input275).ToString();
-                            int stepHH = Convert.ToInt32(aaa.Substring(4, 2), 16);
-                            int stepHL = Convert.ToInt32(aaa.Substring(6, 2), 16);
+                            int stepHH = Convert.ToInt32(registerData.Substring(4, 2), 16);
+                            int stepHL = Convert.ToInt32(registerData.Substring(6, 2), 16);
                             // Register 276 is the overall test state, and register 277 is the
                             // index of the current sub-step. The sub-step index chooses both the
                             // unit and which log block is written.
                             int stepH = (stepHH * 256) + (stepHL);
-                            int stepLH = Convert.ToInt32(aaa.Substring(8, 2), 16);
-                            int stepLL = Convert.ToInt32(aaa.Substring(10, 2), 16);
+                            int stepLH = Convert.ToInt32(registerData.Substring(8, 2), 16);
+                            int stepLL = Convert.ToInt32(registerData.Substring(10, 2), 16);
                             int stepL = (stepLH * 256) + (stepLL);
 
                             input277 = Convert.ToInt32(stepL).ToString();
@@ -321,8 +321,8 @@ namespace ShineBus
                                 }
                                 break;
                             }
-                            int Data278H = Convert.ToInt32(aaa.Substring(12, 2), 16);
-                            int Data278L = Convert.ToInt32(aaa.Substring(14, 2), 16);
+                            int Data278H = Convert.ToInt32(registerData.Substring(12, 2), 16);
+                            int Data278L = Convert.ToInt32(registerData.Substring(14, 2), 16);
 
                             double heData278 = (Data278H * 256) + (Data278L);
                             // Sub-steps 1, 2, 5 and 6 are voltage steps with a 0.1 V scale (2300 →
@@ -337,16 +337,16 @@ namespace ShineBus
                             {
                                 Data278 = (Convert.ToDouble(heData278) / 100.0).ToString("#0.00 ") + "Hz";
                             }
-                            int Data279H = Convert.ToInt32(aaa.Substring(16, 2), 16);
-                            int Data279L = Convert.ToInt32(aaa.Substring(18, 2), 16);
+                            int Data279H = Convert.ToInt32(registerData.Substring(16, 2), 16);
+                            int Data279L = Convert.ToInt32(registerData.Substring(18, 2), 16);
                             int heData279 = (Data279H * 256) + (Data279L);
                             // Registers 279 and 283 are times in whole milliseconds and are not
                             // scaled.
                             Data279 = (Convert.ToDouble(heData279)).ToString() + "ms";
 
 
-                            int Data280H = Convert.ToInt32(aaa.Substring(20, 2), 16);
-                            int Data280L = Convert.ToInt32(aaa.Substring(22, 2), 16);
+                            int Data280H = Convert.ToInt32(registerData.Substring(20, 2), 16);
+                            int Data280L = Convert.ToInt32(registerData.Substring(22, 2), 16);
                             int heData280 = (Data280H * 256) + (Data280L);
 
                             if (stepL == 1 || stepL == 2 || stepL == 5 || stepL == 6)
@@ -357,8 +357,8 @@ namespace ShineBus
                             {
                                 Data280 = (Convert.ToDouble(heData280) / 100.0).ToString("#0.00") + "Hz";
                             }
-                            int Data281H = Convert.ToInt32(aaa.Substring(24, 2), 16);
-                            int Data281L = Convert.ToInt32(aaa.Substring(26, 2), 16);
+                            int Data281H = Convert.ToInt32(registerData.Substring(24, 2), 16);
+                            int Data281L = Convert.ToInt32(registerData.Substring(26, 2), 16);
                             int heData281 = (Data281H * 256) + (Data281L);
                             if (stepL == 1 || stepL == 2 || stepL == 5 || stepL == 6)
                             {
@@ -369,8 +369,8 @@ namespace ShineBus
                                 Data281 = (Convert.ToDouble(heData281) / 100.0).ToString("#0.00") + "Hz";
                             }
 
-                            int Data282H = Convert.ToInt32(aaa.Substring(28, 2), 16);
-                            int Data282L = Convert.ToInt32(aaa.Substring(30, 2), 16);
+                            int Data282H = Convert.ToInt32(registerData.Substring(28, 2), 16);
+                            int Data282L = Convert.ToInt32(registerData.Substring(30, 2), 16);
                             double heData282 = (Data282H * 256) + (Data282L);
                             if (stepL == 1 || stepL == 2 || stepL == 5 || stepL == 6)
                             {
@@ -381,20 +381,20 @@ namespace ShineBus
                                 Data282 = (Convert.ToDouble(heData282) / 100.0).ToString("#0.00 ") + "Hz";
                             }
 
-                            int Data283H = Convert.ToInt32(aaa.Substring(32, 2), 16);
-                            int Data283L = Convert.ToInt32(aaa.Substring(34, 2), 16);
+                            int Data283H = Convert.ToInt32(registerData.Substring(32, 2), 16);
+                            int Data283L = Convert.ToInt32(registerData.Substring(34, 2), 16);
                             int heData283 = (Data283H * 256) + (Data283L);
                             Data283 = (Convert.ToDouble(heData283)).ToString() + "ms";
 
-                            // A step block is written only while the overall state is 2. sdfwe
+                            // A step block is written only while the overall state is 2. lastLoggedSubStep
                             // enforces strict order: each sub-step is logged only when the
                             // previous one has been logged, and then it advances the counter. This
                             // means each step is written once even though it is polled many times.
-                            // A skipped or out-of-order step blocks every later one. sdfwe is not
+                            // A skipped or out-of-order step blocks every later one. lastLoggedSubStep is not
                             // reset in this method, so its starting value depends on the caller.
                             if (sStep == "2")
                             {
-                                if (input277 == "1" && sdfwe == 0)
+                                if (input277 == "1" && lastLoggedSubStep == 0)
                                 {
                                     if (label233.Text == "测试状态：")
                                     {
@@ -403,13 +403,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 10.0).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 10.0).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 1;
+                                            lastLoggedSubStep = 1;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 100.0).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 1;
+                                            lastLoggedSubStep = 1;
                                         }
                                         // CompareVoltFrequency always receives the values divided
                                         // by 10, even for frequency steps, and its output is
@@ -430,13 +430,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 10.0).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 10.0).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 1;
+                                            lastLoggedSubStep = 1;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 100.0).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 1;
+                                            lastLoggedSubStep = 1;
                                         }
                                         sw.Write(CompareVoltFrequency("59.S1", (heData278 / 10.0).ToString("#0.0"),
                                             (heData282 / 10.0).ToString("#0.0"), heData279.ToString(), heData283.ToString()));
@@ -444,7 +444,7 @@ namespace ShineBus
                                         sw.WriteLine("");
                                     }
                                 }
-                                else if (input277 == "2" && sdfwe == 1)
+                                else if (input277 == "2" && lastLoggedSubStep == 1)
                                 {
                                     if (label233.Text == "测试状态：")
                                     {
@@ -453,13 +453,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 10.0).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 10.0).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 2;
+                                            lastLoggedSubStep = 2;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 100.0).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 2;
+                                            lastLoggedSubStep = 2;
                                         }
                                         sw.Write(CompareVoltFrequency("一阶低压", (heData278 / 10.0).ToString("#0.0"),
                                             (heData282 / 10.0).ToString("#0.0"), heData279.ToString(), heData283.ToString()));
@@ -473,13 +473,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 10.0).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 10.0).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 2;
+                                            lastLoggedSubStep = 2;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 100.0).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 2;
+                                            lastLoggedSubStep = 2;
                                         }
                                         sw.Write(CompareVoltFrequency("27.S1", (heData278 / 10.0).ToString("#0.0"),
                                             (heData282 / 10.0).ToString("#0.0"), heData279.ToString(), heData283.ToString()));
@@ -487,7 +487,7 @@ namespace ShineBus
                                         sw.WriteLine("");
                                     }
                                 }
-                                else if (input277 == "3" && sdfwe == 2)
+                                else if (input277 == "3" && lastLoggedSubStep == 2)
                                 {
                                     if (label233.Text == "测试状态：")
                                     {
@@ -496,13 +496,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 10.0).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 10.0).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 3;
+                                            lastLoggedSubStep = 3;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 100.0).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 3;
+                                            lastLoggedSubStep = 3;
                                         }
                                         sw.Write(CompareVoltFrequency("一阶高频", (heData278 / 10.0).ToString("#0.0"),
                                             (heData282 / 10.0).ToString("#0.0"), heData279.ToString(), heData283.ToString()));
@@ -516,13 +516,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 10.0).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 10.0).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 3;
+                                            lastLoggedSubStep = 3;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 100.0).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 3;
+                                            lastLoggedSubStep = 3;
                                         }
                                         sw.Write(CompareVoltFrequency("81>S1", (heData278 / 10.0).ToString("#0.0"),
                                             (heData282 / 10.0).ToString("#0.0"), heData279.ToString(), heData283.ToString()));
@@ -530,7 +530,7 @@ namespace ShineBus
                                         sw.WriteLine("");
                                     }
                                 }
-                                else if (input277 == "4" && sdfwe == 3)
+                                else if (input277 == "4" && lastLoggedSubStep == 3)
                                 {
                                     if (label233.Text == "测试状态：")
                                     {
@@ -539,13 +539,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 10.0).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 10.0).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 4;
+                                            lastLoggedSubStep = 4;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 100.0).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 4;
+                                            lastLoggedSubStep = 4;
                                         }
                                         sw.Write(CompareVoltFrequency("一阶低频", (heData278 / 10.0).ToString("#0.0"),
                                             (heData282 / 10.0).ToString("#0.0"), heData279.ToString(), heData283.ToString()));
@@ -559,13 +559,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 10.0).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 10.0).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 4;
+                                            lastLoggedSubStep = 4;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 100.0).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 4;
+                                            lastLoggedSubStep = 4;
                                         }
                                         sw.Write(CompareVoltFrequency("81<S1", (heData278 / 10.0).ToString("#0.0"),
                                             (heData282 / 10.0).ToString("#0.0"), heData279.ToString(), heData283.ToString()));
@@ -573,7 +573,7 @@ namespace ShineBus
                                         sw.WriteLine("");
                                     }
                                 }
-                                else if (input277 == "5" && sdfwe == 4)
+                                else if (input277 == "5" && lastLoggedSubStep == 4)
                                 {
                                     if (label233.Text == "测试状态：")
                                     {
@@ -582,13 +582,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 10.0).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 10.0).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 5;
+                                            lastLoggedSubStep = 5;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 100.0).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 5;
+                                            lastLoggedSubStep = 5;
                                         }
                                         sw.Write(CompareVoltFrequency("二阶高压", (heData278 / 10.0).ToString("#0.0"),
                                             (heData282 / 10.0).ToString("#0.0"), heData279.ToString(), heData283.ToString()));
@@ -602,13 +602,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 10.0).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 10.0).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 5;
+                                            lastLoggedSubStep = 5;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 100.0).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 5;
+                                            lastLoggedSubStep = 5;
                                         }
                                         sw.Write(CompareVoltFrequency("59.S2", (heData278 / 10.0).ToString("#0.0"),
                                             (heData282 / 10.0).ToString("#0.0"), heData279.ToString(), heData283.ToString()));
@@ -616,7 +616,7 @@ namespace ShineBus
                                         sw.WriteLine("");
                                     }
                                 }
-                                else if (input277 == "6" && sdfwe == 5)
+                                else if (input277 == "6" && lastLoggedSubStep == 5)
                                 {
                                     if (label233.Text == "测试状态：")
                                     {
@@ -625,13 +625,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 10.0).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 10.0).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 6;
+                                            lastLoggedSubStep = 6;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 100.0).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 6;
+                                            lastLoggedSubStep = 6;
                                         }
                                         sw.Write(CompareVoltFrequency("二阶低压", (heData278 / 10.0).ToString("#0.0"),
                                             (heData282 / 10.0).ToString("#0.0"), heData279.ToString(), heData283.ToString()));
@@ -645,13 +645,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 10.0).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 10.0).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 6;
+                                            lastLoggedSubStep = 6;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 100.0).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 6;
+                                            lastLoggedSubStep = 6;
                                         }
                                         sw.Write(CompareVoltFrequency("27.S2", (heData278 / 10.0).ToString("#0.0"),
                                             (heData282 / 10.0).ToString("#0.0"), heData279.ToString(), heData283.ToString()));
@@ -659,7 +659,7 @@ namespace ShineBus
                                         sw.WriteLine("");
                                     }
                                 }
-                                else if (input277 == "7" && sdfwe == 6)
+                                else if (input277 == "7" && lastLoggedSubStep == 6)
                                 {
                                     if (label233.Text == "测试状态：")
                                     {
@@ -668,13 +668,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 10.0).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 10.0).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 7;
+                                            lastLoggedSubStep = 7;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 100.0).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 7;
+                                            lastLoggedSubStep = 7;
                                         }
                                         sw.Write(CompareVoltFrequency("二阶高频", (heData278 / 10.0).ToString("#0.0"),
                                             (heData282 / 10.0).ToString("#0.0"), heData279.ToString(), heData283.ToString()));
@@ -688,13 +688,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 10.0).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 10.0).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 7;
+                                            lastLoggedSubStep = 7;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 100.0).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 7;
+                                            lastLoggedSubStep = 7;
                                         }
                                         sw.Write(CompareVoltFrequency("81>S2", (heData278 / 10.0).ToString("#0.0"),
                                             (heData282 / 10.0).ToString("#0.0"), heData279.ToString(), heData283.ToString()));
@@ -702,7 +702,7 @@ namespace ShineBus
                                         sw.WriteLine("");
                                     }
                                 }
-                                else if (input277 == "8" && sdfwe == 7)
+                                else if (input277 == "8" && lastLoggedSubStep == 7)
                                 {
                                     if (label233.Text == "测试状态：")
                                     {
@@ -711,13 +711,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 10.0).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 10.0).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 8;
+                                            lastLoggedSubStep = 8;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 100.0).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 8;
+                                            lastLoggedSubStep = 8;
                                         }
                                         sw.Write(CompareVoltFrequency("二阶低频", (heData278 / 10.0).ToString("#0.0"),
                                             (heData282 / 10.0).ToString("#0.0"), heData279.ToString(), heData283.ToString()));
@@ -735,13 +735,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 10.0).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 10.0).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 8;
+                                            lastLoggedSubStep = 8;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 100.0).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 100.0).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 8;
+                                            lastLoggedSubStep = 8;
                                         }
                                         sw.Write(CompareVoltFrequency("81<S2", (heData278 / 10.0).ToString("#0.0"),
                                             (heData282 / 10.0).ToString("#0.0"), heData279.ToString(), heData283.ToString()));
@@ -799,8 +799,8 @@ namespace ShineBus
                           }
                           else
                           {
-                              iTextSharp.text.Font kkk = new iTextSharp.text.Font(baseFont, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
-                              document.Add(HeaderAndFooterEvent.AddParagraph(line, 0, 2f, 0, 1.5f, kkk));
+                              iTextSharp.text.Font paragraphFont = new iTextSharp.text.Font(baseFont, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
+                              document.Add(HeaderAndFooterEvent.AddParagraph(line, 0, 2f, 0, 1.5f, paragraphFont));
                           }
                           // The overall verdict is inserted right after the firmware-version line,
                           // and the final-result notification is raised there. With a single
@@ -808,14 +808,14 @@ namespace ShineBus
                           // Chinese header at 166.
                           if ((line.Contains("固件版本") || line.Contains("Firmware version")) && zhengliu == false)
                           {
-                              iTextSharp.text.Font kkk = new iTextSharp.text.Font(baseFont, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.RED);
-                              document.Add(HeaderAndFooterEvent.AddParagraph("对比结果:不通过" + "", 0, 2f, 0, 1.5f, kkk));
+                              iTextSharp.text.Font paragraphFont = new iTextSharp.text.Font(baseFont, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.RED);
+                              document.Add(HeaderAndFooterEvent.AddParagraph("对比结果:不通过" + "", 0, 2f, 0, 1.5f, paragraphFont));
                               Renrano.Shinebus.UI.UC_TempControl.NoticeFinalResultMessage?.Invoke(typeof(Renrano.Shinebus.UI.UC_AutoOneClickTest), "测试失败", Direction);
                           }
                           else if ((line.Contains("固件版本") || line.Contains("Firmware version")) && zhengliu == true)
                           {
-                              iTextSharp.text.Font kkk = new iTextSharp.text.Font(baseFont, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLUE);
-                              document.Add(HeaderAndFooterEvent.AddParagraph("对比结果:通过" + "", 0, 2f, 0, 1.5f, kkk));
+                              iTextSharp.text.Font paragraphFont = new iTextSharp.text.Font(baseFont, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLUE);
+                              document.Add(HeaderAndFooterEvent.AddParagraph("对比结果:通过" + "", 0, 2f, 0, 1.5f, paragraphFont));
                               Renrano.Shinebus.UI.UC_TempControl.NoticeFinalResultMessage?.Invoke(typeof(Renrano.Shinebus.UI.UC_AutoOneClickTest), "测试成功", Direction);
                           }
                       }
@@ -846,8 +846,8 @@ namespace ShineBus
                             }
                             else
                             {
-                                iTextSharp.text.Font kkk = new iTextSharp.text.Font(baseFont, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
-                                document.Add(HeaderAndFooterEvent.AddParagraph(line, 0, 2f, 0, 1.5f, kkk));
+                                iTextSharp.text.Font paragraphFont = new iTextSharp.text.Font(baseFont, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
+                                document.Add(HeaderAndFooterEvent.AddParagraph(line, 0, 2f, 0, 1.5f, paragraphFont));
                             }
                         }
                         document.Add(HeaderAndFooterEvent.AddParagraph(" ", 0, 2f, 0, 1.5f));

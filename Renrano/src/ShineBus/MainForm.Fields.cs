@@ -476,7 +476,7 @@ namespace ShineBus
         private string[] sVpv = new string[16];
         private string sWarn = "";
         private int schedule;
-        private int sdfwe;
+        private int lastLoggedSubStep;
         private byte[] sendBuff = new byte[135];
         private int sendDataLength;
         private string setModeResult = "";

@@ -1345,7 +1345,7 @@ namespace ShineBus
                                         Thread.Sleep(3000);
                                         lab21 = "进度查询";
                                         Threadingtips();
-                                        int jjj = 0;
+                                        int roundsWithoutReply = 0;
                                         sProgressRate = "";
                                         programFault = "";
                                         // Reads one holding register (function 03, register 001F).
@@ -1361,10 +1361,10 @@ namespace ShineBus
                                         {
 
                                             // The first query of each round follows a 1.5 s pause.
-                                            // `jjj` counts rounds without a valid reply and is
+                                            // `roundsWithoutReply` counts rounds without a valid reply and is
                                             // reset on each valid one.
                                             Thread.Sleep(1500);
-                                            jjj++;
+                                            roundsWithoutReply++;
                                             #region
                                             try
                                             {
@@ -1437,7 +1437,7 @@ namespace ShineBus
                                                                 // of the register value.
                                                                 sProgressRate = Convert.ToInt32(progressRe.Substring(8, 2), 16).ToString();
 
-                                                                jjj = 0;
+                                                                roundsWithoutReply = 0;
                                                                 int laowu = Convert.ToInt32(progressRe.Substring(6, 2), 16);
                                                                 int jiedi = Convert.ToInt32(progressRe.Substring(8, 2), 16);
                                                                 // The fault code combines both bytes. For example,
@@ -1488,7 +1488,7 @@ namespace ShineBus
                                                 }
                                                 // About 30 rounds without a valid reply, each at
                                                 // least 1.5 s, end the update.
-                                                if (!(jjj < 30))
+                                                if (!(roundsWithoutReply < 30))
                                                 {
                                                     lab21 = "MCU烧录失败";
                                                     Threadingtips();

@@ -203,7 +203,7 @@ namespace ShineBus
                                         // lost.
                                         for (int n = 0; n <= 6; n++)
                                         {
-                                            string asd;
+                                            string reply;
                                             int x = 0;
                                             string strHex2 = "";
                                             bool CRC = false;
@@ -221,12 +221,12 @@ namespace ShineBus
                                                 // valid CRC.
                                                 while (true)
                                                 {
-                                                    asd = sRecvDataText();
+                                                    reply = sRecvDataText();
                                                     Thread.Sleep(5);
                                                     x++;
-                                                    if (asd != null)
+                                                    if (reply != null)
                                                     {
-                                                        strHex2 += asd;
+                                                        strHex2 += reply;
                                                         // A valid reply is 7 bytes plus a 2-byte CRC. The
                                                         // first 14 hex characters are run through the CRC
                                                         // and compared, ignoring case, with the last 4. A
@@ -332,7 +332,7 @@ namespace ShineBus
                                         buffer[10] = (byte)System.Convert.ToInt32(crc1[1], 16);
                                         for (int n = 0; n <= 6; n++)
                                         {
-                                            string asd;
+                                            string reply;
                                             int x = 0;
                                             string strHex2 = "";
                                             bool CRC = false;
@@ -344,12 +344,12 @@ namespace ShineBus
                                                 // step's: 10 rounds instead of 20.
                                                 while (true)
                                                 {
-                                                    asd = sRecvDataText();
+                                                    reply = sRecvDataText();
                                                     Thread.Sleep(5);
                                                     x++;
-                                                    if (asd != null)
+                                                    if (reply != null)
                                                     {
-                                                        strHex2 += asd;
+                                                        strHex2 += reply;
                                                         
                                                         if (strHex2.Trim().Length == 18)
                                                         {

@@ -46,8 +46,8 @@ namespace ShineBus
             // The request string is the device address as two hex digits followed by the fixed
             // body "06001f0010". For example, address 1 gives "0106001f0010". No CRC is added
             // here, so SendDiff is false.
-            string fsd = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0010");
-            ShineBus.Model.CommonHelper.SendUpdateString = fsd;
+            string updateRequest = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0010");
+            ShineBus.Model.CommonHelper.SendUpdateString = updateRequest;
             ShineBus.Model.CommonHelper.SendDiff = false;
             ShineBus.Model.CommonHelper.sendRecordType = SendRecordType.SendRecord;
             await sendMessageUpdate(new System.Threading.CancellationToken(false));
@@ -68,8 +68,8 @@ namespace ShineBus
                 }
 
             });
-            string fsd = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0010");
-            ShineBus.Model.CommonHelper.SendUpdateString = fsd;
+            string updateRequest = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0010");
+            ShineBus.Model.CommonHelper.SendUpdateString = updateRequest;
             ShineBus.Model.CommonHelper.SendDiff = false;
             ShineBus.Model.CommonHelper.sendRecordType = SendRecordType.SendRecord;
             await sendMessageUpdateCustom(cancellation, serialPort);
@@ -90,8 +90,8 @@ namespace ShineBus
                 }
 
             });
-            string fsd = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0010");
-            ShineBus.Model.CommonHelper.SendUpdateString = fsd;
+            string updateRequest = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0010");
+            ShineBus.Model.CommonHelper.SendUpdateString = updateRequest;
             ShineBus.Model.CommonHelper.SendDiff = false;
             ShineBus.Model.CommonHelper.sendRecordType = SendRecordType.SendRecord;
             await sendMessageUpdateThirdPart(cancellation, serialPort);
@@ -111,8 +111,8 @@ namespace ShineBus
             }
 
 
-            string fsd = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0010");
-            ShineBus.Model.CommonHelper.SendUpdateString = fsd;
+            string updateRequest = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0010");
+            ShineBus.Model.CommonHelper.SendUpdateString = updateRequest;
             ShineBus.Model.CommonHelper.SendDiff = false;
             ShineBus.Model.CommonHelper.sendRecordType = SendRecordType.SendRecord;
             await sendMessageUpdateCustom(cancellation);
@@ -126,16 +126,16 @@ namespace ShineBus
         {
             textBox4.Text = o;
             cn.filename = textBox4.Text;
-            var fsd = string.Empty;
+            var updateRequest = string.Empty;
             if (i == typeFile.App)
-                fsd = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0020");
+                updateRequest = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0020");
             else
-                fsd = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0021");
+                updateRequest = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0021");
             // The CRC bytes from crcHL are appended high then low to the hex string. SendDiff is
             // set to true to mark that the string already carries its checksum.
-            var sdfsbin = CRCHelper.strToHexByte(fsd);
-            var HLbin = crcHL(sdfsbin);
-            var answer1bin = fsd + HLbin[0] + HLbin[1];
+            var updateRequestBytes = CRCHelper.strToHexByte(updateRequest);
+            var HLbin = crcHL(updateRequestBytes);
+            var answer1bin = updateRequest + HLbin[0] + HLbin[1];
             ShineBus.Model.CommonHelper.SendUpdateString = answer1bin;
             ShineBus.Model.CommonHelper.SendDiff = true;
             ShineBus.Model.CommonHelper.sendRecordType = SendRecordType.SendRecord;
@@ -150,14 +150,14 @@ namespace ShineBus
         {
             textBox4.Text = o;
             cn.filename = textBox4.Text;
-            var fsd = string.Empty;
+            var updateRequest = string.Empty;
             if (i == typeFile.App)
-                fsd = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0020");
+                updateRequest = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0020");
             else
-                fsd = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0021");
-            var sdfsbin = CRCHelper.strToHexByte(fsd);
-            var HLbin = crcHL(sdfsbin);
-            var answer1bin = fsd + HLbin[0] + HLbin[1];
+                updateRequest = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0021");
+            var updateRequestBytes = CRCHelper.strToHexByte(updateRequest);
+            var HLbin = crcHL(updateRequestBytes);
+            var answer1bin = updateRequest + HLbin[0] + HLbin[1];
             ShineBus.Model.CommonHelper.SendUpdateString = answer1bin;
             ShineBus.Model.CommonHelper.SendDiff = true;
             ShineBus.Model.CommonHelper.sendRecordType = SendRecordType.SendRecord;
@@ -180,8 +180,8 @@ namespace ShineBus
                 }
 
             });
-            string fsd = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0010");
-            ShineBus.Model.CommonHelper.SendUpdateString = fsd;
+            string updateRequest = string.Format($"{Convert.ToInt32(CommonHelper.Address).ToString("x2")}06001f0010");
+            ShineBus.Model.CommonHelper.SendUpdateString = updateRequest;
             ShineBus.Model.CommonHelper.SendDiff = false;
             ShineBus.Model.CommonHelper.sendRecordType = SendRecordType.SendRecord;
             await sendMessageUpdateCustomNoSearch(cancellation, serialPort);

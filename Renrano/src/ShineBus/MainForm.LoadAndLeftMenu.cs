@@ -541,17 +541,17 @@ namespace ShineBus
                                         // writes to the log only for file names containing the
                                         // tags it checks for.
                                         cn.filename = textBox4.Text;
-                                        string? strfsdff = string.Empty;
+                                        string? updateRequest = string.Empty;
                                         if (i == typeFile.EEpromfile)
-                                            strfsdff = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0020");
+                                            updateRequest = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0020");
                                         else
-                                            strfsdff = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0021");
-                                        byte[] sdfsbin = CRCHelper.strToHexByte(strfsdff);
-                                        string[] HLbin = crcHL(sdfsbin);
+                                            updateRequest = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0021");
+                                        byte[] updateRequestBytes = CRCHelper.strToHexByte(updateRequest);
+                                        string[] HLbin = crcHL(updateRequestBytes);
                                         // The two CRC bytes from crcHL are appended in the order
                                         // returned, and the resulting string is what
                                         // sendMessageUpdate sends while SendDiff is set.
-                                        string answer1bin = strfsdff + HLbin[0] + HLbin[1];
+                                        string answer1bin = updateRequest + HLbin[0] + HLbin[1];
                                         CommonHelper.SendUpdateString = answer1bin;
                                         CommonHelper.SendDiff = true;
                                         await sendMessageUpdate(token);

@@ -956,7 +956,7 @@ namespace ShineBus
 
                 if (IsTestButtonClicked())
                 {
-                    sdfwe = 0;
+                    lastLoggedSubStep = 0;
                     // The port is opened before the token and flag are set, so the test starts
                     // with the port already open.
                     OpenSerialPortIfNeeded();
@@ -1027,7 +1027,7 @@ namespace ShineBus
 
                 if (IsTestButtonClicked())
                 {
-                    sdfwe = 0;
+                    lastLoggedSubStep = 0;
                     OpenSerialPortIfNeeded();
 
                     ctsAutoTest = new CancellationTokenSource();

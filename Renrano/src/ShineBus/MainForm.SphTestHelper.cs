@@ -398,13 +398,13 @@ namespace ShineBus
                             // anything.
                             if (sStep == "2")
                             {
-                                // sdfwe records the last sub-step logged, so each sub-step is
+                                // lastLoggedSubStep records the last sub-step logged, so each sub-step is
                                 // written once, and only in order 1 to 8. A repeated poll of the
-                                // same sub-step fails the sdfwe test and is skipped. A sub-step
+                                // same sub-step fails the lastLoggedSubStep test and is skipped. A sub-step
                                 // that arrives out of order is never logged, and nothing later is
-                                // logged either, because sdfwe stops advancing. sdfwe is not reset
+                                // logged either, because lastLoggedSubStep stops advancing. lastLoggedSubStep is not reset
                                 // in this method.
-                                if (input277 == "1" && sdfwe == 0)
+                                if (input277 == "1" && lastLoggedSubStep == 0)
                                 {
                                     string strinput277 = "59.S1";
                                     string strinput277Chinese = "测试进程 : 59.S1 1.1倍额定电压";
@@ -425,17 +425,17 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 10).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 10).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            // sdfwe advances only inside the volt or hertz branch.
+                                            // lastLoggedSubStep advances only inside the volt or hertz branch.
                                             // A sub-step number outside 1 to 8 would leave it
                                             // unchanged, and the same sub-step could be written
                                             // again on the next poll.
-                                            sdfwe = 1;
+                                            lastLoggedSubStep = 1;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 100).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 100).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 1;
+                                            lastLoggedSubStep = 1;
                                         }
                                         // CompareVoltFrequency gets the raw limit and trigger
                                         // values divided by 10 with one decimal, along with both
@@ -456,13 +456,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 10).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 10).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 1;
+                                            lastLoggedSubStep = 1;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 100).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 100).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 1;
+                                            lastLoggedSubStep = 1;
                                         }
                                         sw.Write(CompareVoltFrequency(strinput277, (heData278 / 10).ToString("#0.0"),
                                                                                (heData282 / 10).ToString("#0.0"),
@@ -473,7 +473,7 @@ namespace ShineBus
                                         sw.WriteLine("");
                                     }
                                 }
-                                else if (input277 == "2" && sdfwe == 1)
+                                else if (input277 == "2" && lastLoggedSubStep == 1)
                                 {
                                     if (label233.Text == "测试状态：")
                                     {
@@ -482,13 +482,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 10).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 10).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 2;
+                                            lastLoggedSubStep = 2;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 100).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 100).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 2;
+                                            lastLoggedSubStep = 2;
                                         }
                                         sw.Write(CompareVoltFrequency("27.S1", (heData278 / 10).ToString("#0.0"),
                                                                                  (heData282 / 10).ToString("#0.0"),
@@ -506,13 +506,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 10).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 10).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 2;
+                                            lastLoggedSubStep = 2;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 100).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 100).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 2;
+                                            lastLoggedSubStep = 2;
                                         }
                                         sw.Write(CompareVoltFrequency("27.S1", (heData278 / 10).ToString("#0.0"),
                                                                                  (heData282 / 10).ToString("#0.0"),
@@ -524,7 +524,7 @@ namespace ShineBus
                                         sw.WriteLine("");
                                     }
                                 }
-                                else if (input277 == "3" && sdfwe == 2)
+                                else if (input277 == "3" && lastLoggedSubStep == 2)
                                 {
                                     string strinput277 = "81>S1";
                                     string strinput277Chinese = "81>S1 频率";
@@ -542,13 +542,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 10).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 10).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 3;
+                                            lastLoggedSubStep = 3;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 100).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 100).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 3;
+                                            lastLoggedSubStep = 3;
                                         }
                                         sw.Write(CompareVoltFrequency(strinput277, (heData278 / 10).ToString("#0.0"),
                                                                                  (heData282 / 10).ToString("#0.0"),
@@ -565,13 +565,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 10).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 10).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 3;
+                                            lastLoggedSubStep = 3;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 100).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 100).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 3;
+                                            lastLoggedSubStep = 3;
                                         }
                                         sw.Write(CompareVoltFrequency(strinput277, (heData278 / 10).ToString("#0.0"),
                                                                                  (heData282 / 10).ToString("#0.0"),
@@ -582,7 +582,7 @@ namespace ShineBus
                                         sw.WriteLine("");
                                     }
                                 }
-                                else if (input277 == "4" && sdfwe == 3)
+                                else if (input277 == "4" && lastLoggedSubStep == 3)
                                 {
                                     string strinput277 = "81<S1";
                                     string strinput277Chinese = "81<S1 频率";
@@ -600,13 +600,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 10).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 10).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 4;
+                                            lastLoggedSubStep = 4;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 100).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 100).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 4;
+                                            lastLoggedSubStep = 4;
                                         }
                                         sw.Write(CompareVoltFrequency(strinput277, (heData278 / 10).ToString("#0.0"),
                                                                                  (heData282 / 10).ToString("#0.0"),
@@ -623,13 +623,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 10).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 10).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 4;
+                                            lastLoggedSubStep = 4;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 100).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 100).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 4;
+                                            lastLoggedSubStep = 4;
                                         }
                                         sw.Write(CompareVoltFrequency(strinput277, (heData278 / 10).ToString("#0.0"),
                                                                                  (heData282 / 10).ToString("#0.0"),
@@ -640,7 +640,7 @@ namespace ShineBus
                                         sw.WriteLine("");
                                     }
                                 }
-                                else if (input277 == "5" && sdfwe == 4)
+                                else if (input277 == "5" && lastLoggedSubStep == 4)
                                 {
                                     string strinput277 = "59.S2";
                                     string strinput277Chinese = "测试进程 : 59.S2 1.15倍额定电压";
@@ -658,13 +658,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 10).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 10).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 5;
+                                            lastLoggedSubStep = 5;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 100).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 100).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 5;
+                                            lastLoggedSubStep = 5;
                                         }
                                         sw.Write(CompareVoltFrequency(strinput277, (heData278 / 10).ToString("#0.0"),
                                                                                  (heData282 / 10).ToString("#0.0"),
@@ -681,13 +681,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 10).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 10).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 5;
+                                            lastLoggedSubStep = 5;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 100).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 100).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 5;
+                                            lastLoggedSubStep = 5;
                                         }
                                         sw.Write(CompareVoltFrequency(strinput277, (heData278 / 10).ToString("#0.0"),
                                                                                  (heData282 / 10).ToString("#0.0"),
@@ -698,7 +698,7 @@ namespace ShineBus
                                         sw.WriteLine("");
                                     }
                                 }
-                                else if (input277 == "6" && sdfwe == 5)
+                                else if (input277 == "6" && lastLoggedSubStep == 5)
                                 {
                                     if (label233.Text == "测试状态：")
                                     {
@@ -707,13 +707,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 10).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 10).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 6;
+                                            lastLoggedSubStep = 6;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 100).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 100).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 6;
+                                            lastLoggedSubStep = 6;
                                         }
                                         sw.Write(CompareVoltFrequency("27.S2", (heData278 / 10).ToString("#0.0"),
                                                                                  (heData282 / 10).ToString("#0.0"),
@@ -730,13 +730,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 10).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 10).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 6;
+                                            lastLoggedSubStep = 6;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 100).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 100).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 6;
+                                            lastLoggedSubStep = 6;
                                         }
                                         sw.Write(CompareVoltFrequency("27.S2", (heData278 / 10).ToString("#0.0"),
                                                                                  (heData282 / 10).ToString("#0.0"),
@@ -747,7 +747,7 @@ namespace ShineBus
                                         sw.WriteLine("");
                                     }
                                 }
-                                else if (input277 == "7" && sdfwe == 6)
+                                else if (input277 == "7" && lastLoggedSubStep == 6)
                                 {
                                     string strinput277 = "81>S2";
                                     string strinput277Chinese = "81>S2 频率";
@@ -765,13 +765,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 10).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 10).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 7;
+                                            lastLoggedSubStep = 7;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 100).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 100).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 7;
+                                            lastLoggedSubStep = 7;
                                         }
                                         sw.Write(CompareVoltFrequency(strinput277, (heData278 / 10).ToString("#0.0"),
                                                                                  (heData282 / 10).ToString("#0.0"),
@@ -788,13 +788,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 10).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 10).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 7;
+                                            lastLoggedSubStep = 7;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 100).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 100).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 7;
+                                            lastLoggedSubStep = 7;
                                         }
                                         sw.Write(CompareVoltFrequency(strinput277, (heData278 / 10).ToString("#0.0"),
                                                                                  (heData282 / 10).ToString("#0.0"),
@@ -805,7 +805,7 @@ namespace ShineBus
                                         sw.WriteLine("");
                                     }
                                 }
-                                else if (input277 == "8" && sdfwe == 7)
+                                else if (input277 == "8" && lastLoggedSubStep == 7)
                                 {
                                     string strinput277 = "81<S2";
                                     string strinput277Chinese = "81<S2 频率";
@@ -823,13 +823,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 10).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 10).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 8;
+                                            lastLoggedSubStep = 8;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("限制数值 : " + (heData278 / 100).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("触发数值 : " + (heData282 / 100).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 8;
+                                            lastLoggedSubStep = 8;
                                         }
                                         sw.Write(CompareVoltFrequency(strinput277, (heData278 / 10).ToString("#0.0"),
                                                                                  (heData282 / 10).ToString("#0.0"),
@@ -850,13 +850,13 @@ namespace ShineBus
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 10).ToString("#0.0") + "V--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 10).ToString("#0.0") + "V--" + heData283.ToString() + "ms");
-                                            sdfwe = 8;
+                                            lastLoggedSubStep = 8;
                                         }
                                         else if (stepL == 3 || stepL == 4 || stepL == 7 || stepL == 8)
                                         {
                                             sw.WriteLine("Protection : " + (heData278 / 100).ToString("#0.00") + "Hz--" + heData279.ToString() + "ms");
                                             sw.WriteLine("Trigger    : " + (heData282 / 100).ToString("#0.00") + "Hz--" + heData283.ToString() + "ms");
-                                            sdfwe = 8;
+                                            lastLoggedSubStep = 8;
                                         }
                                         sw.Write(CompareVoltFrequency(strinput277, (heData278 / 10).ToString("#0.0"),
                                                                                  (heData282 / 10).ToString("#0.0"),

@@ -179,21 +179,21 @@ namespace ShineBus
                         {
                             textBox4.Text = o;
                             cn.filename = textBox4.Text;
-                            string fsd = string.Empty;
+                            string updateRequest = string.Empty;
                             // The frame is the device address as two lowercase hex digits followed
                             // by a fixed hex body. Only the last byte differs between EEPROM files
                             // and other files. For example, address 1 with an EEPROM file gives
                             // "0106001f0020" before the CRC is added.
                             if (i == typeFile.eeprom)
-                                fsd = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0020", (object[])[]);
+                                updateRequest = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0020", (object[])[]);
                             else
-                                fsd = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0021", (object[])[]);
-                            byte[] sdfsbin = CRCHelper.strToHexByte(fsd);
+                                updateRequest = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0021", (object[])[]);
+                            byte[] updateRequestBytes = CRCHelper.strToHexByte(updateRequest);
                             // The two CRC bytes from crcHL are appended high part first, then low
                             // part, as the hex string expects. The result is the complete frame
                             // sent by sendMessageUpdate.
-                            string[] HLbin = crcHL(sdfsbin);
-                            string answer1bin = fsd + HLbin[0] + HLbin[1];
+                            string[] HLbin = crcHL(updateRequestBytes);
+                            string answer1bin = updateRequest + HLbin[0] + HLbin[1];
                             CommonHelper.SendUpdateString = answer1bin;
                             // SendDiff must be set before awaiting the send so the sender treats
                             // this frame as a code-correction command.
