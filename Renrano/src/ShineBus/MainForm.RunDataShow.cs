@@ -57,8 +57,7 @@ namespace ShineBus
 				// be subtracted before scaling.
 				Func<int, int, int> funGetInt = (firstData, SecondData) =>
 				{
-					var res = firstData * 256 * 256 + SecondData;
-					return res;
+					return firstData * 256 * 256 + SecondData;
 				};
 
 				await this.getdataTL3_XPowerAsync(3, 3000+ 84, "9");//状态

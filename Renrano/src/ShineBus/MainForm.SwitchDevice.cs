@@ -185,9 +185,9 @@ namespace ShineBus
                             // and other files. For example, address 1 with an EEPROM file gives
                             // "0106001f0020" before the CRC is added.
                             if (i == typeFile.eeprom)
-                                updateRequest = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0020", (object[])[]);
+                                updateRequest = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0020");
                             else
-                                updateRequest = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0021", (object[])[]);
+                                updateRequest = string.Format(Convert.ToInt32(CommonHelper.Address).ToString("x2") + "06001f0021");
                             byte[] updateRequestBytes = CRCHelper.strToHexByte(updateRequest);
                             // The two CRC bytes from crcHL are appended high part first, then low
                             // part, as the hex string expects. The result is the complete frame
