@@ -9,7 +9,6 @@ using Renrano.Component.UC;
 using Renrano.Component.UploadData;
 using Renrano.Core.DataModel;
 using Renrano.DuiHelpers;
-using WinFormsApp1;
 using Xunit;
 
 namespace Tests.Component

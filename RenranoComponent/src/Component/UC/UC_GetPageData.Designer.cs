@@ -1,4 +1,4 @@
-namespace WinFormsApp1
+namespace Renrano.Component.UC
 {
     partial class UC_GetPageData
     {

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace WinFormsApp1
+namespace Renrano.Component.UC
 {
     public partial class UC_GetPageData : UserControl
     {
