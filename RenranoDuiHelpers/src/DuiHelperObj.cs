@@ -33,8 +33,7 @@ namespace Renrano.DuiHelpers
             // Copies only what Json.NET serializes, so ignored and non-public members keep their
             // defaults.
             string json = DuiHelperJson.ObjectToJson(obj);
-            var new_obj = DuiHelperJson.JsonToObject<T>(json);
-            return new_obj;
+            return DuiHelperJson.JsonToObject<T>(json);
         }
 
         /// <summary>

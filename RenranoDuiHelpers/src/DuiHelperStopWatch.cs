@@ -36,8 +36,7 @@ namespace Renrano.DuiHelpers
         public static long WriteSpanTime(string str ="")
         {
             // Reads without stopping; gives 0 if the timer was never started.
-            var time = timer.ElapsedMilliseconds;
-            return time;
+            return timer.ElapsedMilliseconds;
         }
     }
 }

@@ -22,8 +22,7 @@ namespace Renrano.DuiHelpers
         {
             // Hashes the UTF-8 bytes, so the same text always gives the same digest.
             var buffer = Encoding.UTF8.GetBytes(str);
-            string md5 = GetMD5(buffer);
-            return md5;
+            return GetMD5(buffer);
         }
 
         /// <summary>
@@ -95,8 +94,7 @@ namespace Renrano.DuiHelpers
         {
             // Each match is one ASCII capital plus any following lowercase letters: "GetHTTPName"
             // gives Get, H, T, T, P, Name.
-            MatchCollection matchCollection = Regex.Matches(inputstring, @"([A-Z][a-z]*)");
-            return matchCollection;
+            return Regex.Matches(inputstring, @"([A-Z][a-z]*)");
         }
     }
 }

@@ -290,9 +290,7 @@ public class FormWelbetor : System.Windows.Forms.Form
             WelbetorOscilloscopeTool welbetorOscilloscopeTool = new WelbetorOscilloscopeTool(IP, filename, port);
             welbetorOscilloscopeTool.ReadData();
 
-            var data = DispWaveFromFtp(filename, "any", "123", "ftp://" + IP + "/Flash_Mem/", ChannelNum);
-       
-            return data;
+            return DispWaveFromFtp(filename, "any", "123", "ftp://" + IP + "/Flash_Mem/", ChannelNum);
         }
         catch (Exception ex)
         {

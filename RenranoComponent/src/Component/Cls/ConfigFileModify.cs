@@ -99,8 +99,7 @@ namespace Renrano.Component.Cls
             Currentcfg = cfg;
             if (cfg != null)
             {
-                var Model = cfg["SystemSetting"].ToObject<CurrentDeviceClass>();
-                return Model;
+                return cfg["SystemSetting"].ToObject<CurrentDeviceClass>();
             }
             else
             {

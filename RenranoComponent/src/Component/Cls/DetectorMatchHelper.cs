@@ -78,8 +78,7 @@ namespace Renrano.Component.Cls
         /// <returns></returns>
         public static Bitmap MatToBitmap(Mat mat)
         {
-            var image = BitmapConverter.ToBitmap(mat);
-            return image;
+            return BitmapConverter.ToBitmap(mat);
         }
 
         /// <summary>

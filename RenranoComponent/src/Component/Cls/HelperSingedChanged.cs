@@ -185,8 +185,7 @@ namespace Renrano.Component.Cls
             // BitConverter uses the machine byte order. On little-endian hosts num 0 is the low
             // byte and num 1 is the high byte. Any other num throws.
             byte[] bytes = BitConverter.GetBytes(data);
-            Int32 value = (bytes[num] & 0xf0) >> 4;
-            return value;
+            return (bytes[num] & 0xf0) >> 4;
         }
         /// <summary>
         /// 高字节取低4位
@@ -197,8 +196,7 @@ namespace Renrano.Component.Cls
         public static int GetSingleByteBit4(Int16 data, Int32 num)
         {
             byte[] bytes = BitConverter.GetBytes(data);
-            Int32 value = bytes[num] & 0x0f;
-            return value;
+            return bytes[num] & 0x0f;
         }
 
         /// <summary>
@@ -237,8 +235,7 @@ namespace Renrano.Component.Cls
         public static byte Get3_12(Int16 data)
         {
             // This takes bits 4 to 11, so 0x1234 gives 0x23.
-            byte value = (byte)((data & 0x0ff0) >> 4);
-            return value;
+            return (byte)((data & 0x0ff0) >> 4);
 
         }
         /// <summary>
@@ -251,9 +248,7 @@ namespace Renrano.Component.Cls
             // The input must be a valid base-2 string of at most 32 digits, or Convert throws. The
             // output is lowercase with no leading zeros.
             var tempInt = System.Convert.ToInt32(strBinary, 2);
-            var value = System.Convert.ToString(tempInt, 16);
-
-            return value;
+            return System.Convert.ToString(tempInt, 16);
         }
         /// <summary>
         /// 16进制字符串转2进制
@@ -265,8 +260,7 @@ namespace Renrano.Component.Cls
             // Hex input of 8 digits with the top bit set parses as negative, and the output is its
             // 32-bit two's-complement form.
             var tempInt = System.Convert.ToInt32(strHex, 16);
-            var value = System.Convert.ToString(tempInt, 2);
-            return value;
+            return System.Convert.ToString(tempInt, 2);
         }
         /// <summary>
         /// 双寄存器无变化
@@ -296,8 +290,7 @@ namespace Renrano.Component.Cls
             bytes[3] = BitConverter.GetBytes(secondHalf)[1];
 
             // 示例：将字节数组转换为整数
-            Int32 result = BitConverter.ToInt32(bytes, 0);
-            return result;
+            return BitConverter.ToInt32(bytes, 0);
         }
         public static Int32 TwoShortToInt(UInt16 firstHalf, UInt16 secondHalf)
         {
@@ -308,8 +301,7 @@ namespace Renrano.Component.Cls
             bytes[3] = BitConverter.GetBytes(secondHalf)[1];
 
             // 示例：将字节数组转换为整数
-            Int32 result = BitConverter.ToInt32(bytes, 0);
-            return result;
+            return BitConverter.ToInt32(bytes, 0);
         }
         public static UInt32 TwoShortToUInt(UInt16 firstHalf, UInt16 secondHalf)
         {
@@ -320,8 +312,7 @@ namespace Renrano.Component.Cls
             bytes[3] = BitConverter.GetBytes(secondHalf)[1];
 
             // 示例：将字节数组转换为整数
-            UInt32 result = BitConverter.ToUInt32(bytes, 0);
-            return result;
+            return BitConverter.ToUInt32(bytes, 0);
         }
         public static UInt32 TwoShortToUInt(Int16 firstHalf, Int16 secondHalf)
         {
@@ -332,8 +323,7 @@ namespace Renrano.Component.Cls
             bytes[3] = BitConverter.GetBytes(secondHalf)[1];
 
             // 示例：将字节数组转换为整数
-            UInt32 result = BitConverter.ToUInt32(bytes, 0);
-            return result;
+            return BitConverter.ToUInt32(bytes, 0);
         }
         public static (Int16 FirstHalf, Int16 SecondHalf) intToShort(Int32 original)
         {
@@ -382,8 +372,7 @@ namespace Renrano.Component.Cls
             bytes[3] = BitConverter.GetBytes(secondHalf)[1];
 
             // 示例：将字节数组转换为整数
-            Int32 result = BitConverter.ToInt32(bytes, 0);
-            return result;
+            return BitConverter.ToInt32(bytes, 0);
         }
         public static UInt32 TwoUShortToUInt(UInt16 firstHalf, UInt16 secondHalf)
         {
@@ -394,8 +383,7 @@ namespace Renrano.Component.Cls
             bytes[3] = BitConverter.GetBytes(secondHalf)[1];
 
             // 示例：将字节数组转换为整数
-            UInt32 result = BitConverter.ToUInt32(bytes, 0);
-            return result;
+            return BitConverter.ToUInt32(bytes, 0);
         }
         public static ushort ShortToUShort(short Value)
         {
@@ -404,8 +392,7 @@ namespace Renrano.Component.Cls
             bytes[1] = BitConverter.GetBytes(Value)[1];
 
             // 示例：将字节数组转换为整数
-            UInt16 result = BitConverter.ToUInt16(bytes, 0);
-            return result;
+            return BitConverter.ToUInt16(bytes, 0);
         }
         public static short UShortToShort(ushort Value)
         {
@@ -414,8 +401,7 @@ namespace Renrano.Component.Cls
             bytes[1] = BitConverter.GetBytes(Value)[1];
 
             // 示例：将字节数组转换为整数
-            Int16 result = BitConverter.ToInt16(bytes, 0);
-            return result;
+            return BitConverter.ToInt16(bytes, 0);
         }
         /// <summary>
         /// 双寄存器有符号
@@ -471,8 +457,7 @@ namespace Renrano.Component.Cls
             // Bits are numbered from 0 at the least-significant end. A negative data gives "1" for
             // every iBit of 31 or more, because >> keeps the sign.
             var iValue = (data >> iBit) & 1;
-            var value = iValue.ToString();
-            return value;
+            return iValue.ToString();
         }
     }
 }

@@ -362,8 +362,7 @@ namespace Renrano.SQLite
         public List<string> GetlistTableName()
         {
             string sql = $"Select name FROM sqlite_master";
-            List<string> res = helperSQLite.ExecuteReaderToList(sql, "name");
-            return res;
+            return helperSQLite.ExecuteReaderToList(sql, "name");
         }
         /// <summary>
         /// 删除过期的

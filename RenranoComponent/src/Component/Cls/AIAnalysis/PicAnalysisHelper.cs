@@ -751,9 +751,7 @@ namespace Renrano.Component.Cls.AIAnalysis
                 FeishuExcelRoot rootObject = JsonConvert.DeserializeObject<FeishuExcelRoot>(jsonString);
 
 
-                List<FeishuExcelItem> re= rootObject.Data.Items;
-
-                return re;
+                return rootObject.Data.Items;
                
             }
 
