@@ -272,7 +272,7 @@ namespace Renrano.Component.Cls
         public static string GetTwoRegisterValue(double ratio, UInt16 data, UInt16 data2)
         {
             // data is the high word and data2 is the low word, so data=1, data2=2 gives 65538.
-            UInt32 data3 = (UInt32)(data * 256u * 256u + data2);
+            UInt32 data3 = data * 256u * 256u + data2;
             string value = (Convert.ToDouble(data3) / ratio).ToString();
             if(ratio==0)
                 value = Convert.ToDouble(data3).ToString();
@@ -414,7 +414,7 @@ namespace Renrano.Component.Cls
         {
             // A high word of 0x8000 or more overflows int arithmetic and wraps to negative, so
             // 0xFFFF, 0xFFFF gives -1.
-            Int32 data3 = (Int32)(data * 256 * 256 + data2);
+            Int32 data3 = data * 256 * 256 + data2;
             string value = (Convert.ToDouble(data3) / ratio).ToString();
             if (ratio == 0)
                 value = Convert.ToDouble(data3).ToString();
