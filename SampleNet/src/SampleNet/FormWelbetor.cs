@@ -775,7 +775,7 @@ public class FormWelbetor : System.Windows.Forms.Form
     {
         Int16 data16;
         // BitConverter uses machine byte order, which is little-endian on Windows x86 and x64.
-        data16 = (Int16)BitConverter.ToInt16(mpBuff, dataCount);
+        data16 = BitConverter.ToInt16(mpBuff, dataCount);
         dataCount += 2;
         return data16;
     }
