@@ -77,7 +77,7 @@ namespace Renrano.Component.Cls
             // as it was.
             if (info.ColumnIndex > -1)
             {
-                string aa = "";
+                string cellText = "";
                 list_filter.Items.Clear();
                 //去掉重复
                 List<string> infoList = new List<string>();
@@ -86,13 +86,13 @@ namespace Renrano.Component.Cls
                     // Convert.ToString turns both null and DBNull into an empty string, so those
                     // cells share one entry. Rows also includes the new-row placeholder when the
                     // grid allows adding.
-                    aa = Convert.ToString(r.Cells[info.ColumnIndex].Value);
+                    cellText = Convert.ToString(r.Cells[info.ColumnIndex].Value);
                     // Values keep their first-seen order. For example, A, B, A lists as A, B. The
                     // Contains check scans the list, so the cost grows with rows times distinct
                     // values.
-                    if (!infoList.Contains(aa))
+                    if (!infoList.Contains(cellText))
                     {
-                        infoList.Add(aa);
+                        infoList.Add(cellText);
                     }
                 }
                 //添加到CheckListBox
@@ -117,7 +117,7 @@ namespace Renrano.Component.Cls
         {
             if (list_filter.SelectedIndex > -1)
             {
-                string aa = list_filter.Items[list_filter.SelectedIndex].ToString();
+                string selectedValue = list_filter.Items[list_filter.SelectedIndex].ToString();
                 //获取鼠标相对GridView位置
                 Point p = GridView.PointToClient(Control.MousePosition);
                 DataGridView.HitTestInfo info = GridView.HitTest(p.X, p.Y);
@@ -130,7 +130,7 @@ namespace Renrano.Component.Cls
                         // The new-row placeholder cannot be removed, so it is skipped.
                         if (GridView.Rows[i].IsNewRow)
                             continue;
-                        if (aa != value)
+                        if (selectedValue != value)
                         {
                             // The row is copied before removal so its values survive once it
                             // leaves the grid.

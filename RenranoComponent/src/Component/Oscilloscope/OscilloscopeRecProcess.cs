@@ -57,7 +57,7 @@ namespace Renrano.Component.Oscilloscope
                         try
                         {
                            
-                            string ss = DuiHelperConvert.ByteToHexStr(commandPack, 0);
+                            string frameHex = DuiHelperConvert.ByteToHexStr(commandPack, 0);
                             int num = commandPack[1];
                             Model.CountNum = num;
                             int length = 8; 
@@ -79,7 +79,7 @@ namespace Renrano.Component.Oscilloscope
                                     values.Add(item);
                                     num2 += 2;
                                 }
-                                Model.Message = ss;
+                                Model.Message = frameHex;
                                 // values always holds four entries here. ListChanel must have at
                                 // least four entries too, or the indexer throws.
                                 if (values.Count > 1)
@@ -110,7 +110,7 @@ namespace Renrano.Component.Oscilloscope
                                         }
                         
                                     }
-                                    Model.ComString = ss;
+                                    Model.ComString = frameHex;
                                     // The shared Model is overwritten on the next frame, so a deep
                                     // copy of the channels is stored; otherwise every buffered
                                     // entry would show the latest values.

@@ -123,13 +123,13 @@ namespace Renrano.Component.UC
                                         for (i = 0; i < data.Rows.Count; i++)
                                         {
                                             var row = data.Rows[i];
-                                            var dd = "";
+                                            var typeName = "";
                                             var tempName = "";
                                             if (i != data.Rows.Count - 1)
                                             {
                                                 if (row[0] != null && row[1] != null && !string.IsNullOrEmpty(row[0].ToString()) && !string.IsNullOrEmpty(row[1].ToString()))
                                                 {
-                                                    dd = row[0].ToString();
+                                                    typeName = row[0].ToString();
                                                     tempName = row[1].ToString();
 
                                                 }
@@ -140,7 +140,7 @@ namespace Renrano.Component.UC
                                             }
 
 
-                                            string tempConstMap = $"const {dd} {tempName} = {{";
+                                            string tempConstMap = $"const {typeName} {tempName} = {{";
                                             // Rows join a block only while type and name stay the
                                             // same on consecutive rows. A repeated pair further
                                             // down starts a new block with the same header.

@@ -37,8 +37,8 @@ namespace Renrano.SQLite
             for (int i = 0; i < 3; i++)
             {
                 String name = names[i];
-                int ss = Work.GetCount("User", " Name =='" + name + "'");
-                if (ss <= 0)
+                int userCount = Work.GetCount("User", " Name =='" + name + "'");
+                if (userCount <= 0)
                 {
                     User user = new User() { Id = i + 1, Name = name, Level = i };
                     user.Password = BitConverter.ToString(md5Hash.ComputeHash(System.Text.Encoding.Default.GetBytes(passwords[i]))).Replace("-", "");
