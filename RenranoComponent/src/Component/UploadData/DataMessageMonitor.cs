@@ -73,23 +73,23 @@ namespace Renrano.Component.UploadData
                                 // Offsets count hex characters, two per byte, so Substring(4,4) is
                                 // frame bytes 2-3 and Substring(12,16) is bytes 6-13; the frame
                                 // needs at least 18 bytes.
-                                var YZ= DuiHelperConvert.TwoByteToInt(FullBytes.Substring(4, 4));
-                                var YZ2 = DuiHelperConvert.TwoHexCharsToByte(FullBytes.Substring(8, 2));
-                                var YZ3 = DuiHelperConvert.TwoHexCharsToByte(FullBytes.Substring(10, 2));
-                                var YZ4 = DuiHelperConvert.ByteToLstInt(FullBytes.Substring(12, 16));
-                                var YZ4Str = string.Format("{0}_{1}_{2}_{3}", YZ4[0], YZ4[1], YZ4[2], YZ4[3]);
-                                var YZ5 = DuiHelperConvert.TwoByteToInt(FullBytes.Substring(28, 4));
-                                var YZ6 = DuiHelperConvert.TwoByteToInt(FullBytes.Substring(32, 4));
-                                UserMsg = string.Format("{0}:已发送-Addr:帧字节:{1}-芯片ID:{2}-波形序列号:{3}-WaveID集合:{4}-采样率:{5}-波形点数:{6}", commandtype, YZ, YZ2, YZ3, YZ4Str, YZ5, YZ6);
+                                var frameByteCount= DuiHelperConvert.TwoByteToInt(FullBytes.Substring(4, 4));
+                                var chipId = DuiHelperConvert.TwoHexCharsToByte(FullBytes.Substring(8, 2));
+                                var waveSerialNo = DuiHelperConvert.TwoHexCharsToByte(FullBytes.Substring(10, 2));
+                                var waveIds = DuiHelperConvert.ByteToLstInt(FullBytes.Substring(12, 16));
+                                var waveIdText = string.Format("{0}_{1}_{2}_{3}", waveIds[0], waveIds[1], waveIds[2], waveIds[3]);
+                                var sampleRate = DuiHelperConvert.TwoByteToInt(FullBytes.Substring(28, 4));
+                                var wavePointCount = DuiHelperConvert.TwoByteToInt(FullBytes.Substring(32, 4));
+                                UserMsg = string.Format("{0}:已发送-Addr:帧字节:{1}-芯片ID:{2}-波形序列号:{3}-WaveID集合:{4}-采样率:{5}-波形点数:{6}", commandtype, frameByteCount, chipId, waveSerialNo, waveIdText, sampleRate, wavePointCount);
                             }
 
                         }
                     }
                     // The first item is the literal text "ModuleTypeName"; the frame type is the
                     // second item.
-                    var data9 = new Tuple<string, string, string, string, string, string, object>("ModuleTypeName", ModuleTypeName, CommandNo, CurrentTime, FullBytes, UserMsg, serverSerialPort);
+                    var addedData = new Tuple<string, string, string, string, string, string, object>("ModuleTypeName", ModuleTypeName, CommandNo, CurrentTime, FullBytes, UserMsg, serverSerialPort);
 
-                    HelpAction.OnAfterAddData?.Invoke(data9);
+                    HelpAction.OnAfterAddData?.Invoke(addedData);
                 }
             }
             catch (Exception exc)
