@@ -58,17 +58,17 @@ namespace Scheduling
         {
             // Retries until no other thread changed location between read and swap; update may run
             // several times, so it must have no side effects.
-            int i = location;
-            int num;
-            int num2;
+            int observed = location;
+            int expected;
+            int updated;
             do
             {
-                num = i;
-                num2 = update(num);
-                i = Interlocked.CompareExchange(ref location, num2, num);
+                expected = observed;
+                updated = update(expected);
+                observed = Interlocked.CompareExchange(ref location, updated, expected);
             }
-            while (num != i);
-            return num2;
+            while (expected != observed);
+            return updated;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DeferredCallback()

@@ -14,9 +14,9 @@ namespace App.CountdownLocking
             get { return _addSleepTime; }
         }
         /// <summary>
-        /// Returns the lock count (the holders), not a thread id, despite the name.
+        /// Returns the lock count (the holders).
         /// </summary>
-        public int _currentThread => _lockCount;
+        public int LockCount => _lockCount;
         public int GetOwnerThreadId() { return _ownerThreadId; }
 
         private int _lockCount;
@@ -98,8 +98,8 @@ namespace App.CountdownLocking
                 // Signal is skipped at zero, because signalling past zero throws.
                 lock (_countdownEvent)
                 {
-                    bool isDisposed = _countdownEvent.CurrentCount <= 0;
-                    if (isDisposed) { }
+                    bool atZero = _countdownEvent.CurrentCount <= 0;
+                    if (atZero) { }
                     else
                     {
                         _countdownEvent.Signal();

@@ -20,35 +20,35 @@ namespace App.Locking
         private AutoResetEvent _resetEvent;
 
         /// <summary>
-        /// Returns the lock count, not a thread id, despite the name.
+        /// Returns the lock count.
         /// </summary>
-        public int _currentThread => _lockCount;
+        public int LockCount => _lockCount;
         public string[,] BuildKeyValueTable()
         {
-            string[,] _detailss = null;
+            string[,] table = null;
             try
             {
                 // Returns null when the static table is empty, before taking the monitor.
-                bool isChecked = _DicThreadLockCount.Count >= 1;
-                if (isChecked)
+                bool hasEntries = _DicThreadLockCount.Count >= 1;
+                if (hasEntries)
                 {
                     int[] _DicThreadLockCount_keys = null;
                     int[] _DicThreadLockCount_Values = null;
                     // Keys and values are copied under one monitor so both arrays come from the
                     // same snapshot; the index pairing below depends on that.
                     object syncRoot = _current_synclockkey;
-                    bool lockViolation = false;
+                    bool lockTaken = false;
                     try
                     {
                         // The lockTaken flag is set only if the monitor was really entered, so the
                         // finally block exits only a monitor this call holds.
-                        Monitor.Enter(syncRoot, ref lockViolation);
+                        Monitor.Enter(syncRoot, ref lockTaken);
                         _DicThreadLockCount_keys = _DicThreadLockCount.Keys.ToArray();
                         _DicThreadLockCount_Values = _DicThreadLockCount.Values.ToArray();
                     }
                     finally
                     {
-                        if (lockViolation)
+                        if (lockTaken)
                         {
                             Monitor.Exit(syncRoot);
                         }
@@ -58,42 +58,42 @@ namespace App.Locking
                     {
                         if (_DicThreadLockCount_keys.Length != 0)
                         {
-                            bool has_item_1 = _DicThreadLockCount_Values != null && _DicThreadLockCount_Values.Length != 0;
+                            bool hasValues = _DicThreadLockCount_Values != null && _DicThreadLockCount_Values.Length != 0;
 
-                            if (has_item_1)
+                            if (hasValues)
                             {
                                 // The array is square, rows by rows; only columns 0 and 1 are
                                 // filled, so with three threads each row is ["id", "count", null].
-                                _detailss = new string[_DicThreadLockCount_keys.Length, _DicThreadLockCount_keys.Length];
+                                table = new string[_DicThreadLockCount_keys.Length, _DicThreadLockCount_keys.Length];
                                 for (int i = 0; i < _DicThreadLockCount_keys.Length; i++)
                                 {
-                                    _detailss[i, 0] = _DicThreadLockCount_keys[i].ToString();
-                                    _detailss[i, 1] = _DicThreadLockCount_Values[i].ToString();
+                                    table[i, 0] = _DicThreadLockCount_keys[i].ToString();
+                                    table[i, 1] = _DicThreadLockCount_Values[i].ToString();
                                 }
                             }
                             else
                             {
-                                _detailss = null;
+                                table = null;
                             }
                         }
                     }
                     else
                     {
-                        _detailss = null;
+                        table = null;
                     }
 
                 }
                 else
                 {
-                    _detailss = null;
+                    table = null;
                 }
             }
             catch (Exception exp)
             {
-                _detailss = null;
+                table = null;
             }
 
-            return _detailss;
+            return table;
         }
         private int _timeoutMilliseconds;
 
