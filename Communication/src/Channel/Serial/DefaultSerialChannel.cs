@@ -14,12 +14,12 @@ namespace Communication.Channel.Serial
     class DefaultSerialChannel : AbstractChannel, SerialChannel
     {
         /// <summary>
-        /// maxLogMessage caps how many messages WriteAsync can queue before it reports busy.
+        /// maxMessageCount caps how many messages WriteAsync can queue before it reports busy.
         /// </summary>
-        public DefaultSerialChannel(int maxLogMessage)
+        public DefaultSerialChannel(int maxMessageCount)
             : base()
         {
-            messageQueue = new MessageQueue(maxLogMessage);
+            messageQueue = new MessageQueue(maxMessageCount);
             channelConfig = new DefaultSerialChannelConfig();
             requestStop = false;
         }

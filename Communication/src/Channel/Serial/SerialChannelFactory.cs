@@ -11,10 +11,10 @@ namespace Communication.Channel.Serial
 
         private readonly int MAX_MESSAGE_COUNT_IN_QUEUE;
 
-        public SerialChannelFactory(int maxLogMessage)
+        public SerialChannelFactory(int maxMessageCount)
         {
 
-            MAX_MESSAGE_COUNT_IN_QUEUE = maxLogMessage;
+            MAX_MESSAGE_COUNT_IN_QUEUE = maxMessageCount;
 
         }
 

@@ -16,13 +16,13 @@ namespace Communication.Message.FpgaUpdate
         {
             // A return of 0 is taken to mean nothing is left to send, so success is reported at
             // that point.
-            int anRes = base.GetSendData(buffer, offset);
-            if (anRes == 0)
+            int count = base.GetSendData(buffer, offset);
+            if (count == 0)
             {// 送信完了
                 errorCode = FlashUpdateErrorCode.SUCCESS;
                 this.SetSuccess();
             }
-            return anRes;
+            return count;
         }
 
         protected override bool DealwithReceiveMsg()
