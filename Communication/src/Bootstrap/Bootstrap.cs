@@ -67,9 +67,7 @@ namespace Communication.Bootstrap
 
             // An unknown key throws KeyNotFoundException from the dictionary instead of returning
             // null.
-            Object value = options[key];
-
-            return value;
+            return options[key];
         }
 
         public void SetOption(String key, Object value)

@@ -232,8 +232,7 @@ namespace Oscilloscope.Channel
 			// The canvas centre stands for value 0 and the full height spans 8 cells. For example,
 			// a height of 400, a grade value of 1 and a baseline of 2 put the baseline at 200 -
 			// 400*2/8 = 100 px.
-			float positionOfBaseline = (float)(positionOfCanvasY - heightOfCanvas * (this.GetBaseLineValue() / (ValuePerCellAdjustGrade.Instance.GetValueOfGrade(this.GetValuePerCellGrade()) * 8)));
-			return positionOfBaseline;
+			return (float)(positionOfCanvasY - heightOfCanvas * (this.GetBaseLineValue() / (ValuePerCellAdjustGrade.Instance.GetValueOfGrade(this.GetValuePerCellGrade()) * 8)));
 		}
 
 		public void MoveWaveUp(int movingTimes)

@@ -78,8 +78,7 @@ namespace Oscilloscope.ChannelBuffer
                 throw new ArgumentOutOfRangeException();
             }
 
-            IChannelBuffer temp = buffers[channelSN - 1];
-            return temp;
+            return buffers[channelSN - 1];
         }
 
         /// <summary>
@@ -141,8 +140,7 @@ namespace Oscilloscope.ChannelBuffer
         /// <returns>读写锁对象</returns>
         public object GetReadWriteLocker()
         {
-            object temp = readwritelock;
-            return temp;
+            return readwritelock;
         }
 
         /// <summary>

@@ -57,9 +57,7 @@ namespace Oscilloscope.ChannelBuffer
         public int GetData(double startTime, double endTime, ChannelBufferData[] buffer, int offset, ref double timeOfFirstData)
         {
             // Nothing is written to buffer, and timeOfFirstData is left unchanged.
-            int dataCount = 0;
-
-            return dataCount;
+            return 0;
         }
 
         /// <summary>
@@ -70,8 +68,7 @@ namespace Oscilloscope.ChannelBuffer
         /// <returns>返回该时刻段的采样数据的个数</returns>
         public int GetDataCount(double startTime, double endTime)
         {
-            int dataCount = 0;
-            return dataCount;
+            return 0;
         }
 
         /// <summary>

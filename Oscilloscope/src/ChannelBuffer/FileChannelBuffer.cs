@@ -195,9 +195,7 @@ namespace Oscilloscope.ChannelBuffer
         public int GetDataCount(double startTime, double endTime)
         {
             long firstDataStartByteIndex = 0;//存放起始时刻对应的数据在文件中的字节偏移量
-            int count = GetDataByteRange(startTime, endTime, ref firstDataStartByteIndex);
-
-            return count;
+            return GetDataByteRange(startTime, endTime, ref firstDataStartByteIndex);
         }
 
         /// <summary>

@@ -87,8 +87,7 @@ namespace Oscilloscope.ChannelBuffer
         {
             // Truncates Data to 16 bits before the shift.
             ushort t1 = (ushort)dataBuffer[bufferIndex].Data;
-            double res = (t1 >> bitIndex) & 1;
-            return res;
+            return (t1 >> bitIndex) & 1;
         }
 
         #region IChannelBufferDataIterator: Members
@@ -230,14 +229,12 @@ namespace Oscilloscope.ChannelBuffer
 
         public PointF[] SetNewPoint(float x, float y)
         {
-            PointF[] res = new PointF[1] { new PointF(x, y) };
-            return res;
+            return new PointF[1] { new PointF(x, y) };
         }
 
         public PointF[] GetPoint()
         {
-            PointF[] res = null;
-            return res;
+            return null;
         }
 
         #endregion

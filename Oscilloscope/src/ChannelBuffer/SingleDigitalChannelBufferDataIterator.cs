@@ -206,14 +206,12 @@ namespace Oscilloscope.ChannelBuffer
 
         public PointF[] SetNewPoint(float x, float y)
         {
-            PointF[] res = new PointF[1] { new PointF(x, y) };
-            return res;
+            return new PointF[1] { new PointF(x, y) };
         }
 
         public PointF[] GetPoint()
         {
-            PointF[] res = null;
-            return res;
+            return null;
         }
 
         #endregion

@@ -92,9 +92,7 @@ namespace Oscilloscope.Curve
         public Curve[] GetCurves()
         {
 
-            Curve[] curves = new Curve[] { new Curve(curveSegments, curveSegmentCount, curvePoints) };
-
-            return curves;
+            return new Curve[] { new Curve(curveSegments, curveSegmentCount, curvePoints) };
 
         }
 

@@ -392,8 +392,7 @@ namespace Oscilloscope.Util {
         /// For example (5,8) and (2,3) give X=2, Y=3, W=3, H=5.
         /// </summary>
         internal static Rectangle GetNormalizedRectangle(Point p1,Point p2) {
-            Rectangle temp = GetNormalizedRectangle(p1.X, p1.Y, p2.X, p2.Y);
-            return temp;
+            return GetNormalizedRectangle(p1.X, p1.Y, p2.X, p2.Y);
         }
 
         internal static Rectangle GetNormalizedRectangle(int x1,int y1,int x2,int y2) {
@@ -408,13 +407,11 @@ namespace Oscilloscope.Util {
                 y2 = y1;
                 y1 = temp;
             }
-            Rectangle r = new Rectangle(x1, y1, x2 - x1, y2 - y1);
-            return r;
+            return new Rectangle(x1, y1, x2 - x1, y2 - y1);
         }
 
         internal static RectangleF GetNormalizedRectangle(PointF p1,PointF p2) {
-            RectangleF temp = GetNormalizedRectangle(p1.X, p1.Y, p2.X, p2.Y);
-            return temp;
+            return GetNormalizedRectangle(p1.X, p1.Y, p2.X, p2.Y);
         }       
 
         internal static RectangleF GetNormalizedRectangle(float x1,float y1,float x2,float y2) {
@@ -429,8 +426,7 @@ namespace Oscilloscope.Util {
                 y2 = y1;
                 y1 = temp;
             }
-            RectangleF r = new RectangleF(x1, y1, x2 - x1, y2 - y1);
-            return r;
+            return new RectangleF(x1, y1, x2 - x1, y2 - y1);
         }
     }
 }

@@ -20,14 +20,12 @@ namespace Selvatec.Coff
 
 		private static CoffParser Open(Stream stream)
 		{
-			CoffParser parer = new CoffParser(stream);
-			return parer;
+			return new CoffParser(stream);
 		}
 
 		private static CoffParser Open(string filename)
 		{
-			CoffParser parer = Open(new FileStream(filename, FileMode.Open, FileAccess.Read));
-			return parer;
+			return Open(new FileStream(filename, FileMode.Open, FileAccess.Read));
 		}
 
 		private void Close()
@@ -132,8 +130,7 @@ namespace Selvatec.Coff
 				}
 			}
 
-			var entryPoint = ReadNextDword(stream);
-			return entryPoint;
+			return ReadNextDword(stream);
 		}
 
 		private CoffSection ReadNextSection()
@@ -192,14 +189,12 @@ namespace Selvatec.Coff
 
 			// Bytes are stored as two little-endian words, high word first: bytes 12 34 56 78 give
 			// 0x34127856.
-			long result = ((this.bytArray[0] & 0xff) << 16 | (this.bytArray[1] & 0xff) << 24 | this.bytArray[2] & 0xff | (this.bytArray[3] & 0xff) << 8) & 0xFFFFFFFFL;
-			return result;
+			return ((this.bytArray[0] & 0xff) << 16 | (this.bytArray[1] & 0xff) << 24 | this.bytArray[2] & 0xff | (this.bytArray[3] & 0xff) << 8) & 0xFFFFFFFFL;
 		}
 
 		private int ReadNextWord()
 		{
-			var result = this.ReadNextWord(stream);
-			return result;
+			return this.ReadNextWord(stream);
 		}
 
 		private int ReadNextWord(Stream stream)
@@ -216,15 +211,12 @@ namespace Selvatec.Coff
 				this.bytArray[i] = (byte)value;
 			}
 
-			int result = (this.bytArray[0] & 0xff | (this.bytArray[1] & 0xff) << 8) & 0xffff;
-
-			return result;
+			return (this.bytArray[0] & 0xff | (this.bytArray[1] & 0xff) << 8) & 0xffff;
 		}
 
 		private int ReadNextByte()
 		{
-			var result = this.ReadNextByte(stream);
-			return result;
+			return this.ReadNextByte(stream);
 		}
 
 		private int ReadNextByte(Stream stream)
@@ -248,8 +240,7 @@ namespace Selvatec.Coff
 				}
 			}
 
-			int result = byte.Parse(new string(chrArray), System.Globalization.NumberStyles.HexNumber);
-			return result;
+			return byte.Parse(new string(chrArray), System.Globalization.NumberStyles.HexNumber);
 		}
 	}
 }

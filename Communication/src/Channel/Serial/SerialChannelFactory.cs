@@ -20,8 +20,7 @@ namespace Communication.Channel.Serial
 
         public Channel NewChannel()
         {
-            Channel channel = new DefaultSerialChannel(MAX_MESSAGE_COUNT_IN_QUEUE);
-            return channel;
+            return new DefaultSerialChannel(MAX_MESSAGE_COUNT_IN_QUEUE);
         }
 
         public SerialChannelFactory()

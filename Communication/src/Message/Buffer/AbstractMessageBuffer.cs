@@ -35,14 +35,12 @@ namespace Communication.Message.Buffer
 
         public int ReaderIndex()
         {
-            int ret = this.readerIndex;
-            return ret;
+            return this.readerIndex;
         }
 
         public int WriterIndex()
         {
-            int ret = this.writerIndex;
-            return ret;
+            return this.writerIndex;
         }
 
         /// <summary>
@@ -79,26 +77,22 @@ namespace Communication.Message.Buffer
 
         public bool Readable()
         {
-            bool ret = ReadableBytes() > 0;
-            return ret;
+            return ReadableBytes() > 0;
         }
 
         public bool Writable()
         {
-            bool ret = WritableBytes() > 0;
-            return ret;
+            return WritableBytes() > 0;
         }
 
         public int ReadableBytes()
         {
-            int ret = writerIndex - readerIndex;
-            return ret;
+            return writerIndex - readerIndex;
         }
 
         public int WritableBytes()
         {
-            int ret = Capacity() - writerIndex;
-            return ret;
+            return Capacity() - writerIndex;
         }
 
         /// <summary>
@@ -237,14 +231,12 @@ namespace Communication.Message.Buffer
 
         public ushort GetUshort(int index)
         {
-            ushort ret = (ushort) GetShort(index);
-            return ret;
+            return (ushort) GetShort(index);
         }
 
         public uint GetUint(int index)
         {
-            uint ret = (uint) GetInt(index);
-            return ret;
+            return (uint) GetInt(index);
         }
 
         /// <summary>
@@ -344,8 +336,7 @@ namespace Communication.Message.Buffer
 
         public bool Equals(MessageBuffer messageBuffer)
         {
-            bool ret = MessageBuffers.Equals(this, messageBuffer);
-            return ret;
+            return MessageBuffers.Equals(this, messageBuffer);
         }
     }
 }

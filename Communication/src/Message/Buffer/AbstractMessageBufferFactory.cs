@@ -30,14 +30,12 @@ namespace Communication.Message.Buffer
 
         public MessageBuffer GetBuffer(int capacity)
         {
-            MessageBuffer ret = GetBuffer(GetDefaultOrder(), capacity);
-            return ret;
+            return GetBuffer(GetDefaultOrder(), capacity);
         }
 
         public ByteOrder GetDefaultOrder()
         {
-            ByteOrder ret = defaultOrder;
-            return ret;
+            return defaultOrder;
         }
     }
 }

@@ -28,8 +28,7 @@ namespace Communication.Message.Buffer
 
         public override ByteOrder Order()
         {
-            ByteOrder ret = ByteOrder.BIG_ENDIAN;
-            return ret;
+            return ByteOrder.BIG_ENDIAN;
         }
 
         /// <summary>
@@ -39,18 +38,16 @@ namespace Communication.Message.Buffer
         {
             // array[index] is a byte, so the result shifted left by 8 needs no mask; the cast to
             // short restores the sign for values of 0x8000 and above.
-            short ret = (short)(array[index] << 8 | array[index + 1] & 0xFF);
-            return ret;
+            return (short)(array[index] << 8 | array[index + 1] & 0xFF);
         }
 
         public override int GetInt(int index)
         {
-            int ret =
+            return
                 (array[index] & 0xFF) << 24 |
                 (array[index + 1] & 0xFF) << 16 |
                 (array[index + 2] & 0xFF) << 8 |
                 array[index + 3] & 0xFF;
-            return ret;
         }
 
         /// <summary>
@@ -75,8 +72,7 @@ namespace Communication.Message.Buffer
         /// </summary>
         public override MessageBufferFactory Factory()
         {
-            MessageBufferFactory ret = HeapMessageBufferFactory.GetInstance(ByteOrder.BIG_ENDIAN);
-            return ret;
+            return HeapMessageBufferFactory.GetInstance(ByteOrder.BIG_ENDIAN);
         }
     }
 }

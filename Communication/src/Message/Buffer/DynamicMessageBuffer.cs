@@ -88,8 +88,7 @@ namespace Communication.Message.Buffer
 
         public override int Capacity()
         {
-            int ret = buffer.Capacity();
-            return ret;
+            return buffer.Capacity();
         }
 
         public override void SetByte(int index, byte b)
@@ -109,20 +108,17 @@ namespace Communication.Message.Buffer
 
         public override byte GetByte(int index)
         {
-            byte ret = buffer.GetByte(index);
-            return ret;
+            return buffer.GetByte(index);
         }
 
         public override short GetShort(int index)
         {
-            short ret = buffer.GetShort(index);
-            return ret;
+            return buffer.GetShort(index);
         }
 
         public override int GetInt(int index)
         {
-            int ret = buffer.GetInt(index);
-            return ret;
+            return buffer.GetInt(index);
         }
 
         public override void GetBytes(int index, byte[] dst, int dstIndex, int length)
@@ -142,20 +138,17 @@ namespace Communication.Message.Buffer
 
         public override byte[] Array()
         {
-            byte[] ret = buffer.Array();
-            return ret;
+            return buffer.Array();
         }
 
         public override ByteOrder Order()
         {
-            ByteOrder ret = endianness;
-            return ret;
+            return endianness;
         }
 
         public override MessageBufferFactory Factory()
         {
-            MessageBufferFactory ret = factory;
-            return ret;
+            return factory;
         }
 
         /// <summary>

@@ -22,8 +22,7 @@ namespace Communication.Message.Buffer
         /// </summary>
         public static MessageBufferFactory GetInstance()
         {
-            MessageBufferFactory ret = INSTANCE_BE;
-            return ret;
+            return INSTANCE_BE;
         }
 
         /// <summary>
@@ -74,8 +73,7 @@ namespace Communication.Message.Buffer
         public override MessageBuffer GetBuffer(ByteOrder order, int capacity)
         {
             // A capacity of 0 returns the shared EMPTY_BUFFER, not a new instance.
-            MessageBuffer ret = MessageBuffers.Buffer(order, capacity);
-            return ret;
+            return MessageBuffers.Buffer(order, capacity);
         }
     }
 }

@@ -29,8 +29,7 @@ namespace Communication.Message.Buffer
 
         public override ByteOrder Order()
         {
-            ByteOrder ret = ByteOrder.LITTLE_ENDIAN;
-            return ret;
+            return ByteOrder.LITTLE_ENDIAN;
         }
 
         /// <summary>
@@ -38,17 +37,15 @@ namespace Communication.Message.Buffer
         /// </summary>
         public override short GetShort(int index)
         {
-            short ret = (short)(array[index + 1] << 8 | array[index] & 0xFF);
-            return ret;
+            return (short)(array[index + 1] << 8 | array[index] & 0xFF);
         }
 
         public override int GetInt(int index)
         {
-            int ret = array[index] & 0xFF
+            return array[index] & 0xFF
                 | (array[index + 1] & 0xFF) << 8
                 | (array[index + 2] & 0xFF) << 16
                 | (array[index + 3] & 0xFF) << 24;
-            return ret;
         }
 
         public override void SetShort(int index, short s)
@@ -68,8 +65,7 @@ namespace Communication.Message.Buffer
 
         public override MessageBufferFactory Factory()
         {
-            MessageBufferFactory ret = HeapMessageBufferFactory.GetInstance(ByteOrder.LITTLE_ENDIAN);
-            return ret;
+            return HeapMessageBufferFactory.GetInstance(ByteOrder.LITTLE_ENDIAN);
         }
     }
 }

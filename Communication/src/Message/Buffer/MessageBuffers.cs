@@ -33,8 +33,7 @@ namespace Communication.Message.Buffer
         ///            バッファーのキャパシティ</param>
         public static MessageBuffer Buffer(int capacity)
         {
-            MessageBuffer ret = Buffer(ByteOrder.BIG_ENDIAN, capacity);
-            return ret;
+            return Buffer(ByteOrder.BIG_ENDIAN, capacity);
         }
 
         /// <summary>
@@ -84,8 +83,7 @@ namespace Communication.Message.Buffer
         /// </summary>
         public static MessageBuffer DynamicBuffer()
         {
-            MessageBuffer ret = DynamicBuffer(ByteOrder.BIG_ENDIAN, 256);
-            return ret;
+            return DynamicBuffer(ByteOrder.BIG_ENDIAN, 256);
         }
 
         public static MessageBuffer DynamicBuffer(MessageBufferFactory factory)
@@ -94,20 +92,17 @@ namespace Communication.Message.Buffer
             {
                 throw new ArgumentNullException("factory");
             }
-            MessageBuffer ret = new DynamicMessageBuffer(factory.GetDefaultOrder(), 256, factory);
-            return ret;
+            return new DynamicMessageBuffer(factory.GetDefaultOrder(), 256, factory);
         }
 
         public static MessageBuffer DynamicBuffer(int estimatedLength)
         {
-            MessageBuffer ret = DynamicBuffer(ByteOrder.BIG_ENDIAN, estimatedLength);
-            return ret;
+            return DynamicBuffer(ByteOrder.BIG_ENDIAN, estimatedLength);
         }
 
         public static MessageBuffer DynamicBuffer(ByteOrder endianness, int estimatedLength)
         {
-            MessageBuffer ret = new DynamicMessageBuffer(endianness, estimatedLength);
-            return ret;
+            return new DynamicMessageBuffer(endianness, estimatedLength);
         }
 
         public static MessageBuffer DynamicBuffer(int estimatedLength, MessageBufferFactory factory)
@@ -116,15 +111,13 @@ namespace Communication.Message.Buffer
             {
                 throw new ArgumentNullException("factory");
             }
-            MessageBuffer ret = new DynamicMessageBuffer(factory.GetDefaultOrder(), estimatedLength, factory);
-            return ret;
+            return new DynamicMessageBuffer(factory.GetDefaultOrder(), estimatedLength, factory);
         }
 
         public static MessageBuffer DynamicBuffer(ByteOrder endianness, int estimatedLength,
                 MessageBufferFactory factory)
         {
-            MessageBuffer ret = new DynamicMessageBuffer(endianness, estimatedLength, factory);
-            return ret;
+            return new DynamicMessageBuffer(endianness, estimatedLength, factory);
         }
 
         /// <summary>
@@ -132,8 +125,7 @@ namespace Communication.Message.Buffer
         /// </summary>
         public static string HexDump(MessageBuffer buffer)
         {
-            string ret = HexDump(buffer, buffer.ReaderIndex(), buffer.ReadableBytes());
-            return ret;
+            return HexDump(buffer, buffer.ReaderIndex(), buffer.ReadableBytes());
         }
 
 

@@ -40,8 +40,7 @@ namespace Communication.Message.FpgaUpdate
             // the message with IllegalErrorCodeException.
             if (Enum.IsDefined(typeof(FlashUpdateErrorCode), (uint)receiveBuffer.GetByte(offset + 5)))
             {
-                FlashUpdateErrorCode fUpErrorCode = (FlashUpdateErrorCode)Enum.Parse(typeof(FlashUpdateErrorCode), receiveBuffer.GetByte(offset + 5) + "");
-                errorCode = fUpErrorCode;
+                errorCode = (FlashUpdateErrorCode)Enum.Parse(typeof(FlashUpdateErrorCode), receiveBuffer.GetByte(offset + 5) + "");
                 this.SetSuccess();
                 return true;
             }
