@@ -191,7 +191,7 @@ namespace Selvatec
                                 data = UInt16.Parse(lineSplit[bufferFile.ChSN]);
                             }
                             bufferFile.Filestream.WriteByte((byte)((data >> 8) & 0xFF));
-                            bufferFile.Filestream.WriteByte((byte)((int)(data & 0xFF)));
+                            bufferFile.Filestream.WriteByte((byte)(data & 0xFF));
                             // Each sample is three bytes: the high byte, then the low byte, then
                             // 0x01, which marks the sample as present.
                             bufferFile.Filestream.WriteByte(0x01);

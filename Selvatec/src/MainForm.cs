@@ -229,7 +229,7 @@ namespace Selvatec
             this.oscilloscopeControl1.SetChannelBuffer(settingChannels);
             // The window is centred so its right edge sits at 30, the end of the buffer, assuming
             // 10 cells across (5 on each side of the centre).
-            oscilloscopeControl1.SetWindowCenterTime(30 - ((AdjustGrade)TimePerCellAdjustGrade.Instance).GetValueOfGrade(oscilloscopeControl1.TimeLengthPerCellGrade) * 5);
+            oscilloscopeControl1.SetWindowCenterTime(30 - TimePerCellAdjustGrade.Instance.GetValueOfGrade(oscilloscopeControl1.TimeLengthPerCellGrade) * 5);
 
             this.StartSample();
         }

@@ -174,7 +174,7 @@ namespace Oscilloscope.ChannelBuffer
                 }
             }
             //计算、设置出实际开始的时刻
-            timeOfFirstData = ((double)startIndex) * GetTimeInterval();
+            timeOfFirstData = startIndex * GetTimeInterval();
 
             return count;
         }

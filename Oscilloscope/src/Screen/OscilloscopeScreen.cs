@@ -692,7 +692,7 @@ namespace Oscilloscope.Screen
             Double valueY1 = (((Int32)this.channels[this.verPosAdjustChannelSN - 1].channel.GetBaseLinePos()) - (Int32)cursorY1Pos) * pixelOfYValue;
             Double valueY2 = (((Int32)this.channels[this.verPosAdjustChannelSN - 1].channel.GetBaseLinePos()) - (Int32)cursorY2Pos) * pixelOfYValue;
             Double valueDelta = valueY2 - valueY1;
-            g.DrawString(string.Format("Y1({3}) = {0}  Y2({3}) = {1}  ΔY({3}) = {2}", InternalUtils.GetDisplayStrOfValue(valueY1), InternalUtils.GetDisplayStrOfValue(valueY2), InternalUtils.GetDisplayStrOfValue(valueDelta), this.verPosAdjustChannelSN.ToString()), OscilloscopeScreen.DEFAULT_V_P_FONT, brush, (float)(OscilloscopeScreen.CENTER_DRAW_AREA_MARGIN.Left + this.centerDrawArea.ClientSize.Width / 2), 20);
+            g.DrawString(string.Format("Y1({3}) = {0}  Y2({3}) = {1}  ΔY({3}) = {2}", InternalUtils.GetDisplayStrOfValue(valueY1), InternalUtils.GetDisplayStrOfValue(valueY2), InternalUtils.GetDisplayStrOfValue(valueDelta), this.verPosAdjustChannelSN.ToString()), OscilloscopeScreen.DEFAULT_V_P_FONT, brush, OscilloscopeScreen.CENTER_DRAW_AREA_MARGIN.Left + this.centerDrawArea.ClientSize.Width / 2, 20);
 
             brush.Dispose();
         }

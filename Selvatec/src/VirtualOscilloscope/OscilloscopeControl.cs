@@ -81,7 +81,7 @@ namespace Selvatec.VirtualOscilloscope
             // Set Maximum before the first Value assignment in SetTimeLengPerCell, because
             // TrackBar throws ArgumentOutOfRangeException for a Value above Maximum. The designer
             // default of 20 may not match the grade count.
-            TbrTimeLengthPerCell.Maximum = ((AdjustGrade)TimePerCellAdjustGrade.Instance).
+            TbrTimeLengthPerCell.Maximum = TimePerCellAdjustGrade.Instance.
                 GradeCount - 1;
             // isFromUI is false, so only the label and track bar are updated. The screen receives
             // the grade later in InitializeOscilloscopeScreen. The Scroll handler is not attached
@@ -284,7 +284,7 @@ namespace Selvatec.VirtualOscilloscope
         {
             this.timeLengthPerCellGrade = timeLengthPerCellGrade;
             // The grade string gets an "s" suffix, so the label always reads in seconds.
-            LblTimeLengthPerCell.Text = ((AdjustGrade)TimePerCellAdjustGrade.Instance).
+            LblTimeLengthPerCell.Text = TimePerCellAdjustGrade.Instance.
                     GetDisplayStrOfGrade(timeLengthPerCellGrade) + "s";
             if (!isFromUI)
             {

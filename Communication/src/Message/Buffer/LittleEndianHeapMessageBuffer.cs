@@ -51,7 +51,7 @@ namespace Communication.Message.Buffer
         public override void SetShort(int index, short s)
         {
             // The high byte goes to index + 1, mirroring GetShort.
-            array[index + 1] = (byte)((int)s >> 8);
+            array[index + 1] = (byte)(s >> 8);
             array[index] = (byte)s;
         }
 

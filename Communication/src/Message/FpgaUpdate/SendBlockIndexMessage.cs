@@ -13,7 +13,7 @@ namespace Communication.Message.FpgaUpdate
 
         public SendBlockIndexMessage(byte desId, short blockIndex,
                 int totalRecTimeoutMillis, int spaceRecTimeoutMillis, int sendTimeoutMillis)
-            : base(desId, (byte)0x04, new byte[] { (byte)(blockIndex >> 8 & 0xFF), (byte)(blockIndex & 0xFF) },
+            : base(desId, 0x04, new byte[] { (byte)(blockIndex >> 8 & 0xFF), (byte)(blockIndex & 0xFF) },
                     2, 0, totalRecTimeoutMillis, spaceRecTimeoutMillis, sendTimeoutMillis)
         {
             this.blockIndex = blockIndex;

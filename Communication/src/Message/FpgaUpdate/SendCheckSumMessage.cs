@@ -10,7 +10,7 @@ namespace Communication.Message.FpgaUpdate
     public class SendCheckSumMessage : FlashUpdateChannelMessage
     {
         public SendCheckSumMessage(byte desId, short checkSum, int totalRecTimeoutMillis, int spaceRecTimeoutMillis, int sendTimeoutMillis)
-            : base(desId, (byte)0x06, new byte[] { (byte)(checkSum >> 8 & 0xFF), (byte)(checkSum & 0xFF) }, 
+            : base(desId, 0x06, new byte[] { (byte)(checkSum >> 8 & 0xFF), (byte)(checkSum & 0xFF) }, 
             2, 0, totalRecTimeoutMillis, spaceRecTimeoutMillis, sendTimeoutMillis)
         {
         }

@@ -11,13 +11,13 @@ namespace Communication.Message.FpgaUpdate
     {
         public SendHandshakeMessage(byte desId, byte funCode,
             int totalRecTimeoutMillis, int spaceRecTimeoutMillis, int sendTimeoutMillis)
-            : base(desId, funCode, new byte[] { (byte)0x62 }, 1, 0, totalRecTimeoutMillis, spaceRecTimeoutMillis, sendTimeoutMillis)
+            : base(desId, funCode, new byte[] { 0x62 }, 1, 0, totalRecTimeoutMillis, spaceRecTimeoutMillis, sendTimeoutMillis)
         {
         }
 
         public void SetPayload()
         {
-            this.SetPayload(new byte[] { (byte)0x62 }, 0, 1);
+            this.SetPayload(new byte[] { 0x62 }, 0, 1);
         }
 
         protected override bool DealwithReceiveMsg()
@@ -37,7 +37,7 @@ namespace Communication.Message.FpgaUpdate
             }
             // Any other reply with a valid CRC completes as success with code FAILURE, rather than
             // raising an error.
-            if (len == 1 && receiveBuffer.GetByte(offset + 5) == (byte)0xAA)
+            if (len == 1 && receiveBuffer.GetByte(offset + 5) == 0xAA)
             {
                 errorCode = FlashUpdateErrorCode.SUCCESS;
                 this.SetSuccess();
