@@ -163,9 +163,9 @@ namespace Oscilloscope.Curve
             // The view spans 10 cells. x = width * (t - begin) / widthOfView, so t = begin +
             // widthOfView/2 maps to mid-canvas.
             double widthOfView = TimePerCellAdjustGrade.Instance.GetValueOfGrade(channel.GetTimePerCellGrade()) * 10;
-            double past1 = 0;
-            double past2 = 0;
-            double now1 = 0, now2 = 0;
+            double curValue = 0;
+            double curTime = 0;
+            double nextValue = 0, nextTime = 0;
 
             int curveSegmentIndex = 0;
 
@@ -183,10 +183,10 @@ namespace Oscilloscope.Curve
             // The last argument selects which bit the iterator extracts.
             dataBufferIterator.Initialize(dataBuffer, dataBufferValidCount, dataBufferStartTime, channel.GetChannelBuffer().GetTimeInterval(), bitIndex);
 
-            while (dataBufferIterator.Next(ref past1, ref past2))
+            while (dataBufferIterator.Next(ref curValue, ref curTime))
             {
-                float xOfCurPoint = (float)(canvasWidth * ((past2 - viewBeginTime) / widthOfView));
-                float yOfCurPoint = (float)(bitBaseLineInCanvas - canvasYPaddingOfBit * past1);
+                float xOfCurPoint = (float)(canvasWidth * ((curTime - viewBeginTime) / widthOfView));
+                float yOfCurPoint = (float)(bitBaseLineInCanvas - canvasYPaddingOfBit * curValue);
 
                 // Points inside the canvas go to the iterator, which may hold or return them.
                 // Points outside end the current run.
@@ -280,15 +280,15 @@ namespace Oscilloscope.Curve
 
                         // With no open run, the step from this outside point to the next sample
                         // may still cross the canvas. The crossing points are interpolated.
-                        if (dataBufferIterator.PeekNext(ref now1, ref now2))
+                        if (dataBufferIterator.PeekNext(ref nextValue, ref nextTime))
                         {
 
-                            float ofdNextPoint = (float)(canvasWidth * ((now2 - viewBeginTime) / widthOfView));
+                            float xOfNextPoint = (float)(canvasWidth * ((nextTime - viewBeginTime) / widthOfView));
 
-                            float imPoint = (float)(bitBaseLineInCanvas - canvasYPaddingOfBit * now1);
+                            float yOfNextPoint = (float)(bitBaseLineInCanvas - canvasYPaddingOfBit * nextValue);
 
                             int interpolPointCount = InternalUtils.InterpolationWithCanvas(new PointF(xOfCurPoint, yOfCurPoint),
-                                    new PointF(ofdNextPoint, imPoint), canvasWidth, canvasHeight, points);
+                                    new PointF(xOfNextPoint, yOfNextPoint), canvasWidth, canvasHeight, points);
 
                             if (pointDataPointer > 0)
                             {

@@ -118,21 +118,20 @@ namespace Oscilloscope.Curve
 
             channel.GetTimeSpan(out viewBeginTime, out viewEndTime);
 
-            // Despite the name, this is the full vertical range: eight cells. At 0.5 per cell it
-            // is 4.
-            double valuePerCell = ValuePerCellAdjustGrade.Instance.GetValueOfGrade(channel.GetValuePerCellGrade()) * 8;
+            // The full vertical range: eight cells. At 0.5 per cell it is 4.
+            double valueRange = ValuePerCellAdjustGrade.Instance.GetValueOfGrade(channel.GetValuePerCellGrade()) * 8;
 
             // The reference value and the baseline are both folded into the y offset. The vertical
             // mapping is y = ref offset + zero offset - height * value / range.
-            float canvasYOfRefCell = (float)(canvasHeight * (channel.GetChannelBuffer().GetReferenceValue() / valuePerCell));
+            float canvasYOfRefCell = (float)(canvasHeight * (channel.GetChannelBuffer().GetReferenceValue() / valueRange));
 
-            float canvasYOfZero = (float)(canvasHeight / 2.0f - canvasHeight * (channel.GetBaseLineValue() / valuePerCell));
+            float canvasYOfZero = (float)(canvasHeight / 2.0f - canvasHeight * (channel.GetBaseLineValue() / valueRange));
 
             double widthOfView = TimePerCellAdjustGrade.Instance.GetValueOfGrade(channel.GetTimePerCellGrade()) * 10;
 
-            double curPoint = 0, previous = 0;
+            double curValue = 0, curTime = 0;
 
-            double post1 = 0, post2 = 0;
+            double nextValue = 0, nextTime = 0;
 
             int curveSegmentIndex = 0;
 
@@ -151,12 +150,12 @@ namespace Oscilloscope.Curve
             // Bit index 0 is passed because there is only one curve.
             dataBufferIterator.Initialize(dataBuffer, dataBufferValidCount, dataBufferStartTime, channel.GetChannelBuffer().GetTimeInterval(), 0);
 
-            while (dataBufferIterator.Next(ref curPoint, ref previous))
+            while (dataBufferIterator.Next(ref curValue, ref curTime))
             {
 
-                float xOfCurPoint = (float)(canvasWidth * ((previous - viewBeginTime) / widthOfView));
+                float xOfCurPoint = (float)(canvasWidth * ((curTime - viewBeginTime) / widthOfView));
 
-                float yOfCurPoint = (float)(canvasYOfRefCell - canvasHeight * (curPoint / valuePerCell) + canvasYOfZero);
+                float yOfCurPoint = (float)(canvasYOfRefCell - canvasHeight * (curValue / valueRange) + canvasYOfZero);
 
 
 
@@ -246,12 +245,12 @@ namespace Oscilloscope.Curve
 
                         // An outside point with nothing open may still pass through the canvas on
                         // its way to the next sample, so the crossing is interpolated from a peek.
-                        if (dataBufferIterator.PeekNext(ref post1, ref post2))
+                        if (dataBufferIterator.PeekNext(ref nextValue, ref nextTime))
                         {
 
-                            float xOfNextPoint = (float)(canvasWidth * ((post2 - viewBeginTime) / widthOfView));
+                            float xOfNextPoint = (float)(canvasWidth * ((nextTime - viewBeginTime) / widthOfView));
 
-                            float yOfNextPoint = (float)(canvasYOfRefCell - canvasHeight * (post1 / valuePerCell) + canvasYOfZero);
+                            float yOfNextPoint = (float)(canvasYOfRefCell - canvasHeight * (nextValue / valueRange) + canvasYOfZero);
 
 
 
