@@ -265,7 +265,7 @@ namespace Selvatec
                         uint blockAddr = section.StartAddress + (uint)sectionOffset;
                         byte[] dataBlockIndex = new byte[6];
                         this.writeShortToByteArray(dataBlockIndex, 0, blockSize); //发送数据块大小
-                        this.writeIntToByteArray2(dataBlockIndex, 2, (int)blockAddr); //发送数据块地址
+                        this.writeWordSwappedIntToByteArray(dataBlockIndex, 2, (int)blockAddr); //发送数据块地址
                         // Each 16-bit content word becomes two big-endian bytes, so the data
                         // packet is twice blockSize in bytes.
                         byte[] currentblockdata = new byte[blockSize * 2];
@@ -312,7 +312,7 @@ namespace Selvatec
                         //发送完毕数据包后，此处计算发送数据校验。
                         uint calculetedCheckSum = Sum32Check((ushort)blockSize, blockAddr, section.Contents, sectionOffset);
                         byte[] calculetedCheckSumb = new byte[4];
-                        writeIntToByteArray2(calculetedCheckSumb, 0, (int)calculetedCheckSum);
+                        writeWordSwappedIntToByteArray(calculetedCheckSumb, 0, (int)calculetedCheckSum);
                         bool reSendPacketData = false;
                         for (i = 0; i < 3; i++)
                         {
@@ -552,7 +552,7 @@ namespace Selvatec
         /// 0x12345678 becomes 56 78 12 34. Block addresses and checksums go out in this
         /// word-swapped order, unlike writeIntToByteArray.
         /// </summary>
-        private int writeIntToByteArray2(byte[] byteArray, int offset, int data)
+        private int writeWordSwappedIntToByteArray(byte[] byteArray, int offset, int data)
         {
             byteArray[offset] = (byte)(data >> 8);
             byteArray[offset + 1] = (byte)(data);

@@ -399,9 +399,9 @@ namespace Selvatec
                     throw new Exception("地址设置消息处理失败", addrMsg.GetCause());
                 }
                 // The error code is read only after IsSuccess, because it comes from the reply.
-                Int32 recultCode = (Int32)addrMsg.ErrorCode;
+                Int32 resultCode = (Int32)addrMsg.ErrorCode;
                 // 0x0200 is the only result code taken as success. Any other code fails the start.
-                if(recultCode != 0x0200){
+                if(resultCode != 0x0200){
                     throw new Exception("地址设置消息处理失败", new Exception("消息错误码不是 SUCCESS"));
                 }
             }

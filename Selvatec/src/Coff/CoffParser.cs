@@ -57,11 +57,11 @@ namespace Selvatec.Coff
 						return null;
 					}
 
-					CoffParser parer = Open(hexfile);
+					CoffParser parser = Open(hexfile);
 
 					try
 					{
-						long entryPoint = parer.ReadEntryPoint();
+						long entryPoint = parser.ReadEntryPoint();
 
 						// A negative value marks end of stream or a read failure, distinguishing
 						// it from a valid 32-bit address.
@@ -74,7 +74,7 @@ namespace Selvatec.Coff
 
 						while (true)
 						{
-							CoffSection section = parer.ReadNextSection();
+							CoffSection section = parser.ReadNextSection();
 
 							if (section == null)
 							{
@@ -95,7 +95,7 @@ namespace Selvatec.Coff
 					}
 					finally
 					{
-						parer.Close();
+						parser.Close();
 
 						// The temporary hex file is removed even when parsing fails.
 						if (!string.IsNullOrEmpty(hexfile) && File.Exists(hexfile))

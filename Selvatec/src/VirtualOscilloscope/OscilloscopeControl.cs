@@ -13,7 +13,7 @@ namespace Selvatec.VirtualOscilloscope
 {
     public class OscilloscopeControl : UserControl
     {
-        enum ENUM_002
+        enum TimeUnit
         {us, ms, s }
         /// <summary>
         /// This count must match the six designer-made CbxChSelectorNN and RbnVerPosAdjSelectorNN
@@ -63,7 +63,7 @@ namespace Selvatec.VirtualOscilloscope
         {
             // The combo items are the enum names, so the Enum.Parse of SelectedItem in
             // btnTimeLocSet_Click always round-trips. Index 0 selects us.
-            cbxTimeType.Items.AddRange(Enum.GetNames(typeof(ENUM_002)));
+            cbxTimeType.Items.AddRange(Enum.GetNames(typeof(TimeUnit)));
             cbxTimeType.SelectedIndex = 0;
             tbxWindowCenterTime.Text = "0";
             btnTimeLocSet.Click += btnTimeLocSet_Click;
@@ -255,10 +255,10 @@ namespace Selvatec.VirtualOscilloscope
                 // The value is converted to seconds before it is passed on. For example, 250 us
                 // gives 250 / 1,000,000 = 0.00025, and 3 ms gives 0.003. The value for s is passed
                 // unchanged.
-                ENUM_002 type = (ENUM_002)Enum.Parse(typeof(ENUM_002), cbxTimeType.SelectedItem.ToString());
-                if (type == ENUM_002.us)
+                TimeUnit type = (TimeUnit)Enum.Parse(typeof(TimeUnit), cbxTimeType.SelectedItem.ToString());
+                if (type == TimeUnit.us)
                     centerTime /= 1000 * 1000.0;
-                else if (type == ENUM_002.ms)
+                else if (type == TimeUnit.ms)
                     centerTime /= 1000.0;
 
                 oscilloscopeScreen.SetWindowCenterTime(centerTime);

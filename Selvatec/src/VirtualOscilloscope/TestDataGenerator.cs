@@ -36,12 +36,12 @@ namespace Selvatec.VirtualOscilloscope
 				File.Delete(resultFile);
 			}
 
-			int sinceHz = sampleFrenquency / curveFrenquency;
+			int samplesPerPeriod = sampleFrenquency / curveFrenquency;
 			// Phase step per sample; for example 1000 Hz sampling of a 50 Hz curve gives 20
 			// samples per period and a step of 2π/20.
-			double factor = Math.PI * 2 / sinceHz;
+			double factor = Math.PI * 2 / samplesPerPeriod;
 			int pointCount = totalSeconds * sampleFrenquency;
-			bool isPositive = true;
+			bool isValid = true;
 			double x = curveStartRadian;
 			int value;
 
@@ -66,7 +66,7 @@ namespace Selvatec.VirtualOscilloscope
 
 					stream.WriteByte((byte)(value >> 8 & 0xff));
 					stream.WriteByte((byte)(value & 0xff));
-					stream.WriteByte((byte)(isPositive ? 1 : 0));
+					stream.WriteByte((byte)(isValid ? 1 : 0));
 				}
 			}
 		}
@@ -88,11 +88,11 @@ namespace Selvatec.VirtualOscilloscope
 				File.Delete(resultFile);
 			}
 
-			var rander = new Random();
+			var random = new Random();
 
 			int pointCount = totalSeconds * sampleFrenquency;
 			bool isPositive = true;
-			bool overfl = true;
+			bool isValid = true;
 			int value;
 
 			using (FileStream stream = File.Create(resultFile))
@@ -109,7 +109,7 @@ namespace Selvatec.VirtualOscilloscope
 				{
 					// About a 1% chance per sample of toggling the level, giving random pulse
 					// widths.
-					if (rander.Next(1000) < 10)
+					if (random.Next(1000) < 10)
 					{
 						isPositive = !isPositive;
 					}
@@ -118,7 +118,7 @@ namespace Selvatec.VirtualOscilloscope
 
 					stream.WriteByte((byte)(value >> 8 & 0xff));
 					stream.WriteByte((byte)(value & 0xff));
-					stream.WriteByte((byte)(overfl ? 1 : 0));
+					stream.WriteByte((byte)(isValid ? 1 : 0));
 				}
 			}
 		}
@@ -140,11 +140,11 @@ namespace Selvatec.VirtualOscilloscope
 				File.Delete(resultFile);
 			}
 
-			var rander = new Random();
+			var random = new Random();
 
 			int pointCount = totalSeconds * sampleFrenquency;
 			bool isPositive = true;
-			bool overfl = true;
+			bool isValid = true;
 			int value;
 
 			using (FileStream stream = File.Create(resultFile))
@@ -160,7 +160,7 @@ namespace Selvatec.VirtualOscilloscope
 
 				for (int i = 0; i < pointCount; ++i)
 				{
-					if (rander.Next(1000) < 10)
+					if (random.Next(1000) < 10)
 					{
 						isPositive = !isPositive;
 					}
@@ -169,7 +169,7 @@ namespace Selvatec.VirtualOscilloscope
 
 					stream.WriteByte((byte)(value >> 8 & 0xff));
 					stream.WriteByte((byte)(value & 0xff));
-					stream.WriteByte((byte)(overfl ? 1 : 0));
+					stream.WriteByte((byte)(isValid ? 1 : 0));
 				}
 			}
 		}
