@@ -172,7 +172,7 @@ namespace Selvatec
                     }
                     if (msg5.IsSuccess())
                     {
-                        if (msg5.ErrorCode == 0)
+                        if (msg5.ErrorCode == Communication.Message.FpgaUpdate.FlashUpdateErrorCode.SUCCESS)
                         {
                             WriteLog(msg5);
                             break;
@@ -326,12 +326,12 @@ namespace Selvatec
                             // 0x82 means the checksum matched and 0x83 means it did not. Any other
                             // successful reply falls through and is asked again within the three
                             // tries.
-                            if ((int)msg6_2.ErrorCode == 0x82) // 校验正确
+                            if (msg6_2.ErrorCode == Communication.Message.FpgaUpdate.FlashUpdateErrorCode.DSP_PROGRAM_SUM_CHECK_OK) // 校验正确
                             {
                                 WriteLog(msg6_2);
                                 break;
                             }
-                            else if ((int)msg6_2.ErrorCode == 0x83) //校验错误时重新发送一次数据块至 DSP 内存
+                            else if (msg6_2.ErrorCode == Communication.Message.FpgaUpdate.FlashUpdateErrorCode.DSP_PROGRAM_SUM_CHECK_ERROR) //校验错误时重新发送一次数据块至 DSP 内存
                             {
                                 WriteLog(msg6_2);
                                 j++;

@@ -401,7 +401,7 @@ namespace Selvatec
                 // The error code is read only after IsSuccess, because it comes from the reply.
                 Int32 resultCode = (Int32)addrMsg.ErrorCode;
                 // 0x0200 is the only result code taken as success. Any other code fails the start.
-                if(resultCode != 0x0200){
+                if(resultCode != (Int32)OscErrorCode.SUCCESS){
                     throw new Exception("地址设置消息处理失败", new Exception("消息错误码不是 SUCCESS"));
                 }
             }

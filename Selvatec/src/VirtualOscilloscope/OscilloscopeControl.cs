@@ -74,7 +74,7 @@ namespace Selvatec.VirtualOscilloscope
                 // Channel numbers are 1-based. Consts.COLOR_SEQUENCE is indexed 0..5 here, so it
                 // needs at least six entries.
                 ChannelControl channelControl = new ChannelControl(i+1, Consts.COLOR_SEQUENCE[i], 2.0F,
-                    "通道" + (i + 1), 0, 0.0, (UInt16)0xFFFF);
+                    "通道" + (i + 1), Consts.DEFAULT_VALUE_PER_CELL_GRADE, Consts.DEFAULT_VERTICAL_POSITION, Consts.DEFAULT_BIT_MASK);
                 flowLayoutPanel.Controls.Add(channelControl);
             }
 

@@ -344,7 +344,7 @@ namespace Communication.Channel.Serial
         /// </summary>
         private void SendData(ChannelMessage msg)
         {
-            long mark = System.DateTime.Now.Ticks / 10000;
+            long mark = System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             long timeout = msg.GetSendTimeoutMillis();
             bool firstFlag = true;
             int count = 0;
@@ -363,7 +363,7 @@ namespace Communication.Channel.Serial
                 else
                 {
                     timeout = msg.GetSendTimeoutMillis() -
-                            ((System.DateTime.Now.Ticks / 10000) - mark);
+                            ((System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond) - mark);
                     if (timeout <= 0)
                     {
                         throw new TimeoutException();
@@ -377,7 +377,7 @@ namespace Communication.Channel.Serial
                 catch (TimeoutException)
                 {
                     timeout = msg.GetSendTimeoutMillis() -
-                        ((System.DateTime.Now.Ticks / 10000) - mark);
+                        ((System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond) - mark);
                     if (timeout <= 0)
                     {
                         throw;
@@ -392,7 +392,7 @@ namespace Communication.Channel.Serial
         /// </summary>
         private void SendCancelData(ChannelMessage msg)
         {
-            long mark = System.DateTime.Now.Ticks / 10000;
+            long mark = System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             long timeout = msg.GetSendTimeoutMillis();
             bool firstFlag = true;
             int count = 0;
@@ -407,7 +407,7 @@ namespace Communication.Channel.Serial
                 else
                 {
                     timeout = msg.GetSendTimeoutMillis() -
-                            ((System.DateTime.Now.Ticks / 10000) - mark);
+                            ((System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond) - mark);
                     if (timeout <= 0)
                     {
                         throw new TimeoutException();
@@ -421,7 +421,7 @@ namespace Communication.Channel.Serial
                 catch (TimeoutException)
                 {
                     timeout = msg.GetSendTimeoutMillis() -
-                        ((System.DateTime.Now.Ticks / 10000) - mark);
+                        ((System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond) - mark);
                     if (timeout <= 0)
                     {
                         throw;
@@ -438,9 +438,9 @@ namespace Communication.Channel.Serial
         private void ReceiveData(ChannelMessage msg)
         {
 
-            long mark1 = System.DateTime.Now.Ticks / 10000;
+            long mark1 = System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             long totalTimeout = msg.GetTotalReceiveTimeoutMillis();
-            long mark2 = System.DateTime.Now.Ticks / 10000;
+            long mark2 = System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             long spaceTimeout = msg.GetSpaceReceiveTimeoutMillis();
             bool firstFlag = true;
 
@@ -461,9 +461,9 @@ namespace Communication.Channel.Serial
                     else
                     {
                         totalTimeout = msg.GetTotalReceiveTimeoutMillis() -
-                            ((System.DateTime.Now.Ticks / 10000) - mark1);
+                            ((System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond) - mark1);
                         spaceTimeout = msg.GetSpaceReceiveTimeoutMillis() -
-                                ((System.DateTime.Now.Ticks / 10000) - mark2);
+                                ((System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond) - mark2);
                         if ((totalTimeout <= 0) || (spaceTimeout <= 0))
                         {
                             throw new TimeoutException();
@@ -484,7 +484,7 @@ namespace Communication.Channel.Serial
                                 Array.Copy(oldBuffer, receiveBuffer, receiveBufferOffset);
                             }
                             receiveBufferOffset += serialPort.Read(receiveBuffer, receiveBufferOffset, count1);
-                            mark2 = System.DateTime.Now.Ticks / 10000;
+                            mark2 = System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
                             spaceTimeout = msg.GetSpaceReceiveTimeoutMillis();
                         }
                         try
@@ -523,7 +523,7 @@ namespace Communication.Channel.Serial
                             // buffer keeping room for at least one more byte.
                             receiveBuffer[receiveBufferOffset] = (byte)count;
                             receiveBufferOffset++;
-                            mark2 = System.DateTime.Now.Ticks / 10000;
+                            mark2 = System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
                             spaceTimeout = msg.GetSpaceReceiveTimeoutMillis();
                         }
                     }
@@ -531,9 +531,9 @@ namespace Communication.Channel.Serial
                 catch (TimeoutException)
                 {
                     totalTimeout = msg.GetTotalReceiveTimeoutMillis() -
-                            ((System.DateTime.Now.Ticks / 10000) - mark1);
+                            ((System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond) - mark1);
                     spaceTimeout = msg.GetSpaceReceiveTimeoutMillis() -
-                            ((System.DateTime.Now.Ticks / 10000) - mark2);
+                            ((System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond) - mark2);
                     if ((totalTimeout <= 0) || (spaceTimeout <= 0))
                     {
                         throw;
