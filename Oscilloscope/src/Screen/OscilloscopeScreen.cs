@@ -530,7 +530,7 @@ namespace Oscilloscope.Screen
             e.Graphics.SmoothingMode = SmoothingMode.HighSpeed;
 
             // 绘制CH V Pos箭头
-            this.DrwaVPosArrow(e.Graphics);
+            this.DrawVPosArrow(e.Graphics);
         }
         #endregion
 
@@ -716,7 +716,7 @@ namespace Oscilloscope.Screen
         /// <summary>
         /// 绘制各个通道的V Pos箭头
         /// </summary>
-        private void DrwaVPosArrow(Graphics g)
+        private void DrawVPosArrow(Graphics g)
         {
             // The same reverse order is used here, so channel 1's arrow overlaps the others.
             for (Int32 i = OscilloscopeScreen.CHANNEL_COUNT - 1; i >= 0; i--)
@@ -1566,7 +1566,7 @@ namespace Oscilloscope.Screen
         /// <summary>
         /// 设置垂直方向读数的调整通道序号
         /// </summary>
-        public void SetverVerPosAdjustChannelSN(Int32 channelSN)
+        public void SetVerPosAdjustChannelSN(Int32 channelSN)
         {
             if (channelSN < 1 || channelSN > OscilloscopeScreen.CHANNEL_COUNT)
             {

@@ -175,7 +175,7 @@ namespace Selvatec.VirtualOscilloscope
                 oscilloscopeScreen.EnableChannel(i + 1, channelSelectedMap[i]);
             }
 
-            oscilloscopeScreen.SetverVerPosAdjustChannelSN(verPosAdjustChannelSN); //以第1通道为基准调整纵轴
+            oscilloscopeScreen.SetVerPosAdjustChannelSN(verPosAdjustChannelSN); //以第1通道为基准调整纵轴
 
             foreach (Control contrl in flowLayoutPanel.Controls)
             {
@@ -309,7 +309,7 @@ namespace Selvatec.VirtualOscilloscope
         {
             // The radio button Tag carries the 1-based channel number.
             verPosAdjustChannelSN = Int32.Parse(((RadioButton)sender).Tag.ToString());
-            oscilloscopeScreen.SetverVerPosAdjustChannelSN(verPosAdjustChannelSN);
+            oscilloscopeScreen.SetVerPosAdjustChannelSN(verPosAdjustChannelSN);
         }
 
         private void ChannelControl_ChannelPropertyChanged(int channelSN, ChannelPropertyChangedEventArgs e)
