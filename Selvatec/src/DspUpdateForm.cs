@@ -172,7 +172,7 @@ namespace Selvatec
                     }
                     if (msg5.IsSuccess())
                     {
-                        if (msg5.ErrorCode == 0)
+                        if (msg5.ErrorCode == Communication.Message.FpgaUpdate.FlashUpdateErrorCode.SUCCESS)
                         {
                             WriteLog(msg5);
                             break;
@@ -265,7 +265,7 @@ namespace Selvatec
                         uint blockAddr = section.StartAddress + (uint)sectionOffset;
                         byte[] dataBlockIndex = new byte[6];
                         this.writeShortToByteArray(dataBlockIndex, 0, blockSize); //发送数据块大小
-                        this.writeIntToByteArray2(dataBlockIndex, 2, (int)blockAddr); //发送数据块地址
+                        this.writeWordSwappedIntToByteArray(dataBlockIndex, 2, (int)blockAddr); //发送数据块地址
                         // Each 16-bit content word becomes two big-endian bytes, so the data
                         // packet is twice blockSize in bytes.
                         byte[] currentblockdata = new byte[blockSize * 2];
@@ -312,7 +312,7 @@ namespace Selvatec
                         //发送完毕数据包后，此处计算发送数据校验。
                         uint calculetedCheckSum = Sum32Check((ushort)blockSize, blockAddr, section.Contents, sectionOffset);
                         byte[] calculetedCheckSumb = new byte[4];
-                        writeIntToByteArray2(calculetedCheckSumb, 0, (int)calculetedCheckSum);
+                        writeWordSwappedIntToByteArray(calculetedCheckSumb, 0, (int)calculetedCheckSum);
                         bool reSendPacketData = false;
                         for (i = 0; i < 3; i++)
                         {
@@ -326,12 +326,12 @@ namespace Selvatec
                             // 0x82 means the checksum matched and 0x83 means it did not. Any other
                             // successful reply falls through and is asked again within the three
                             // tries.
-                            if ((int)msg6_2.ErrorCode == 0x82) // 校验正确
+                            if (msg6_2.ErrorCode == Communication.Message.FpgaUpdate.FlashUpdateErrorCode.DSP_PROGRAM_SUM_CHECK_OK) // 校验正确
                             {
                                 WriteLog(msg6_2);
                                 break;
                             }
-                            else if ((int)msg6_2.ErrorCode == 0x83) //校验错误时重新发送一次数据块至 DSP 内存
+                            else if (msg6_2.ErrorCode == Communication.Message.FpgaUpdate.FlashUpdateErrorCode.DSP_PROGRAM_SUM_CHECK_ERROR) //校验错误时重新发送一次数据块至 DSP 内存
                             {
                                 WriteLog(msg6_2);
                                 j++;
@@ -552,7 +552,7 @@ namespace Selvatec
         /// 0x12345678 becomes 56 78 12 34. Block addresses and checksums go out in this
         /// word-swapped order, unlike writeIntToByteArray.
         /// </summary>
-        private int writeIntToByteArray2(byte[] byteArray, int offset, int data)
+        private int writeWordSwappedIntToByteArray(byte[] byteArray, int offset, int data)
         {
             byteArray[offset] = (byte)(data >> 8);
             byteArray[offset + 1] = (byte)(data);

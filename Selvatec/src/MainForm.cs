@@ -229,7 +229,7 @@ namespace Selvatec
             this.oscilloscopeControl1.SetChannelBuffer(settingChannels);
             // The window is centred so its right edge sits at 30, the end of the buffer, assuming
             // 10 cells across (5 on each side of the centre).
-            oscilloscopeControl1.SetWindowCenterTime(30 - ((AdjustGrade)TimePerCellAdjustGrade.Instance).GetValueOfGrade(oscilloscopeControl1.TimeLengthPerCellGrade) * 5);
+            oscilloscopeControl1.SetWindowCenterTime(30 - TimePerCellAdjustGrade.Instance.GetValueOfGrade(oscilloscopeControl1.TimeLengthPerCellGrade) * 5);
 
             this.StartSample();
         }
@@ -399,9 +399,9 @@ namespace Selvatec
                     throw new Exception("地址设置消息处理失败", addrMsg.GetCause());
                 }
                 // The error code is read only after IsSuccess, because it comes from the reply.
-                Int32 recultCode = (Int32)addrMsg.ErrorCode;
+                Int32 resultCode = (Int32)addrMsg.ErrorCode;
                 // 0x0200 is the only result code taken as success. Any other code fails the start.
-                if(recultCode != 0x0200){
+                if(resultCode != (Int32)OscErrorCode.SUCCESS){
                     throw new Exception("地址设置消息处理失败", new Exception("消息错误码不是 SUCCESS"));
                 }
             }

@@ -1,177 +1,200 @@
 using System;
+using System.Collections.Generic;
+using System.Collections;
 using Communication.Message;
 
 namespace Communication.Channel
 {
     /// <summary>
-    /// Channel state starts at OPEN; subclasses move it to CONNECTED or CLOSED and should do so
-    /// while holding StateLock, which the query methods also take.
+    /// Shared state and event lists for channels. The states are expected to run init, open,
+    /// connected, closed.
     /// </summary>
-    public abstract class AbstractChannel : Channel
+    abstract class AbstractChannel : Channel
     {
-        protected static readonly int CHANNEL_STATE_OPEN = 0;
+        public static readonly byte CHANNEL_STATE_INIT = 1;
 
-        protected static readonly int CHANNEL_STATE_CONNECTED = 1;
+        public static readonly byte CHANNEL_STATE_OPEN = 2;
 
-        protected static readonly int CHANNEL_STATE_CLOSED = 2;
+        public static readonly byte CHANNEL_STATE_CONNECTED = 3;
 
-        private ChannelConnectedEventHandler OnChannelConnected;
+        public static readonly byte CHANNEL_STATE_CLOSED = 4;
 
-        private ChannelClosedEventHandler OnChannelClosed;
-
-        private ChannelErrorEventHandler OnChannelError;
-
-        private int channelState;
-
-        private Object stateLock = new Object();
-
-        public AbstractChannel()
-            : base()
-        {
-            this.channelState = CHANNEL_STATE_OPEN;
-        }
+        ///<summary>
+        ///  object for channel state change synchronized.
+        ///</summary>
+        private readonly Object stateLock = new object();
 
         /// <summary>
-        /// This setter takes no lock, so callers must hold StateLock to stay consistent with
-        /// IsConnected, IsOpen and IsClosed.
+        /// Created on the first add. Adding and raising take no lock, so handlers should be
+        /// registered before the channel is used.
         /// </summary>
-        protected int ChannelState
-        {
-            get { return channelState; }
-            set { this.channelState = value; }
-        }
+        private ArrayList channelConnectedEventHandlers;
+        private ArrayList channelClosedEventHandlers;
+        private ArrayList channelErrorEventHandlers;
 
+     
         protected Object StateLock
         {
-            get { return this.stateLock; }
-        }
-
-        public bool IsConnected()
-        {
-            bool ret;
-            lock (StateLock)
+            get
             {
-                ret = channelState == CHANNEL_STATE_CONNECTED;
-            }
-            return ret;
-        }
-
-        public bool IsOpen()
-        {
-            bool ret;
-            lock (StateLock)
-            {
-                ret = channelState == CHANNEL_STATE_OPEN;
-            }
-            return ret;
-        }
-
-        public bool IsClosed()
-        {
-            bool ret;
-            lock (StateLock)
-            {
-                ret = channelState == CHANNEL_STATE_CLOSED;
-            }
-            return ret;
-        }
-
-        /// <summary>
-        /// 添加一個事件 该链結的狀態已經成立.
-        /// </summary>
-        /// <param name="handler">            回呼函數</param>
-        public void AddChannelConnectedEventHandler(ChannelConnectedEventHandler handler)
-        {
-            // Adding and removing handlers takes no lock, so registering from several threads at
-            // once can lose a handler.
-            OnChannelConnected += handler;
-        }
-
-        /// <summary>
-        /// 移除一個事件 该链結的狀態已經成立.
-        /// </summary>
-        /// <param name="handler">            回呼函數</param>
-        public void RemoveChannelConnectedEventHandler(ChannelConnectedEventHandler handler)
-        {
-            OnChannelConnected -= handler;
-        }
-
-        /// <summary>
-        /// 添加一個事件 该链結的狀態已經關閉.
-        /// </summary>
-        /// <param name="handler">            回呼函數</param>
-        public void AddChannelClosedEventHandler(ChannelClosedEventHandler handler)
-        {
-            OnChannelClosed += handler;
-        }
-
-        /// <summary>
-        /// 移除一個事件 该链結的狀態已經關閉.
-        /// </summary>
-        /// <param name="handler">            回呼函數</param>
-        public void RemoveChannelClosedEventHandler(ChannelClosedEventHandler handler)
-        {
-            OnChannelClosed -= handler;
-        }
-
-        /// <summary>
-        /// 添加一個事件 該链結的狀態發生异常.
-        /// </summary>
-        /// <param name="handler">            回呼函數</param>
-        public void AddChannelErrorEventHandler(ChannelErrorEventHandler handler)
-        {
-            OnChannelError += handler;
-        }
-
-        /// <summary>
-        /// 移除一個事件 該链結的狀態發生异常.
-        /// </summary>
-        /// <param name="handler">            回呼函數</param>
-        public void RemoveChannelErrorEventHandler(ChannelErrorEventHandler handler)
-        {
-            OnChannelError -= handler;
-        }
-
-        /// <summary>
-        /// Handlers run on the caller's thread; an exception thrown by one handler stops the rest
-        /// and propagates to the caller.
-        /// </summary>
-        protected void NotifyChannelConnectedEvent(Channel channel)
-        {
-            // The field is read again for the call; a handler removed concurrently between the
-            // check and the call could leave it null.
-            if (OnChannelConnected != null)
-            {
-                OnChannelConnected(channel);
+                return stateLock;
             }
         }
 
-        protected void NotifyChannelClosedEvent(Channel channel)
+        ///<summary>
+        ///  protected channel state for subclass access.
+        ///  For thread safe , use "lock (StateLock) {}" to access it.
+        ///</summary>
+        protected byte channelState = CHANNEL_STATE_INIT; 
+
+        protected byte ChannelState
         {
-            if (OnChannelClosed != null)
+            get
             {
-                OnChannelClosed(channel);
+                return channelState;
+            }
+            set
+            {
+                channelState = value;
             }
         }
 
-        protected void NotifyChannelErrorEvent(Channel channel, Exception error)
-        {
-            if (OnChannelError != null)
-            {
-                OnChannelError(channel, error);
-            }
-        }
-
-        public abstract void Connect(Address remoteAddress);
+        public abstract void Connect(Address address);
 
         public abstract void Disconnect();
 
-        public abstract void Close();
+        /// <summary>
+        /// Marks closed without any cleanup; subclasses override this.
+        /// </summary>
+        public virtual void Close()
+        {
+            lock (stateLock)
+            {
+                channelState = CHANNEL_STATE_CLOSED;
+            }
+        }
+
+        public virtual bool IsConnected()
+        {
+            lock (stateLock)
+            {
+                return (channelState == CHANNEL_STATE_CONNECTED);
+            }
+        }
+
+        public virtual bool IsOpen()
+        {
+            lock (stateLock)
+            {
+                return (channelState == CHANNEL_STATE_OPEN);
+            }
+        }
+
+        public virtual bool IsClosed()
+        {
+            lock (stateLock)
+            {
+                return (channelState == CHANNEL_STATE_CLOSED);
+            }
+        }
+
+
+        public abstract ChannelConfig GetConfig();
+
 
         public abstract void WriteAsync(ChannelMessage message);
 
         public abstract void WriteSync(ChannelMessage message);
 
-        public abstract ChannelConfig GetConfig();
+        public  virtual void AddChannelConnectedEventHandler(ChannelConnectedEventHandler handler) {
+            ArrayList handlers = channelConnectedEventHandlers;
+            if (null == handlers)
+            {
+                handlers = new ArrayList();
+                channelConnectedEventHandlers = handlers;
+            }
+            handlers.Add(handler);
+	}
+	
+	public virtual void RemoveChannelConnectedEventHandler(ChannelConnectedEventHandler handler) {
+            if (null != channelConnectedEventHandlers)
+            {
+                channelConnectedEventHandlers.Remove(handler);
+            }
+	}
+
+        /// <summary>
+        /// Handlers run in the order they were added; an exception stops the remaining handlers and
+        /// passes to the caller.
+        /// </summary>
+        protected void NotifyChannelConnectedEvent(Channel channel)
+        {
+            ArrayList handlers = channelConnectedEventHandlers;
+            if (null != handlers)
+            {
+                foreach (ChannelConnectedEventHandler h in handlers)
+                {
+                    h(channel);
+                }
+            }
+        }
+
+	public virtual void AddChannelClosedEventHandler(ChannelClosedEventHandler handler) {
+            ArrayList handlers = channelClosedEventHandlers;
+            if (null == handlers)
+            {
+                handlers = new ArrayList();
+                channelClosedEventHandlers = handlers;
+            }
+            handlers.Add(handler);   
+	}
+	
+	public virtual void RemoveChannelClosedEventHandler(ChannelClosedEventHandler handler) {
+            if (null != channelClosedEventHandlers)
+            {
+                channelClosedEventHandlers.Remove(handler);
+            }
+	}
+	
+	protected void  NotifyChannelClosedEvent(Channel channel) {
+            ArrayList handlers = channelClosedEventHandlers;
+            if (null != handlers)
+            {
+                foreach (ChannelClosedEventHandler h in handlers)
+                {
+                    h(channel);
+                }
+            }
+		}
+	
+	public virtual  void AddChannelErrorEventHandler(ChannelErrorEventHandler handler) {
+            ArrayList handlers = channelErrorEventHandlers;
+            if(null == handlers) {
+                handlers = new ArrayList();
+                channelErrorEventHandlers = handlers;
+            }
+            handlers.Add(handler);
+	}
+	
+	public  virtual void RemoveChannelErrorEventHandler(ChannelErrorEventHandler handler) {
+            if(null != channelErrorEventHandlers) {
+                channelErrorEventHandlers.Remove(handler);
+            }
+	}
+
+        protected void NotifyChannelErrorEvent(Channel channel, Exception cause)
+        {
+            ArrayList handlers = channelErrorEventHandlers;
+            if (null != handlers)
+            {
+                foreach (ChannelErrorEventHandler h in handlers)
+                {
+                    h(channel, cause);
+                }
+            }
+
+        }
+
+        
     }
 }

@@ -530,7 +530,7 @@ namespace Oscilloscope.Screen
             e.Graphics.SmoothingMode = SmoothingMode.HighSpeed;
 
             // 绘制CH V Pos箭头
-            this.DrwaVPosArrow(e.Graphics);
+            this.DrawVPosArrow(e.Graphics);
         }
         #endregion
 
@@ -692,7 +692,7 @@ namespace Oscilloscope.Screen
             Double valueY1 = (((Int32)this.channels[this.verPosAdjustChannelSN - 1].channel.GetBaseLinePos()) - (Int32)cursorY1Pos) * pixelOfYValue;
             Double valueY2 = (((Int32)this.channels[this.verPosAdjustChannelSN - 1].channel.GetBaseLinePos()) - (Int32)cursorY2Pos) * pixelOfYValue;
             Double valueDelta = valueY2 - valueY1;
-            g.DrawString(string.Format("Y1({3}) = {0}  Y2({3}) = {1}  ΔY({3}) = {2}", InternalUtils.GetDisplayStrOfValue(valueY1), InternalUtils.GetDisplayStrOfValue(valueY2), InternalUtils.GetDisplayStrOfValue(valueDelta), this.verPosAdjustChannelSN.ToString()), OscilloscopeScreen.DEFAULT_V_P_FONT, brush, (float)(OscilloscopeScreen.CENTER_DRAW_AREA_MARGIN.Left + this.centerDrawArea.ClientSize.Width / 2), 20);
+            g.DrawString(string.Format("Y1({3}) = {0}  Y2({3}) = {1}  ΔY({3}) = {2}", InternalUtils.GetDisplayStrOfValue(valueY1), InternalUtils.GetDisplayStrOfValue(valueY2), InternalUtils.GetDisplayStrOfValue(valueDelta), this.verPosAdjustChannelSN.ToString()), OscilloscopeScreen.DEFAULT_V_P_FONT, brush, OscilloscopeScreen.CENTER_DRAW_AREA_MARGIN.Left + this.centerDrawArea.ClientSize.Width / 2, 20);
 
             brush.Dispose();
         }
@@ -716,7 +716,7 @@ namespace Oscilloscope.Screen
         /// <summary>
         /// 绘制各个通道的V Pos箭头
         /// </summary>
-        private void DrwaVPosArrow(Graphics g)
+        private void DrawVPosArrow(Graphics g)
         {
             // The same reverse order is used here, so channel 1's arrow overlaps the others.
             for (Int32 i = OscilloscopeScreen.CHANNEL_COUNT - 1; i >= 0; i--)
@@ -1566,7 +1566,7 @@ namespace Oscilloscope.Screen
         /// <summary>
         /// 设置垂直方向读数的调整通道序号
         /// </summary>
-        public void SetverVerPosAdjustChannelSN(Int32 channelSN)
+        public void SetVerPosAdjustChannelSN(Int32 channelSN)
         {
             if (channelSN < 1 || channelSN > OscilloscopeScreen.CHANNEL_COUNT)
             {

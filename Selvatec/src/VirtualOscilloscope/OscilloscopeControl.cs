@@ -13,7 +13,7 @@ namespace Selvatec.VirtualOscilloscope
 {
     public class OscilloscopeControl : UserControl
     {
-        enum ENUM_002
+        enum TimeUnit
         {us, ms, s }
         /// <summary>
         /// This count must match the six designer-made CbxChSelectorNN and RbnVerPosAdjSelectorNN
@@ -63,7 +63,7 @@ namespace Selvatec.VirtualOscilloscope
         {
             // The combo items are the enum names, so the Enum.Parse of SelectedItem in
             // btnTimeLocSet_Click always round-trips. Index 0 selects us.
-            cbxTimeType.Items.AddRange(Enum.GetNames(typeof(ENUM_002)));
+            cbxTimeType.Items.AddRange(Enum.GetNames(typeof(TimeUnit)));
             cbxTimeType.SelectedIndex = 0;
             tbxWindowCenterTime.Text = "0";
             btnTimeLocSet.Click += btnTimeLocSet_Click;
@@ -74,14 +74,14 @@ namespace Selvatec.VirtualOscilloscope
                 // Channel numbers are 1-based. Consts.COLOR_SEQUENCE is indexed 0..5 here, so it
                 // needs at least six entries.
                 ChannelControl channelControl = new ChannelControl(i+1, Consts.COLOR_SEQUENCE[i], 2.0F,
-                    "通道" + (i + 1), 0, 0.0, (UInt16)0xFFFF);
+                    "通道" + (i + 1), Consts.DEFAULT_VALUE_PER_CELL_GRADE, Consts.DEFAULT_VERTICAL_POSITION, Consts.DEFAULT_BIT_MASK);
                 flowLayoutPanel.Controls.Add(channelControl);
             }
 
             // Set Maximum before the first Value assignment in SetTimeLengPerCell, because
             // TrackBar throws ArgumentOutOfRangeException for a Value above Maximum. The designer
             // default of 20 may not match the grade count.
-            TbrTimeLengthPerCell.Maximum = ((AdjustGrade)TimePerCellAdjustGrade.Instance).
+            TbrTimeLengthPerCell.Maximum = TimePerCellAdjustGrade.Instance.
                 GradeCount - 1;
             // isFromUI is false, so only the label and track bar are updated. The screen receives
             // the grade later in InitializeOscilloscopeScreen. The Scroll handler is not attached
@@ -175,7 +175,7 @@ namespace Selvatec.VirtualOscilloscope
                 oscilloscopeScreen.EnableChannel(i + 1, channelSelectedMap[i]);
             }
 
-            oscilloscopeScreen.SetverVerPosAdjustChannelSN(verPosAdjustChannelSN); //以第1通道为基准调整纵轴
+            oscilloscopeScreen.SetVerPosAdjustChannelSN(verPosAdjustChannelSN); //以第1通道为基准调整纵轴
 
             foreach (Control contrl in flowLayoutPanel.Controls)
             {
@@ -255,10 +255,10 @@ namespace Selvatec.VirtualOscilloscope
                 // The value is converted to seconds before it is passed on. For example, 250 us
                 // gives 250 / 1,000,000 = 0.00025, and 3 ms gives 0.003. The value for s is passed
                 // unchanged.
-                ENUM_002 type = (ENUM_002)Enum.Parse(typeof(ENUM_002), cbxTimeType.SelectedItem.ToString());
-                if (type == ENUM_002.us)
+                TimeUnit type = (TimeUnit)Enum.Parse(typeof(TimeUnit), cbxTimeType.SelectedItem.ToString());
+                if (type == TimeUnit.us)
                     centerTime /= 1000 * 1000.0;
-                else if (type == ENUM_002.ms)
+                else if (type == TimeUnit.ms)
                     centerTime /= 1000.0;
 
                 oscilloscopeScreen.SetWindowCenterTime(centerTime);
@@ -284,7 +284,7 @@ namespace Selvatec.VirtualOscilloscope
         {
             this.timeLengthPerCellGrade = timeLengthPerCellGrade;
             // The grade string gets an "s" suffix, so the label always reads in seconds.
-            LblTimeLengthPerCell.Text = ((AdjustGrade)TimePerCellAdjustGrade.Instance).
+            LblTimeLengthPerCell.Text = TimePerCellAdjustGrade.Instance.
                     GetDisplayStrOfGrade(timeLengthPerCellGrade) + "s";
             if (!isFromUI)
             {
@@ -309,7 +309,7 @@ namespace Selvatec.VirtualOscilloscope
         {
             // The radio button Tag carries the 1-based channel number.
             verPosAdjustChannelSN = Int32.Parse(((RadioButton)sender).Tag.ToString());
-            oscilloscopeScreen.SetverVerPosAdjustChannelSN(verPosAdjustChannelSN);
+            oscilloscopeScreen.SetVerPosAdjustChannelSN(verPosAdjustChannelSN);
         }
 
         private void ChannelControl_ChannelPropertyChanged(int channelSN, ChannelPropertyChangedEventArgs e)

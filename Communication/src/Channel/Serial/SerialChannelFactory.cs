@@ -11,17 +11,16 @@ namespace Communication.Channel.Serial
 
         private readonly int MAX_MESSAGE_COUNT_IN_QUEUE;
 
-        public SerialChannelFactory(int maxLogMessage)
+        public SerialChannelFactory(int maxMessageCount)
         {
 
-            MAX_MESSAGE_COUNT_IN_QUEUE = maxLogMessage;
+            MAX_MESSAGE_COUNT_IN_QUEUE = maxMessageCount;
 
         }
 
         public Channel NewChannel()
         {
-            Channel channel = new DefaultSerialChannel(MAX_MESSAGE_COUNT_IN_QUEUE);
-            return channel;
+            return new DefaultSerialChannel(MAX_MESSAGE_COUNT_IN_QUEUE);
         }
 
         public SerialChannelFactory()
