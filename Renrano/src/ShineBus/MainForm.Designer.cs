@@ -5609,7 +5609,7 @@ namespace ShineBus
             this.tableLayoutPanel14.Location = new System.Drawing.Point(5, 619);
             this.tableLayoutPanel14.Name = "tableLayoutPanel14";
             this.tableLayoutPanel14.Size = new System.Drawing.Size(300, 200);
-            // the rows the device switch shows and hides (SwitchDevice, MainForm.22)
+            // the rows the device switch shows and hides (SwitchDevice, MainForm.SwitchDevice.cs)
             this.tableLayoutPanel14.RowCount = 4;
             this.tableLayoutPanel14.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.AutoSize));
             this.tableLayoutPanel14.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 50F));
@@ -5622,7 +5622,7 @@ namespace ShineBus
             this.tableLayoutPanel9.Location = new System.Drawing.Point(5, 1165);
             this.tableLayoutPanel9.Name = "tableLayoutPanel9";
             this.tableLayoutPanel9.Size = new System.Drawing.Size(765, 310);
-            // the rows the device switch shows and hides (SwitchDevice, MainForm.22)
+            // the rows the device switch shows and hides (SwitchDevice, MainForm.SwitchDevice.cs)
             this.tableLayoutPanel9.RowCount = 5;
             this.tableLayoutPanel9.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.AutoSize));
             this.tableLayoutPanel9.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 2F));
