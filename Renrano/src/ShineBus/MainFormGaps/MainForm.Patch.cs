@@ -1,4 +1,4 @@
-// The MainForm members the auto test's firmware-patch steps call (CommandProcesser.7/.10) and no part
+// The MainForm members the auto test's firmware-patch steps call (CommandProcesser.StartUpUpdateSteps/.PVUpdateAndResponses) and no part
 // defines: LoadingTemplateAndPatchBySymbol and DownloadPatch (making a firmware patch by symbol from a
 // template: no part of the tool and no served package holds that patch format, so none is made and
 // DownloadPatch says so, which the step reports as a patch not produced), GetLangResource (reload the

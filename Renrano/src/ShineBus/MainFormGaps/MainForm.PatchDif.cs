@@ -1,4 +1,4 @@
-// The patch-update senders that the auto test's patch steps (CommandProcesser.7) call through
+// The patch-update senders that the auto test's patch steps (CommandProcesser.StartUpUpdateSteps) call through
 // `using static ShineBus.MainForm`, static delegates like UC_EepromAnalysis's senders that the main
 // window sets. Missing from the first commit, and no part of the tool sends a patch to a device: nothing
 // sets them, so a patch step ends as a failed update.

@@ -15,7 +15,7 @@ namespace Renrano.Shinebus.UI.AutoCal
 {
     public partial class UCAutoUpdate
     {
-        // The run loops of .5 and .7 name this screen nzy / uiview.
+        // The run loops of UCAutoUpdate.UpdateAnotherRun and .BSUpdateUseCOMRun name this screen nzy / uiview.
         private UCAutoUpdate nzy => this;
         private UCAutoUpdate uiview => this;
 

@@ -455,7 +455,7 @@ namespace Renrano.Shinebus.UI.AutoCal
         {
             // Waits up to timeout ms for expectedResponseLength frames that the CAN link receives
             // with the identifier the step names ("18FF50E5H"), as the frame waits of
-            // CommandProcesser.11 do; an empty array when they don't come.
+            // CommandProcesser.SerialFrameReceive do; an empty array when they don't come.
             uint id = Convert.ToUInt32(sendData.TrimEnd('H'), 16);
             return uC_PCan.subjectPcanUpdateMessageMessageStatus.Where(o => o.ID == id).Take(expectedResponseLength).ToArray()
                 .Timeout(TimeSpan.FromMilliseconds(timeout))
