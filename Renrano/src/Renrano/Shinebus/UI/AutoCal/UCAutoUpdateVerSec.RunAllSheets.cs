@@ -35,7 +35,7 @@ namespace Renrano.Shinebus.UI.AutoCal
         public static bool ErrorHasSend = false; // 该次记录不合格，是否邮箱错误提示
         public static List<DefinitelTuple> definitelTuples = null;
         private static string CurrentSheetName = string.Empty; // 当前运行的sheet
-        private async Task lvq()
+        private async Task RunAllSheets()
         {
             try
             {
@@ -257,7 +257,7 @@ namespace Renrano.Shinebus.UI.AutoCal
         /// Restores the controls that the run locked and resets the start button text, the same
         /// state left after a run ends.
         /// </summary>
-        private void lvx()
+        private void RestoreControlsAfterRun()
         {
             for (int i = 0; i < listcontrol.Count; i++)
             {

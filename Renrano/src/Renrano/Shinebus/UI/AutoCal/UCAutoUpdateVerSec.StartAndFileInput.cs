@@ -412,7 +412,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                                 // locked inputs come back and the first 485 port is reconnected to
                                 // the COM name shown in its combo box.
                                 processedTask = false;
-                                HelperWin.UpdateUI(this, lvx);
+                                HelperWin.UpdateUI(this, RestoreControlsAfterRun);
 
                                 await ((UC_SerialportControl)uC_485list[0]).Reconnected($"{uC_485list[0].cbCom.Text}");
                             }
@@ -617,7 +617,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                         finally
                         {
                             processedTask = false;
-                            HelperWin.UpdateUI(this, lvx);
+                            HelperWin.UpdateUI(this, RestoreControlsAfterRun);
 
                             // As in the button handler, the busy flag is cleared, the start caption
                             // and the locked inputs come back and the first 485 port is reconnected

@@ -132,11 +132,11 @@ namespace Renrano.Shinebus.UI.AutoCal
 
         // The handlers the constructor hooks: the PM1 CAN link's state, the clock-set reply and
         // the main window's closing (a running update is cancelled).
-        private void muv(string state) => RichboxOutputStrings(state);
+        private void OnPCanPM1Status(string state) => RichboxOutputStrings(state);
 
-        private void muw(string message) => RichboxOutputStrings(message);
+        private void OnTimeSetReply(string message) => RichboxOutputStrings(message);
 
-        private void mux()
+        private void OnMainUIClose()
         {
             if (button1.Text == "停止")
             {

@@ -184,7 +184,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             uC_PCan_PM1.TitleString = "PM1:主簇BM末端CAN";
             uC_PCan2_PM1 = new UC_PCan() { Dock = DockStyle.Fill, Name = "INV到PM1(CAN)" };
             uC_PCan2_PM1.TitleString = "PM1:INV到PM1(CAN)";
-            uC_PCan_PM1.ActionGetStatus += muv;
+            uC_PCan_PM1.ActionGetStatus += OnPCanPM1Status;
             uC_PCan_PM2 = new UC_PCan() { Dock = DockStyle.Fill, Name = "PM2:从簇BM末端CAN" };
             uC_PCan_PM2.TitleString = "PM2:从簇BM末端CAN";
             uC_PCan2_PM2 = new UC_PCan() { Dock = DockStyle.Fill, Name = "INV到PM2(CAN)" };
@@ -234,7 +234,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             flashLoggerExtension = IOC.Default.GetInstance<Renrano.Component.Oscilloscope.Model.IFlashLogger>(typeof(UCDiskAutoUpdate).Name);
             flashLoggerExtension.Register();
             InitialFileObject();
-            ongetTimeSet += muw;
+            ongetTimeSet += OnTimeSetReply;
             UC_RecordCommunicationLog.IsRecordFile = true;
 
             // If this workbook exists on the machine, it is loaded at startup as the upgrade plan.
@@ -243,7 +243,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             {
                 IsInputXlsxFileSuccessful(testFile);
             }
-            ShinebusHelperMainUI.Close += mux;
+            ShinebusHelperMainUI.Close += OnMainUIClose;
             // The checkbox shows the inverse of IsConnectINV. It is set before CheckedChanged is
             // subscribed, so this first assignment does not run the handler.
             checkBoxIsConnectBattery.Checked = !CommonHelper.IsConnectINV;
