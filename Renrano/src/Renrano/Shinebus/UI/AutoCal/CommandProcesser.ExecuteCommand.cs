@@ -170,17 +170,17 @@ namespace Renrano.Shinebus.UI.AutoCal
                         // The read branch needs an inverter "PM" entry in
                         // lstElectricInformationModel. If none exists, vM_UniformModelMVVMModel
                         // stays null and the step fails after this block.
-                        var cmm = lstElectricInformationModel.FirstOrDefault(vm => vm.VariableName.Contains("PM") && vm.NameOfCode.Contains("逆变器"));
-                        if (cmm != null)
+                        var inverterPMModel = lstElectricInformationModel.FirstOrDefault(vm => vm.VariableName.Contains("PM") && vm.NameOfCode.Contains("逆变器"));
+                        if (inverterPMModel != null)
                         {
                             try
                             {
-                                cmm.Value = string.Empty;
-                                vM_UniformModelMVVMModel = cmm;
+                                inverterPMModel.Value = string.Empty;
+                                vM_UniformModelMVVMModel = inverterPMModel;
                                 // Reads the PM/CM versions first, then the BM versions, before the
                                 // main register read is issued.
-                                await LongRunningGetPMVersionAsync(VM_AutoUConfigueModelParas, cmm, vm => (vm.variable_name.Contains("PM") || vm.variable_name.Contains("CM")) && vm.variable_mapping_table.Contains("逆变器"), "PMCount_PM");
-                                await LongRunningGetPMVersionAsync(VM_AutoUConfigueModelParas, cmm, vm => vm.variable_name.Contains("BM") && vm.variable_mapping_table.Contains("逆变器"), "BMCount_PM");
+                                await LongRunningGetPMVersionAsync(VM_AutoUConfigueModelParas, inverterPMModel, vm => (vm.variable_name.Contains("PM") || vm.variable_name.Contains("CM")) && vm.variable_mapping_table.Contains("逆变器"), "PMCount_PM");
+                                await LongRunningGetPMVersionAsync(VM_AutoUConfigueModelParas, inverterPMModel, vm => vm.variable_name.Contains("BM") && vm.variable_mapping_table.Contains("逆变器"), "BMCount_PM");
                                 try
                                 {
                                     // A cancellation raised between the version reads and the
@@ -193,7 +193,7 @@ namespace Renrano.Shinebus.UI.AutoCal
 
                                     return TaskUtils.StatusTask.Canceled;
                                 }
-                                Downloader.ReadArrayRegisterData(Funcode, VM_AutoUConfigueModelParas.slave_address, ushort.Parse(cmm.StartAddress), "PM", short.Parse(cmm.Count), null, vM_UniformModelMVVMModel);
+                                Downloader.ReadArrayRegisterData(Funcode, VM_AutoUConfigueModelParas.slave_address, ushort.Parse(inverterPMModel.StartAddress), "PM", short.Parse(inverterPMModel.Count), null, vM_UniformModelMVVMModel);
                             }
                             catch (OperationCanceledException ex)
                             {

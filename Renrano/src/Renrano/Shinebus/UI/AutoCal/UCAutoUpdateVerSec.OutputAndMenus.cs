@@ -513,8 +513,8 @@ public partial class UCAutoUpdateVerSec : BaseUI
                             }
                         }
 
-                        var hyr = ExcelHelper.AddHy4(fileDestPath2, list);
-                        if (hyr)
+                        var linksAdded = ExcelHelper.AddHy4(fileDestPath2, list);
+                        if (linksAdded)
                         {
                         }
                     }

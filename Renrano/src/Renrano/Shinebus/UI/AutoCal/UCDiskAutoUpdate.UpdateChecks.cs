@@ -371,7 +371,7 @@ namespace Renrano.Shinebus.UI.AutoCal
         /// <returns></returns>
         public async Task<bool> GetReceivedDataFromPcan(CancellationTokenSource cancellationTokenSource)
         {
-            bool rsu = true;
+            bool result = true;
             try
             {
                 while (true)
@@ -393,7 +393,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             {
                 RichboxOutputStrings("10秒没有收到");
             }
-            return rsu;
+            return result;
         }
         #endregion
         #region 验证

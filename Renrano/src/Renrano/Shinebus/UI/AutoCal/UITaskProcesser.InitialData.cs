@@ -189,9 +189,9 @@ namespace Renrano.Shinebus.UI.AutoCal
                         var hasIFDefine = models.Where(p => p.instruction == "IFDefine").Any();
                         var list = models.Where(p => p.instruction == "IFDefine" || p.instruction == "ENDIFDefine").Select(p => p.instruction).ToList();
                         // Every IFDefine must have a matching ENDIFDefine, or loading stops.
-                        var vup = IsExsitstart_END(list);
+                        var definesPaired = IsExsitstart_END(list);
 
-                        if (!vup)
+                        if (!definesPaired)
                         {
                             UCAutoUpdateVerSec.ActionShowMessage?.Invoke("请检查是否存在成对的ENDIFDefine/IFDefine");
                             return;
