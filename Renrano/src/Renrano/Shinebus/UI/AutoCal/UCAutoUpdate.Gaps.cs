@@ -15,8 +15,7 @@ namespace Renrano.Shinebus.UI.AutoCal
 {
     public partial class UCAutoUpdate
     {
-        // The run loops of UCAutoUpdate.UpdateAnotherRun and .BSUpdateUseCOMRun name this screen nzy / uiview.
-        private UCAutoUpdate nzy => this;
+        // The run loops of UCAutoUpdate.UpdateAnotherRun and .BSUpdateUseCOMRun name this screen uiview.
         private UCAutoUpdate uiview => this;
 
         /// <summary>Result ("success"/"false") of each unit of the current run, in run order.</summary>
