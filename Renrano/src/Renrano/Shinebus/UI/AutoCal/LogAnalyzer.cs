@@ -84,8 +84,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             // they never reach the block splitter.
             string[] lines = text.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
             List<string> sections = SplitLogIntoSections(lines.ToList());
-            var result = AnalyzeLogSections(sections);
-            return result;
+            return AnalyzeLogSections(sections);
         }
 
 
@@ -95,8 +94,7 @@ namespace Renrano.Shinebus.UI.AutoCal
         public Dictionary<int, string> MainLogAnalyzerFromStringList(List<string> lines)
         {
             List<string> sections = SplitLogIntoSections(lines);
-            var result = AnalyzeLogSections(sections);
-            return result;
+            return AnalyzeLogSections(sections);
         }
 
         // 将日志分割为多个段落
