@@ -21,7 +21,7 @@ namespace Renrano.Shinebus.UI.AutoCal
         /// <summary>After a failed start: the start caption back and the port controls usable again.</summary>
         private void BtnStartProcessFun()
         {
-            BtnStartProcess.Text = PubLangSer.Lang(143);
+            BtnStartProcess.Text = PubLangSer.Lang(Langs.Start);
             foreach (var control in listcontrol)
                 control.Enabled = true;
         }

@@ -75,7 +75,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                             {
                                 item.Value.Item2.LongRunning_Cancel_Update_ItemCancel_Async(CancellationToken.None);
                             }
-                            BtnStartProcess.Text = PubLangSer.Lang(143);
+                            BtnStartProcess.Text = PubLangSer.Lang(Langs.Start);
                             AutotestCurrentDocxName = string.Empty;
 
                             CloseAllSerialport();
@@ -201,7 +201,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     RadioBtn.Enabled = true;
                     toolStripButton1.Enabled = true;
                     flowLayoutPanel1.Enabled = true;
-                    BtnStartProcess.Text = PubLangSer.Lang(143);
+                    BtnStartProcess.Text = PubLangSer.Lang(Langs.Start);
                 });
             }
             catch (Exception)
@@ -220,7 +220,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     RadioBtn2.Enabled = true;
                     RadioBtn.Enabled = true;
 
-                    BtnStartProcess.Text = PubLangSer.Lang(143);
+                    BtnStartProcess.Text = PubLangSer.Lang(Langs.Start);
                 });
             }
             finally
@@ -269,7 +269,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             RadioBtn.Enabled = true;
 
 
-            BtnStartProcess.Text = PubLangSer.Lang(143);
+            BtnStartProcess.Text = PubLangSer.Lang(Langs.Start);
         }
 
         public static Renrano.Component.ImageSender imageSender = null;

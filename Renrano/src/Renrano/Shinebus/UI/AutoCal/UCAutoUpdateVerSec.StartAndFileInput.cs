@@ -200,7 +200,7 @@ namespace Renrano.Shinebus.UI.AutoCal
         }
 
         /// <summary>
-        /// The same button starts and stops a run. Its caption decides the branch: Lang(143) means
+        /// The same button starts and stops a run. Its caption decides the branch: Lang(Langs.Start) means
         /// idle and starts a run, anything else stops it.
         /// </summary>
         private void AABtnStartProcessNewVersion_Click(object sender, EventArgs e)
@@ -212,7 +212,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     UsersType users;
                     // For User-role operators the chosen template is loaded again on every start,
                     // so the radio selection made just before pressing Start takes effect.
-                    if (Enum.TryParse(LoginApp.FrmLogin.CurrentUser, out users) && BtnStartProcess.Text == PubLangSer.Lang(143))
+                    if (Enum.TryParse(LoginApp.FrmLogin.CurrentUser, out users) && BtnStartProcess.Text == PubLangSer.Lang(Langs.Start))
                     {
                         if (users.HasFlag(UsersType.User))
                         {
@@ -229,7 +229,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                         return;
                     }
 
-                    if (BtnStartProcess.Text == PubLangSer.Lang(143))
+                    if (BtnStartProcess.Text == PubLangSer.Lang(Langs.Start))
                     {
                         // processedTask stops a second click from starting a parallel run while
                         // one is still being set up or running.
@@ -277,7 +277,7 @@ namespace Renrano.Shinebus.UI.AutoCal
 
                         // The caption changes only after every check has passed, so a failed start
                         // leaves the button showing Start.
-                        BtnStartProcess.Text = PubLangSer.Lang(212);
+                        BtnStartProcess.Text = PubLangSer.Lang(Langs.Stop);
 
                         await Task.Run(async () =>
                         {
@@ -363,7 +363,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                                 {
                                     HelperWin.UpdateUI(this, () =>
                                     {
-                                        if (BtnStartProcess.Text != PubLangSer.Lang(143))
+                                        if (BtnStartProcess.Text != PubLangSer.Lang(Langs.Start))
                                         {
                                             for (int i = 0; i < listcontrol.Count; i++)
                                             {
@@ -392,12 +392,12 @@ namespace Renrano.Shinebus.UI.AutoCal
                                 {
                                     HelperWin.UpdateUI(this, () =>
                                     {
-                                        BtnStartProcess.Text = PubLangSer.Lang(143);
+                                        BtnStartProcess.Text = PubLangSer.Lang(Langs.Start);
                                     });
                                 }
                                 else
                                 {
-                                    BtnStartProcess.Text = PubLangSer.Lang(143);
+                                    BtnStartProcess.Text = PubLangSer.Lang(Langs.Start);
                                 }
 
 
@@ -429,8 +429,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                             listcontrol[i].Enabled = true;
                         }
 
-                        RichboxOutputStringNew(PubLangSer.Lang(917));
-                        RichboxOutputStringNew(PubLangSer.Lang(918) + "...");
+                        RichboxOutputStringNew(PubLangSer.Lang(Langs.按键停止));
+                        RichboxOutputStringNew(PubLangSer.Lang(Langs.任务停止中) + "...");
                         cancellationTokenSourceMainRead.Cancel();
                         processedTask = false;
 
@@ -458,11 +458,11 @@ namespace Renrano.Shinebus.UI.AutoCal
             {
                 if (uITaskProcessers_Current.Count == 0)
                 {
-                    RichboxOutputStringNew(PubLangSer.Lang(919));
+                    RichboxOutputStringNew(PubLangSer.Lang(Langs.请先上传配置文件));
                     return;
                 }
 
-                if (BtnStartProcess.Text == PubLangSer.Lang(143))
+                if (BtnStartProcess.Text == PubLangSer.Lang(Langs.Start))
                 {
                     var result_CheckIsConnectAllDevice = CheckIsConnectAllDevice();
                     if (!result_CheckIsConnectAllDevice)
@@ -476,7 +476,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                         RichboxOutputStringNew("请检查配置表中,已选使用设备是否已连接");
                         return;
                     }
-                    // From here on the caption is not Lang(143), so the next call to this method
+                    // From here on the caption is not Lang(Langs.Start), so the next call to this method
                     // takes the stop branch.
                     cancellationTokenSourceMainRead = new CancellationTokenSource();
                     BtnStartProcess.Text = "停止";
@@ -574,7 +574,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                             {
                                 HelperWin.UpdateUI(this, () =>
                                 {
-                                    if (control.Text != PubLangSer.Lang(143))
+                                    if (control.Text != PubLangSer.Lang(Langs.Start))
                                     {
                                         for (int i = 0; i < listcontrol.Count; i++)
                                         {
@@ -603,12 +603,12 @@ namespace Renrano.Shinebus.UI.AutoCal
                             {
                                 HelperWin.UpdateUI(this, () =>
                                 {
-                                    control.Text = PubLangSer.Lang(143);
+                                    control.Text = PubLangSer.Lang(Langs.Start);
                                 });
                             }
                             else
                             {
-                                control.Text = PubLangSer.Lang(143);
+                                control.Text = PubLangSer.Lang(Langs.Start);
                             }
 
 
@@ -633,8 +633,8 @@ namespace Renrano.Shinebus.UI.AutoCal
                         listcontrol[i].Enabled = true;
                     }
 
-                    RichboxOutputStringNew(PubLangSer.Lang(917));
-                    RichboxOutputStringNew(PubLangSer.Lang(918) + "...");
+                    RichboxOutputStringNew(PubLangSer.Lang(Langs.按键停止));
+                    RichboxOutputStringNew(PubLangSer.Lang(Langs.任务停止中) + "...");
                     // Stopping here cancels the token; the run's finally sets the caption back
                     // once the run has ended.
                     cancellationTokenSourceMainRead.Cancel();
@@ -657,7 +657,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             Task restart = Task.CompletedTask;
             HelperWin.UpdateUI(this, () =>
             {
-                BtnStartProcess.Text = PubLangSer.Lang(143);
+                BtnStartProcess.Text = PubLangSer.Lang(Langs.Start);
                 restart = StartTask(control);
             });
             return restart;
@@ -699,7 +699,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 if (users.HasFlag(UsersType.User))
                     groupBox1.Text = "";
                 else
-                    groupBox1.Text = PubLangSer.Lang(910) + ":"; ;
+                    groupBox1.Text = PubLangSer.Lang(Langs.输出信息) + ":"; ;
             }
 
             // The .bin and .hex temporary outputs share base names. All four are removed, so a new
@@ -802,7 +802,7 @@ namespace Renrano.Shinebus.UI.AutoCal
 
             // Choosing OK empties the saved firmware folder before the import. Cancel keeps the
             // old files beside the new ones.
-            DialogResult ret = ShineBus.Frm.FrmMessageBox.GetMessageBoxSure("是否要在上传新固件文件前,清空已保存的固件文件?", PubLangSer.Lang(243), PubLangSer.Lang(14)).ShowDialog();
+            DialogResult ret = ShineBus.Frm.FrmMessageBox.GetMessageBoxSure("是否要在上传新固件文件前,清空已保存的固件文件?", PubLangSer.Lang(Langs.Yes), PubLangSer.Lang(Langs.No)).ShowDialog();
             if (ret == DialogResult.OK)
             {
                 DuiHelperFile.ClearFolder(pathSourceString);
