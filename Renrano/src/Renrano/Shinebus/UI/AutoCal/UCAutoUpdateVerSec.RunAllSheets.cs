@@ -35,7 +35,7 @@ namespace Renrano.Shinebus.UI.AutoCal
         public static bool ErrorHasSend = false; // 该次记录不合格，是否邮箱错误提示
         public static List<DefinitelTuple> definitelTuples = null;
         private static string CurrentSheetName = string.Empty; // 当前运行的sheet
-        private async Task lvq()
+        private async Task RunAllSheets()
         {
             try
             {
@@ -75,7 +75,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                             {
                                 item.Value.Item2.LongRunning_Cancel_Update_ItemCancel_Async(CancellationToken.None);
                             }
-                            BtnStartProcess.Text = PubLangSer.Lang(143);
+                            BtnStartProcess.Text = PubLangSer.Lang(Langs.Start);
                             AutotestCurrentDocxName = string.Empty;
 
                             CloseAllSerialport();
@@ -201,7 +201,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     RadioBtn.Enabled = true;
                     toolStripButton1.Enabled = true;
                     flowLayoutPanel1.Enabled = true;
-                    BtnStartProcess.Text = PubLangSer.Lang(143);
+                    BtnStartProcess.Text = PubLangSer.Lang(Langs.Start);
                 });
             }
             catch (Exception)
@@ -220,7 +220,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                     RadioBtn2.Enabled = true;
                     RadioBtn.Enabled = true;
 
-                    BtnStartProcess.Text = PubLangSer.Lang(143);
+                    BtnStartProcess.Text = PubLangSer.Lang(Langs.Start);
                 });
             }
             finally
@@ -257,7 +257,7 @@ namespace Renrano.Shinebus.UI.AutoCal
         /// Restores the controls that the run locked and resets the start button text, the same
         /// state left after a run ends.
         /// </summary>
-        private void lvx()
+        private void RestoreControlsAfterRun()
         {
             for (int i = 0; i < listcontrol.Count; i++)
             {
@@ -269,7 +269,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             RadioBtn.Enabled = true;
 
 
-            BtnStartProcess.Text = PubLangSer.Lang(143);
+            BtnStartProcess.Text = PubLangSer.Lang(Langs.Start);
         }
 
         public static Renrano.Component.ImageSender imageSender = null;
