@@ -1,4 +1,4 @@
-// Gap: CustomPanelControl, the chained test's (UC_TempControl) layout of the chosen screens: each screen's
+// CustomPanelControl, the chained test's (UC_TempControl) layout of the chosen screens: each screen's
 // box with, above it, a text box for how many times to run it, named as the screen's box is titled
 // (UC_TempControl finds the count by that name and reads the number before any '/').
 using System.Collections.Generic;

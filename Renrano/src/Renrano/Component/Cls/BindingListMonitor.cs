@@ -1,4 +1,4 @@
-// Gap: BindingListMonitor, which tells whether a binding list changes within two seconds (the time-setting
+// BindingListMonitor, which tells whether a binding list changes within two seconds (the time-setting
 // screen waits so for a read's values). Written from its caller (UC_TL_X_J_TimeSetting).
 using System;
 using System.ComponentModel;

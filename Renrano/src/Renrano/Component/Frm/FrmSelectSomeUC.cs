@@ -1,4 +1,4 @@
-// Gap: FrmSelectSomeUC, the dialog in which the chained test (UC_TempControl) picks the screens to run:
+// FrmSelectSomeUC, the dialog in which the chained test (UC_TempControl) picks the screens to run:
 // one check box a supported screen, named as the menu names it; closing the dialog (Cancel) hands the
 // choice on through ShowMenu. Written from its caller.
 using System;

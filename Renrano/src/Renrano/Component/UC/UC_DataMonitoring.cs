@@ -1,4 +1,4 @@
-// Gap: UC_DataMonitoring, the base of the polled-register chart (UC_DataMonitorShinebus): a check list of
+// UC_DataMonitoring, the base of the polled-register chart (UC_DataMonitorShinebus): a check list of
 // the monitored values (ls_MonitorP, filled by AddMonitorList), start/stop buttons that call
 // Action_StartMonitor, and a line chart (GetDrawBoard) of the series in DicProPoints, redrawn by ShowLine
 // with x in seconds since the screen started (GetTimeSpan). Written from its derived screen.

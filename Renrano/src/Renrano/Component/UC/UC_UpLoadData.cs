@@ -1,4 +1,4 @@
-// Gap: UC_UpLoadData's notice of the data upload's communication state (true: success), which the main
+// UC_UpLoadData's notice of the data upload's communication state (true: success), which the main
 // window shows (ShinebusHelperMainUI subscribes ShowInformationHandler). Written from its callers.
 using System;
 using System.Windows.Forms;

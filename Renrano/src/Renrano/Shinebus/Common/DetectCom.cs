@@ -1,4 +1,4 @@
-// Gap: watches the machine's serial ports and reports the list to the port combo box whenever it
+// Watches the machine's serial ports and reports the list to the port combo box whenever it
 // changes (ShinebusHelperMainUI.DetectComTest); IsCom tells whether a port is present.
 using System;
 using System.IO.Ports;

@@ -1,4 +1,4 @@
-// Gap: the interface CommunicationShinebus implements (registered in ShinebusHelperMainUI.RegisterSubUI).
+// The interface CommunicationShinebus implements (registered in ShinebusHelperMainUI.RegisterSubUI).
 using Renrano.Core;
 using ShineBus.SerialPortHelper;
 using System;

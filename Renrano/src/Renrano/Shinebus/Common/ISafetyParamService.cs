@@ -1,4 +1,4 @@
-// Gap: the interface SafetyParamService implements.
+// The interface SafetyParamService implements.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Gap: the interface the screens and the main window get from IOC to build their parameter
+// The interface the screens and the main window get from IOC to build their parameter
 // panels; UserControlCreate implements it (registered in ShinebusHelperMainUI.RegisterSubUI).
 using ShineBus.Model;
 using System;

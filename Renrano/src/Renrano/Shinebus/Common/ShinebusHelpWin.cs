@@ -1,4 +1,4 @@
-// Gap: the window helpers the screens call through ShineBus.Common.ShinebusHelpWin: the main window,
+// The window helpers the screens call through ShineBus.Common.ShinebusHelpWin: the main window,
 // messages to the user and UI-thread updates.
 using System;
 using System.Collections.Generic;

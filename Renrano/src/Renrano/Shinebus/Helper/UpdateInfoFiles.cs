@@ -1,4 +1,4 @@
-// Gap: AppConfig, FileUtility and XmlUtility, which GetShinebusVersion uses to read the update
+// AppConfig, FileUtility and XmlUtility, which GetShinebusVersion uses to read the update
 // information file (AutoUpdateInfo.xml) the updater keeps in its folder. Defined nowhere in
 // the first commit; written from that caller.
 using System;

@@ -1,4 +1,4 @@
-// Gap: the plain windows the screens open (Renrano.Shinebus.Frm): Form4 shows one control (a profile
+// The plain windows the screens open (Renrano.Shinebus.Frm): Form4 shows one control (a profile
 // editor, a curve) in a dialog; FrmShowControlLog shows the program's log of the day. Written from
 // their callers (UC_SafetyParamMain, SafetyParamHasSelectedItem, the main menu's tool list).
 using System;

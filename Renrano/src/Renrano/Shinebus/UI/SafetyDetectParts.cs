@@ -1,4 +1,4 @@
-// Gap: DataSourceConfig, a data source UC_SafetyDetect matches its monitored values against by name.
+// DataSourceConfig, a data source UC_SafetyDetect matches its monitored values against by name.
 // Written from its caller.
 namespace Renrano.Shinebus.UI
 {

@@ -1,4 +1,4 @@
-// Gap: the windows of namespace ShineBus.Frm that the main menu opens (ShinebusHelperMainUI): FrmPassword
+// The windows of namespace ShineBus.Frm that the main menu opens (ShinebusHelperMainUI): FrmPassword
 // (the guard ShowPasswordFrm shows before protected screens) and the plain tool windows RegisterForm lists
 // (FrmSerialPortConfig, FrmDebugData, FrmIPMOS, FrmSetting), each created with (Device, model name).
 // Defined nowhere in the first commit; written from those callers.

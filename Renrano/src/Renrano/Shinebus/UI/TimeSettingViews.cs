@@ -1,4 +1,4 @@
-// Gap: the two setting pages of UC_TL_X_J_TimeSetting that no file defines, written from their caller.
+// The two setting pages of UC_TL_X_J_TimeSetting that no file defines, written from their caller.
 // UC_Uniform_Charge_TimeSeting shows the charge/discharge settings' panels (each setting's Remark4) that the
 // chosen menu entry adds; OnVisible shows or hides those of the green-mode entries (Remark3 names "绿色").
 // UC_CustomTimeSetting shows the date and time settings' panels (TOU).

@@ -1,4 +1,4 @@
-// Gap: RTUModel, the row model UC_GenericForm names its special rows by (nameof(RTUModel.DataSource),
+// RTUModel, the row model UC_GenericForm names its special rows by (nameof(RTUModel.DataSource),
 // nameof(RTUModel.Remark)); defined nowhere in the first commit. Written from that caller.
 namespace Renrano.Shinebus.UI.ModbusModual
 {

@@ -1,4 +1,4 @@
-// Gap: small parts of the safety-parameter screens that no file defines, written from their callers:
+// Small parts of the safety-parameter screens that no file defines, written from their callers:
 // CDataType (a parameter's data type, SafetyParameterModel.DataTypeSamplEnum), SParameterModelVMModel
 // (UC_SafetyParamMain's PM model field), SafetyModelOldAndNewname (old model number → safety name) and
 // SafetyParamToSelectedItem (a titled check-box group of parameters, each box its IsCheck, UC_SafetyParamOneClickExport).

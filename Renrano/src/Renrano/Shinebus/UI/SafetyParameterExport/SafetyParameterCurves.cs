@@ -1,4 +1,4 @@
-// Gap: the curve views of a safety parameter (SafetyParamHasSelectedItem): a line chart of the curve's points
+// The curve views of a safety parameter (SafetyParamHasSelectedItem): a line chart of the curve's points
 // with its axis names and title, also saved as an image whose path (CurvePathString) the reports use.
 // UC_SafetyParameterCurveInitializeChart labels each point with its tag (inductive/capacitive power factor).
 // Written from their caller.

@@ -1,4 +1,4 @@
-// Gap: UC_ParameterMainFormVersionSecond, the safety-standard list the safety-parameter screens read
+// UC_ParameterMainFormVersionSecond, the safety-standard list the safety-parameter screens read
 // (UC_SafetyParamMain, the chained test): ReadFile loads Config\SafetyParam\安规汇总表.xlsx — its sheet
 // "安规汇总表" (one row a standard: Num, Name, NewModel, OldModel, NameChinese, DTCDefault) and one sheet
 // for each DTC table of typeData (columns DTC and Name) — and the screen shows the standards as a tree.

@@ -1,4 +1,4 @@
-// Gap: the designer part of UC_ParameterMainFormVersionThird (its constructor, controls and the
+// The designer part of UC_ParameterMainFormVersionThird (its constructor, controls and the
 // state fields its other parts use), in plainest working form.
 using System.Collections.Generic;
 using System.Data;

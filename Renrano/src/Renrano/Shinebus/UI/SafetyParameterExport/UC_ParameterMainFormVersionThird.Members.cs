@@ -1,4 +1,4 @@
-// Gap: the members of UC_ParameterMainFormVersionThird that its other parts call and no file holds:
+// The members of UC_ParameterMainFormVersionThird that its other parts call and no file holds:
 // the log output (ReadstringsBlue, RichboxOutputStrings), register writes and reads that wait for the
 // device's answer (SetModelAsync, ReadDataAsync), the reference sheet's load (InitialDatas), the tables
 // of the Excel export (Data03, CombinationsDataTable) and the summary of a run (StringBuilderFinalStrings).

@@ -1,4 +1,4 @@
-// Gap: the column positions UC_EEPROMParameter reads in its parameter grid (the value column and the
+// The column positions UC_EEPROMParameter reads in its parameter grid (the value column and the
 // data-source column), looked up by the bound property's name; -1 when the grid has no such column.
 using System.Windows.Forms;
 

@@ -1,4 +1,4 @@
-// Gap: a label showing one data object as "<name>: <value>" (the two property names given), as the
+// A label showing one data object as "<name>: <value>" (the two property names given), as the
 // data cells of ShinebusHelperMainUI's tables (Name, Value) and UC_ElectricInfoMainForm's system
 // information (Name or PraName, Remark) use it. The decoders write the value into the data model's
 // fields without change notification, so the label re-reads the object every half second.

@@ -1,4 +1,4 @@
-// Gap: the screens ShinebusHelperMainUI registers (RegisterSubUI, RegisterButton) or names as
+// The screens ShinebusHelperMainUI registers (RegisterSubUI, RegisterButton) or names as
 // BDCInfo.xlsx sheets, that no file of the first commit defines. Plainest working form: a page
 // the left menu can open, built with the device like every BaseUI screen, showing its title.
 using Renrano.Core;

@@ -1,4 +1,4 @@
-// Gap: the titled value tables of the energy-meter screen (UC_ElectricInfoMainForm): a box with a title,
+// The titled value tables of the energy-meter screen (UC_ElectricInfoMainForm): a box with a title,
 // the column names across the top and the row names down the side. Written from their callers.
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,4 +1,4 @@
-// Gap: the windows of the main menu's tool list (ShinebusHelperMainUI.RegisterForm) that no file of the
+// The windows of the main menu's tool list (ShinebusHelperMainUI.RegisterForm) that no file of the
 // first commit defines, in namespace Renrano.Shinebus.Frm. Plainest working form: a window, created with the
 // device and the device's name as RegisterForm creates every tool, that shows its title.
 using System.Windows.Forms;

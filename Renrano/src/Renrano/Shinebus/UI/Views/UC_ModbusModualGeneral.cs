@@ -1,4 +1,4 @@
-// Gap: the general Modbus page the main menu registers, and the wait its callers use: a write is
+// The general Modbus page the main menu registers, and the wait its callers use: a write is
 // confirmed when the view model raises PropertyChanged for the named property in time.
 using System;
 using System.ComponentModel;
