@@ -22,7 +22,6 @@ using Renrano.Shinebus.Frm;
 using static ShineBus.Model.CommonHelper;
 using static ShineBus.Common.HelperConvert;
 using ShineBus.Model;
-using SineBus.Model;
 using Renrano.Core;
 using static Renrano.Core.PubLangSer;
 using Renrano.Core.Interface;

@@ -10,7 +10,6 @@ using ShineBus.UI;
 using ShineBus.Frm;
 using Renrano.Shinebus.UI;
 using Renrano.Component.Oscilloscope.Model;
-using SineBus.Model;
 
 namespace ShineBus
 {

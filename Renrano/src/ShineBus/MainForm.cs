@@ -17,7 +17,6 @@ using ShineBus;
 using ShineBus.Common;
 using ShineBus.Model;
 using ShineBus.UI;
-using SineBus.Model;
 using Sunny.UI;
 using System;
 using System.Collections.Concurrent;

@@ -7,7 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace SineBus.Model
+namespace ShineBus.Model
 {
     public class WITElecticModel : ViewModelBase
     {

@@ -2,7 +2,7 @@ using Renrano.Core.Base;
 using Renrano.Core.DataModel;
 using Renrano.DuiHelpers.MVVM;
 
-namespace SineBus.Model
+namespace ShineBus.Model
 {
     /// <summary>
     /// One shared instance through Default. The properties are plain auto-properties and do not
