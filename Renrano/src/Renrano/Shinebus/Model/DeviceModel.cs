@@ -239,7 +239,7 @@ namespace Renrano.Shinebus.Model
                 {
                     // Hard cast: a null IsToResolveArrayData throws and is caught by the outer
                     // catch.
-                    bool IsToResolveArrayData = (bool)sendModel.NewCurrentModbusModel.IsToResolveArrayData;
+                    bool IsToResolveArrayData = sendModel.NewCurrentModbusModel.IsToResolveArrayData;
                     String downloaderUIIDName = sendModel.NewCurrentModbusModel.downloaderUIIDName;
                     if (Downloader.DownloaderDic.ContainsKey(downloaderUIIDName))
                     {
@@ -269,7 +269,7 @@ namespace Renrano.Shinebus.Model
                                         // Byte 1 of the sent frame is the function code; for
                                         // function codes 0x40-0x47 the reply is checked but not
                                         // decoded here.
-                                        byte sendAddrbyte = (byte)sendModel.NewCurrentModbusModel.ListToSendbytes[1];
+                                        byte sendAddrbyte = sendModel.NewCurrentModbusModel.ListToSendbytes[1];
                                         // 判断截取得读数字符串所包含的功能码的字符串
                                         List<byte> list = Enumerable.Range(0x40, 8).Select(i => (byte)i).ToList();
 
@@ -285,18 +285,18 @@ namespace Renrano.Shinebus.Model
                                     if (funcodestr == "06")
                                     {
                                         //解析单个数据 06
-                                        downloader.OnResolveSingle(sendModel, funcodestr, (String)RecvDataText, true, sendModel.NewCurrentModbusModel.obj);
+                                        downloader.OnResolveSingle(sendModel, funcodestr, RecvDataText, true, sendModel.NewCurrentModbusModel.obj);
 
                                     }
                                     else if (funcodestr == "05")
                                     {
                                         //解析单个数据 05
-                                        downloader.OnResolveSet10(sendModel, (String)RecvDataText, true, sendModel.NewCurrentModbusModel.obj);
+                                        downloader.OnResolveSet10(sendModel, RecvDataText, true, sendModel.NewCurrentModbusModel.obj);
                                     }
                                     else if (funcodestr == "10" && RecvDataText.Length == 10)
                                     {
                                         //解析单个数据 10
-                                        downloader.OnResolveSet10(sendModel, (String)RecvDataText, true, sendModel.NewCurrentModbusModel.obj);
+                                        downloader.OnResolveSet10(sendModel, RecvDataText, true, sendModel.NewCurrentModbusModel.obj);
                                     }
                                     else if (funcodestr == "0C")
                                     {
@@ -306,29 +306,29 @@ namespace Renrano.Shinebus.Model
                                     else if (funcodestr == "10" && RecvDataText.Length == 16)
                                     {
                                         //解析Set02 10的单个数据
-                                        downloader.OnResolveSet10(sendModel, (String)RecvDataText, true, sendModel.NewCurrentModbusModel.obj);
+                                        downloader.OnResolveSet10(sendModel, RecvDataText, true, sendModel.NewCurrentModbusModel.obj);
                                     }
                                     else if (funcodestr == "0B" || funcodestr == "0A" || funcodestr == "10" )
                                     {
                                         //绝大部份设备获取Fac 的数据
                                         Device.Resolve0ADownload(funcodestr, RecvDataText, downloader, sendModel);
                                     }
-                                    else if ((String)RecvDataText != null && RecvDataText.Length == 14)
+                                    else if (RecvDataText != null && RecvDataText.Length == 14)
                                     {
                                         //解析Fac的单个数据 返回14字节
-                                        Device.ResolveLength14Download((String)RecvDataText, downloader, sendModel);
+                                        Device.ResolveLength14Download(RecvDataText, downloader, sendModel);
                                     }
-                                    else if ((String)RecvDataText != null && RecvDataText.Length == 18)
+                                    else if (RecvDataText != null && RecvDataText.Length == 18)
                                     {
                                         // 解析Fac的单个数据 返回18字节 与CRC单独校验
-                                        Device.ResolveLength18Download((String)RecvDataText, receiveDataAll, downloader, sendModel);
+                                        Device.ResolveLength18Download(RecvDataText, receiveDataAll, downloader, sendModel);
                                     }
-                                    else if ((String)RecvDataText != null && RecvDataText.Length == 34)
+                                    else if (RecvDataText != null && RecvDataText.Length == 34)
                                     {
                                         //针对特殊针对读规格写入返回的数据
-                                        downloader.OnResolveSingle(sendModel, funcodestr, (String)RecvDataText, true, sendModel.NewCurrentModbusModel.obj);
+                                        downloader.OnResolveSingle(sendModel, funcodestr, RecvDataText, true, sendModel.NewCurrentModbusModel.obj);
                                     }
-                                    else if ((String)RecvDataText != null && RecvDataText.Length == 10)
+                                    else if (RecvDataText != null && RecvDataText.Length == 10)
                                     {
                                         // A 10-char reply is used only for function code 97; other
                                         // codes of that length are ignored.

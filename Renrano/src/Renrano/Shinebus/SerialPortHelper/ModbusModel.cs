@@ -113,7 +113,7 @@ namespace Renrano.Shinebus.SerialPortHelper
             {
                 result = new ModbusModel();
                 // The device comes from a single byte, so DeviceID is always 0 to 255 here.
-                result.DeviceID = (int)buffer[0];
+                result.DeviceID = buffer[0];
                 result.FuncCode = buffer[1];
                 // High byte first: bytes 0x01, 0x2C give address 300.
                 result.Address = (UInt16)(buffer[2] * 256 + buffer[3]);

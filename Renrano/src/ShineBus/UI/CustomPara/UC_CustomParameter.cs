@@ -542,7 +542,7 @@ namespace ShineBus.UI.CustomPara
                                         string realvalue = "";
                                         if (SelfType == "int16")
                                         {
-                                            int datavalueTem = (Int32)datavalue;
+                                            int datavalueTem = datavalue;
                                             // Two's complement of one 16-bit word: 65535 becomes
                                             // -1, which shows as -0.1 at scale 0.1 with offset 0.
                                             if (datavalueTem >= 32768)
@@ -554,12 +554,12 @@ namespace ShineBus.UI.CustomPara
                                         }
                                         else if (SelfType == "uint16")
                                         {
-                                            int datavalueTem = (Int32)datavalue;
+                                            int datavalueTem = datavalue;
                                             realvalue = (Convert.ToDouble(datavalueTem) * _scalenum + _offsetnum).ToString();
                                         }
                                         else if (SelfType == "int32")
                                         {
-                                            int datavalueTem_High = (Int32)datavalue;
+                                            int datavalueTem_High = datavalue;
                                             int datavalueTem_low = redata[i + 1];
                                             // int32 joins the register at this address (high word)
                                             // with the next register in the same reply (low word).
@@ -573,7 +573,7 @@ namespace ShineBus.UI.CustomPara
                                         }
                                         else if (SelfType == "uint32" && i + 1 < redata.Count)
                                         {
-                                            int datavalueTem_High = (Int32)datavalue;
+                                            int datavalueTem_High = datavalue;
                                             int datavalueTem_low = redata[i + 1];
                                             DuiHelperModbusProtocol.TwoShortToUInt((ushort)datavalueTem_low, (ushort)datavalueTem_High);
                                             // Same join as int32, but the cast to uint keeps the
@@ -595,12 +595,12 @@ namespace ShineBus.UI.CustomPara
                                         }
                                         if (SelfType == "uint8")
                                         {
-                                            int datavalueTem = (Int32)datavalue;
+                                            int datavalueTem = datavalue;
                                             realvalue = (Convert.ToDouble(datavalueTem) * _scalenum + _offsetnum).ToString();
                                         }
                                         else if (SelfType == "bool")
                                         {
-                                            int wData = (int)datavalue;
+                                            int wData = datavalue;
                                             string sbinnum = Convert.ToString(wData, 2).PadLeft(16, '0');
                                             string[] sArrayBin = new string[16];
                                             int[] _bitsNum = new int[16];

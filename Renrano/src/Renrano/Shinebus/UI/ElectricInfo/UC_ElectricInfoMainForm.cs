@@ -236,7 +236,7 @@ namespace Renrano.Shinebus.UI.ElectricInfo
                 {
                     // Every remaining StartAddress must be plain numeric text within 0 to 65535,
                     // or Parse throws.
-                    UInt16 newReg = (ushort)(UInt16.Parse(lstElectricInformationModel[i].StartAddress.Trim()));
+                    UInt16 newReg = UInt16.Parse(lstElectricInformationModel[i].StartAddress.Trim());
                     // Clears each row's shown value before the first poll.
                     HelperWin.UpdateUI(this, () =>
                     {

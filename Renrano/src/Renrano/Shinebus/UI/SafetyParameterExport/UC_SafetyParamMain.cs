@@ -1200,8 +1200,8 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
                     }
                     else if (type == "int32")
                     {
-                        int revalue_high = (int)ReadData;
-                        int revalue_low = (int)redata[i + 1];
+                        int revalue_high = ReadData;
+                        int revalue_low = redata[i + 1];
                         // High word first. Unchecked int arithmetic wraps, so high 0xFFFF and low
                         // 0xFFFE give -2. The low word is redata[i + 1], so a 32-bit item needs
                         // its second register in the same reply. Otherwise the index throws and
@@ -1211,8 +1211,8 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
                     }
                     else if (type == "uint32")
                     {
-                        int revalue_high = (int)ReadData;
-                        int revalue_low = (int)redata[i + 1];
+                        int revalue_high = ReadData;
+                        int revalue_low = redata[i + 1];
                         UInt32 result1 = DuiHelperModbusProtocol.TwoShortToUInt((UInt16)revalue_low, (UInt16)revalue_high);
                         // Same sum, read back as unsigned: high 1 and low 4464 give 70000.
                         uint revalue = (uint)(revalue_high * 65536 + revalue_low);
