@@ -788,8 +788,7 @@ namespace ShineBus.SerialPortHelper
                 {
                     ReceivedListDatas.Clear();
                     strDic = dicstr;
-                    var msg = ModbusSend(SerialHelpeName, addr, function, firstadd, length, false, obj);
-                    return msg;
+                    return ModbusSend(SerialHelpeName, addr, function, firstadd, length, false, obj);
                 }
             }
             catch (Exception ex)
@@ -1038,8 +1037,7 @@ namespace ShineBus.SerialPortHelper
             var alldata = bin * 256 + bin1;          
             // Example: 0x0005 with bit 2 gives (5 >> 2) & 1 = 1.
             int value = (alldata >> iBit) & 1;
-            string valueString = value.ToString();
-            return valueString;
+            return value.ToString();
         }
         /// <summary>
         /// 解析有10000的数据
@@ -1096,8 +1094,7 @@ namespace ShineBus.SerialPortHelper
             var bin1 = Convert.ToInt32(rcvd.Substring(8, 2), 16);
             var alldata = bin * 256 + bin1;
             //电表读出来的数据需要处理{(Data03 / OverloadData)×2的16次方} 
-            var valueString = (Convert.ToDouble(alldata) / ratio * 65536).ToString();
-            return valueString;
+            return (Convert.ToDouble(alldata) / ratio * 65536).ToString();
         }
         /// <summary>
         /// 年月日时分秒组合

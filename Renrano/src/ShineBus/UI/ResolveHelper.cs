@@ -65,8 +65,7 @@ namespace ShineBus.UI
         {
             // The data is treated as the high word of a 32-bit count: data 2 with ratio 10 gives 2
             // / 10 * 65536 = 13107.2.
-            string data1 = (Convert.ToDouble(data ) / ratio *65536).ToString();
-            return data1;
+            return (Convert.ToDouble(data ) / ratio *65536).ToString();
         }
 
         public static string readStr(int[] data, int count)

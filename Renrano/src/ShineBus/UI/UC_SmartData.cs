@@ -207,8 +207,7 @@ namespace ShineBus.UI
         /// </summary>
         private DataTable OnFunGetAllData(string wheresql)
         {
-            var maintain = HelperSQL.GetAllData<HistoryModel>(wheresql, null);
-            return maintain;
+            return HelperSQL.GetAllData<HistoryModel>(wheresql, null);
         }
 
         private string GetFieldsAVGString()

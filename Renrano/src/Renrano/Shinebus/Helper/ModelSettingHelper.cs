@@ -132,8 +132,7 @@ namespace Renrano.Shinebus.Helper
             }
             string combinedString = string.Join("", strAll);
             // Needs at least 2 values (8 hex digits), otherwise indexing throws.
-            string result = $"A{combinedString[0]}B{combinedString[1]}D{combinedString[2]}T{combinedString[3]}P{combinedString[4]}U{combinedString[5]}M{combinedString[6]}S{combinedString[7]}";
-            return result;
+            return $"A{combinedString[0]}B{combinedString[1]}D{combinedString[2]}T{combinedString[3]}P{combinedString[4]}U{combinedString[5]}M{combinedString[6]}S{combinedString[7]}";
         }
 
         /// <summary>

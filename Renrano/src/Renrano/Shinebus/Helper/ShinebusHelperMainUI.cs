@@ -2917,8 +2917,7 @@ namespace Renrano.Shinebus.Helper
             // Expects the update info file in the temp path. A missing file or a bad parse ends in
             // an exception here.
             AutoUpdateInfo updateInfo = XmlUtility.Deserialize(typeof(AutoUpdateInfo), content) as AutoUpdateInfo;
-            string version = updateInfo.NewVersion;
-            return version;
+            return updateInfo.NewVersion;
         }
 
         /// <summary>
@@ -2936,8 +2935,7 @@ namespace Renrano.Shinebus.Helper
             List<DataTable> tables = ExcelHelper.ReadFromExcel(fileName, new List<int>() { 0 }, null);
             if (tables != null && tables.Count > 0)
             {
-                List<T> list = DuiHelperConvert.DataTableToList<T>(tables[0]);
-                return list;
+                return DuiHelperConvert.DataTableToList<T>(tables[0]);
             }
             else
             {

@@ -69,8 +69,7 @@ namespace Renrano.Shinebus.Helper
         public static string readElectricalEnergy(double ratio, int data)
         {
             // Scales by 65536, treating data as the high word of a 32-bit count.
-            string str = (Convert.ToDouble(data) / ratio * 65536).ToString();
-            return str;
+            return (Convert.ToDouble(data) / ratio * 65536).ToString();
         }
 
         /// <summary>
@@ -143,8 +142,7 @@ namespace Renrano.Shinebus.Helper
         public static int gethigh4(int data, int num)
         {
             byte[] tt = ShineBus.Common.HelperConvert.ToBytes(data);
-            int x = (tt[num] & 0xF0) >> 4;
-            return x;
+            return (tt[num] & 0xF0) >> 4;
         }
 
         /// <summary>
@@ -171,8 +169,7 @@ namespace Renrano.Shinebus.Helper
         public static int getLow4(int data, int num)
         {
             byte[] tt = ShineBus.Common.HelperConvert.ToBytes(data);
-            int x = tt[num] & 0x0F;
-            return x;
+            return tt[num] & 0x0F;
         }
 
         /// <summary>
@@ -222,8 +219,7 @@ namespace Renrano.Shinebus.Helper
         public static string readResolveBite(int iBit, int data)
         {
             int i = (data >> iBit) & 1;
-            string str = i.ToString();
-            return str;
+            return i.ToString();
         }
         #endregion
         #region 帮助类

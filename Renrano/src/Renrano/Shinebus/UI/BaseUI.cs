@@ -287,8 +287,7 @@ namespace Renrano.Shinebus.UI
                                         .TakeUntil(Observable.FromAsync(() => Task.Delay(-1, linkedCts.Token)));
             var merged = Observable.Merge(filteredSend, timerTrigger);
 
-            var first = await merged.FirstAsync();
-            return first;
+            return await merged.FirstAsync();
         }
 
         /// <summary>
@@ -339,8 +338,7 @@ namespace Renrano.Shinebus.UI
                                         .TakeUntil(Observable.FromAsync(() => Task.Delay(-1, linkedCts.Token)));
             var merged = Observable.Merge(filteredSend, timerTrigger);
 
-            var first = await merged.FirstAsync();
-            return first;
+            return await merged.FirstAsync();
         }
 
 
@@ -377,8 +375,7 @@ namespace Renrano.Shinebus.UI
                                         .TakeUntil(Observable.FromAsync(() => Task.Delay(-1, linkedCts.Token)));
             var merged = Observable.Merge(filteredSend, timerTrigger);
 
-            var first = await merged.FirstAsync();
-            return first;
+            return await merged.FirstAsync();
         }
     }
 }

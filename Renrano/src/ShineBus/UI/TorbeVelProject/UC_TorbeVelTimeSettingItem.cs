@@ -222,8 +222,7 @@ namespace ShineBus.UI.TorbeVelProject
                 bitVals += "1";
             }
             short bitValue = Convert.ToInt16(bitVals, 2);
-            ushort valResult = Convert.ToUInt16(Convert.ToString((ushort)(value & (bitValue << start)), 2).PadLeft(16, '0').Substring(16 - (start + len), len), 2);
-            return valResult;
+            return Convert.ToUInt16(Convert.ToString((ushort)(value & (bitValue << start)), 2).PadLeft(16, '0').Substring(16 - (start + len), len), 2);
         }
         private void ShowMessage(Action action)
         {
@@ -249,8 +248,7 @@ namespace ShineBus.UI.TorbeVelProject
                 bitVals += "1";
             }
             int bitValue = Convert.ToInt16(bitVals, 2);
-            ushort valResult = (ushort)((originalData & ~(bitValue << start)) | (value << start));
-            return valResult;
+            return (ushort)((originalData & ~(bitValue << start)) | (value << start));
         }
 
         private void OnResolveParaData(ShineBus.SerialPortHelper.ServerSerialPort.SerialPortSendModel serialPortSendModel, List<int> arg1, ushort arg2, string arg3, bool arg4, string arg5)

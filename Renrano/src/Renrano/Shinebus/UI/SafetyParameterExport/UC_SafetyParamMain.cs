@@ -1560,8 +1560,7 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
             var itemDTCValue = DTCitem.DataModel as DefaultFileModel;
             itemDTCValue.Value = string.Empty;
             downloader.ReadArrayRegisterData(3, ShineBus.Model.CommonHelper.Address, (ushort)43, "PM", 125);
-            bool getDTCSuccessful = await TaskUtils.ExecuteWithTimeout(LongRunningIsGetDTCAsync, timeout);
-            return getDTCSuccessful;
+            return await TaskUtils.ExecuteWithTimeout(LongRunningIsGetDTCAsync, timeout);
         }
 
         private async Task LongRunningIsSendReadMessageAsync(CancellationToken cancellationToken)
@@ -1647,8 +1646,7 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
 
             IObservable<bool> o1 = Observable.Timer(DelayTime)
                 .Select(_ => false);
-            var result = await Observable.Merge(o, o1).FirstAsync();
-            return result;
+            return await Observable.Merge(o, o1).FirstAsync();
         }
         #endregion
 

@@ -209,8 +209,7 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
                 {
                     items.Add(new DataSourceItemByStringIndex() { Title = item.Title, Index = item.Index.ToString(), Content = item.Content });
                 }
-                BindingList<DataSourceItemByStringIndex> bds = new BindingList<DataSourceItemByStringIndex>(items);
-                return bds;
+                return new BindingList<DataSourceItemByStringIndex>(items);
             };
 
 
