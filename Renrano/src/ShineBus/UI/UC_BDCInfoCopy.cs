@@ -1037,7 +1037,7 @@ namespace ShineBus.UI
                     // The counts are reset to "0" whenever the selection changes, so the sum at
                     // BMCount starts again from fresh reads.
                     CommonHelper.PMcountdic.Clear();
-                    CommonHelper.PMcountdic.Add(4041, "0");
+                    CommonHelper.PMcountdic.Add(CommonHelper.ParallelCount.First, "0");
                     foreach (var item in DicRecordClickNumberOfPM)
                     {
                         if (item.Value)
@@ -1192,9 +1192,9 @@ namespace ShineBus.UI
                                         ushort[] PMSystemAddress = new ushort[3];
                                         ushort[] PMInteriorAddress = new ushort[3];
                                         //发送并行台数
-                                        isReadBMCountSuccess(1, 4041);
-                                        isReadBMCountSuccess(2, 4149);
-                                        isReadBMCountSuccess(3, 4257);
+                                        isReadBMCountSuccess(1, CommonHelper.ParallelCount.First);
+                                        isReadBMCountSuccess(2, CommonHelper.ParallelCount.Sec);
+                                        isReadBMCountSuccess(3, CommonHelper.ParallelCount.Third);
                                         isReadBMCountSuccess(1, 3198);
 
                                         if (isReadParallelCountSuccessful)
