@@ -1328,8 +1328,8 @@ namespace ShineBus.UI
                             // name are left out.
                             for (m = 0; m < TempStandardParams.Count; m++)
                             {
-                                TempPara ddddcc = TempStandardParams[m];
-                                var item = joinedItems.FirstOrDefault(o => o.ParaName.Trim() == ddddcc.Name);
+                                TempPara templateParam = TempStandardParams[m];
+                                var item = joinedItems.FirstOrDefault(o => o.ParaName.Trim() == templateParam.Name);
                                 if (item != null)
                                     ss.Add(item);
                             }
