@@ -1200,8 +1200,8 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
                     }
                     else if (type == "int32")
                     {
-                        int revalue_high = (int)ReadData;
-                        int revalue_low = (int)redata[i + 1];
+                        int revalue_high = ReadData;
+                        int revalue_low = redata[i + 1];
                         // High word first. Unchecked int arithmetic wraps, so high 0xFFFF and low
                         // 0xFFFE give -2. The low word is redata[i + 1], so a 32-bit item needs
                         // its second register in the same reply. Otherwise the index throws and
@@ -1211,8 +1211,8 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
                     }
                     else if (type == "uint32")
                     {
-                        int revalue_high = (int)ReadData;
-                        int revalue_low = (int)redata[i + 1];
+                        int revalue_high = ReadData;
+                        int revalue_low = redata[i + 1];
                         UInt32 result1 = DuiHelperModbusProtocol.TwoShortToUInt((UInt16)revalue_low, (UInt16)revalue_high);
                         // Same sum, read back as unsigned: high 1 and low 4464 give 70000.
                         uint revalue = (uint)(revalue_high * 65536 + revalue_low);
@@ -1560,8 +1560,7 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
             var itemDTCValue = DTCitem.DataModel as DefaultFileModel;
             itemDTCValue.Value = string.Empty;
             downloader.ReadArrayRegisterData(3, ShineBus.Model.CommonHelper.Address, (ushort)43, "PM", 125);
-            bool getDTCSuccessful = await TaskUtils.ExecuteWithTimeout(LongRunningIsGetDTCAsync, timeout);
-            return getDTCSuccessful;
+            return await TaskUtils.ExecuteWithTimeout(LongRunningIsGetDTCAsync, timeout);
         }
 
         private async Task LongRunningIsSendReadMessageAsync(CancellationToken cancellationToken)
@@ -1647,8 +1646,7 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
 
             IObservable<bool> o1 = Observable.Timer(DelayTime)
                 .Select(_ => false);
-            var result = await Observable.Merge(o, o1).FirstAsync();
-            return result;
+            return await Observable.Merge(o, o1).FirstAsync();
         }
         #endregion
 
