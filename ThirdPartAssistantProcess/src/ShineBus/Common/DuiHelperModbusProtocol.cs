@@ -201,11 +201,11 @@ namespace ShineBus.Common
         /// <returns></returns>
         public static byte SetBits(byte _word, byte value, int offset)
         {
-            // Value is not masked to its width. Only the bits set in value are cleared and then
-            // set again, so bits that are already 1 in _word stay 1.
+            // The field runs from offset to the top of the byte: all of it is cleared, then value is
+            // set in, so bits that were 1 in the field and are 0 in value end up 0.
             byte temp = (byte)(value << offset);
-            //~temp 按位取反运算符
-            byte temp2 = (byte)(~temp & _word); //~比&运算的优先级高
+            //~ 按位取反运算符
+            byte temp2 = (byte)(~(0xFF << offset) & _word); //~比&运算的优先级高
             return (byte)(temp | temp2);
         }
 

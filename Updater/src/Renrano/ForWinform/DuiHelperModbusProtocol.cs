@@ -165,7 +165,7 @@ namespace Renrano.ForWinform
         public static byte SetBits(byte _word, byte value, int offset)
         {
             byte val = (byte)((value) << offset);
-            byte re = (byte)((~val) & (_word));
+            byte re = (byte)((~(0xFF << offset)) & (_word));
             return (byte)(val | re);  //位运算 运行结果转成字节返回
         }
 
