@@ -466,7 +466,6 @@ namespace Selvatec
                 // has already been reset.
                 this.ctlMsg.OnCompleted -= new MessageCompletedEventHandler(Msg_OnCompleted);
                 this.ctlMsg.DataReceived -= new DataReceivedEventHandler(Msg_DataReceived);
-                this.ctlMsg = null;
 
                 if (this.swOfSaveFile != null)
                 {
@@ -484,6 +483,7 @@ namespace Selvatec
                 this.paddingFrameCount = 0;
 
                 InternalLoggerFactory.Logger.Error(string.Format("write data [fun={0} errorcode={1}] error, sendmsg:{2}, receivemsg:{3}", ctlMsg.Fun, ctlMsg.ErrorCode.ToString(), ctlMsg.HexDumpSendMessage(), ctlMsg.HexDumpReceiveMessage()), ex);
+                this.ctlMsg = null;
                 MessageBox.Show("启动失败！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
