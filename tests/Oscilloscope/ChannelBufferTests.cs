@@ -103,5 +103,19 @@ namespace Tests.Oscilloscope
                 Assert.Equal(102f, curves[0].CurvePoints[0].X, 3);
             }
         }
+
+        [Fact]
+        public void ScaleChangedBeforeTheCanvasIsSizedKeepsTheBaselineInProportion()
+        {
+            using (var screen = new OscilloscopeScreen())
+            {
+                IChannel channel = ChannelFactory.GetChannel(1, screen);
+                channel.SetCanvasSize(200, 0);
+                channel.SetValuePerCellGrade(0);  // 1 a cell
+                channel.SetBaseLineValue(2);
+                channel.SetValuePerCellGrade(1);  // 2.5 a cell
+                Assert.Equal(5.0, channel.GetBaseLineValue(), 3);
+            }
+        }
     }
 }

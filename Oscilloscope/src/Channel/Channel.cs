@@ -203,11 +203,11 @@ namespace Oscilloscope.Channel
 				throw new Exception.NotSupportGradeException();
 			}
 			//同步调整基线位置
-			float posOfBaseline = (float)(this.canvasSize.Height * (this.baseLineValue / (ValuePerCellAdjustGrade.Instance.GetValueOfGrade(this.valuePerCellGrade) * 8)));
-			// The baseline keeps the same pixel offset when the scale grade changes. For example,
-			// a canvas height of 400, a baseline of 2 and a full range of 8 give 100 px; at a
-			// range of 16 that becomes a baseline of 4. A zero canvas height divides by zero here.
-			this.baseLineValue = posOfBaseline * (ValuePerCellAdjustGrade.Instance.GetValueOfGrade(valuePerCellGrade) * 8 / this.canvasSize.Height);
+			float posOfBaseline = (float)(this.baseLineValue / (ValuePerCellAdjustGrade.Instance.GetValueOfGrade(this.valuePerCellGrade) * 8));
+			// The baseline keeps the same offset, as a share of the canvas height, when the scale
+			// grade changes. For example, a baseline of 2 and a full range of 8 give a quarter of
+			// the height; at a range of 16 that becomes a baseline of 4, at any canvas height.
+			this.baseLineValue = posOfBaseline * (ValuePerCellAdjustGrade.Instance.GetValueOfGrade(valuePerCellGrade) * 8);
 			this.valuePerCellGrade = valuePerCellGrade;
 		}
 
