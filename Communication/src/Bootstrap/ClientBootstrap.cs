@@ -19,8 +19,8 @@ namespace Communication.Bootstrap
 
         /// <summary>
         /// Makes a channel, applies a copy of the options, connects, then polls every second until
-        /// the worker marks it connected. This has no timeout, so a channel that never connects
-        /// blocks here forever.
+        /// the worker marks it connected; a channel that closes instead throws ChannelClosedException.
+        /// This has no timeout, so a channel that stays unconnected and open blocks here forever.
         /// </summary>
         public Channel.Channel connect(Address remoteAddress)
         {
@@ -36,6 +36,10 @@ namespace Communication.Bootstrap
                 ch.Connect(remoteAddress);
                 while (!ch.IsConnected())
                 {
+                    if (ch.IsClosed())
+                    {
+                        throw new ChannelClosedException("channel closed before it connected.");
+                    }
                     Thread.Sleep(1000);
                 }
                 return ch;
