@@ -24,7 +24,7 @@ namespace ShineBus.Model
         /// </summary>
         [UIHelpAttribute("PM内部信息", " BCU告警1", 1000, 0, 0, null, CtrlType.TXT, null, null, CtrlLength.Auto, "", "",3,true,
             EnTitleString = "PMInternalInfo",
-            EnString = "NTCTemp", ColumnCount = 4)]
+            EnString = "BCUWarn1", ColumnCount = 4)]
         private string BCUWarn1 {
             // Throws NullReferenceException if _DataModel has been set to null through the public
             // field.
@@ -34,28 +34,28 @@ namespace ShineBus.Model
 
         [UIHelpAttribute("PM内部信息", " BCU告警2", 1000, 0, 0, null, CtrlType.TXT, null, null, CtrlLength.Auto, "", "", 3, true,
             EnTitleString = "PMInternalInfo",
-            EnString = "BCUWarn1", ColumnCount = 4)]
+            EnString = "BCUWarn2", ColumnCount = 4)]
         private string BCUWarn2 {
             get { return _DataModel.BCUWarn2; }
             set { Set(ref _DataModel.BCUWarn2, value); }
         }
         [UIHelpAttribute("PM内部信息", " BCU告警3", 1000, 0,0,null, CtrlType.TXT, null, null, CtrlLength.Auto, "", "",3, true,
             EnTitleString = "PMInternalInfo",
-            EnString = "BCUWarn2", ColumnCount = 4)]
+            EnString = "BCUWarn3", ColumnCount = 4)]
         private string BCUWarn3 {
             get { return _DataModel.BCUWarn3; }
             set { Set(ref _DataModel.BCUWarn3, value); }
         }
         [UIHelpAttribute("PM内部信息", " BCU故障1", 1000, 0, 0, null, CtrlType.TXT, null, null, CtrlLength.Auto, "", "", 3, true,
             EnTitleString = "PMInternalInfo",
-            EnString = "BCUWarn3", ColumnCount = 4)]
+            EnString = "BCUError1", ColumnCount = 4)]
         private string BCUError1 {
             get { return _DataModel.BCUError1; }
             set { Set(ref _DataModel.BCUError1, value); }
         }
         [UIHelpAttribute("PM内部信息", " BCU故障2", 1000, 0, 0, null, CtrlType.TXT, null, null, CtrlLength.Auto, "", "", 3, true,
             EnTitleString = "PMInternalInfo",
-            EnString = "BMSelect", ColumnCount = 4)]
+            EnString = "BCUError2", ColumnCount = 4)]
         private string BCUError2 {
             get { return _DataModel.BCUError2; }
             set { Set(ref _DataModel.BCUError2, value); }
