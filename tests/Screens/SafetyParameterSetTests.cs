@@ -1,11 +1,14 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Renrano.Core;
 using Renrano.DuiHelpers;
 using Renrano.Shinebus.Common;
+using Renrano.Shinebus.Common.Shinebus_interface;
 using Renrano.Shinebus.Helper;
 using Renrano.Shinebus.UI.SafetyParameterExport;
+using ShineBus.Model;
 using Xunit;
 
 namespace Tests.Screens
@@ -50,6 +53,26 @@ namespace Tests.Screens
             Assert.All(table, o => Assert.Contains(o.Type, new[] { "int16", "uint16", "int32", "uint32", "int8", "uint8", "bool" }));
             Assert.All(table, o => Assert.Contains(o.Ratio, new[] { 1.0, 10, 100, 1000 }));
             Assert.All(table, o => Assert.True(int.Parse(o.StartAddress) >= 9 + 45, o.Name));
+        }
+
+        /// <summary>
+        /// The QU set point (QU模式无功百分比设置点) is written as entered when the model number read
+        /// (Model号数) is none of the six whose set point the screen shows at 90 %.
+        /// </summary>
+        [Fact]
+        public void QuSetPointOfAnotherModelIsWrittenAsEntered()
+        {
+            if (IOC.Default.GetInstance<IUserControlCreate>() == null)   // as the program's RegisterSubUI does
+                IOC.Default.Register<IUserControlCreate, UserControlCreate>();
+            using (var screen = new UC_SafetyParamMain(ShineBus.SerialPortHelper.Device.CreateInstance("COM1", 9600, 8, System.IO.Ports.StopBits.One)))
+            {
+                var setPoint = new DefaultFileModelMVVM { Name = "QU模式无功百分比设置点", Value = "45" };
+                UC_SafetyParamMain.ListParam = new List<DefaultFileModelMVVM> { setPoint };
+                typeof(UC_SafetyParamMain).GetField("ListParamSystem", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .SetValue(screen, new List<DefaultFileModelMVVM> { new DefaultFileModelMVVM { Name = PubLangSer.Lang(Langs.Model号数), Value = "0x01" } });
+                typeof(UC_SafetyParamMain).GetMethod("SetMethod", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(screen, null);
+                Assert.Equal(new[] { "45" }, setPoint.SetAction(setPoint));
+            }
         }
     }
 }

@@ -407,7 +407,7 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
 
         /// <summary>
         /// Inverse of the resolver above: 45 is sent as "50.00". For any other model number it
-        /// returns "0", and SetParameterFunc then writes 0 for this item.
+        /// returns the value as entered, as the resolver leaves it as read.
         /// </summary>
         private List<string> Set_QU模式无功百分比设置点(DefaultFileModelMVVM defaultFileModelMVVM)
         {
@@ -417,7 +417,7 @@ namespace Renrano.Shinebus.UI.SafetyParameterExport
             if (item_SafetyParameterNumber != null && safetyNumberList.Any(item => item.Equals(item_SafetyParameterNumber.Value, StringComparison.OrdinalIgnoreCase)))
                 return new List<string> { (double.Parse(defaultFileModelMVVM.Value.ToString()) / double.Parse("0.9")).ToString("F2") };
             else
-                return new List<string> { "0" };
+                return new List<string> { defaultFileModelMVVM.Value.ToString() };
         }
 
         private void translate()
