@@ -508,5 +508,19 @@ namespace Tests.Forms
             Assert.Equal(("OnOff", "uint16", "1", "0"), (rows[0].Name, rows[0].DataType, rows[0].Scale, rows[0].Address));
             File.Delete(copy);
         }
+
+        /// <summary>
+        /// A device-info table read (UserControlCreate, as WIT-XHU/HU's and MAX-1500V's tables are):
+        /// a Bit row shows its field (PraName the first bit, Count the width), a ReadLString row its text.
+        /// </summary>
+        [Fact]
+        public void DeviceInfoTableShowsBitAndStringRows()
+        {
+            var bit = new DefaultFileModelMVVM { StartAddress = "10", FuncCode = "04", Type = "Bit", Count = 2, PraName = "4" };
+            var text = new DefaultFileModelMVVM { StartAddress = "11", FuncCode = "04", Type = "ReadLString", Count = 2 };
+            new Renrano.Shinebus.Common.UserControlCreate().ResolveReceivedArrayData(new System.Collections.Generic.List<DefaultFileModelMVVM> { bit, text },
+                new System.Collections.Generic.List<int> { 0x0030, 0x4142, 0x4344 }, 10, new Control(), "04");
+            Assert.Equal(("3", "ABCD"), (bit.Value, text.Value));
+        }
     }
 }

@@ -355,7 +355,7 @@ namespace Renrano.Shinebus.Common
 									// Only type names containing these markers go through the enum
 									// parse; the 8-bit and 4-bit field types are matched by exact
 									// name in the branches below.
-									if (sType.Contains("16") || sType.Contains("32") || sType.Contains("Readbit") || sType.Contains("ReadString") || sType.Contains("Readbit") || sType.Contains("StringNum"))
+									if (sType.Contains("16") || sType.Contains("32") || sType.Contains("Readbit") || sType.Contains("String") || sType.Contains("Bit") || sType.Contains("Reading2Byte") || sType.Contains("Ushort") || sType.Contains("Short"))
 									{
 										if (Enum.TryParse<ReadRegisterType>(sType.Trim(), out ReadRegisterType readRegisterType))
 										{
