@@ -215,6 +215,9 @@ namespace Renrano.Shinebus.Helper
 
                 var form = ShinebusHelpWin.MajorForm as MainForm;
                 Dictionary<string, List<Button>> dicTypeALLDeviceButtonList = new Dictionary<string, List<Button>>(dicTypeALLDeviceButtonListTem);
+                // The top-level groups of this menu, copied so that the open mode below drops a
+                // group from this menu only.
+                List<(string, TreeNode)> treeNodesMenu = new List<(string, TreeNode)>(treeNodesDefault);
 
                 #region 切换语言后菜单切换事件
 
@@ -230,22 +233,24 @@ namespace Renrano.Shinebus.Helper
                         dicTypeALLDeviceButtonList.Remove(tem);
                     }
                 }
-                // In "open" mode on the WIT series, the WIT list is cut down to a fixed set. That
-                // list is shared with MAX and MAX-1500V, so those models are cut down too.
+                // In "open" mode on the WIT series, the WIT list is cut down to a fixed set in the
+                // working copy only. The entries of MAX and MAX-1500V, whose list it shares (the WIT
+                // series shows the MAX entry), are cut down for this menu too, but keep their
+                // registered buttons.
                 if (PubLangSer.Lang(Langs.CurruntDeviceType) == "open" && CommonHelper.DeviceName == "WIT系列")
                 {
                     //除了软件更新就是通用导入
 
                     var wits = dicTypeALLDeviceButtonList.FirstOrDefault(o => o.Key == "WIT系列");
-                    // This picks up the button before the Clear on the next line, so it can be put
-                    // back into the reduced list.
+                    // This picks up the button from the registered list, so it can be put into the
+                    // reduced list.
                     var softUpdate = wits.Value.FirstOrDefault(o => o.Name.Equals("UC_ParameterSetting"));
-                    wits.Value.Clear();
-                    wits.Value.AddRange(new List<Button>() { form.Btn_DeviceInfo, softUpdate, form.buttonRecord, form.buttonModbusTest, form.BtnEventlog});
+                    var witsReduced = new List<Button>() { form.Btn_DeviceInfo, softUpdate, form.buttonRecord, form.buttonModbusTest, form.BtnEventlog};
+                    foreach (var key in dicTypeALLDeviceButtonList.Where(o => o.Value == wits.Value).Select(o => o.Key).ToList())
+                        dicTypeALLDeviceButtonList[key] = witsReduced;
 
-                    // Drops the last default top-level group each time this branch runs. Repeated
-                    // calls keep removing groups.
-                    treeNodesDefault.RemoveAt(treeNodesDefault.Count - 1);
+                    // Drops the last default top-level group from this menu.
+                    treeNodesMenu.RemoveAt(treeNodesMenu.Count - 1);
 
                     // Only the menu strip items at positions 1 and 2 stay visible in this mode.
                     for (int i = 0; i < form.menuStrip1.Items.Count; i++)
@@ -355,7 +360,7 @@ namespace Renrano.Shinebus.Helper
 
                 // The child nodes of every default group are cleared before they are filled again.
                 // Only the first two groups lead the new node list.
-                treeNodes = treeNodesDefault.Select(o =>
+                treeNodes = treeNodesMenu.Select(o =>
                 {
                     o.Item2.Nodes.Clear();
                     o.Item2.ExpandAll();
@@ -388,7 +393,7 @@ namespace Renrano.Shinebus.Helper
                         {
                             if (itemval.Value.Contains(item.Name))
                             {
-                                var value = treeNodesDefault.FirstOrDefault(o => o.Item1.Equals(itemval.Key));
+                                var value = treeNodesMenu.FirstOrDefault(o => o.Item1.Equals(itemval.Key));
                                 value.Item2.Nodes.Add(node);
 
                                 // When the menu model gives this item sub-items (added through
@@ -469,10 +474,10 @@ namespace Renrano.Shinebus.Helper
 
 
                 //将剩余其他菜单（如自定义导入，导出，系统管理会话）生成
-                var treeNodesOther = treeNodesDefault.Select(o => o.Item2).ToList().Skip(2).Take(treeNodesDefault.Count - 2).ToList();
+                var treeNodesOther = treeNodesMenu.Select(o => o.Item2).ToList().Skip(2).Take(treeNodesMenu.Count - 2).ToList();
 
                 //将剩余没有子节点的菜单（退出，升级，帮助）提取出，点击时再处理
-                var treeNodesOtherNoneSubNode = treeNodesDefault.Where(o => o.Item2.Nodes.Count == 0).Select(o => o.Item2).ToList();
+                var treeNodesOtherNoneSubNode = treeNodesMenu.Where(o => o.Item2.Nodes.Count == 0).Select(o => o.Item2).ToList();
 
 
                 treeNodes.AddRange(treeNodesOther); //将其他节点插入
