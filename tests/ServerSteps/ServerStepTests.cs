@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
@@ -145,6 +147,48 @@ namespace Tests.ServerSteps
             {
                 Stop(scope);
                 Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
+        public async Task AScreenshotCutOffByTheOscilloscopeIsTakenAgain()
+        {
+            // the oscilloscope closes the first connection after half the image's bytes, and sends the whole image on the next
+            var png = new MemoryStream();
+            using (var image = new System.Drawing.Bitmap(8, 8))
+                image.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            var listener = new TcpListener(IPAddress.Loopback, 43605);
+            listener.Start();
+            Task scope = Task.Run(() =>
+            {
+                foreach (int sent in new[] { (int)png.Length / 2, (int)png.Length })
+                    using (TcpClient client = listener.AcceptTcpClient())
+                    {
+                        var reader = new StreamReader(client.GetStream(), Encoding.ASCII);
+                        while (reader.ReadLine() != ":IMAGe:SEND?") { }
+                        byte[] block = Encoding.ASCII.GetBytes("#" + png.Length.ToString().Length + png.Length).Concat(png.ToArray().Take(sent)).ToArray();
+                        client.GetStream().Write(block, 0, block.Length);
+                    }
+            });
+            try
+            {
+                VM_AutoUConfigueModel row = Row("OscilloscopeScreenshots", "PV输入高压", "127.0.0.1:43605", "");
+                var limit = new CancellationTokenSource();
+                Task step = Task.Run(() => link.commandProcesser.LongRunningOscilloscopeScreenshotAsync(limit.Token, row));
+                if (await Task.WhenAny(step, Task.Delay(60000)) != step)
+                {
+                    limit.Cancel();
+                    Assert.Fail("no screenshot within a minute");
+                }
+                await step;
+
+                Assert.Equal(png.ToArray(), File.ReadAllBytes(row.output_value));
+                File.Delete(row.output_value);
+                File.Delete(UCAutoUpdateVerSec.AutotestCurrentDocxName);
+            }
+            finally
+            {
+                listener.Stop();
             }
         }
 

@@ -392,10 +392,16 @@ namespace Renrano.Shinebus.UI.AutoCal
 
             int totalRead = 0;
             // A single Read may return fewer bytes than asked. The loop keeps reading until
-            // exactly dataLength bytes are collected.
+            // exactly dataLength bytes are collected; Read returns 0 once the instrument has
+            // closed the connection, and the block is then incomplete.
             while (totalRead < dataLength)
             {
-                totalRead += stream.Read(imageData, totalRead, dataLength - totalRead);
+                int read = stream.Read(imageData, totalRead, dataLength - totalRead);
+                if (read == 0)
+                {
+                    throw new InvalidOperationException("图像数据不完整");
+                }
+                totalRead += read;
             }
 
             return imageData;
