@@ -193,6 +193,15 @@ namespace Tests.ServerSteps
         }
 
         [Fact]
+        public async Task AWaveformDownloadFailsWhenNoFileComesDown()
+        {
+            // no FTP server answers at the row's address, so nothing is downloaded
+            UCAutoUpdateVerSec.messageChannel ??= new Renrano.Shinebus.UI.MessageChannel<List<VM_AutoUConfigueModel>>(new System.Reactive.Subjects.Subject<List<VM_AutoUConfigueModel>>());
+            VM_AutoUConfigueModel row = Row("NetCommandWT3000Download", "下载波形", "127.0.0.164:21", "Flash_Mem/WAVE.PNG");
+            await Assert.ThrowsAsync<TimeoutException>(() => link.commandProcesser.LongRunningNetCommandWT3000eNetDownload_Async(CancellationToken.None, row));
+        }
+
+        [Fact]
         public async Task APowerAnalyzerStepRunsTheWT3000ProgramAndTakesItsAnswer()
         {
             // the step hands the program the analyzer's address without its port: the stand-in library takes it from here

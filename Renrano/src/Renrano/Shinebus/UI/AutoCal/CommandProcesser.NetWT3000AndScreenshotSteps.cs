@@ -318,7 +318,8 @@ namespace Renrano.Shinebus.UI.AutoCal
         /// <summary>
         /// Downloads the file named by write_value from the instrument's FTP root, anonymous login,
         /// into the desktop screenshot folder. An image is added to the current Word report. The
-        /// step then judges the fixed text "发送成功", so a failed download can still pass.
+        /// step then judges the text "发送成功", or empty text when nothing was downloaded, so a
+        /// failed download fails.
         /// </summary>
         public async Task<StatusTask> equalNetCommandWT3000Download(VM_AutoUConfigueModel VM_AutoUConfigueModelParas, CancellationToken cancellationToken, byte Funcode, Func<string[], bool, string, bool> funcgetcompareItem, Func<bool, string, bool> funcgetItem = null)
         {
@@ -366,7 +367,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                                     }
 
                                     // An empty path means nothing was downloaded. The report is
-                                    // then skipped, but the step goes on to its comparison.
+                                    // then skipped, and the comparison below fails.
                                     string channel1DataPath = Renrano.Component.Cls.FTPHelper.FtpDownloaderWithF300T.DDownloadFromFtp(VM_AutoUConfigueModelParas.write_value, "anonymous", "123", "ftp://" + ip + "/", 0, localFolder);
                                     if (!string.IsNullOrEmpty(channel1DataPath))
                                     {
@@ -414,9 +415,9 @@ namespace Renrano.Shinebus.UI.AutoCal
                                         }
                                     }
 
-                                    // The compared value is this fixed text, not the download
-                                    // result.
-                                    string resu = "发送成功";
+                                    // The compared value is this fixed text when a file was
+                                    // downloaded, and empty when the download failed.
+                                    string resu = string.IsNullOrEmpty(channel1DataPath) ? string.Empty : "发送成功";
                                     dataModelVM_WAg.output_value = string.Empty;
                                     bool result = true;
                                     List<string> Itemlist = new List<string>() { resu };
