@@ -60,6 +60,37 @@ namespace Tests.AutoCal
             return device;
         }
 
+        /// <summary>The handlers and flags the screen hangs on statics, which the program keeps for its lifetime (other tests' pages call them).</summary>
+        private static FieldInfo[] Statics() => new[] { typeof(HelpAction).GetField("OnAfterAddData"), typeof(UC_RecordCommunicationLog).GetField("OnActionGetReceivedData"), typeof(UC_RecordCommunicationLog).GetField("IsRecordFile"),
+            typeof(ShinebusHelperMainUI).GetField("Close"), typeof(CommonHelper).GetField("IsConnectINVChanged", Any), typeof(UCDiskAutoUpdate).GetField("ongetTimeSet"), typeof(Renrano.FlashLoggerHelper.FlashLogger).GetField("IsWriting"), typeof(ShinebusHelperMainUI).GetField("_DeviceInstance", Any) };
+
+        [Fact]
+        public void TheClockSetReplyIsTakenWhileFramesAreNotLogged()
+        {
+            var statics = Statics();
+            object[] saved = statics.Select(f => f.GetValue(null)).ToArray();
+            UCDiskAutoUpdate screen = null;
+            try
+            {
+                if (IOC.Default.GetInstance<Renrano.Component.Oscilloscope.Model.IFlashLogger>() == null)
+                    IOC.Default.Register<Renrano.Component.Oscilloscope.Model.IFlashLogger, Renrano.Component.Oscilloscope.Model.FlashLoggerExtension>();
+                ShinebusHelperMainUI.LoadFileBySheet(typeof(UC_BDCParaView), "BDCInfo.xlsx", new List<Type> { typeof(UCAutoUpdate) });
+                var device = Device.CreateInstance("/dev/ttyUSB69", 9600, 8, StopBits.One);
+                ShinebusHelperMainUI.DeviceInstance = device;
+                screen = new UCDiskAutoUpdate(device);
+                // a read error on the data monitor page turns the frame log off for every screen
+                Renrano.FlashLoggerHelper.FlashLogger.IsWriting = false;
+                Renrano.Component.UploadData.DataMessageMonitor.AddData("R", new byte[] { 0x01, 0x10, 0x00, 0x2D, 0x00, 0x06, 0xD0, 0x02 }, 8, "16");   // the inverter's reply to the clock set
+                Assert.True((bool)typeof(UCDiskAutoUpdate).GetField("ReceivedOKOrder", Any).GetValue(screen));
+            }
+            finally
+            {
+                for (int i = 0; i < statics.Length; i++)
+                    statics[i].SetValue(null, saved[i]);
+                screen?.Dispose();
+            }
+        }
+
         [Fact]
         public void TheRunSeesTheUpdateStateAndLogsTheUnitsResult()
         {
@@ -68,9 +99,7 @@ namespace Tests.AutoCal
             string end = "/tmp/ttyUSB69.disk";
             Process link = Process.Start(new ProcessStartInfo("sh", "-c \"socat pty,raw,echo=0,link=/dev/ttyUSB69 pty,raw,echo=0,link=" + end + " & read _; kill $!\"") { UseShellExecute = false, RedirectStandardInput = true }), inverter = null;
             string desktop = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "disk-desktop-" + Guid.NewGuid().ToString("N"))).FullName, before = Service.ProgramDesktop;
-            // the handlers and flags the screen hangs on statics, which the program keeps for its lifetime (other tests' pages call them)
-            var statics = new[] { typeof(HelpAction).GetField("OnAfterAddData"), typeof(UC_RecordCommunicationLog).GetField("OnActionGetReceivedData"), typeof(UC_RecordCommunicationLog).GetField("IsRecordFile"),
-                typeof(ShinebusHelperMainUI).GetField("Close"), typeof(CommonHelper).GetField("IsConnectINVChanged", Any), typeof(UCDiskAutoUpdate).GetField("ongetTimeSet"), typeof(Renrano.FlashLoggerHelper.FlashLogger).GetField("IsWriting"), typeof(ShinebusHelperMainUI).GetField("_DeviceInstance", Any) };
+            var statics = Statics();
             object[] saved = statics.Select(f => f.GetValue(null)).ToArray();
             var context = SynchronizationContext.Current;
             FieldInfo marshal = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", Any);

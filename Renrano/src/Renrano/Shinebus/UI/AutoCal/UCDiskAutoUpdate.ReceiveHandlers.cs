@@ -191,13 +191,13 @@ namespace Renrano.Shinebus.UI.AutoCal
                         var charCollenction = Regex.Split(sendStr.ToString(), "(?<=\\G.{2})(?!$)").Where(a => !String.IsNullOrEmpty(a) && a != "\r\n").ToList();
                         var outPut = string.Join(" ", charCollenction);
                         flashLoggerExtension.Info($"{DateTime.Now},Received,{outPut}", null);
-                        // This match runs only while FlashLogger.IsWriting, so the clock-set reply
-                        // is neither reported nor flagged in ReceivedOKOrder when logging is off.
-                        if (sendStr.ToString().Contains("0110002D0006D002"))
-                        {
-                            ongetTimeSet("校时回复成功!");
-                            ReceivedOKOrder = true;
-                        }
+                    }
+                    // The clock-set reply is reported and flagged in ReceivedOKOrder whether or
+                    // not frames are being logged.
+                    if (sendStr.ToString().Contains("0110002D0006D002"))
+                    {
+                        ongetTimeSet("校时回复成功!");
+                        ReceivedOKOrder = true;
                     }
                 }
             }
