@@ -79,5 +79,14 @@ namespace Tests.Core
             Assert.False(quoted.ISuccess);
             Assert.Equal("Admin' or '1'='1 Login in fail.", quoted.Message);
         }
+
+        /// <summary>The seeded password is kept salted, not as its plain MD5 that a table of hashes reverses.</summary>
+        [Fact]
+        public void SeededPasswordIsNotStoredAsItsPlainMd5()
+        {
+            Assert.True(HelperDB.LoginUser("Admin", "<ADMIN_PASSWORD>").ISuccess);
+            string md5 = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.Default.GetBytes("<ADMIN_PASSWORD>"))).Replace("-", "");
+            Assert.NotEqual(md5, HelperDB.HelperSQL.GetSingleByID<User>(2).Password);
+        }
     }
 }

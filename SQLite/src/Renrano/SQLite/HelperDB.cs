@@ -33,7 +33,6 @@ namespace Renrano.SQLite
         {
             String[] names = new String[] { "User", "Admin", "Super" };
             String[] passwords = new String[] { "<USER_PASSWORD>", "<ADMIN_PASSWORD>", "<SUPER_PASSWORD>" };
-            MD5 md5Hash = MD5.Create();
             for (int i = 0; i < 3; i++)
             {
                 String name = names[i];
@@ -41,12 +40,12 @@ namespace Renrano.SQLite
                 if (userCount <= 0)
                 {
                     User user = new User() { Id = i + 1, Name = name, Level = i };
-                    user.Password = BitConverter.ToString(md5Hash.ComputeHash(System.Text.Encoding.Default.GetBytes(passwords[i]))).Replace("-", "");
+                    user.Password = HashPassword(passwords[i]);
                     HelperSQL.Insert<User>(user);
                 }
                 else
                 {
-                    HelperSQL.UpdateField<User>("Password", BitConverter.ToString(md5Hash.ComputeHash(System.Text.Encoding.Default.GetBytes(passwords[i]))).Replace("-", ""), String.Format("{0}", i + 1));
+                    HelperSQL.UpdateField<User>("Password", HashPassword(passwords[i]), String.Format("{0}", i + 1));
                 }
 
             }
@@ -56,11 +55,9 @@ namespace Renrano.SQLite
             BaseResponse response = new BaseResponse();
             try
             {
-                MD5 md5Hash = MD5.Create();
-                String passMD5 = BitConverter.ToString(md5Hash.ComputeHash(System.Text.Encoding.Default.GetBytes(pass))).Replace("-", "");
                 String safeName = name == null ? null : name.Replace("'", "''");
-                User user = HelperSQL.GetSingle<User>("Name ='" + safeName + "' And Password = '" + passMD5 + "'");
-                if (user != null)
+                User user = HelperSQL.GetSingle<User>("Name ='" + safeName + "'");
+                if (user != null && CheckPassword(pass, user.Password))
                 {
                     response.Result = user;
                     response.ISuccess = true;
@@ -76,6 +73,24 @@ namespace Renrano.SQLite
                 response.Message = ex.Message;
             }
             return response;
+        }
+        /// <summary>
+        /// Salted PBKDF2 of the password, stored as salt:hash in hex. InitUser writes the built-in
+        /// accounts' passwords at each start, so a database from before (MD5 rows) logs in too.
+        /// </summary>
+        static String HashPassword(String pass, String saltHex = null)
+        {
+            byte[] salt = new byte[16];
+            if (saltHex == null)
+                using (var random = RandomNumberGenerator.Create()) random.GetBytes(salt);
+            else
+                for (int i = 0; i < salt.Length; i++) salt[i] = Convert.ToByte(saltHex.Substring(i * 2, 2), 16);
+            using (var pbkdf2 = new Rfc2898DeriveBytes(System.Text.Encoding.Default.GetBytes(pass), salt, 10000))
+                return BitConverter.ToString(salt).Replace("-", "") + ":" + BitConverter.ToString(pbkdf2.GetBytes(32)).Replace("-", "");
+        }
+        static bool CheckPassword(String pass, String stored)
+        {
+            return stored != null && stored.Length > 32 && HashPassword(pass, stored.Substring(0, 32)) == stored;
         }
         static object Insertobj = new object();
         static HelperSQLite helper;
