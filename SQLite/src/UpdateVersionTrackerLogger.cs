@@ -65,7 +65,7 @@ public class UpdateVersionTrackerLogger
 
         var request = (FtpWebRequest)WebRequest.Create(ftpUrl + "/" + dbFileName);
         request.Method = WebRequestMethods.Ftp.DownloadFile;
-        request.Credentials = new NetworkCredential("<ftp-user>", "<ftp-password>");
+        request.Credentials = new NetworkCredential(VersionTracker.FtpUser, VersionTracker.FtpPassword);
 
         using (var response = (FtpWebResponse)await request.GetResponseAsync())
         using (var responseStream = response.GetResponseStream())
@@ -86,7 +86,7 @@ public class UpdateVersionTrackerLogger
 
         var request = (FtpWebRequest)WebRequest.Create(ftpUrl + "/" + dbFileName);
         request.Method = WebRequestMethods.Ftp.UploadFile;
-        request.Credentials = new NetworkCredential("<ftp-user>", "<ftp-password>");
+        request.Credentials = new NetworkCredential(VersionTracker.FtpUser, VersionTracker.FtpPassword);
 
         using (FileStream fileStream = new FileStream(this.localDbPath, FileMode.Open))
         using (Stream requestStream = await request.GetRequestStreamAsync())

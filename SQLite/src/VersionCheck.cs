@@ -97,7 +97,7 @@ public class VersionCheck
         string ftpUrl = url;
         var request = (FtpWebRequest)WebRequest.Create(ftpUrl);
         request.Method = WebRequestMethods.Ftp.DownloadFile;
-        request.Credentials = new NetworkCredential("<ftp-user>", "<ftp-password>");
+        request.Credentials = new NetworkCredential(VersionTracker.FtpUser, VersionTracker.FtpPassword);
 
         try
         {

@@ -11,6 +11,8 @@ using System.Net.Sockets;
 public class VersionTracker
 {
     public static string UrlFtp = Renrano.DuiHelpers.DuiHelperSetting.GetSystemSetting("UrlFtp") ?? "ftp://203.0.113.10/D:/AutoUpdateDir";
+    public static string FtpUser = Renrano.DuiHelpers.DuiHelperSetting.GetSystemSetting("FtpUser") ?? "<ftp-user>";
+    public static string FtpPassword = Renrano.DuiHelpers.DuiHelperSetting.GetSystemSetting("FtpPassword") ?? "<ftp-password>";
     private string ftpUrl;
     private string localDbPath;
     // 构造函数初始化
@@ -69,7 +71,7 @@ public class VersionTracker
 
         var request = (FtpWebRequest)WebRequest.Create(ftpUrl + "/" + dbFileName);
         request.Method = WebRequestMethods.Ftp.DownloadFile;
-        request.Credentials = new NetworkCredential("<ftp-user>", "<ftp-password>");
+        request.Credentials = new NetworkCredential(FtpUser, FtpPassword);
 
         using (var response = (FtpWebResponse)await request.GetResponseAsync())
         using (var responseStream = response.GetResponseStream())
@@ -91,7 +93,7 @@ public class VersionTracker
 
         var request = (FtpWebRequest)WebRequest.Create(ftpUrl + "/" + dbFileName);
         request.Method = WebRequestMethods.Ftp.UploadFile;
-        request.Credentials = new NetworkCredential("<ftp-user>", "<ftp-password>");
+        request.Credentials = new NetworkCredential(FtpUser, FtpPassword);
 
         using (FileStream fileStream = new FileStream(this.localDbPath, FileMode.Open))
         using (Stream requestStream = await request.GetRequestStreamAsync())
