@@ -89,6 +89,25 @@ namespace Tests.Component
             }
         }
 
+        [Fact]
+        public void Hj212UploadToAnUnreachableCentreEndsWhenInterrupted()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();    // nothing listens there: each connect is refused
+            var client = new TCPClient();
+            bool interrupt = false;
+            bool? finished = null;
+            client.FunInterrupt = () => interrupt;
+            client.GetFinishFlag = ok => finished = ok;
+            var param = new HJ212Param { ID = 1, ConcDic = new Dictionary<string, double> { { "a01001", 12.5 } } };
+            client.SendData("127.0.0.1", port, new List<UpLoadData> { new UpLoadData { SampleName = "S1" } }, new List<byte[]> { client.MakeSendDataPack("N7000Upload", param) });
+            Thread.Sleep(1500);
+            interrupt = true;
+            WaitFor(() => finished == true);
+        }
+
         /// <summary>DataTime is the QN's yyyyMMddHHmmss (the chromatograph data's, ID 2, yyyyMMddHH), as the centre keeps it.</summary>
         [Fact]
         public void Hj212DataTimeIsTheQnsTime()

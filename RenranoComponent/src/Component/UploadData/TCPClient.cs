@@ -362,7 +362,7 @@ namespace Renrano.Component.UploadData
                 EndPoint endPoint = new IPEndPoint(IP, port);
                 Logstr = string.Format("开始连接:{0}", endPoint);
                 DuiHelperLog.WriteLog(Logstr);
-                while (!tcpClient.Connected)
+                while (!tcpClient.Connected && !(FunInterrupt?.Invoke() ?? false))
                 {
                     // 连接到网络节点(服务端)  
                     try
@@ -380,6 +380,7 @@ namespace Renrano.Component.UploadData
                         System.Threading.Thread.Sleep(1000);
                     }
                 }
+                if (!tcpClient.Connected) return state;
                 DuiHelperLog.WriteLog(string.Format("连接成功"));
                 state = 1;
             }
