@@ -30,8 +30,8 @@ namespace Renrano.Component
         }
 
         /// <summary>
-        /// Static, so every instance shares one camera; closeVideo on any instance releases it for
-        /// all.
+        /// Static, so every instance shares one camera; closeVideo on an instance whose frame loop
+        /// isn't running releases it for all.
         /// </summary>
         public static VideoCapture Cap = new VideoCapture();
         public void openVideo()
@@ -41,7 +41,9 @@ namespace Renrano.Component
 
         public void closeVideo()
         {
-            Cap.Release();
+            // A running frame loop releases the camera itself when it ends; released here while
+            // the loop reads on its own thread, the read crashes.
+            if (!IsOpenVideo) Cap.Release();
             IsOpenVideo = false;
         }
 
