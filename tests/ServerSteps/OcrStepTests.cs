@@ -70,6 +70,24 @@ namespace Tests.ServerSteps
             camera.Wait(5000);
         }
 
+        /// <summary>The camera opened through GetVideoCaptureHelper's instance ends its frame loop when closed through it.</summary>
+        [Fact]
+        public void TheCameraOpenedThroughTheHelperStopsWhenClosedThroughIt()
+        {
+            WriteFrame(Environment.GetEnvironmentVariable("RENRANO_CAMERA_IMAGE"), "VOLTAGE 230V");
+            dlopen(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libOpenCvSharpExtern.so"), 2 | 0x100);
+            OpenAndCloseCamera();
+        }
+
+        /// <summary>A method of its own, as StopCamera.</summary>
+        private static void OpenAndCloseCamera()
+        {
+            Task camera = Task.Run(() => GetVideoCaptureHelper.getVideoCaptureInstance.openVideo());
+            Assert.True(SpinWait.SpinUntil(() => GetVideoCaptureHelper.getVideoCaptureInstance.IsOpenVideo, 20000), "camera not open");
+            GetVideoCaptureHelper.getVideoCaptureInstance.closeVideo();
+            Assert.True(camera.Wait(5000), "the frame loop goes on");
+        }
+
         [Fact]
         public async Task AnOcrStepPassesWhenTheCameraShowsTheCompareValueAndTimesOutWhenNot()
         {

@@ -17,15 +17,16 @@ namespace Renrano.Component
         public int trackObject = 0;
         public bool IsOpenVideo = false;
 
+        private static readonly GetVideoCaptureHelper videoCaptureInstance = new GetVideoCaptureHelper();
         /// <summary>
-        /// Returns a new instance on every read, so two reads never share selection or tracking
-        /// state.
+        /// Returns the same instance on every read, so closeVideo through it stops the loop that
+        /// openVideo through it started.
         /// </summary>
         public static GetVideoCaptureHelper getVideoCaptureInstance
         {
             get
             {
-                return new GetVideoCaptureHelper();
+                return videoCaptureInstance;
             }
         }
 
