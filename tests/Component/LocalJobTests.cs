@@ -108,6 +108,20 @@ namespace Tests.Component
             }
         }
 
+        [Fact]
+        public void ExcelCellGetsTheColourAsked()
+        {
+            string dir = TempDir(), csv = Path.Combine(dir, "data.csv"), book = Path.Combine(dir, "data.xlsx");
+            File.WriteAllLines(csv, new[] { "step,value", "1,230" });
+            ExcelStyleHelper.CSVConvertExcel(csv, book);
+            ExcelStyleHelper.OpenFile(book, new List<string> { "B$2" }, "FFFF0000");
+            using (var stream = File.OpenRead(book))
+            {
+                var style = (XSSFCellStyle)new XSSFWorkbook(stream).GetSheetAt(0).GetRow(1).GetCell(1).CellStyle;
+                Assert.Equal("FFFF0000", ((XSSFColor)style.FillForegroundColorColor)?.ARGBHex);
+            }
+        }
+
         [System.Runtime.InteropServices.DllImport("libdl.so.2")]
         static extern IntPtr dlopen(string file, int mode);
 

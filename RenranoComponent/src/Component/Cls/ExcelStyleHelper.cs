@@ -47,7 +47,7 @@ namespace Renrano.Component.Cls
                     Sheet sheet = myWorkbook.WorkbookPart.Workbook.Descendants<Sheet>().FirstOrDefault();
 
                     Worksheet workSheet1 = ((WorksheetPart)myWorkbook.WorkbookPart.GetPartById(sheet.Id)).Worksheet;
-                    uint index = SetCellStyle(myWorkbook.WorkbookPart, new Fill(new DocumentFormat.OpenXml.Spreadsheet.Color() { Rgb = new DocumentFormat.OpenXml.HexBinaryValue() { Value = Color } }));
+                    uint index = SetCellStyle(myWorkbook.WorkbookPart, new Fill(new PatternFill(new ForegroundColor() { Rgb = new DocumentFormat.OpenXml.HexBinaryValue() { Value = Color } }) { PatternType = PatternValues.Solid }));
                     for (int i = 0; i < cellNames.Count; i++)
                     {
                         // References arrive as A$1, and the dollar signs must be removed to match
@@ -87,14 +87,8 @@ namespace Renrano.Component.Cls
             // Create a new CellFormat.
             var cellFormat = new CellFormat();
 
-            var newFill = new DocumentFormat.OpenXml.Spreadsheet.Fill
-            {
-                PatternFill = new PatternFill { PatternType = PatternValues.Gray125 }
-            };
-
-
-            // Set the cell format with the fill we made.
-            cellFormat.FillId = InsertFill(workbookPart, newFill);
+            // Set the cell format with the fill passed in.
+            cellFormat.FillId = InsertFill(workbookPart, fill);
 
             // Append the new cell format to CellFormats.
             cellFormats.Append(cellFormat);
