@@ -91,6 +91,21 @@ namespace Tests.Component
         }
 
         [Fact]
+        public void SequenceConfigRowIsClonedWithNoConfigurationChosenInTheControl()
+        {
+            var config = new SequenceConfigList { Name = "Seq" + DateTime.Now.Ticks, InTime = DateTime.Now };
+            Assert.True(HelperDAL.AddSequenceConfigList(config));
+            HelperDAL.GetSequenceConfigItems(config.Id);
+            Assert.True(new FrmNewSequenceConfig(config.Id, config.Name).Save());
+            var uc = new UC_SequenceConfig();     // shows the loaded items; no configuration chosen in it
+            Invoke(uc, "UC_SequenceConfig_Load");
+            typeof(UC_SequenceConfig).GetField("SelSequenceConfigItem", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(uc, HelperDAL.ls_SequenceConfigItems[0]);
+            var clone = typeof(UC_SequenceConfig).GetField("Menu_Clone", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(uc);
+            typeof(UC_SequenceConfig).GetMethod("Menu_Oper_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(uc, new[] { clone, EventArgs.Empty });
+            Assert.Equal(config.Name + "2", HelperDAL.ls_SequenceConfigItems[1].Name);
+        }
+
+        [Fact]
         public void CustomTextDropsTheLastComma()
         {
             Assert.Equal("1,\t2\t", "1,\t2,\t".DelLastComma());

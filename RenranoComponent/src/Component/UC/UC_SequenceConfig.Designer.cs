@@ -525,7 +525,7 @@ namespace Renrano.Component.UC
                         }
                         SequenceConfigItem newItem = DuiHelperConvert.TransReflection<SequenceConfigItem>(SelSequenceConfigItem);
                         //复制只有名字加1
-                        newItem.Name = string.Format("{0}{1}", SelSequenceConfigList.Name, HelperDAL.ls_SequenceConfigItems.Count + 1);
+                        newItem.Name = string.Format("{0}{1}", (SelSequenceConfigList ?? HelperDAL.SelExperSet.sequenceConfigList).Name, HelperDAL.ls_SequenceConfigItems.Count + 1);
                         newItem.InTime = DateTime.Now;
                         newItem.Remarks = null;
                         if (HelperDAL.AddSequenceConfig(newItem))
