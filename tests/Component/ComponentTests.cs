@@ -106,6 +106,13 @@ namespace Tests.Component
         }
 
         [Fact]
+        public void BitSetToZeroIsCleared()
+        {
+            Assert.Equal(0b0000_0101, HelperSingedChanged.SetBits(0b0000_1101, 0, 3));
+            Assert.Equal(0b0000_1101, HelperSingedChanged.SetBits(0b0000_0101, 1, 3));
+        }
+
+        [Fact]
         public void CustomTextDropsTheLastComma()
         {
             Assert.Equal("1,\t2\t", "1,\t2,\t".DelLastComma());

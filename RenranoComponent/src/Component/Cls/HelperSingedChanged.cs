@@ -63,11 +63,10 @@ namespace Renrano.Component.Cls
         /// <returns></returns>
         public static byte SetBits(byte _word, byte value, int offset)
         {
-            // This clears the bits that value covers at offset, then ORs value back in, so set
-            // bits elsewhere in _word stay as they were. Zero bits inside value's width are not
-            // cleared, because the mask comes from value itself.
+            // This clears the bit at offset, then ORs value back in, so a value of 0 clears the bit
+            // and bits elsewhere in _word stay as they were.
             byte xor;
-            xor = (byte)(value << offset);
+            xor = (byte)(1 << offset);
             xor = (byte)((~xor) & _word);
             _word = (byte)(xor | (value << offset));
             return _word;
