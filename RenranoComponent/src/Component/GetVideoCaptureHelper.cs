@@ -17,21 +17,22 @@ namespace Renrano.Component
         public int trackObject = 0;
         public bool IsOpenVideo = false;
 
+        private static readonly GetVideoCaptureHelper videoCaptureInstance = new GetVideoCaptureHelper();
         /// <summary>
-        /// Returns a new instance on every read, so two reads never share selection or tracking
-        /// state.
+        /// Returns the same instance on every read, so closeVideo through it stops the loop that
+        /// openVideo through it started.
         /// </summary>
         public static GetVideoCaptureHelper getVideoCaptureInstance
         {
             get
             {
-                return new GetVideoCaptureHelper();
+                return videoCaptureInstance;
             }
         }
 
         /// <summary>
-        /// Static, so every instance shares one camera; closeVideo on any instance releases it for
-        /// all.
+        /// Static, so every instance shares one camera; closeVideo on an instance whose frame loop
+        /// isn't running releases it for all.
         /// </summary>
         public static VideoCapture Cap = new VideoCapture();
         public void openVideo()
@@ -41,7 +42,9 @@ namespace Renrano.Component
 
         public void closeVideo()
         {
-            Cap.Release();
+            // A running frame loop releases the camera itself when it ends; released here while
+            // the loop reads on its own thread, the read crashes.
+            if (!IsOpenVideo) Cap.Release();
             IsOpenVideo = false;
         }
 
