@@ -23,6 +23,8 @@ namespace Tests.Forms
             var holding = new int[701];
             holding[52] = 3800;      // UV1 380.0 V (line voltage)
             holding[53] = 4150;      // OV1 415.0 V: above 400, a line-to-line unit
+            holding[4] = 30;         // fixed reactive value 30 %
+            holding[89] = 4;         // reactive mode 4: fixed reactive value, shown positive
             holding[92] = 50;        // FH rate point: 2000/50
             holding[120] = 0x0101;   // voltage level 1 (three-phase)
             var fft = Enumerable.Range(0, 250).Select(i => i % 2 == 0 ? i : 65536 - i);
@@ -78,6 +80,40 @@ namespace Tests.Forms
                 Call(page, "OpenSelectedPort");
                 Assert.True((bool)Call(page, "ReadTorDataTLXProcess"));
                 Assert.Equal(("220.0", "239.6"), (tor.GridVoltLow1, tor.GridVoltHigh1));
+            }
+        }
+
+        /// <summary>
+        /// The TOR page of a TL-X unit in fixed reactive mode 4 (register 89), which the read shows as a
+        /// positive value: Set writes the settings back unchanged, so mode 4 goes back to register 89.
+        /// </summary>
+        [Fact]
+        public void TorFixedReactiveModeIsWrittenBackAsRead()
+        {
+            using (var page = new FrmSaveParaSetting("1", device.Link, "9600", "TOR Erzeuger", false, "TL-X", null))
+            {
+                var tor = (Tor)page.GetType().GetField("tor", Any).GetValue(page);
+                IntPtr handle = page.Handle;    // the read and the set pass the reactive mode through the page's thread
+                Call(page, "OpenSelectedPort");
+                Assert.True((bool)Call(page, "ReadTorDataTLXProcess"));
+                Application.DoEvents();
+                Assert.Equal("30", tor.maxOPP);
+
+                int before = device.Output.Length;
+                Call(page, "OpenSelectedPort");
+                var writer = new Thread(() => Call(page, "SetTorDataTLXProcess"));
+                page.GetType().GetField("workThread", Any).SetValue(page, writer);
+                writer.Start();
+                for (int i = 0; i < 1200 && writer.IsAlive; i++)
+                {
+                    // the mode goes out through the page's thread as the last write, before "Set Successful!" is answered
+                    Application.DoEvents();
+                    if (device.Output.Substring(before).Contains("-> 01 06 00 59"))
+                        foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                            box.DialogResult = DialogResult.OK;
+                    Thread.Sleep(50);
+                }
+                Assert.Contains("<- 01 06 00 59 00 04", device.Output.Substring(before));
             }
         }
 

@@ -214,14 +214,14 @@ namespace ShineBus
                             }
 
                             // Index 3 is the fixed reactive value. Its sign chooses the code:
-                            // positive gives 5, zero or negative gives 4. This is the reverse of
-                            // the mapping used in the read path's switch.
+                            // negative gives 5, zero or positive gives 4, as the read path's
+                            // switch shows them.
                             if (CbReativePowerMode.SelectedIndex == 3)
                             {
                                 double reactiveValue;
                                 if (double.TryParse(tor.maxOPP, out reactiveValue))
                                 {
-                                    if (reactiveValue > 0)
+                                    if (reactiveValue < 0)
                                     {
                                         setSingleDataTor("5", 89, 1);
                                     }

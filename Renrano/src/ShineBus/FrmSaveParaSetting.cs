@@ -720,7 +720,7 @@ namespace ShineBus
                                 // parses, the port is closed only if bread is set.
                                 if (double.TryParse(this.tor.maxOPP, out result))
                                 {
-                                    if (result > 0.0)
+                                    if (result < 0.0)
                                     {
                                         if (this.bread)
                                         {
