@@ -144,6 +144,23 @@ namespace Tests.Forms
         }
 
         /// <summary>
+        /// The CEI0-21 page's high frequency derating rate (2.4~5) is written in tenths: 2.4 -> 24 at register 100.
+        /// </summary>
+        [Fact]
+        public void CeiDeratingRateIsWrittenInTenths()
+        {
+            using (var page = new FrmSaveParaSetting("1", device.Link, "9600", "CEI0-21", false, "MAX", null))
+            {
+                foreach (string pf in new[] { "textBox64", "textBox62", "textBox58", "textBox60" })
+                    ((TextBox)page.GetType().GetField(pf, Any).GetValue(page)).Text = "1";     // Set reads the PF boxes as numbers
+                ((TextBox)page.GetType().GetField("textBox104", Any).GetValue(page)).Text = "2.4";
+                Call(page, "button12_Click", page, EventArgs.Empty);
+                ((Thread)page.GetType().GetField("workThread", Any).GetValue(page)).Join(30000);
+                Assert.Contains("<- 01 06 00 64 00 18", device.Output);
+            }
+        }
+
+        /// <summary>
         /// Smart detection's FFT read as its button runs it (mode 4, channel B's FFT): the 250
         /// points, two blocks of function 0x1E read as signed values, go to chart5's series B and
         /// to the AFCIBfft log.

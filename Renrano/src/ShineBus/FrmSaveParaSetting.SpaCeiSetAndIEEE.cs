@@ -18,7 +18,7 @@ namespace ShineBus
             if (serialPort1.IsOpen)
             {
                 // The fourth argument is the scale for each value. Volts use 10, frequencies 100,
-                // trip times 0.05, and FacRate 100/1000 = 0.1.
+                // trip times 0.05, and FacRate 10 (register 92 holds tenths, as the read shows it).
                 setSingleData(Volt_d1, Volt_d1_now, 52, 10);
                 // For dtc 5100 or 5200, Volt_i1 goes to 80 instead of 53. All other values use the
                 // same third argument for every dtc.
@@ -51,7 +51,7 @@ namespace ShineBus
                 setSingleData(PactiveRate, PactiveRate_now, 3, 1);
                 setSingleData(SpiEnable, SpiEnable_now, 1, 1);
                 setSingleData(FacPoint, FacPoint_now, 91, 100);
-                setSingleData(FacRate, FacRate_now, 92, 100.0 / 1000.0);
+                setSingleData(FacRate, FacRate_now, 92, 10);
                 // The port is closed only after the last value has been sent.
                 serialPort1.Close();
             }

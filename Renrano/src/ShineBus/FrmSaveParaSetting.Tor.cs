@@ -279,7 +279,7 @@ namespace ShineBus
             TimeF_d2 = value(timeStart + 6, tick, "#0");
             TimeF_i2 = value(timeStart + 7, tick, "#0");
             FacPoint = value(91, 1, "#0");
-            FacRate = value(100, 0.1, "#0");
+            FacRate = value(100, 10, "#0.0");
             QInP = value(113, 1, "#0");
             QOutP = value(118, 1, "#0");
             V1S = value(108, 10, "#0.0");

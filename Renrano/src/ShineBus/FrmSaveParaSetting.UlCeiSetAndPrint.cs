@@ -897,7 +897,7 @@ namespace ShineBus
                 // These registers are shared by all CEI types, whatever dtc is.
                 setSingleData(PactiveRate, PactiveRate_now, 3, 1);
                 setSingleData(FacPoint, FacPoint_now, 91, 1);
-                setSingleData(FacRate, FacRate_now, 100, 0.1);
+                setSingleData(FacRate, FacRate_now, 100, 10);
                 setSingleData(QInP, QInP_now, 113, 1);
                 setSingleData(QOutP, QOutP_now, 118, 1);
                 setSingleData(V1S, V1S_now, 108, 10);
