@@ -58,6 +58,17 @@ namespace Tests.SampleNet
         }
 
         [Fact]
+        public void OpenSaysSoWhenTheLibraryCannotOpenTheFile()
+        {
+            // a DLM5000 file cut short: 3 of its 100 samples
+            string file = Path.Combine(fixture.Root, "cut.WDF");
+            File.WriteAllText(file, "%WDF DLM5000 test\nTRACES 1\nTRACE CH1 0.5 0 100\n1\n2\n3\n");
+
+            // the message box (before it, DrawWave threw on the empty trace)
+            Assert.StartsWith("message", fixture.Run("open", file, Path.Combine(fixture.Root, "cut.png")));
+        }
+
+        [Fact]
         public void CaptureFetchesTheSavedFileAndFindsTheDip()
         {
             string output = fixture.Run("capture", SampleNetFixture.CommandPort.ToString());

@@ -33,6 +33,10 @@ static class SampleRun
         if (a[0] == ""open"")
         {
             var f = new FormWelbetor();
+            // a message box of DispWave's is closed as in the ""model"" job
+            var timer = new Timer { Interval = 500 };
+            timer.Tick += (s, e) => { for (int i = Application.OpenForms.Count - 1; i >= 0; i--) if (Application.OpenForms[i].Text == ""SampleNet"") { Console.WriteLine(""message""); Application.OpenForms[i].Close(); } };
+            timer.Start();
             string dll = (string)typeof(FormWelbetor).GetMethod(""GetDLLPath"", bf).Invoke(f, new object[] { a[1] });
             typeof(FormWelbetor).GetMethod(""DispWave"", bf, null, new[] { typeof(string), typeof(string) }, null).Invoke(f, new object[] { a[1], dll });
             ((PictureBox)typeof(FormWelbetor).GetField(""wavePictureBox"", bf).GetValue(f)).Image.Save(a[2]);

@@ -409,7 +409,7 @@ public class FormWelbetor : System.Windows.Forms.Form
     /// <summary>
     /// Returns the selected channel's voltages without drawing. The type of the second argument
     /// decides whether this overload or the drawing one runs. Returns null when the format check
-    /// fails.
+    /// fails or the library cannot open the file.
     /// </summary>
     private double[] DispWave(string filePath,int ChannelNum=0)
     {
@@ -598,6 +598,12 @@ public class FormWelbetor : System.Windows.Forms.Form
         dlgFunc = GetProcAddress(hm, "WdfOpenFile");
         WdfOpenFile wdfOpenFunc = (WdfOpenFile)System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(dlgFunc, typeof(WdfOpenFile));
         int nRet = wdfOpenFunc(out handle, filePath);
+        if (nRet != 0)
+        {
+            System.Windows.Forms.MessageBox.Show(OPEN_ERROR, "SampleNet");
+            FreeLibrary(hm);
+            return;
+        }
 
         // Get Channel number
         dlgFunc = GetProcAddress(hm, "WdfGetTraceNumber");
@@ -676,6 +682,11 @@ public class FormWelbetor : System.Windows.Forms.Form
         IntPtr dlgFunc = GetProcAddress(hm, "WdfOpenFile");
         WdfOpenFile openFile = (WdfOpenFile)System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(dlgFunc, typeof(WdfOpenFile));
         int nRet = openFile(out handle, filePath);
+        if (nRet != 0)
+        {
+            FreeLibrary(hm);
+            return null;
+        }
 
         // 通道数
         uint traceNumber;
