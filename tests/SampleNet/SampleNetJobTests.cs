@@ -89,6 +89,15 @@ namespace Tests.SampleNet
         }
 
         [Fact]
+        public void OpenTellsAnEmptyFileIsNoWaveformFile()
+        {
+            string file = Path.Combine(fixture.Root, "empty.WDF");
+            File.WriteAllText(file, "");
+
+            Assert.Equal("message\n[]", fixture.Run("model", file).Trim());
+        }
+
+        [Fact]
         public void CaptureGivesNoVerdictWhenTheDownloadIsRefused()
         {
             // a previous capture's file is left beside the program; the FTP of 127.0.0.96 (port 21) refuses

@@ -511,8 +511,7 @@ public class FormWelbetor : System.Windows.Forms.Form
     {
         bool bRet = false;
         string str = "";
-        // Only the first line is read. An empty file makes ReadLine return null, and the Contains
-        // call then throws.
+        // Only the first line is read. An empty file reads as an empty line, without the marker.
         GetStrData(filePath, out str);
 
         if (str.Contains(WDF_DATA_FORMAT_TYPE))
@@ -551,7 +550,7 @@ public class FormWelbetor : System.Windows.Forms.Form
     {
         using (StreamReader sr = new StreamReader(filePath))
         {
-            str = sr.ReadLine();
+            str = sr.ReadLine() ?? "";
             str.Contains(WDF_DATA_FORMAT_TYPE);
         }
     }
