@@ -68,6 +68,21 @@ namespace Tests.ThreadLock
         }
 
         [Fact]
+        public void RecursiveEventLockIsHeldUntilItsOwnerUnlocksEachLevel()
+        {
+            var gate = new RecursiveEventLock();
+            gate.Lock();
+            gate.Lock();
+            gate.Unlock();
+            var other = new Thread(() => { gate.Lock(); gate.Unlock(); });
+            other.Start();
+            Assert.False(other.Join(50), "another thread got in while the owner still held one level");
+            gate.Unlock();
+            Assert.True(other.Join(2000));
+            Assert.False(gate.IsLocked);
+        }
+
+        [Fact]
         public void AutoResetEventLockSerialisesTwoThreads()
         {
             var gate = new CAutoResetEventLock();

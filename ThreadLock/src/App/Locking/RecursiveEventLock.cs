@@ -99,6 +99,12 @@ namespace App.Locking
 
         private int _ownerThreadId;
 
+        /// <summary>
+        /// Levels the owner has locked again on top of its first Lock; each Unlock takes one off
+        /// before the lock is released.
+        /// </summary>
+        private int _recursionCount;
+
         private long _elapsedTicks;
 
         /// <summary>
@@ -153,10 +159,11 @@ namespace App.Locking
         public void Lock()
         {
             int managedThreadId = Thread.CurrentThread.ManagedThreadId;
-            // The thread recorded as owner returns at once without changing the count.
+            // The thread recorded as owner returns at once, counting one more level to unlock.
             bool recursiveLock = managedThreadId == _ownerThreadId;
             if (recursiveLock)
             {
+                _recursionCount++;
                 return;
             }
             // The first caller (count 0 to 1) proceeds without waiting.
@@ -171,6 +178,12 @@ namespace App.Locking
 
         public void Unlock()
         {
+            // An Unlock that matches a recursive Lock only takes that level off; the lock stays held.
+            if (_recursionCount > 0)
+            {
+                _recursionCount--;
+                return;
+            }
             // Set is called only while the count stays above zero after decrementing, so a waiter
             // is released only when one may be queued. The owner is forgotten first, so the
             // releasing thread must wait like any other on its next Lock.
