@@ -64,6 +64,14 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void ExistingColumnIsFoundByName()
+        {
+            var sql = NewDb();
+            Assert.Equal(1, sql.SelectExistFiledColumn("CommandNLog", "Msg"));
+            Assert.Equal(0, sql.SelectExistFiledColumn("CommandNLog", "NoSuchColumn"));
+        }
+
+        [Fact]
         public void LoginAcceptsSeededUsersAndRefusesOthers()
         {
             var ok = HelperDB.LoginUser("Admin", "<ADMIN_PASSWORD>");

@@ -99,6 +99,7 @@ namespace Renrano.SQLite
                     DicSQL[TableName + "_U"] = UpSqlformat;
                     DicSQL[TableName + "_I"] = InsSqlformat;
                     DicSQL[TableName + "_Count"] = selconts;
+                    DicSQL[TableName + "_EC"] = "select 1 from pragma_table_info('" + TableName + "') where name='{0}' collate nocase";
                     DicSQL[TableName + "_S"] = "select " + selsql + " from {0} where {1} ";
                     SQLite.ExecuteNonQuery("create table if not exists " + TableName + " (" + createfield.TrimEnd(',') + ");");
                 }
