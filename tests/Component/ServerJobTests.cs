@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Text;
 using System.Threading;
 using FeishuStandIn;
 using FtpStandIn;
 using HJ212StandIn;
+using Newtonsoft.Json.Linq;
 using NoticeStandIn;
 using Renrano.Component.Cls;
 using Renrano.Component.Cls.AIAnalysis;
@@ -47,6 +49,34 @@ namespace Tests.Component
                 var record = server.Records("base1", "table1").Single();
                 Assert.Equal("分析波形", (string)record["fields"]["Text"]);
                 Assert.Equal("1.PNG: Png image 8x6, " + new FileInfo(Path.Combine(folder, "wave.png")).Length + " bytes", result);
+            }
+        }
+
+        /// <summary>The verified records are paired with the images in this user's temporary ExcelImages folder.</summary>
+        [Fact]
+        public void VerifiedRecordsAreReadWithTheImagesOfThisUsersTempFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ExcelImages");
+            Directory.CreateDirectory(folder);
+            using (var image = new Bitmap(8, 6)) image.Save(Path.Combine(folder, "wave.png"), System.Drawing.Imaging.ImageFormat.Png);
+            try
+            {
+                using (var server = new FeishuApiServer(42401))
+                using (var http = new HttpClient())
+                {
+                    var token = JObject.Parse(http.PostAsync("http://127.0.0.1:42401/open-apis/auth/v3/tenant_access_token/internal", new StringContent("{}")).Result.Content.ReadAsStringAsync().Result);
+                    http.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", (string)token["tenant_access_token"]);
+                    JArray Text(string text) => JArray.Parse("[{\"type\":\"text\",\"text\":\"" + text + "\"}]");
+                    var record = new JObject { ["fields"] = new JObject { ["DS3"] = Text("wave"), ["FinalResult"] = Text("in range"), ["IsPass"] = Text("pass") } };
+                    Assert.True(http.PostAsync("http://127.0.0.1:42401/open-apis/bitable/v1/apps/base1/tables/table1/records", new StringContent(record.ToString(), Encoding.UTF8, "application/json")).Result.IsSuccessStatusCode);
+
+                    var result = new PicAnalysisHelper("base1", "table1", "token").SearchRecordsVersAsync().Result;
+                    Assert.Equal(("in range" + Environment.NewLine, "pass" + Environment.NewLine), result);
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
             }
         }
 

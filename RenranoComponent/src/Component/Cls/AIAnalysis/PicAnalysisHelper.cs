@@ -523,9 +523,8 @@ namespace Renrano.Component.Cls.AIAnalysis
                 StringBuilder stringBuilder = new StringBuilder();
 
                 ImagePathFinder imagePathFinder = new ImagePathFinder();
-                // The image folder path is fixed, so this only works on a machine where that
-                // folder exists.
-                List<string> listPath = await imagePathFinder.PrintAllImagePathsAsync("C:\\Users\\user01\\AppData\\Local\\Temp\\ExcelImages");
+                // The images are read from the ExcelImages folder in this user's temporary folder.
+                List<string> listPath = await imagePathFinder.PrintAllImagePathsAsync(Path.Combine(Path.GetTempPath(), "ExcelImages"));
                 int index = 0;
                 foreach (FeishuExcelItem item in rootObject.Data.Items)
                 {
