@@ -99,7 +99,7 @@ namespace Renrano.SQLite
                     DicSQL[TableName + "_U"] = UpSqlformat;
                     DicSQL[TableName + "_I"] = InsSqlformat;
                     DicSQL[TableName + "_Count"] = selconts;
-                    DicSQL[TableName + "_EC"] = "select 1 from pragma_table_info('" + TableName + "') where name='{0}' collate nocase";
+                    DicSQL[TableName + "_EC"] = "select 1 from pragma_table_info(@table) where name=@name collate nocase";
                     DicSQL[TableName + "_S"] = "select " + selsql + " from {0} where {1} ";
                     SQLite.ExecuteNonQuery("create table if not exists " + TableName + " (" + createfield.TrimEnd(',') + ");");
                 }
@@ -800,7 +800,7 @@ namespace Renrano.SQLite
             String ExistColumn = tablename + "_EC";
             String strsql = DicSQL[ExistColumn];
             strsql = String.Format(strsql, filedname);
-            Object c = SQLite.GetSingle(strsql);
+            Object c = SQLite.ExecuteScalar(strsql, new[] { new SQLiteParameter("@table", tablename), new SQLiteParameter("@name", filedname) });
             if (c != null)
                 return 1;
             return 0;
