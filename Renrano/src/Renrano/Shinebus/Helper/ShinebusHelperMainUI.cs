@@ -2860,15 +2860,14 @@ namespace Renrano.Shinebus.Helper
                 process.StartInfo.RedirectStandardError = true;
                 process.Start();
 
-                // Standard output is read to the end before standard error.
+                // Standard error is read alongside standard output, so that neither pipe fills and
+                // stops the job while the other is read.
+                var errorRead = process.StandardError.ReadToEndAsync();
                 while (!process.StandardOutput.EndOfStream)
                 {
                     string output = process.StandardOutput.ReadLine();
                 }
-                while (!process.StandardError.EndOfStream)
-                {
-                    string error = process.StandardError.ReadLine();
-                }
+                string error = errorRead.Result;
 
                 process.WaitForExit();
                 process.Close();

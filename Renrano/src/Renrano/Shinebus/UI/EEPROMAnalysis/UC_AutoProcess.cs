@@ -435,16 +435,14 @@ namespace Renrano.Shinebus.UI.EEPROMAnalysis
                 p.StartInfo.RedirectStandardOutput = true;
                 p.StartInfo.RedirectStandardError = true;
                 p.Start();
+                // standard error read alongside standard output, so that neither pipe fills and stops the job
+                var errorRead = p.StandardError.ReadToEndAsync();
                 while (!p.StandardOutput.EndOfStream)
                 {
                     string s = p.StandardOutput.ReadLine();
                     Debug.WriteLine(s);
                 }
-                while (!p.StandardError.EndOfStream)
-                {
-                    string s = p.StandardError.ReadLine();
-                    Debug.WriteLine(s);
-                }
+                Debug.WriteLine(errorRead.Result);
                 p.WaitForExit();
                 p.Close();
                 this.UpdateUI(() =>
