@@ -799,6 +799,7 @@ namespace Renrano.Shinebus.UI
         private async void SettingValueFunction(List<VM_SingleModelSetting> vM_SingleModelSettings)
         {
             this.label_output.Text = "设置中,请稍后...";
+            bool readFailed = false;
             await Task.Run(async () =>
             {
                 try
@@ -824,7 +825,7 @@ namespace Renrano.Shinebus.UI
                             if (!jg)
                             {
                                 ShinebusHelpWin.UpdateUI(this, () => { this.label_output.Text = "设置失败,请检查!"; });
-
+                                readFailed = true;
                                 return;
                             }
                         }
@@ -924,7 +925,7 @@ namespace Renrano.Shinebus.UI
                 }
 
             });
-            if(this.ReceiveDataRegisterValueModelList.Count!=0)
+            if(!readFailed && this.ReceiveDataRegisterValueModelList.Count!=0)
             this.label_output.Text = "设置完成";
             else
             this.label_output.Text = "设置失败";
