@@ -87,6 +87,28 @@ namespace Tests.Screens
         }
 
         /// <summary>
+        /// A run mode kept in bits 0-3 of register 3036: 设置运行模式 reads the register and writes the
+        /// mode chosen into those bits, keeping the others.
+        /// </summary>
+        [Fact]
+        public void TheRunModeIsWrittenIntoItsBitsOfTheRegister()
+        {
+            CommonHelper.Address = "1";
+            var messages = Run(screen =>
+            {
+                var comboBox1 = (ComboBox)typeof(UC_TL_X_J_TimeSetting).GetField("comboBox1", Any).GetValue(screen);
+                comboBox1.SelectedIndex = 1;        // TOU模式
+                ((Button)typeof(UC_TL_X_J_TimeSetting).GetField("button2", Any).GetValue(screen)).PerformClick();
+            }, screen => stand_in.Output.Contains("<- 01 06 0B DC 01 21"), table =>
+            {
+                DataRow mode = table.Rows.Cast<DataRow>().Single(r => (string)r["MainStringGroupName"] == "Run_ModeSettings");
+                mode["Remark1"] = "Readbit";
+                mode["StartBit"] = "0";
+                mode["BitLength"] = "4";
+            });
+        }
+
+        /// <summary>
         /// The batch setting (SettingValue) first reads the registers it sets; when a read gets no reply
         /// the screen says the setting failed.
         /// </summary>

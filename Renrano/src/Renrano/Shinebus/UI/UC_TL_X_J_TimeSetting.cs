@@ -226,6 +226,9 @@ namespace Renrano.Shinebus.UI
                         {
                             //清除存储值
                             setting.Remark5 = string.Empty;
+                            //读取存储值(BM 的回复填入该地址各设置的 Remark5)
+                            downloader.ReadArrayRegisterData(3, CommonHelper.Address, ushort.Parse(setting.StartRegisterAddress), ReadRegisterType.BM.ToString(), 1);
+                            await Renrano.Component.Cls.TaskUtils.HasPropertyChangedWithinTwoSecondsAsync(setting, nameof(VM_SingleModelSetting.Remark5), TimeSpan.FromSeconds(2));
                             try
                             {
                                 if (!string.IsNullOrEmpty(setting.Remark5))
