@@ -226,6 +226,9 @@ namespace Renrano.Shinebus.UI
                         {
                             //清除存储值
                             setting.Remark5 = string.Empty;
+                            //读取存储值(BM 的回复填入该地址各设置的 Remark5)
+                            downloader.ReadArrayRegisterData(3, CommonHelper.Address, ushort.Parse(setting.StartRegisterAddress), ReadRegisterType.BM.ToString(), 1);
+                            await Renrano.Component.Cls.TaskUtils.HasPropertyChangedWithinTwoSecondsAsync(setting, nameof(VM_SingleModelSetting.Remark5), TimeSpan.FromSeconds(2));
                             try
                             {
                                 if (!string.IsNullOrEmpty(setting.Remark5))
@@ -799,6 +802,7 @@ namespace Renrano.Shinebus.UI
         private async void SettingValueFunction(List<VM_SingleModelSetting> vM_SingleModelSettings)
         {
             this.label_output.Text = "设置中,请稍后...";
+            bool readFailed = false;
             await Task.Run(async () =>
             {
                 try
@@ -824,7 +828,7 @@ namespace Renrano.Shinebus.UI
                             if (!jg)
                             {
                                 ShinebusHelpWin.UpdateUI(this, () => { this.label_output.Text = "设置失败,请检查!"; });
-
+                                readFailed = true;
                                 return;
                             }
                         }
@@ -924,7 +928,7 @@ namespace Renrano.Shinebus.UI
                 }
 
             });
-            if(this.ReceiveDataRegisterValueModelList.Count!=0)
+            if(!readFailed && this.ReceiveDataRegisterValueModelList.Count!=0)
             this.label_output.Text = "设置完成";
             else
             this.label_output.Text = "设置失败";
