@@ -25,6 +25,28 @@ namespace Tests.MainWindow
         private static object Get(object o, string name) => typeof(UCAutoUpdate).GetField(name, MainWindowFixture.Any).GetValue(o);
 
         /// <summary>
+        /// What a button's async click handler lets escape (Windows shows it as an unhandled exception, Mono's window
+        /// drops it): the handler starts under this context, which hands its posts to the window's.
+        /// </summary>
+        private sealed class Thrown : System.Threading.SynchronizationContext
+        {
+            private readonly System.Threading.SynchronizationContext ui = Current;
+            public System.Exception Exception;
+
+            public static Thrown Click(Button button)
+            {
+                var thrown = new Thrown();
+                SetSynchronizationContext(thrown);
+                try { button.PerformClick(); }
+                finally { SetSynchronizationContext(thrown.ui); }
+                return thrown;
+            }
+
+            public override void Post(System.Threading.SendOrPostCallback d, object state) =>
+                ui.Post(s => { try { d(s); } catch (System.Exception e) { Exception = e; throw; } }, state);
+        }
+
+        /// <summary>
         /// The USB row's 开始 sends Config/AutoUpdateD/&lt;Filename&gt; on that row's link (the main window's RecordFileCustom)
         /// while the screen's downloader reads the inverter on the main window's port, and writes the unit's report row with
         /// the registers of its sheet (BDCInfo.xlsx, UCAutoUpdate) before|after.
@@ -71,6 +93,42 @@ namespace Tests.MainWindow
                 main.FreePort();
                 usbDevice.Dispose();
                 (CommonHelper.SendUpdateString, CommonHelper.SendDiff, CommonHelper.sendRecordType, ShineBus.UI.UC_RecordCommunicationLog.IsRecordFile) = sendType;   // what the main window's update left
+                main.Ui(() => screen?.Dispose());
+            }
+        }
+
+        /// <summary>
+        /// After a run (开始, then 停止), a row whose file name is cleared and 开始 end as a failed run
+        /// ("已停止,流程失败") and the window goes on: the ended run's cancel source is not cancelled again.
+        /// </summary>
+        [Fact]
+        public void AStartAfterARunWithAClearedFileNameEndsAsFailed()
+        {
+            var rows = (List<AutoUpdateModel>)Get(null, "modelSettingSource");
+            UCAutoUpdate screen = null;
+            Thrown click = null;
+            try
+            {
+                main.Ui(() => screen = new UCAutoUpdate(ShinebusHelperMainUI.DeviceInstance));
+                rows.Add(new AutoUpdateModel { Index = "1", Filename = "fw.bin", PMCout = "1", Meaasge1 = "PCS_DSP" });
+                var start = (Button)Get(screen, "button_VersionSec");
+                var output = (RichTextBox)Get(screen, "richTextBox1");
+                main.Ui(() => start.PerformClick());
+                main.Pump(10000, () => start.Text == "停止");
+                main.Ui(() => start.PerformClick());
+                main.Pump(60000, () => output.Text.Contains("流程已经结束!") && output.Text.IndexOf("文件导出桌面成功!", output.Text.IndexOf("流程已经结束!")) > 0);   // the run's end
+                Assert.Equal("开始", main.Ui(() => start.Text));
+                rows[0].Filename = null;   // the row's file name cleared in the grid (.NET's grid leaves null there)
+                main.Ui(() => { output.Clear(); click = Thrown.Click(start); });
+                main.Pump(30000, () => output.Text.Contains("已停止,流程失败"));
+                main.Pump(1000);
+                Assert.Contains("已停止,流程失败", main.Ui(() => output.Text));
+                Assert.Null(click.Exception);
+            }
+            finally
+            {
+                rows.Clear();
+                main.FreePort();
                 main.Ui(() => screen?.Dispose());
             }
         }

@@ -126,10 +126,11 @@ namespace Renrano.Shinebus.UI.AutoCal
                         startToLog = false;
                         button_VersionSec.Text = "开始";
                         // The source is cancelled before it is disposed, so anything still
-                        // registered on this token sees cancellation once. Disposing makes the
-                        // field unusable until the next start replaces it.
+                        // registered on this token sees cancellation once. The field is then
+                        // cleared until the next start replaces it.
                         cancellationTokenSourceMain.Cancel();
                         cancellationTokenSourceMain.Dispose();
+                        cancellationTokenSourceMain = null;
                         stopwatch.Stop();
                         #region 清空使用的托管资源
                         taskMain = null;
@@ -179,10 +180,11 @@ namespace Renrano.Shinebus.UI.AutoCal
                 this.RichboxOutputStrings("已停止,流程失败");
                 #endregion
                 #region 替换按键值
-                // The current source may already be cancelled or disposed by the normal path. The
-                // null-conditional calls only protect against a source that was never created.
+                // The null-conditional calls skip a source that was never created or that an
+                // ended run has already disposed and cleared.
                 cancellationTokenSourceMain?.Cancel();
                 cancellationTokenSourceMain?.Dispose();
+                cancellationTokenSourceMain = null;
                 #endregion
             }
         }

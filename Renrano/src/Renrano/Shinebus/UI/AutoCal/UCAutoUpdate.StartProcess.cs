@@ -115,6 +115,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                         // through the catch block instead.
                         cancellationTokenSourceMain.Cancel();
                         cancellationTokenSourceMain.Dispose();
+                        cancellationTokenSourceMain = null;
                         sw.Stop();
                     }
                     else
@@ -156,6 +157,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 RichboxOutputStrings("已停止,流程失败");
                 cancellationTokenSourceMain?.Cancel();
                 cancellationTokenSourceMain?.Dispose();
+                cancellationTokenSourceMain = null;
             }
         }
 
