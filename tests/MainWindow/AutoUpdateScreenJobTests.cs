@@ -132,5 +132,41 @@ namespace Tests.MainWindow
                 main.Ui(() => screen?.Dispose());
             }
         }
+
+        /// <summary>
+        /// After a differential run (开始, then 停止), a pair whose second file has no extension and 开始 end as a
+        /// failed run ("已停止,流程失败") and the window goes on: the ended run's cancel source is not cancelled again.
+        /// </summary>
+        [Fact]
+        public void ADifferentialStartAfterARunWithAFileWithoutExtensionEndsAsFailed()
+        {
+            var rows = (List<AutoUpdateModel>)Get(null, "modelSettingSource");
+            UCAutoUpdate screen = null;
+            Thrown click = null;
+            try
+            {
+                main.Ui(() => screen = new UCAutoUpdate(ShinebusHelperMainUI.DeviceInstance));
+                rows.Add(new AutoUpdateModel { Index = "1", Filename = "fw.bin;fw2.bin", PMCout = "1", Meaasge1 = "PCS_DSP" });
+                var start = (Button)Get(screen, "button3");
+                var output = (RichTextBox)Get(screen, "richTextBox1");
+                main.Ui(() => start.PerformClick());
+                main.Pump(10000, () => start.Text == "停止");
+                main.Ui(() => start.PerformClick());
+                main.Pump(60000, () => output.Text.Contains("流程已经结束!") && output.Text.IndexOf("文件导出桌面成功!", output.Text.IndexOf("流程已经结束!")) > 0);   // the run's end
+                Assert.Equal("开始", main.Ui(() => start.Text));
+                rows[0].Filename = "fw.bin;fw2";
+                main.Ui(() => { output.Clear(); click = Thrown.Click(start); });
+                main.Pump(30000, () => output.Text.Contains("已停止,流程失败"));
+                main.Pump(1000);
+                Assert.Contains("已停止,流程失败", main.Ui(() => output.Text));
+                Assert.Null(click.Exception);
+            }
+            finally
+            {
+                rows.Clear();
+                main.FreePort();
+                main.Ui(() => screen?.Dispose());
+            }
+        }
     }
 }

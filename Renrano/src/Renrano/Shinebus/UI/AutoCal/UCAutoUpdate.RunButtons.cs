@@ -279,6 +279,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                         button3.Text = "开始";
                         cancellationTokenSourceMain.Cancel();
                         cancellationTokenSourceMain.Dispose();
+                        cancellationTokenSourceMain = null;
                         stopwatch.Stop();
                         #region 清空使用的托管资源
                         stopwatch = null;
@@ -318,6 +319,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 #region 替换按键值
                 cancellationTokenSourceMain?.Cancel();
                 cancellationTokenSourceMain?.Dispose();
+                cancellationTokenSourceMain = null;
                 #endregion
             }
         }
@@ -404,6 +406,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                         button_BS_Use_COM.Text = "开始";
                         cancellationTokenSourceMain.Cancel();
                         cancellationTokenSourceMain.Dispose();
+                        cancellationTokenSourceMain = null;
                         stopwatch.Stop();
                         #region 清空使用的托管资源
                         stopwatch = null;
@@ -444,6 +447,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 #region 替换按键值
                 cancellationTokenSourceMain?.Cancel();
                 cancellationTokenSourceMain?.Dispose();
+                cancellationTokenSourceMain = null;
                 #endregion
             }
         }
