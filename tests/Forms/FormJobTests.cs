@@ -500,6 +500,45 @@ namespace Tests.Forms
             }
         }
 
+        /// <summary>
+        /// The parameter grid paints a parameter without a name (an empty English first-menu cell, in English) below a
+        /// named one: the name column, merged over equal neighbours, stops at the empty one.
+        /// </summary>
+        [Fact]
+        public void ParameterGridPaintsAParameterWithoutNameBelowANamedOne()
+        {
+            Renrano.Core.PubLangSer.Init("CN");
+            var paras = new System.Collections.Generic.List<ParaDetailInfo>
+            {
+                new ParaDetailInfo { ParaPropertyName = "Grid", ParaName = "UV1", Addr = "52", Value = "" },
+                new ParaDetailInfo { ParaPropertyName = null, ParaName = "OV1", Addr = "53", Value = "" },
+            };
+            System.Exception painting = null;   // what the window's own paint throws
+            System.Threading.ThreadExceptionEventHandler failed = (o, e) => painting = e.Exception;
+            Application.ThreadException += failed;
+            try
+            {
+                using (var form = new Form { Width = 900, Height = 300 })
+                using (var bitmap = new System.Drawing.Bitmap(900, 300))
+                {
+                    var grid = new ShineBus.UI.UC_ParameterDgv { Dock = DockStyle.Fill };
+                    form.Controls.Add(grid);
+                    grid.GetCombineColumnFunc += () => new System.Collections.Generic.List<int> { 0, 6 };   // as UC_ParameterSetting merges them
+                    grid.Init(ShineBus.SerialPortHelper.Device.CreateInstance(device.Link, 9600, 8, StopBits.One), paras, s => { },
+                        () => Renrano.Component.Cls.HelperExperSequence.CreateParaCol(grid.dgv_SequenceRunState), () => { }, (s, i) => { });
+                    form.Show();
+                    Application.DoEvents();
+                    grid.dgv_SequenceRunState.DrawToBitmap(bitmap, new System.Drawing.Rectangle(0, 0, 900, 300));
+                    Assert.Equal(2, grid.dgv_SequenceRunState.Rows.Count);
+                }
+            }
+            finally
+            {
+                Application.ThreadException -= failed;
+            }
+            Assert.Null(painting);
+        }
+
         /// <summary>Dry contacts (MAX): choosing the remote control mode writes it (RCR = 1) to register 978.</summary>
         [Fact]
         public void DryContactModeIsWrittenToRegister978()

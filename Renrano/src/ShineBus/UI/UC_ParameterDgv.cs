@@ -578,7 +578,7 @@ namespace ShineBus.UI
                             //向下查找连续内容一致的单元格
                             for (int i = e.RowIndex; i < dgv_SequenceRunState.Rows.Count; i++)
                             {
-                                if (dgv_SequenceRunState.Rows[i].Cells[e.ColumnIndex].Value.ToString().Equals(currentCellValue))
+                                if (currentCellValue.Equals(dgv_SequenceRunState.Rows[i].Cells[e.ColumnIndex].Value?.ToString()))
                                 {
                                     DownRows = DownRows + 1;
                                     //设置单元格宽度以最窄那一格
@@ -595,7 +595,7 @@ namespace ShineBus.UI
                             //向上查找连续内容一致的单元格
                             for (int i = e.RowIndex; i >= 0; i--)
                             {
-                                if (dgv_SequenceRunState.Rows[i].Cells[e.ColumnIndex].Value.ToString().Equals(currentCellValue))
+                                if (currentCellValue.Equals(dgv_SequenceRunState.Rows[i].Cells[e.ColumnIndex].Value?.ToString()))
                                 {
                                     UpRows = UpRows + 1;
                                     if (e.RowIndex != i)
