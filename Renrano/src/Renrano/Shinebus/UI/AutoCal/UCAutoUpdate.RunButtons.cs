@@ -126,10 +126,11 @@ namespace Renrano.Shinebus.UI.AutoCal
                         startToLog = false;
                         button_VersionSec.Text = "开始";
                         // The source is cancelled before it is disposed, so anything still
-                        // registered on this token sees cancellation once. Disposing makes the
-                        // field unusable until the next start replaces it.
+                        // registered on this token sees cancellation once. The field is then
+                        // cleared until the next start replaces it.
                         cancellationTokenSourceMain.Cancel();
                         cancellationTokenSourceMain.Dispose();
+                        cancellationTokenSourceMain = null;
                         stopwatch.Stop();
                         #region 清空使用的托管资源
                         taskMain = null;
@@ -179,10 +180,11 @@ namespace Renrano.Shinebus.UI.AutoCal
                 this.RichboxOutputStrings("已停止,流程失败");
                 #endregion
                 #region 替换按键值
-                // The current source may already be cancelled or disposed by the normal path. The
-                // null-conditional calls only protect against a source that was never created.
+                // The null-conditional calls skip a source that was never created or that an
+                // ended run has already disposed and cleared.
                 cancellationTokenSourceMain?.Cancel();
                 cancellationTokenSourceMain?.Dispose();
+                cancellationTokenSourceMain = null;
                 #endregion
             }
         }
@@ -277,6 +279,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                         button3.Text = "开始";
                         cancellationTokenSourceMain.Cancel();
                         cancellationTokenSourceMain.Dispose();
+                        cancellationTokenSourceMain = null;
                         stopwatch.Stop();
                         #region 清空使用的托管资源
                         stopwatch = null;
@@ -316,6 +319,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 #region 替换按键值
                 cancellationTokenSourceMain?.Cancel();
                 cancellationTokenSourceMain?.Dispose();
+                cancellationTokenSourceMain = null;
                 #endregion
             }
         }
@@ -402,6 +406,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                         button_BS_Use_COM.Text = "开始";
                         cancellationTokenSourceMain.Cancel();
                         cancellationTokenSourceMain.Dispose();
+                        cancellationTokenSourceMain = null;
                         stopwatch.Stop();
                         #region 清空使用的托管资源
                         stopwatch = null;
@@ -442,6 +447,7 @@ namespace Renrano.Shinebus.UI.AutoCal
                 #region 替换按键值
                 cancellationTokenSourceMain?.Cancel();
                 cancellationTokenSourceMain?.Dispose();
+                cancellationTokenSourceMain = null;
                 #endregion
             }
         }
