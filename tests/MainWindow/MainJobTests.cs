@@ -160,6 +160,29 @@ namespace Tests.MainWindow
             }
         }
 
+        /// <summary>An import whose file dialog is cancelled keeps the parameter table stored in SQLite (table Prm).</summary>
+        [Fact]
+        public void CancelledImportKeepsTheStoredParameterTable()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "mainjobs-params-kept.xlsx");
+            var book = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            var sheet = book.CreateSheet("Sheet1");
+            sheet.CreateRow(0).CreateCell(0).SetCellValue("Name");
+            var row = sheet.CreateRow(1);
+            string[] vac = { "Vac", "Grid", "V", "20", "uint16", "0.1", "0", "", "" };
+            for (int c = 0; c < vac.Length; c++)
+                row.CreateCell(c).SetCellValue(vac[c]);
+            using (var file = File.Create(path)) book.Write(file);
+            main.ChooseFile(path, "Open", () => main.Call("ExcelToDatatable_Click", null, EventArgs.Empty));
+
+            main.ChooseFile(path, "Cancel", () => main.Call("ExcelToDatatable_Click", null, EventArgs.Empty));
+            using (var db = new System.Data.SQLite.SQLiteConnection("Data Source=" + DBHelper.DbPath))
+            {
+                db.Open();
+                Assert.Equal(1L, new System.Data.SQLite.SQLiteCommand("SELECT COUNT(*) FROM Prm WHERE c0 = 'Vac'", db).ExecuteScalar());
+            }
+        }
+
         /// <summary>The run-data grid is exported to the CSV file chosen in the save dialog, header and rows.</summary>
         [Fact]
         public void GridIsExportedToCsv()

@@ -363,9 +363,6 @@ namespace ShineBus
             try
             {
                 DBHelper sqlitedb = new DBHelper();
-                // The stored parameter table is cleared before the file dialog opens, so it is
-                // emptied even if the user cancels or the file holds no rows.
-                sqlitedb.deleteSqlprm();
                 OpenFileDialog file = new OpenFileDialog();
                 if (file.ShowDialog() == DialogResult.OK)
                 {
@@ -373,6 +370,9 @@ namespace ShineBus
                     GetDataTable1(path);
                     if (dt01.Rows.Count > 0)
                     {
+                        // The stored parameter table is cleared only once the chosen file has
+                        // rows, so a cancelled dialog or an empty file keeps it.
+                        sqlitedb.deleteSqlprm();
                         DataRow dtrb06 = null;
                         for (int i = 0; i < dt01.Rows.Count; i++)
                         {
