@@ -397,6 +397,26 @@ namespace Tests.Forms
             File.Delete(file);
         }
 
+        /// <summary>
+        /// A CEI0-21 report printed before any read (its restart limits empty) is imported to its end: the
+        /// short restart rows are passed over and the active power setting below them is read.
+        /// </summary>
+        [Fact]
+        public void ReportWithEmptyRestartLimitsIsImported()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "forms-cei-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(file, "Restart limits:\nVoltage(V):\tmore than\t\tless than\t\nFrequency(Hz):\tmore than\t\tless than\t\n"
+                + "Active power settings:\t80%;5kW\n");
+            using (var page = new FrmSaveParaSetting("1", device.Link, "9600", "CEI0-21", false, "MAX", null))
+            using (var dialogs = new Tests.Component.Dialogs(file))
+            {
+                Call(page, "button2_Click", page, EventArgs.Empty);
+                Assert.Empty(dialogs.Messages);
+                Assert.Equal(("80", "5"), ((string)page.GetType().GetField("PactiveRate", Any).GetValue(page), (string)page.GetType().GetField("PactiveValue", Any).GetValue(page)));
+            }
+            File.Delete(file);
+        }
+
         /// <summary>Pumps the test thread's messages until the device stand-in has taken the frame given.</summary>
         private void WaitForFrame(string frame, int ms = 10000) =>
             Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return device.Output.Contains(frame); }, ms), device.Output);

@@ -499,10 +499,11 @@ namespace ShineBus
                     //Voltage_decrease_protection
                     if (substr == "Voltage")//有的字符串比较短，同时判断2个条件
                     {    //<!-- Volt ul1 < =, stage 1 U< -->
-                        // Lines that start with "Voltage" but are shorter than the compared prefix
-                        // make Substring throw. The voltage values are in field 2 and the times in
-                        // field 3, while the frequency lines below use fields 1 and 2.
-                        if (str.Substring(0, 36) == "Voltage decrease protection (U<)(V):")
+                        // Padded as above, so a line shorter than the compared prefix (the
+                        // restart rows of a report printed before a read) matches none of them.
+                        // The voltage values are in field 2 and the times in field 3, while the
+                        // frequency lines below use fields 1 and 2.
+                        if (str.PadRight(36).Substring(0, 36) == "Voltage decrease protection (U<)(V):")
                         {
                             string[] temp = str.Split('\t');
                             Volt_d1 = temp[2];
@@ -510,19 +511,19 @@ namespace ShineBus
                        }
 
                         //Voltage_increase_protection
-                        if (str.Substring(0, 32) == "Voltage rise protection (U>)(V):")
+                        if (str.PadRight(32).Substring(0, 32) == "Voltage rise protection (U>)(V):")
                         {
                             string[] temp = str.Split('\t');
                             Volt_i1 = temp[2];
                             TimeV_i1 = temp[3];
                         }
-                        if (str.Substring(0, 37) == "Voltage decrease protection (U<<)(V):")
+                        if (str.PadRight(37).Substring(0, 37) == "Voltage decrease protection (U<<)(V):")
                         {
                             string[] temp = str.Split('\t');
                             Volt_d2 = temp[2];
                             TimeV_d2 = temp[3];
                         }
-                        if (str.Substring(0, 33) == "Voltage rise protection (U>>)(V):")
+                        if (str.PadRight(33).Substring(0, 33) == "Voltage rise protection (U>>)(V):")
                         {
                             string[] temp = str.Split('\t');
                             Volt_i2 = temp[2];
@@ -540,26 +541,26 @@ namespace ShineBus
                     if (substr == "Frequen")
                     {    //<!-- aFrq ul1 < =, stage 1 f< -->
                          //Frequency_decrease_protection
-                        if (str.Substring(0, 39) == "Frequency decrease protection (f<)(Hz):")
+                        if (str.PadRight(39).Substring(0, 39) == "Frequency decrease protection (f<)(Hz):")
                         {
                             string[] temp = str.Split('\t');
                             Freq_d1 = temp[1];
                             TimeF_d1 = temp[2];
                         }
                         //Frequency_increase_protection
-                        if (str.Substring(0, 39) == "Frequency increase protection (f>)(Hz):")
+                        if (str.PadRight(39).Substring(0, 39) == "Frequency increase protection (f>)(Hz):")
                         {
                             string[] temp = str.Split('\t');
                             Freq_i1 = temp[1];
                             TimeF_i1 = temp[2];
                         }
-                        if (str.Substring(0, 40) == "Frequency decrease protection (f<<)(Hz):")
+                        if (str.PadRight(40).Substring(0, 40) == "Frequency decrease protection (f<<)(Hz):")
                         {
                             string[] temp = str.Split('\t');
                             Freq_d2 = temp[1];
                             TimeF_d2 = temp[2];
                         }
-                        if (str.Substring(0, 40) == "Frequency increase protection (f>>)(Hz):")
+                        if (str.PadRight(40).Substring(0, 40) == "Frequency increase protection (f>>)(Hz):")
                         {
                             string[] temp = str.Split('\t');
                             Freq_i2 = temp[1];
