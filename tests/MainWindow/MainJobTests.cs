@@ -215,6 +215,24 @@ namespace Tests.MainWindow
             Assert.Equal(("2024-05-12 09:30:00", "1", "100"), ((string)table.Rows[0][0], (string)table.Rows[0][1], (string)table.Rows[0][2]));
         }
 
+        /// <summary>The event log read stops at the first record without a reply (record 3 of a device that lacks it), and the button is ready again.</summary>
+        [Fact]
+        public void EventLogReadStopsAtARecordWithoutReply()
+        {
+            string registers = "slave 1\nholding 32768 " + string.Join(" ", new int[102 * 2]) + "\nholding 33074 " + string.Join(" ", new int[102 * 97]) + "\n";
+            using (var device = new Tests.Forms.DeviceFixture(main.Device.Link + "-gap", registers))
+            {
+                main.FreePort();
+                Set(() => { var port = C<ComboBox>("cbPortName"); port.Items.Add(device.Link); port.SelectedItem = device.Link; });
+                main.Call("setPanelVisible", main.Control("panel28"));   // the event log page (BtnEventlog)
+                Set(() => C<Button>("button7").Text = "Read");
+                main.Call("button7_Click", null, EventArgs.Empty);
+                var port = (System.IO.Ports.SerialPort)main.Field("serialPort1");
+                main.Pump(30000, () => C<Button>("button7").Text != "reading" && !port.IsOpen);   // the read closes the port as it ends
+                Assert.Equal("read", main.Ui(() => C<Button>("button7").Text));
+            }
+        }
+
         /// <summary>The day chart of the history page shows the powers stored in SQLite for the serial number and day.</summary>
         [Fact]
         public void DayChartShowsStoredPowers()

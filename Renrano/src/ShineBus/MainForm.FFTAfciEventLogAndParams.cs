@@ -483,8 +483,8 @@ namespace ShineBus
         {
             try
             {
-                // Once any record has succeeded this stays true, so a later failed record does not
-                // stop the loop. It just adds no data for that record.
+                // Set when the current record gets a full reply; cleared before each record, so
+                // the first record with no valid reply stops the loop.
                 bool bAdd = false;
                 string adr = ShineBus.Model.CommonHelper.DeviceAdd;
 
@@ -494,6 +494,7 @@ namespace ShineBus
                     string result = "";
                     for (int i = 0; i < 100; i++)
                     {
+                        bAdd = false;
                         for (int j = 0; j < 4; j++)
                         {
                             modbusSend(adr, 0x03, (short)(32768 + 102 * i), (short)102);
