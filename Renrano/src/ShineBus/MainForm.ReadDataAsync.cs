@@ -174,7 +174,7 @@ public partial class MainForm : Form,IApplication
                                 labelBMSdcvol1.Text = ((double)list6[17] / 10.0).ToString("0.0");
                                 labelBMSdccur1.Text = ((double)list6[18] / 10.0).ToString("0.0");
                                 labelBMSdcsoc1.Text = ((double)list6[19]).ToString("0.0");
-                                labelBMSdcsoh1.Text = ((double)list6[19]).ToString("0.0");
+                                labelBMSdcsoh1.Text = ((double)list6[20]).ToString("0.0");
                             });
                         }
                         if (addr == 875)
