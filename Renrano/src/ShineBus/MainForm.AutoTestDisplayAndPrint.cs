@@ -230,8 +230,8 @@ namespace ShineBus
             });
         }
         /// <summary>
-        /// Same refresh as autoTestThreading, differing only in the Chinese item names that
-        /// label180 shows for each code.
+        /// Same refresh as autoTestThreading; label180 shows the same item for each code, its
+        /// Chinese stage matching the S1 or S2 of the English text.
         /// </summary>
         public void autoTestSThreading() //自动测试UI更新
         {
@@ -281,16 +281,15 @@ namespace ShineBus
                     }
                 }
 
-                // In this variant, the Chinese stage in the text for codes 1, 3, 4, 5, 7 and 8
-                // differs from the S1 or S2 shown in the English text for the same code.
-                if (input277 == "1") { if (label233.Text == "测试状态：") { label180.Text = "二阶高压"; } else { label180.Text = "59.S1"; } }
+                // Codes 1 to 4 are the first stage and 5 to 8 the second, as in autoTestThreading.
+                if (input277 == "1") { if (label233.Text == "测试状态：") { label180.Text = "一阶高压"; } else { label180.Text = "59.S1"; } }
                 else if (input277 == "2") { if (label233.Text == "测试状态：") { label180.Text = "一阶低压"; } else { label180.Text = "27.S1"; } }
-                else if (input277 == "3") { if (label233.Text == "测试状态：") { label180.Text = "二阶高频"; } else { label180.Text = "81>.S1"; } }
-                else if (input277 == "4") { if (label233.Text == "测试状态：") { label180.Text = "二阶低频"; } else { label180.Text = "81<.S1"; } }
-                else if (input277 == "5") { if (label233.Text == "测试状态：") { label180.Text = "一阶高压"; } else { label180.Text = "59.S2"; } }
+                else if (input277 == "3") { if (label233.Text == "测试状态：") { label180.Text = "一阶高频"; } else { label180.Text = "81>.S1"; } }
+                else if (input277 == "4") { if (label233.Text == "测试状态：") { label180.Text = "一阶低频"; } else { label180.Text = "81<.S1"; } }
+                else if (input277 == "5") { if (label233.Text == "测试状态：") { label180.Text = "二阶高压"; } else { label180.Text = "59.S2"; } }
                 else if (input277 == "6") { if (label233.Text == "测试状态：") { label180.Text = "二阶低压"; } else { label180.Text = "27.S2"; } }
-                else if (input277 == "7") { if (label233.Text == "测试状态：") { label180.Text = "一阶高频"; } else { label180.Text = "81>.S2"; } }
-                else if (input277 == "8") { if (label233.Text == "测试状态：") { label180.Text = "一阶低频"; } else { label180.Text = "81<.S2"; } }
+                else if (input277 == "7") { if (label233.Text == "测试状态：") { label180.Text = "二阶高频"; } else { label180.Text = "81>.S2"; } }
+                else if (input277 == "8") { if (label233.Text == "测试状态：") { label180.Text = "二阶低频"; } else { label180.Text = "81<.S2"; } }
 
                 if (sStep == "0")
                 {
