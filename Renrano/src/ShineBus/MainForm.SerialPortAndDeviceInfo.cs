@@ -294,8 +294,8 @@ namespace ShineBus
         {
             if (startButton.Text == "开始" || startButton.Text == "開始" || startButton.Text == "Start")
             {
-                // The flag blocks a second start while a read is in progress. It is cleared in
-                // HandleError, so a run that never fails keeps new starts blocked.
+                // The flag blocks a second start while a read is in progress. The read task's
+                // finally clears it on every exit, so a new start works once the read has ended.
                 if (isTaskRunning) return;
 
                 // The button label doubles as the state. A Chinese label switches to "停止" and
