@@ -160,6 +160,29 @@ namespace Tests.MainWindow
             }
         }
 
+        /// <summary>An import whose file dialog is cancelled keeps the parameter table stored in SQLite (table Prm).</summary>
+        [Fact]
+        public void CancelledImportKeepsTheStoredParameterTable()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "mainjobs-params-kept.xlsx");
+            var book = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            var sheet = book.CreateSheet("Sheet1");
+            sheet.CreateRow(0).CreateCell(0).SetCellValue("Name");
+            var row = sheet.CreateRow(1);
+            string[] vac = { "Vac", "Grid", "V", "20", "uint16", "0.1", "0", "", "" };
+            for (int c = 0; c < vac.Length; c++)
+                row.CreateCell(c).SetCellValue(vac[c]);
+            using (var file = File.Create(path)) book.Write(file);
+            main.ChooseFile(path, "Open", () => main.Call("ExcelToDatatable_Click", null, EventArgs.Empty));
+
+            main.ChooseFile(path, "Cancel", () => main.Call("ExcelToDatatable_Click", null, EventArgs.Empty));
+            using (var db = new System.Data.SQLite.SQLiteConnection("Data Source=" + DBHelper.DbPath))
+            {
+                db.Open();
+                Assert.Equal(1L, new System.Data.SQLite.SQLiteCommand("SELECT COUNT(*) FROM Prm WHERE c0 = 'Vac'", db).ExecuteScalar());
+            }
+        }
+
         /// <summary>The run-data grid is exported to the CSV file chosen in the save dialog, header and rows.</summary>
         [Fact]
         public void GridIsExportedToCsv()
@@ -190,6 +213,24 @@ namespace Tests.MainWindow
             var table = main.Ui(() => (DataTable)C<DataGridView>("dataGridView3").DataSource);
             Assert.Equal(100, table.Rows.Count);
             Assert.Equal(("2024-05-12 09:30:00", "1", "100"), ((string)table.Rows[0][0], (string)table.Rows[0][1], (string)table.Rows[0][2]));
+        }
+
+        /// <summary>The event log read stops at the first record without a reply (record 3 of a device that lacks it), and the button is ready again.</summary>
+        [Fact]
+        public void EventLogReadStopsAtARecordWithoutReply()
+        {
+            string registers = "slave 1\nholding 32768 " + string.Join(" ", new int[102 * 2]) + "\nholding 33074 " + string.Join(" ", new int[102 * 97]) + "\n";
+            using (var device = new Tests.Forms.DeviceFixture(main.Device.Link + "-gap", registers))
+            {
+                main.FreePort();
+                Set(() => { var port = C<ComboBox>("cbPortName"); port.Items.Add(device.Link); port.SelectedItem = device.Link; });
+                main.Call("setPanelVisible", main.Control("panel28"));   // the event log page (BtnEventlog)
+                Set(() => C<Button>("button7").Text = "Read");
+                main.Call("button7_Click", null, EventArgs.Empty);
+                var port = (System.IO.Ports.SerialPort)main.Field("serialPort1");
+                main.Pump(30000, () => C<Button>("button7").Text != "reading" && !port.IsOpen);   // the read closes the port as it ends
+                Assert.Equal("read", main.Ui(() => C<Button>("button7").Text));
+            }
         }
 
         /// <summary>The day chart of the history page shows the powers stored in SQLite for the serial number and day.</summary>
