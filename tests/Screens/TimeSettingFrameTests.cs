@@ -30,6 +30,8 @@ namespace Tests.Screens
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
         private readonly TimeSettingDevice stand_in;
+        /// <summary>The message boxes a job of this test showed, in order.</summary>
+        private readonly List<string> messages = new List<string>();
 
         public TimeSettingFrameTests(TimeSettingDevice stand_in) => this.stand_in = stand_in;
 
@@ -57,7 +59,6 @@ namespace Tests.Screens
             // the run modes of Config/CmdAnalyse.dat, whatever another class left in the store
             foreach (var mode in new[] { "绿色模式", "TOU模式" }.Select((content, index) => new Renrano.Core.DataModel.DataSourceItem { Title = "运动控制模式", Index = index, Content = content }))
                 Renrano.Core.DataModel.ControlCmdData.UpdateDataSourceItem("运动控制模式", mode);
-            var messages = new List<string>();
             using (var screen = new UC_TL_X_J_TimeSetting(device))
             {
                 try
@@ -94,18 +95,20 @@ namespace Tests.Screens
         public void TheRunModeIsWrittenIntoItsBitsOfTheRegister()
         {
             CommonHelper.Address = "1";
-            var messages = Run(screen =>
+            Run(screen =>
             {
                 var comboBox1 = (ComboBox)typeof(UC_TL_X_J_TimeSetting).GetField("comboBox1", Any).GetValue(screen);
                 comboBox1.SelectedIndex = 1;        // TOU模式
                 ((Button)typeof(UC_TL_X_J_TimeSetting).GetField("button2", Any).GetValue(screen)).PerformClick();
-            }, screen => stand_in.Output.Contains("<- 01 06 0B DC 01 21"), table =>
+            }, screen => messages.Count > 0, table =>
             {
                 DataRow mode = table.Rows.Cast<DataRow>().Single(r => (string)r["MainStringGroupName"] == "Run_ModeSettings");
                 mode["Remark1"] = "Readbit";
                 mode["StartBit"] = "0";
                 mode["BitLength"] = "4";
             });
+            Assert.Contains("<- 01 06 0B DC 01 21", stand_in.Output);
+            Assert.Equal(new[] { "设置成功!" }, messages);
         }
 
         /// <summary>
