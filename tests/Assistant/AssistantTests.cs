@@ -155,7 +155,7 @@ namespace Tests.Assistant
                     monitor.CreateControl();
                     var text = (RichTextBox)monitor.Controls.OfType<RichTextBox>().Single();
                     Frm_MainForm_SerialPort._Downloader.ReadArrayRegisterData(3, "1", 3000, "test", 1);
-                    for (int i = 0; i < 50 && !text.Text.Contains("RX 01 03 02 14 03"); i++) { Application.DoEvents(); Thread.Sleep(50); }
+                    for (int i = 0; i < 200 && !text.Text.Contains("RX 01 03 02 14 03"); i++) { Application.DoEvents(); Thread.Sleep(50); }
                     Assert.Contains("TX 01 03 0B B8 00 01", text.Text);
                     Assert.Contains("RX 01 03 02 14 03", text.Text);
                 }

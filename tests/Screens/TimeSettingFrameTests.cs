@@ -119,10 +119,15 @@ namespace Tests.Screens
         public void ABatchSettingWhoseReadGetsNoReplyIsShownFailed()
         {
             CommonHelper.Address = "5";     // a slave that does not answer
+            var context = SynchronizationContext.Current;
             try
             {
                 string shown = null;
-                Run(screen => typeof(UC_TL_X_J_TimeSetting).GetMethod("SettingValueFunction", Any).Invoke(screen, new object[] { new List<VM_SingleModelSetting>() }),
+                Run(screen =>
+                {
+                    SynchronizationContext.SetSynchronizationContext(null);   // the label is set on the pool, whichever thread made the marshalling control
+                    typeof(UC_TL_X_J_TimeSetting).GetMethod("SettingValueFunction", Any).Invoke(screen, new object[] { new List<VM_SingleModelSetting>() });
+                },
                     screen =>
                     {
                         shown = ((Label)typeof(UC_TL_X_J_TimeSetting).GetField("label_output", Any).GetValue(screen)).Text;
@@ -133,6 +138,7 @@ namespace Tests.Screens
             finally
             {
                 CommonHelper.Address = "1";
+                SynchronizationContext.SetSynchronizationContext(context);
             }
         }
     }

@@ -79,13 +79,21 @@ namespace Renrano.ForWinform
 
         /// <summary>
         /// Adding is closed first so that callers stop queueing. Cancelling then wakes the
-        /// consumer, and frames still queued may go unwritten. Wait blocks the caller.
+        /// consumer, and frames still queued may go unwritten. Wait blocks the caller; a consumer
+        /// cancelled before it started has nothing to wait for.
         /// </summary>
         public void StopProcessing()
         {
             _queue.CompleteAdding();
             _cts.Cancel();
-            _writeTask.Wait();
+            try
+            {
+                _writeTask.Wait();
+            }
+            catch (AggregateException e) when (e.InnerException is TaskCanceledException)
+            {
+                // 处理任务在启动前已被取消，没有要等待的写入
+            }
         }
 
         private string ConvertBytesToString(byte[] data)
