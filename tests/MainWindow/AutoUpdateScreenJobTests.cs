@@ -102,43 +102,19 @@ namespace Tests.MainWindow
         /// ("已停止,流程失败") and the window goes on: the ended run's cancel source is not cancelled again.
         /// </summary>
         [Fact]
-        public void AStartAfterARunWithAClearedFileNameEndsAsFailed()
-        {
-            var rows = (List<AutoUpdateModel>)Get(null, "modelSettingSource");
-            UCAutoUpdate screen = null;
-            Thrown click = null;
-            try
-            {
-                main.Ui(() => screen = new UCAutoUpdate(ShinebusHelperMainUI.DeviceInstance));
-                rows.Add(new AutoUpdateModel { Index = "1", Filename = "fw.bin", PMCout = "1", Meaasge1 = "PCS_DSP" });
-                var start = (Button)Get(screen, "button_VersionSec");
-                var output = (RichTextBox)Get(screen, "richTextBox1");
-                main.Ui(() => start.PerformClick());
-                main.Pump(10000, () => start.Text == "停止");
-                main.Ui(() => start.PerformClick());
-                main.Pump(60000, () => output.Text.Contains("流程已经结束!") && output.Text.IndexOf("文件导出桌面成功!", output.Text.IndexOf("流程已经结束!")) > 0);   // the run's end
-                Assert.Equal("开始", main.Ui(() => start.Text));
-                rows[0].Filename = null;   // the row's file name cleared in the grid (.NET's grid leaves null there)
-                main.Ui(() => { output.Clear(); click = Thrown.Click(start); });
-                main.Pump(30000, () => output.Text.Contains("已停止,流程失败"));
-                main.Pump(1000);
-                Assert.Contains("已停止,流程失败", main.Ui(() => output.Text));
-                Assert.Null(click.Exception);
-            }
-            finally
-            {
-                rows.Clear();
-                main.FreePort();
-                main.Ui(() => screen?.Dispose());
-            }
-        }
+        public void AStartAfterARunWithAClearedFileNameEndsAsFailed() =>
+            StartAfterARunEndsAsFailed("button_VersionSec", "fw.bin", null);   // .NET's grid leaves null in a cleared cell
 
         /// <summary>
         /// After a differential run (开始, then 停止), a pair whose second file has no extension and 开始 end as a
         /// failed run ("已停止,流程失败") and the window goes on: the ended run's cancel source is not cancelled again.
         /// </summary>
         [Fact]
-        public void ADifferentialStartAfterARunWithAFileWithoutExtensionEndsAsFailed()
+        public void ADifferentialStartAfterARunWithAFileWithoutExtensionEndsAsFailed() =>
+            StartAfterARunEndsAsFailed("button3", "fw.bin;fw2.bin", "fw.bin;fw2");
+
+        /// <summary>Runs the screen's start button once (开始, then 停止), then starts it again with the row's file name changed.</summary>
+        private void StartAfterARunEndsAsFailed(string button, string filename, string changedFilename)
         {
             var rows = (List<AutoUpdateModel>)Get(null, "modelSettingSource");
             UCAutoUpdate screen = null;
@@ -146,15 +122,15 @@ namespace Tests.MainWindow
             try
             {
                 main.Ui(() => screen = new UCAutoUpdate(ShinebusHelperMainUI.DeviceInstance));
-                rows.Add(new AutoUpdateModel { Index = "1", Filename = "fw.bin;fw2.bin", PMCout = "1", Meaasge1 = "PCS_DSP" });
-                var start = (Button)Get(screen, "button3");
+                rows.Add(new AutoUpdateModel { Index = "1", Filename = filename, PMCout = "1", Meaasge1 = "PCS_DSP" });
+                var start = (Button)Get(screen, button);
                 var output = (RichTextBox)Get(screen, "richTextBox1");
                 main.Ui(() => start.PerformClick());
                 main.Pump(10000, () => start.Text == "停止");
                 main.Ui(() => start.PerformClick());
                 main.Pump(60000, () => output.Text.Contains("流程已经结束!") && output.Text.IndexOf("文件导出桌面成功!", output.Text.IndexOf("流程已经结束!")) > 0);   // the run's end
                 Assert.Equal("开始", main.Ui(() => start.Text));
-                rows[0].Filename = "fw.bin;fw2";
+                rows[0].Filename = changedFilename;
                 main.Ui(() => { output.Clear(); click = Thrown.Click(start); });
                 main.Pump(30000, () => output.Text.Contains("已停止,流程失败"));
                 main.Pump(1000);
