@@ -122,6 +122,44 @@ namespace Tests.Component
             }
         }
 
+        // a workbook of the sheets given, one string a cell; a null leaves the cell out
+        static string Book(string dir, params (string name, string[][] rows)[] sheets)
+        {
+            string book = Path.Combine(dir, "marks.xlsx");
+            var workbook = new XSSFWorkbook();
+            foreach (var (name, rows) in sheets)
+            {
+                var sheet = workbook.CreateSheet(name);
+                for (int r = 0; r < rows.Length; r++)
+                    for (int c = 0, n = 0; c < rows[r].Length; c++)
+                        if (rows[r][c] != null)
+                            (n++ == 0 ? sheet.CreateRow(r) : sheet.GetRow(r)).CreateCell(c).SetCellValue(rows[r][c]);
+            }
+            using (var stream = File.Create(book)) workbook.Write(stream);
+            return book;
+        }
+
+        static string[] Column(string book, int sheet, int column)
+        {
+            using (var stream = File.OpenRead(book))
+            {
+                var s = new XSSFWorkbook(stream).GetSheetAt(sheet);
+                return Enumerable.Range(0, s.LastRowNum + 1).Select(r => s.GetRow(r)?.GetCell(column)?.ToString()).ToArray();
+            }
+        }
+
+        static readonly string[] Header = { "no", "name", "unit", "value", "set1", "set2", "set3", "step", "state", "min", "max", "result" };
+
+        [Fact]
+        public void ResultSheetChecksEachValueAgainstTheLimitsOfItsOwnRow()
+        {
+            string book = Book(TempDir(),
+                ("Data", new[] { Header, new[] { "1", "", "", "", "", "", "", "", "", "", "", "5" }, new[] { "2", "", "", "", "", "", "", "", "", "", "", "150" }, new[] { "3", "", "", "", "", "", "", "", "", "", "", "20" } }),
+                ("Limit", new[] { Header, new[] { "1", "", "", "", "", "", "", "ok", "ok", "0", "10", "" }, new[] { "2", "", "", "", "", "", "", "ok", "ok", "100", "200", "" }, new[] { "3", "", "", "", "", "", "", "ok", "ok", "0", "10", "" } }));
+            ExcelStyleHelper.ShowRowRed(book, "Data");
+            Assert.Equal(new[] { "result", "5", "150", "不通过" }, Column(book, 0, 11));   // 20 is above its row's 10
+        }
+
         [System.Runtime.InteropServices.DllImport("libdl.so.2")]
         static extern IntPtr dlopen(string file, int mode);
 

@@ -177,9 +177,10 @@ namespace Renrano.Component.Cls
                         }
 
                     }
-                    for (int k = 1; k <= sheetData.LastRowNum; k++)
+                    // Data row j is checked against the limits of limit row j.
+                    if (j <= sheetData.LastRowNum)
                     {
-                        IRow rowData = sheetData.GetRow(k);
+                        IRow rowData = sheetData.GetRow(j);
                         if (rowData != null)
                         {
                             ICell cellText = rowData.GetCell(11);
