@@ -106,6 +106,31 @@ namespace Tests.Component
         }
 
         [Fact]
+        public void TableExportKeepsACodeMissingFromItsList()
+        {
+            string group = "ExportCodes" + DateTime.Now.Ticks;
+            DuiHelperSetting.AddDataType(group, new List<ModelSetting> { new ModelSetting("1", "") { CN = "一" } });
+            try
+            {
+                var table = new System.Data.DataTable();
+                table.Columns.Add("code");
+                table.Columns.Add("name");
+                table.Rows.Add("1", "a");
+                table.Rows.Add("9", "b");                   // 9 is not in the list
+                var grid = new System.Windows.Forms.DataGridView();
+                grid.Columns.Add(new System.Windows.Forms.DataGridViewComboBoxColumn { Name = "code", Tag = group });
+                grid.Columns.Add("name", "name");
+                grid.Rows.Add("1", "a");
+                grid.Rows.Add("9", "b");
+                Assert.Equal("一,a,\r\n9,b,\r\n", Brilerel.Component.Cls.Export.DtToString(table, grid));
+            }
+            finally
+            {
+                DuiHelperSetting.RemoveDataType(group);
+            }
+        }
+
+        [Fact]
         public void BitSetToZeroIsCleared()
         {
             Assert.Equal(0b0000_0101, HelperSingedChanged.SetBits(0b0000_1101, 0, 3));

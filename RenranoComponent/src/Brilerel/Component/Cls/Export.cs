@@ -327,9 +327,8 @@ namespace Brilerel.Component.Cls
                                 {
                                     List<ModelSetting> typeList = DuiHelperSetting.GetDataType(sqlTag);
 
-                                    // If no entry has this Key, Find returns null and reading CN
-                                    // throws. The catch then returns the text built so far.
-                                    strtype = typeList.Find(o => o.Key == strtype).CN;
+                                    // If no entry has this Key, the code itself is exported.
+                                    strtype = typeList.Find(o => o.Key == strtype) is ModelSetting found ? found.CN : strtype;
                                 }
                             }
 
