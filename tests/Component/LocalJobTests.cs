@@ -160,6 +160,16 @@ namespace Tests.Component
             Assert.Equal(new[] { "result", "5", "150", "不通过" }, Column(book, 0, 11));   // 20 is above its row's 10
         }
 
+        [Fact]
+        public void CompareSheetMarksRowsWithBlankLimitCells()
+        {
+            string book = Book(TempDir(), ("Sheet1", new[] { Header,
+                new[] { "1", "", "", "5", "5", "", "", "", "", null, null, "" },       // no limit cells: the expected value 5 is met
+                new[] { "2", "", "", "7", "6", "", "", "", "", "", "", "" } }));        // 7 is not the expected 6
+            ExcelStyleHelper.ShowRowRedCompareDataMaxMin(book);
+            Assert.Equal(new[] { "result", "通过", "不通过" }, Column(book, 0, 11));
+        }
+
         [System.Runtime.InteropServices.DllImport("libdl.so.2")]
         static extern IntPtr dlopen(string file, int mode);
 

@@ -413,8 +413,8 @@ namespace Renrano.Component.Cls
                     {
                         IRow row = sheet1.GetRow(j);
                         // Rows whose two limit cells both read NULL get neither check and keep the
-                        // passed mark.
-                        if (row.GetCell(9).ToString().Contains("NULL") && row.GetCell(10).ToString().Contains("NULL")) { continue; }
+                        // passed mark. A limit with no cell reads as empty.
+                        if (Convert.ToString(row.GetCell(9)).Contains("NULL") && Convert.ToString(row.GetCell(10)).Contains("NULL")) { continue; }
 
                         //判断最大值最小值是否为空
                         if (row.GetCell(9) != null && row.GetCell(10) != null && !string.IsNullOrEmpty(row.GetCell(9).ToString()) && !string.IsNullOrEmpty(row.GetCell(10).ToString()))
@@ -467,7 +467,7 @@ namespace Renrano.Component.Cls
                             }
                         }
                         //判断上下限 将值与上下限进行比较 有一个不同就说明为 不通过
-                        if (string.IsNullOrEmpty(row.GetCell(9).ToString()) && string.IsNullOrEmpty(row.GetCell(10).ToString()))
+                        if (string.IsNullOrEmpty(row.GetCell(9)?.ToString()) && string.IsNullOrEmpty(row.GetCell(10)?.ToString()))
                         {
                             //desiredSheet 就是Data的sheet
                             if (sheet != null)
