@@ -170,6 +170,16 @@ namespace Tests.Component
             Assert.Equal(new[] { "result", "通过", "不通过" }, Column(book, 0, 11));
         }
 
+        [Fact]
+        public void CompareSheetPassesARowWithNoExpectedValue()
+        {
+            string book = Book(TempDir(), ("Sheet1", new[] { Header,
+                new[] { "1", "", "", "5", "", "", "", "", "", "", "", "" },            // neither limits nor an expected value
+                new[] { "2", "", "", "7", "6", "", "", "", "", "", "", "" } }));
+            ExcelStyleHelper.ShowRowRedCompareDataMaxMin(book);
+            Assert.Equal(new[] { "result", "通过", "不通过" }, Column(book, 0, 11));
+        }
+
         [System.Runtime.InteropServices.DllImport("libdl.so.2")]
         static extern IntPtr dlopen(string file, int mode);
 

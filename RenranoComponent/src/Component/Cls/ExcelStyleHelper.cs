@@ -488,9 +488,10 @@ namespace Renrano.Component.Cls
                                     }
                                 }
                                 ICell testCase = row.GetCell(11);
-                                // Rows whose column 0 reads "4" and rows with no cell in column 4
-                                // are left passed by the expected-value check.
-                                if (dataCell != null && authenticationCell != null && row.GetCell(0) != null && row.GetCell(0).ToString() != "4")
+                                // Rows whose column 0 reads "4", rows with no cell in column 4 and
+                                // rows with columns 4 to 6 all empty are left passed by the
+                                // expected-value check.
+                                if (dataCell != null && authenticationCell != null && listString.Count > 0 && row.GetCell(0) != null && row.GetCell(0).ToString() != "4")
                                 {
                                     //值和最后一列的值进行比较
                                     double parsedValueData;
@@ -502,9 +503,7 @@ namespace Renrano.Component.Cls
                                         string value = double.Parse(dataCell.ToString()).ToString();
 
                                         // The expected value is the last non-empty cell among
-                                        // columns 4 to 6. If all three are empty, this index is
-                                        // -1, the catch below logs the exception and the file is
-                                        // not written.
+                                        // columns 4 to 6.
                                         string configureValue = listString[listString.Count - 1].ToString();
                                         if (value != configureValue)
                                         {
