@@ -180,6 +180,16 @@ namespace Tests.Component
             Assert.Equal(new[] { "result", "通过", "不通过" }, Column(book, 0, 11));
         }
 
+        [Fact]
+        public void ResultSheetMarksALimitRowWithNoResultCell()
+        {
+            string book = Book(TempDir(),
+                ("Data", new[] { Header, new[] { "1", "", "", "", "", "", "", "", "", "", "", "5" } }),
+                ("Limit", new[] { Header, new[] { "1", "", "", "", "", "", "", "ok", "失败", "0", "10" } }));
+            ExcelStyleHelper.ShowRowRed(book, "Data");
+            Assert.Equal("不通过", Column(book, 1, 11)[1]);
+        }
+
         [System.Runtime.InteropServices.DllImport("libdl.so.2")]
         static extern IntPtr dlopen(string file, int mode);
 

@@ -161,7 +161,7 @@ namespace Renrano.Component.Cls
                                 {
                                     IsPass = "不通过";
                                     //直接设置样式
-                                    ICell testCase = rowData.GetCell(11);
+                                    ICell testCase = rowData.GetCell(11) ?? rowData.CreateCell(11);
                                     // Each failed cell gets its own new style, so each failure
                                     // adds one entry to the workbook's style table.
                                     ICellStyle redCellStyle = workbook.CreateCellStyle();
@@ -171,7 +171,7 @@ namespace Renrano.Component.Cls
                                 }
                             }
 
-                            ICell dataCell = rowData.GetCell(11);
+                            ICell dataCell = rowData.GetCell(11) ?? rowData.CreateCell(11);
                             dataCell.SetCellValue(IsPass);
                             
                         }
@@ -403,10 +403,10 @@ namespace Renrano.Component.Cls
                     for (int j = 1; j <= sheet1.LastRowNum; j++)
                     {
                         // Every data row starts as passed, so the checks below only mark failures.
-                        // A missing row or a missing column 11 cell throws here.
+                        // A missing row throws here; a missing column 11 cell is created.
                         IRow row = sheet1.GetRow(j);
                         string isPass = "通过";
-                        var cellRow = row.GetCell(11);
+                        var cellRow = row.GetCell(11) ?? row.CreateCell(11);
                         cellRow.SetCellValue(isPass);
                     }
                     for (int j = 1; j <= sheet1.LastRowNum; j++)
