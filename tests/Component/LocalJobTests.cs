@@ -190,6 +190,16 @@ namespace Tests.Component
             Assert.Equal("不通过", Column(book, 1, 11)[1]);
         }
 
+        [Fact]
+        public void ResultSheetKeepsTheLimitSheetsHeader()
+        {
+            string book = Book(TempDir(),
+                ("Data", new[] { Header, new[] { "1", "", "", "", "", "", "", "", "", "", "", "5" } }),
+                ("Limit", new[] { Header, new[] { "1", "", "", "", "", "", "", "ok", "ok", "0", "10", "" } }));
+            ExcelStyleHelper.ShowRowRed(book, "Data");
+            Assert.Equal(new[] { "result", "通过" }, Column(book, 1, 11));
+        }
+
         [System.Runtime.InteropServices.DllImport("libdl.so.2")]
         static extern IntPtr dlopen(string file, int mode);
 

@@ -143,7 +143,7 @@ namespace Renrano.Component.Cls
                     ISheet sheetData = workbook.GetSheet(SeSheetName);
                     if (sheetData == null) { continue; }
                     int startColumn = 7; //取紅色的列 
-                    for (int k = 0; k <= sheet.LastRowNum; k++)
+                    for (int k = 1; k <= sheet.LastRowNum; k++)
                     {
                         IRow rowData = sheet.GetRow(k);
                         if (rowData != null) 
