@@ -200,6 +200,17 @@ namespace Tests.Component
             Assert.Equal(new[] { "result", "通过" }, Column(book, 1, 11));
         }
 
+        [Fact]
+        public void GridFilterPanelClickBesideTheValuesTicksNothing()
+        {
+            var panel = new GridFilterPanel(null, null);
+            var list = panel.Controls.Find("list_filter", true).OfType<CheckedListBox>().Single();
+            list.Items.AddRange(new object[] { "A", "B" });
+            Assert.Equal(-1, list.SelectedIndex);
+            Click(list, panel, "list_filter_Click");            // the click fell below the values, none selected
+            Assert.Empty(list.CheckedItems);
+        }
+
         [System.Runtime.InteropServices.DllImport("libdl.so.2")]
         static extern IntPtr dlopen(string file, int mode);
 

@@ -304,6 +304,9 @@ namespace Renrano.Component.Cls
         {
             var box = (CheckedListBox)sender;
             // Each click on an item flips its check state, so a single click ticks or unticks it.
+            // A click with no item selected (below the values of an unused list) flips nothing.
+            if (box.SelectedIndex < 0)
+                return;
             bool ischeck = box.GetItemChecked(box.SelectedIndex);
             CheckState checkState = CheckState.Unchecked;
             if (ischeck)
