@@ -143,7 +143,7 @@ namespace Renrano.Component.Cls
                     ISheet sheetData = workbook.GetSheet(SeSheetName);
                     if (sheetData == null) { continue; }
                     int startColumn = 7; //取紅色的列 
-                    for (int k = 0; k <= sheet.LastRowNum; k++)
+                    for (int k = 1; k <= sheet.LastRowNum; k++)
                     {
                         IRow rowData = sheet.GetRow(k);
                         if (rowData != null) 
@@ -161,7 +161,7 @@ namespace Renrano.Component.Cls
                                 {
                                     IsPass = "不通过";
                                     //直接设置样式
-                                    ICell testCase = rowData.GetCell(11);
+                                    ICell testCase = rowData.GetCell(11) ?? rowData.CreateCell(11);
                                     // Each failed cell gets its own new style, so each failure
                                     // adds one entry to the workbook's style table.
                                     ICellStyle redCellStyle = workbook.CreateCellStyle();
@@ -171,15 +171,16 @@ namespace Renrano.Component.Cls
                                 }
                             }
 
-                            ICell dataCell = rowData.GetCell(11);
+                            ICell dataCell = rowData.GetCell(11) ?? rowData.CreateCell(11);
                             dataCell.SetCellValue(IsPass);
                             
                         }
 
                     }
-                    for (int k = 1; k <= sheetData.LastRowNum; k++)
+                    // Data row j is checked against the limits of limit row j.
+                    if (j <= sheetData.LastRowNum)
                     {
-                        IRow rowData = sheetData.GetRow(k);
+                        IRow rowData = sheetData.GetRow(j);
                         if (rowData != null)
                         {
                             ICell cellText = rowData.GetCell(11);
@@ -402,18 +403,18 @@ namespace Renrano.Component.Cls
                     for (int j = 1; j <= sheet1.LastRowNum; j++)
                     {
                         // Every data row starts as passed, so the checks below only mark failures.
-                        // A missing row or a missing column 11 cell throws here.
+                        // A missing row throws here; a missing column 11 cell is created.
                         IRow row = sheet1.GetRow(j);
                         string isPass = "通过";
-                        var cellRow = row.GetCell(11);
+                        var cellRow = row.GetCell(11) ?? row.CreateCell(11);
                         cellRow.SetCellValue(isPass);
                     }
                     for (int j = 1; j <= sheet1.LastRowNum; j++)
                     {
                         IRow row = sheet1.GetRow(j);
                         // Rows whose two limit cells both read NULL get neither check and keep the
-                        // passed mark.
-                        if (row.GetCell(9).ToString().Contains("NULL") && row.GetCell(10).ToString().Contains("NULL")) { continue; }
+                        // passed mark. A limit with no cell reads as empty.
+                        if (Convert.ToString(row.GetCell(9)).Contains("NULL") && Convert.ToString(row.GetCell(10)).Contains("NULL")) { continue; }
 
                         //判断最大值最小值是否为空
                         if (row.GetCell(9) != null && row.GetCell(10) != null && !string.IsNullOrEmpty(row.GetCell(9).ToString()) && !string.IsNullOrEmpty(row.GetCell(10).ToString()))
@@ -466,7 +467,7 @@ namespace Renrano.Component.Cls
                             }
                         }
                         //判断上下限 将值与上下限进行比较 有一个不同就说明为 不通过
-                        if (string.IsNullOrEmpty(row.GetCell(9).ToString()) && string.IsNullOrEmpty(row.GetCell(10).ToString()))
+                        if (string.IsNullOrEmpty(row.GetCell(9)?.ToString()) && string.IsNullOrEmpty(row.GetCell(10)?.ToString()))
                         {
                             //desiredSheet 就是Data的sheet
                             if (sheet != null)
@@ -487,9 +488,10 @@ namespace Renrano.Component.Cls
                                     }
                                 }
                                 ICell testCase = row.GetCell(11);
-                                // Rows whose column 0 reads "4" and rows with no cell in column 4
-                                // are left passed by the expected-value check.
-                                if (dataCell != null && authenticationCell != null && row.GetCell(0) != null && row.GetCell(0).ToString() != "4")
+                                // Rows whose column 0 reads "4", rows with no cell in column 4 and
+                                // rows with columns 4 to 6 all empty are left passed by the
+                                // expected-value check.
+                                if (dataCell != null && authenticationCell != null && listString.Count > 0 && row.GetCell(0) != null && row.GetCell(0).ToString() != "4")
                                 {
                                     //值和最后一列的值进行比较
                                     double parsedValueData;
@@ -501,9 +503,7 @@ namespace Renrano.Component.Cls
                                         string value = double.Parse(dataCell.ToString()).ToString();
 
                                         // The expected value is the last non-empty cell among
-                                        // columns 4 to 6. If all three are empty, this index is
-                                        // -1, the catch below logs the exception and the file is
-                                        // not written.
+                                        // columns 4 to 6.
                                         string configureValue = listString[listString.Count - 1].ToString();
                                         if (value != configureValue)
                                         {
