@@ -180,6 +180,27 @@ namespace Tests.AutoCal
         }
 
         [Fact]
+        public async Task ADefineRowRunAgainKeepsItsNamesAndValuesTrimmed()
+        {
+            // a define row listing its names and values with a space after the comma, run twice (as a loop runs it)
+            VM_AutoUConfigueModel define = Row("define", "1");
+            define.variable_name = "DefineA, DefineB";
+            define.write_value = "1, 2";
+            try
+            {
+                var processer = new CommandProcesser(null, null, null);
+                for (int run = 0; run < 2; run++)
+                    await processer.LongRunningReplaceString_Async(CancellationToken.None, define);
+                Assert.Equal(new[] { "DefineA=1", "DefineB=2" },
+                    UCAutoUpdateVerSec.definitelTuples.Where(o => o.Name.Contains("Define")).Select(o => o.Name + "=" + o.Value));
+            }
+            finally
+            {
+                UCAutoUpdateVerSec.definitelTuples.RemoveAll(o => o.Name.Contains("Define"));
+            }
+        }
+
+        [Fact]
         public async Task AReadServerStepPollsTheUpgradeTheStartUpStepStartedUntilItsProgressCompares()
         {
             Process server = Start("StartupServer.exe", "--port 44423", new List<string>());

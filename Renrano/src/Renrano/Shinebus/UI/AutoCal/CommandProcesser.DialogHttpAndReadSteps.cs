@@ -856,14 +856,14 @@ namespace Renrano.Shinebus.UI.AutoCal
 
                     var strVal = listDeVal[i];
 
-                    // Lookup trims the name. An existing entry is then stored with its untrimmed
-                    // name and value, while new entries are stored trimmed.
+                    // Lookup trims the name, and both an existing entry and a new one are stored
+                    // with the trimmed name and value.
                     var item = definitelTuples.FirstOrDefault(o => o.Name == strName.Trim());
 
                     if (item != null)
                     {
-                        item.Name = strName;
-                        item.Value = strVal;
+                        item.Name = strName.Trim();
+                        item.Value = strVal.Trim();
                     }
                     else
                     {
