@@ -83,6 +83,28 @@ namespace Tests.MainWindow
             }
         }
 
+        /// <summary>The EEPROM page's 打开测试流程目录 with a file that is no workbook reports the failure, not 导入成功!.</summary>
+        [Fact]
+        public void AnImportOfAFileThatIsNoWorkbookReportsTheFailure()
+        {
+            string notWorkbook = Path.Combine(Path.GetTempPath(), "EEPROM读取流程_text.xlsx");
+            File.WriteAllText(notWorkbook, "step_index,step_name\n1,读SN\n");
+            try
+            {
+                UC_AutoProcess page = main.Ui(() => new UC_AutoProcess(ShinebusHelperMainUI.DeviceInstance));
+                var import = Get<Button>(page, "button5");
+                main.ChooseFile(notWorkbook, "Open", () => main.Ui(() => import.PerformClick()));
+                string shown = main.Ui(() => Get<RichTextBox>(page, "richTextBox1").Text);
+                Assert.Contains("请检查配置文件是否填写正确!", shown);
+                Assert.DoesNotContain("导入成功!", shown);
+                Assert.Equal("", Get<string>(page, "ConfigXLSXpath"));
+            }
+            finally
+            {
+                File.Delete(notWorkbook);
+            }
+        }
+
         /// <summary>AutoUpdate 2.0's 停止 ends the run, after which Start runs the script again (and the next run's watchdog leaves it running).</summary>
         [Fact]
         public void AStoppedRunStartsAgain()

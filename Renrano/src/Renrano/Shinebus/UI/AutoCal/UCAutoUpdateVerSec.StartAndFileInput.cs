@@ -936,8 +936,8 @@ namespace Renrano.Shinebus.UI.AutoCal
         }
 
         /// <summary>
-        /// Reads a template workbook. An empty name does nothing, and any exception is swallowed,
-        /// so callers cannot tell whether loading succeeded.
+        /// Reads a template workbook. An empty name does nothing, and any exception is passed on,
+        /// so callers report a failed load.
         /// </summary>
         public void GetFileConfig(string FileName)
         {
@@ -1019,6 +1019,7 @@ namespace Renrano.Shinebus.UI.AutoCal
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
