@@ -118,6 +118,40 @@ namespace Tests.Forms
         }
 
         /// <summary>
+        /// The TOR page's Set with a trip time that is no number (160 ms): the write stops there, the page
+        /// says the set failed and lets the port go.
+        /// </summary>
+        [Fact]
+        public void TorSetWithATripTimeThatIsNoNumberIsShownFailedAndClosesThePort()
+        {
+            using (var page = new FrmSaveParaSetting("1", device.Link, "9600", "TOR Erzeuger", false, "TL-X", null))
+            {
+                var tor = (Tor)page.GetType().GetField("tor", Any).GetValue(page);
+                Call(page, "OpenSelectedPort");
+                Assert.True((bool)Call(page, "ReadTorDataTLXProcess"));
+
+                tor.OPVLowTimeLimit1 = "160 ms";
+                Call(page, "OpenSelectedPort");
+                var writer = new Thread(() => Call(page, "SetTorDataTLXProcess"));
+                page.GetType().GetField("workThread", Any).SetValue(page, writer);
+                writer.Start();
+                var messages = new System.Collections.Generic.List<string>();
+                while (writer.IsAlive)
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        messages.Add((string)box.GetType().GetField("msgbox_text", Any).GetValue(box));
+                        box.DialogResult = DialogResult.OK;
+                    }
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+                Assert.Equal(new[] { "Set UnSuccessful!" }, messages);
+                Assert.False(((SerialPort)page.GetType().GetField("serialPort1", Any).GetValue(page)).IsOpen);
+            }
+        }
+
+        /// <summary>
         /// The CEI0-21 page (a model other than TL-X/SPA/SPH) as its buttons run it: read, a changed
         /// frequency limit written (register 54, x100), then read back as entered.
         /// </summary>

@@ -98,7 +98,7 @@ namespace ShineBus
                     setSingleDataTor(val5, 80, 10);
                     // Trip times are kept in milliseconds but stored on the device in 20 ms ticks,
                     // so 160 ms is written as 8. Convert.ToInt32 throws on a non-numeric entry,
-                    // and the catch below then stops the whole write partway through.
+                    // and the catch below then stops the whole write partway through and says so.
                     setSingleDataTor((Convert.ToInt32(tor.OPVLowTimeLimit1) / 20).ToString(), 68, 1);
                     setSingleDataTor((Convert.ToInt32(tor.OPVHighTimeLimit1) / 20).ToString(), 69, 1);
                     setSingleDataTor((Convert.ToInt32(tor.OPFLowTimeLimit1) / 20).ToString(), 72, 1);
@@ -248,8 +248,17 @@ namespace ShineBus
             }
             catch(Exception e)
             {
-                // Every failure is only logged. The caller gets no result from this method.
+                // A failure stops the write where it is: the port is let go and the user is told,
+                // except for the abort that ends a finished write.
                 DuiHelperLog.WriteErrorLog(e, LogType.LocalLog);
+                if (!(e is ThreadAbortException))
+                {
+                    if (serialPort1.IsOpen)
+                    {
+                        serialPort1.Close();
+                    }
+                    ShinebusHelpWin.ShowMessage("Set UnSuccessful!", ShinebusHelpWin.MajorForm);
+                }
             }
         }
 
