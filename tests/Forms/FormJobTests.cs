@@ -593,6 +593,42 @@ namespace Tests.Forms
             Assert.Null(painting);
         }
 
+        /// <summary>
+        /// The parameter grid's set (setSingleData, as the EEPROM page's Set menu runs it) of a parameter
+        /// with a choice list, whose 条件设置 cell is empty: the value chosen (RTUrange 2) goes to register 700.
+        /// </summary>
+        [Fact]
+        public void ParameterGridSetsAChoiceWhoseInputCellIsEmpty()
+        {
+            Renrano.Core.PubLangSer.Init("CN");
+            CommonHelper.Address = "1";
+            var choice = new ParaDetailInfo
+            {
+                ParaPropertyName = "Mode", ParaName = "Mode", Addr = "700", Ratio = 1, Remark = "Mode", Value = "0", ParaDataType = Renrano.Core.ReadType.Read16,
+                RTUrange = "2", RTUOriginalValue = "2",
+                DataSources = new System.Collections.Generic.List<Renrano.Core.DataModel.DataSourceItem> { new Renrano.Core.DataModel.DataSourceItem { Index = 2, Content = "2" } },
+            };
+            var main = ShineBus.SerialPortHelper.Device.CreateInstance(device.Link, 9600, 8, StopBits.One);
+            try
+            {
+                using (var form = new Form())
+                {
+                    var grid = new ShineBus.UI.UC_ParameterDgv { Dock = DockStyle.Fill };
+                    form.Controls.Add(grid);
+                    grid.Init(main, new System.Collections.Generic.List<ParaDetailInfo> { choice }, s => { },
+                        () => Renrano.Component.Cls.HelperExperSequence.CreateParaCol(grid.dgv_SequenceRunState), () => { }, (s, i) => { });
+                    grid.dgv_SequenceRunState.Rows[0].Cells[4].Selected = true;
+                    var set = grid.setSingleData();
+                    WaitForFrame("<- 01 06 02 BC 00 02");
+                    Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return set.IsCompleted; }, 5000));
+                }
+            }
+            finally
+            {
+                main.DicServerSerialPort["MainForm"].serialPortHelper.closeSerial();
+            }
+        }
+
         /// <summary>Dry contacts (MAX): choosing the remote control mode writes it (RCR = 1) to register 978.</summary>
         [Fact]
         public void DryContactModeIsWrittenToRegister978()

@@ -788,9 +788,8 @@ namespace ShineBus.UI
                         DataGridViewRow row = dgv_SequenceRunState.SelectedCells[0].OwningRow;
                         var selectParaInfo = row.DataBoundItem as ParaDetailInfo;
 
-                        // Value in column 3 is read without a null check, so an empty cell there
-                        // throws, and the throw is logged below.
-                        if (row.Cells[3].Value.ToString() != "")
+                        // An empty cell in column 3 (null or "") leaves Input as it is.
+                        if (row.Cells[3].Value != null && row.Cells[3].Value.ToString() != "")
                         {
                             selectParaInfo.Input = row.Cells[3].Value.ToString();
                         }
