@@ -112,6 +112,34 @@ namespace Tests.Screens
         }
 
         /// <summary>
+        /// Another time-setting screen made and closed while this one is open: 设置运行模式 writes the run
+        /// mode once, from this screen.
+        /// </summary>
+        [Fact]
+        public void TheRunModeIsWrittenOnceAfterAnotherScreenWasClosed()
+        {
+            CommonHelper.Address = "1";
+            int before = stand_in.Output.Length;
+            var clicked = System.Diagnostics.Stopwatch.StartNew();
+            Run(screen =>
+            {
+                new UC_TL_X_J_TimeSetting(screen.ShinebusDevice).Dispose();
+                var comboBox1 = (ComboBox)typeof(UC_TL_X_J_TimeSetting).GetField("comboBox1", Any).GetValue(screen);
+                comboBox1.SelectedIndex = 1;        // TOU模式
+                ((Button)typeof(UC_TL_X_J_TimeSetting).GetField("button2", Any).GetValue(screen)).PerformClick();
+                clicked.Restart();
+            }, screen => messages.Count > 0 && clicked.Elapsed > TimeSpan.FromSeconds(5), table =>
+            {
+                DataRow mode = table.Rows.Cast<DataRow>().Single(r => (string)r["MainStringGroupName"] == "Run_ModeSettings");
+                mode["Remark1"] = "Readbit";
+                mode["StartBit"] = "0";
+                mode["BitLength"] = "4";
+            });
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(stand_in.Output.Substring(before), "<- 01 06 0B DC"));
+            Assert.Equal(new[] { "设置成功!" }, messages);
+        }
+
+        /// <summary>
         /// The batch setting (SettingValue) first reads the registers it sets; when a read gets no reply
         /// the screen says the setting failed.
         /// </summary>

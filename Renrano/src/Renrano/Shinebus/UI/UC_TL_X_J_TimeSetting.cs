@@ -90,6 +90,8 @@ namespace Renrano.Shinebus.UI
             }
             this.getRegisterConfig();
             ComboBox_SelectedValueChanged += ComboBox1_SelectedValueChanged1;
+            // The static hooks are shared by every screen: a closed screen takes its own handlers off.
+            this.Disposed += (s, e) => { SettingValue -= SettingValueFunction; ActionSetting -= SettingFunc; ComboBox_SelectedValueChanged -= ComboBox1_SelectedValueChanged1; };
             this.keyValuePairs_StartRegisterAddress = InitialRegisterAddressCode(this.Total_vM_SingleModelSettings, 100);
             panel2.BackColor = Color.FromArgb(240, 240, 240);
             this.Total_Bindings_vM_SingleModelSettings = new BindingList<VM_SingleModelSetting>(Total_vM_SingleModelSettings);
