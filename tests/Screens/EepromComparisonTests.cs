@@ -32,5 +32,12 @@ namespace Tests.Screens
             Assert.Equal(0x12345678u, comp.ConvertHexStringToUint("12 34 56 78"));
             Assert.Throws<ArgumentException>(() => comp.ConvertHexStringToUint("12 34 56 78 9A"));
         }
+
+        /// <summary>A signed cell written with an odd number of hex digits (a default value 0x1F4) is read as its value.</summary>
+        [Fact]
+        public void AnOddLengthHexCellIsReadAsItsValue()
+        {
+            Assert.Equal(500, comp.StrTOS32("0x1F4"));
+        }
     }
 }

@@ -81,6 +81,9 @@ namespace Renrano.Shinebus.UI.EEPROMAnalysis
                         hexString = hexString.Replace("},", "");
                     if(hexString==null)
                         return 0;
+                    // An odd number of digits is read whole: "1F4" as "01F4".
+                    if (hexString.Length % 2 != 0)
+                        hexString = "0" + hexString;
 
                     string bStr = ConvertHexToBinary(hexString);
                     int val2 = 0;
