@@ -130,6 +130,40 @@ namespace Tests.MainWindow
             Assert.Contains("<- 01 06 00 14 09 06", main.Frames);
         }
 
+        /// <summary>The customer parameter grid as the Excel import leaves it, Read all done (columns 8 and 9: value, set value).</summary>
+        private DataGridView ParameterGrid(params string[] extraColumns)
+        {
+            main.FreePort();
+            var grid = (DataGridView)main.Control("dataGridView2");
+            var table = new DataTable();
+            foreach (string name in new[] { "Name", "Group", "Unit", "Address", "Type", "Scale", "Offset", "Remark", "Value", "设置值" }.Concat(extraColumns))
+                table.Columns.Add(name, typeof(string));
+            table.Rows.Add(new object[] { "Vac", "Grid", "V", "20", "uint16", "0.1", "0", "", "230", "" }.Concat(extraColumns.Select(c => "")).ToArray());
+            table.Rows.Add(new object[] { "Temp", "Inv", "C", "21", "int16", "0.1", "0", "", "-20", "" }.Concat(extraColumns.Select(c => "")).ToArray());
+            main.Call("setPanelVisible", main.Control("panel31"));
+            Set(() => grid.DataSource = table);
+            return grid;
+        }
+
+        /// <summary>A set value that is no number, entered after a write, is refused with its error and writes nothing.</summary>
+        [Fact]
+        public void SetValueThatIsNoNumberWritesNothing()
+        {
+            var grid = ParameterGrid();
+            Set(() => grid.Rows[1].Cells[9].Value = "-20");
+            main.Call("dataGridView2_CellEndEdit", grid, new DataGridViewCellEventArgs(9, 1));
+            main.Pump(5000, () => main.Frames.Contains("-> 01 06 00 15 FF 38"));
+            main.Pump(2000, () => grid.Rows[1].Cells[8].Value?.ToString() == "-20" && !((System.IO.Ports.SerialPort)typeof(MainForm).GetField("serialPort1", MainWindowFixture.Any).GetValue(main.Window)).IsOpen);
+            int written = main.Frames.Length;
+
+            Set(() => grid.Rows[0].Cells[9].Value = "abc");
+            main.Call("dataGridView2_CellEndEdit", grid, new DataGridViewCellEventArgs(9, 0));
+            main.Pump(2000);
+            Assert.Contains("FormatException", main.Messages);
+            Assert.DoesNotContain("<- 01 06", main.Frames.Substring(written));
+            Assert.Equal("230", main.Ui(() => grid.Rows[0].Cells[8].Value?.ToString()));
+        }
+
         /// <summary>A parameter table chosen in the file dialog is stored in SQLite (table Prm) and shown in the grid with a set column.</summary>
         [Fact]
         public void ExcelParameterTableIsImportedIntoSqlite()

@@ -866,6 +866,7 @@ namespace ShineBus
                     catch (Exception px)
                     {
                         MessageBox.Show(px.ToString());
+                        return;
                     }
 
 
