@@ -150,10 +150,11 @@ namespace Tests.MainWindow
         public void SetValueThatIsNoNumberWritesNothing()
         {
             var grid = ParameterGrid();
+            var port = (System.IO.Ports.SerialPort)main.Field("serialPort1");
             Set(() => grid.Rows[1].Cells[9].Value = "-20");
             main.Call("dataGridView2_CellEndEdit", grid, new DataGridViewCellEventArgs(9, 1));
             main.Pump(5000, () => main.Frames.Contains("-> 01 06 00 15 FF 38"));
-            main.Pump(2000, () => grid.Rows[1].Cells[8].Value?.ToString() == "-20" && !((System.IO.Ports.SerialPort)typeof(MainForm).GetField("serialPort1", MainWindowFixture.Any).GetValue(main.Window)).IsOpen);
+            main.Pump(2000, () => !port.IsOpen);
             int written = main.Frames.Length;
 
             Set(() => grid.Rows[0].Cells[9].Value = "abc");
@@ -162,6 +163,25 @@ namespace Tests.MainWindow
             Assert.Contains("FormatException", main.Messages);
             Assert.DoesNotContain("<- 01 06", main.Frames.Substring(written));
             Assert.Equal("230", main.Ui(() => grid.Rows[0].Cells[8].Value?.ToString()));
+        }
+
+        /// <summary>The send cell (column 10) refuses a set value that is no number, after a write, with its error and writes nothing.</summary>
+        [Fact]
+        public void SendCellWithNoNumberWritesNothing()
+        {
+            var grid = ParameterGrid("发送");
+            var port = (System.IO.Ports.SerialPort)main.Field("serialPort1");
+            Set(() => grid.Rows[1].Cells[9].Value = "-20");
+            main.Call("dataGridView2_CellContentClick", grid, new DataGridViewCellEventArgs(10, 1));
+            main.Pump(5000, () => main.Frames.Contains("-> 01 06 00 15 FF 38"));
+            main.Pump(2000, () => !port.IsOpen);
+            int written = main.Frames.Length;
+
+            Set(() => grid.Rows[0].Cells[9].Value = "abc");
+            main.Call("dataGridView2_CellContentClick", grid, new DataGridViewCellEventArgs(10, 0));
+            main.Pump(2000);
+            Assert.Contains("FormatException", main.Messages);
+            Assert.DoesNotContain("<- 01 06", main.Frames.Substring(written));
         }
 
         /// <summary>A parameter table chosen in the file dialog is stored in SQLite (table Prm) and shown in the grid with a set column.</summary>

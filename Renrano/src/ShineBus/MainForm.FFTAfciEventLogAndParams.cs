@@ -761,6 +761,7 @@ namespace ShineBus
                     catch (Exception eer)
                     {
                         MessageBox.Show(eer.ToString());
+                        return;
                     }
 
 
