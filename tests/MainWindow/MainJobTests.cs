@@ -184,6 +184,22 @@ namespace Tests.MainWindow
             Assert.DoesNotContain("<- 01 06", main.Frames.Substring(written));
         }
 
+        /// <summary>The send cell writes a bool row's 0 at its bit (offset 3) with the other bit of its register left empty: register 40 gets 0.</summary>
+        [Fact]
+        public void SendCellWritesTheBoolValueEntered()
+        {
+            var grid = ParameterGrid("发送");
+            Set(() =>
+            {
+                var table = (DataTable)grid.DataSource;
+                table.Rows.Add("Run", "Ctrl", "", "40", "bool", "1", "0", "", "0", "", "");
+                table.Rows.Add("Fan", "Ctrl", "", "40", "bool", "1", "3", "", "0", "0", "");
+            });
+            main.Call("dataGridView2_CellContentClick", grid, new DataGridViewCellEventArgs(10, 3));
+            main.Pump(5000, () => main.Frames.Contains("-> 01 06 00 28"));
+            Assert.Contains("<- 01 06 00 28 00 00", main.Frames);
+        }
+
         /// <summary>A parameter table chosen in the file dialog is stored in SQLite (table Prm) and shown in the grid with a set column.</summary>
         [Fact]
         public void ExcelParameterTableIsImportedIntoSqlite()

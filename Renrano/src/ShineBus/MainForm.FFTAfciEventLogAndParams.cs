@@ -727,8 +727,9 @@ namespace ShineBus
                         }
                         else
                         {
-                            // For bool rows this path sends the scale itself as the raw value.
-                            dataSet = Convert.ToInt32(1 * dScale);
+                            // The offset column acts as a bit position for bool rows, as in the
+                            // edit path. Offset 3 with value 1 gives 8.
+                            dataSet = (int)(Math.Pow(2, iOffset) * iParamSet);
                         }
                         // 32-bit values are split low byte first into bdataSet for the 0x10 write;
                         // setParams uses bdataSet for 32-bit types.
@@ -745,15 +746,15 @@ namespace ShineBus
                             for (int i = 0; i < rowCount; i++)
                             {
                                 string sPa = dataGridView2.Rows[i].Cells[3].Value.ToString();
-                                string sSc = dataGridView2.Rows[i].Cells[5].Value.ToString();
+                                string sOf = dataGridView2.Rows[i].Cells[6].Value.ToString();
 
-                                // Adds the scale of every other row on the same address with a
-                                // different scale, so several bool rows share one register value.
-                                if (sPa == sAdress && sSc!=sScale)
+                                // Adds in the bits of other rows on the same address, so several
+                                // bool rows share one register value. Empty cells count as 0.
+                                if (sPa == sAdress && sOf != sOffset)
                                 {
                                     string sPaset = dataGridView2.Rows[i].Cells[9].Value.ToString();
-                                    int rscale = Convert.ToInt32(sSc);
-                                    dataSet = Convert.ToInt32(rscale) + dataSet;
+                                    int oValue = sPaset == "" ? 0 : Convert.ToInt32(sPaset);
+                                    dataSet = (int)Math.Pow(2, Convert.ToInt32(sOf)) * oValue + dataSet;
                                 }
                             }
                         }
@@ -785,8 +786,8 @@ namespace ShineBus
             }
         }
         /// <summary>
-        /// Same as the send click, triggered when editing of column 9 ends. Here bool rows are
-        /// packed as value * 2^offset.
+        /// Same as the send click, triggered when editing of column 9 ends. Bool rows are packed
+        /// as value * 2^offset.
         /// </summary>
         private void dataGridView2_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
