@@ -184,6 +184,27 @@ namespace Tests.MainWindow
             Assert.DoesNotContain("<- 01 06", main.Frames.Substring(written));
         }
 
+        /// <summary>A read of two holding registers (28-29, 0x1234 0x5678) returns both values.</summary>
+        [Fact]
+        public void ReadOfTwoRegistersReturnsBoth()
+        {
+            main.FreePort();
+            var port = (System.IO.Ports.SerialPort)main.Field("serialPort1");
+            var cts = typeof(MainForm).GetField("ctsReadDeviceInformation", MainWindowFixture.Any);
+            object kept = main.Field("ctsReadDeviceInformation");
+            Set(() => { cts.SetValue(main.Window, new System.Threading.CancellationTokenSource()); port.PortName = main.Device.Link; port.Open(); });
+            try
+            {
+                var read = (Task<System.Collections.Generic.List<int>>)main.Call("ReadDataOnceAsync", (byte)3, (ushort)28, "9", (short)2);
+                Assert.True(read.Wait(10000));
+                Assert.Equal(new[] { 0x1234, 0x5678 }, read.Result);
+            }
+            finally
+            {
+                Set(() => { port.Close(); cts.SetValue(main.Window, kept); });
+            }
+        }
+
         /// <summary>The send cell writes a bool row's 0 at its bit (offset 3) with the other bit of its register left empty: register 40 gets 0.</summary>
         [Fact]
         public void SendCellWritesTheBoolValueEntered()

@@ -552,8 +552,8 @@ namespace ShineBus
             //执行一次ModbusRTU协议 sendMsg  
             string strAdd = CommonHelper.DeviceAdd;
             if (addDevice != "9") strAdd = addDevice;
-            // The reply check below is fixed at 410 hex chars, which is 100 registers. Any other
-            // count never matches and returns an empty list.
+            // The reply is 10 + 4 * count hex chars: address, function, byte count, the
+            // registers and the CRC.
             this.modbusSend(strAdd, code, addr, count);
 
             string sRecvTemp = "";
@@ -566,15 +566,15 @@ namespace ShineBus
                 iTimeCount++;
                 if (sRecvTemp != null) sReceive += sRecvTemp;
                 // The limit of 200 polls of at least 5 ms each is separate from WaitTime.
-                if (sReceive.Trim().Length == 410 || iTimeCount == 200) break;
+                if (sReceive.Trim().Length == 10 + 4 * count || iTimeCount == 200) break;
             }
 
-            if (sReceive != null && sReceive.Length == 410)
+            if (sReceive != null && sReceive.Length == 10 + 4 * count)
             {
-                // 406 chars is the frame without its CRC, and the last 4 chars are the CRC to
-                // compare.
-                data = sReceive.Substring(0, 406);
-                dataCrc = sReceive.Substring(406, 4);
+                // 6 + 4 * count chars is the frame without its CRC, and the last 4 chars are the
+                // CRC to compare.
+                data = sReceive.Substring(0, 6 + 4 * count);
+                dataCrc = sReceive.Substring(6 + 4 * count, 4);
                 byte[] bytes = CRCHelper.strToHexByte(data);
                 string[] d = crcHL(bytes);
 
@@ -588,8 +588,7 @@ namespace ShineBus
                     {
                         a = sReceive.Remove(0, 6);
                         string data1 = a;
-                        // Only ReadCount registers are returned, even when count is larger.
-                        for (int i = 0; i < Renrano.Shinebus.Frm.UC_WIT30KDeviceInfor.ReadCount; i++)
+                        for (int i = 0; i < count; i++)
                         {
                             lstInt.Add(this.getUInt16Data(byte.Parse(i.ToString()), data1));
                         }
