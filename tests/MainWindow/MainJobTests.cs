@@ -145,6 +145,27 @@ namespace Tests.MainWindow
             return grid;
         }
 
+        /// <summary>
+        /// A sheet with a register the device doesn't hold (130: its block 125-249 is refused) reads as "null"; the sheet
+        /// read after it, with registers 20-21 only, reads its values.
+        /// </summary>
+        [Fact]
+        public void ReadAllOfASmallerSheetReadsOnlyItsBlocks()
+        {
+            var grid = ParameterGrid();
+            var readAll = C<Button>("button70");
+            Set(() => ((DataTable)grid.DataSource).Rows.Add("Far", "Inv", "", "130", "uint16", "1", "0", "", "", ""));
+            Set(() => readAll.PerformClick());
+            main.Pump(20000, () => grid.Rows[1].Cells[8].Value?.ToString() == "null" && readAll.Enabled);
+            Assert.Equal("null", main.Ui(() => grid.Rows[1].Cells[8].Value?.ToString()));
+
+            grid = ParameterGrid();
+            Set(() => grid.Rows[1].Cells[8].Value = "");
+            Set(() => readAll.PerformClick());
+            main.Pump(20000, () => grid.Rows[1].Cells[8].Value?.ToString() != "" && readAll.Enabled);
+            Assert.Equal("-20", main.Ui(() => grid.Rows[1].Cells[8].Value?.ToString()));
+        }
+
         /// <summary>A set value that is no number, entered after a write, is refused with its error and writes nothing.</summary>
         [Fact]
         public void SetValueThatIsNoNumberWritesNothing()

@@ -935,12 +935,12 @@ namespace ShineBus
                 RowCnt = dataGridView2.RowCount;
 
                 RowIndex = RowIndex < 0 ? 0 : RowIndex;
+                iAdressMax = 0;
                 for (int i = 0; i < RowCnt; i++)
                 {
                     sAdress = dataGridView2.Rows[i].Cells[3].Value.ToString();
                     int iAdr = Convert.ToInt32(sAdress);
-                    // iAdressMax only grows; a lower maximum from a smaller sheet is not picked up
-                    // until the field is reset.
+                    // iAdressMax is the highest address of the grid's rows at this read.
                     if (iAdr > iAdressMax)
                     {
                         iAdressMax = iAdr;
