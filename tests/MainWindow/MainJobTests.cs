@@ -130,6 +130,118 @@ namespace Tests.MainWindow
             Assert.Contains("<- 01 06 00 14 09 06", main.Frames);
         }
 
+        /// <summary>The customer parameter grid as the Excel import leaves it, Read all done (columns 8 and 9: value, set value).</summary>
+        private DataGridView ParameterGrid(params string[] extraColumns)
+        {
+            main.FreePort();
+            var grid = (DataGridView)main.Control("dataGridView2");
+            var table = new DataTable();
+            foreach (string name in new[] { "Name", "Group", "Unit", "Address", "Type", "Scale", "Offset", "Remark", "Value", "设置值" }.Concat(extraColumns))
+                table.Columns.Add(name, typeof(string));
+            table.Rows.Add(new object[] { "Vac", "Grid", "V", "20", "uint16", "0.1", "0", "", "230", "" }.Concat(extraColumns.Select(c => "")).ToArray());
+            table.Rows.Add(new object[] { "Temp", "Inv", "C", "21", "int16", "0.1", "0", "", "-20", "" }.Concat(extraColumns.Select(c => "")).ToArray());
+            main.Call("setPanelVisible", main.Control("panel31"));
+            Set(() => grid.DataSource = table);
+            return grid;
+        }
+
+        /// <summary>
+        /// A sheet with a register the device doesn't hold (130: its block 125-249 is refused) reads as "null"; the sheet
+        /// read after it, with registers 20-21 only, reads its values.
+        /// </summary>
+        [Fact]
+        public void ReadAllOfASmallerSheetReadsOnlyItsBlocks()
+        {
+            var grid = ParameterGrid();
+            var readAll = C<Button>("button70");
+            Set(() => ((DataTable)grid.DataSource).Rows.Add("Far", "Inv", "", "130", "uint16", "1", "0", "", "", ""));
+            Set(() => readAll.PerformClick());
+            main.Pump(20000, () => grid.Rows[1].Cells[8].Value?.ToString() == "null" && readAll.Enabled);
+            Assert.Equal("null", main.Ui(() => grid.Rows[1].Cells[8].Value?.ToString()));
+
+            grid = ParameterGrid();
+            Set(() => grid.Rows[1].Cells[8].Value = "");
+            Set(() => readAll.PerformClick());
+            main.Pump(20000, () => grid.Rows[1].Cells[8].Value?.ToString() != "" && readAll.Enabled);
+            Assert.Equal("-20", main.Ui(() => grid.Rows[1].Cells[8].Value?.ToString()));
+        }
+
+        /// <summary>A set value that is no number, entered after a write, is refused with its error and writes nothing.</summary>
+        [Fact]
+        public void SetValueThatIsNoNumberWritesNothing()
+        {
+            var grid = ParameterGrid();
+            var port = (System.IO.Ports.SerialPort)main.Field("serialPort1");
+            Set(() => grid.Rows[1].Cells[9].Value = "-20");
+            main.Call("dataGridView2_CellEndEdit", grid, new DataGridViewCellEventArgs(9, 1));
+            main.Pump(5000, () => main.Frames.Contains("-> 01 06 00 15 FF 38"));
+            main.Pump(2000, () => !port.IsOpen);
+            int written = main.Frames.Length;
+
+            Set(() => grid.Rows[0].Cells[9].Value = "abc");
+            main.Call("dataGridView2_CellEndEdit", grid, new DataGridViewCellEventArgs(9, 0));
+            main.Pump(2000);
+            Assert.Contains("FormatException", main.Messages);
+            Assert.DoesNotContain("<- 01 06", main.Frames.Substring(written));
+            Assert.Equal("230", main.Ui(() => grid.Rows[0].Cells[8].Value?.ToString()));
+        }
+
+        /// <summary>The send cell (column 10) refuses a set value that is no number, after a write, with its error and writes nothing.</summary>
+        [Fact]
+        public void SendCellWithNoNumberWritesNothing()
+        {
+            var grid = ParameterGrid("发送");
+            var port = (System.IO.Ports.SerialPort)main.Field("serialPort1");
+            Set(() => grid.Rows[1].Cells[9].Value = "-20");
+            main.Call("dataGridView2_CellContentClick", grid, new DataGridViewCellEventArgs(10, 1));
+            main.Pump(5000, () => main.Frames.Contains("-> 01 06 00 15 FF 38"));
+            main.Pump(2000, () => !port.IsOpen);
+            int written = main.Frames.Length;
+
+            Set(() => grid.Rows[0].Cells[9].Value = "abc");
+            main.Call("dataGridView2_CellContentClick", grid, new DataGridViewCellEventArgs(10, 0));
+            main.Pump(2000);
+            Assert.Contains("FormatException", main.Messages);
+            Assert.DoesNotContain("<- 01 06", main.Frames.Substring(written));
+        }
+
+        /// <summary>A read of two holding registers (28-29, 0x1234 0x5678) returns both values.</summary>
+        [Fact]
+        public void ReadOfTwoRegistersReturnsBoth()
+        {
+            main.FreePort();
+            var port = (System.IO.Ports.SerialPort)main.Field("serialPort1");
+            var cts = typeof(MainForm).GetField("ctsReadDeviceInformation", MainWindowFixture.Any);
+            object kept = main.Field("ctsReadDeviceInformation");
+            Set(() => { cts.SetValue(main.Window, new System.Threading.CancellationTokenSource()); port.PortName = main.Device.Link; port.Open(); });
+            try
+            {
+                var read = (Task<System.Collections.Generic.List<int>>)main.Call("ReadDataOnceAsync", (byte)3, (ushort)28, "9", (short)2);
+                Assert.True(read.Wait(10000));
+                Assert.Equal(new[] { 0x1234, 0x5678 }, read.Result);
+            }
+            finally
+            {
+                Set(() => { port.Close(); cts.SetValue(main.Window, kept); });
+            }
+        }
+
+        /// <summary>The send cell writes a bool row's 0 at its bit (offset 3) with the other bit of its register left empty: register 40 gets 0.</summary>
+        [Fact]
+        public void SendCellWritesTheBoolValueEntered()
+        {
+            var grid = ParameterGrid("发送");
+            Set(() =>
+            {
+                var table = (DataTable)grid.DataSource;
+                table.Rows.Add("Run", "Ctrl", "", "40", "bool", "1", "0", "", "0", "", "");
+                table.Rows.Add("Fan", "Ctrl", "", "40", "bool", "1", "3", "", "0", "0", "");
+            });
+            main.Call("dataGridView2_CellContentClick", grid, new DataGridViewCellEventArgs(10, 3));
+            main.Pump(5000, () => main.Frames.Contains("-> 01 06 00 28"));
+            Assert.Contains("<- 01 06 00 28 00 00", main.Frames);
+        }
+
         /// <summary>A parameter table chosen in the file dialog is stored in SQLite (table Prm) and shown in the grid with a set column.</summary>
         [Fact]
         public void ExcelParameterTableIsImportedIntoSqlite()
