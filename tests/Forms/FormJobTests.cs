@@ -618,7 +618,10 @@ namespace Tests.Forms
                     grid.Init(main, new System.Collections.Generic.List<ParaDetailInfo> { choice }, s => { },
                         () => Renrano.Component.Cls.HelperExperSequence.CreateParaCol(grid.dgv_SequenceRunState), () => { }, (s, i) => { });
                     grid.dgv_SequenceRunState.Rows[0].Cells[4].Selected = true;
+                    var context = SynchronizationContext.Current;
+                    SynchronizationContext.SetSynchronizationContext(null);   // the set's wait goes on on the pool, whichever thread made the marshalling control
                     var set = grid.setSingleData();
+                    SynchronizationContext.SetSynchronizationContext(context);
                     WaitForFrame("<- 01 06 02 BC 00 02");
                     Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return set.IsCompleted; }, 5000));
                 }
