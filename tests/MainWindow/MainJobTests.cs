@@ -168,41 +168,28 @@ namespace Tests.MainWindow
 
         /// <summary>A set value that is no number, entered after a write, is refused with its error and writes nothing.</summary>
         [Fact]
-        public void SetValueThatIsNoNumberWritesNothing()
+        public void SetValueThatIsNoNumberWritesNothing() => NoNumberWritesNothing("dataGridView2_CellEndEdit", 9);
+
+        /// <summary>The send cell (column 10) refuses a set value that is no number, after a write, with its error and writes nothing.</summary>
+        [Fact]
+        public void SendCellWithNoNumberWritesNothing() => NoNumberWritesNothing("dataGridView2_CellContentClick", 10, "发送");
+
+        private void NoNumberWritesNothing(string handler, int column, params string[] extraColumns)
         {
-            var grid = ParameterGrid();
+            var grid = ParameterGrid(extraColumns);
             var port = (System.IO.Ports.SerialPort)main.Field("serialPort1");
             Set(() => grid.Rows[1].Cells[9].Value = "-20");
-            main.Call("dataGridView2_CellEndEdit", grid, new DataGridViewCellEventArgs(9, 1));
+            main.Call(handler, grid, new DataGridViewCellEventArgs(column, 1));
             main.Pump(5000, () => main.Frames.Contains("-> 01 06 00 15 FF 38"));
             main.Pump(2000, () => !port.IsOpen);
             int written = main.Frames.Length;
 
             Set(() => grid.Rows[0].Cells[9].Value = "abc");
-            main.Call("dataGridView2_CellEndEdit", grid, new DataGridViewCellEventArgs(9, 0));
+            main.Call(handler, grid, new DataGridViewCellEventArgs(column, 0));
             main.Pump(2000);
             Assert.Contains("FormatException", main.Messages);
             Assert.DoesNotContain("<- 01 06", main.Frames.Substring(written));
             Assert.Equal("230", main.Ui(() => grid.Rows[0].Cells[8].Value?.ToString()));
-        }
-
-        /// <summary>The send cell (column 10) refuses a set value that is no number, after a write, with its error and writes nothing.</summary>
-        [Fact]
-        public void SendCellWithNoNumberWritesNothing()
-        {
-            var grid = ParameterGrid("发送");
-            var port = (System.IO.Ports.SerialPort)main.Field("serialPort1");
-            Set(() => grid.Rows[1].Cells[9].Value = "-20");
-            main.Call("dataGridView2_CellContentClick", grid, new DataGridViewCellEventArgs(10, 1));
-            main.Pump(5000, () => main.Frames.Contains("-> 01 06 00 15 FF 38"));
-            main.Pump(2000, () => !port.IsOpen);
-            int written = main.Frames.Length;
-
-            Set(() => grid.Rows[0].Cells[9].Value = "abc");
-            main.Call("dataGridView2_CellContentClick", grid, new DataGridViewCellEventArgs(10, 0));
-            main.Pump(2000);
-            Assert.Contains("FormatException", main.Messages);
-            Assert.DoesNotContain("<- 01 06", main.Frames.Substring(written));
         }
 
         /// <summary>A read of two holding registers (28-29, 0x1234 0x5678) returns both values.</summary>
